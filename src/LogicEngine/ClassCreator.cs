@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Logic.DataBind;
+using UnityEngine;
+
+namespace LogicEngine
+{
+    public static partial class ClassCreator
+    {
+        private static Dictionary<string, dCreate> classes;
+        private static Dictionary<string, dBinCreate> classesBin;
+        private static Dictionary<string, dBinListCreate> classesBinList;
+        private static Dictionary<string, dStrCreate> classesStr;
+        private static Dictionary<string, dStrLoadCreate> classesStrLoad;
+        public static Dictionary<int, long> StaticObjectsID = new Dictionary<int, long>();
+        public static Dictionary<long, object> StaticObjects = new Dictionary<long, object>();
+        public static Dictionary<long, object> AllStaticObjects = new Dictionary<long, object>();
+
+        private static int currentHash = 0;
+        private static Dictionary<string, dUnPack> classesUnPack;
+        public static int NewHash
+        {
+            get
+            {
+                // Interlocked keeps the counter unique across threads; the first value handed out
+                // is 1, so 0 never names a new object.
+                return Interlocked.Increment(ref currentHash);
+            }
+        }
+
+        public static object UnPack(object val,List<Dictionary<string,object>> packList,Dictionary<int, object> objList)
+        {
+            string type = Convert.ToString(val);
+            // A tag with no '#' makes IndexOf return -1 and Substring throw; "Unit#42" gives type
+            // "Unit" and id 42.
+            string typeToCreate = type.Substring(0,type.IndexOf
+                ('#'));
+            string id = type.Substring(type.IndexOf('#') + 1);
+            // An unregistered type returns null instead of throwing, so callers must check for
+            // null.
+            if (classesUnPack.ContainsKey(typeToCreate))
+            {
+                return classesUnPack[typeToCreate]( packList,Convert.ToInt64(id), objList);
+            }
+            return null;
+        }
+    }
+}

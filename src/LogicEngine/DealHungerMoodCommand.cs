@@ -1,0 +1,45 @@
+using System;
+
+namespace LogicEngine
+{
+    public class DealHungerMoodCommand : ICommand
+    {
+        public MovingParty Party;
+
+        public DealHungerMoodCommand(MovingParty party)
+        {
+            Party = party;
+        }
+
+        public override void Execute()
+        {
+            // Zero at the state level means no character is affected, so the loop is skipped.
+            if (Party.HungerSystem.CurrentState.MoodChange == 0)
+                return;
+
+            foreach (var m in Party.Members)
+            {
+                if (m is Character c)
+                {
+                    var mc = Party.HungerSystem.CurrentState.MoodChange;
+                    // Hunger perks apply only at index 1; index 2 gets just the combined perks.
+                    // Each multiplier truncates toward zero, e.g. -3 * 0.5 gives -1.
+                    if (Party.HungerSystem.CurrentState.Index == 1)
+                        foreach (var mod in GameUtils.FilterModifiers(c, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerCost))
+                            mc = (int)(mod.Modifier.Value * mc);
+                    if (Party.HungerSystem.CurrentState.Index == 1 || Party.HungerSystem.CurrentState.Index == 2)
+                        foreach (var mod in GameUtils.FilterModifiers(c, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerAndStarvationCost))
+                            mc = (int)(mod.Modifier.Value * mc);
+                    // A perk can cut the penalty to zero; such a character gets no mood command.
+                    if (mc != 0)
+                        SM.GameLogic.AddCommand(new ChangeMoodCommand(c, mc, Party.HungerSystem.CurrentState));
+                }
+            }
+        }
+
+        public override bool CanExecute()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using System.Security;
+
+#pragma warning disable 162
+namespace LogicEngine
+{
+}

@@ -1,0 +1,17 @@
+using cs;
+using SBS.Core;
+using LogicEngine;
+using State;
+using UnityEngine;
+
+
+
+namespace LogicEngine
+{
+    /// <summary>
+    /// Carries only a name for a map update step.
+    /// </summary>
+    public class MapUpdateStatus{
+        public string Name;
+    }
+}

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameData;
+using UnityEngine;
+using static GameData.Artifacts_Obj;
+using static GameData.MetaProgress_Obj;
+
+namespace LogicEngine
+{
+	public class Tutorial_Chapter04_MapGenerator : BaseMapGenerator
+	{
+		internal override void Init()
+		{
+			base.Init();
+		}
+
+		protected override void GenerateStartCoord()
+		{
+			HexCoord startCoord = HexUtils.GetCoordFromXY(CampaignMap.X / 2, CampaignMap.Y / 2);
+			while (MapUtils.CoordData(startCoord).BiomeType.Impassable)
+			{
+				startCoord.q++;
+			}
+			_map.StartCoord = startCoord;
+		}
+
+		protected override void BeforeGenerateBiomes()
+		{
+			GenerateMountainsBorder();
+			// The ruins are seeded at the map centre before other biomes.
+			GenerateBiome(Biomes_Obj.Ruins, HexUtils.GetCoordFromXY(CampaignMap.X / 2, CampaignMap.Y / 2));
+		}
+		
+		protected override void GenerateGoals()
+		{
+			//chest
+			Location location = null;
+			int distance = 2;
+			List<HexCoord> hexes = new List<HexCoord>();
+			while (hexes.Count == 0)
+			{
+				// Rings grow by 2 around the centre until the chest has a free, accessible hex.
+				hexes = GameUtils.Shuffle<HexCoord>(HexUtils.GetCircle(new HexCoord(_centerCoord.q, _centerCoord.r), distance));
+				hexes.RemoveAll(coord => MapUtils.CoordData(coord) == null);
+				hexes.RemoveAll(coord => coord == _map.StartCoord || MapUtils.CoordData(coord).Location != null || !IsAccessible(coord));
+				distance += 2;
+			}
+			location = new Location { Type = LocationTypes_Obj.Chest, Coord = hexes[0] };
+			AddLocationToCoord(location, hexes[0]);
+			AddCoordValidation(location.Coord);
+			
+			//creature
+			distance = 3;
+			List<HexCoord> hexes2 = new List<HexCoord>();
+			while (hexes2.Count == 0)
+			{
+				// The creature goes 1 to distance hexes from the chest, on an accessible hex of a
+				// biome it can live in. The range grows by 1 each pass.
+				hexes2 = HexUtils.GetDonut(location.Coord, 1, distance);
+				hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null);
+				hexes2.RemoveAll(coord => coord == _map.StartCoord || !Creatures_Obj.GigglerOffspring.Biomes.Contains(MapUtils.CoordData(coord).BiomeType) || !IsAccessible(coord));
+				distance += 1;
+			}
+			MapLogic.CreateCreatureParty(Creatures_Obj.GigglerOffspring, hexes2[0]);
+			
+			//big creature
+			hexes2 = GameUtils.Shuffle<HexCoord>(HexUtils.GetCircle(new HexCoord(_centerCoord.q +5, _centerCoord.r + 5), 3));
+			hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null);
+			hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null ||  coord == _map.StartCoord || MapUtils.CoordData(coord).BiomeType.Impassable);
+			foreach (var h in hexes2)
+			{
+				if (Creatures_Obj.GigglerAdult.Biomes.Contains(MapUtils.CoordData(h).BiomeType))
+				{
+					MapLogic.CreateCreatureParty(Creatures_Obj.GigglerAdult, h);
+					break;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace LogicEngine {
+  /// <summary>
+  /// UDP client connected to one server, bound to a local port from 30000 upward.
+  /// </summary>
+  public class UDPClient {
+    public DOnUdpClientSend OnSend;
+
+    private readonly       UdpClient    cl         = null;
+
+    public DOnUdpClientRead OnRead;            // событие на входящие команды
+    protected IPEndPoint serverAddr;
+
+    public UDPClient(string address, int port) {
+      serverAddr = new IPEndPoint(IPAddress.Parse(address), port);
+      IPEndPoint[] ar = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners();
+      int          start  = 30000;
+      bool         found  = false;
+      // Takes the first port from 30000 with no active UDP listener; the snapshot is taken once,
+      // so another process can still claim the port before binding.
+      while (!found && start < 65535) {
+        bool answ = false;
+        foreach (IPEndPoint endPoint in ar) {
+          if (endPoint.Port == start) {
+            start++;
+            answ = true;
+            break;
+          }
+        }
+
+        if (!answ) found = true;
+      }
+
+      cl = new UdpClient(start);
+      cl.Connect(serverAddr);
+      initRead();
+    }
+
+    public void Close() {
+      cl.Close();
+    }
+
+    private void initRead() {
+      cl.BeginReceive(onRead, null);
+    }
+
+    private void onRead(IAsyncResult e) {
+      try {
+        IPEndPoint    endPoint = null;
+        byte[] ar       = cl.EndReceive(e, ref endPoint);
+        if (OnRead != null) OnRead(ar);
+      } finally {
+        // A receive is always reissued after handling, even if EndReceive or OnRead throws.
+        initRead();
+      }
+    }
+
+
+    public void Send(byte[] data) {
+      cl.BeginSend(data, data.Length, onSend, null);
+    }
+
+    private void onSend(IAsyncResult e) {
+      var size = cl.EndSend(e);
+      if (OnSend != null) OnSend(size);
+    }
+  }
+}

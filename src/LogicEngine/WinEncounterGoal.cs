@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using VALSAFEN;
+
+namespace LogicEngine
+{
+    public partial class WinEncounterGoal : IHasCoord
+    {
+        /// <summary>
+        /// Parties on the map that contain at least one creature whose encounter entity equals
+        /// Entity; Coordinate reports the first of them.
+        /// </summary>
+        List<Party> _creatures = new List<Party>();
+
+        public WinEncounterGoal(GoalType goalType)
+            : base(goalType)
+        {
+            // Only the first goal asset picks the target. A creature type resolves to its
+            // encounter entity, an entity type is used directly, and a family sets Family instead;
+            // any other asset type leaves both null, so no defeat will ever be counted.
+            if (goalType.GoalAssets.Count > 0)
+            {
+                var assetsFirst = goalType.GoalAssets[0];
+                if (assetsFirst != null)
+                {
+                    switch (assetsFirst)
+                    {
+                        case CreatureType creatureType:
+                            Entity = creatureType.EncounterEntity;
+                            break;
+                        case EncounterEntityType entityType:
+                            Entity = entityType;
+                            break;
+                        case CreatureFamily creatureFamily:
+                            Family = creatureFamily;
+                            break;
+                    }
+                }
+            }
+
+            // An optional second asset restricts kills to one manner of death. A non-DeathType
+            // second asset yields null through the cast, which means any death counts.
+            if (goalType.GoalAssets.Count > 1)
+            {
+                DeathType = goalType.GoalAssets[1] as DeathType;
+            }
+
+            // Event handlers are attached on construction, so every instance built this way must
+            // later be unsubscribed or it keeps counting and stays referenced by the static
+            // events.
+            Subscribe();
+        }
+
+        public override void Subscribe()
+        {
+            Cards.EncounterDeathCommand.OnEntityDeath += EntityKilled;
+            Cards.RetreatFromEncounterCommand.OnEntityRetreat += EntityRetreated;
+            // Parties are matched by Entity only. A family-based goal has a null Entity, so only
+            // members whose encounter entity is also null would match.
+            foreach (var party in SM.Game.Map.AIParties)
+            {
+                foreach (var member in party.Members)
+                {
+                    if (member is Creature creature && creature.Type.EncounterEntity == Entity)
+                    {
+                        _creatures.Add(party);
+                        party.Destroyed += PartyDestroyed;
+                        // One matching member is enough; the break keeps a party from being added
+                        // and hooked more than once.
+                        break;
+                    }
+                }
+            }
+        }
+
+        public override void Unsubscribe()
+        {
+            Cards.EncounterDeathCommand.OnEntityDeath -= EntityKilled;
+            Cards.RetreatFromEncounterCommand.OnEntityRetreat -= EntityRetreated;
+            // The loop runs backwards because PartyDestroyed removes the party from _creatures
+            // while it is being walked.
+            for (int i = _creatures.Count - 1; i >= 0; i--)
+            {
+                Party party = _creatures[i];
+                PartyDestroyed(party);
+            }
+        }
+
+        /// <summary>
+        /// Detaches from the party and forgets it. Unsubscribe also calls this for parties that
+        /// still exist.
+        /// </summary>
+        void PartyDestroyed(Party party)
+        {
+            party.Destroyed -= PartyDestroyed;
+            _creatures.Remove(party);
+        }
+
+        void EntityRetreated(EncounterEntityType obj)
+        {
+            // A retreat carries no death type, so it is passed as null. When DeathType is set, a
+            // retreat never counts.
+            EntityDefeated(obj, null);
+        }
+
+        /// <summary>
+        /// A kill is matched on the killed entity's type, not on the instance.
+        /// </summary>
+        void EntityKilled(BaseEntity obj, DeathType death)
+        {
+            EntityDefeated(obj.Type, death);
+        }
+
+        void EntityDefeated(EncounterEntityType obj, DeathType death)
+        {
+            // With a required death type, any other manner of death, including null from a
+            // retreat, is ignored.
+            if (DeathType != null && DeathType != death)
+            {
+                return;
+            }
+
+            // Entity takes precedence over Family. A family is only checked when no single entity
+            // is set.
+            if (Entity != null)
+            {
+                if (obj == Entity)
+                {
+                    CurrentValue++;
+                }
+            }
+            else if (Family != null)
+            {
+                // Every family member whose encounter entity matches adds one. If two members
+                // share an entity, one defeat adds two.
+                foreach (var type in Family.Creatures)
+                {
+                    if (obj == type.EncounterEntity)
+                    {
+                        CurrentValue++;
+                    }
+                }
+            }
+
+            // The check runs after every defeat, even one that did not match, so a goal already at
+            // its target is set ready again.
+            if (CheckCanComplete())
+            {
+                State = eGoalState.ReadyToComplete;
+            }
+        }
+
+        public override bool CheckCanComplete()
+        {
+            // The target is reached or passed: with Type.Value 5, a CurrentValue of 5 or 6 both
+            // complete. A target of zero or less is met before any defeat.
+            CanComplete = CurrentValue >= Type.Value;
+            return CanComplete;
+        }
+
+        #region IHasCoord
+
+        public HexCoord Coordinate
+        {
+            get
+            {
+                // Points at the first tracked party. Once all are destroyed or unsubscribed, the
+                // origin is used.
+                if (!_creatures.IsNullOrEmpty()) return _creatures[0].Coord;
+                return HexCoord.origin;
+            }
+            // The position always comes from the tracked parties, so assignments are ignored.
+            set { }
+        }
+
+        #endregion
+
+        public override string EditorObjectName { get; set; }
+
+        public override long Static_ObjectID => WinEncounterGoal_ObjectID;
+    }
+}

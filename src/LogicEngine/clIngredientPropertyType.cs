@@ -1,0 +1,18 @@
+using DataWorkerEngine;
+
+namespace LogicEngine
+{
+	/// <summary>
+	/// Declares no members; constructing one sets no state.
+	/// </summary>
+	public class clIngredientPropertyType
+	{
+		public clIngredientPropertyType()
+		{
+
+		}
+
+
+	}
+
+}

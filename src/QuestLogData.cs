@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Has no behaviour; Start and Update are both empty.
+/// </summary>
+public class QuestLogData : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class RenderToTextureController : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TutorialPage
+{
+    public string PageID;
+    public long NameID;
+}

@@ -1,0 +1,6 @@
+using LogicEngine;
+using VALSAFEN.UI;
+
+public class UIAbilityGroup : UIBaseGroupView<Ability>
+{
+}

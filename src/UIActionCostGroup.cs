@@ -1,0 +1,9 @@
+using VALSAFEN;
+using UnityEngine;
+
+/// <summary>
+/// Group view that builds one item view per ActionCost.
+/// </summary>
+public class UIActionCostGroup : UIBaseGroupView<ActionCost>
+{
+}

@@ -1,0 +1,10 @@
+using LogicEngine;
+using VALSAFEN;
+using UnityEngine;
+
+/// <summary>
+/// Group view that builds one item view per asset.
+/// </summary>
+public class UIAssetGroup : UIBaseGroupView<Asset>
+{
+}

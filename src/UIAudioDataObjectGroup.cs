@@ -1,0 +1,9 @@
+using VALSAFEN;
+using UnityEngine;
+
+/// <summary>
+/// Group view that builds one item view per playing sound.
+/// </summary>
+public class UIAudioDataObjectGroup : UIBaseGroupView<AudioDataObject>
+{
+}

@@ -1,0 +1,8 @@
+using LogicEngine;
+using VALSAFEN.UI;
+
+/// <summary>
+/// Group view for card types.
+/// </summary>
+public class UICardTypeGroup : UIBaseGroupView<CardType> {
+}

@@ -1,0 +1,9 @@
+using LogicEngine;
+using VALSAFEN.UI;
+
+/// <summary>
+/// Group view holding CreatureFamily data views.
+/// </summary>
+public class UICreatureFamilyGroup : UIBaseGroupView<CreatureFamily>
+{
+}

@@ -1,0 +1,8 @@
+using VALSAFEN.UI;
+
+/// <summary>
+/// Group view holding DiscoveryCard data views.
+/// </summary>
+public class UIDiscoveryCardGroup : UIBaseGroupView<DiscoveryCard>
+{
+}

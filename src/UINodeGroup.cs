@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+
+    /// <summary>
+    /// Serializable so Unity can store it as a field; it has no members.
+    /// </summary>
+    [Serializable]
+    internal class UINodeGroup
+    {
+    }

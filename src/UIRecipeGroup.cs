@@ -1,0 +1,9 @@
+using LogicEngine;
+using VALSAFEN.UI;
+
+/// <summary>
+/// Group of recipe views.
+/// </summary>
+public class UIRecipeGroup : UIBaseGroupView<Recipe>
+{
+}

@@ -1,0 +1,32 @@
+using Cards;
+using LogicEngine;
+using LogicEngine.Tutorial;
+using VALSAFEN;
+using VALSAFEN.Album;
+using VALSAFEN.Audio;
+using VALSAFEN.Map;
+using VALSAFEN.Sources;
+using VALSAFEN.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the added token and the token that removes it. No delay is registered, unlike the VFX
+/// view.
+/// </summary>
+public class UIRemovedByTokenCommandView : UIBaseDataView<Cards.RemovedByTokenCommand>
+{
+    public UIConditionTokenTypeView AddTokenTypeView;
+    public UIConditionTokenTypeView RemoveByTokenTypeView;
+
+    public override void InitData()
+    {
+        base.InitData();
+
+        AddTokenTypeView?.SetData(this.Data.TokenType);
+        
+        RemoveByTokenTypeView?.SetData(this.Data.RemovedByToken);
+    }
+    
+}

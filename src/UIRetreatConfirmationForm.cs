@@ -1,0 +1,8 @@
+using VALSAFEN.UI;
+
+/// <summary>
+/// Confirmation dialog for retreating.
+/// </summary>
+public class UIRetreatConfirmationForm : UIModalDialogForm
+{
+}

@@ -1,0 +1,24 @@
+using LogicEngine;
+using VALSAFEN.GD;
+using VALSAFEN.UI;
+using UnityEngine;
+
+public class UIUpcomingChapterForm : UIForm
+{
+    #region Fields
+
+    public UICampaignMapView CampaignMapView;
+    
+    private CampaignMap _campaignMap;
+
+    #endregion
+
+    /// <summary>
+    /// Keeps the map and passes it to the view when one is assigned.
+    /// </summary>
+    public void Show(CampaignMap campaignMap)
+    {
+        _campaignMap = campaignMap;
+        CampaignMapView?.SetData(_campaignMap, true);
+    }
+}

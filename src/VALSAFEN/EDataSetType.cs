@@ -1,0 +1,106 @@
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Data set type enum.
+    /// </summary>
+    public enum EDataSetType
+    {
+        /// <summary>
+        /// NONE is 0, the value an unassigned field of this type holds.
+        /// </summary>
+        NONE,
+        /// <summary>
+        /// Values are implicit and follow declaration order. Unity serializes enums as their
+        /// integer value, so inserting or reordering members shifts every later value in saved
+        /// data. Add new members at the end.
+        /// </summary>
+        CHARACTER_GENDER,
+        CHARACTER_SKILLS,
+        CHARACTER_SECONDARY_SKILLS,
+        CHARACTER_STATS,
+        MAP_LOCATION_TYPES,
+        ITEMS,
+        ITEMS_CONSUME,
+        ITEMS_USE,
+        ITEMS_MAP,
+        MAP_BIOMES,
+        CHARACTER_CONDITIONS,
+        CHARACTER_CONDITION_GROUPS,
+        QUEST_CAUTION_RULES,
+        QUEST_PATH_RULES,
+        QUEST_SUCCESS_PREDICT,
+        QUEST_DANGER_PREDICT,
+        QUEST_LOG_EVENT_TYPES,
+        QUEST_LOG_BLOCK_TYPES,
+        QUEST_TYPES,
+        KNOWLEDGE,
+        CHARACTER_PERKS,
+        CHARACTER_ORIGINS,
+        CHARACTER_SYMPTOMS,
+        DIPLOMACY_REPUTATION,
+        CHARACTER_CRAFTS,
+        CHARACTER_PORTRAITS,
+        CREATURE_TYPES,
+        ITEM_GROUPS,
+        INGREDIENT_PROPERTIES,
+        RARITY_LEVELS,
+        TASK_TYPES,
+        ROOM_TYPES,
+        ABILITY_TYPES,
+        ITEMS_ALCHEMY_MIXTURES,
+        ACTIVITY_TYPES,
+        QUEST_EVENT_TYPES,
+        ITEMS_EQUIPMENT,
+        CHARACTER_CONDITIONS_SYMPTOMS,
+        CHARACTER_CONDITIONS_DISEASES,
+        CHARACTER_CONDITIONS_WOUNDS,
+        CHARACTER_CONDITIONS_POISONS,
+        LOG_ICONS,
+        SPELLS,
+        CHARACTER_CONDITIONS_KNOWLEDGE,
+        GAME_END,
+        MAP_EVENT_TYPES,
+        MAP_DANGERS,
+        MAP_EVENT_TRIGGER_TYPES,
+        SKILL_CHECK_TYPES,
+        MAP_EVENT_TARGET_TYPES,
+        BOOKS,
+        CHARACTER_INJURIES,
+        GOAL_STATES,
+        SLOT_TYPE,
+        SKILL_CHECK_EVENTS,
+        ENCOUNTER_ENEMIES,
+        ELEMENTS,
+        TOKEN_TYPES,
+        ENCOUNTER_ENTITY,
+        ENVIROMENTAL_EFFECT,
+        ENCOUNTER_DEATH_TYPE,
+        HEX_EFFECT,
+        SEASONS,
+        REALM,
+        QUEST_STAGES,
+        QUEST_ORIGINATORS,
+        CREATURE_FAMILIES,
+        PROGRESSION_GROUPS,
+        ENVIROMENTAL_CONDITIONS,
+        MOOD,
+        DRIVING_FORCE,
+        INTEREST_POINT,
+        CHAPTER_MAP,
+        CAMPAIGN_LORE_OBJECT,
+        ADVENTURES,
+        ESSENCE,
+        ROOMS,
+        SPIRE_CONVERSATIONS,
+        ENCOUNTER_LOCATION_TYPES,
+        MAP_MODIFIERS,
+        STORIES,
+        MUSIC,
+        SPELLCLASSES,
+        STORY_CHOICES,
+        /// <summary>
+        /// New categories go after this entry so existing numbers stay the same.
+        /// </summary>
+        TOKEN_RULE_TYPES,
+    }
+}

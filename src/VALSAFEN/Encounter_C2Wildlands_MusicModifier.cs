@@ -1,0 +1,38 @@
+using GM;
+using LogicEngine;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Plays the wildlands encounter track only when the party's coordinate music is C2Global.
+    /// </summary>
+    public class Encounter_C2Wildlands_MusicModifier : MusicModifier
+    {
+        private const string musicEncounter = "Music_Encounter_Wildlands";
+
+        public override void Load()
+        {
+            base.Load();
+            
+            if (IsValid())
+                Play();
+        }
+        
+        /// <summary>
+        /// Checked once in Load, so the region at load time decides whether this track starts.
+        /// </summary>
+        private bool IsValid()
+        {
+            return MapUtils.CoordData(SM.Game.PlayerParty.Coord).Music == GameData.Music_Obj.C2Global.ID;
+        }
+        
+        public void Play()
+        {
+            // ResumeBGM runs before PlayBGM so playback is not left paused when the track is
+            // switched.
+            AudioManager.ResumeBGM();
+            AudioManager.PlayBGM(musicEncounter);
+        }
+
+    }
+}

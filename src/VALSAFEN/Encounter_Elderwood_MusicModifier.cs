@@ -1,0 +1,38 @@
+using GM;
+using LogicEngine;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Plays the Elderwood encounter track only when the party's coordinate music is C3Elderwood.
+    /// </summary>
+    public class Encounter_Elderwood_MusicModifier : MusicModifier
+    {
+        private const string musicEncounter = "Music_Encounter_Elderwood";
+
+        public override void Load()
+        {
+            base.Load();
+            
+            if (IsValid())
+                Play();
+        }
+        
+        /// <summary>
+        /// Checked once in Load, so the region at load time decides whether this track starts.
+        /// </summary>
+        private bool IsValid()
+        {
+            return MapUtils.CoordData(SM.Game.PlayerParty.Coord).Music == GameData.Music_Obj.C3Elderwood.ID;
+        }
+        
+        public void Play()
+        {
+            // ResumeBGM runs before PlayBGM so playback is not left paused when the track is
+            // switched.
+            AudioManager.ResumeBGM();
+            AudioManager.PlayBGM(musicEncounter);
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+using GM;
+using LogicEngine;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Plays the swamp encounter track only while the party stands on a coordinate whose music is
+    /// C4Swamp.
+    /// </summary>
+    public class Encounter_Swamp_MusicModifier : MusicModifier
+    {
+        private const string musicEncounter = "Music_Encounter_Swamp";
+
+        public override void Load()
+        {
+            base.Load();
+            
+            if (IsValid())
+                Play();
+        }
+        
+        /// <summary>
+        /// Checked once in Load, so the region at load time decides whether this track starts.
+        /// </summary>
+        private bool IsValid()
+        {
+            return MapUtils.CoordData(SM.Game.PlayerParty.Coord).Music == GameData.Music_Obj.C4Swamp.ID;
+        }
+        
+        public void Play()
+        {
+            // ResumeBGM runs before PlayBGM so playback is not left paused when the track is
+            // switched.
+            AudioManager.ResumeBGM();
+            AudioManager.PlayBGM(musicEncounter);
+        }
+
+    }
+}

@@ -1,0 +1,34 @@
+using GM;
+using LogicEngine;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Plays the escape encounter track by map identity rather than by coordinate music.
+    /// </summary>
+    public class Encounter_Tutorial_MusicModifier : MusicModifier
+    {
+        private const string musicEncounter = "Music_Encounter_Escape";
+
+        public override void Load()
+        {
+            base.Load();
+            
+            if (IsValid())
+                Play();
+        }
+        
+        private bool IsValid()
+        {
+            // Only the map whose ID is exactly 999 qualifies.
+            return SM.Game.Map.ID == 999;
+        }
+        
+        public void Play()
+        {
+            AudioManager.ResumeBGM();
+            AudioManager.PlayBGM(musicEncounter);
+        }
+
+    }
+}

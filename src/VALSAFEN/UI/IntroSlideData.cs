@@ -1,0 +1,22 @@
+using System;
+
+using LogicEngine;
+
+using UnityEngine;
+
+namespace VALSAFEN.UI {
+	/// <summary>
+	/// One intro slide: an image plus tag IDs for its title and description.
+	/// </summary>
+	[Serializable]
+	public class IntroSlideData : LogicEngine.Data
+	{
+		public Sprite	Image			;
+		public long		TitleTagID		;
+		public long		DescriptionTagID;
+	}
+
+	public class IntroSlideDataSet : DataSet<IntroSlideData>
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using LogicEngine;
+using VALSAFEN.DataEditor;
+using UnityEngine;
+
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Campaign view with no setup of its own; only the base InitData runs.
+    /// </summary>
+    public class UICampaignView : UIBaseDataView<Campaign>
+    {
+        public override void InitData()
+        {
+            base.InitData();
+        }
+    }
+}

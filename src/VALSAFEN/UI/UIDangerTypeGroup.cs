@@ -1,0 +1,11 @@
+using LogicEngine;
+
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Group view that lists DangerType entries.
+    /// </summary>
+    public class UIDangerTypeGroup : UIBaseGroupView<DangerType>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using LogicEngine;
+
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Group view that lists item groups.
+    /// </summary>
+    public class UIItemGroupGroup : UIBaseGroupView<clItemGroup>
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace VALSAFEN.UI {
+    public class UIItemSlotGroup : UIBaseGroupView<UIItemSlot> {
+    }
+}

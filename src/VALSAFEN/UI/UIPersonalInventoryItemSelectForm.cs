@@ -1,0 +1,11 @@
+using LogicEngine;
+
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Inventory select form with no changes to the base form's behaviour.
+    /// </summary>
+    public class UIPersonalInventoryItemSelectForm : UIInventoryItemSelectForm
+    {
+    }
+}

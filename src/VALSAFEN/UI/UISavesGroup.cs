@@ -1,0 +1,9 @@
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Group of save-slot views with no added behaviour.
+    /// </summary>
+    public class UISavesGroup : UIBaseGroupView<SaveData>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALSAFEN.UI
+{
+    /// <summary>
+    /// Form with no members beyond those of UIForm.
+    /// </summary>
+    public class UIUseItemForm : UIForm
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using Cards;
+using LogicEngine;
+using MapData;
+using VALSAFEN.UI;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Shows a goal of reaching any location of a type, with progress as current over target.
+    /// </summary>
+    public class UIAnyLocationGoalView : UIBaseDataView<AnyLocationGoal>
+    {
+        [FormerlySerializedAs("TextView")] 
+        public UITextView Name;
+        public UITextView Description;
+        public UITextView Progress;
+        
+        public UIGoalStateView GoalStateView;
+        
+        [AutoReference]
+        public UILocationTypeView LocationTypeView;
+
+        public UIBaseElement CanComplete;
+
+        public override void InitData()
+        {
+            base.InitData();
+            CanComplete?.SetVisible(this.Data.CheckCanComplete(), false);
+            GoalStateView?.SetData(this.Data.State);
+
+            // For example CurrentValue 1 and target Value 3 display as 1/3.
+            Progress?.SetValue($"{this.Data.CurrentValue}/{this.Data.Type.Value}");
+            Name?.SetID(this.Data.Type.Name_TagID);
+            Description?.SetID(this.Data.Type.Description_TagID);
+            
+            LocationTypeView?.Show();
+            LocationTypeView?.SetData(Data.LocationType);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Cards;
+using LogicEngine;
+using MapData;
+using VALSAFEN.UI;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace VALSAFEN
+{
+    /// <summary>
+    /// Shows an item goal with its progress and item icon.
+    /// </summary>
+    public class UIItemGoalView : UIBaseDataView<ItemGoal>
+    {
+        [FormerlySerializedAs("TextView")] 
+        public UITextView Name;
+        public UITextView Description;
+        public UITextView Progress;
+        
+        public UIGoalStateView GoalStateView;
+        
+        public UIItemTypeView ItemTypeView;
+
+        public UIBaseElement CanComplete;
+
+        public override void InitData()
+        {
+            base.InitData();
+            CanComplete?.SetVisible(this.Data.CheckCanComplete(), false);
+            GoalStateView?.SetData(this.Data.State);
+            Progress?.SetValue($"{this.Data.CurrentValue}/{this.Data.Type.Value}");
+            Name?.SetID(this.Data.Type.Name_TagID);
+            Description?.SetID(Data.Type.Description_TagID);
+            
+            ItemTypeView?.Show();
+            ItemTypeView?.SetData(Data.Item);
+        }  
+    }
+}
