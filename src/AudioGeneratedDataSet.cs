@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 
 #if UNITY_EDITOR

@@ -1,5 +1,6 @@
 using Cards;
 using UnityEngine;
+using VALSAFEN;
 
 public class CB_CurrentRound : MonoBehaviour
 {

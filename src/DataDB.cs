@@ -1,5 +1,4 @@
 using LogicEngine;
-using LogicEngine.Network;
 using System;
 using System.Collections.Generic;
 using System.IO;

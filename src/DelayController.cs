@@ -19,7 +19,7 @@ public class DelayController : MonoBehaviour
 	/// <summary>
 	/// Delays added without a command share this single key.
 	/// </summary>
-	private LogicEngine.ICommand _emptyCommand = new SimpleActionCommand();
+	private LogicEngine.ICommand _emptyCommand = new SimpleActionCommand(null);
 	/// <summary>
 	/// A command key stays only while it has holders; the list rejects duplicate holders.
 	/// </summary>

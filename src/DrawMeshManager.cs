@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.Map;
 using ValsaFen.Map.Hexagons;
 using UnityEngine;
@@ -84,7 +83,7 @@ public class DrawMeshManager : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        MapObjectsManager.DrawMeshManager = this;
+        GM.MapObjectsManager.DrawMeshManager = this;
         DrawMeshDatas = DrawMeshDatas
             .OrderByDescending(data => data.Position.y)
             .ToList();

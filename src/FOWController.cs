@@ -1,5 +1,5 @@
 using FoW;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using UnityEngine;
 
 

@@ -1,5 +1,6 @@
 using LogicEngine;
 using UnityEngine;
+using VALSAFEN;
 
 /// <summary>
 /// Plays the music assigned to the player party's hex on load, then again on every player arrival.

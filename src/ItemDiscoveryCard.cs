@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LogicEngine;
-using VALSAFEN.Card;
+using VALSAFEN;
 
 [System.Serializable]
 public class ItemDiscoveryCard : DiscoveryCard

@@ -4,6 +4,7 @@ using LogicEngine;
 using NHyphenator;
 using NHyphenator.Loaders;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Loads tag text for the current language and keeps a hyphenator only for Russian and English.

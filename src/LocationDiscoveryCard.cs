@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LogicEngine;
-using VALSAFEN.Card;
+using VALSAFEN;
 using UnityEngine.Sprites;
 
 [System.Serializable]

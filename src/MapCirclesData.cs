@@ -5,6 +5,7 @@ using LogicEngine;
 using VALSAFEN;
 using VALSAFEN.Map;
 using Sirenix.OdinInspector;
+using Sirenix.Serialization;
 using UnityEngine;
 
 public class MapCirclesData : SerializedScriptableObject

@@ -50,9 +50,9 @@ public class MapTooltipController : MonoBehaviour
     private void OnEnterCoord(HexCoord coord)
     {
         var CoordData = coord.CoordData();
-        // No tooltip for coordinates with no data or with UNKNOWN visibility.
+        // No tooltip for coordinates with no data or with Hidden visibility.
         if (CoordData == null) return;
-        if (CoordData.Visibility == clMapElement.EVisibility.UNKNOWN) return;
+        if (CoordData.Visibility == eVisibility.Hidden) return;
         // Shows the tooltip only when there is a location with a nonzero name tag, or else a party
         // on the hex.
         if (CoordData.Location is null || CoordData.Location.Type.Name_TagID == 0)

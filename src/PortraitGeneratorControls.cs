@@ -4,7 +4,6 @@ using System.Linq;
 using LogicEngine;
 using Sirenix.OdinInspector;
 using VALSAFEN;
-using VALSAFEN.Extensions;
 using VALSAFEN.Portraits;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LogicEngine;
-using LogicEngine.GameData;
+using static LogicEngine.GameData;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;

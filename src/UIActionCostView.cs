@@ -1,7 +1,7 @@
 using LogicEngine;
-using LogicEngine.GameData;
 using VALSAFEN;
 using UnityEngine;
+using VALSAFEN.UI;
 
 /// <summary>
 /// Shows one action cost; a cost of zero shows "---" and switches to the no-cost highlight.

@@ -1,8 +1,6 @@
 using LogicEngine;
-using LogicEngine.GameData;
 using VALSAFEN;
 using VALSAFEN.UI;
-using VALSAFEN.UI.Navigation;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using Cards;
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.GameData;
-using Multiplayer;
+using static LogicEngine.GameData;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;

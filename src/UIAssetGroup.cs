@@ -1,5 +1,6 @@
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.UI;
 using UnityEngine;
 
 /// <summary>

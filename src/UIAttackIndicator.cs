@@ -4,8 +4,6 @@ using System.Linq;
 using Cards;
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.AI;
-using Multiplayer;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UniRx;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.AI;
-using Multiplayer;
 using VALSAFEN;
-using VALSAFEN.Tutorial.View;
 using VALSAFEN.UI;
 using UnityEngine;
 

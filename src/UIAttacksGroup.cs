@@ -1,5 +1,5 @@
-using LogicEngine.AI;
 using VALSAFEN;
+using VALSAFEN.UI;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using VALSAFEN;
+using VALSAFEN.UI;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using LogicEngine;
-using LogicEngine.GameData;
+using static LogicEngine.GameData;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;

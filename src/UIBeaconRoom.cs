@@ -2,8 +2,6 @@ using System.Linq;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
-using VALSAFEN.ST;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.Events;

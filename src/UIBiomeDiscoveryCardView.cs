@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 

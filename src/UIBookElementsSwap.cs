@@ -3,6 +3,7 @@ using VALSAFEN.UI;
 using UniRx;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
+using VALSAFEN;
 
 /// <summary>
 /// Panel that swaps one element of a character's spell deck for another offered by an item.

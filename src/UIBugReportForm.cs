@@ -1,4 +1,4 @@
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using Wispfire.BugReporting;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 
 /// <summary>

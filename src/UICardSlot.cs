@@ -4,6 +4,7 @@ using LogicEngine;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using VALSAFEN;
 
 public class UICardSlot : UIBaseSlot<PlayableCard>
 {

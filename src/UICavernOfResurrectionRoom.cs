@@ -1,6 +1,5 @@
 using LogicEngine;
 using VALSAFEN.UI;
-using VALSAFEN.UI.Controls.Paginator;
 using UnityEngine;
 
 /// <summary>

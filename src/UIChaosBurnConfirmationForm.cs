@@ -3,7 +3,6 @@ using TMPro;
 using VALSAFEN.UI;
 using UnityEngine.UI;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.Portraits;
 using LogicEngine;
 

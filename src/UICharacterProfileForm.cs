@@ -2,16 +2,13 @@ using System.Linq;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
-using VALSAFEN.Services;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
-using VALSAFEN.UI.Inventory;
 using UniRx;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
-using Tooltip = VALSAFEN.UI.Tooltip;
 
 /// <summary>
 /// Character profile: equipment and clothing slots, inventory drag, click and double-click use,
@@ -46,7 +43,7 @@ public class UICharacterProfileForm : UIForm
 	private void Start()
 	{
 		GameLogic.OnCommandExecute += OnCommandExecute;
-		DragNDropManager.OnDropComplete += OnDropAction;
+		GM.DragNDropManager.OnDropComplete += OnDropAction;
 		NextCharacterButton?.onClick.AddListener(OnNextCharacter);
 		PrevCharacterButton?.onClick.AddListener(OnPrevCharacter);
 		if (SpellClassesView)
@@ -278,7 +275,7 @@ public class UICharacterProfileForm : UIForm
 		}
 		InventoryView?.SetData<Inventory>(null);
 		InventoryView?.Hide();
-		DragNDropManager.OnDropComplete -= OnDropAction;
+		GM.DragNDropManager.OnDropComplete -= OnDropAction;
 		GameLogic.OnCommandExecute -= OnCommandExecute;
 	}
 

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using LogicEngine;
-using VALSAFEN.Trinkets;
 using VALSAFEN.UI;
-using VALSAFEN.UI.Controls.Paginator;
 using TMPro;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LogicEngine;
-using LogicEngine.CMD;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;

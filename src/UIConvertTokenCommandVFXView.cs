@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Cards;
 using DG.Tweening;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI.Extensions;

@@ -3,7 +3,6 @@ using Sirenix.OdinInspector;
 using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;
-using VALSAFEN.GM;
 
 /// <summary>
 /// Codex card for one creature type. It fills every sub-group from the card, links each shown item

@@ -1,6 +1,5 @@
 using VALSAFEN;
 using VALSAFEN.UI;
-using VALSAFEN.GM;
 using LogicEngine;
 using UnityEngine;
 
@@ -36,7 +35,7 @@ public class UICreatureFamilyDiscoveryCardView : UIBaseDataView<CreatureFamilyDi
             foreach (var item in CreatureGroup?.ViewsList)
             {
                 var discoveryEntryView = item.GetComponent<UIDiscoveryEntryView>();
-                var card = DiscoveryManager.GetDiscoveryCard(item.Data.ID);
+                var card = GM.DiscoveryManager.GetDiscoveryCard(item.Data.ID);
                 //if cards are stripped, assume not discovered
                 card ??= new CreatureDiscoveryCard(item.Data) { Discovered = false };
 

@@ -1,5 +1,5 @@
 using VALSAFEN;
-using VALSAFEN.GM;
+using VALSAFEN.UI;
 
 /// <summary>
 /// Credits form with no behaviour beyond the UIForm base.

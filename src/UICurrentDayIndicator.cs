@@ -1,6 +1,5 @@
 using VALSAFEN.UI;
 using UnityEngine;
-using VALSAFEN.GM;
 using LogicEngine;
 
 public class UICurrentDayIndicator : MonoBehaviour

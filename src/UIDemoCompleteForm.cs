@@ -1,5 +1,4 @@
 using VALSAFEN.UI;
-using VALSAFEN.GM;
 
 public class UIDemoCompleteForm : UIForm
 {

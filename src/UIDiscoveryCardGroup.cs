@@ -1,4 +1,5 @@
 using VALSAFEN.UI;
+using VALSAFEN;
 
 /// <summary>
 /// Group view holding DiscoveryCard data views.

@@ -1,5 +1,5 @@
 using VALSAFEN.UI;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using UnityEngine;
 
 /// <summary>

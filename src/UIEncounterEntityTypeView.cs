@@ -3,6 +3,7 @@ using LogicEngine;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using VALSAFEN;
 
 /// <summary>
 /// Describes an encounter entity type: name, image, effects with their tokens, immunities and

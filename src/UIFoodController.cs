@@ -1,7 +1,6 @@
 using System.Linq;
 using LogicEngine;
-using LogicEngine.GameData.Items;
-using VALSAFEN.GM;
+using VALSAFEN;
 using VALSAFEN.UI;
 
 /// <summary>
@@ -20,7 +19,7 @@ public class UIFoodController : UIBaseElement
     {
         base.Init();
         GameLogic.OnCommandExecute += OnCommandExecute;
-        DragNDropManager.OnDropComplete += OnDropComplete;
+        GM.DragNDropManager.OnDropComplete += OnDropComplete;
     }
     
     void OnDropComplete(object obj, UIDropContainer container)

@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
-using LogicEngine.GameData.Items;
 using VALSAFEN;
 using UniRx;
 using UnityEngine;
@@ -19,7 +18,7 @@ public class UIFoodCauldronForm : UIForm
 	{
 		base.Awake();
 		DoubleClickSetup();
-		DragNDropManager.OnDropComplete += OnDropAction;
+		GM.DragNDropManager.OnDropComplete += OnDropAction;
 	}
 
 	void DoubleClickSetup()
@@ -46,7 +45,7 @@ public class UIFoodCauldronForm : UIForm
 	public override void Destroy()
 	{
 		base.Destroy();
-		DragNDropManager.OnDropComplete -= OnDropAction;
+		GM.DragNDropManager.OnDropComplete -= OnDropAction;
 	}
 
 	public override void Show(RectTransform parent = null)

@@ -1,4 +1,3 @@
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using DeExtensions;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 

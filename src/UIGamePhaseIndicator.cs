@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using UnityEngine;
 
 public class UIGamePhaseIndicator : MonoBehaviour

@@ -1,6 +1,5 @@
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Linq;
 using LogicEngine;
-using VALSAFEN.GM;
 using UnityEngine;
 using UnityEngine.UI;
 

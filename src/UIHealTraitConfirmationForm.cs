@@ -1,5 +1,4 @@
 using LogicEngine;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using LogicEngine;
-using LogicEngine.GameData.Areas;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UniRx;

@@ -1,6 +1,5 @@
 using DeInspektor.Attributes;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

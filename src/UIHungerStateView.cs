@@ -2,7 +2,6 @@ using LogicEngine;
 using System.Collections.Generic;
 using UnityEngine;
 using VALSAFEN.UI;
-using DG.DeUIFW;
 
 using VALSAFEN;
 

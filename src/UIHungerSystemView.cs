@@ -5,7 +5,6 @@ using VALSAFEN.UI;
 using VALSAFEN;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.DeUIFW;
 
 
 /// <summary>

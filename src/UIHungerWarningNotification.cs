@@ -1,5 +1,5 @@
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 
 public class UIHungerWarningNotification : UIForm

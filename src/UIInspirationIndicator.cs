@@ -1,6 +1,6 @@
 using System;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using Cards;
 using DG.Tweening;

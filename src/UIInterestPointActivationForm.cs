@@ -1,7 +1,6 @@
 using System;
 using LogicEngine;
 using VALSAFEN.UI;
-using VALSAFEN.GM;
 using UnityEngine;
 
 public class UIInterestPointActivationForm : UIForm

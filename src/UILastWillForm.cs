@@ -2,7 +2,6 @@ using LogicEngine;
 using Sirenix.OdinInspector;
 using VALSAFEN;
 using VALSAFEN.UI;
-using VALSAFEN.UI.Stats;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CodeExport;
 using DG.Tweening;
 using LogicEngine;
 using Sirenix.OdinInspector;

@@ -4,7 +4,6 @@ using DG.Tweening;
 using LogicEngine;
 using VALSAFEN.UI;
 using UnityEngine;
-using VisualFX;
 
 /// <summary>
 /// Negation event with a visual effect; holds a delay keyed to the command while shown.

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 
@@ -23,7 +22,7 @@ using UnityEngine;
             if (addTraitCommand.Trait is InjuryTrait injuryTrait)
             {
                 base.Show();
-                AudioManager.PlaySFX("Injury_Gain");
+                GM.AudioManager.PlaySFX("Injury_Gain");
                 // Damage and acid sources swap in their own description text; any other source
                 // keeps whatever description the prefab holds.
                 if (addTraitCommand.Source is ConditionTokenType conditionTokenType)

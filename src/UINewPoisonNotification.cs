@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 
@@ -24,7 +23,7 @@ using UnityEngine;
             {
                 base.Show();
                 // Uses the same sound effect as the injury pop-up.
-                AudioManager.PlaySFX("Injury_Gain");
+                GM.AudioManager.PlaySFX("Injury_Gain");
                 CharacterView?.SetData(addTraitCommand.Character);
                 poisonTraitView?.SetData(poisonTrait);
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 
 /// <summary>
@@ -27,7 +26,7 @@ public class UINewQuestNotification : UIForm
         _quest = quest;
 
         base.Show();
-        AudioManager.PlaySFX("Quest_New_Available");
+        GM.AudioManager.PlaySFX("Quest_New_Available");
         // The item dequeued here is the quest just enqueued only when the queue was empty before
         // this call.
         QuestGoalView?.SetData(_questsQueue.Dequeue());

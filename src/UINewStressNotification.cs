@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 

@@ -1,11 +1,8 @@
 using Cards;
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.Effects;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
-using VALSAFEN.UI.NPC;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using LogicEngine;
 using VALSAFEN;
 using VALSAFEN.UI;
-using VALSAFEN.UI.NPC;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UniRx;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using LogicEngine;
 using VALSAFEN;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -32,7 +32,7 @@ using UnityEngine.UI;
 
         private void OnClick()
         {
-            PlayerPartyManager.SelectParty(_party);
+            GM.PlayerPartyManager.SelectParty(_party);
         }
 
         public void OnPointerEnter(PointerEventData eventData)

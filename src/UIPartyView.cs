@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VALSAFEN.Map;
 using LogicEngine;
-using LogicEngine.Abilities;
 using VALSAFEN;
 using VALSAFEN.UI;
 using TMPro;

@@ -1,4 +1,3 @@
-using LocalizationSystem.Core.LocalizationComponents.TextComponents;
 using LogicEngine;
 using VALSAFEN;
 using VALSAFEN.UI;

@@ -1,11 +1,7 @@
 using Cards;
 using LogicEngine;
-using LogicEngine.Tutorial;
 using VALSAFEN;
-using VALSAFEN.Album;
-using VALSAFEN.Audio;
 using VALSAFEN.Map;
-using VALSAFEN.Sources;
 using VALSAFEN.UI;
 using TMPro;
 using UnityEngine;

@@ -3,6 +3,7 @@ using DeInspektor.Attributes;
 using DG.Tweening;
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,5 @@
+using VALSAFEN.UI;
+
 /// <summary>
 /// Scriptorium-style spire room form with no behaviour beyond UISpireRoomForm.
 /// </summary>

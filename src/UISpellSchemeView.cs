@@ -7,6 +7,7 @@ using UnityEngine;
 using Cards;
 using System.Linq;
 using UnityEngine.EventSystems;
+using VALSAFEN;
 
 public class UISpellSchemeView : UIBaseDataView<SpellScheme>, IPointerEnterHandler, IPointerExitHandler
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using Cards;
 using DG.Tweening;
 using VALSAFEN;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 
@@ -44,7 +43,7 @@ public class UISpellTargetDataView : UIBaseDataView<SpellTargetData>
     {
         base.Show();
 
-        AudioManager.PlaySFX("Encounter_Attack_Details_Show");
+        GM.AudioManager.PlaySFX("Encounter_Attack_Details_Show");
     }
 
     public override void Destroy()

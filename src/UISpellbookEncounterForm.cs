@@ -1,7 +1,6 @@
 using Cards;
 using DeInspektor.Attributes;
 using LogicEngine;
-using NotificationSamples;
 using Sirenix.Utilities;
 using VALSAFEN.UI;
 using UnityEngine;

@@ -1,6 +1,5 @@
-using Arcade.UI_Backup;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,5 @@
-using Arcade;
-using Arcade.UI_Backup;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using System;
 using System.Collections.Generic;

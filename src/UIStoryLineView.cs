@@ -1,4 +1,3 @@
-using Arcade.UI_Backup;
 using LogicEngine;
 using VALSAFEN.UI;
 using TMPro;

@@ -1,5 +1,3 @@
-using Arcade;
-using Arcade.UI_Backup;
 using VALSAFEN.UI;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using VALSAFEN.GM;
-using VALSAFEN.LOGIC;
 using VALSAFEN.UI;
 using UnityEngine;
 

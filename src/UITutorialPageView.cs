@@ -1,4 +1,3 @@
-using VALSAFEN.LOGIC;
 using VALSAFEN.UI;
 
 public class UITutorialPageView : UIBaseDataView<TutorialPage>

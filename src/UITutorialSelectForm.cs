@@ -1,8 +1,4 @@
-using I2.Loc;
-using VALSAFEN.GD;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
-using VALSAFEN.Utils;
 using UnityEngine;
 
 /// <summary>

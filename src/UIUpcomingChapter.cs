@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using LogicEngine;
-using VALSAFEN.GD;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using LogicEngine;
-using VALSAFEN.GD;
 using VALSAFEN.UI;
 using UnityEngine;
 

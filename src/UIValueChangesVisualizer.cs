@@ -1,6 +1,5 @@
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
-using VALSAFEN.Utils;
 using UnityEngine;
 
 public class UIValueChangesVisualizer : UIBaseElement

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using VALSAFEN.UI;
-using VALSAFEN.Utils;
 using UnityEngine;
 
 public class UIVisualStateController : MonoBehaviour

@@ -1,4 +1,3 @@
-using VALSAFEN.UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

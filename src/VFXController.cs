@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Cards;
+using VALSAFEN;
 
 using TokenEssenceDictionary = System.Collections.Generic.Dictionary<object, Cards.AddTokenCommand>;
 public class VFXController : MonoBehaviour {

@@ -1,5 +1,4 @@
 using LogicEngine;
-using LogicEngine.Interfaces;
 using Sirenix.Utilities;
 using UnityEngine;
 

@@ -4,9 +4,9 @@ using System.Linq;
 using DG.DeExtensions;
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.GameData;
+using static LogicEngine.GameData;
 using VALSAFEN;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using VALSAFEN.UI;
 using Sirenix.OdinInspector;
 using Sirenix.Utilities;
@@ -87,7 +87,7 @@ namespace Cards
             _upcomingAttacks.ObserveRemove().Subscribe(OnRemoveUpcomingAttack);
             _upcomingAttacks.ObserveReset().Subscribe(OnResetUpcomingAttack);
 
-            DragNDropManager.OnDropComplete += OnDropComplete;
+            GM.DragNDropManager.OnDropComplete += OnDropComplete;
             UIManager.OnFormHide            += OnFormHide;
 
             Cards.CardBattleState.OnPhaseExecute         += OnPhaseExecute;
@@ -1056,7 +1056,7 @@ namespace Cards
                 } else
                 {
                     _selectedSpellSchemeView.Value = null;
-                    AudioManager.PlaySFX("Mechanic_DeSelectSpell");
+                    GM.AudioManager.PlaySFX("Mechanic_DeSelectSpell");
                 }
             }
         }
@@ -1108,7 +1108,7 @@ namespace Cards
                 view.PossibleIncomingAttackSpellTypeView?.SetData(_selectedSpellScheme.SpellType);
                 view.PossibleIncomingAttackSpellTypeView?.Show();
 
-                AudioManager.PlaySFX("Encounter_Target_Hover");
+                GM.AudioManager.PlaySFX("Encounter_Target_Hover");
             } else
             {
                 HighlightSpellTargets(view.Data, true);
@@ -1132,7 +1132,7 @@ namespace Cards
                 HideTargets();
                 ShowTargets(allowedTargets);
                 
-                AudioManager.PlaySFX("Encounter_Target_Hover");
+                GM.AudioManager.PlaySFX("Encounter_Target_Hover");
             }
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using Sirenix.Utilities;
 using UniRx;
 using UnityEngine;
@@ -102,7 +102,7 @@ namespace Cards
 
                 if (!Location.Inventory.Items.IsNullOrEmpty())
                 {
-                    SM.GameLogic.AddCommand(new AddItemsToInventoryCommand(battleState.Inventory, Location.Inventory.Items));
+                    SM.GameLogic.AddCommand(new AddItemsToInventoryCommand(battleState.Inventory, Location.Inventory.Items, Location));
                     // The location's items move into the battle inventory. The source list is
                     // replaced with a new empty list so the loot is not handed out a second time.
                     Location.Inventory.Items = new clList<clItem>();
@@ -128,7 +128,7 @@ namespace Cards
                 }
                 if (!Creatures.Inventory.Items.IsNullOrEmpty())
                 {
-                    SM.GameLogic.AddCommand(new AddItemsToInventoryCommand(battleState.Inventory, Creatures.Inventory.Items));
+                    SM.GameLogic.AddCommand(new AddItemsToInventoryCommand(battleState.Inventory, Creatures.Inventory.Items, Creatures));
                     // The inventory is emptied after its items are queued for the battle
                     // inventory, the same as for the location.
                     Creatures.Inventory.Items = new clList<clItem>();

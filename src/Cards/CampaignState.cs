@@ -1,6 +1,4 @@
-using DeepState;
 using LogicEngine;
-using VALSAFEN.GM;
 using UnityEngine;
 
 namespace Cards

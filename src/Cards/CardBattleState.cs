@@ -6,7 +6,6 @@ using LogicEngine;
 using Sirenix.Utilities;
 using UniRx;
 using UnityEngine;
-using IState = LogicEngine.IState;
 using State = LogicEngine.State;
 
 namespace Cards
@@ -576,7 +575,7 @@ namespace Cards
         {
             TriggerEffects.Add(trigger.EnviromentalEffect);
             if (TriggerEffects.Count(x => x == trigger.EnviromentalEffect) == trigger.Count)
-                SM.GameLogic.AddCommand(new SpawnEnviromentalEffectCommand(trigger, trigger.EnviromentalEffect));
+                SM.GameLogic.AddCommand(new SpawnEnviromentalEffectCommand(trigger, trigger.EnviromentalEffect, trigger.Power, trigger.Count));
         }
 
         /// <summary>

@@ -61,15 +61,15 @@ public class ProcessAddingTokenCommand : ICommand, ITokenCommand
 
     public override void Execute()
     {
-        List<ICommand> commands = [];
-        // Adds whose source is a trait, item or stat are only recorded as an attribution here. The
-        // add itself is not queued on this path.
+        List<ICommand> commands = new List<ICommand>();
+        // Adds whose source is a trait, item or stat are handed to an AddedByTokenCommand, which
+        // records that asset as the source and makes the add of one token.
         if (Source is ModifierContainer sourceModifier)
         {
             if (sourceModifier.Source is Trait trait)
             {
                 AddedByTokenCommand addedByTokenCommand =
-                    new AddedByTokenCommand(Target, trait, 1, TokenType);
+                    new AddedByTokenCommand(Target, trait, 1, TokenType, 1);
                 addedByTokenCommand.Parent = Parent;
                 SM.GameLogic.AddAfterCommand(addedByTokenCommand, this);
                 return;
@@ -77,7 +77,7 @@ public class ProcessAddingTokenCommand : ICommand, ITokenCommand
             else if (sourceModifier.Source is clItem item)
             {
                 AddedByTokenCommand addedByTokenCommand =
-                    new AddedByTokenCommand(Target, item.ItemType, 1, TokenType);
+                    new AddedByTokenCommand(Target, item.ItemType, 1, TokenType, 1);
                 addedByTokenCommand.Parent = Parent;
                 SM.GameLogic.AddAfterCommand(addedByTokenCommand, this);
                 return;
@@ -85,7 +85,7 @@ public class ProcessAddingTokenCommand : ICommand, ITokenCommand
             else if (sourceModifier.Source is Stat stat)
             {
                 AddedByTokenCommand addedByTokenCommand =
-                    new AddedByTokenCommand(Target, stat.Type, 1, TokenType);
+                    new AddedByTokenCommand(Target, stat.Type, 1, TokenType, 1);
                 addedByTokenCommand.Parent = Parent;
                 SM.GameLogic.AddAfterCommand(addedByTokenCommand, this);
                 return;

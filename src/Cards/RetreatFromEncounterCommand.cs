@@ -1,5 +1,5 @@
 using LogicEngine;
-using VALSAFEN.GM;
+using static VALSAFEN.GM;
 using System;
 
 namespace Cards

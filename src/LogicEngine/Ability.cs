@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using LogicAPI.Data;
-using LogicAPI.Server.Components;
 
 namespace LogicEngine {
 	///<summary>

@@ -1,5 +1,3 @@
-using Logic;
-
 namespace LogicEngine {
 public class AddQuestCommand : IPlayerCommand {
     public QuestStage QuestStage;

@@ -1,4 +1,3 @@
-using Engine;
 using LogicEngine;
     
 // ReSharper disable once CheckNamespace

@@ -1,5 +1,4 @@
 using DeExtensions;
-using LogicBase;
 using SimplexNoise;
 using VALSAFEN;
 using System;

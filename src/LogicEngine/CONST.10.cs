@@ -1,21 +1,8 @@
-using GBGamePlay.Map;
 using System;
 namespace LogicEngine
 {
     public static partial class CONST
     {
-        /// <summary>
-        /// Raised at the start of every Deserialize call, before any value changes. Handlers still
-        /// see the previous values here.
-        /// </summary>
-        public static Action OnBeforeDeserialize;
-
-        /// <summary>
-        /// Raised once all values have been read from a non-null record. It is not raised when
-        /// Deserialize gets null.
-        /// </summary>
-        public static Action OnAfterDeserialize;
-
         /// <summary>
         /// Fills every rule value from a saved data record, one integer per key.
         /// OnBeforeDeserialize fires first, even when the record is null. OnAfterDeserialize fires

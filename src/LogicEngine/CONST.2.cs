@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using LitJson;
-using DarkTonic.MasterAudio;
 using UnityEngine;
-using FIMSpace.FProceduralAnimation;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Spine.Unity;
-using SimpleJSON;
-using NPOI.SS.UserModel;
 using UnityEngine.Events;
-using Pathfinding;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif

@@ -227,13 +227,6 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// Runs once at the start of every binary write, before any value is written. Handlers can
-        /// adjust the values here and the change shows up in the same output. With no subscribers,
-        /// the null-conditional call does nothing.
-        /// </summary>
-        public static Action OnBeforeSerialize;
-
-        /// <summary>
         /// Writes the binary block to fileName. File.WriteAllBytes creates the file or replaces an
         /// existing one completely. Any IO failure propagates to the caller, and all values are
         /// serialized before the file is touched.

@@ -7,15 +7,6 @@ namespace LogicEngine
     public static partial class CONST
     {
     /// <summary>
-    /// Maps a field's id or name to a reader for that field's payload. The lookups use ContainsKey,
-    /// so this map must be filled before any field-by-field load, because a null map throws on the
-    /// first record.
-    /// </summary>
-    static Dictionary<string, DReadCONSTField> ReadField;
-    public static Action OnBeforeDeserialize;
-    public static Action OnAfterDeserialize;
-
-    /// <summary>
     /// A missing file is ignored without notice, and the current values stay as they are. The same
     /// happens in the field-by-field file loader.
     /// </summary>

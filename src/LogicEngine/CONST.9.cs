@@ -3,10 +3,6 @@ namespace LogicEngine
 {
 	public static partial class CONST
 	{
-		public static Action OnBeforeSerialize;
-
-		public static Action OnAfterSerialize;
-
 		/// <summary>
 		/// Produces the whole balance table as one tagged text object named "CONST", which
 		/// Deserialize(string) can read back.

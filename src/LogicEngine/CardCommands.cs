@@ -1,9 +1,6 @@
 using System;
-using LogicEngine.Cards;
-using LogicEngine.CommandProcess;
-using VALSAFEN.GM;
-using VALSAFEN.Logging;
 using VALSAFEN.UI;
+using Cards;
 
 namespace LogicEngine
 {

@@ -167,7 +167,7 @@ namespace LogicEngine
 			// The object was already packed in this pass, so only its reference is returned. This
 			// stops shared or cyclic objects from being written twice or recursing forever.
 			if(Pack_ID == packID) {
-				return typeName+"#"+Pack_Num;
+				return typeName+"#"+this.Pack_Num;
 			}
 			Dictionary<string, object> pack_dict = new Dictionary<string, object>();
 			// Pack_ID and Pack_Num are set before the child lists are packed. A cycle that leads

@@ -1,4 +1,3 @@
-using Logic;
 using VALSAFEN.Portraits;
 
 namespace LogicEngine {

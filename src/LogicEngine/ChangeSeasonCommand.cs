@@ -1,5 +1,3 @@
-using ScriptableObjectArchitecture;
-
 namespace LogicEngine
 {
     /// <summary>

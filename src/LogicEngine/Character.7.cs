@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LogicAPI.Data.BBCode;
-using LogicMessages;
-using LogicAPI.UI;
 using UnityEngine.Events;
-using LogicWebCommunication;
 
 namespace LogicEngine
 {

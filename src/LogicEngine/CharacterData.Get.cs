@@ -2,20 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using DragonBones;
-using TeamUtility.IO;
 using DG.Tweening;
-using Experilous.MathExtensions.Collections.Generic;
 using System.Threading;
 using LogicEngine;
-using LogicEngine.Artifacts;
-using LogicEngine.Commands;
-using LogicEngine.Dialogues;
-using LogicEngine.DormitoryLogic;
-using LogicEngine.Events;
-using LogicEngine.Missions;
-using LogicEngine.Serialization;
-using LogicEngine.Serialization.CustomAttributes;
 
 namespace LogicEngine
 {

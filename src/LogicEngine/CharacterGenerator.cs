@@ -129,7 +129,7 @@ namespace LogicEngine
 
                 if (selectedTrait != null)
                 {
-                    newDisciple.AddTrait(selectedTrait);
+                    newDisciple.AddTrait(selectedTrait, 0);
                     currentScore += selectedTrait.ScoreCost;
 
                     TraitRoll traitRollToRemove = null;
@@ -245,7 +245,7 @@ namespace LogicEngine
                     //2.4 ---- # do roll for the character face part, if needed
                     if (isNeedFacePart && faceRollsByGroup.ContainsKey(g) && faceRollsByGroup[g].Count > 0)
                     {
-                        var chosenPart = DM.Roll(faceRollsByGroup[g]) as clFacePart;
+                        var chosenPart = DM.Roll(faceRollsByGroup[g], false) as clFacePart;
 
                         if (chosenPart != null)
                         {
@@ -350,7 +350,7 @@ namespace LogicEngine
             // With no matching names, the name tag is 0.
             if (names.Count > 0)
             {
-                var name = DM.Roll(names) as clCharacterName;
+                var name = DM.Roll(names, false) as clCharacterName;
 
                 newDisciple.Name_TagID = name.Name_TagID;
 

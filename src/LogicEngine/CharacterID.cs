@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Serialization;
-using SimpleJSON;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 #pragma warning disable 0219

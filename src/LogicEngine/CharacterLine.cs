@@ -4,13 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using UnityEngine;
-using LogicAPI.Server;
-using LogicAPI.Data;
-using GameModule;
-using GameModule.Helpers;
-using LogicAPI.Server.Components;
-using Approval;
-using Actors;
 namespace LogicEngine{
 	public class CharacterLine : BaseStoryLine, IPackable, IClonable{
 

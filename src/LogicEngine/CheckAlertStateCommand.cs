@@ -1,6 +1,3 @@
-using BitStream;
-using LogicEngine.ECS;
-
 namespace LogicEngine
 {
     public class CheckAlertStateCommand : ICommand

@@ -1,4 +1,3 @@
-using GArch;
 using System;
 using System.Collections.Generic;
 using System.IO;

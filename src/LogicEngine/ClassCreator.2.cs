@@ -9,17 +9,17 @@ namespace LogicEngine
 		/// instance. All tables here use the default string comparer, so lookups are ordinal and
 		/// case-sensitive: "game" does not find "Game". Reading an unregistered name with the
 		/// indexer throws KeyNotFoundException; use TryGetValue where a name may be unknown. The
-		/// fields are public, static and writable. Dictionary allows concurrent reads only while no
+		/// fields are private, static and writable. Dictionary allows concurrent reads only while no
 		/// thread writes, so adding or replacing entries while others read needs outside locking.
 		/// Enumeration order of a Dictionary is not defined, so registration order gives no
 		/// iteration order.
 		/// </summary>
-		public static Dictionary<string, dCreate> classes = new Dictionary<string, dCreate>();
+		private static Dictionary<string, dCreate> classes = new Dictionary<string, dCreate>();
 		/// <summary>
 		/// Maps a class name to a reader that builds one object from a GBufferReader by calling
 		/// that class's static DeserializeObject.
 		/// </summary>
-		public static Dictionary<string, dBinCreate> classesBin = new Dictionary<string, dBinCreate>();
+		private static Dictionary<string, dBinCreate> classesBin = new Dictionary<string, dBinCreate>();
 		/// <summary>
 		/// Maps a class name to a reader that builds count objects in a row from one GBufferReader.
 		/// Each entry resolves its single-object reader by name through the classesBin field on
@@ -27,17 +27,17 @@ namespace LogicEngine
 		/// entry to exist, and it picks up any later replacement of that entry or of the classesBin
 		/// dictionary itself.
 		/// </summary>
-		public static Dictionary<string, dBinListCreate> classesBinList = new Dictionary<string, dBinListCreate>();
+		private static Dictionary<string, dBinListCreate> classesBinList = new Dictionary<string, dBinListCreate>();
 		/// <summary>
 		/// Maps a class name to a reader that constructs an instance and fills it from a ReadItem
 		/// record via its Deserialize method.
 		/// </summary>
-		public static Dictionary<string, dStrCreate> classesStr = new Dictionary<string, dStrCreate>();
+		private static Dictionary<string, dStrCreate> classesStr = new Dictionary<string, dStrCreate>();
 		/// <summary>
 		/// Maps a class name to a loader that constructs an instance and fills it from a
 		/// FileStringLoader via its Load method.
 		/// </summary>
-		public static Dictionary<string, dStrLoadCreate> classesStrLoad = new Dictionary<string, dStrLoadCreate>();
+		private static Dictionary<string, dStrLoadCreate> classesStrLoad = new Dictionary<string, dStrLoadCreate>();
 		/// <summary>
 		/// Maps an int to a long, and starts empty. Nothing in the constructor adds entries.
 		/// </summary>
@@ -54,16 +54,17 @@ namespace LogicEngine
 		/// </summary>
 		public static Dictionary<long, System.Object> AllStaticObjects = new Dictionary<long, System.Object>();
 		/// <summary>
-		/// Public and writable from anywhere. Nothing in the constructor changes its starting value
-		/// of 1000.
+		/// Advanced only by NewHash. It starts at 0, so the first id handed out is 1, and 0 (the
+		/// value of a HashID not yet assigned) never names an object. Nothing in the constructor
+		/// changes it.
 		/// </summary>
-		public static int currentHash = 1000;
+		private static int currentHash = 0;
 		/// <summary>
 		/// Maps a class name to a dUnPack delegate bound straight to that class's static UnPack
 		/// method. This is the only table with entries for stImage and HexCoord, so its key set is
 		/// larger than that of the other five tables.
 		/// </summary>
-		public static Dictionary<string, dUnPack> classesUnPack = new Dictionary<string, dUnPack>();
+		private static Dictionary<string, dUnPack> classesUnPack = new Dictionary<string, dUnPack>();
 
 		/// <summary>
 		/// The static constructor runs once, before the first use of any member of ClassCreator,

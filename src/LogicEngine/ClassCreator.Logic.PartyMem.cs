@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Ext;
 using System.IO;
 
 namespace LogicEngine

@@ -1,24 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Logic.DataBind;
 using UnityEngine;
 
 namespace LogicEngine
 {
     public static partial class ClassCreator
     {
-        private static Dictionary<string, dCreate> classes;
-        private static Dictionary<string, dBinCreate> classesBin;
-        private static Dictionary<string, dBinListCreate> classesBinList;
-        private static Dictionary<string, dStrCreate> classesStr;
-        private static Dictionary<string, dStrLoadCreate> classesStrLoad;
-        public static Dictionary<int, long> StaticObjectsID = new Dictionary<int, long>();
-        public static Dictionary<long, object> StaticObjects = new Dictionary<long, object>();
-        public static Dictionary<long, object> AllStaticObjects = new Dictionary<long, object>();
-
-        private static int currentHash = 0;
-        private static Dictionary<string, dUnPack> classesUnPack;
         public static int NewHash
         {
             get

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Loader;
 namespace LogicEngine
 {
 	public class CreaturePackRoll

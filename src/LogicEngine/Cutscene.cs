@@ -2,8 +2,6 @@ using System.Linq;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using GameEngine;
-using Data;
 
 namespace LogicEngine
 {

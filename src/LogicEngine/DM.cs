@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VALSAFEN;
-using VALSAFEN.GM;
 using ValsaFen.Map.Editor;
 
 namespace LogicEngine

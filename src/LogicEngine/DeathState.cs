@@ -1,4 +1,3 @@
-using MapObj;
 using VALSAFEN;
 namespace LogicEngine
 {

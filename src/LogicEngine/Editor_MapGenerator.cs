@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using VALSAFEN;
-using VALSAFEN.GM;
 using ValsaFen.Map.Editor;
 using UnityEngine;
 
@@ -30,7 +29,7 @@ namespace LogicEngine
         {
             this.CampaignMap = campaignMap;
             // The editor data is looked up from the campaign map instead of being passed in.
-            MapEditorData = MapEditorManager.GetEditorMap(campaignMap);
+            MapEditorData = GM.MapEditorManager.GetEditorMap(campaignMap);
         }
         
         public Editor_MapGenerator(MapEditorData mapEditorData, CampaignMap campaignMap)
@@ -86,7 +85,7 @@ namespace LogicEngine
         }
         private void ProcessTag(CoordEditorData data, string tag)
         {
-            MapTagsManager.RunTag(data, tag);
+            GM.MapTagsManager.RunTag(data, tag);
         }
     }
 }

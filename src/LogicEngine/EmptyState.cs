@@ -1,7 +1,8 @@
 namespace LogicEngine
 {
     /// <summary>
-    /// Does nothing itself and hands control to the next queued state on its first execution.
+    /// Does nothing itself; on its first execution it hands control back to the round state (the
+    /// most recent one in History, or a new one).
     /// </summary>
     public class EmptyState : State
     {
@@ -9,7 +10,7 @@ namespace LogicEngine
         {
             base.Execute();
 
-            SM.GameLogic.SetNextState();
+            SM.GameLogic.SetNextState(typeof(GameRoundState));
         }
     }
 }

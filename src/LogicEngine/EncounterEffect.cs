@@ -178,6 +178,24 @@ namespace LogicEngine
 			if(OnObjectCreated != null) OnObjectCreated(this);
 		}
 
+		/// <summary>
+		/// The creature or location type whose encounter entity lists this effect; null when none
+		/// does.
+		/// </summary>
+		public Asset GetSource()
+		{
+			foreach (var creature in GameData.Creatures)
+				if (creature.EncounterEntity?.Effects.Contains(this) == true)
+					return creature;
+			foreach (var location in GameData.LocationTypes)
+				if (location.EncounterEntity?.Effects.Contains(this) == true)
+					return location;
+			foreach (var dwelling in GameData.Dwellings)
+				if (dwelling.EncounterEntity?.Effects.Contains(this) == true)
+					return dwelling;
+			return null;
+		}
+
 		public override void
 		GetFieldList(List<object> list, bool goInDeep = false)
 		{

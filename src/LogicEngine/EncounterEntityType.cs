@@ -3,7 +3,6 @@ namespace LogicEngine
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using UserUtil;
 
     /// <summary>
     /// Base Class for EncounterEntityType.

@@ -7,11 +7,6 @@ using DeInspektor;
 using Sirenix.Serialization;
 using LogicEngine;
 using VALSAFEN;
-using Thrones.Animation;
-using TextIdFramework;
-using Thrones.AssetServices;
-using Battle;
-using Tutorials;
 using UnityEngine;
 
 namespace LogicEngine

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using VALSAFEN.GM;
 using UnityEngine.AddressableAssets;
 using VALSAFEN;
 
@@ -55,6 +54,13 @@ namespace LogicEngine
             return item.ItemType.Groups.Intersect(partyUseGroups).Any();
         }
 
+        public static bool IsStackable(this clItem item)
+        {
+            // An inventory keeps one stack per item type (Inventory.AddItem), so any typed item
+            // stacks.
+            return item.ItemType != null;
+        }
+
         public static bool NeedConsumeConfirmation(this clItem item)
         {
             return item.ItemType.Groups.Intersect(consumeConfirmationGroups).Any();
@@ -84,6 +90,13 @@ namespace LogicEngine
             // Counts units by summing quantities rather than counting stacks; an empty list gives
             // 0.
             return items.Sum(x => x.Quantity);
+        }
+
+        public static List<clItemType> SortByRarity(this List<clItemType> itemTypes)
+        {
+            // A new list ordered as Dictionary.Rarity (Basic first, VeryRare last); equal rarities
+            // keep their order.
+            return itemTypes.OrderBy(type => Dictionary.Rarity.IndexOf(type.Rarity)).ToList();
         }
     }
 }

@@ -40,7 +40,7 @@ namespace LogicEngine
             // The first member is cast to Creature, so Members must be non-empty and its first
             // element must be a Creature, or this throws. The value read here is not used by the
             // scoring below.
-            int terrainToCount = ((Creature)creature.Members[0]).Type.Biomes;
+            int terrainToCount = ((Creature)creature.Members[0]).Type.Biomes.Count;
             List<HexCoord> availableMoves = new List<HexCoord>();            
             // Only free neighbours count: the owner must be able to enter the hex and no party may
             // stand on it, so the returned command never targets an occupied hex.

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using DeSerializer;
 
 namespace LogicEngine {
   public partial class FoodType: clItemType, IPackable, IClonable {

@@ -9,13 +9,7 @@ namespace LogicEngine {
     /// Food item definition read from the keyed save format; extends the base item type with
     /// Sustenance and a Load that fills the inherited item fields.
     /// </summary>
-    public class FoodType : clItemType, IPackable, IClonable {
-        /// <summary>
-        /// Set only when the Sustenance field is present with type "Int"; otherwise it keeps its
-        /// prior value.
-        /// </summary>
-        public int Sustenance;
-
+    public partial class FoodType : clItemType, IPackable, IClonable {
         /// <summary>
         /// Reads fields from sr until an 'E' record at this object's level or the end of the
         /// stream. Each field is matched by its hex FieldID; unknown IDs fall to the default case
@@ -795,7 +789,7 @@ namespace LogicEngine {
 
                         break;
 
-                    // Sustenance is the only field declared in this class; all the others are
+                    // Sustenance is the only FoodType field in this format; all the others are
                     // inherited.
                     case "67DEA7628601ECC8":
                         FSItem fsSustenance = fs;

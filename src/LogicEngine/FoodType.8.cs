@@ -9,13 +9,8 @@ namespace LogicEngine
     /// Shared sub-objects are written either as a static ObjectID or as a hash reference, so one
     /// instance is stored once and rebuilt as one instance.
     /// </summary>
-    public class FoodType: clItemType, IPackable, IClonable
+    public partial class FoodType: clItemType, IPackable, IClonable
     {
-    #region variables
-        public long FoodType_ObjectID;
-        public int Sustenance;
-    #endregion variables
-
     #region public methods
 
     #region public virtual methods

@@ -18,6 +18,10 @@ namespace LogicEngine
 
 		static Dictionary<string,DReadFoodTypeField> ReadField = new Dictionary<string,DReadFoodTypeField>();
 
+/// <summary>
+/// Set by Load(FileStringLoader) only when the Sustenance field is present with type "Int";
+/// otherwise it keeps its prior value.
+/// </summary>
 public int Sustenance;
 
 // Overrided

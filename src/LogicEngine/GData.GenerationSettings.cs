@@ -268,7 +268,7 @@ namespace LogicEngine
 			if(Static_ObjectID != 0 && ClassCreator.StaticObjects.ContainsKey(Static_ObjectID)) return class_name + "#" + Static_ObjectID;
 			// Already written in this pass: a back reference stops duplicates and endless
 			// recursion on cycles.
-			if(Pack_ID == packID) return class_name + "#" + Pack_Num;
+			if(Pack_ID == packID) return class_name + "#" + this.Pack_Num;
 			Dictionary<string, object> map = new Dictionary<string, object>();
 			// The map is added to the list before the children are packed, so this object's index
 			// is fixed before nested objects take later indexes.

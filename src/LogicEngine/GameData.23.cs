@@ -1,8 +1,6 @@
-using SQLite;
 using System;
 using System.Linq;
 using UnityEngine;
-using CircularBuffer;
 using System.Diagnostics;
 using LogicEngine;
 using Debug = UnityEngine.Debug;

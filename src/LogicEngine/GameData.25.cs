@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using UnityEngine.Events;
-using LogicEngine.Procedural_Generation.Area;
-using LogicEngine.Procedural_Generation.Location;
 
 
 

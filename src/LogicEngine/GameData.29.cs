@@ -1,10 +1,6 @@
 using UnityEngine;
-using LogicAPI.Data;
-using Logic.LinqNonAlloc;
-using Logic.KHDEDE2C;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
-using Logic.CustomKHD.RandomEncounters;
 
 namespace LogicEngine
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using System.Xml.Serialization;
 
-using DungeonQuest;
 using Sirenix.OdinInspector;
 
 

@@ -12,7 +12,10 @@ namespace LogicEngine
         private static Dictionary<string, GameData.DReadGameDataField> ReadField;
 
         /// <summary>
-        /// Null until something subscribes, so invoke with ?.Invoke().
+        /// Invoked once at the start of each Serialize and SerializeBin call, before anything is
+        /// written, so subscribers can push their current runtime state into the saved fields.
+        /// Anything they change afterwards is not in that output. Null until something subscribes,
+        /// so check it for null before invoking it.
         /// </summary>
         public static System.Action OnBeforeSerialize;
 

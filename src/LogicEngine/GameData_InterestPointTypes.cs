@@ -1,5 +1,3 @@
-using LogicEngine.Data;
-
 namespace LogicEngine
 {
     public static partial class GameData

@@ -1,5 +1,4 @@
 using System;
-using QuestTypes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,3 @@
-using MapObj;
 using VALSAFEN;
 using UnityEngine;
 namespace LogicEngine

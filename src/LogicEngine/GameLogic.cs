@@ -1,8 +1,6 @@
 using Cards;
-using Facepunch.Steamworks;
 using VALSAFEN;
-using VALSAFEN.GM;
-using VALSAFEN.GM.Cards;
+using static VALSAFEN.GM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,11 +154,15 @@ namespace LogicEngine
             History.Add(command);
             // Passes the current state, not the command that was just added.
             OnHistoryAdd?.Invoke(CurrentState);
+            // Views follow the queue through these messages: once before and once after the
+            // command runs.
+            MessageHub.Publish(new LogicCommandMessage(command, false));
             command.Execute();
             var logMessage = "Command executed:" + command;
             Debug.Log(logMessage);
             GameLogManager.AddLog(logMessage, false);
             OnCommandExecute?.Invoke(command);
+            MessageHub.Publish(new LogicCommandMessage(command, true));
 
             if (ClientCommandAnswer == null)
                 OnClientAnswer();

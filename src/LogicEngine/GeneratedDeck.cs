@@ -12,7 +12,6 @@ using Mathf = UnityEngine.Mathf;
 using Color = UnityEngine.Color;
 using Matrix4x4 = UnityEngine.Matrix4x4;
 using RenderTexture = UnityEngine.RenderTexture;
-using static LogicAPI;
 namespace LogicEngine
 {
     public class GeneratedDeck : OriginDeck,IPackable,IClonable

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sector;
 using System.IO;
 
 namespace LogicEngine

@@ -122,7 +122,7 @@ namespace LogicEngine
             return CanComplete;
         }
 
-        [HideInInspector(true), SerializeIgnore] public override string EditorObjectName { get; set; }    
+        [UnityEngine.HideInInspector, SerializeIgnore] public override string EditorObjectName { get; set; }    
         
         [SerializeIgnore, MTEditable(true)]
         public override long Static_ObjectID

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Cards;
 using VALSAFEN;
-using VALSAFEN.GM.Cards;
 
 namespace LogicEngine
 {

@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
-using EngineCore;
 using UnityEngine;
-using Logic;
-using Logic.Serializer;
-using Logic.StringSerializer;
-using Logic.NodeDynamic;
-using Logic.NodeSerializer;
 
 namespace LogicEngine
 {

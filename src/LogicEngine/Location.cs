@@ -4,9 +4,6 @@ using LogicEngine;
 using static LogicEngine.TagValues;
 using UnityEngine;
 using System.Linq.Expressions;
-using static GBufferReader;
-using static ClassCreator;
-using static Utils;
 
 namespace LogicEngine
 {
@@ -97,7 +94,7 @@ namespace LogicEngine
     /// Entry is refused as soon as any hex effect of the type prohibits the creature's realm. A
     /// type with no hex effects admits every realm.
     /// </summary>
-    public bool CanEnter(Entities.Creature.CreatureType creatureType)
+    public bool CanEnter(CreatureType creatureType)
         {
             foreach (var h in Type.HexEffects)
             {

@@ -1,15 +1,12 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System;
-using __Project__;
 using Newtonsoft.Json.Linq;
-using Sounds;
 using VALSAFEN;
 using System.IO;
 using System.Xml.Serialization;
 using System.IO.Compression;
 using UnityEngine;
-using SimpleGameEngine;
 #pragma warning disable
 namespace LogicEngine
 {

@@ -1,4 +1,3 @@
-using Facepunch.Steamworks;
 using VALSAFEN;
 using System;
 using System.Linq;

@@ -1,22 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using cs;
-using SBS;
-using SBS.Core;
-using SBS.Audio;
-using SBS.Localize;
-using SBS.Merch;
-using SBS.Load;
-using SBS.UI;
 using VALSAFEN;
 using UnityEngine;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using SBS.Model;
-using State;
 
 
 namespace LogicEngine
@@ -145,7 +135,7 @@ namespace LogicEngine
         public static StartEncounterData GetEncounter(Party playerParty, HexCoord coord){
             //the only party that can be moved to specified coordinates is MovingParty
             if (playerParty is MovingParty mageParty) {
-                CoordData coordData = cs.MapUtils.CoordData(coord);
+                CoordData coordData = MapUtils.CoordData(coord);
                 //check parties
                 //check danger and location
                 List<Party> enemyParties = GetPartiesByCoordinate(coord);

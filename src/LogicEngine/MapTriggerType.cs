@@ -1074,8 +1074,8 @@ namespace LogicEngine
         }
         sw.WriteEndObject("Abilities");
       }
-      // The last argument is the default, which writing and reading presumably agree on as false.
-      sw.WriteField<bool>("DontDestroy", DontDestroy, false);
+      // The last argument is usefalse: a false value is not written, and reading defaults to false.
+      sw.WriteField("DontDestroy", DontDestroy, false);
       sw.WriteEndObject(tag_name);
     }
 

@@ -1,7 +1,4 @@
-using cs;
-using SBS.Core;
 using LogicEngine;
-using State;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using MapObj;
 using VALSAFEN;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using MapObj;
 using System;
 
 namespace LogicEngine

@@ -1,22 +1,17 @@
-using LanguageManager;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
-using CommandConsole.Commands;
 using Sirenix.Serialization;
 using UnityEngine;
 using System.IO;
-using Facepunch.Steamworks;
 using UniRx;
 using Random = UnityEngine.Random;
-using EndlessWorld;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif
 #region classText
 namespace LogicEngine
 {
-	using LEA = LogicEngineApi;
 	[Serializable]
 	public class PoisonTrait : Trait, IPackable, IClonable
 	{

@@ -2,7 +2,6 @@ namespace LogicEngine
 {
     using System;
     using System.Collections.Generic;
-    using C5;
     using UnityEngine;
     using UnityEngine.UI;
 #if UNITY_EDITOR

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 
-using DeSerializer;
-using LogicAPI.Data;
-using Bunimations;
 using DG.Tweening;
 using UniRx;
 

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using LogicAPI.Data;
 using System.ComponentModel;
 using LogicEngine;
 

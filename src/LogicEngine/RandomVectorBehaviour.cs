@@ -144,7 +144,7 @@ namespace LogicEngine
 
 		public override List<Dictionary<string, object>> PackObject()
 		{
-			List<Dictionary<string, object>> packList = [];
+			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			// DateTime.Now.Ticks serves as a fresh pack id, so Pack_ID values left from an earlier
 			// pack run do not match this one.
 			long packID = DateTime.Now.Ticks;
@@ -168,7 +168,7 @@ namespace LogicEngine
 			{
 				return $"{name}#{Pack_Num}";
 			}
-			Dictionary<string, object> packObject = [];
+			Dictionary<string, object> packObject = new Dictionary<string, object>();
 
 			int objNum = Global.AddItem(packList, packObject);
 
@@ -188,7 +188,7 @@ namespace LogicEngine
 		{
 			if (packList != null && packList.Count > 0 && packList[0] != null)
 			{
-				Dictionary<int, object> objList = [];
+				Dictionary<int, object> objList = new Dictionary<int, object>();
 
 				return (RandomVectorBehaviour)UnPack(packList, 0, objList);
 			}

@@ -13,6 +13,15 @@ namespace LogicEngine
 		public int Pack_Num;
 		public long Pack_ID;
 		public long Recipe_ObjectID;
+
+		/// <summary>
+		/// The item this recipe makes: the first item or food type (ItemLogic.GetRecipes) that lists
+		/// it among its Recipes; null if none does.
+		/// </summary>
+		public clItemType GetItem()
+		{
+			return ItemLogic.GetRecipes().Find(item => item.Recipes.Contains(this));
+		}
     
 		private delegate void DReadRecipeField(GBufferReader br, Recipe obj);
 		private static System.Collections.Generic.Dictionary<string, DReadRecipeField> ReadField = new System.Collections.Generic.Dictionary<string, DReadRecipeField>();

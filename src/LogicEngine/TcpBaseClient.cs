@@ -141,7 +141,10 @@ namespace LogicEngine
       {
         try
         {
-          workSocket.ReceiveAsync(readPool.New());
+          // ReceiveAsync returns false when it completed at once (data was already waiting), and
+          // then Completed is not raised, so the handler is called directly.
+          var readArg = readPool.New();
+          if (!workSocket.ReceiveAsync(readArg)) onRead(workSocket, readArg);
         }
         catch (Exception e)
         {
@@ -220,6 +223,9 @@ namespace LogicEngine
             {
               if(command != null)
               {
+                // The frame's 8-byte command id precedes the serialized command, which starts
+                // with its own id; handlers get the serialized command.
+                command = command.AsSpan(8).ToArray();
                 // Any complete command counts as liveness, like a ping.
                 Interlocked.Exchange(ref lastReadPingTick, sw.ElapsedTicks);
                 // Bit 0 of the flags marks a reply. Replies wake the waiting SendRequest and are
@@ -282,7 +288,8 @@ namespace LogicEngine
       {
         if (workSocket != null && Connected)
         {
-          workSocket.SendAsync(sendPool.New(data));
+          var sendArg = sendPool.New(data);
+          if (!workSocket.SendAsync(sendArg)) onSend(workSocket, sendArg);
           // Any send counts as a ping, so pings go out only when the link is idle.
           Interlocked.Exchange(ref lastSendPingTick, sw.ElapsedTicks);
         }

@@ -73,9 +73,6 @@ namespace LogicEngine
           checkConnect = false;
           // Wakes the connect thread from its wait so it sees checkConnect as false.
           autoEvent.Set();
-          // Thread.Abort throws on runtimes that do not support it. The exception is caught and
-          // logged, and in that case base.Close is skipped.
-          conThread.Abort();
           conThread = null;
         base.Close();
       }
@@ -93,8 +90,8 @@ namespace LogicEngine
     public void StopCheckConnect()
     {
         checkConnect = false;
-        if(conThread != null)
-            conThread.Abort();
+        // The connect thread ends by itself once woken with checkConnect false.
+        autoEvent.Set();
     }
     
     public void StartCheckConnect()

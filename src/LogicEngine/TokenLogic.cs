@@ -4,7 +4,7 @@ using Cards;
 using VALSAFEN;
 using UnityEngine;
 using UnityEngine.Assertions;
-using GameData;
+using static LogicEngine.GameData;
 
 namespace LogicEngine
 {

@@ -23,7 +23,7 @@ namespace LogicEngine
 					rolls.Add(new clRollObj {Object = choice.Trait, Possibility = choice.Chance});
 
 			// Returns null when every listed trait is already owned or the list is empty.
-			return rolls.IsNullOrEmpty() ? null : (Trait)DM.Roll(rolls);
+			return rolls.IsNullOrEmpty() ? null : (Trait)DM.Roll(rolls, false);
 		}
 
 		#region 	=============== EditorObjectName =============== 

@@ -5,11 +5,10 @@ using System.Threading;
 using Sirenix.OdinInspector;
 using Cards;
 using VALSAFEN;
-using GameData;
+using static LogicEngine.GameData;
 using System.IO;
 using Vectrosity;
 using DG.Tweening;
-using SM = GameStateManager;
 
 namespace LogicEngine
 {

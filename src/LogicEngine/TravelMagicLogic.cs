@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Cards;
 using UnityEngine;
 using UnityEngine.Assertions;
-using GameData;
+using static LogicEngine.GameData;
 
 namespace LogicEngine
 {

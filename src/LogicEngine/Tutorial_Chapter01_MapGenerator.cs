@@ -1,7 +1,4 @@
-using GameData;
 using UnityEngine;
-using static GameData.Artifacts_Obj;
-using static GameData.MetaProgress_Obj;
 
 namespace LogicEngine
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameData;
+using static LogicEngine.GameData;
 using UnityEngine;
-using static GameData.Artifacts_Obj;
-using static GameData.MetaProgress_Obj;
 
 namespace LogicEngine
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameData;
+using static LogicEngine.GameData;
 using UnityEngine;
-using static GameData.Artifacts_Obj;
-using static GameData.MetaProgress_Obj;
 
 namespace LogicEngine
 {
@@ -61,7 +59,7 @@ namespace LogicEngine
 				hexes2.RemoveAll(coord => coord == _map.StartCoord || !Creatures_Obj.GigglerOffspring.Biomes.Contains(MapUtils.CoordData(coord).BiomeType) || !IsAccessible(coord));
 				distance += 1;
 			}
-			MapLogic.CreateCreatureParty(Creatures_Obj.GigglerOffspring, hexes2[0]);
+			MapLogic.CreateCreatureParty(Creatures_Obj.GigglerOffspring, hexes2[0], 1);
 			
 			//big creature
 			hexes2 = GameUtils.Shuffle<HexCoord>(HexUtils.GetCircle(new HexCoord(_centerCoord.q +5, _centerCoord.r + 5), 3));
@@ -71,7 +69,7 @@ namespace LogicEngine
 			{
 				if (Creatures_Obj.GigglerAdult.Biomes.Contains(MapUtils.CoordData(h).BiomeType))
 				{
-					MapLogic.CreateCreatureParty(Creatures_Obj.GigglerAdult, h);
+					MapLogic.CreateCreatureParty(Creatures_Obj.GigglerAdult, h, 1);
 					break;
 				}
 			}

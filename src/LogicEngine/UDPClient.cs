@@ -45,7 +45,8 @@ namespace LogicEngine {
     }
 
     private void initRead() {
-      cl.BeginReceive(onRead, null);
+      // Close releases the socket (Client becomes null); no receive is issued after that.
+      if (cl.Client != null) cl.BeginReceive(onRead, null);
     }
 
     private void onRead(IAsyncResult e) {
@@ -53,6 +54,8 @@ namespace LogicEngine {
         IPEndPoint    endPoint = null;
         byte[] ar       = cl.EndReceive(e, ref endPoint);
         if (OnRead != null) OnRead(ar);
+      } catch (ObjectDisposedException) {
+        // The pending receive ends this way when the client is closed.
       } finally {
         // A receive is always reissued after handling, even if EndReceive or OnRead throws.
         initRead();

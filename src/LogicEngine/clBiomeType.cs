@@ -49,6 +49,22 @@ namespace LogicEngine
 				OnObjectCreated(this);
 		}
 
+		/// <summary>
+		/// Item types that list this biome.
+		/// </summary>
+		public List<clItemType> GetItemTypes()
+		{
+			return GameData.Items.FindAll(type => type.Biomes.Contains(this));
+		}
+
+		/// <summary>
+		/// Creature types that can move in this biome (positive speed).
+		/// </summary>
+		public List<CreatureType> GetCreatures()
+		{
+			return GameData.Creatures.FindAll(type => type.Biomes.Contains(this));
+		}
+
 		public override void GetFieldList(List<object> list, bool goInDeep = false)
 		{
 			base.GetFieldList(list);

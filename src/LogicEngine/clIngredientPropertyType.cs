@@ -1,5 +1,3 @@
-using DataWorkerEngine;
-
 namespace LogicEngine
 {
 	/// <summary>

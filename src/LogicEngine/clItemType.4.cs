@@ -1,30 +1,10 @@
 using System;
 using System.Collections.Generic;
-using GRaceFileProject;
 
 namespace LogicEngine
 {
-	public class clItemType :Asset, IPackable, IClonable
+	public partial class clItemType :Asset, IPackable, IClonable
 	{
-		public int SpawnQuantity;
-		public int MaxSpawnQuantity;
-		public int Toxicity;
-		public int Taste;
-		public CreatureRealm Realm;
-		public clRarity Rarity;
-		public System.Collections.Generic.List<clItemGroup> Groups;
-		public System.Collections.Generic.List<clBiomeType> Biomes;
-		public System.Collections.Generic.List<Season> SpawnSeasons;
-		public System.Collections.Generic.List<clFacePart> FaceParts;
-		public System.Collections.Generic.List<FaceChange> FaceChanges;
-		public System.Collections.Generic.List<Ability> UseAbilities;
-		public System.Collections.Generic.List<Ability> ConsumeAbilities;
-		public System.Collections.Generic.List<Recipe> Recipes;
-		public bool RemovedAfterConsume;
-		public bool UseImmediately;
-		public System.Collections.Generic.List<SpeechLine> ConsumeLines;
-		public System.Collections.Generic.List<EncounterModifier> Modifiers;
-
 		/// <summary>
 		/// Reads field nodes until the end marker that closes this object, so that marker is
 		/// consumed here and the caller resumes after it. Fields may come in any order; a field ID

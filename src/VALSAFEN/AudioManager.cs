@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Facepunch.Steamworks;
 using LogicEngine;
 using Papae.UnitySDK.Managers;
 using UniRx;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DeInspektor.Attributes;
 using LogicEngine;
-using UddersDB.DataBlocks;
 using UnityEngine;
 
 namespace VALSAFEN

@@ -8,15 +8,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using PathFinding;
 using System.Linq;
-using VALSAFEN.Sound;
-using VALSAFEN.Dialogue;
-using FMOD.Studio;
 using VALSAFEN.Portraits;
-using VALSAFEN.Editor;
 using ValsaFen.Map.Editor;
-using VALSAFEN.Localization;
 using Sirenix.Utilities;
 
 namespace VALSAFEN
@@ -259,7 +253,7 @@ namespace VALSAFEN
                 return;
 
             // Range with integers excludes the upper bound, so this adds either 1 or 2.
-            SM.GameLogic.AddCommand(new ChangeMagicScoreCommand(UnityEngine.Random.Range(1, 3), SM.Game.ScoreContainer));
+            SM.GameLogic.AddCommand(new ChangeMagicScoreCommand(UnityEngine.Random.Range(1, 3), SM.Game.ScoreContainer, null));
         }
         
         [RegisterCommand(MaxArgCount = 1, MinArgCount = 0)]
@@ -274,7 +268,7 @@ namespace VALSAFEN
             if (args.Length > 0)
                 value = args[0].Int;
 
-            SM.GameLogic.AddCommand(new ChangeEssenceCommand(GameData.Essences_Obj.Destruction, value, SM.Game.ScoreContainer));
+            SM.GameLogic.AddCommand(new ChangeEssenceCommand(GameData.Essences_Obj.Destruction, value, SM.Game.ScoreContainer, null));
         }
 
         [RegisterCommand(MaxArgCount = 0, MinArgCount = 0)]
@@ -327,13 +321,13 @@ namespace VALSAFEN
                 if (SM.GameLogic.IsEncounter())
                 {
                     CardBattleState.instance.PlayerMages.ForEach(mage => {
-                        SM.GameLogic.AddCommand(new AddTokenCommand(mage, token_type));
+                        SM.GameLogic.AddCommand(new AddTokenCommand(mage, token_type, 1, null));
                     });
                 }
                 else
                 {
                     foreach (Character character in SM.Game.Characters)
-                        SM.GameLogic.AddCommand(new AddTokenCommand(character, token_type));
+                        SM.GameLogic.AddCommand(new AddTokenCommand(character, token_type, 1, null));
                 }
             }
         }

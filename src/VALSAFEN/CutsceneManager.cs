@@ -1,8 +1,8 @@
 using DG.Tweening;
 using LogicEngine;
-using VALSAFEN.Map.MapCameraManager;
 using System;
 using System.Collections.Generic;
+using VALSAFEN.Map;
 
 namespace VALSAFEN
 {
@@ -57,8 +57,8 @@ namespace VALSAFEN
             // The camera focus and zoom happen before the effect spawns, so the effect appears in
             // view.
             m_sequence.InsertCallback(0.5f, () => {
-                MapCameraNavigation.FocusOn(bridge_Coord);
-                MapCameraNavigation.ZoomIn();
+                MapCameraManager.MapCameraNavigation.FocusOn(bridge_Coord);
+                MapCameraManager.MapCameraNavigation.ZoomIn();
             });
             m_sequence.InsertCallback(1.0f, () => {
                 GM.MapManager.CreateObject(bridge_Coord, "VFX_SpireAttack");

@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Missions;
-using Actions;
-using Objectives;
-using Quests;
 using UnityEngine;
 
 using Sirenix.OdinInspector;
 using DeExtensions;
-using Decisions;
 using LogicEngine;
-using QuestGeneration;
 
 namespace VALSAFEN
 {

@@ -1,4 +1,3 @@
-using Doozy.Engine.UI;
 using System;
 using System.Collections.Generic;
 using TMPro;

@@ -1,4 +1,3 @@
-using GM;
 using LogicEngine;
 using UnityEngine;
 
@@ -26,12 +25,12 @@ namespace VALSAFEN
         
         private AudioDataObject GetMusic()
         {
-            return AudioManager.GetMusicAudioData(MapUtils.CoordData(SM.Game.PlayerParty.Coord).Music);
+            return GM.AudioManager.GetMusicAudioData(MapUtils.CoordData(SM.Game.PlayerParty.Coord).Music);
         }
 
         private void Play()
         {
-            AudioManager.PlayBGM(_music);
+            GM.AudioManager.PlayBGM(_music);
         }
         
         public override void Unload()

@@ -1,4 +1,3 @@
-using GM;
 using LogicEngine;
 
 namespace VALSAFEN
@@ -30,8 +29,8 @@ namespace VALSAFEN
         {
             // ResumeBGM runs before PlayBGM so playback is not left paused when the track is
             // switched.
-            AudioManager.ResumeBGM();
-            AudioManager.PlayBGM(musicEncounter);
+            GM.AudioManager.ResumeBGM();
+            GM.AudioManager.PlayBGM(musicEncounter);
         }
 
     }

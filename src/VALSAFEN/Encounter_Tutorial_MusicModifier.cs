@@ -1,4 +1,3 @@
-using GM;
 using LogicEngine;
 
 namespace VALSAFEN
@@ -26,8 +25,8 @@ namespace VALSAFEN
         
         public void Play()
         {
-            AudioManager.ResumeBGM();
-            AudioManager.PlayBGM(musicEncounter);
+            GM.AudioManager.ResumeBGM();
+            GM.AudioManager.PlayBGM(musicEncounter);
         }
 
     }

@@ -1,4 +1,3 @@
-using GM;
 using LogicEngine;
 
 namespace VALSAFEN
@@ -60,8 +59,8 @@ namespace VALSAFEN
         public void Play()
         {
             // ResumeBGM runs first so a paused track does not stay silent.
-            AudioManager.ResumeBGM();
-            AudioManager.PlayBGM(musicEncounter);
+            GM.AudioManager.ResumeBGM();
+            GM.AudioManager.PlayBGM(musicEncounter);
         }
 
     }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Cards;
 using DG.DeExtensions;
-using GM;
 using LogicEngine;
 
 namespace VALSAFEN

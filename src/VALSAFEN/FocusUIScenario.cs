@@ -1,5 +1,5 @@
 using DG.DeExtensions;
-using GM;
+using static VALSAFEN.GM;
 using UnityEngine;
 
 namespace VALSAFEN
@@ -48,18 +48,18 @@ namespace VALSAFEN
         {
             if (HideAll)
             {
-                FocusManager.HideAll();
+                GM.FocusManager.HideAll();
             }
             
             // destroy any previous blocks
             if(FocusID.IsNullOrEmpty())
-                TutorialManager.Tutorial.DestroyAllBlockers();
+                GM.TutorialManager.Tutorial.DestroyAllBlockers();
 
             // Resolves by ID only when no object was given; with no match, FocusObject stays null
             // and neither blocker nor activation happens.
             if (FocusObject == null)
             {
-                var focusObjects = FocusManager.Show(FocusID);
+                var focusObjects = GM.FocusManager.Show(FocusID);
                 
                 if (!focusObjects.IsNullOrEmpty())
                     FocusObject = focusObjects[0];
@@ -85,7 +85,7 @@ namespace VALSAFEN
             blockerObj.transform.localPosition = Vector3.zero;
             blockerObj.GetComponent<RectTransform>().StretchToFill();
             
-            TutorialManager.Tutorial.Blockers.Add(blockerObj);
+            GM.TutorialManager.Tutorial.Blockers.Add(blockerObj);
         }
         
     }

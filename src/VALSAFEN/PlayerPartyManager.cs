@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VALSAFEN.Map;
 using UnityEngine;
-using AnalyticsEngine;
-using EnumTypes;
-using Facepunch.Steamworks;
-using TypeReferences;
 using Map = VALSAFEN.Map;
 
 namespace VALSAFEN

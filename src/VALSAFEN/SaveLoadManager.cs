@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LogicEngine;
-using LogicEngine.ObjectValue;
 using VALSAFEN.UI;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Cards;
 using DG.Tweening;
-using GameManager;
 using LogicEngine;
 using Sirenix.Utilities;
 using VALSAFEN.UI;

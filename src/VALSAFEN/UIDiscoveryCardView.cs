@@ -4,7 +4,7 @@ using LogicEngine;
 using VALSAFEN.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using ExtensionMethods = DeExtensions.ExtensionMethods;
+using ExtensionMethods = VALSAFEN.ExtensionMethods;
 
 namespace VALSAFEN
 {

@@ -193,7 +193,7 @@ namespace VALSAFEN
             var instance = VALSAFEN.GM.UIManager.CreateForm<UIInventoryItemSelectForm>();
             // Offers only items that have use abilities.
             instance?.Show(CardBattleState.instance.MageParty.Inventory.Items.FindAll(item 
-                                                                                => !item.ItemType.UseAbilities.IsNullOrEmpty()));
+                                                                                => !item.ItemType.UseAbilities.IsNullOrEmpty()), null);
         }
     }
 }

@@ -1,5 +1,4 @@
 using LogicEngine;
-using MapData;
 using VALSAFEN.UI;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Cards;
 using LogicEngine;
-using MapData;
 using VALSAFEN.UI;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using LogicEngine;
-using VALSAFEN.Helpers.Global;
 using VALSAFEN.Map;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using ValsaFen.Map.Editor;
-using VALSAFEN.Components;
 using VALSAFEN.UI;
 using LogicEngine;
 using SFB;

@@ -12,7 +12,6 @@ using JBooth.VertexPainterPro;
 using LogicEngine;
 using RuntimePainting;
 using ValsaFen.Map.Hexagons;
-using Cursor = LogicEngine.Cursor;
 using Random = UnityEngine.Random;
 
 namespace VALSAFEN.Map

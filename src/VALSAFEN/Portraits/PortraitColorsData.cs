@@ -10,7 +10,7 @@ namespace VALSAFEN.Portraits
     [Serializable]
     public class ColorData : Data
     {
-        public Color32 Color = Color.white;
+        public Color32 Color = UnityEngine.Color.white;
     }
 
     [Serializable]
@@ -24,7 +24,7 @@ namespace VALSAFEN.Portraits
     [Serializable]
     public class ColorShadedData : ColorData
     {
-        public Color32 ShadedColor = Color.white;
+        public Color32 ShadedColor = UnityEngine.Color.white;
 
         public ColorShadedData()
         {
@@ -43,8 +43,8 @@ namespace VALSAFEN.Portraits
         /// </summary>
         public ColorShadedData(clColor colorData)
         {
-            Color color = Color.red;
-            Color shadedColor = Color.red;
+            Color color = UnityEngine.Color.red;
+            Color shadedColor = UnityEngine.Color.red;
 
             if (colorData != null)
             {
@@ -55,6 +55,20 @@ namespace VALSAFEN.Portraits
             
             Color = color;
             ShadedColor = shadedColor;
+        }
+
+        /// <summary>
+        /// A new clColor for this entry (the reverse of the clColor constructor): same ID, the two
+        /// colours as lower-case hex without "#". The caller sets its ColorType.
+        /// </summary>
+        public clColor GetColor()
+        {
+            return new clColor
+            {
+                ID = ID,
+                RGB = Color.ToHex(false).ToLower(),
+                AdditionalRGB = ShadedColor.ToHex(false).ToLower()
+            };
         }
     }
 

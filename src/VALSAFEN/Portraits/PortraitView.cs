@@ -1,5 +1,4 @@
 using VALSAFEN.UI;
-using VALSAFEN.Utilities.Sprite;
 using UnityEngine;
 using UnityEngine.UI;
 

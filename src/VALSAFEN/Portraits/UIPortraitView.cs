@@ -1,7 +1,6 @@
 using DG.DeExtensions;
 using LogicEngine;
 using VALSAFEN.UI;
-using VALSAFEN.Utilities.Sprite;
 using UnityEngine;
 
 namespace VALSAFEN.Portraits

@@ -9,7 +9,7 @@ namespace VALSAFEN.UI {
 	/// One intro slide: an image plus tag IDs for its title and description.
 	/// </summary>
 	[Serializable]
-	public class IntroSlideData : LogicEngine.Data
+	public class IntroSlideData : Data
 	{
 		public Sprite	Image			;
 		public long		TitleTagID		;

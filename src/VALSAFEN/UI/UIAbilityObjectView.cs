@@ -1,4 +1,3 @@
-using VALSAFEN.DataEditor;
 using LogicEngine;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using LogicEngine;
 using Sirenix.OdinInspector;
-using Tags;
 
 namespace VALSAFEN.UI
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Cards;
 using LogicEngine;
 using Sirenix.OdinInspector;
-using VALSAFEN.DataEditor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

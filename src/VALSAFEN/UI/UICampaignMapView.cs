@@ -1,7 +1,6 @@
 using LogicEngine;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using AI;
 using Cards;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using LogicEngine;
-using VALSAFEN.DataEditor;
 using UnityEngine;
 
 namespace VALSAFEN.UI

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GM;
+using static VALSAFEN.GM;
 using LogicEngine;
 using UniRx;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using LogicEngine;
-using Sound;
-using Tags;
 using UnityEngine;
 
 namespace VALSAFEN.UI

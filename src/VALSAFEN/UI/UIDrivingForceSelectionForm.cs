@@ -1,5 +1,4 @@
 using System;
-using GM;
 using LogicEngine;
 using UnityEngine;
 

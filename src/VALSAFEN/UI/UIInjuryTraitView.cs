@@ -1,5 +1,4 @@
 using LogicEngine;
-using LogicEngine.Editor;
 
 using UnityEngine;
 

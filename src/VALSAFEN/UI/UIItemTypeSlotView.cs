@@ -1,6 +1,4 @@
-using Cysharp.Text;
 using LogicEngine;
-using VALSAFEN.UI.Drag;
 
 namespace VALSAFEN.UI {
 	/// <summary>

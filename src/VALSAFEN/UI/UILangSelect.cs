@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static GM;
 using LogicEngine;
 using TMPro;
 using UnityEngine;
@@ -21,42 +20,42 @@ namespace VALSAFEN.UI
             CreateLangsList();
             // Runs before the listener is attached, so setting the dropdown value here does not
             // feed back into SetLanguage.
-            OnLangChanged(LocalizationManager.CurrentLanguage);
+            OnLangChanged(GM.LocalizationManager.CurrentLanguage);
             if (Dropdown != null)
                 Dropdown.onValueChanged.AddListener(OnItemSelect);
                 
             // Subscribed but never removed here, so the manager keeps this component reachable
             // after it is destroyed.
-            LocalizationManager.OnLangChanged += OnLangChanged;
+            GM.LocalizationManager.OnLangChanged += OnLangChanged;
             
-            LanguageGroup?.CreateGroup(LocalizationManager.LangDB.Languages);
-            LanguageGroup?.Select(LocalizationManager.LangDB.GetData(LocalizationManager.CurrentLanguage));
+            LanguageGroup?.CreateGroup(GM.LocalizationManager.LangDB.Languages);
+            LanguageGroup?.Select(GM.LocalizationManager.LangDB.GetData(GM.LocalizationManager.CurrentLanguage));
             if (LanguageGroup != null)
                 LanguageGroup.OnClickItem += OnSelectLanguage;
         }
 
         private void OnSelectLanguage(LanguageData languageData)
         {
-            LocalizationManager.SetLanguage(languageData.Language);
+            GM.LocalizationManager.SetLanguage(languageData.Language);
         }
 
         void OnItemSelect(int index)
         {
             // Assumes dropdown options are built in the same order as LangDB.Languages, as
             // CreateLangsList does.
-            LanguageData data = LocalizationManager.LangDB.Languages[index];
+            LanguageData data = GM.LocalizationManager.LangDB.Languages[index];
             OnSelectLanguage(data);
         }
 
         void OnLangChanged(SystemLanguage lang)
         {
-            LanguageGroup?.Select(LocalizationManager.LangDB.GetData(LocalizationManager.CurrentLanguage));
+            LanguageGroup?.Select(GM.LocalizationManager.LangDB.GetData(GM.LocalizationManager.CurrentLanguage));
             if (Dropdown != null)
             {
                 // Rebuilds the options so the labels come out in the newly chosen language.
                 CreateLangsList();
                 
-                var langDB = LocalizationManager.LangDB;
+                var langDB = GM.LocalizationManager.LangDB;
                 LanguageData data = langDB.GetData(lang);
                 // If the language has no entry, IndexOf gives -1.
                 int ind = langDB.Languages.IndexOf(data);
@@ -72,7 +71,7 @@ namespace VALSAFEN.UI
             {
                 Dropdown.ClearOptions();
                 List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
-                foreach (LanguageData langDBLanguage in LocalizationManager.LangDB.Languages)
+                foreach (LanguageData langDBLanguage in GM.LocalizationManager.LangDB.Languages)
                 {
                     TMP_Dropdown.OptionData option = new TMP_Dropdown.OptionData();
                     option.text = TagValues.GetValue(langDBLanguage.TagID);

@@ -1,7 +1,6 @@
 using DG.DeInspektor;
 using DG.DeInspektor.Attributes;
 using LogicEngine;
-using Paths = LogicEngine.Paths;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using static GM;
 using LogicEngine;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static GM;
+using static VALSAFEN.GM;
 using UnityEngine;
 using UnityEngine.UI;
 

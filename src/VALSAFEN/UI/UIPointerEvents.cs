@@ -1,5 +1,4 @@
 using System;
-using Cysharp.Text;
 using DG.Tweening;
 using LogicEngine;
 using Sirenix.OdinInspector;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DG.Tweening;
-using ValsaFen.Common;
 using ValsaFen.Map.Editor;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PortraitsProvider = LogicEngine.CharacterPortraitsProvider;
 using Utf8Json;
 
 namespace VALSAFEN.UI

@@ -1,4 +1,3 @@
-using UIEvents;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;

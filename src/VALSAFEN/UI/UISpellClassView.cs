@@ -24,7 +24,7 @@ namespace VALSAFEN.UI
             // Assumes at least one starting spell; the first one sets the unlock cost and the
             // shown spell.
             var spelltype = Data.StartSpells[0];
-            var cost = spelltype.GetEssenceCost();
+            var cost = spelltype.GetEssenceCost(null);
 
             TokenView?.SetData(Data.Token);
             Name?.SetID(Data.Name_TagID);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using LogicEngine;
-using Presentation;
 using UnityEngine;
 using UnityEngine.UI;
 

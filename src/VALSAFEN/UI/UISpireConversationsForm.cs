@@ -3,7 +3,6 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using VALSAFEN.GM;
 using VALSAFEN.UI;
 using UnityEngine.Events;
 
@@ -45,7 +44,7 @@ namespace VALSAFEN.UI
 
             // The card list is built once here, so chapters completed while the form lives do not
             // show until it is created again.
-            Cards = DiscoveryManager.GetCardsByCategory(EDiscoveryCategory.SPIRE_CONVERSATIONS).Cast<SpireConversationDiscoveryCard>().Where(x => x.SpireConversation.UnlockingChapter !=null && LogicEngine.SM.Game.Campaign.CompletedMaps.Contains(x.SpireConversation.UnlockingChapter)).ToList();
+            Cards = GM.DiscoveryManager.GetCardsByCategory(EDiscoveryCategory.SPIRE_CONVERSATIONS).Cast<SpireConversationDiscoveryCard>().Where(x => x.SpireConversation.UnlockingChapter !=null && LogicEngine.SM.Game.Campaign.CompletedMaps.Contains(x.SpireConversation.UnlockingChapter)).ToList();
         }
 
         public override void Show(RectTransform parent = null)

@@ -1,4 +1,3 @@
-using static GM;
 using LogicEngine;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DG.Tweening.Plugins;
-using static GM;
+using static VALSAFEN.GM;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;
@@ -68,7 +68,7 @@ namespace VALSAFEN.UI
         private string ApplyFormating(string text)
         {
             // Only languages flagged UseMonospacing are wrapped in the mspace tag.
-            if (LocalizationManager?.LangDB?.GetData(LocalizationManager.CurrentLanguage)?.UseMonospacing == true)
+            if (GM.LocalizationManager?.LangDB?.GetData(GM.LocalizationManager.CurrentLanguage)?.UseMonospacing == true)
             {
                 return monospaceTag + text + monospaceTagClose;
             }
@@ -94,8 +94,8 @@ namespace VALSAFEN.UI
             text = text.TryToReplaceDirectVariables(_variables);
             text = ApplyFormating(text);
             
-            if (UseHypnenation && text != null && LocalizationManager != null)
-                text = LocalizationManager.Hypnenate(text);
+            if (UseHypnenation && text != null && GM.LocalizationManager != null)
+                text = GM.LocalizationManager.Hypnenate(text);
 
             text = text.ReplaceWithIcons();
 

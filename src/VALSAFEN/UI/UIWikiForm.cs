@@ -1,4 +1,3 @@
-using GM;
 using LogicEngine;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using UI.Common;
-
 namespace VALSAFEN.UI
 {
 	/// <summary>

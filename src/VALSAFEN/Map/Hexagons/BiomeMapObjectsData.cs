@@ -1,6 +1,5 @@
 using System;
 using LogicEngine;
-using ShadowCircle;
 using VALSAFEN;
 using UnityEngine;
 

@@ -1,0 +1,3 @@
+O.GameData
+  P.Name=Sample
+E.GameData

@@ -1,0 +1,7 @@
+namespace LogicEngine
+{
+    public interface ICanDie
+    {
+        bool GetIsDead();
+    }
+}

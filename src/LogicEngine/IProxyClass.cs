@@ -1,0 +1,9 @@
+namespace LogicEngine
+{
+    /// <summary>
+    /// Object handed to ProxyDSP.CreateObject.
+    /// </summary>
+    public interface IProxyClass
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALSAFEN
+{
+	public enum EBuildType
+	{
+		SPIRE_OF_SORCERY_LEA,
+	}
+}

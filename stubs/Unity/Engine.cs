@@ -1,0 +1,348 @@
+// Stands in for Unity's engine services: Time, Application, Debug, coroutine yield instructions, AsyncOperation, PlayerPrefs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Newtonsoft.Json;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime => deltaTime;
+        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
+        public static float realtimeSinceStartup => unscaledTime;
+        public static double timeAsDouble => time;
+        public static double realtimeSinceStartupAsDouble => unscaledTime;
+        public static int frameCount { get; private set; }
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
+        public static float fixedUnscaledTime => unscaledTime;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float captureDeltaTime { get; set; }
+        public static int captureFramerate { get; set; }
+        public static bool inFixedTimeStep => false;
+
+        static float s_LevelLoadTime;
+
+        internal static void ResetTime()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            frameCount = 0;
+            timeScale = 1f;
+            s_LevelLoadTime = 0f;
+        }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            unscaledTime += dt;
+            deltaTime = dt * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void LevelLoaded() => s_LevelLoadTime = time;
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float m_WaitUntilTime = -1f;
+
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (m_WaitUntilTime < 0f) m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
+                bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
+                if (!wait) m_WaitUntilTime = -1f;
+                return wait;
+            }
+        }
+
+        public override void Reset() => m_WaitUntilTime = -1f;
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => !m_Predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => m_Predicate();
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal enum WaitKind { NextFrame, Seconds, EndOfFrame, Child, Async }
+
+        internal MonoBehaviour m_Owner;
+        internal IEnumerator m_Routine;
+        internal string m_MethodName;
+        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal readonly List<Coroutine> m_Waiters = new List<Coroutine>();
+        internal bool m_Finished;
+        internal WaitKind m_Kind;
+        internal int m_Frame;
+        internal float m_Until;
+        internal object m_Wait;
+
+        internal Coroutine() { }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        Action<AsyncOperation> m_Completed;
+        bool m_IsDone;
+
+        public bool isDone => m_IsDone;
+        public float progress => m_IsDone ? 1f : 0f;
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+
+        // Unity calls a handler added after completion straight away.
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (m_IsDone) value?.Invoke(this);
+                else m_Completed += value;
+            }
+            remove => m_Completed -= value;
+        }
+
+        internal void Complete()
+        {
+            if (m_IsDone) return;
+            m_IsDone = true;
+            var c = m_Completed;
+            m_Completed = null;
+            c?.Invoke(this);
+        }
+    }
+
+    public class UnityException : SystemException
+    {
+        public UnityException() : base("A Unity Runtime error occurred!") { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception innerException) : base(message, innerException) { }
+    }
+
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild => true;
+        public static bool developerConsoleVisible { get; set; }
+
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => LogException(exception, null);
+
+        public static void LogException(Exception exception, Object context)
+        {
+            if (exception == null) return;
+            var condition = exception.GetType().FullName + ": " + exception.Message;
+            Emit(LogType.Exception, condition, exception.StackTrace ?? "", exception.ToString());
+        }
+
+        public static void LogAssertion(object message) => Write(LogType.Assert, message);
+
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+        public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
+        public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void Break() { }
+        public static void ClearDeveloperConsole() { }
+
+        static void Write(LogType type, object message)
+        {
+            var text = message == null ? "Null" : message.ToString();
+            var trace = type == LogType.Error || type == LogType.Assert ? new System.Diagnostics.StackTrace(2, false).ToString() : "";
+            Emit(type, text, trace, text);
+        }
+
+        static readonly object s_Lock = new object();
+
+        static void Emit(LogType type, string condition, string stackTrace, string printed)
+        {
+            lock (s_Lock)
+            {
+                if (type == LogType.Log) Console.Out.WriteLine(printed);
+                else Console.Error.WriteLine((type == LogType.Warning ? "Warning: " : type == LogType.Log ? "" : type + ": ") + printed);
+            }
+            Application.RaiseLog(condition, stackTrace, type);
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
+        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
+        Hungarian = 18, Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24,
+        Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31,
+        Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39,
+        ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceivedThreaded;
+        public static event Action quitting;
+        public static event Func<bool> wantsToQuit;
+        public static event Action<bool> focusChanged;
+
+        internal static bool s_IsFocused = true;
+        internal static string s_Company = "DefaultCompany", s_Product = "Game", s_Version = "1.0";
+
+        public static string dataPath => Player.s_DataPath;
+        public static string persistentDataPath => Player.s_PersistentDataPath;
+        public static string streamingAssetsPath => Player.s_StreamingAssetsPath;
+        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "UnityStandIn", "Cache");
+        public static string consoleLogPath => "";
+        public static string companyName => s_Company;
+        public static string productName => s_Product;
+        public static string version => s_Version;
+        public static string unityVersion => "2021.3.0f1";
+        public static string identifier => "com." + s_Company + "." + s_Product;
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static bool isBatchMode => true;
+        public static bool isFocused => s_IsFocused;
+        public static bool isMobilePlatform => false;
+        public static bool isConsolePlatform => false;
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+
+        public static RuntimePlatform platform =>
+            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer :
+            RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+
+        /// <summary>Asks the loop to end after this frame (Player.QuitRequested).</summary>
+        public static void Quit() => Quit(0);
+
+        public static void Quit(int exitCode)
+        {
+            if (wantsToQuit != null)
+                foreach (Func<bool> f in wantsToQuit.GetInvocationList())
+                    if (!f()) return;
+            Player.QuitRequested = true;
+        }
+
+        /// <summary>No browser here: the URL is only logged.</summary>
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
+        internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseFocusChanged(bool focus) => focusChanged?.Invoke(focus);
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> s_Values = new Dictionary<string, object>();
+
+        static string FilePath => string.IsNullOrEmpty(Player.s_PersistentDataPath) ? null : Path.Combine(Player.s_PersistentDataPath, "PlayerPrefs.json");
+
+        internal static void Reload()
+        {
+            s_Values = new Dictionary<string, object>();
+            var path = FilePath;
+            if (path == null || !File.Exists(path)) return;
+            try
+            {
+                var data = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
+                if (data == null) return;
+                foreach (var kv in data)
+                    s_Values[kv.Key] = kv.Value is long l ? (object)(int)l : kv.Value is double d ? (object)(float)d : kv.Value;
+            }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        public static void Save()
+        {
+            var path = FilePath;
+            if (path == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, JsonConvert.SerializeObject(s_Values, Formatting.Indented));
+        }
+
+        public static void SetInt(string key, int value) { s_Values[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { s_Values[key] = value; Save(); }
+        public static void SetString(string key, string value) { s_Values[key] = value; Save(); }
+        public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => s_Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => s_Values.ContainsKey(key);
+        public static void DeleteKey(string key) { s_Values.Remove(key); Save(); }
+        public static void DeleteAll() { s_Values.Clear(); Save(); }
+    }
+}

@@ -1,0 +1,446 @@
+// Stands in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour, MonoBehaviour, ScriptableObject).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_NextId = 1;
+        int m_InstanceID = s_NextId++;
+        string m_Name = "";
+        internal bool m_Destroyed;
+        internal bool m_DestroyQueued;
+        internal bool m_Dying;
+
+        public virtual string name { get => m_Name; set => m_Name = value; }
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => m_InstanceID;
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xn = IsNull(x), yn = IsNull(y);
+            if (xn || yn) return xn && yn;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        public static implicit operator bool(Object exists) => !IsNull(exists);
+
+        public override bool Equals(object other)
+        {
+            if (other == null) return IsNull(this);
+            var o = other as Object;
+            if (ReferenceEquals(o, null)) return false;
+            return this == o;
+        }
+
+        public override int GetHashCode() => m_InstanceID;
+
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        // ---- creation and destruction ----
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            Player.QueueDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            Player.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (IsNull(target)) return;
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go == null) return;
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.MoveToScene(SceneManager.DontDestroyOnLoadScene);
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
+
+        public static Object FindObjectOfType(Type type, bool includeInactive = false) => FindObjectsOfType(type, includeInactive).FirstOrDefault();
+
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
+        {
+            var found = new List<Object>();
+            foreach (var go in Player.AllGameObjects())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (var c in go.m_Components)
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+
+        // Memberwise copy used by Instantiate; MemberwiseClone is reachable from here only.
+        internal Object ShallowCopy() => (Object)MemberwiseClone();
+        internal void NewIdentity() => m_InstanceID = s_NextId++;
+    }
+
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            UnitySerializer.FillDefaults(so);
+            Player.Invoke(so, "Awake");
+            Player.Invoke(so, "OnEnable");
+            return so;
+        }
+
+        public void SetDirty() { }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal Player.SceneData m_Scene;
+        string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            // Scenes here are built by code, not from assets, so every object can take UI components.
+            m_Transform = new RectTransform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            Player.Register(this);
+            foreach (var t in components) AddComponent(t);
+        }
+
+        // Used by Instantiate: a bare object whose transform is set up by the cloner.
+        internal GameObject(string name, Transform transform)
+        {
+            this.name = name;
+            m_Transform = transform;
+            transform.m_GameObject = this;
+            m_Components.Add(transform);
+            Player.Register(this);
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public bool activeSelf => m_ActiveSelf;
+        public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
+        public bool isStatic { get; set; }
+        public int layer { get; set; }
+        public string tag { get => m_Tag; set => m_Tag = value; }
+        public Scene scene => m_Scene == null ? default : new Scene(m_Scene);
+
+        public bool CompareTag(string tag) => m_Tag == tag;
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value) return;
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool now = activeInHierarchy;
+            if (!was && now) Player.HierarchyActivated(this);
+            else if (was && !now) Player.HierarchyDeactivated(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return m_Transform;
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
+            {
+                Debug.LogWarning("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (t != null && t != componentType && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            UnitySerializer.FillDefaults(c);
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            Player.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (var c in m_Components)
+                if (!c.m_Destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents<T>());
+        }
+
+        public Component[] GetComponents(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            var c = GetComponent(type);
+            if (c != null) return c;
+            foreach (var child in m_Transform.m_Children)
+            {
+                var found = child.gameObject.GetComponentInChildren(type, includeInactive);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            CollectInChildren(typeof(T), includeInactive, list);
+            return list.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            CollectInChildren(typeof(T), includeInactive, result);
+        }
+
+        public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(type, includeInactive, list);
+            return list.ToArray();
+        }
+
+        void CollectInChildren<T>(Type type, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !activeInHierarchy) return;
+            foreach (var c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add((T)(object)c);
+            foreach (var child in m_Transform.m_Children.ToArray())
+                child.gameObject.CollectInChildren(type, includeInactive, list);
+        }
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+
+        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        {
+            for (var t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                var c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                list.AddRange(t.gameObject.GetComponents<T>());
+            }
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (var c in m_Components.ToArray())
+                if (c is MonoBehaviour) Player.InvokeByName(c, methodName, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in Player.AllGameObjects())
+                if (go.activeInHierarchy && (go.name == name || go.transform.GetPath().EndsWith("/" + name.TrimStart('/')))) return go;
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) => Player.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag));
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Player.AllGameObjects().Where(g => g.activeInHierarchy && g.CompareTag(tag)).ToArray();
+
+        internal void MoveToScene(Player.SceneData scene)
+        {
+            m_Scene = scene;
+            foreach (var child in m_Transform.m_Children) child.gameObject.MoveToScene(scene);
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.m_Transform;
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+
+        public override string name
+        {
+            get => m_GameObject != null ? m_GameObject.name : base.name;
+            set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
+        }
+
+        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
+        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_GameObject.GetComponentsInChildren(includeInactive, result);
+        public void GetComponentsInChildren<T>(List<T> result) => m_GameObject.GetComponentsInChildren(result);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Player.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy && !m_Destroyed;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken, m_EnableCalled, m_Started, m_StartQueued;
+
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (m_GameObject == null || !m_GameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Player.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Player.FindMethod(GetType(), methodName);
+            if (m == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            if (m_GameObject == null || !m_GameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            return Player.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Player.StopCoroutine(this, routine); }
+        public void StopCoroutine(IEnumerator routine) { if (routine != null) Player.StopCoroutine(this, routine); }
+        public void StopCoroutine(string methodName) => Player.StopCoroutine(this, methodName);
+        public void StopAllCoroutines() => Player.StopAllCoroutines(this);
+
+        public void Invoke(string methodName, float time) => Player.AddInvoke(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Player.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Player.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Player.CancelInvoke(this, methodName);
+        public bool IsInvoking() => Player.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Player.IsInvoking(this, methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

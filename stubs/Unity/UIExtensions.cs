@@ -1,0 +1,294 @@
+// Stands in for Unity UI Extensions (ExtensionsToggle/Group, DropDownList, RadialLayout, FlowLayoutGroup, ColorPickerControl) as the game calls them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ExtensionsToggle : Selectable, IPointerClickHandler
+    {
+        public enum ToggleTransition { None = 0, Fade = 1 }
+
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        [Serializable]
+        public class ToggleEventObject : UnityEvent<ExtensionsToggle> { }
+
+        public string UniqueID;
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleEventObject onToggleChanged = new ToggleEventObject();
+
+        [SerializeField] ExtensionsToggleGroup m_Group;
+        [SerializeField] bool m_IsOn;
+
+        public ExtensionsToggleGroup Group
+        {
+            get => m_Group;
+            set => SetToggleGroup(value, true);
+        }
+
+        public bool IsOn
+        {
+            get => m_IsOn;
+            set => Set(value);
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            SetToggleGroup(m_Group, false);
+        }
+
+        protected override void OnDisable()
+        {
+            SetToggleGroup(null, false);
+            base.OnDisable();
+        }
+
+        void SetToggleGroup(ExtensionsToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && IsOn && IsActive()) newGroup.NotifyToggleOn(this);
+        }
+
+        void Set(bool value) => Set(value, true);
+
+        public void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.AllowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+            }
+            if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f);
+            if (sendCallback)
+            {
+                onValueChanged.Invoke(m_IsOn);
+                onToggleChanged.Invoke(this);
+            }
+        }
+
+        void InternalToggle()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            IsOn = !IsOn;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+    }
+
+    public class ExtensionsToggleGroup : UIBehaviour
+    {
+        [Serializable]
+        public class ToggleGroupEvent : UnityEvent<bool> { }
+
+        public bool AllowSwitchOff;
+        public ToggleGroupEvent onToggleGroupChanged = new ToggleGroupEvent();
+        public ToggleGroupEvent onToggleGroupToggleChanged = new ToggleGroupEvent();
+
+        readonly List<ExtensionsToggle> m_Toggles = new List<ExtensionsToggle>();
+
+        public ExtensionsToggle SelectedToggle { get; private set; }
+
+        public void NotifyToggleOn(ExtensionsToggle toggle)
+        {
+            if (!m_Toggles.Contains(toggle))
+                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", toggle, this));
+            foreach (var t in m_Toggles.ToArray())
+                if (t != toggle) t.IsOn = false;
+            onToggleGroupChanged.Invoke(AnyTogglesOn());
+            SelectedToggle = toggle;
+        }
+
+        public void RegisterToggle(ExtensionsToggle toggle)
+        {
+            if (m_Toggles.Contains(toggle)) return;
+            m_Toggles.Add(toggle);
+            toggle.onValueChanged.AddListener(NotifyToggleChanged);
+        }
+
+        public void UnregisterToggle(ExtensionsToggle toggle)
+        {
+            if (!m_Toggles.Remove(toggle)) return;
+            toggle.onValueChanged.RemoveListener(NotifyToggleChanged);
+            if (SelectedToggle == toggle) SelectedToggle = null;
+        }
+
+        void NotifyToggleChanged(bool isOn) => onToggleGroupToggleChanged.Invoke(isOn);
+
+        public bool AnyTogglesOn() => m_Toggles.Find(x => x.IsOn) != null;
+        public IEnumerable<ExtensionsToggle> ActiveToggles() => m_Toggles.Where(x => x.IsOn);
+
+        public void SetAllTogglesOff()
+        {
+            bool old = AllowSwitchOff;
+            AllowSwitchOff = true;
+            foreach (var t in m_Toggles.ToArray()) t.IsOn = false;
+            AllowSwitchOff = old;
+            SelectedToggle = null;
+        }
+    }
+}
+
+namespace UnityEngine.UI.Extensions
+{
+    [Serializable]
+    public class DropDownListItem
+    {
+        public DropDownListItem(string caption = "", long inId = 0, Sprite image = null, bool disabled = false, Action onSelect = null)
+        {
+            Caption = caption;
+            ID = inId;
+            Image = image;
+            IsDisabled = disabled;
+            OnSelect = onSelect;
+        }
+
+        public string Caption { get; set; }
+        public long ID { get; set; }
+        public Sprite Image { get; set; }
+        public Color Color { get; set; } = Color.white;
+        public bool IsDisabled { get; set; }
+        public Action OnSelect { get; set; }
+    }
+
+    /// <summary>A drop-down list: keeps its items and selection and raises OnSelectionChanged with the item index.</summary>
+    public class DropDownList : MonoBehaviour
+    {
+        [Serializable]
+        public class SelectionChangedEvent : UnityEvent<int> { }
+
+        public List<DropDownListItem> Items = new List<DropDownListItem>();
+        public bool OverrideHighlighted = true;
+        public SelectionChangedEvent OnSelectionChanged = new SelectionChangedEvent();
+
+        bool m_IsPanelActive;
+
+        public DropDownListItem SelectedItem { get; private set; }
+        public bool IsPanelActive => m_IsPanelActive;
+
+        public void Start() => Init();
+
+        public void Init()
+        {
+            if (Items == null) Items = new List<DropDownListItem>();
+            RebuildPanel();
+        }
+
+        public void RebuildPanel() { }
+
+        public void RebuildSelected() { }
+
+        // Selects an item without raising OnSelectionChanged.
+        public void UpdateSelected(DropDownListItem item) => SelectedItem = item;
+
+        public void OnItemClicked(int indx)
+        {
+            if (indx < 0 || indx >= Items.Count) return;
+            var item = Items[indx];
+            if (item.IsDisabled) return;
+            SelectedItem = item;
+            item.OnSelect?.Invoke();
+            m_IsPanelActive = false;
+            OnSelectionChanged.Invoke(indx);
+        }
+
+        public void ToggleDropdownPanel(bool directClick) => m_IsPanelActive = !m_IsPanelActive;
+        public void AddItem(DropDownListItem item) { Items.Add(item); RebuildPanel(); }
+        public void RemoveItem(DropDownListItem item) { Items.Remove(item); RebuildPanel(); }
+        public void ResetItems() { Items.Clear(); RebuildPanel(); }
+    }
+
+    /// <summary>Children placed on a circle; the stand-in keeps the angles and reports rotation changes.</summary>
+    public class RadialLayout : LayoutGroup
+    {
+        public float fDistance;
+        [Range(0f, 360f)] public float MinAngle;
+        [Range(0f, 360f)] public float MaxAngle;
+        [Range(0f, 360f)] public float StartAngle;
+
+        public Action<float> OnRotationChanged;
+
+        [SerializeField] float m_RotationAngle;
+
+        public float RotationAngle
+        {
+            get => m_RotationAngle;
+            set
+            {
+                m_RotationAngle = value;
+                OnRotationChanged?.Invoke(value);
+            }
+        }
+
+        public override void CalculateLayoutInputVertical() { }
+        public override void SetLayoutHorizontal() { }
+        public override void SetLayoutVertical() { }
+    }
+
+    public class FlowLayoutGroup : LayoutGroup
+    {
+        public enum Axis { Horizontal = 0, Vertical = 1 }
+
+        public float SpacingX;
+        public float SpacingY;
+        public bool ExpandHorizontalSpacing;
+        public bool ChildForceExpandWidth;
+        public bool ChildForceExpandHeight;
+        public bool invertOrder;
+        public Axis StartAxis;
+
+        public override void CalculateLayoutInputVertical() { }
+        public override void SetLayoutHorizontal() { }
+        public override void SetLayoutVertical() { }
+    }
+}
+
+namespace UnityEngine.UI.Extensions.ColorPicker
+{
+    [Serializable]
+    public class ColorChangedEvent : UnityEvent<Color> { }
+
+    /// <summary>A colour picker without a surface: it keeps its colour and raises onValueChanged when it changes.</summary>
+    public class ColorPickerControl : MonoBehaviour
+    {
+        float _red = 1f, _green = 1f, _blue = 1f, _alpha = 1f;
+
+        public ColorChangedEvent onValueChanged = new ColorChangedEvent();
+
+        public Color CurrentColor
+        {
+            get => new Color(_red, _green, _blue, _alpha);
+            set
+            {
+                if (CurrentColor == value) return;
+                _red = value.r;
+                _green = value.g;
+                _blue = value.b;
+                _alpha = value.a;
+                onValueChanged.Invoke(CurrentColor);
+            }
+        }
+
+        public float H { get { Color.RGBToHSV(CurrentColor, out var h, out _, out _); return h; } }
+        public float S { get { Color.RGBToHSV(CurrentColor, out _, out var s, out _); return s; } }
+        public float V { get { Color.RGBToHSV(CurrentColor, out _, out _, out var v); return v; } }
+        public float A => _alpha;
+    }
+}
