@@ -4,6 +4,7 @@ using LogicEngine;
 using NHyphenator;
 using NHyphenator.Loaders;
 using UnityEngine;
+using VALSAFEN;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

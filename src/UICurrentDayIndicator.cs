@@ -1,3 +1,4 @@
+using VALSAFEN;
 using VALSAFEN.UI;
 using UnityEngine;
 using LogicEngine;

@@ -1,3 +1,4 @@
+using VALSAFEN;
 using VALSAFEN.UI;
 
 public class UIDemoCompleteForm : UIForm

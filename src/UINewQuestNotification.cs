@@ -51,7 +51,7 @@ public class UINewQuestNotification : UIForm
     {
         // Opens the full quest form for the quest on screen, then moves on to any queued quest.
         UIQuestForm uiCommand = GM.UIManager.CreateForm<UIQuestForm>();
-        uiCommand.Show(_quest, isDraggable: false);
+        uiCommand.Show(_quest, false);
 
         Hide();
     }

@@ -535,7 +535,7 @@ namespace VALSAFEN.UI
                     // injury loops below.
                     var duration = Data.TraitSystem.FindTraitTimer(traitView.Data).Duration;
                     intValueView?.SetData(duration);
-                    traitView?.SetDuration(duration);
+                    (traitView as UITraitView)?.SetDuration(duration);
                 }
             }
 
