@@ -10,9 +10,24 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using VALSAFEN;
 
-static class Program
+public static class Program
 {
     const float FrameTime = 1f / 60f;
+
+    /// <summary>Boots the game as the player does, up to the main menu (the tests boot the same way).</summary>
+    public static void Boot(string content, string persistent)
+    {
+        Player.SetPaths(Path.Combine(content, "Data"), persistent, Path.Combine(content, "StreamingAssets"),
+            Path.Combine(content, "Resources"), Path.Combine(content, "Addressables"));
+
+        // GM.Init is one of the hooks (before the scene loads), so the scene objects find every
+        // manager ready.
+        Player.RunInitializeHooks(typeof(GM).Assembly);
+        LoadBootScene();
+
+        // The boot ends when the data is in and the main menu shows; the terminal listens after.
+        Player.RunUntil(() => GM.GameManager?.IsLoaded == true && GM.AudioManager?.IsLoaded == true, 600);
+    }
 
     /// <summary>
     /// Arguments: [content folder, default ./content] [persistent folder, default the user's data
@@ -24,17 +39,7 @@ static class Program
         string persistent = args.Length > 1
             ? Path.GetFullPath(args[1])
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "valsafen");
-
-        Player.SetPaths(Path.Combine(content, "Data"), persistent, Path.Combine(content, "StreamingAssets"),
-            Path.Combine(content, "Resources"), Path.Combine(content, "Addressables"));
-
-        // GM.Init is one of the hooks (before the scene loads), so the scene objects find every
-        // manager ready.
-        Player.RunInitializeHooks(typeof(GM).Assembly);
-        LoadBootScene();
-
-        // The boot ends when the data is in and the main menu shows; the terminal listens after.
-        Player.RunUntil(() => GM.GameManager?.IsLoaded == true && GM.AudioManager?.IsLoaded == true, 600);
+        Boot(content, persistent);
 
         var lines = new BlockingCollection<string>();
         var reader = new Thread(() =>

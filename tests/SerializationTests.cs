@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using LogicEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace GameTests
 {
     /// <summary>
     /// Round trips of SpawnRuleList (SpawnRules -> SpawnRule.Creatures -> CreatureChance.Creature)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using VALSAFEN.UI;
 using Object = UnityEngine.Object;
@@ -21,6 +22,11 @@ namespace VALSAFEN.Managers
         /// takes over the screen, and Escape never closes them.
         /// </summary>
         private static readonly Type[] CoreForms = { typeof(UIGameCoreForm) };
+
+        /// <summary>
+        /// How deep BuildPlaceholder nests placeholder children below a form.
+        /// </summary>
+        private const int PlaceholderDepth = 4;
 
         public event Action<UIForm> OnFormShow;
         public event Action<UIForm> OnFormHide;
@@ -109,9 +115,13 @@ namespace VALSAFEN.Managers
             }
             else
             {
+                // Built inactive, so the form and its placeholder children wake with their fields set.
                 var formObject = new GameObject(formType.Name);
+                formObject.SetActive(false);
                 formObject.transform.SetParent(container, false);
                 form = (UIForm)formObject.AddComponent(formType);
+                BuildPlaceholder(form, new List<Type> { formType });
+                formObject.SetActive(true);
             }
 
             // Init has run in the form's Awake (or runs at its first Show when the prefab is
@@ -144,6 +154,44 @@ namespace VALSAFEN.Managers
             var entry = _formsQueue.Dequeue();
             _queuedForm = CreateForm(entry.Key);
             entry.Value?.Invoke(_queuedForm);
+        }
+
+        /// <summary>
+        /// The blank stand-in for missing art: each empty serialized field (public, [SerializeField]
+        /// or [AutoReference]) of the game's own code whose type is a component gets a child object
+        /// named after the field, holding that component, filled the same way in turn. Lists and
+        /// arrays of components stay empty; path holds the component types above, so no type
+        /// repeats inside itself, and the nesting stops after a few levels.
+        /// </summary>
+        private static void BuildPlaceholder(Component component, List<Type> path)
+        {
+            if (path.Count > PlaceholderDepth)
+            {
+                return;
+            }
+
+            for (var type = component.GetType(); type != null && type.Assembly == typeof(UIManager).Assembly; type = type.BaseType)
+            {
+                var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                foreach (var field in fields)
+                {
+                    var fieldType = field.FieldType;
+                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false) || field.IsDefined(typeof(AutoReferenceAttribute), false);
+                    if (!serialized || field.IsInitOnly || field.IsNotSerialized || !typeof(Component).IsAssignableFrom(fieldType)
+                        || fieldType.IsAbstract || path.Contains(fieldType) || field.GetValue(component) as Object != null)
+                    {
+                        continue;
+                    }
+
+                    var child = new GameObject(field.Name);
+                    child.transform.SetParent(component.transform, false);
+                    var childComponent = child.AddComponent(fieldType);
+                    path.Add(fieldType);
+                    BuildPlaceholder(childComponent, path);
+                    path.RemoveAt(path.Count - 1);
+                    field.SetValue(component, childComponent);
+                }
+            }
         }
 
         /// <summary>

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using VALSAFEN;
+using Xunit;
+
+// The game is one static world (GM), so the tests share one boot and run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GameTests
+{
+    /// <summary>Boots the game once, the way the start program does, on the shipped content.</summary>
+    public static class GameBoot
+    {
+        static bool booted;
+
+        public static string Persistent { get; } = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+        /// <summary>The errors and exceptions the game logged while it booted.</summary>
+        public static List<string> BootErrors { get; } = new List<string>();
+
+        public static void Ensure()
+        {
+            if (booted)
+                return;
+            booted = true;
+            Application.LogCallback record = (text, trace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    BootErrors.Add(text);
+            };
+            Application.logMessageReceived += record;
+            string content = Environment.GetEnvironmentVariable("GAME_CONTENT")
+                ?? Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../content"));
+            Program.Boot(content, Persistent);
+            Application.logMessageReceived -= record;
+        }
+    }
+}
