@@ -98,6 +98,7 @@ public class UISpireForm : UIForm
             { GameData.Rooms_Obj.SlumberChamber, typeof(UISlumberChamberRoom) },
             { GameData.Rooms_Obj.AltarOfRestoration, typeof(UIAltarOfRestorationRoom) },
             { GameData.Rooms_Obj.CavernOfResurrection, typeof(UICavernOfResurrectionRoom) },
+            { GameData.Rooms_Obj.ScribeCorner, typeof(UIMagicStudyRoom) },
         };
     }
 

@@ -6,9 +6,16 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Threading;
 using CommandTerminal;
+using Cards;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using VALSAFEN;
+using VALSAFEN.Map;
+using ValsaFen.Map.Hexagons;
+using FoW;
+using PathologicalGames;
+using VALSAFEN.UI;
 
 public static class Program
 {
@@ -24,6 +31,7 @@ public static class Program
         // manager ready.
         Player.RunInitializeHooks(typeof(GM).Assembly);
         LoadBootScene();
+        SceneManager.sceneLoaded += (scene, mode) => FillScene(scene);
 
         // The boot ends when the data is in and the main menu shows; the terminal listens after.
         Player.RunUntil(() => GM.GameManager?.IsLoaded == true && GM.AudioManager?.IsLoaded == true, 600);
@@ -95,6 +103,73 @@ public static class Program
         canvasInit.Canvas = canvasObject.AddComponent<Canvas>();
 
         Child(root, "MusicController").AddComponent<MusicController>();
+
+        root.SetActive(true);
+    }
+
+    /// <summary>
+    /// The game scenes' objects, made when the engine loads a scene: each scene has a root named
+    /// like it (GameManager.GetRootObject finds it), the map scene holds the MapManager and the
+    /// fog of war, the encounter scene the BattleController. Filled while inactive, as above.
+    /// </summary>
+    static void FillScene(Scene scene)
+    {
+        var root = new GameObject(scene.name);
+        root.SetActive(false);
+        SceneManager.MoveGameObjectToScene(root, scene);
+
+        if (scene.name == GM.GameManager.MapScene)
+        {
+            // The map camera rig: anchor, tilt anchor, camera.
+            var anchor = Child(root, "CameraAnchor");
+            var rotationAnchor = Child(anchor, "CameraRotationAnchor");
+            var cameraObject = Child(rotationAnchor, "MapCamera");
+            var camera = cameraObject.AddComponent<Camera>();
+            var cameraController = cameraObject.AddComponent<CameraController>();
+            cameraController.CameraType = ECameraType.MapCamera;
+            cameraController.Camera = camera;
+            cameraObject.AddComponent<MapCameraCulling>().Camera = camera;
+            var navigation = anchor.AddComponent<MapCameraNavigation>();
+            navigation.CameraAnchor = anchor;
+            navigation.CameraRotationAnchor = rotationAnchor;
+            navigation.MapCamera = camera;
+            navigation.CameraAngleCurve = new AnimationCurve();
+
+            var mapManager = Child(root, "MapManager").AddComponent<MapManager>();
+            var hexMapView = mapManager.HexMapView = Child(root, "HexMapView").AddComponent<HexMapView>();
+            // The hex view's assets, blank: no art is drawn here.
+            hexMapView.MeshAsset = new Mesh();
+            hexMapView.HexMaterial = new Material(Shader.Find("Standard"));
+            hexMapView.FogPrefab = Resources.Load<GameObject>("Prefabs/Map_Hex_Fog");
+            hexMapView.HighlightPrefab = Resources.Load<GameObject>("Prefabs/Map_Hex_Highlight");
+            hexMapView.OutlinePrefab = Resources.Load<GameObject>("Prefabs/Map_Hex_Outline");
+            hexMapView.BiomeMapObjectsDataSet = Resources.Load<BiomeMapObjectsDataSet>("Prefabs/BiomeMapObjects_DataSet");
+            hexMapView.BiomeSplatDataSet = Resources.Load<BiomeSplatDataSet>("Prefabs/BiomeSplat_DataSet");
+
+            var fowObject = Child(root, "FOW");
+            var fow = fowObject.AddComponent<FOWController>();
+            fow.FOW = fowObject.AddComponent<FogOfWar>();
+            fow.FowPlane = Child(fowObject, "FowPlane");
+            fow.Renderer = fow.FowPlane.AddComponent<MeshRenderer>();
+            fow.Renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+
+            // The pool the map's objects spawn from (PoolController, PrefabManager).
+            var pool = Child(root, "MapPool");
+            pool.AddComponent<SpawnPool>().poolName = "Map";
+            pool.AddComponent<PoolController>();
+            Child(root, "CursorAdditionalInfo").AddComponent<CursorAdditionalInfo>();
+            Child(root, "MapPathController").AddComponent<MapPathController>().PathPointPrefab = Resources.Load<GameObject>("Prefabs/Map_Path_Point");
+        }
+        else if (scene.name == GM.GameManager.EncounterScene)
+        {
+            var battleController = Child(root, "BattleController").AddComponent<BattleController>();
+            battleController.Draft_Canvas = Child(root, "Draft_Canvas");
+            battleController.Draft_Blocker = Child(root, "Draft_Blocker");
+            var retreat = Child(root, "Retreat").AddComponent<UIRetreatController>();
+            retreat.Button = retreat.gameObject.AddComponent<UIButton>();
+            retreat.Button.Button = retreat.gameObject.AddComponent<UnityEngine.UI.Button>();
+            battleController.RetreatController = retreat;
+        }
 
         root.SetActive(true);
     }

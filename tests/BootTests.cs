@@ -20,19 +20,20 @@ namespace GameTests
             Assert.NotNull(GM.UIManager.GetForm<UIMainMenuForm>());
         }
 
+        /// <summary>A command added while the logic is paused runs on a later frame, pumped by GameManager (no Execute call).</summary>
         [Fact]
         public void ACommandQueuedFromACallbackRunsOnALaterFrame()
         {
             GameBoot.Ensure();
-            new Game();
-            GM.EventManager.OnGameDataLoaded?.Invoke();
+            ShellTests.StartNewGame();
             bool ran = false;
             SM.GameLogic.IsPaused = true;
             SM.GameLogic.AddCommand(new SimpleActionCommand(() => ran = true));
             Assert.False(ran);
             SM.GameLogic.IsPaused = false;
-            Player.RunFrames(2);
-            Assert.True(ran);
+            Assert.False(ran);
+            Assert.True(Player.RunUntil(() => ran, 10));
+            ShellTests.BackToMainMenu();
         }
     }
 }

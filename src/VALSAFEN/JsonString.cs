@@ -15,7 +15,8 @@ namespace VALSAFEN
     /// fields and fields marked [SerializeField] or [fsProperty], and auto-properties; members
     /// marked [NonSerialized] or [fsIgnore] are left out; enums are written by name; a value whose
     /// type differs from the declared one carries "$type" with the full type name, so lists of
-    /// subclasses (List&lt;MapAction&gt;) come back as the same subclasses.
+    /// subclasses (List&lt;MapAction&gt;) come back as the same subclasses; an object met again is
+    /// written as a reference ("$id"/"$ref"), so shared and looping references come back as one.
     /// </summary>
     public static class JsonString
     {
@@ -25,6 +26,7 @@ namespace VALSAFEN
             ContractResolver = new FieldsResolver(),
             SerializationBinder = new TypeNameBinder(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
+            PreserveReferencesHandling = PreserveReferencesHandling.Objects,
             Converters = new List<JsonConverter> { new StringEnumConverter() }
         };
 

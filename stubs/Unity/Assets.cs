@@ -1,4 +1,9 @@
 // Stands in for Unity's asset side: Resources, TextAsset, Instantiate's deep copy and the serializer's field rules.
+// A prefab (GameObject asset) is a .json file:
+//   {"name": "...", "active": true, "components": [{"$type": "Namespace.Type, Assembly", "Field": value, ...}], "children": [ same form ]}
+// Fields are read as in a ScriptableObject asset (asset references are string keys); a reference to an object inside the
+// prefab itself is {"$ref": "TypeName"} (the first such component, root first) or, for a GameObject field, {"$ref": "ObjectName"}.
+// The loaded prefab is an inactive template outside every scene (no Awake/Start); Instantiate makes an active copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,6 +94,11 @@ namespace UnityEngine
             }
             var json = full + ".json";
             if (!File.Exists(json) && full.EndsWith(".json") && File.Exists(full)) json = full;
+            if (File.Exists(json) && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                var prefab = UnitySerializer.ReadPrefab(json, fileName, references ?? ((key, t) => Load(root, key, t)));
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
             if (File.Exists(json))
                 return UnitySerializer.ReadAsset(type, json, fileName, references ?? ((key, t) => Load(root, key, t)));
             if (typeof(ScriptableObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return null;
@@ -206,6 +216,76 @@ namespace UnityEngine
                 Player.Invoke(obj, "OnEnable");
             }
             return obj;
+        }
+
+        // A prefab asset: see the format at the top of this file.
+        internal static GameObject ReadPrefab(string file, string name, Func<string, Type, Object> references)
+        {
+            var fields = new List<(Component, Newtonsoft.Json.Linq.JObject)>();
+            var root = BuildPrefabObject(Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), null, name, fields);
+            root.m_Asset = true;
+            var settings = new JsonSerializerSettings
+            {
+                ContractResolver = s_Resolver,
+                ObjectCreationHandling = ObjectCreationHandling.Replace,
+                TypeNameHandling = TypeNameHandling.Auto,
+                MissingMemberHandling = MissingMemberHandling.Ignore,
+                Converters = { new PrefabReferenceConverter(root, new AssetReferenceConverter(references)) },
+            };
+            var serializer = JsonSerializer.Create(settings);
+            foreach (var (component, json) in fields)
+            {
+                using (var reader = json.CreateReader()) serializer.Populate(reader, component);
+                FillDefaults(component);
+            }
+            return root;
+        }
+
+        static GameObject BuildPrefabObject(Newtonsoft.Json.Linq.JObject json, Transform parent, string name, List<(Component, Newtonsoft.Json.Linq.JObject)> fields)
+        {
+            var go = new GameObject((string)json["name"] ?? name);
+            go.m_ActiveSelf = parent != null && (bool?)json["active"] != false;
+            go.m_Scene = null;
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (Newtonsoft.Json.Linq.JObject c in json["components"] ?? new Newtonsoft.Json.Linq.JArray())
+            {
+                var typeName = (string)c["$type"];
+                var type = Type.GetType(typeName) ?? throw new InvalidDataException("Prefab " + name + ": unknown component type " + typeName);
+                c.Remove("$type");
+                fields.Add((go.AddComponent(type), c));
+            }
+            foreach (Newtonsoft.Json.Linq.JObject child in json["children"] ?? new Newtonsoft.Json.Linq.JArray())
+                BuildPrefabObject(child, go.transform, null, fields);
+            return go;
+        }
+
+        // {"$ref": ...} points into the prefab being read; anything else is read as an asset reference.
+        sealed class PrefabReferenceConverter : JsonConverter
+        {
+            readonly GameObject m_Root;
+            readonly AssetReferenceConverter m_Assets;
+
+            internal PrefabReferenceConverter(GameObject root, AssetReferenceConverter assets) { m_Root = root; m_Assets = assets; }
+
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+            public override bool CanWrite => false;
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType != JsonToken.StartObject) return m_Assets.ReadJson(reader, objectType, existingValue, serializer);
+                var json = Newtonsoft.Json.Linq.JObject.Load(reader);
+                var target = (string)json["$ref"];
+                if (target == null)
+                {
+                    var inner = json.CreateReader();
+                    inner.Read();
+                    return m_Assets.ReadJson(inner, objectType, existingValue, serializer);
+                }
+                if (objectType == typeof(GameObject))
+                    return m_Root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == target);
+                return m_Root.GetComponentsInChildren(objectType, true).FirstOrDefault(c => c.GetType().Name == target || c.GetType().FullName == target);
+            }
         }
 
         static bool IsMarkedSerialized(FieldInfo f)
@@ -358,6 +438,7 @@ namespace UnityEngine
             var pairs = new List<(Component from, Component to)>();
             var clone = CloneObject(go, map, pairs);
             clone.name = go.name + "(Clone)";
+            if (go.m_Asset) clone.m_ActiveSelf = true;
 
             foreach (var (from, to) in pairs)
             {

@@ -136,6 +136,7 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
         internal Player.SceneData m_Scene;
+        internal bool m_Asset; // a prefab template read from an asset file (Assets.cs)
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }

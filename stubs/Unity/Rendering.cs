@@ -364,13 +364,21 @@ namespace UnityEngine
 
         internal Material() { }
 
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader.name;
+        }
+
         public Material(Material source)
         {
+            shader = source.shader;
             m_Props = new Dictionary<string, object>(source.m_Props);
             renderQueue = source.renderQueue;
             name = source.name;
         }
 
+        public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
@@ -408,6 +416,12 @@ namespace UnityEngine
         public bool IsKeywordEnabled(string keyword) => shaderKeywords.Contains(keyword);
         public bool SetPass(int pass) => true;
         public void CopyPropertiesFromMaterial(Material mat) => m_Props = new Dictionary<string, object>(mat.m_Props);
+    }
+
+    // A shader by name; nothing is compiled or drawn, so every name is found.
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public sealed class MaterialPropertyBlock

@@ -121,7 +121,10 @@ namespace CommandTerminal
                     if (type == null) continue;
                     foreach (var method in type.GetMethods(flags))
                     {
-                        var attribute = method.GetCustomAttribute<RegisterCommandAttribute>(false);
+                        // A method's other attributes may name types its host cannot load (test runners); such a method is no command.
+                        RegisterCommandAttribute attribute;
+                        try { attribute = method.GetCustomAttribute<RegisterCommandAttribute>(false); }
+                        catch (TypeLoadException) { continue; }
                         if (attribute == null) continue;
                         Action<CommandArg[]> proc;
                         try

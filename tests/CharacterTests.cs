@@ -1,0 +1,214 @@
+using System.Linq;
+using Cards;
+using LogicEngine;
+using VALSAFEN;
+using Xunit;
+using Player = UnityEngine.StandIn.Player;
+
+namespace GameTests
+{
+    /// <summary>
+    /// Characters, items and spells (jobs D2-D9, D11): each test makes the calls the job's screen
+    /// handler makes on a fresh game and checks the game state. The profile (D1) and the expel
+    /// (D10, whose death notice shows the portrait) need a PortraitGenerator in a scene.
+    /// </summary>
+    public class CharacterTests
+    {
+        /// <summary>A fresh game with the default party, made as MainLogic.CreateGame does.</summary>
+        private static Character NewGame()
+        {
+            GameBoot.Ensure();
+            MainLogic.CreateGame(new NewGameData());
+            SM.GameLogic.Init();
+            return SM.Game.PlayerParty.Members.OfType<Character>().First();
+        }
+
+        private static void Run()
+        {
+            SM.GameLogic.IsPaused = false;
+            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 300));
+        }
+
+        private static void Run(ICommand command)
+        {
+            SM.GameLogic.AddCommand(command);
+            Run();
+        }
+
+        private static Inventory Inventory => SM.Game.PlayerParty.Inventory;
+
+        private static clItem Give(clItemType type, int quantity = 1)
+        {
+            Inventory.AddItem(type, quantity);
+            return Inventory.FindItem(type);
+        }
+
+        private static int Count(clItemType type) => Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
+
+        // D2: UICharacterView.ConsumeItem: equipment goes through ChangeEquipmentCommand, a
+        // curative through ConsumeItemCommand.
+        [Fact]
+        public void D2_EquipAndConsumeAnItemOnACharacter()
+        {
+            Character ch = NewGame();
+            clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
+            Run(new ChangeEquipmentCommand(ch, Give(gear)));
+            Assert.Equal(gear, ch.Equipment.ItemType);
+            Assert.Equal(0, Count(gear));
+
+            clItemType cure = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative)
+                                                      && t.RemovedAfterConsume && !t.ConsumeAbilities.IsNullOrEmpty());
+            Give(cure, 2);
+            Run(new ConsumeItemCommand(ch, Inventory.FindItem(cure)));
+            Assert.Equal(1, Count(cure));
+
+            // A book is read through the same consume command.
+            clItemType book = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Books) && t.RemovedAfterConsume);
+            Run(new ConsumeItemCommand(ch, Give(book)));
+            Assert.Equal(0, Count(book));
+        }
+
+        // D3: DragNDropManager drops an item usable on the party onto it: UseItemCommand.
+        [Fact]
+        public void D3_UseAnItemOnTheParty()
+        {
+            NewGame();
+            clItemType type = GameData.Items.First(t => ItemLogic.CreateItem(t).CanUseOnParty());
+            clItem item = Give(type, 2);
+            Assert.True(item.CanUseOnParty());
+            Run(new UseItemCommand(item));
+            Assert.Equal(1, Count(type));
+        }
+
+        // D4: UIFoodCauldronForm.ConsumeItem: the first member eats, the party's sustenance rises.
+        [Fact]
+        public void D4_FeedThePartyAtTheFoodCauldron()
+        {
+            NewGame();
+            MovingParty party = SM.Game.PlayerParty;
+            // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
+            FoodType food = GameData.Food.First(f => f.Sustenance > 0);
+            party.ChangeHunger(-50);
+            int before = party.HungerSystem.Sustenance;
+            clItem item = Give(food, 1);
+            Run(new ConsumeItemCommand(party.Members[0] as Character, item));
+            Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
+        }
+
+        // D5: UIConcoctingController.OnCraftClick: the recipe's ingredients become its output.
+        [Fact]
+        public void D5_ConcoctWithAlchemy()
+        {
+            Character ch = NewGame();
+            // 63 of the 73 shipped recipes have OutputValue 0 and make nothing; one that makes one.
+            Recipe recipe = ItemLogic.GetRecipes().SelectMany(t => t.Recipes)
+                .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1]
+                            && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
+            clItemType output = ItemLogic.GetRecipes().First(t => t.Recipes.Contains(recipe));
+            Assert.Same(output, recipe.GetItem());
+            foreach (clItemType ingredient in recipe.Items)
+                Give(ingredient, 1);
+            clItem slot1 = Inventory.Items.Find(item => item.ItemType == recipe.Items[0]);
+            clItem slot2 = Inventory.Items.Find(item => item.ItemType == recipe.Items[1]);
+            // The first recipe holding both ingredients decides the output.
+            var found = ItemLogic.GetRecipe(slot1, slot2);
+            int before = Count(found.Item1);
+            int first = Count(recipe.Items[0]);
+            SM.GameLogic.AddCommands(ItemLogic.ConcoctItem(slot1, slot2, ch));
+            Run();
+            Assert.Same(recipe, found.Item2);
+            Assert.Equal(before + recipe.OutputValue, Count(output));
+            Assert.Equal(first - 1, Count(recipe.Items[0]));
+        }
+
+        // D6: ItemLogic.MoveItem moves a part of a stack (split) and then the rest.
+        [Fact]
+        public void D6_MoveAndSplitItemsBetweenInventories()
+        {
+            NewGame();
+            clItemType type = GameData.Food.First();
+            clItem stack = Give(type, 5);
+            int start = Count(type);
+            var other = new Inventory();
+            ItemLogic.MoveItem(stack, 2, Inventory, other);
+            Assert.Equal(start - 2, Count(type));
+            Assert.Equal(2, other.FindItem(type).Quantity);
+            ItemLogic.MoveItem(other.FindItem(type), other, Inventory);
+            Assert.Equal(start, Count(type));
+            Assert.Null(other.FindItem(type));
+        }
+
+        // D7: UISpellbookForm / UISpellTreeForm: Character.UnlockSpell pays the essence.
+        [Fact]
+        public void D7_LearnASpell()
+        {
+            Character ch = NewGame();
+            SpellType spell = GameData.SpellClasses.Select(c => c.StartSpells.FirstOrDefault())
+                .First(s => s != null && !ch.SpellSystem.KnownSpells.Contains(s) && s.EssenceCost.Count > 0);
+            EssenceValue cost = spell.GetEssenceCost(ch);
+            SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
+            Assert.True(spell.CanUnlockSpell(ch));
+            int cards = ch.SpellSystem.SpellCards.Count;
+            Assert.True(ch.UnlockSpell(spell));
+            Run();
+            Assert.Contains(spell, ch.SpellSystem.KnownSpells);
+            Assert.Equal(3, SM.Game.ScoreContainer.GetEssenceScore(cost.Essence).Value);
+            Assert.Equal(cards + spell.DeckElements.Sum(d => d.Cost), ch.SpellSystem.SpellCards.Count);
+        }
+
+        // D8: UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
+        [Fact]
+        public void D8_SwapElementsInABook()
+        {
+            Character ch = NewGame();
+            if (ch.SpellSystem.SpellCards.Count == 0)
+                ch.SpellSystem.SpellCards.Add(GameData.Cards[0]);
+            CardType old = ch.SpellSystem.SpellCards[0];
+            CardType fresh = GameData.Cards.First(c => c != old);
+            int oldCount = ch.SpellSystem.SpellCards.Count(c => c == old);
+            int freshCount = ch.SpellSystem.SpellCards.Count(c => c == fresh);
+            Run(new SwapElementsCommand(ch, old, fresh));
+            Assert.Equal(oldCount - 1, ch.SpellSystem.SpellCards.Count(c => c == old));
+            Assert.Equal(freshCount + 1, ch.SpellSystem.SpellCards.Count(c => c == fresh));
+        }
+
+        // D9: Character.ActivateInspiration once the points are full spends them.
+        [Fact]
+        public void D9_ActivateInspiration()
+        {
+            Character ch = NewGame();
+            Assert.False(ch.CanActivateInspiration());
+            ch.Inspiration.ChangePoints(ch.Inspiration.Trait.PowerCost);
+            Assert.True(ch.CanActivateInspiration());
+            ch.ActivateInspiration();
+            Run();
+            Assert.Equal(0, ch.Inspiration.CurrentPoints);
+        }
+
+        // D11: GameLogicEventsManager shows the hunger notice when the party passes from
+        // nourishment to hunger (HungerSystem.CheckHunger queues ChangeHungerStateCommand).
+        [Fact]
+        public void D11_HungerNoticeIsRaised()
+        {
+            NewGame();
+            HideHungerNotices();
+            HungerSystem hunger = SM.Game.PlayerParty.HungerSystem;
+            HungerState nourishment = Dictionary.HungerStates_Obj.Nourishment;
+            HungerState hungry = Dictionary.HungerStates_Obj.Hunger;
+            hunger.ChangeHunger(nourishment.Min - hunger.Sustenance);
+            Run();
+            Assert.Same(nourishment, hunger.CurrentState);
+            SM.Game.PlayerParty.ChangeHunger(hungry.Max - hunger.Sustenance);
+            Run();
+            Assert.Same(hungry, hunger.CurrentState);
+            Assert.Single(GM.UIManager.ActiveForms.OfType<UIHungerNotification>());
+            HideHungerNotices();
+        }
+
+        private static void HideHungerNotices()
+        {
+            foreach (UIHungerNotification notice in GM.UIManager.ActiveForms.OfType<UIHungerNotification>().ToList())
+                notice.Hide();
+        }
+    }
+}
