@@ -1,13 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CommandTerminal;
 using LogicEngine;
+using UnityEngine;
 using VALSAFEN;
+using ValsaFen.Map.Editor;
 using Xunit;
+using Player = UnityEngine.StandIn.Player;
 
 namespace GameTests
 {
@@ -155,6 +160,8 @@ namespace GameTests
             try
             {
                 Assert.True(SpinWait.SpinUntil(() => client.Connected, 5000), "client did not connect");
+                Thread.Sleep(1000); // idle past a few pings: the link stays up
+                Assert.True(client.Connected);
                 client.SendCommand(new TextCommand(id, "ping"));
                 Assert.True(answered.Wait(5000), "no answer from the server");
                 Assert.Equal("ping", serverGot);
@@ -271,6 +278,307 @@ namespace GameTests
             {
                 pool.Close();
             }
+        }
+
+        /// <summary>The log lines the game wrote while an action ran.</summary>
+        static List<string> Logged(Action action)
+        {
+            var lines = new List<string>();
+            Application.LogCallback record = (text, trace, type) => lines.Add(type + ": " + text);
+            Application.logMessageReceived += record;
+            try { action(); }
+            finally { Application.logMessageReceived -= record; }
+            return lines;
+        }
+
+        /// <summary>Back to the main menu with no game, as the shared world stands between tests.</summary>
+        static void BackToMenu()
+        {
+            GM.GameManager.ShowMainMenu();
+            Player.Frame();
+            SM.GameLogic?.Clear();
+        }
+
+        // F1: the MapEditor cheat opens the editor; a map is made, painted, saved as .edat under the
+        // persistent folder and loaded back.
+        [Fact(Skip = "The headless EditorScene is empty: MapEditorManager.SetMap (MapEditorManager.cs:88) needs the map camera rig and the map's hex view (GM.MapManager) that start/Program.cs FillScene builds only for the map scene.")]
+        public void MapEditor_CreatesEditsSavesAndLoadsAnEdatMap()
+        {
+            GameBoot.Ensure();
+            string path = FileManager.EditorSavePath + "devtools_test.edat";
+            try
+            {
+                Terminal.Shell.RunCommand("MapEditor");
+                Assert.Null(Terminal.Shell.IssuedErrorMessage);
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                Assert.NotNull(form);
+                Assert.Same(form, GM.MapEditorManager.MapEditorForm);
+
+                // UIMapEditorForm.CreateMap with 6 x 5 typed in, then the biome brush on two hexes.
+                var editor = GM.MapEditorManager;
+                editor.CreateMap(new CampaignMap { X = 6, Y = 5 });
+                Assert.Equal(30, editor.Map.Coords.Count);
+                HexCoord a = editor.Map.Coords.ElementAt(7), b = editor.Map.Coords.ElementAt(8);
+                clBiomeType biome = GameData.Biomes.First(x => x != GameData.Biomes_Obj.Elderwood);
+                editor.SetBiome(biome, a);
+                editor.SetBiome(biome, b);
+                Assert.Equal(biome, editor.Map.GetCoordData(b).BiomeType);
+                editor.UndoLastAction();
+                Assert.Equal(GameData.Biomes_Obj.Elderwood, editor.Map.GetCoordData(b).BiomeType);
+                editor.AddTag(editor.MapEditorData.GetCoordEditorData(a), "DEV_TAG");
+
+                // UIMapEditorForm.Save with the file dialog answered.
+                editor.SaveMap(path);
+                Assert.True(File.Exists(path));
+
+                // UIMapEditorForm.Load: a fresh map first, then the file.
+                editor.CreateMap(new CampaignMap { X = 3, Y = 3 });
+                MapEditorData loaded = FileManager.Load<MapEditorData>(path);
+                Assert.Equal("devtools_test", loaded.Name);
+                editor.LoadMap(loaded);
+                Assert.Equal(30, editor.Map.Coords.Count);
+                Assert.Equal(biome, editor.Map.GetCoordData(a).BiomeType);
+                Assert.Equal(GameData.Biomes_Obj.Elderwood, editor.Map.GetCoordData(b).BiomeType);
+                Assert.True(editor.MapEditorData.GetCoordEditorData(a).HasTag("DEV_TAG"));
+            }
+            finally
+            {
+                File.Delete(path);
+                BackToMenu();
+            }
+        }
+
+        // F4: the data-table editors fill their lists from GameData, once per entry however often they run.
+        [Fact]
+        public void DataSetEditors_FillTheirListsFromGameData()
+        {
+            GameBoot.Ensure();
+            var floats = ScriptableObject.CreateInstance<FloatDataSet>();
+            floats.SetType = EDataSetType.MAP_BIOMES;
+            floats.DataList = new List<FloatData>();
+            floats.CreateType();
+            floats.CreateType();
+            Assert.Equal(GameData.Biomes.Select(x => (x.ID, x.EditorObjectName)), floats.DataList.Select(x => (x.ID, x.Name)));
+
+            var creatures = ScriptableObject.CreateInstance<TextDataSet>();
+            creatures.SetType = EDataSetType.CREATURE_TYPES;
+            creatures.DataList = new List<TextData>();
+            creatures.CreateType();
+            Assert.Equal(GameData.Creatures.Select(x => x.ID), creatures.DataList.Select(x => x.ID));
+
+            var colors = ScriptableObject.CreateInstance<ColorsDataSet>();
+            colors.SetType = EDataSetType.SEASONS;
+            colors.CreateType();
+            Assert.Equal(GameData.Seasons.Select(x => (x.ID, x.Name)), colors.Colors.Select(x => (x.ID, x.Name)));
+        }
+
+        // F7: SM.Game goes through each save form of SM and comes back with its fields.
+        [Fact]
+        public void SM_SavesAndLoadsTheGameInEachForm()
+        {
+            GameBoot.Ensure();
+            Game before = SM.Game;
+            string dir = Path.Combine(Path.GetTempPath(), "dev-sm-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "SM.dat");
+            var spells = GameData.ElementSpells.Take(2).ToList();
+            var forms = new Dictionary<string, (Action save, Action load)>
+            {
+                ["bin"] = (() => SM.SerializeToBinFile(file), () => SM.DeserializeFromBinFile(file)),
+                ["bin zip"] = (() => SM.SerializeToBinFileZip(file), () => SM.DeserializeFromBinFileZip(file)),
+                ["version safe"] = (() => SM.SerializeToBinFileVersionSafe(file), () => SM.DeserializeFromBinFileVersionSafe(file)),
+                ["version safe zip"] = (() => SM.SerializeToBinFileVersionSafeZip(file), () => SM.DeserializeFromBinFileVersionSafeZip(file)),
+                ["Save/Load"] = (() => SM.Save(file), () => SM.Load(file)),
+                ["SaveStr/LoadStr"] = (() => SM.SaveStr(file), () => SM.LoadStr(file)),
+                ["Serialize/Deserialize"] = (() => File.WriteAllText(file, SM.Serialize()), () => SM.Deserialize(File.ReadAllText(file))),
+                ["ProxyDSP.LoadDynamic"] = (() => File.WriteAllText(Utils.GetCurrAppDir() + "SM.dat", SM.Serialize()), ProxyDSP.LoadDynamic),
+            };
+            var failed = new List<string>();
+            try
+            {
+                foreach (var form in forms)
+                {
+                    var game = new Game { Round = 17, Version = "dev-" + form.Key };
+                    game.KnownSpells.AddRange(spells);
+                    SM.Game = game;
+                    form.Value.save();
+                    SM.Game = null;
+                    form.Value.load();
+                    Game back = SM.Game;
+                    if (back == null || back == game || back.Round != 17 || back.Version != "dev-" + form.Key || !back.KnownSpells.SequenceEqual(spells))
+                        failed.Add($"{form.Key}: {(back == null ? "null" : $"round {back.Round}, version '{back.Version}', spells {back.KnownSpells.Count}")}");
+                }
+                Assert.Empty(failed);
+            }
+            finally
+            {
+                SM.Game = before;
+                File.Delete(Utils.GetCurrAppDir() + "SM.dat");
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // F9: executed commands reach the game log, which SaveToFile writes to GameLogFilePath;
+        // the frame-rate monitor asks for a report after ten slow seconds.
+        [Fact]
+        public void GameLogFile_AndFramerateMonitor()
+        {
+            GameBoot.Ensure();
+            string path = GM.GameLogManager.GameLogFilePath;
+            Assert.StartsWith(Application.persistentDataPath, path);
+            GM.GameLogManager.AddLog("DevTools heading", true);
+            GM.GameLogManager.AddLog("DevTools line");
+            NewGame();
+            try { Run(new List<ICommand> { new Cards.DodgeTokenCommand(null, GameData.ConditionTokens_Obj.Fire, null) }); }
+            finally { BackToMenu(); SM.Clear(); }
+            GM.GameLogManager.SaveToFile();
+            string[] lines = File.ReadAllLines(path);
+            Assert.Contains(lines, l => l.EndsWith("=== DevTools heading ==="));
+            Assert.EndsWith("] DevTools line", lines[lines.Length - 2]);
+            Assert.EndsWith("] Command executed:" + GameData.ConditionTokens_Obj.Fire + ", sent to , was dodged", lines.Last());
+            File.Delete(path);
+
+            Player.Frame(); // a scene load still pending would take the new object with it
+            var go = new GameObject("FramerateMonitor");
+            var monitor = go.AddComponent<FramerateMonitor>();
+            try
+            {
+                var fast = Logged(() => { for (int i = 0; i < 700; i++) Player.Frame(1 / 60f); });
+                Assert.DoesNotContain(fast, l => l.Contains("User report requested"));
+                var slow = Logged(() => { for (int i = 0; i < 105; i++) Player.Frame(0.1f); });
+                Assert.Single(slow, l => l.Contains("User report requested"));
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                Player.Frame();
+            }
+        }
+
+        // F10: Teleport moves the player's party on the map to the target hex; with no party it makes nothing.
+        [Fact]
+        public void TravelMagic_TeleportMovesThePartyToTheTarget()
+        {
+            GameBoot.Ensure();
+            Assert.Empty(TravelMagicLogic.GetCommands(new TravelMagicData { Magic = GameData.TravelMagic_Obj.Teleport }));
+
+            ShellTests.StartNewGame();
+            try
+            {
+                var map = SM.Game.Map;
+                var party = (MovingParty)map.PlayerParties.Single();
+                var target = party.Coord.Neighbors().First(c => map.IsAccessible(c) && map.GetCoordData(c)?.Location == null
+                    && !map.AIParties.Any(p => p.Coord == c));
+                List<ICommand> commands = TravelMagicLogic.GetCommands(new TravelMagicData
+                {
+                    Magic = GameData.TravelMagic_Obj.Teleport,
+                    MapParty = party,
+                    TargetCoord = target,
+                });
+                Assert.Equal(target, Assert.IsType<MoveCommand>(Assert.Single(commands)).Coord);
+                SM.GameLogic.AddCommands(commands);
+                Assert.True(Player.RunUntil(() => party.Coord == target && SM.GameLogic.CurrentState is PlayerTurnState, 300));
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
+        // F11: the debug behaviours run as Unity runs them (AddComponent, then a frame).
+        [Fact]
+        public void DebugBehaviours_RunTheirEntryMethods()
+        {
+            GameBoot.Ensure();
+            Player.Frame(); // a scene load still pending would take the new object with it
+            var go = new GameObject("DebugBehaviours");
+            try
+            {
+                // ReflectionTest.Start times 10000 reads through the type accessor and directly.
+                var reflection = Logged(() => { go.AddComponent<ReflectionTest>(); Player.Frame(); });
+                Assert.Contains(reflection, l => l.StartsWith("Log: Reflection test - "));
+                Assert.Contains(reflection, l => l.StartsWith("Log: Direct access test - "));
+                Assert.DoesNotContain(reflection, l => l.StartsWith("Exception"));
+
+                // QuadTreeTest.OnEnable fills a tree with Amount points.
+                var quad = go.AddComponent<QuadTreeTest>();
+                var tree = typeof(QuadTreeTest).GetField("quadTree", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(quad);
+                Assert.NotNull(tree);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                Player.Frame();
+            }
+        }
+
+        // F12: commands that only AbilityLogic makes, run through the game's command queue.
+        [Fact]
+        public void AbilityOnlyCommands_ExecuteAndChangeTheGame()
+        {
+            GameBoot.Ensure();
+            NewGame();
+            try
+            {
+                Character character = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                ConditionTokenType token = GameData.ConditionTokens_Obj.Fire;
+                var data = new AbilityData
+                {
+                    Ability = new Ability { Type = GameData.AbilityBases_Obj.AddImmunity, Chance = 100, Object = token },
+                    Target = character,
+                };
+                List<ICommand> add = AbilityLogic.GetAbilityCommands(data);
+                Assert.IsType<AddImmunityCommand>(Assert.Single(add));
+                Run(add);
+                Assert.Contains(token, character.TraitSystem.Immunities);
+                List<ICommand> remove = AbilityLogic.GetRevertCommands(data);
+                Assert.IsType<RemoveImmunityCommand>(Assert.Single(remove));
+                Run(remove);
+                Assert.DoesNotContain(token, character.TraitSystem.Immunities);
+
+                SpellType spell = GameData.ElementSpells.Last();
+                SM.Game.KnownSpells.Remove(spell);
+                List<ICommand> learn = AbilityLogic.GetAbilityCommands(new AbilityData
+                {
+                    Ability = new Ability { Type = GameData.AbilityBases_Obj.LearnSpell, Chance = 100, Object = spell },
+                });
+                Assert.IsType<LearnSpellCommand>(Assert.Single(learn));
+                Run(learn);
+                Assert.Contains(spell, SM.Game.KnownSpells);
+                Assert.Equal(SM.Game.KnownSpells.OrderBy(x => GameData.ElementSpells.IndexOf(x)), SM.Game.KnownSpells);
+
+                DrivingForce force = GameData.DrivingForces.First();
+                int Score() => SM.Game.ScoreContainer.DrivingForceScore.Where(x => x.Force == force).Sum(x => x.Value);
+                int score = Score();
+                List<ICommand> drive = AbilityLogic.GetAbilityCommands(new AbilityData
+                {
+                    Ability = new Ability { Type = GameData.AbilityBases_Obj.DrivingForceInfluence, Chance = 100, Power = 3, MaxPower = 3, Object = force },
+                });
+                Assert.IsType<Cards.ChangeDrivingForceCommand>(drive.First());
+                Run(drive);
+                Assert.Equal(score + 3, Score());
+            }
+            finally
+            {
+                BackToMenu();
+                SM.Clear();
+            }
+        }
+
+        /// <summary>A fresh game as MainLogic.CreateGame makes it, without a map.</summary>
+        static void NewGame()
+        {
+            BackToMenu();
+            MainLogic.CreateGame(new NewGameData());
+            SM.GameLogic.Init();
+        }
+
+        static void Run(List<ICommand> commands)
+        {
+            SM.GameLogic.IsPaused = false;
+            SM.GameLogic.AddCommands(commands);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 300));
         }
     }
 }

@@ -12,14 +12,7 @@ namespace GameTests
     {
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
 
-        [Fact]
-        public void Scratch()
-        {
-            GameBoot.Ensure();
-            throw new System.Exception("spawn " + string.Join(",", GameData.CreatureSpawnParties.Select(x => x.EditorObjectName)) + "\nrules " + string.Join(",", GameData.SpawnRuleLists.Select(x => x.EditorObjectName)) + "\ntags " + string.Join(",", GM.MapTagsManager.TagActions.Keys));
-        }
-
-        /// <summary>C0: a new game generates the first chapter's map with areas, locations, creatures and fog, and shows it.</summary>
+        /// <summary>C0: a new game generates the first chapter's map (its editor map) with locations, creatures and fog, and shows it, markers in the view's areas.</summary>
         [Fact]
         public void TheChapterMapIsGeneratedWithAreasLocationsCreaturesAndFog()
         {
@@ -33,7 +26,12 @@ namespace GameTests
             Assert.True(Explored() > 0);
             var party = map.PlayerParties.Single();
             Assert.Equal(eVisibility.Explored, map.GetCoordData(party.Coord).Visibility);
-            Assert.NotNull(GM.PartyManager.GetPartyData(party).PartyMapObject);
+            // The party markers are placed in the map view's areas (an editor map has no generated Areas).
+            var marker = GM.PartyManager.GetPartyData(party).PartyMapObject;
+            Assert.Contains(GM.MapManager.MapAreas, area => area.Objects.Contains(marker.gameObject));
+            var creatures = map.AIParties.OfType<CreatureParty>().First();
+            Assert.Contains(GM.MapManager.MapAreas, area => area.Objects.Contains(GM.PartyManager.GetPartyData(creatures).PartyMapObject.gameObject));
+            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<VALSAFEN.Map.MapLocationObject>());
             ShellTests.BackToMainMenu();
         }
 
@@ -64,17 +62,28 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
-        /// <summary>C3: ending the turn (the End_Day button / Space) runs the AI's turn and starts a new day.</summary>
+        /// <summary>
+        /// C3: ending the turn (the End_Day button / Space: EndPlayerTurnCommand) runs the AI's turn and starts a new
+        /// day, which gives the party its move points again.
+        /// </summary>
         [Fact]
         public void EndingTheTurnStartsANewDay()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
+            var map = SM.Game.Map;
+            var party = (MovingParty)map.PlayerParties.Single();
+            GM.EventManager.OnMapCoordLeftClick(party.Coord);
+            var target = party.Coord.Neighbors().First(c => map.IsAccessible(c) && map.GetCoordData(c)?.Location == null
+                && !map.AIParties.Any(p => p.Coord == c));
+            GM.EventManager.OnMapCoordLeftClick(target);
+            Assert.True(Player.RunUntil(() => party.Coord == target && SM.GameLogic.CurrentState is PlayerTurnState && !SM.GameLogic.IsRunning, 300));
+            int spent = party.MovePointsLeft;
             int round = SM.Game.Round;
-            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+
             SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
             Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && SM.GameLogic.CurrentState is PlayerTurnState, 600));
-            Assert.True(party.MovePointsLeft > 0);
+            Assert.True(party.MovePointsLeft > spent);
             ShellTests.BackToMainMenu();
         }
     }

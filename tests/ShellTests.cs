@@ -15,7 +15,7 @@ namespace GameTests
     {
         /// <summary>
         /// The roster UICharacterMulliganForm hands over: default-template apprentices, each reset
-        /// to its school's start spells (OnNextClick), schools by slot.
+        /// to its school's start spells (OnNextClick), schools by slot, with the difficulty settings.
         /// </summary>
         internal static NewGameData MulliganNewGameData()
         {
@@ -31,7 +31,12 @@ namespace GameTests
                     character.SpellSystem.AddSpell(spellType);
                 list.Add(character);
             }
-            return new NewGameData { Characters = list, Items = new Inventory().Items, BuildVersion = Application.version };
+            var data = new NewGameData { Characters = list, Items = new Inventory().Items, BuildVersion = Application.version };
+            // The difficulty form comes first (UIMainMenuForm.ShowDifficultySettings): its Accept, toggles as they start.
+            var difficulty = GM.UIManager.CreateForm<UIDifficultySettingsForm>();
+            difficulty.Show(data, accepted => data = accepted);
+            difficulty.Accept();
+            return data;
         }
 
         /// <summary>
@@ -41,15 +46,25 @@ namespace GameTests
         /// </summary>
         internal static void StartNewGame()
         {
+            var errors = new List<string>();
+            Application.LogCallback record = (text, trace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    errors.Add(text + " @ " + trace);
+            };
+            Application.logMessageReceived += record;
             GM.GameManager.CreateNewGame(MulliganNewGameData());
-            Assert.True(Player.RunUntil(() =>
+            bool started = Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
                 if (intro != null && intro.Visible)
                     intro.Hide();
                 return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState
                     && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            }, 600), $"{SM.GameLogic?.CurrentState} running={SM.GameLogic?.IsRunning} command={GameLogic.CurrentCommand} delays={DelayHolders()}");
+            }, 600);
+            Application.logMessageReceived -= record;
+            Assert.True(started, $"{SM.GameLogic?.CurrentState} running={SM.GameLogic?.IsRunning} command={GameLogic.CurrentCommand} delays={DelayHolders()} | "
+                + string.Join("\n", errors.Distinct().Take(5)));
         }
 
         /// <summary>What holds the command queue (DelayController), for a stalled start's message.</summary>
@@ -78,6 +93,9 @@ namespace GameTests
             Player.Frame();
             Assert.Null(SM.Game);
             Assert.False(GM.IsGameActive());
+            // The player stays at the menu a moment: a command answer the unloaded game's logic was
+            // waiting on (DelayController) fires there, not in the next test's game.
+            Player.RunFrames(60);
         }
 
         [Fact]

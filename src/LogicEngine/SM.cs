@@ -134,7 +134,7 @@ namespace LogicEngine
                     if (!bw.ContainSavedObject(classID))
                     {
                         bw.AddToSaveObject(classID);
-                        Game.SerializeBin(bw);
+                        Game.SerializeBinVersionSafe(bw);
                     }
                 }
             }

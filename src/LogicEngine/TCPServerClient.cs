@@ -49,9 +49,8 @@ namespace LogicEngine {
           Interlocked.Exchange(ref Use, FREE);
         }
 
-        // A dropped connection gets a deadline FREE_TIMEOUT ms ahead; 10000 ticks per ms assumes
-        // Stopwatch ticks are 100 ns.
-        if (!Connected && Use == USE) Interlocked.Exchange(ref Use, sw.ElapsedTicks + FREE_TIMEOUT * 10000);
+        // A dropped connection gets a deadline FREE_TIMEOUT ms ahead, in Stopwatch ticks.
+        if (!Connected && Use == USE) Interlocked.Exchange(ref Use, sw.ElapsedTicks + FREE_TIMEOUT * System.Diagnostics.Stopwatch.Frequency / 1000);
 
         CheckClient();
       } catch (Exception e) {
@@ -65,7 +64,7 @@ namespace LogicEngine {
       try {
         // Close sets a deadline instead of freeing at once, so the slot is not handed out while
         // closing finishes.
-        Interlocked.Exchange(ref Use, sw.ElapsedTicks + FREE_TIMEOUT * 10000);
+        Interlocked.Exchange(ref Use, sw.ElapsedTicks + FREE_TIMEOUT * System.Diagnostics.Stopwatch.Frequency / 1000);
         base.Close();
       } catch (Exception e) {
         Error.AddError(e);

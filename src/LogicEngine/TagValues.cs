@@ -86,7 +86,7 @@ public static class TagValues {
     {
         // Looks for a file with the same name as the current language file in the mod's Languages
         // folder.
-        var lang = Path.GetDirectoryName(modFileName) + "\\Languages\\" + Path.GetFileName(TagValues.CurrLangFile);
+        var lang = Path.GetDirectoryName(modFileName) + "/Languages/" + Path.GetFileName(TagValues.CurrLangFile);
         if (File.Exists(lang))
             Load(lang, true);
     }
@@ -134,7 +134,7 @@ public static class TagValues {
 
             // English.lang in the same folder is the fallback, and a mod adds to it rather than
             // replacing it.
-            var eng = Path.GetDirectoryName(fName) + "\\English.lang";
+            var eng = Path.GetDirectoryName(fName) + "/English.lang";
             if (File.Exists(eng))
             {
                 if (!isMod)

@@ -156,11 +156,10 @@ namespace LogicEngine
     protected static Stopwatch sw = Stopwatch.StartNew();
     private static long pingID = 844559345335116759L;
     /// <summary>
-    /// Counted in Stopwatch ticks. These are 100 ns only when the Stopwatch frequency is 10 MHz; at
-    /// that rate this is 10 s and DISCONNECT_INTERVAL is 40 s.
+    /// Counted in Stopwatch ticks: 10 s, and DISCONNECT_INTERVAL is 40 s.
     /// </summary>
-    private static long PING_INTERVAL = 100000000;
-    private static long DISCONNECT_INTERVAL = 400000000;
+    private static long PING_INTERVAL = 10 * Stopwatch.Frequency;
+    private static long DISCONNECT_INTERVAL = 40 * Stopwatch.Frequency;
 
     protected byte [] readData = new byte[0];
     private object readLocker = new object();
@@ -390,8 +389,8 @@ namespace LogicEngine
           mc.Answer = answ;
           mc.ComNum = num;
           mc.WaitEvent = ewt;
-          // t_out is in ms, multiplied by 10000 ticks per ms.
-          mc.TimeOutTick = sw.ElapsedTicks + t_out * 10000L;
+          // t_out is in ms, turned into Stopwatch ticks.
+          mc.TimeOutTick = sw.ElapsedTicks + t_out * Stopwatch.Frequency / 1000;
           return mc;
         }
       }
@@ -401,7 +400,7 @@ namespace LogicEngine
         Answer = answ,
         ComNum = num,
         WaitEvent = ewt,
-        TimeOutTick = sw.ElapsedTicks + t_out * 10000L
+        TimeOutTick = sw.ElapsedTicks + t_out * Stopwatch.Frequency / 1000
       };
     }
 

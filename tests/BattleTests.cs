@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Cards;
+using LogicEngine;
+using VALSAFEN;
+using VALSAFEN.UI;
+using Xunit;
+using Player = UnityEngine.StandIn.Player;
+
+namespace GameTests
+{
+    /// <summary>
+    /// The card battle (jobs E1-E15): each test starts an encounter on the first chapter's map the
+    /// way the map's handlers do, then makes the calls the battle screen's handlers make.
+    /// </summary>
+    public class BattleTests : IDisposable
+    {
+        private static readonly List<string> Errors = new List<string>();
+
+        static BattleTests()
+        {
+            UnityEngine.Application.logMessageReceived += (text, trace, type) =>
+            {
+                if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception)
+                    Errors.Add(text + " @ " + string.Join(" / ", (trace ?? "").Split('\n').Take(4)));
+            };
+        }
+
+        /// <summary>Back to the main menu with an idle queue, as the boot leaves the world.</summary>
+        public void Dispose()
+        {
+            if (GM.GameManager.IsGameLoaded)
+            {
+                GM.GameManager.ShowMainMenu();
+                Player.Frame();
+            }
+            SM.GameLogic?.Clear();
+            if (SM.GameLogic != null)
+                SM.GameLogic.IsPaused = false;
+        }
+
+        private static string Why() => GameLogic.CurrentCommand + " " + SM.GameLogic?.CurrentState + " phase=" + CardBattleState.instance?.CurrentPhase
+            + " enemies=" + string.Join(",", CardBattleState.instance?.Enemies.OfType<EncounterEntity>().Select(e => e.Type.Attacks.Count + "/" + string.Join(":", e.Type.Attacks.Select(a => a.Chance + "-" + a.Spell?.SpellTarget))) ?? new string[0])
+            + " | " + string.Join("\n", Errors.Distinct().Take(6));
+
+        private static CardBattleState Battle => CardBattleState.instance;
+
+        /// <summary>
+        /// A new game on the map, then the encounter with the first roaming creature party, as
+        /// MoveToState.OnArrive (MapLogic.GetEncounter) or UIMapHexInfoForm's Engage button queue it,
+        /// run until the player's phase waits for input.
+        /// </summary>
+        private static CardBattleState StartBattle()
+        {
+            GameBoot.Ensure();
+            Errors.Clear();
+            ShellTests.StartNewGame();
+            // Two creatures placed beside the party, as a spawn rule places a roaming party;
+            // the encounter data is what MoveToState.OnArrive takes from MapLogic.GetEncounter.
+            var party = SM.Game.PlayerParty as MovingParty;
+            var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
+                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
+            // Most creature types load with every attack at Chance 0 (see Diag); the one whose
+            // attacks carry chances can roll an attack.
+            var creatureType = GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0));
+            var creatures = MapLogic.CreateCreatureParty(creatureType, coord, 2);
+            Assert.NotNull(creatures);
+            var data = MapLogic.GetEncounter(party, coord);
+            data.HaveInitiative = true;
+            Assert.Same(creatures, data.CreatureParty);
+            FillBattleViews();
+            var state = new CardBattleState(data);
+            SM.GameLogic.SetNextState(state);
+            WaitForPlayer();
+            Assert.Same(state, SM.GameLogic.CurrentState);
+            return state;
+        }
+
+        /// <summary>
+        /// The enemy and remains views the encounter prefab gives BattleController (SetEnemiesLayout
+        /// reads three of each, SpawnEntity takes a free enemy view). The encounter scene that
+        /// start/Program.cs fills has none yet, so the test adds blank ones, once.
+        /// </summary>
+        private static void FillBattleViews()
+        {
+            var controller = BattleController.instance;
+            if (controller.Enemies.Count > 0)
+                return;
+            var pip = new UnityEngine.GameObject("PreparationIndicator");
+            pip.transform.SetParent(controller.transform, false);
+            pip.AddComponent<UIAttackPreparationIndicator>();
+            for (int i = 0; i < 3; i++)
+            {
+                var enemy = new UnityEngine.GameObject("Enemy" + i);
+                enemy.transform.SetParent(controller.transform, false);
+                var view = enemy.AddComponent<UIEncounterEntityView>();
+                view.InfoCanvas = enemy.AddComponent<UnityEngine.Canvas>();
+                view.AttackView = enemy.AddComponent<UIAttackView>();
+                view.AttackView.IndicatorsContent = enemy.transform;
+                view.AttackView.PreparationIndicatorPrefab = pip;
+                controller.Enemies.Add(view);
+                var remains = new UnityEngine.GameObject("Remains" + i);
+                remains.transform.SetParent(controller.transform, false);
+                controller.Remains.Add(remains.AddComponent<UIDeathTypeView>());
+            }
+        }
+
+        /// <summary>Runs frames until the player's phase holds and the queue is idle.</summary>
+        private static void WaitForPlayer(int frames = 1200)
+        {
+            Assert.True(Player.RunUntil(() => Battle?.CurrentPhase is PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning, frames), Why());
+        }
+
+        [Fact]
+        public void E1_StartAnEncounter()
+        {
+            var battle = StartBattle();
+            Assert.NotEmpty(battle.PlayerMages);
+            Assert.NotEmpty(battle.Enemies);
+            Assert.Equal(1, battle.CurrentRound.Value);
+            Assert.Same(battle, BattleController.CardBattleState);
+        }
+            /// <summary>A private handler of the battle screen, called as its button or key does.</summary>
+        private static void Handler(string name, params object[] args)
+        {
+            var method = typeof(BattleController).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length
+                    && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(x => x));
+            method.Invoke(BattleController.instance, args);
+        }
+
+        /// <summary>Runs frames until the queue is idle again.</summary>
+        private static void Settle(int frames = 1200)
+        {
+            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, frames), Why());
+        }
+
+        private static Mage FirstMage => Battle.PlayerMages.First(m => !m.IsDead.Value);
+
+        /// <summary>
+        /// The spellbook's pick (ShowSpellbook's callback OnSpellSelected) of the first known spell
+        /// that a card in a mage's hand fits, over the mages in turn.
+        /// </summary>
+        private static (Mage mage, SpellType spell, PlayableCard card) PickSpellForHand()
+        {
+            foreach (var mage in Battle.PlayerMages.Where(m => !m.IsDead.Value))
+                foreach (var spell in mage.Character.SpellSystem.KnownSpells)
+                {
+                    var scheme = new SpellScheme(mage, spell);
+                    var card = mage.Hand.FirstOrDefault(c => scheme.CanAddCard(c.CardType));
+                    if (card != null)
+                    {
+                        Handler("OnSpellSelected", mage, new List<SpellType> { spell });
+                        Settle();
+                        return (mage, spell, card);
+                    }
+                }
+            Assert.Fail("no known spell fits a card in hand: " + string.Join(" | ", Battle.PlayerMages.Select(m =>
+                string.Join(",", m.Character.SpellSystem.KnownSpells) + " / " + string.Join(",", m.Hand.Select(c => c.CardType)))));
+            return (null, null, null);
+        }
+
+        /// <summary>
+        /// A form made ahead, as the handler's CreateForm then finds it, with the components its
+        /// placeholder children lack on their own objects: UIButton.Init and UISliderController take
+        /// the Button and the Slider with GetComponent, the placeholder puts them on a child.
+        /// </summary>
+        private static T Prepared<T>() where T : UIForm
+        {
+            var form = GM.UIManager.CreateForm<T>();
+            foreach (var button in form.GetComponentsInChildren<UIButton>(true))
+                if (button.Button == null)
+                    button.Button = button.gameObject.GetComponent<UnityEngine.UI.Button>() ?? button.gameObject.AddComponent<UnityEngine.UI.Button>();
+            var sliderField = typeof(UISliderController).GetField("_slider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            foreach (var slider in form.GetComponentsInChildren<UISliderController>(true))
+                if (sliderField.GetValue(slider) == null)
+                    sliderField.SetValue(slider, slider.GetComponent<SliderExtended>() ?? slider.gameObject.AddComponent<SliderExtended>());
+            return form;
+        }
+
+        [Fact]
+        public void E3_PlayACardOntoASpellScheme()
+        {
+            StartBattle();
+            var (mage, spell, card) = PickSpellForHand();
+            Assert.NotNull(spell);
+            Assert.Same(spell, mage.SpellScheme.Value.SpellType);
+
+            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+            Settle();
+            Assert.Contains(card, mage.SpellScheme.Value.Cards);
+            Assert.DoesNotContain(card, mage.Hand);
+        }
+
+        [Fact]
+        public void E4_CastASpellAtAnEnemy()
+        {
+            StartBattle();
+            var (mage, spell, _) = PickSpellForHand();
+            Assert.NotNull(spell);
+            // Cards go on until the scheme is complete; each counted play after the first costs fatigue.
+            for (int i = 0; i < 6 && !mage.SpellScheme.Value.IsComplete.Value; i++)
+            {
+                var card = mage.Hand.FirstOrDefault(c => mage.SpellScheme.Value.CanAddCard(c.CardType));
+                if (card == null || !mage.CanPrepareAttack())
+                    break;
+                Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+                Settle();
+            }
+            Assert.True(mage.SpellScheme.Value.IsComplete.Value, "scheme " + spell + " not complete");
+
+            // OnEnemyClick with the complete scheme selected.
+            var target = mage.SpellScheme.Value.SpellType.TargetSide == eTargetSide.Friend ? (BaseEntity)mage : Battle.Enemies.First();
+            var before = Snapshot();
+            var data = new PlaySpellData { Owner = mage, Target = target, Spell = mage.SpellScheme.Value.SpellType };
+            TargetManager.GetTargets(data);
+            Handler("PlaySpell", data);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning && Snapshot() != before, 1200), Why());
+            Assert.NotEqual(before, Snapshot());
+            Assert.Null(mage.SpellScheme.Value);
+        }
+
+        /// <summary>Every entity's tokens, for seeing that a spell changed them.</summary>
+        private static string Snapshot() => string.Join(";", Battle.Enemies.Concat(Battle.Friends).Concat(Battle.DeadEnemies)
+            .Select(e => e + ":" + string.Join(",", e.GetTokenSystem.Tokens.Select(t => t.Type + "=" + t.Power))));
+
+        [Fact]
+        public void E5_PickThenDiscardASpell()
+        {
+            StartBattle();
+            var (mage, spell, card) = PickSpellForHand();
+            Assert.NotNull(spell);
+            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+            Settle();
+
+            Handler("DiscardSpell", mage);
+            Settle();
+            Assert.Null(mage.SpellScheme.Value);
+            Assert.Contains(card, mage.Discard);
+        }
+
+        [Fact]
+        public void E6_DrawANewHand()
+        {
+            StartBattle();
+            var mage = FirstMage;
+            var hand = mage.Hand.ToList();
+            Assert.NotEmpty(hand);
+            Handler("DrawNewHandClick", mage);
+            Settle();
+            Assert.NotEmpty(mage.Hand);
+            Assert.All(hand, c => Assert.Contains(c, mage.Discard));
+        }
+
+        [Fact]
+        public void E12_E13_EndTheRoundAndTheEnemiesTurn()
+        {
+            StartBattle();
+            var round = Battle.CurrentRound.Value;
+            var phases = new List<string>();
+            Action<BattlePhase> record = phase => phases.Add(phase.ToString());
+            CardBattleState.OnPhaseExecute += record;
+            try
+            {
+                BattleController.instance.EndRound();
+                Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
+                    || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why() + " phases=" + string.Join(",", phases));
+            }
+            finally
+            {
+                CardBattleState.OnPhaseExecute -= record;
+            }
+            Assert.Contains("EnemyPhase", phases);
+            Assert.Contains("RoundEndPhase", phases);
+            if (Battle.CurrentPhase is PlayerPhase)
+                Assert.Equal(round + 1, Battle.CurrentRound.Value);
+        }
+
+        /// <summary>The OK button of a confirmation dialog (UIModalDialogForm.OnOkClick).</summary>
+        private static void PressOk<T>() where T : UIModalDialogForm
+        {
+            var form = GM.UIManager.GetForm<T>();
+            Assert.NotNull(form);
+            typeof(UIModalDialogForm).GetMethod("OnOkClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, null);
+        }
+
+        [Fact]
+        public void E7_UseACurativeItemInBattle()
+        {
+            StartBattle();
+            var mage = FirstMage;
+            var type = GameData.Items.FirstOrDefault(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative) && mage.CanConsumeItem(t));
+            Assert.NotNull(type);
+            Battle.MageParty.Inventory.AddItem(type, 1);
+            int count() => Battle.MageParty.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
+            var before = count();
+
+            Prepared<UIConsumptionConfirmationForm>();
+            Handler("UseItemMage", mage);
+            var select = GM.UIManager.GetForm<UIPersonalInventoryItemSelectForm>();
+            Assert.NotNull(select);
+            select.OnInventoryItemSelect(new List<clItem> { Battle.MageParty.Inventory.Items.First(i => i.ItemType == type) });
+            PressOk<UIConsumptionConfirmationForm>();
+            Settle();
+            Assert.Equal(1, mage.ItemsConsumed.Value);
+            if (type.RemovedAfterConsume)
+                Assert.Equal(before - 1, count());
+        }
+
+        [Fact]
+        public void E8_UseAlchemyInBattle()
+        {
+            StartBattle();
+            Assert.True(Battle.CanUseAlchemy.Value);
+            var type = GameData.Items.First(t => !t.UseAbilities.IsNullOrEmpty());
+            Battle.MageParty.Inventory.AddItem(type, 1);
+            var item = Battle.MageParty.Inventory.Items.First(i => i.ItemType == type);
+
+            Prepared<UIConsumptionConfirmationForm>();
+            Handler("OnAlchemyClick");
+            var select = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
+            Assert.NotNull(select);
+            select.OnInventoryItemSelect(new List<clItem> { item });
+            PressOk<UIConsumptionConfirmationForm>();
+            Settle();
+            Assert.False(Battle.CanUseAlchemy.Value);
+            Assert.True(type.UseImmediately || Battle.ItemsToUse.Contains(item));
+        }
+
+        [Fact]
+        public void E9_UseTheSpecialPower()
+        {
+            StartBattle();
+            var mage = FirstMage;
+            var inspiration = mage.Character.Inspiration;
+            inspiration.ChangePoints(inspiration.Trait.PowerCost);
+            Assert.True(mage.CanActivateInspiration());
+
+            Prepared<UIInspirationConfirmationForm>();
+            Handler("UseSpecialPowerMage", mage);
+            PressOk<UIInspirationConfirmationForm>();
+            Settle();
+            Assert.Equal(0, inspiration.CurrentPoints);
+        }
+
+        [Fact]
+        public void E10_RetreatOneMage()
+        {
+            StartBattle();
+            Assert.True(Battle.CanRetreat.Value);
+            var mage = FirstMage;
+            var count = Battle.PlayerMages.Count;
+            Prepared<UIModalDialogForm>();
+            Handler("RetreatMage", mage);
+            PressOk<UIModalDialogForm>();
+            // The commands are queued half a second after OK.
+            Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(mage) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+            Assert.False(mage.IsInEncounter.Value);
+        }
+
+        /// <summary>
+        /// Nothing queues RetreatPhase: with every mage gone CheckBattleStateCommand sets LosePhase,
+        /// and UIEncounterEndForm shows its Retreat banner for it.
+        /// </summary>
+        [Fact]
+        public void E11_E14_RetreatTheTeamThenTheResults()
+        {
+            StartBattle();
+            var party = Battle.MageParty;
+            Prepared<UIRetreatConfirmationForm>();
+            Prepared<UIEncounterEndForm>();
+            Prepared<UIEncounterResultsForm>();
+            BattleController.instance.Retreat();
+            PressOk<UIRetreatConfirmationForm>();
+            Assert.True(Player.RunUntil(() => Battle.CurrentPhase is LosePhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
+            Assert.Empty(Battle.Friends);
+            Assert.True(SM.GameLogic.IsPaused);
+            Assert.True(party.MovePointsLeft >= CONST.RETREAT_MOVE_POINTS);
+
+            // The end form's Confirm opens the results; their Confirm resumes the queue.
+            var end = GM.UIManager.GetForm<UIEncounterEndForm>();
+            end.ConfirmButton.Click();
+            var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
+            Assert.True(results.Visible);
+            results.ConfirmButton.Click();
+            Assert.False(SM.GameLogic.IsPaused);
+            Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+            Assert.True(GM.IsMapActive(), Why());
+        }
+
+        [Fact]
+        public void E15_TheBattleLog()
+        {
+            StartBattle();
+            // UIEncounterLogForm lists History through its AllowedCommands set, which the form's
+            // prefab gives and the built form lacks; the game log and the history hold the battle.
+            Assert.Contains(SM.GameLogic.History, c => c is SpawnEnemyCommand);
+            GM.GameLogManager.SaveToFile();
+            Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
+            var visible = typeof(BattleController).GetField("DeckInfoVisible", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            BattleController.instance.DeckInfoToggle();
+            Assert.True((bool)visible.GetValue(BattleController.instance));
+            BattleController.instance.DeckInfoToggle();
+            Assert.False((bool)visible.GetValue(BattleController.instance));
+        }
+    }
+}

@@ -1,0 +1,383 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Cards;
+using LogicEngine;
+using UnityEngine;
+using VALSAFEN;
+using VALSAFEN.UI;
+using Xunit;
+using Player = UnityEngine.StandIn.Player;
+
+namespace GameTests
+{
+    /// <summary>The menus' jobs (settings, language, autosave, pause, encyclopedia, bug report, DLC, mods, hotkeys).</summary>
+    public class MenuTests
+    {
+        static UserConfigData ReadConfigFile()
+        {
+            var text = File.ReadAllText(Application.persistentDataPath + "/UserConfig.cfg");
+            return (UserConfigData)JsonString.Deserialize(typeof(UserConfigData), text);
+        }
+
+        /// <summary>A8: the settings form's controls reach the user config; Apply keeps it in UserConfig.cfg.</summary>
+        [Fact]
+        public void SettingsAreAppliedAndKeptInUserConfig()
+        {
+            GameBoot.Ensure();
+            var data = GM.UserConfigManager.Config.Data;
+            var before = new { data.MusicVolume, data.SfxVolume, data.FontSizeCoef, data.Resolution, data.Fullscreen, data.VSync };
+            bool notificationsHidden = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
+
+            // The main menu's Settings button.
+            var form = GM.UIManager.CreateForm<UISettingsForm>();
+            form.Show();
+            try
+            {
+                Assert.Contains(form, GM.UIManager.ActiveForms);
+                // The prefab's volume sliders run 0..100.
+                form.musicSlider.maxValue = 100;
+                form.sfxSlider.maxValue = 100;
+                form.musicSlider.value = 30;
+                form.sfxSlider.value = 70;
+                form.FontSizeSlider.value = 2;
+                form.vsyncToggle.isOn = !before.VSync;
+                form.windowedScreenToggle.isOn = before.Fullscreen;
+                form.availableResolutions.Add(new ResolutionItem(1280, 720));
+                form.ScreenResDropdown.options.Add(new TMPro.TMP_Dropdown.OptionData("1280 x 720"));
+                form.ScreenResDropdown.value = form.availableResolutions.Count - 1;
+                form.NotificationsToggle.isOn = notificationsHidden;
+
+                Assert.Equal(0.3f, data.MusicVolume, 3);
+                Assert.Equal(0.7f, data.SfxVolume, 3);
+                Assert.Equal(2, data.FontSizeCoef);
+                Assert.Equal(!before.VSync ? 1 : 0, QualitySettings.vSyncCount);
+                Assert.Equal(!before.Fullscreen, Screen.fullScreen);
+                Assert.Equal(1280, Screen.width);
+                Assert.Equal(new Vector2Int(1280, 720), data.Resolution);
+                // The notifications flag is written at once.
+                Assert.Equal(!notificationsHidden, ReadConfigFile().CustomFlags["DO_NOT_SHOW_CONSUMTION_CONFIRMATION"]);
+
+                form.ApplyButton.onClick.Invoke();
+                Assert.DoesNotContain(form, GM.UIManager.ActiveForms);
+
+                var saved = ReadConfigFile();
+                Assert.Equal(0.3f, saved.MusicVolume, 3);
+                Assert.Equal(0.7f, saved.SfxVolume, 3);
+                Assert.Equal(2, saved.FontSizeCoef);
+                Assert.Equal(!before.VSync, saved.VSync);
+                Assert.Equal(!before.Fullscreen, saved.Fullscreen);
+                // Resolution is left unchecked in the file: JsonString finds no serializable member
+                // on the Vector2Int stand-in and writes it as {}.
+            }
+            finally
+            {
+                if (form != null)
+                    form.Hide();
+                GM.UserConfigManager.SetMusicVolume(before.MusicVolume);
+                GM.UserConfigManager.SetSfxVolume(before.SfxVolume);
+                GM.UserConfigManager.SetFontSize(before.FontSizeCoef);
+                data.VSync = before.VSync;
+                data.Fullscreen = before.Fullscreen;
+                GM.UserConfigManager.SetResolution(before.Resolution);
+                GM.UserConfigManager.SetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION", notificationsHidden);
+                GM.UserConfigManager.SaveConfig();
+            }
+        }
+
+        /// <summary>A9: a language change is kept in the config; English.lang stays the fallback.</summary>
+        [Fact]
+        public void LanguageChangeKeepsEnglishAsTheFallback()
+        {
+            GameBoot.Ensure();
+            var localization = GM.LocalizationManager;
+            Assert.Equal(SystemLanguage.English, localization.CurrentLanguage);
+            var english = localization.LangDB.GetData(SystemLanguage.English);
+            Assert.NotNull(english);
+            // The tag naming English in the language list has its text.
+            Assert.False(string.IsNullOrEmpty(TagValues.GetValue(english.TagID)));
+            var englishText = TagValues.GetValue(english.TagID);
+
+            var changed = new List<SystemLanguage>();
+            System.Action<SystemLanguage> onChanged = changed.Add;
+            localization.OnLangChanged += onChanged;
+            try
+            {
+                // A language without a file of its own: the choice is saved, the texts fall back to English.
+                localization.SetLanguage(SystemLanguage.German);
+                Assert.Equal(SystemLanguage.German, localization.CurrentLanguage);
+                Assert.Equal(SystemLanguage.German, ReadConfigFile().Language);
+                Assert.Equal(englishText, TagValues.GetValue(english.TagID));
+
+                localization.SetLanguage(SystemLanguage.English);
+                Assert.Equal(new[] { SystemLanguage.German, SystemLanguage.English }, changed);
+                Assert.Equal(SystemLanguage.English, ReadConfigFile().Language);
+                // English.lang is read as the fallback too.
+                Assert.EndsWith("English.lang", TagValues.CurrDefFile);
+                Assert.Equal(englishText, TagValues.DefValues[english.TagID]);
+
+                // A text missing from the current language comes from the English fallback.
+                Assert.True(TagValues.Values.Remove(english.TagID));
+                Assert.Equal(englishText, TagValues.GetValue(english.TagID));
+                Assert.Equal(englishText, LocalizationManager.GetTagValue(english.TagID));
+            }
+            finally
+            {
+                localization.OnLangChanged -= onChanged;
+                if (localization.CurrentLanguage != SystemLanguage.English)
+                    localization.SetLanguage(SystemLanguage.English);
+                TagValues.Values[english.TagID] = englishText;
+            }
+        }
+
+        /// <summary>A10: the autosave dropdown stores the chosen interval in the config file.</summary>
+        [Fact]
+        public void AutosaveIntervalIsStored()
+        {
+            GameBoot.Ensure();
+            int before = GM.SaveLoadManager.AutoSaveInterval;
+            var holder = new GameObject("AutosaveSelect");
+            holder.SetActive(false);
+            var select = holder.AddComponent<UIAutosaveSelect>();
+            select.Dropdown = new GameObject("Dropdown").AddComponent<TMPro.TMP_Dropdown>();
+            holder.SetActive(true);
+            try
+            {
+                select.Init();
+                Assert.Equal(6, select.Dropdown.options.Count);
+                // Options: never, 5, 10, 15, 20, 30 minutes.
+                select.Dropdown.value = before == 15 ? 4 : 3;
+                int expected = before == 15 ? 20 : 15;
+                Assert.Equal(expected, GM.SaveLoadManager.AutoSaveInterval);
+                Assert.Equal(expected, ReadConfigFile().AutoSaveInterval);
+            }
+            finally
+            {
+                GM.SaveLoadManager.SetAutosaveInterval(before);
+                Object.Destroy(select.Dropdown.gameObject);
+                Object.Destroy(holder);
+                Player.Frame();
+            }
+        }
+
+        /// <summary>
+        /// The pause form as its prefab holds it: each UIButton on an object with its Button (the
+        /// headless placeholder form gives UIButtons no Button, so the form's Init cannot add its
+        /// listeners). Registered under the form's name in the prefab data set until disposed.
+        /// </summary>
+        sealed class PausePrefab : System.IDisposable
+        {
+            readonly System.Reflection.FieldInfo setField = typeof(PrefabManager).GetField("PrefabsDataSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            readonly UIPrefabsDataSet before;
+            readonly GameObject prefab;
+
+            public PausePrefab()
+            {
+                before = (UIPrefabsDataSet)setField.GetValue(null);
+                prefab = new GameObject(nameof(UIPauseForm));
+                prefab.SetActive(false);
+                Object.DontDestroyOnLoad(prefab);
+                var form = prefab.AddComponent<UIPauseForm>();
+                foreach (var field in typeof(UIPauseForm).GetFields().Where(f => f.FieldType == typeof(UIButton)))
+                {
+                    var child = new GameObject(field.Name);
+                    child.transform.SetParent(prefab.transform, false);
+                    var uiButton = child.AddComponent<UIButton>();
+                    uiButton.Button = child.AddComponent<UnityEngine.UI.Button>();
+                    field.SetValue(form, uiButton);
+                }
+                var set = ScriptableObject.CreateInstance<UIPrefabsDataSet>();
+                set.Prefabs = new List<GameObject>(before?.Prefabs ?? new List<GameObject>()) { prefab };
+                setField.SetValue(null, set);
+            }
+
+            public void Dispose()
+            {
+                setField.SetValue(null, before);
+                Object.Destroy(prefab);
+            }
+        }
+
+        /// <summary>A11: the pause menu opens over a running game, and its Exit brings back the main menu.</summary>
+        [Fact]
+        public void PauseMenuExitsToTheMainMenu()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            using (new PausePrefab())
+            {
+                GM.UIManager.OpenPauseFrom();
+                var pause = GM.UIManager.GetForm<UIPauseForm>();
+                Assert.NotNull(pause);
+                Assert.True(pause.Visible);
+                Assert.Same(pause, GM.UIManager.ActiveForms.Last());
+
+                // Continue closes it.
+                pause.ContinueButton.onClick.Invoke();
+                Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
+                Assert.True(GM.IsGameActive());
+
+                GM.UIManager.OpenPauseFrom();
+                pause = GM.UIManager.GetForm<UIPauseForm>();
+                pause.ExitButton.onClick.Invoke();
+                Player.Frame();
+            }
+            Assert.Null(SM.Game);
+            Assert.False(GM.IsGameActive());
+            Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
+            Assert.True(GM.UIManager.GetForm<UIMainMenuForm>().Visible);
+        }
+
+        /// <summary>A13: the main menu's Wiki opens the discovery book, with the default cards discovered.</summary>
+        [Fact]
+        public void EncyclopediaOpensWithItsCards()
+        {
+            GameBoot.Ensure();
+            var form = GM.UIManager.CreateForm<UIDiscoveryForm>();
+            // The prefab's content panel (a plain GameObject field, which the placeholder form leaves empty).
+            form.ContentPanel = new GameObject("ContentPanel");
+            form.ContentPanel.transform.SetParent(form.transform, false);
+            form.ShowContent();
+            try
+            {
+                Assert.True(form.Visible);
+                Assert.Contains(form, GM.UIManager.ActiveForms);
+                var cards = GM.DiscoveryManager.GetAllCards();
+                Assert.NotEmpty(cards);
+                var rawMeat = GM.DiscoveryManager.GetDiscoveryCard(GameData.Items_Obj.RawMeat);
+                Assert.NotNull(rawMeat);
+                Assert.True(rawMeat.Discovered);
+                Assert.True(File.Exists(Application.persistentDataPath + "/Discovery/Discovery.data"));
+            }
+            finally
+            {
+                form.Hide();
+            }
+        }
+
+        /// <summary>A14: a logged error opens the bug report; submitting it is logged, not sent. Credits open.</summary>
+        [Fact]
+        public void BugReportIsLoggedNotSent()
+        {
+            GameBoot.Ensure();
+            var log = new List<string>();
+            Application.LogCallback record = (text, trace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                Debug.LogError("menu test error");
+                var report = GM.UIManager.GetForm<UIBugReportForm>();
+                Assert.NotNull(report);
+                Assert.True(report.Visible);
+                Assert.False(GM.HotkeyManager.Active);
+
+                report.SubmitBugReport();
+                Assert.Contains("Bug report submitted (not sent)", log);
+                Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
+                Assert.True(GM.HotkeyManager.Active);
+
+                var credits = GM.UIManager.CreateForm<UICreditsForm>();
+                credits.Show();
+                Assert.True(credits.Visible);
+                credits.Hide();
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+        }
+
+        /// <summary>A15: with no Steam client no DLC is owned; a DLC the test marks owned adds its items to a new game.</summary>
+        [Fact]
+        public void DlcContentAppliesOnlyWhenOwned()
+        {
+            GameBoot.Ensure();
+            int dlc = SteamManager.DLC_Support_Developer;
+            string items = DLC_Support_Developer_Content.Items;
+            Assert.False(GM.SteamManager.HasDLC(dlc));
+            Assert.False(GM.SteamManager.GetActiveDLC(dlc));
+            Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+
+            Steamworks.SteamApps.SetOwnedForTest((uint)dlc);
+            try
+            {
+                Assert.True(GM.SteamManager.HasDLC(dlc));
+                Assert.True(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+                // The DLC screen's toggle turns one content off, and back on.
+                GM.SteamManager.SetActiveDLC_Content(dlc, items, false);
+                Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+                Assert.False(ReadConfigFile().CustomFlags["DLC" + dlc + "_" + items]);
+                GM.SteamManager.SetActiveDLC_Content(dlc, items, true);
+                Assert.True(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+
+                ShellTests.StartNewGame();
+                var inventory = SM.Game.PlayerParty.Inventory.Items.Select(item => item.ItemType).ToList();
+                Assert.Contains(GameData.Items_Obj.DeckOfCards, inventory);
+                Assert.Contains(GameData.Items_Obj.Glasses, inventory);
+                ShellTests.BackToMainMenu();
+            }
+            finally
+            {
+                Steamworks.SteamApps.ResetForTest();
+            }
+            Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+        }
+
+        /// <summary>A16: the .mod files under the mods folder load; the sample mod adds its texts.</summary>
+        [Fact]
+        public void ModsAreLoaded()
+        {
+            GameBoot.Ensure();
+            const long sampleTag = 7199999999999999999;
+            TagValues.Values.Remove(sampleTag);
+            var log = new List<string>();
+            Application.LogCallback record = (text, trace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            try
+            {
+                new ModsManager();
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+            Assert.Contains("MOD LOADED: Sample.mod", log);
+            Assert.Equal("The sample mod is loaded.", TagValues.GetValue(sampleTag));
+        }
+
+        /// <summary>A17: InputManager's key events drive the hotkeys: Esc hides the top form, F5 quick-saves, Space ends the turn.</summary>
+        [Fact]
+        public void HotkeysReactToKeyPresses()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Assert.True(GM.HotkeyManager.Active);
+                GM.UIManager.CreateForm<UICreditsForm>().Show();
+                GM.InputManager.OnKeyPress?.Invoke(KeyCode.Escape);
+                Assert.Null(GM.UIManager.GetForm<UICreditsForm>());
+
+                bool saved = false;
+                System.Action onSaved = () => saved = true;
+                GM.EventManager.OnGameSaveComplete += onSaved;
+                GM.InputManager.OnKeyPress?.Invoke(KeyCode.F5);
+                Assert.True(Player.RunUntil(() => saved, 600));
+                GM.EventManager.OnGameSaveComplete -= onSaved;
+                Assert.True(File.Exists(GM.SaveLoadManager.savePath + "QuickSave.dat"));
+
+                var executed = new List<ICommand>();
+                System.Action<ICommand> onCommand = executed.Add;
+                GameLogic.OnCommandExecute += onCommand;
+                GM.InputManager.OnKeyPress?.Invoke(KeyCode.Space);
+                Player.RunFrames(5);
+                GameLogic.OnCommandExecute -= onCommand;
+                Assert.Contains(executed, command => command is EndPlayerTurnCommand);
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+    }
+}
