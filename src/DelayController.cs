@@ -49,8 +49,9 @@ public class DelayController : MonoBehaviour
 	private void OnGameDataUnloaded()
 	{
 		// Held delays are dropped when game data loads or unloads so no command waits on stale
-		// holders.
+		// holders; the answers still pending end with the unloaded game.
 		_delayDict.Clear();
+		StopAllCoroutines();
 	}
 
 	private void OnGameDataLoaded()

@@ -3,6 +3,7 @@
 // typed is run by the game's command terminal.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using CommandTerminal;
@@ -16,6 +17,7 @@ using ValsaFen.Map.Hexagons;
 using FoW;
 using PathologicalGames;
 using VALSAFEN.UI;
+using VALSAFEN.Portraits;
 
 public static class Program
 {
@@ -104,13 +106,34 @@ public static class Program
 
         Child(root, "MusicController").AddComponent<MusicController>();
 
+        // The portrait rig: the parts are posed in front of a camera that draws into the render
+        // texture (blank here), with the dead look's colour effect and overlay.
+        var portraitGenerator = Child(root, "PortraitGenerator").AddComponent<PortraitGenerator>();
+        var portraitCamera = Child(portraitGenerator.gameObject, "PortraitCamera").AddComponent<Camera>();
+        portraitGenerator.rendTex = portraitCamera.targetTexture = new RenderTexture(256, 256, 24);
+        portraitGenerator.AmplifyColorEffect = portraitCamera.gameObject.AddComponent<AmplifyColorEffect>();
+        portraitGenerator.DeadPortraitGroup = Child(portraitGenerator.gameObject, "DeadPortraitGroup");
+        portraitGenerator.portraitParts = new List<PortraitPart>();
+        foreach (EPortraitPartType type in Enum.GetValues(typeof(EPortraitPartType)))
+        {
+            if (type == EPortraitPartType.NONE)
+                continue;
+            var partObject = Child(portraitGenerator.gameObject, type.ToString());
+            var part = type == EPortraitPartType.Eyes ? partObject.AddComponent<EyesPortraitPart>() : partObject.AddComponent<PortraitPart>();
+            part.PartType = type;
+            part.LineSprite = Child(partObject, "Line").AddComponent<SpriteRenderer>();
+            part.BaseSprite = Child(partObject, "Base").AddComponent<SpriteRenderer>();
+            part.ShadowSprite = Child(partObject, "Shadow").AddComponent<SpriteRenderer>();
+            portraitGenerator.portraitParts.Add(part);
+        }
+
         root.SetActive(true);
     }
 
     /// <summary>
     /// The game scenes' objects, made when the engine loads a scene: each scene has a root named
-    /// like it (GameManager.GetRootObject finds it), the map scene holds the MapManager and the
-    /// fog of war, the encounter scene the BattleController. Filled while inactive, as above.
+    /// like it (GameManager.GetRootObject finds it), the map and editor scenes hold the MapManager
+    /// and the fog of war, the encounter scene the BattleController and its views. Filled while inactive, as above.
     /// </summary>
     static void FillScene(Scene scene)
     {
@@ -118,7 +141,8 @@ public static class Program
         root.SetActive(false);
         SceneManager.MoveGameObjectToScene(root, scene);
 
-        if (scene.name == GM.GameManager.MapScene)
+        // The editor scene holds the same map view and camera rig as the map scene.
+        if (scene.name == GM.GameManager.MapScene || scene.name == GM.GameManager.EditorScene)
         {
             // The map camera rig: anchor, tilt anchor, camera.
             var anchor = Child(root, "CameraAnchor");
@@ -149,6 +173,13 @@ public static class Program
             var fowObject = Child(root, "FOW");
             var fow = fowObject.AddComponent<FOWController>();
             fow.FOW = fowObject.AddComponent<FogOfWar>();
+            if (scene.name == GM.GameManager.EditorScene)
+            {
+                // The editor builds its maps around hex (100, 100) (MapEditorManager.CreateMap),
+                // about 1700 world units out, so its fog spans a wider area.
+                fow.FOW.mapSize = 4096;
+                fow.FOW.mapResolution = new Vector2Int(1024, 1024);
+            }
             fow.FowPlane = Child(fowObject, "FowPlane");
             fow.Renderer = fow.FowPlane.AddComponent<MeshRenderer>();
             fow.Renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
@@ -169,6 +200,22 @@ public static class Program
             retreat.Button = retreat.gameObject.AddComponent<UIButton>();
             retreat.Button.Button = retreat.gameObject.AddComponent<UnityEngine.UI.Button>();
             battleController.RetreatController = retreat;
+
+            // The enemy and remains views of the battle screen, three of each (SetEnemiesLayout
+            // reads three, SpawnEntity takes a free enemy view), each enemy view with its info
+            // canvas and attack view, whose preparation indicators spawn from a blank prefab.
+            var preparationIndicatorPrefab = Resources.Load<GameObject>("Prefabs/Battle_Preparation_Indicator");
+            for (int i = 0; i < 3; i++)
+            {
+                var enemy = Child(battleController.gameObject, "Enemy" + i);
+                var view = enemy.AddComponent<UIEncounterEntityView>();
+                view.InfoCanvas = enemy.AddComponent<Canvas>();
+                view.AttackView = enemy.AddComponent<UIAttackView>();
+                view.AttackView.IndicatorsContent = enemy.transform;
+                view.AttackView.PreparationIndicatorPrefab = preparationIndicatorPrefab;
+                battleController.Enemies.Add(view);
+                battleController.Remains.Add(Child(battleController.gameObject, "Remains" + i).AddComponent<UIDeathTypeView>());
+            }
         }
 
         root.SetActive(true);

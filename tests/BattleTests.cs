@@ -61,49 +61,19 @@ namespace GameTests
             var party = SM.Game.PlayerParty as MovingParty;
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
                 && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
-            // Most creature types load with every attack at Chance 0 (see Diag); the one whose
-            // attacks carry chances can roll an attack.
+            // Most creature types load with every attack at Chance 0 and PreparationTime 0, so they
+            // never roll one (EncounterEntity.ChooseAttack); the type whose attacks carry chances is used.
             var creatureType = GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0));
             var creatures = MapLogic.CreateCreatureParty(creatureType, coord, 2);
             Assert.NotNull(creatures);
             var data = MapLogic.GetEncounter(party, coord);
             data.HaveInitiative = true;
             Assert.Same(creatures, data.CreatureParty);
-            FillBattleViews();
             var state = new CardBattleState(data);
             SM.GameLogic.SetNextState(state);
             WaitForPlayer();
             Assert.Same(state, SM.GameLogic.CurrentState);
             return state;
-        }
-
-        /// <summary>
-        /// The enemy and remains views the encounter prefab gives BattleController (SetEnemiesLayout
-        /// reads three of each, SpawnEntity takes a free enemy view). The encounter scene that
-        /// start/Program.cs fills has none yet, so the test adds blank ones, once.
-        /// </summary>
-        private static void FillBattleViews()
-        {
-            var controller = BattleController.instance;
-            if (controller.Enemies.Count > 0)
-                return;
-            var pip = new UnityEngine.GameObject("PreparationIndicator");
-            pip.transform.SetParent(controller.transform, false);
-            pip.AddComponent<UIAttackPreparationIndicator>();
-            for (int i = 0; i < 3; i++)
-            {
-                var enemy = new UnityEngine.GameObject("Enemy" + i);
-                enemy.transform.SetParent(controller.transform, false);
-                var view = enemy.AddComponent<UIEncounterEntityView>();
-                view.InfoCanvas = enemy.AddComponent<UnityEngine.Canvas>();
-                view.AttackView = enemy.AddComponent<UIAttackView>();
-                view.AttackView.IndicatorsContent = enemy.transform;
-                view.AttackView.PreparationIndicatorPrefab = pip;
-                controller.Enemies.Add(view);
-                var remains = new UnityEngine.GameObject("Remains" + i);
-                remains.transform.SetParent(controller.transform, false);
-                controller.Remains.Add(remains.AddComponent<UIDeathTypeView>());
-            }
         }
 
         /// <summary>Runs frames until the player's phase holds and the queue is idle.</summary>
@@ -121,7 +91,8 @@ namespace GameTests
             Assert.Equal(1, battle.CurrentRound.Value);
             Assert.Same(battle, BattleController.CardBattleState);
         }
-            /// <summary>A private handler of the battle screen, called as its button or key does.</summary>
+
+        /// <summary>A private handler of the battle screen, called as its button or key does.</summary>
         private static void Handler(string name, params object[] args)
         {
             var method = typeof(BattleController).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
@@ -144,6 +115,25 @@ namespace GameTests
         /// </summary>
         private static (Mage mage, SpellType spell, PlayableCard card) PickSpellForHand()
         {
+            // When no hand fits, a mage draws a new hand (DrawNewHandClick), each mage once.
+            for (int redraw = 0; redraw <= Battle.PlayerMages.Count; redraw++)
+            {
+                var found = FitSpellToHand();
+                if (found.spell != null)
+                    return found;
+                if (redraw < Battle.PlayerMages.Count && Battle.PlayerMages[redraw].CanPrepareAttack())
+                {
+                    Handler("DrawNewHandClick", Battle.PlayerMages[redraw]);
+                    Settle();
+                }
+            }
+            Assert.Fail("no known spell fits a card in hand: " + string.Join(" | ", Battle.PlayerMages.Select(m =>
+                string.Join(",", m.Character.SpellSystem.KnownSpells) + " / " + string.Join(",", m.Hand.Select(c => c.CardType)))));
+            return (null, null, null);
+        }
+
+        private static (Mage mage, SpellType spell, PlayableCard card) FitSpellToHand()
+        {
             foreach (var mage in Battle.PlayerMages.Where(m => !m.IsDead.Value))
                 foreach (var spell in mage.Character.SpellSystem.KnownSpells)
                 {
@@ -156,8 +146,6 @@ namespace GameTests
                         return (mage, spell, card);
                     }
                 }
-            Assert.Fail("no known spell fits a card in hand: " + string.Join(" | ", Battle.PlayerMages.Select(m =>
-                string.Join(",", m.Character.SpellSystem.KnownSpells) + " / " + string.Join(",", m.Hand.Select(c => c.CardType)))));
             return (null, null, null);
         }
 
@@ -338,10 +326,13 @@ namespace GameTests
             Assert.True(mage.CanActivateInspiration());
 
             Prepared<UIInspirationConfirmationForm>();
+            Prepared<UIEncounterEndForm>();
             Handler("UseSpecialPowerMage", mage);
             PressOk<UIInspirationConfirmationForm>();
-            Settle();
+            // A power can end the battle (the end form then holds the queue).
+            Assert.True(Player.RunUntil(() => SM.GameLogic.IsPaused || SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
             Assert.Equal(0, inspiration.CurrentPoints);
+            Assert.Contains(SM.GameLogic.History, c => c is ActivateInspirationCommand);
         }
 
         [Fact]

@@ -114,7 +114,7 @@ namespace GameTests
             Assert.Same(GameData.CampaignMaps_Obj.Chapter1, SM.Game.Map.Settings.CampaignMap);
         }
 
-        [Fact(Skip = "The C1Arrival story stalls the queue: UIStoryForm.LinePlayed (UIStoryForm.cs:70) reads LineDataset, which the built form lacks.")]
+        [Fact]
         public void B2_FinishAChapterAndReturnToTheSpire()
         {
             NewGameOnTheMap();
@@ -258,37 +258,23 @@ namespace GameTests
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
         }
 
-        /// <summary>
-        /// No shipped trait group is marked IsAilment, so no trait counts as an ailment; the test
-        /// marks the Injury group as one while it runs.
-        /// </summary>
         [Fact]
         public void B9_AltarHealsAnAilment()
         {
             NewGame();
             BaseRoom altar = Build(GameData.Rooms_Obj.AltarOfRestoration);
-            TraitGroup injury = GameData.TraitGroups_Obj.Injury;
-            Assert.False(injury.IsAilment);
-            injury.IsAilment = true;
-            try
-            {
-                Character ch = Party[0];
-                Trait ailment = GameData.Injuries.First();
-                ch.TraitSystem.AddTrait(ailment);
-                // UIAltarOfRestorationRoom: the characters with ailments, OnTraitClick, HealAilment
-                Assert.Contains(ch, SM.Game.Characters.FindAll(c => c.TraitSystem.GetAilments().Count > 0));
-                Assert.Contains(ailment, ch.TraitSystem.GetAilments());
-                RoomActionCost cost = altar.GetActionCost(ailment.GetAilmentTraitGroup());
-                Assert.True(cost.CanPay());
-                int score = SM.Game.ScoreContainer.MagicScore;
-                Run(new HealAilmentCommand(ch, ailment, cost));
-                Assert.DoesNotContain(ailment, ch.TraitSystem.Traits);
-                Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
-            }
-            finally
-            {
-                injury.IsAilment = false;
-            }
+            Character ch = Party[0];
+            Trait ailment = GameData.Injuries.First();
+            ch.TraitSystem.AddTrait(ailment);
+            // UIAltarOfRestorationRoom: the characters with ailments, OnTraitClick, HealAilment
+            Assert.Contains(ch, SM.Game.Characters.FindAll(c => c.TraitSystem.GetAilments().Count > 0));
+            Assert.Contains(ailment, ch.TraitSystem.GetAilments());
+            RoomActionCost cost = altar.GetActionCost(ailment.GetAilmentTraitGroup());
+            Assert.True(cost.CanPay());
+            int score = SM.Game.ScoreContainer.MagicScore;
+            Run(new HealAilmentCommand(ch, ailment, cost));
+            Assert.DoesNotContain(ailment, ch.TraitSystem.Traits);
+            Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
         }
 
         [Fact]

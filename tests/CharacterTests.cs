@@ -2,6 +2,7 @@ using System.Linq;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.Portraits;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
 
@@ -10,19 +11,10 @@ namespace GameTests
     /// <summary>
     /// Characters, items and spells (jobs D2-D9, D11): each test makes the calls the job's screen
     /// handler makes on a fresh game and checks the game state. The profile (D1) and the expel
-    /// (D10, whose death notice shows the portrait) need a PortraitGenerator in a scene.
+    /// (D10, whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
     /// </summary>
     public class CharacterTests
     {
-        /// <summary>A fresh game with the default party, made as MainLogic.CreateGame does.</summary>
-        private static Character NewGame()
-        {
-            GameBoot.Ensure();
-            MainLogic.CreateGame(new NewGameData());
-            SM.GameLogic.Init();
-            return SM.Game.PlayerParty.Members.OfType<Character>().First();
-        }
-
         private static void Run()
         {
             SM.GameLogic.IsPaused = false;
@@ -45,12 +37,66 @@ namespace GameTests
 
         private static int Count(clItemType type) => Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
 
+        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile,
+        // whose portrait is drawn by the PortraitGenerator. The profile's party view reads the map,
+        // so the game is started in full, as the player starts it.
+        [Fact]
+        public void D1_ShowACharactersProfile()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Character ch = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                var form = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                form.Show(ch);
+                Assert.Contains(form, GM.UIManager.ActiveForms);
+                Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(ch.ID) != null, 300));
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
+        // D10: UICharacterView.OnExpelClick's OK queues CharacterDeathCommand(Data, null); the
+        // apprentice leaves the party for the dead, the death notice shows and the dead portrait
+        // is drawn.
+        [Fact]
+        public void D10_ExpelAnApprentice()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            Character apprentice = SM.Game.PlayerParty.Members.OfType<Character>().Last();
+            int members = SM.Game.PlayerParty.Members.Count;
+            bool redrawn = false;
+            System.Action<long> onPortrait = id => redrawn |= id == apprentice.ID;
+            GM.EventManager.OnPortraitChanged += onPortrait;
+            try
+            {
+                Run(new CharacterDeathCommand(apprentice, null));
+                Assert.Equal(members - 1, SM.Game.PlayerParty.Members.Count);
+                Assert.DoesNotContain(apprentice, SM.Game.PlayerParty.Members);
+                Assert.Contains(apprentice, SM.Game.Dead);
+                var notice = GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Single();
+                Assert.True(Player.RunUntil(() => redrawn, 300));
+                Assert.NotNull(PortraitGenerator.GetPortrait(apprentice.ID));
+                notice.Hide();
+            }
+            finally
+            {
+                GM.EventManager.OnPortraitChanged -= onPortrait;
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // D2: UICharacterView.ConsumeItem: equipment goes through ChangeEquipmentCommand, a
         // curative through ConsumeItemCommand.
         [Fact]
         public void D2_EquipAndConsumeAnItemOnACharacter()
         {
-            Character ch = NewGame();
+            Character ch = GameBoot.NewGame();
             clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
             Run(new ChangeEquipmentCommand(ch, Give(gear)));
             Assert.Equal(gear, ch.Equipment.ItemType);
@@ -72,7 +118,7 @@ namespace GameTests
         [Fact]
         public void D3_UseAnItemOnTheParty()
         {
-            NewGame();
+            GameBoot.NewGame();
             clItemType type = GameData.Items.First(t => ItemLogic.CreateItem(t).CanUseOnParty());
             clItem item = Give(type, 2);
             Assert.True(item.CanUseOnParty());
@@ -84,7 +130,7 @@ namespace GameTests
         [Fact]
         public void D4_FeedThePartyAtTheFoodCauldron()
         {
-            NewGame();
+            GameBoot.NewGame();
             MovingParty party = SM.Game.PlayerParty;
             // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
             FoodType food = GameData.Food.First(f => f.Sustenance > 0);
@@ -99,7 +145,7 @@ namespace GameTests
         [Fact]
         public void D5_ConcoctWithAlchemy()
         {
-            Character ch = NewGame();
+            Character ch = GameBoot.NewGame();
             // 63 of the 73 shipped recipes have OutputValue 0 and make nothing; one that makes one.
             Recipe recipe = ItemLogic.GetRecipes().SelectMany(t => t.Recipes)
                 .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1]
@@ -125,7 +171,7 @@ namespace GameTests
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()
         {
-            NewGame();
+            GameBoot.NewGame();
             clItemType type = GameData.Food.First();
             clItem stack = Give(type, 5);
             int start = Count(type);
@@ -142,7 +188,7 @@ namespace GameTests
         [Fact]
         public void D7_LearnASpell()
         {
-            Character ch = NewGame();
+            Character ch = GameBoot.NewGame();
             SpellType spell = GameData.SpellClasses.Select(c => c.StartSpells.FirstOrDefault())
                 .First(s => s != null && !ch.SpellSystem.KnownSpells.Contains(s) && s.EssenceCost.Count > 0);
             EssenceValue cost = spell.GetEssenceCost(ch);
@@ -160,7 +206,7 @@ namespace GameTests
         [Fact]
         public void D8_SwapElementsInABook()
         {
-            Character ch = NewGame();
+            Character ch = GameBoot.NewGame();
             if (ch.SpellSystem.SpellCards.Count == 0)
                 ch.SpellSystem.SpellCards.Add(GameData.Cards[0]);
             CardType old = ch.SpellSystem.SpellCards[0];
@@ -176,7 +222,7 @@ namespace GameTests
         [Fact]
         public void D9_ActivateInspiration()
         {
-            Character ch = NewGame();
+            Character ch = GameBoot.NewGame();
             Assert.False(ch.CanActivateInspiration());
             ch.Inspiration.ChangePoints(ch.Inspiration.Trait.PowerCost);
             Assert.True(ch.CanActivateInspiration());
@@ -190,7 +236,7 @@ namespace GameTests
         [Fact]
         public void D11_HungerNoticeIsRaised()
         {
-            NewGame();
+            GameBoot.NewGame();
             HideHungerNotices();
             HungerSystem hunger = SM.Game.PlayerParty.HungerSystem;
             HungerState nourishment = Dictionary.HungerStates_Obj.Nourishment;

@@ -301,7 +301,7 @@ namespace GameTests
 
         // F1: the MapEditor cheat opens the editor; a map is made, painted, saved as .edat under the
         // persistent folder and loaded back.
-        [Fact(Skip = "The headless EditorScene is empty: MapEditorManager.SetMap (MapEditorManager.cs:88) needs the map camera rig and the map's hex view (GM.MapManager) that start/Program.cs FillScene builds only for the map scene.")]
+        [Fact]
         public void MapEditor_CreatesEditsSavesAndLoadsAnEdatMap()
         {
             GameBoot.Ensure();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using LogicEngine;
 using UnityEngine;
 using VALSAFEN;
 using Xunit;
@@ -35,6 +37,15 @@ namespace GameTests
                 ?? Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../content"));
             Program.Boot(content, Persistent);
             Application.logMessageReceived -= record;
+        }
+
+        /// <summary>A game made as MainLogic.CreateGame makes it, without a map; returns its first apprentice.</summary>
+        public static Character NewGame()
+        {
+            Ensure();
+            MainLogic.CreateGame(new NewGameData());
+            SM.GameLogic.Init();
+            return SM.Game.PlayerParty.Members.OfType<Character>().First();
         }
     }
 }

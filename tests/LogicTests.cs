@@ -82,14 +82,6 @@ namespace GameTests
             return found;
         }
 
-        private static Character NewGame()
-        {
-            GameBoot.Ensure();
-            MainLogic.CreateGame(new NewGameData());
-            SM.GameLogic.Init();
-            return SM.Game.PlayerParty.Members.OfType<Character>().First();
-        }
-
         private static void Run(List<ICommand> commands)
         {
             SM.GameLogic.IsPaused = false;
@@ -157,9 +149,10 @@ namespace GameTests
                 List<Ability> uses = byBase[entry.Key];
                 // A loot table that rolls nothing (by chance) would change nothing.
                 Ability shipped = uses.FirstOrDefault(a => a.Object != null && !(a.Object is LootTable table && table.RollItems().Count == 0)) ?? uses[0];
-                // Most shipped abilities leave Power at 0; an amount of 2 makes the change visible.
+                // HealTokens, HealConcentration and RemoveItem ship with Power 0 (all tokens / one item);
+                // an amount of 2 makes their change checkable against the power.
                 var ability = new Ability { Type = shipped.Type, Object = shipped.Object, Power = shipped.Power > 0 ? shipped.Power : 2 };
-                Character target = NewGame();
+                Character target = GameBoot.NewGame();
                 entry.Value.setup?.Invoke(ability);
                 int before = entry.Value.probe(ability);
                 List<ICommand> commands = AbilityLogic.GetAbilityCommands(new AbilityData { Ability = ability, Target = target, MapParty = SM.Game.PlayerParty });
@@ -183,7 +176,7 @@ namespace GameTests
         [Fact]
         public void RemovingATraitRevertsItsAbility()
         {
-            Character character = NewGame();
+            Character character = GameBoot.NewGame();
             StatType stat = GameData.Stats_Obj.Mood;
             ConditionTokenType token = GameData.ConditionTokens_Obj.Fatigue;
             var trait = new Trait();

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The campaign map's jobs (C0-C3), through the calls the map's handlers make.</summary>
+    /// <summary>The campaign map's jobs (C0-C11, C13; C12, the camera, is Unity-only), through the calls the map's handlers make.</summary>
     public class MapTests
     {
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
@@ -85,6 +85,333 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && SM.GameLogic.CurrentState is PlayerTurnState, 600));
             Assert.True(party.MovePointsLeft > spent);
             ShellTests.BackToMainMenu();
+        }
+    
+        /// <summary>Errors and exceptions logged while a test runs, for its failure messages.</summary>
+        static System.Collections.Generic.List<string> Record(out UnityEngine.Application.LogCallback callback)
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            callback = (text, trace, type) =>
+            {
+                if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception)
+                    errors.Add(text + " @ " + string.Join(" / ", (trace ?? "").Split('\n').Take(4)));
+            };
+            UnityEngine.Application.logMessageReceived += callback;
+            return errors;
+        }
+
+        static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+
+        /// <summary>
+        /// Walks the party to a hex the way the player does (select it, click the target, end the
+        /// day when the move points run out), until it stands there.
+        /// </summary>
+        static void Walk(MovingParty party, HexCoord target, System.Collections.Generic.List<string> errors)
+        {
+            for (int day = 0; day < 4 && party.Coord != target; day++)
+            {
+                GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                GM.EventManager.OnMapCoordLeftClick(target);
+                if (Player.RunUntil(() => party.Coord == target, 300))
+                    break;
+                Assert.True(Player.RunUntil(Idle, 300), "not idle: " + SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct().Take(5)));
+                int round = SM.Game.Round;
+                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600), "no new day | " + string.Join("\n", errors.Distinct().Take(5)));
+            }
+            Assert.Equal(target, party.Coord);
+        }
+
+        /// <summary>
+        /// The parts of the story form's prefab that its code reads and the placeholder form has
+        /// not (line views by type, the Next and Finish buttons): an empty line set, blank buttons.
+        /// </summary>
+        static UIStoryForm PrepareStoryForm()
+        {
+            var form = GM.UIManager.CreateForm<UIStoryForm>();
+            if (form.LineDataset == null)
+                form.LineDataset = UnityEngine.ScriptableObject.CreateInstance<PrefabByClassTypeSet>();
+            if (form.NextButton == null)
+            {
+                form.NextButton = new UnityEngine.GameObject("NextButton");
+                form.NextButton.transform.SetParent(form.transform, false);
+            }
+            if (form.FinishButton == null)
+            {
+                form.FinishButton = new UnityEngine.GameObject("FinishButton");
+                form.FinishButton.transform.SetParent(form.transform, false);
+            }
+            return form;
+        }
+
+        static StoryPlayer StoryPlayerOf(UIStoryForm form) =>
+            (StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+
+        /// <summary>C4: a right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
+        [Fact]
+        public void RightClickingAHexShowsItsInfo()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var map = SM.Game.Map;
+            var deposit = map.Locations.OfType<Deposit>().First();
+            GM.EventManager.OnMapCoordRightClick(deposit.Coord);
+            var form = GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>();
+            Assert.NotNull(form);
+            Assert.True(form.Visible, string.Join("\n", errors));
+            var shown = new[] { form.ResourceItemView, form.FoodItemView }.Where(v => v.Visible).ToList();
+            Assert.Contains(shown, v => v.Data.ItemType == deposit.ResourceItem && v.Data.Quantity == deposit.Count);
+
+            // The interest point two hexes off offers its story.
+            var point = map.Locations.OfType<InterestPoint>().First(ip => ip.IsInteractive());
+            GM.EventManager.OnMapCoordRightClick(point.Coord);
+            Assert.True(form.Visible);
+            Assert.Same(point, form.LocationView.Data);
+            Assert.True(form.LocationStoryButton.gameObject.activeSelf);
+
+            var hidden = map.Coords.First(c => map.GetCoordData(c).Visibility == eVisibility.Hidden);
+            GM.EventManager.OnMapCoordRightClick(hidden);
+            Assert.False(form.Visible);
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.Empty(errors);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C6: the party walks onto the Wounded wildling; UIGameCoreForm.OnArrivePlayer offers it
+        /// (UIInterestPointActivationForm), OK runs StartInterestPointCommand, whose ability starts its story.
+        /// </summary>
+        [Fact]
+        public void ArrivingAtAnInterestPointAndAcceptingStartsItsStory()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            var point = SM.Game.Map.Locations.OfType<InterestPoint>().First(ip => ip.IsInteractive());
+            var storyForm = PrepareStoryForm();
+            Walk(party, point.Coord, errors);
+            UIInterestPointActivationForm offer = null;
+            Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
+
+            var executed = new System.Collections.Generic.List<ICommand>();
+            System.Action<ICommand> onCommand = executed.Add;
+            GameLogic.OnCommandExecute += onCommand;
+            offer.OkButton.onClick.Invoke();
+            Assert.False(offer.Visible);
+            Assert.True(Player.RunUntil(() => StoryPlayerOf(storyForm).CurrentStory != null, 300), string.Join("\n", errors.Distinct()));
+            GameLogic.OnCommandExecute -= onCommand;
+            Assert.Contains(executed, c => c is StartInterestPointCommand sc && sc.InterestPoint == point);
+            Assert.Same(GameData.Stories[19], StoryPlayerOf(storyForm).CurrentStory);
+            UnityEngine.Application.logMessageReceived -= callback;
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>C7: the hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm); OK closes it.</summary>
+        [Fact]
+        public void InvestigatingALocationShowsItsExplorationForm()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var point = SM.Game.Map.Locations.OfType<InterestPoint>().First();
+            GM.EventManager.OnMapCoordRightClick(point.Coord);
+            var info = GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>();
+            Assert.True(info.LocationInvestigateButton.gameObject.activeSelf);
+            info.LocationInvestigateButton.onClick.Invoke();
+            Assert.False(info.Visible);
+            var form = GM.UIManager.GetForm<VALSAFEN.UI.UIExplorationActivationForm>();
+            Assert.NotNull(form);
+            Assert.True(form.Visible);
+            form.OkButton.onClick.Invoke();
+            Assert.False(form.Visible);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C8: the party walks onto the Wild berries; OnArrivePlayer offers the moral story, OK opens
+        /// the choices (UIMoralStoryForm), a choice runs StartMoralStoryCommand and MoralStoryResultCommand:
+        /// the choice is stored, the location is gone and the result form shows.
+        /// </summary>
+        [Fact]
+        public void AMoralStoryChoiceIsMadeAndItsResultShown()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            var story = SM.Game.Map.Locations.OfType<MoralStory>().First();
+            // The choice views the form's prefab holds, one per choice.
+            var choicesForm = GM.UIManager.CreateForm<UIMoralStoryForm>();
+            var choices = ((MoralStoryType)story.Type).MoralChoices;
+            while (choicesForm.MoralChoiceViews.Count < choices.Count)
+            {
+                var view = new UnityEngine.GameObject("Choice" + choicesForm.MoralChoiceViews.Count);
+                view.transform.SetParent(choicesForm.transform, false);
+                choicesForm.MoralChoiceViews.Add(view.AddComponent<UIMoralChoiceView>());
+            }
+            Walk(party, story.Coord, errors);
+            UIMoralStoryActivationForm offer = null;
+            Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIMoralStoryActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
+            offer.OkButton.onClick.Invoke();
+            Assert.True(choicesForm.Visible);
+            choicesForm.MoralChoiceViews[0].Click();
+            Assert.False(choicesForm.Visible);
+            Assert.True(Player.RunUntil(() => Idle() && GM.UIManager.GetForm<UIMoralStoryResultForm>()?.Visible == true, 300), string.Join("\n", errors.Distinct()));
+            Assert.Same(choices[0], story.MadeChoice);
+            Assert.DoesNotContain(story, SM.Game.Map.Locations);
+            UnityEngine.Application.logMessageReceived -= callback;
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C9: a story (StartStoryCommand, as the StartStory ability queues it) plays line by line in
+        /// UIStoryForm up to its choice; the choice (UIChoiceLineView.MakeChoice: ChoiceLine.MakeChoice)
+        /// plays its branch and moves the driving force's score; Finish closes the form.
+        /// </summary>
+        [Fact]
+        public void AStoryPlaysToItsChoiceAndOutcome()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var form = PrepareStoryForm();
+            var story = GameData.Stories[19];
+            SM.GameLogic.AddCommand(new StartStoryCommand(story));
+            var storyPlayer = StoryPlayerOf(form);
+            Assert.True(Player.RunUntil(() => storyPlayer.CurrentStory != null, 120), string.Join("\n", errors.Distinct()));
+            Assert.True(form.Visible);
+            for (int i = 0; i < 50 && storyPlayer.CanGoNext(); i++)
+                form.Next();
+            var line = typeof(StoryPlayer).GetField("_currentLine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(storyPlayer);
+            var choiceLine = Assert.IsType<ChoiceLine>(line);
+            Assert.False(storyPlayer.IsStoryComplete());
+            // The choice that speaks to a member's driving force: it moves that member's mood.
+            var members = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
+            var choice = choiceLine.Choices.First(c => members.Any(m => m.DrivingForce == c.DrivingForce));
+            var moved = members.First(m => m.DrivingForce == choice.DrivingForce);
+            int mood = moved.GetStatValue(GameData.Stats_Obj.Mood);
+            var executed = new System.Collections.Generic.List<ICommand>();
+            System.Action<ICommand> onCommand = executed.Add;
+            GameLogic.OnCommandExecute += onCommand;
+            choiceLine.MakeChoice(choice);
+            for (int i = 0; i < 50 && storyPlayer.CanGoNext(); i++)
+                form.Next();
+            Assert.True(storyPlayer.IsStoryComplete());
+            Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
+            GameLogic.OnCommandExecute -= onCommand;
+            Assert.Contains(executed, c => c is ChangeMoodCommand m && m.Character == moved);
+            Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
+            form.Finish();
+            Assert.False(form.Visible);
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.Empty(errors);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C10: a quest stage received (AddQuestCommand) is tracked by its goals (ItemGoal follows
+        /// the party's inventory); with both items held it completes by itself and its reward (GetLoot) is given.
+        /// </summary>
+        [Fact]
+        public void AQuestIsReceivedTrackedCompletedAndRewarded()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var stage = GameData.QuestStages[13];
+            SM.GameLogic.AddCommand(new AddQuestCommand(stage));
+            Assert.True(Player.RunUntil(Idle, 120));
+            var quest = SM.Game.Quests.Single(q => q.Stage == stage);
+            Assert.False(quest.CheckCanComplete());
+
+            var inventory = SM.Game.PlayerParty.Inventory;
+            var first = (clItemType)stage.Goals[0].GoalAssets[0];
+            var second = (clItemType)stage.Goals[1].GoalAssets[0];
+            inventory.AddItem(first, stage.Goals[0].Value);
+            Assert.Equal(stage.Goals[0].Value, quest.Goals[0].CurrentValue);
+            Assert.Contains(quest, SM.Game.Quests);
+            int held = inventory.Items.Sum(i => i.Quantity) + stage.Goals[1].Value;
+            inventory.AddItem(second, stage.Goals[1].Value);
+            Assert.DoesNotContain(quest, SM.Game.Quests);
+            Assert.Contains(quest, SM.Game.CompletedQuests);
+            Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
+            Assert.True(inventory.Items.Sum(i => i.Quantity) > held, "no reward");
+            UnityEngine.Application.logMessageReceived -= callback;
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C11: when the last member of the player's party dies (Party.KillMember), the party is destroyed,
+        /// the game ends (GameEndState, UIGameEndForm) and its confirm returns to the main menu.
+        /// </summary>
+        [Fact]
+        public void LosingThePartyEndsTheGame()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            foreach (var member in party.Members.ToList())
+                party.KillMember(member);
+            Assert.True(party.IsDestroyed);
+            UIGameEndForm end = null;
+            Assert.True(Player.RunUntil(() => (end = GM.UIManager.GetForm<UIGameEndForm>()) != null && end.Visible, 300),
+                SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.IsType<GameEndState>(SM.GameLogic.CurrentState);
+            end.OnConfirmClick();
+            Player.Frame();
+            Assert.Null(SM.Game);
+            Assert.False(GM.IsGameActive());
+            Player.RunFrames(60);
+        }
+
+        /// <summary>
+        /// C13: releasing C (HotkeyManager.HideAllDangers) reaches PartyMapObject.HideArea for every
+        /// creature party's marker; HideArea's body is empty in the project's code, so nothing more shows.
+        /// </summary>
+        [Fact]
+        public void ReleasingCHidesTheEnemyDangerAreas()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            Assert.Contains(GM.PartyManager.PartyDataList, d => SM.Game.Map.AIParties.Contains(d.Party) && d.PartyMapObject != null);
+            GM.InputManager.OnKeyRelease(UnityEngine.KeyCode.C);
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.Empty(errors);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C5: a creature party beside the player's: the encounter form (UIEncounterActivationForm, as
+        /// UIGameCoreForm.ShowEncounterActivationForm shows it) starts the battle on OK (CardBattleState).
+        /// The battle itself is BattleTests' work.
+        /// </summary>
+        [Fact]
+        public void EngagingAnEncounterFromTheMapStartsTheBattle()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
+                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
+            var creatures = MapLogic.CreateCreatureParty(GameData.Creatures.First(c => c.EncounterEntity != null), coord, 2);
+            var data = MapLogic.GetEncounter(party, coord);
+            Assert.Same(creatures, data.CreatureParty);
+            var form = GM.UIManager.CreateForm<UIEncounterActivationForm>();
+            form.Show(data);
+            form.OkButton.onClick.Invoke();
+            Assert.False(form.Visible);
+            var battle = Assert.IsType<CardBattleState>(SM.GameLogic.CurrentState);
+            Assert.Same(creatures, battle.StartEncounterData.CreatureParty);
+            // Out of the battle as BattleTests leaves it.
+            GM.GameManager.ShowMainMenu();
+            Player.Frame();
+            SM.GameLogic.Clear();
+            SM.GameLogic.IsPaused = false;
+            Player.RunFrames(60);
         }
     }
 }

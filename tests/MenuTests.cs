@@ -67,8 +67,7 @@ namespace GameTests
                 Assert.Equal(2, saved.FontSizeCoef);
                 Assert.Equal(!before.VSync, saved.VSync);
                 Assert.Equal(!before.Fullscreen, saved.Fullscreen);
-                // Resolution is left unchecked in the file: JsonString finds no serializable member
-                // on the Vector2Int stand-in and writes it as {}.
+                Assert.Equal(new Vector2Int(1280, 720), saved.Resolution);
             }
             finally
             {
@@ -160,68 +159,27 @@ namespace GameTests
             }
         }
 
-        /// <summary>
-        /// The pause form as its prefab holds it: each UIButton on an object with its Button (the
-        /// headless placeholder form gives UIButtons no Button, so the form's Init cannot add its
-        /// listeners). Registered under the form's name in the prefab data set until disposed.
-        /// </summary>
-        sealed class PausePrefab : System.IDisposable
-        {
-            readonly System.Reflection.FieldInfo setField = typeof(PrefabManager).GetField("PrefabsDataSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            readonly UIPrefabsDataSet before;
-            readonly GameObject prefab;
-
-            public PausePrefab()
-            {
-                before = (UIPrefabsDataSet)setField.GetValue(null);
-                prefab = new GameObject(nameof(UIPauseForm));
-                prefab.SetActive(false);
-                Object.DontDestroyOnLoad(prefab);
-                var form = prefab.AddComponent<UIPauseForm>();
-                foreach (var field in typeof(UIPauseForm).GetFields().Where(f => f.FieldType == typeof(UIButton)))
-                {
-                    var child = new GameObject(field.Name);
-                    child.transform.SetParent(prefab.transform, false);
-                    var uiButton = child.AddComponent<UIButton>();
-                    uiButton.Button = child.AddComponent<UnityEngine.UI.Button>();
-                    field.SetValue(form, uiButton);
-                }
-                var set = ScriptableObject.CreateInstance<UIPrefabsDataSet>();
-                set.Prefabs = new List<GameObject>(before?.Prefabs ?? new List<GameObject>()) { prefab };
-                setField.SetValue(null, set);
-            }
-
-            public void Dispose()
-            {
-                setField.SetValue(null, before);
-                Object.Destroy(prefab);
-            }
-        }
-
         /// <summary>A11: the pause menu opens over a running game, and its Exit brings back the main menu.</summary>
         [Fact]
         public void PauseMenuExitsToTheMainMenu()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            using (new PausePrefab())
-            {
-                GM.UIManager.OpenPauseFrom();
-                var pause = GM.UIManager.GetForm<UIPauseForm>();
-                Assert.NotNull(pause);
-                Assert.True(pause.Visible);
-                Assert.Same(pause, GM.UIManager.ActiveForms.Last());
+            GM.UIManager.OpenPauseFrom();
+            var pause = GM.UIManager.GetForm<UIPauseForm>();
+            Assert.NotNull(pause);
+            Assert.True(pause.Visible);
+            Assert.Same(pause, GM.UIManager.ActiveForms.Last());
 
-                // Continue closes it.
-                pause.ContinueButton.onClick.Invoke();
-                Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
-                Assert.True(GM.IsGameActive());
+            // Continue closes it.
+            pause.ContinueButton.onClick.Invoke();
+            Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
+            Assert.True(GM.IsGameActive());
 
-                GM.UIManager.OpenPauseFrom();
-                pause = GM.UIManager.GetForm<UIPauseForm>();
-                pause.ExitButton.onClick.Invoke();
-                Player.Frame();
-            }
+            GM.UIManager.OpenPauseFrom();
+            pause = GM.UIManager.GetForm<UIPauseForm>();
+            pause.ExitButton.onClick.Invoke();
+            Player.Frame();
             Assert.Null(SM.Game);
             Assert.False(GM.IsGameActive());
             Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
@@ -234,9 +192,6 @@ namespace GameTests
         {
             GameBoot.Ensure();
             var form = GM.UIManager.CreateForm<UIDiscoveryForm>();
-            // The prefab's content panel (a plain GameObject field, which the placeholder form leaves empty).
-            form.ContentPanel = new GameObject("ContentPanel");
-            form.ContentPanel.transform.SetParent(form.transform, false);
             form.ShowContent();
             try
             {

@@ -93,9 +93,6 @@ namespace GameTests
             Player.Frame();
             Assert.Null(SM.Game);
             Assert.False(GM.IsGameActive());
-            // The player stays at the menu a moment: a command answer the unloaded game's logic was
-            // waiting on (DelayController) fires there, not in the next test's game.
-            Player.RunFrames(60);
         }
 
         [Fact]

@@ -281,8 +281,8 @@ namespace UnityEngine
     [Serializable]
     public struct Vector2Int : IEquatable<Vector2Int>
     {
-        int m_X;
-        int m_Y;
+        [SerializeField] int m_X;
+        [SerializeField] int m_Y;
 
         public Vector2Int(int x, int y) { m_X = x; m_Y = y; }
 
@@ -335,9 +335,9 @@ namespace UnityEngine
     [Serializable]
     public struct Vector3Int : IEquatable<Vector3Int>
     {
-        int m_X;
-        int m_Y;
-        int m_Z;
+        [SerializeField] int m_X;
+        [SerializeField] int m_Y;
+        [SerializeField] int m_Z;
 
         public Vector3Int(int x, int y, int z) { m_X = x; m_Y = y; m_Z = z; }
         public Vector3Int(int x, int y) { m_X = x; m_Y = y; m_Z = 0; }
