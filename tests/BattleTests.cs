@@ -149,24 +149,6 @@ namespace GameTests
             return (null, null, null);
         }
 
-        /// <summary>
-        /// A form made ahead, as the handler's CreateForm then finds it, with the components its
-        /// placeholder children lack on their own objects: UIButton.Init and UISliderController take
-        /// the Button and the Slider with GetComponent, the placeholder puts them on a child.
-        /// </summary>
-        private static T Prepared<T>() where T : UIForm
-        {
-            var form = GM.UIManager.CreateForm<T>();
-            foreach (var button in form.GetComponentsInChildren<UIButton>(true))
-                if (button.Button == null)
-                    button.Button = button.gameObject.GetComponent<UnityEngine.UI.Button>() ?? button.gameObject.AddComponent<UnityEngine.UI.Button>();
-            var sliderField = typeof(UISliderController).GetField("_slider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            foreach (var slider in form.GetComponentsInChildren<UISliderController>(true))
-                if (sliderField.GetValue(slider) == null)
-                    sliderField.SetValue(slider, slider.GetComponent<SliderExtended>() ?? slider.gameObject.AddComponent<SliderExtended>());
-            return form;
-        }
-
         [Fact]
         public void E3_PlayACardOntoASpellScheme()
         {
@@ -283,8 +265,6 @@ namespace GameTests
             Battle.MageParty.Inventory.AddItem(type, 1);
             int count() => Battle.MageParty.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
             var before = count();
-
-            Prepared<UIConsumptionConfirmationForm>();
             Handler("UseItemMage", mage);
             var select = GM.UIManager.GetForm<UIPersonalInventoryItemSelectForm>();
             Assert.NotNull(select);
@@ -304,8 +284,6 @@ namespace GameTests
             var type = GameData.Items.First(t => !t.UseAbilities.IsNullOrEmpty());
             Battle.MageParty.Inventory.AddItem(type, 1);
             var item = Battle.MageParty.Inventory.Items.First(i => i.ItemType == type);
-
-            Prepared<UIConsumptionConfirmationForm>();
             Handler("OnAlchemyClick");
             var select = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
             Assert.NotNull(select);
@@ -324,9 +302,6 @@ namespace GameTests
             var inspiration = mage.Character.Inspiration;
             inspiration.ChangePoints(inspiration.Trait.PowerCost);
             Assert.True(mage.CanActivateInspiration());
-
-            Prepared<UIInspirationConfirmationForm>();
-            Prepared<UIEncounterEndForm>();
             Handler("UseSpecialPowerMage", mage);
             PressOk<UIInspirationConfirmationForm>();
             // A power can end the battle (the end form then holds the queue).
@@ -342,7 +317,6 @@ namespace GameTests
             Assert.True(Battle.CanRetreat.Value);
             var mage = FirstMage;
             var count = Battle.PlayerMages.Count;
-            Prepared<UIModalDialogForm>();
             Handler("RetreatMage", mage);
             PressOk<UIModalDialogForm>();
             // The commands are queued half a second after OK.
@@ -359,9 +333,6 @@ namespace GameTests
         {
             StartBattle();
             var party = Battle.MageParty;
-            Prepared<UIRetreatConfirmationForm>();
-            Prepared<UIEncounterEndForm>();
-            Prepared<UIEncounterResultsForm>();
             BattleController.instance.Retreat();
             PressOk<UIRetreatConfirmationForm>();
             Assert.True(Player.RunUntil(() => Battle.CurrentPhase is LosePhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
@@ -384,8 +355,18 @@ namespace GameTests
         public void E15_TheBattleLog()
         {
             StartBattle();
-            // UIEncounterLogForm lists History through its AllowedCommands set, which the form's
-            // prefab gives and the built form lacks; the game log and the history hold the battle.
+            // The log button (OnLogClick) shows the battle's token commands from the history,
+            // through the AllowedCommands set of the form's prefab.
+            var (mage, spell, card) = PickSpellForHand();
+            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+            Settle();
+            Handler("OnLogClick");
+            var log = GM.UIManager.GetForm<UIEncounterLogForm>();
+            Assert.True(log.Visible);
+            var expected = SM.GameLogic.History.Where(c => c is AddTokenCommand || c is NextPhaseCommand n && n.Phase is PlayerPhase).ToList();
+            Assert.NotEmpty(expected);
+            Assert.All(expected, c => Assert.Contains(log.LogEntryGroup.DataList, e => e.Command == c));
+            Assert.DoesNotContain(log.LogEntryGroup.DataList, e => e.Command is SpawnEnemyCommand);
             Assert.Contains(SM.GameLogic.History, c => c is SpawnEnemyCommand);
             GM.GameLogManager.SaveToFile();
             Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
@@ -394,6 +375,41 @@ namespace GameTests
             Assert.True((bool)visible.GetValue(BattleController.instance));
             BattleController.instance.DeckInfoToggle();
             Assert.False((bool)visible.GetValue(BattleController.instance));
+        }
+
+        /// <summary>
+        /// E14: every enemy dies by the command a kill ability makes (AbilityLogic.KillEntity);
+        /// CheckBattleStateCommand sets WinPhase, the party gets the battle's pooled loot
+        /// (PartyGetsBonusLoot), the loot form lists it, and the results resume the queue.
+        /// </summary>
+        [Fact]
+        public void E14_WinWithTheLoot()
+        {
+            StartBattle();
+            var party = Battle.MageParty;
+            var type = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative));
+            int count() => party.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
+            var before = count();
+            Battle.Inventory.AddItem(type, 2);
+            Handler("OnLootClick");
+            var loot = GM.UIManager.GetForm<UILootForm>();
+            Assert.True(loot.Visible);
+            Assert.Contains(loot.ItemsGroup.DataList, i => i.ItemType == type);
+            loot.Hide();
+
+            foreach (var enemy in Battle.Enemies.ToList())
+                SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
+            Assert.True(Player.RunUntil(() => Battle.CurrentPhase is WinPhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
+            Assert.Empty(Battle.Enemies);
+            Assert.True(SM.GameLogic.IsPaused);
+
+            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
+            var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
+            Assert.True(results.Visible);
+            results.ConfirmButton.Click();
+            Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+            Assert.Equal(before + 2, count());
+            Assert.True(GM.IsMapActive(), Why());
         }
     }
 }

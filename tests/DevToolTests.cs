@@ -10,6 +10,7 @@ using CommandTerminal;
 using LogicEngine;
 using UnityEngine;
 using VALSAFEN;
+using VALSAFEN.Portraits;
 using ValsaFen.Map.Editor;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
@@ -508,6 +509,69 @@ namespace GameTests
             }
             finally
             {
+                UnityEngine.Object.Destroy(go);
+                Player.Frame();
+            }
+        }
+
+        // F3: the portrait generator's calls: a random character on the controls, a part and a colour
+        // changed (the change the controls raise), the portrait rendered, the face applied to another
+        // character and the list saved to Characters.dat. PortraitGeneratorControls.Init is left out:
+        // on the shipped data its CreateData throws (a face part without a group).
+        [Fact]
+        public void PortraitGenerator_GeneratesEditsAppliesAndSavesACharacter()
+        {
+            GameBoot.Ensure();
+            Player.Frame();
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var go = new GameObject("PortraitGeneratorScreen");
+            go.SetActive(false);
+            string file = Application.dataPath + "/Characters.dat";
+            try
+            {
+                var controls = go.AddComponent<PortraitGeneratorControls>();
+                var controller = go.AddComponent<PortraitGeneratorController>();
+                controller.GeneratorControls = controls;
+                controls.OnPortraitDataChanged += d => typeof(PortraitGeneratorController).GetMethod("OnPortraitDataChanged", flags).Invoke(controller, new object[] { d });
+
+                // CreateRandomCharacterClick: a generated character, its portrait data on the controls.
+                var data = new CharacterData(CharacterGenerator.GenerateCharacter(null));
+                controller.CurrentCharacter = data;
+                controls.SetPortraitData(data);
+
+                // Another hair and another hair colour, as a part and a colour dropdown set them.
+                var hairGroup = GameData.FaceGroups_Obj.Hair;
+                var hair = GameData.FaceParts.First(p => p.Group == hairGroup && p.ID != 0 && GameData.FaceParts.Count(q => q.ID == p.ID) == 1 && !data.Character.Face.FaceParts.Contains(p));
+                PortraitData portrait = controls.GetPortraitData();
+                portrait.FacePartsIDs.RemoveAll(id => GameData.FaceParts.Any(p => p.ID == id && p.Group == hairGroup));
+                portrait.FacePartsIDs.Add(hair.ID);
+                var hairColor = GameData.Colors.First(c => c.ColorType == GameData.ColorTypes_Obj.Hair && new ColorShadedData(c).GetColor().RGB != portrait.HairColor.GetColor().RGB);
+                portrait.HairColor = new ColorShadedData(hairColor);
+                controls.OnPortraitDataChanged(portrait);
+
+                // The face is on the character and the portrait is rendered under its ID.
+                Assert.Contains(hair, data.Character.Face.FaceParts);
+                string rgb = new ColorShadedData(hairColor).GetColor().RGB;
+                Assert.Contains(data.Character.Face.Colors, c => c.ColorType == GameData.ColorTypes_Obj.Hair && c.RGB == rgb);
+                Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(data.ID) != null, 60));
+
+                // Applied to another character through SetPortraitData, the look comes back the same.
+                var other = CharacterGenerator.GenerateCharacter(null);
+                other.SetPortraitData(data.Character.GetPortraitData());
+                Assert.Equal(data.Character.Face.FaceParts, other.Face.FaceParts);
+                Assert.Equal(rgb, other.GetPortraitData().HairColor.GetColor().RGB);
+
+                // SaveCharacters writes the list to Characters.dat in the data folder. (Reading it back,
+                // as LoadCharacters does, fails: the JSON holds the character's delegate fields.)
+                controller.Characters = new List<CharacterData> { data };
+                typeof(PortraitGeneratorController).GetMethod("SaveCharacters", flags).Invoke(controller, null);
+                var saved = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
+                Assert.Equal(data.ID, (long)Assert.Single(saved)["Character"]["ID"]);
+                Assert.Contains(saved[0]["Character"]["Face"]["FaceParts"], p => (long?)p["ID"] == hair.ID);
+            }
+            finally
+            {
+                File.Delete(file);
                 UnityEngine.Object.Destroy(go);
                 Player.Frame();
             }

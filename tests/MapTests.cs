@@ -122,28 +122,6 @@ namespace GameTests
             Assert.Equal(target, party.Coord);
         }
 
-        /// <summary>
-        /// The parts of the story form's prefab that its code reads and the placeholder form has
-        /// not (line views by type, the Next and Finish buttons): an empty line set, blank buttons.
-        /// </summary>
-        static UIStoryForm PrepareStoryForm()
-        {
-            var form = GM.UIManager.CreateForm<UIStoryForm>();
-            if (form.LineDataset == null)
-                form.LineDataset = UnityEngine.ScriptableObject.CreateInstance<PrefabByClassTypeSet>();
-            if (form.NextButton == null)
-            {
-                form.NextButton = new UnityEngine.GameObject("NextButton");
-                form.NextButton.transform.SetParent(form.transform, false);
-            }
-            if (form.FinishButton == null)
-            {
-                form.FinishButton = new UnityEngine.GameObject("FinishButton");
-                form.FinishButton.transform.SetParent(form.transform, false);
-            }
-            return form;
-        }
-
         static StoryPlayer StoryPlayerOf(UIStoryForm form) =>
             (StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
 
@@ -190,7 +168,7 @@ namespace GameTests
             var errors = Record(out var callback);
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var point = SM.Game.Map.Locations.OfType<InterestPoint>().First(ip => ip.IsInteractive());
-            var storyForm = PrepareStoryForm();
+            var storyForm = GM.UIManager.CreateForm<UIStoryForm>();
             Walk(party, point.Coord, errors);
             UIInterestPointActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
@@ -241,15 +219,8 @@ namespace GameTests
             var errors = Record(out var callback);
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var story = SM.Game.Map.Locations.OfType<MoralStory>().First();
-            // The choice views the form's prefab holds, one per choice.
             var choicesForm = GM.UIManager.CreateForm<UIMoralStoryForm>();
             var choices = ((MoralStoryType)story.Type).MoralChoices;
-            while (choicesForm.MoralChoiceViews.Count < choices.Count)
-            {
-                var view = new UnityEngine.GameObject("Choice" + choicesForm.MoralChoiceViews.Count);
-                view.transform.SetParent(choicesForm.transform, false);
-                choicesForm.MoralChoiceViews.Add(view.AddComponent<UIMoralChoiceView>());
-            }
             Walk(party, story.Coord, errors);
             UIMoralStoryActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIMoralStoryActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
@@ -275,7 +246,7 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             var errors = Record(out var callback);
-            var form = PrepareStoryForm();
+            var form = GM.UIManager.CreateForm<UIStoryForm>();
             var story = GameData.Stories[19];
             SM.GameLogic.AddCommand(new StartStoryCommand(story));
             var storyPlayer = StoryPlayerOf(form);

@@ -2,7 +2,8 @@
 // A prefab (GameObject asset) is a .json file:
 //   {"name": "...", "active": true, "components": [{"$type": "Namespace.Type, Assembly", "Field": value, ...}], "children": [ same form ]}
 // Fields are read as in a ScriptableObject asset (asset references are string keys); a reference to an object inside the
-// prefab itself is {"$ref": "TypeName"} (the first such component, root first) or, for a GameObject field, {"$ref": "ObjectName"}.
+// prefab itself is {"$ref": "TypeName"} (the first such component, root first) or {"$ref": "ObjectName"} (that object, or
+// its component of the field's type).
 // The loaded prefab is an inactive template outside every scene (no Awake/Start); Instantiate makes an active copy.
 using System;
 using System.Collections;
@@ -284,7 +285,7 @@ namespace UnityEngine
                 }
                 if (objectType == typeof(GameObject))
                     return m_Root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(g => g.name == target);
-                return m_Root.GetComponentsInChildren(objectType, true).FirstOrDefault(c => c.GetType().Name == target || c.GetType().FullName == target);
+                return m_Root.GetComponentsInChildren(objectType, true).FirstOrDefault(c => c.GetType().Name == target || c.GetType().FullName == target || c.gameObject.name == target);
             }
         }
 
