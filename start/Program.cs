@@ -216,9 +216,54 @@ public static class Program
                 battleController.Enemies.Add(view);
                 battleController.Remains.Add(Child(battleController.gameObject, "Remains" + i).AddComponent<UIDeathTypeView>());
             }
+
+            // The mage views and their draft slots, three of each (BattlePhase spawns the first three
+            // party members; OnRetreatMage opens the slot at the retreating view's index), each view
+            // with its character, token, spell scheme and spell school views, its buttons and the
+            // card views of a full hand (AddCardToHand takes a free one).
+            for (int i = 0; i < 3; i++)
+            {
+                var mage = Child(battleController.gameObject, "Mage" + i);
+                var view = mage.AddComponent<UIMageView>();
+                view.CharacterView = Child(mage, "CharacterView").AddComponent<UICharacterView>();
+                view.CharacterView.PortraitView = view.CharacterView.gameObject.AddComponent<UIPortraitView>();
+                view.TokenSystemView = Child(mage, "TokenSystemView").AddComponent<UITokenSystemView>();
+                view.SpellSchoolsView = Child(mage, "SpellSchoolsView").AddComponent<UISpellClassGroupView>();
+                view.SpellSchemeView = Child(mage, "SpellSchemeView").AddComponent<UISpellSchemeView>();
+                view.SpellSchemeView.SpellType = Child(view.SpellSchemeView.gameObject, "SpellType").AddComponent<UISpellTypeView>();
+                view.SpellSchemeView.SpellType.CardSlotGroup = Child(view.SpellSchemeView.SpellType.gameObject, "CardSlotGroup").AddComponent<UICardSlotGroup>();
+                // Its card slots spawn from a blank slot view, kept inactive under the view.
+                var cardSlotPrefab = Child(view.SpellSchemeView.SpellType.CardSlotGroup.gameObject, "CardSlotPrefab");
+                cardSlotPrefab.SetActive(false);
+                cardSlotPrefab.AddComponent<UICardSlotView>();
+                view.SpellSchemeView.SpellType.CardSlotGroup.Prefab = cardSlotPrefab;
+                view.PointerTriggerArea = mage.AddComponent<UnityEngine.UI.Image>();
+                view.Spellbook_Button = MageButton(mage, "Spellbook_Button");
+                view.DrawNewHand_Button = MageButton(mage, "DrawNewHand_Button");
+                view.Retreat_Button = MageButton(mage, "Retreat_Button");
+                view.UseItem_Button = MageButton(mage, "UseItem_Button");
+                view.SpecialPower_Button = MageButton(mage, "SpecialPower_Button");
+                for (int c = 0; c < LogicEngine.CONST.MAX_CARDS; c++)
+                    view.Cards.Add(Child(mage, "Card" + c).AddComponent<UIPlayableCardView>());
+                battleController.Mages.Add(view);
+
+                var slot = Child(battleController.gameObject, "MageSlot" + i).AddComponent<UIMageSlot>();
+                slot.DraftButton = MageButton(slot.gameObject, "DraftButton");
+                slot.Instructions = Child(slot.gameObject, "Instructions");
+                battleController.MageSlots.Add(slot);
+            }
         }
 
         root.SetActive(true);
+    }
+
+    /// <summary>A button of the battle screen: a UIButton over a Button.</summary>
+    static UIButton MageButton(GameObject parent, string name)
+    {
+        var button = Child(parent, name);
+        var uiButton = button.AddComponent<UIButton>();
+        uiButton.Button = button.AddComponent<UnityEngine.UI.Button>();
+        return uiButton;
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -324,6 +324,32 @@ namespace GameTests
             Assert.False(mage.IsInEncounter.Value);
         }
 
+        [Fact]
+        public void E2_DraftAReplacementMage()
+        {
+            StartBattle();
+            // The new game's three characters are all fielded; a fourth joins, as the cheat
+            // AddCharacter queues it.
+            var join = new AddNewCharacterCommand(CharacterGenerator.GenerateCharacter(), SM.Game.PlayerParty);
+            SM.GameLogic.AddCommand(join);
+            Settle();
+            var spare = join.Character;
+            Assert.Contains(spare, Battle.MageParty.Members);
+            // A mage retreats (E10); OnRetreatMage then shows its freed slot.
+            var gone = FirstMage;
+            Handler("RetreatMage", gone);
+            PressOk<UIModalDialogForm>();
+            Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(gone) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+            var slot = BattleController.instance.MageSlots.Single(s => s.Visible);
+            // The slot's draft button, the form's character click, then its Confirm.
+            slot.DraftButton.Click();
+            var form = GM.UIManager.GetForm<UICharacterDraftForm>();
+            form.CharactersGroup.OnClickItem(spare);
+            form.ConfirmDraft();
+            Settle();
+            Assert.Contains(Battle.PlayerMages, m => m.Character == spare && !m.IsDead.Value);
+        }
+
         /// <summary>
         /// Nothing queues RetreatPhase: with every mage gone CheckBattleStateCommand sets LosePhase,
         /// and UIEncounterEndForm shows its Retreat banner for it.

@@ -541,11 +541,11 @@ namespace GameTests
 
                 // Another hair and another hair colour, as a part and a colour dropdown set them.
                 var hairGroup = GameData.FaceGroups_Obj.Hair;
-                var hair = GameData.FaceParts.First(p => p.Group == hairGroup && p.ID != 0 && GameData.FaceParts.Count(q => q.ID == p.ID) == 1 && !data.Character.Face.FaceParts.Contains(p));
+                var hair = GameData.FaceParts.First(p => p.Group == hairGroup && !data.Character.Face.FaceParts.Contains(p));
                 PortraitData portrait = controls.GetPortraitData();
                 portrait.FacePartsIDs.RemoveAll(id => GameData.FaceParts.Any(p => p.ID == id && p.Group == hairGroup));
                 portrait.FacePartsIDs.Add(hair.ID);
-                var hairColor = GameData.Colors.First(c => c.ColorType == GameData.ColorTypes_Obj.Hair && new ColorShadedData(c).GetColor().RGB != portrait.HairColor.GetColor().RGB);
+                var hairColor = GameData.Colors.First(c => c.ColorType == GameData.ColorTypes_Obj.Hair && c.ID != portrait.HairColor.ID);
                 portrait.HairColor = new ColorShadedData(hairColor);
                 controls.OnPortraitDataChanged(portrait);
 

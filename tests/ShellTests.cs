@@ -6,6 +6,7 @@ using LogicEngine;
 using UnityEngine;
 using Player = UnityEngine.StandIn.Player;
 using VALSAFEN;
+using VALSAFEN.UI;
 using Xunit;
 
 namespace GameTests
@@ -157,6 +158,121 @@ namespace GameTests
                 // No frame ran, so nothing has shut down: clear the flag for the tests that share this world.
                 typeof(Player).GetProperty(nameof(Player.QuitRequested)).SetValue(null, false);
             }
+        }
+        static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        /// <summary>A2a: the mulligan slot's rerolls and pickers, the edit controller and a stat row, each change read back.</summary>
+        [Fact]
+        public void RosterIsEditedBeforeStarting()
+        {
+            GameBoot.Ensure();
+            var roster = new List<MulliganItem>();
+            for (int i = 0; i < CONST.STARTING_APPRENTICES; i++)
+                roster.Add(new MulliganItem { Character = CharacterGenerator.GenerateCharacter(), SpellClass = GameData.SpellClasses_Obj.FireClass, Roster = roster });
+            var slot = roster[0];
+            var first = slot.Character;
+
+            var holder = new GameObject("MulliganItem");
+            holder.SetActive(false);
+            var view = holder.AddComponent<UIMulliganItemView>();
+            view.CharacterView = new GameObject("CharacterView").AddComponent<UICharacterView>();
+            view.SpellClassView = new GameObject("SpellClassView").AddComponent<UISpellClassView>();
+            holder.SetActive(true);
+            view.SetData(slot);
+            // First fill: a fresh character with the old one's identity, the school kept.
+            Assert.NotSame(first, slot.Character);
+            Assert.Equal(first.ID, slot.Character.ID);
+            Assert.Same(first.Face, slot.Character.Face);
+            Assert.Same(GameData.SpellClasses_Obj.FireClass, slot.SpellClass);
+
+            var before = slot.Character;
+            view.RegenerateCharacter();
+            Assert.NotSame(before, slot.Character);
+            Assert.Equal(before.Name_TagID, slot.Character.Name_TagID);
+            Assert.Same(before.Gender, slot.Character.Gender);
+            Assert.Same(slot.Character, view.CharacterView.Data);
+
+            var face = slot.Character.Face;
+            Call(view, "GeneratePortrait");
+            Assert.NotSame(face, slot.Character.Face);
+            Assert.False(string.IsNullOrEmpty(slot.Character.Name));
+
+            Call(view, "SelectSpellClass");
+            var schools = GM.UIManager.GetForm<UIMagicSchoolSelectionForm>();
+            Assert.True(schools.Visible);
+            schools.SpellSchoolSelected(new SpellSchoolItem { Character = slot.Character, SpellClass = GameData.SpellClasses_Obj.FrostClass });
+            Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.SpellClass);
+            Assert.False(schools.Visible);
+
+            Call(view, "SelectDrivingForce");
+            var forces = GM.UIManager.GetForm<UIDrivingForceSelectionForm>();
+            forces.DrivingForceSelected(2);
+            Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Character.DrivingForce);
+
+            Assert.Same(GameData.SpellClasses_Obj.FrostClass, view.SpellClassView.Data);
+
+            // UICharacterEditController works on the character its view shows.
+            var edit = holder.AddComponent<UICharacterEditController>();
+            edit.CharacterView = view.CharacterView;
+            var gender = slot.Character.Gender;
+            face = slot.Character.Face;
+            Call(edit, "OnGenderSwitchClick");
+            Assert.NotSame(gender, slot.Character.Gender);
+            Assert.NotSame(face, slot.Character.Face);
+            Assert.Contains(GameData.CharacterNames, n => n.Name_TagID == slot.Character.Name_TagID && (n.Gender == slot.Character.Gender || n.Gender == Dictionary.Gender_Obj.Any));
+            face = slot.Character.Face;
+            Call(edit, "OnFaceRollClick");
+            Assert.NotSame(face, slot.Character.Face);
+            Call(edit, "OnNameRollClick");
+            Assert.False(string.IsNullOrEmpty(slot.Character.Name));
+
+            // A stat row reports its stat type to its owner on + and -.
+            var rowObject = new GameObject("StatRow");
+            rowObject.SetActive(false);
+            var row = rowObject.AddComponent<UIStatSpecializationEdit>();
+            row.StatView = new GameObject("StatView").AddComponent<UIStatView>();
+            row.AddButton = new GameObject("Add").AddComponent<UnityEngine.UI.Button>();
+            row.SubButton = new GameObject("Sub").AddComponent<UnityEngine.UI.Button>();
+            rowObject.SetActive(true);
+            var stat = slot.Character.GetStat(GameData.Stats.First());
+            row.StatView.SetData(stat);
+            var clicks = new List<string>();
+            row.OnAdd = t => clicks.Add("+" + t.ID);
+            row.OnSub = t => clicks.Add("-" + t.ID);
+            row.AddButton.onClick.Invoke();
+            row.SubButton.onClick.Invoke();
+            Assert.Equal(new[] { "+" + stat.Type.ID, "-" + stat.Type.ID }, clicks);
+            Object.Destroy(holder);
+            Object.Destroy(rowObject);
+            Player.Frame();
+        }
+
+        /// <summary>A2b: the older new-game form makes a fresh game and its apprentices, and its start button opens the first chapter.</summary>
+        [Fact]
+        public void OlderNewGameFormStartsTheCampaign()
+        {
+            GameBoot.Ensure();
+            var form = GM.UIManager.CreateForm<UICreateNewGameForm>();
+            Assert.NotNull(SM.Game);
+            var characters = (List<Character>)typeof(UICreateNewGameForm).GetField("_generatedCharacters", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+            Assert.Equal(CONST.STARTING_APPRENTICES, characters.Count);
+            Assert.True(form.StartCampaignButton.Button.interactable);
+            form.Show();
+            form.StartCampaignButton.onClick.Invoke();
+            Assert.False(form.Visible);
+            bool started = Player.RunUntil(() =>
+            {
+                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
+                if (intro != null && intro.Visible)
+                    intro.Hide();
+                return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+            }, 600);
+            Assert.True(started, $"{SM.GameLogic?.CurrentState} running={SM.GameLogic?.IsRunning}");
+            Assert.Equal(characters, SM.Game.PlayerParty.Members.OfType<Character>().ToList());
+            BackToMainMenu();
         }
     }
 }
