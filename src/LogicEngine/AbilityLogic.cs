@@ -601,56 +601,41 @@ namespace LogicEngine
 
         #region Traits and stats
 
-        private static List<ICommand> AddTrait(AbilityData data, List<Character> characters)
+        /// <summary>
+        /// One command per character, made from the ability's Object when it is a T; none otherwise
+        /// (the characters are only picked then).
+        /// </summary>
+        private static List<ICommand> PerCharacter<T>(AbilityData data, Func<List<Character>> characters, Func<T, Character, ICommand> create) where T : class
         {
             var commands = new List<ICommand>();
-            if (data.Ability.Object is Trait trait)
+            if (data.Ability.Object is T obj)
             {
-                foreach (Character character in characters)
+                foreach (Character character in characters())
                 {
-                    commands.Add(new AddTraitCommand(data.Source, character, trait, data.Ability.Power));
+                    commands.Add(create(obj, character));
                 }
             }
             return commands;
+        }
+
+        private static List<ICommand> AddTrait(AbilityData data, List<Character> characters)
+        {
+            return PerCharacter(data, () => characters, (Trait trait, Character character) => new AddTraitCommand(data.Source, character, trait, data.Ability.Power));
         }
 
         private static List<ICommand> RemoveTrait(AbilityData data, List<Character> characters)
         {
-            var commands = new List<ICommand>();
-            if (data.Ability.Object is Trait trait)
-            {
-                foreach (Character character in characters)
-                {
-                    commands.Add(new RemoveTraitCommand(character, trait, data.Source));
-                }
-            }
-            return commands;
+            return PerCharacter(data, () => characters, (Trait trait, Character character) => new RemoveTraitCommand(character, trait, data.Source));
         }
 
         private static List<ICommand> AddImmunity(AbilityData data)
         {
-            var commands = new List<ICommand>();
-            if (data.Ability.Object is ConditionTokenType token)
-            {
-                foreach (Character character in OneCharacter(data))
-                {
-                    commands.Add(new AddImmunityCommand(character, token));
-                }
-            }
-            return commands;
+            return PerCharacter(data, () => OneCharacter(data), (ConditionTokenType token, Character character) => new AddImmunityCommand(character, token));
         }
 
         private static List<ICommand> RemoveImmunity(AbilityData data)
         {
-            var commands = new List<ICommand>();
-            if (data.Ability.Object is ConditionTokenType token)
-            {
-                foreach (Character character in OneCharacter(data))
-                {
-                    commands.Add(new RemoveImmunityCommand(character, token));
-                }
-            }
-            return commands;
+            return PerCharacter(data, () => OneCharacter(data), (ConditionTokenType token, Character character) => new RemoveImmunityCommand(character, token));
         }
 
         /// <summary>
@@ -679,15 +664,7 @@ namespace LogicEngine
 
         private static List<ICommand> ChangeTraitDuration(AbilityData data, int change)
         {
-            var commands = new List<ICommand>();
-            if (data.Ability.Object is Trait trait)
-            {
-                foreach (Character character in OneCharacter(data))
-                {
-                    commands.Add(new SimpleActionCommand(() => character.TraitSystem.ChangeDuration(trait, change)));
-                }
-            }
-            return commands;
+            return PerCharacter(data, () => OneCharacter(data), (Trait trait, Character character) => new SimpleActionCommand(() => character.TraitSystem.ChangeDuration(trait, change)));
         }
 
         private static List<ICommand> ChangeStat(AbilityData data, IEnumerable<IHasStats> targets, int change)
@@ -713,15 +690,7 @@ namespace LogicEngine
 
         private static List<ICommand> ChangeFace(AbilityData data)
         {
-            var commands = new List<ICommand>();
-            if (data.Ability.Object is FaceChange faceChange)
-            {
-                foreach (Character character in OneCharacter(data))
-                {
-                    commands.Add(new ChangeFaceCommand(character, faceChange));
-                }
-            }
-            return commands;
+            return PerCharacter(data, () => OneCharacter(data), (FaceChange faceChange, Character character) => new ChangeFaceCommand(character, faceChange));
         }
 
         private static List<ICommand> LearnSpell(AbilityData data, clRarity rarity)
