@@ -24,6 +24,6 @@ public class UIOpenFormByPrefabButton : MonoBehaviour
 	{
 		// FormPrefab must carry a UIForm component, or this dereferences null.
 		var form = FormPrefab.GetComponent<UIForm>();
-		GM.UIManager.CreateForm(form.GetType());
+		GM.UIManager.CreateForm(form.GetType()).Show();
 	}
 }

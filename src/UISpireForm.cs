@@ -56,6 +56,7 @@ public class UISpireForm : UIForm
             GameData.Rooms_Obj.Scriptorium,
             GameData.Rooms_Obj.Orangerie,
             GameData.Rooms_Obj.CavernOfResurrection,
+            GameData.Rooms_Obj.ScribeCorner,
         };
 
         _disabledRooms = new List<RoomType>
@@ -63,7 +64,6 @@ public class UISpireForm : UIForm
             GameData.Rooms_Obj.SlumberChamber,
             GameData.Rooms_Obj.Workshop,
             GameData.Rooms_Obj.AlchemicLab,
-            GameData.Rooms_Obj.ScribeCorner,
         };
 
         if (_roomFormsDict == null)

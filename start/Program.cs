@@ -180,6 +180,12 @@ public static class Program
                 fow.FOW.mapSize = 4096;
                 fow.FOW.mapResolution = new Vector2Int(1024, 1024);
             }
+            else
+            {
+                // The tutorial map reaches hex (23, 20) (Tutorial.CreateScenarios's exit).
+                fow.FOW.mapSize = 1024;
+                fow.FOW.mapResolution = new Vector2Int(256, 256);
+            }
             fow.FowPlane = Child(fowObject, "FowPlane");
             fow.Renderer = fow.FowPlane.AddComponent<MeshRenderer>();
             fow.Renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));

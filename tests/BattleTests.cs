@@ -61,8 +61,7 @@ namespace GameTests
             var party = SM.Game.PlayerParty as MovingParty;
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
                 && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
-            // Most creature types load with every attack at Chance 0 and PreparationTime 0, so they
-            // never roll one (EncounterEntity.ChooseAttack); the type whose attacks carry chances is used.
+            // A creature type with an attack that EncounterEntity.ChooseAttack can roll.
             var creatureType = GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0));
             var creatures = MapLogic.CreateCreatureParty(creatureType, coord, 2);
             Assert.NotNull(creatures);

@@ -165,50 +165,57 @@ namespace GameTests
             Assert.IsType<MagicStudyRoom>(SM.Game.Spire.CreateRoom(GameData.Rooms_Obj.Scriptorium, new DoubleInt(0, 2)));
         }
 
+        /// <summary>Every room UISpireForm lets the player build opens a form, the Scribe Corner the magic study.</summary>
         [Fact]
         public void B4_B12_EveryBuildableRoomOpensAForm()
         {
-            GameBoot.Ensure();
-            var forms = UISpireForm.RoomFormsDict;
-            foreach (RoomType type in new[] { GameData.Rooms_Obj.Beacon, GameData.Rooms_Obj.Portal, GameData.Rooms_Obj.AltarOfRestoration,
-                         GameData.Rooms_Obj.Scriptorium, GameData.Rooms_Obj.Orangerie, GameData.Rooms_Obj.CavernOfResurrection })
-                Assert.True(forms.ContainsKey(type), type.EditorObjectName);
-            Assert.Contains(typeof(UIMagicStudyRoom), forms.Values);
+            NewGame();
+            GM.UIManager.CreateForm<UISpireForm>().Hide();
+            Assert.Equal(7, UISpireForm._allowedRooms.Count);
+            foreach (RoomType type in UISpireForm._allowedRooms)
+                Assert.True(UISpireForm.RoomFormsDict.ContainsKey(type), type.EditorObjectName);
+            Assert.Equal(typeof(UIMagicStudyRoom), UISpireForm.RoomFormsDict[GameData.Rooms_Obj.ScribeCorner]);
         }
 
-        /// <summary>
-        /// The shipped Orangerie lists only the generic CreateIngredient action, no item; the test
-        /// adds the cost of one item the way UIOrangerieRoom reads its slots (RoomActions' Assets).
-        /// </summary>
+        /// <summary>UISpireForm.OpenRoom on the living quarters the first chapter builds.</summary>
+        [Fact]
+        public void B11_LivingQuartersShowsEveryCharacterAndTheInventory()
+        {
+            NewGame();
+            Build(GameData.Rooms_Obj.LivingQuarters);
+            SM.Game.PlayerParty.Inventory.AddItem(GameData.Items_Obj.MoonFruit, 1);
+            var form = (UIBarracksRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.LivingQuarters]);
+            form.Show();
+            Assert.Equal(SM.Game.Characters, form.CharactersGroup.DataList);
+            Assert.Same(SM.Game.PlayerParty.Inventory, form.InventoryView.Data);
+            Assert.Equal(SM.Game.PlayerParty.Inventory.Items, form.InventoryView.ItemsGroup.DataList);
+            form.Hide();
+        }
+
+        /// <summary>UISpireForm.OpenRoom on the Orangerie; the player plants a seed in a slot of the form and harvests it.</summary>
         [Fact]
         public void B5_B6_PlantAndHarvestInTheOrangerie()
         {
             NewGame();
-            RoomType type = GameData.Rooms_Obj.Orangerie;
-            var room = (OrangerieRoom)Build(type);
-            clItemType seed = GameData.Food.First();
-            var cost = new RoomActionCost { Asset = seed, ScoreCost = 2, Power = 3 };
-            type.RoomActions.Add(cost);
-            try
-            {
-                SM.Game.PlayerParty.Inventory.AddItem(seed, 1);
-                int held = Count(seed);
-                var slot = new OrangerieSlot(seed, room);
-                Assert.True(slot.CanPlant());
-                Run(new PlantOrangerieCommand(seed, room));
-                Assert.True(slot.IsPlanted());
-                Assert.Equal(held - 1, Count(seed));
+            var room = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie);
+            var form = (UIOrangerieRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.Orangerie]);
+            form.Show();
+            OrangerieSlot slot = form.SlotsGroup.DataList.First(s => s.ItemType != null);
+            clItemType seed = slot.ItemType;
+            Assert.False(slot.CanPlant());
+            SM.Game.PlayerParty.Inventory.AddItem(seed, 1);
+            int held = Count(seed);
+            Assert.True(slot.CanPlant());
+            Run(new PlantOrangerieCommand(seed, room));
+            Assert.True(slot.IsPlanted());
+            Assert.Equal(held - 1, Count(seed));
 
-                int score = SM.Game.ScoreContainer.MagicScore;
-                Assert.True(slot.CanHarvest());
-                Run(new HarvestOrangerieCommand(seed, room));
-                Assert.Equal(held - 1 + 3, Count(seed));
-                Assert.Equal(score - 2, SM.Game.ScoreContainer.MagicScore);
-            }
-            finally
-            {
-                type.RoomActions.Remove(cost);
-            }
+            int score = SM.Game.ScoreContainer.MagicScore;
+            Assert.True(slot.CanHarvest());
+            Run(new HarvestOrangerieCommand(seed, room));
+            Assert.Equal(held - 1 + 3, Count(seed));
+            Assert.Equal(score - 2, SM.Game.ScoreContainer.MagicScore);
+            form.Hide();
         }
 
         [Fact]
@@ -300,30 +307,30 @@ namespace GameTests
         }
 
         /// <summary>
-        /// The shipped Scriptorium (the MagicStudyRoom) prices no combo spell; the test adds one
-        /// cost, as UIMagicStudyRoom.ShowDetails reads it.
+        /// UISpireForm.OpenRoom on the Scribe Corner opens the magic study of the Scriptorium's
+        /// MagicStudyRoom; a combo spell is priced in essence (UIMagicStudyRoom.ShowDetails).
         /// </summary>
         [Fact]
         public void B12_MagicStudyUnlocksAComboSpell()
         {
             NewGame();
             var room = (MagicStudyRoom)Build(GameData.Rooms_Obj.Scriptorium);
+            Build(GameData.Rooms_Obj.ScribeCorner, 2);
+            var form = (UIMagicStudyRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.ScribeCorner]);
+            form.Show();
             ComboSpellType spell = GameData.ComboSpells.First();
-            var cost = new RoomActionCost { Asset = spell, ScoreCost = 4 };
-            room.Type.RoomActions.Add(cost);
-            try
-            {
-                Assert.True(room.CanUnlock(spell));
-                int score = SM.Game.ScoreContainer.MagicScore;
-                Run(new UnlockComboSpellCommand(spell, room));
-                Assert.True(room.HasSpell(spell));
-                Assert.False(room.CanUnlock(spell));
-                Assert.Equal(score - 4, SM.Game.ScoreContainer.MagicScore);
-            }
-            finally
-            {
-                room.Type.RoomActions.Remove(cost);
-            }
+            form.ComboSpellTypeGroup.OnClickItem(spell);
+            EssenceValue price = room.GetActionCost(spell).EssenceCost[0];
+            Assert.Same(price, form.Cost.Data);
+            Assert.False(room.CanUnlock(spell));
+
+            Run(new ChangeEssenceCommand(price.Essence, price.Value, SM.Game.ScoreContainer, null));
+            Assert.True(room.CanUnlock(spell));
+            Run(new UnlockComboSpellCommand(spell, room));
+            Assert.True(room.HasSpell(spell));
+            Assert.False(room.CanUnlock(spell));
+            Assert.Equal(0, SM.Game.ScoreContainer.GetEssenceScore(price.Essence).Value);
+            form.Hide();
         }
 
         /// <summary>The rooms' commands refuse what cannot be paid or was done already.</summary>
@@ -338,7 +345,8 @@ namespace GameTests
             SM.Game.ScoreContainer.MagicScore = 0;
 
             // Nothing is priced for an asset the room does not list.
-            Assert.Null(study.GetActionCost(GameData.ComboSpells.First()));
+            Assert.Null(orangerie.GetActionCost(GameData.ComboSpells.First()));
+            Assert.False(new UnlockComboSpellCommand(GameData.ComboSpells.First(), study).CanExecute());
             Assert.False(cavern.GetActionCost(GameData.RoomActions_Obj.Revive).CanPay());
             Assert.False(altar.GetActionCost(GameData.TraitGroups_Obj.Injury).CanPay());
             Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(5, 0)));

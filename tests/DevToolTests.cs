@@ -514,67 +514,97 @@ namespace GameTests
             }
         }
 
-        // F3: the portrait generator's calls: a random character on the controls, a part and a colour
-        // changed (the change the controls raise), the portrait rendered, the face applied to another
-        // character and the list saved to Characters.dat. PortraitGeneratorControls.Init is left out:
-        // on the shipped data its CreateData throws (a face part without a group).
+        // F3: the portrait generator screen: its controls built, a random character, a part and a
+        // colour picked in their dropdowns, the character saved to Characters.dat and read back by
+        // the generator's own load, the colours saved to PortraitColors.json.
         [Fact]
         public void PortraitGenerator_GeneratesEditsAppliesAndSavesACharacter()
         {
             GameBoot.Ensure();
             Player.Frame();
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            string file = Application.dataPath + "/Characters.dat";
+            string colorsFile = Application.streamingAssetsPath + "/CharacterPortraits/PortraitColors.json";
+            // The screen's loader makes the CharacterPortraits folder and loads the game's colours.
+            var loader = new GameObject("PortraitsLoader").AddComponent<PortraitsLoader>();
             var go = new GameObject("PortraitGeneratorScreen");
             go.SetActive(false);
-            string file = Application.dataPath + "/Characters.dat";
             try
             {
-                var controls = go.AddComponent<PortraitGeneratorControls>();
-                var controller = go.AddComponent<PortraitGeneratorController>();
-                controller.GeneratorControls = controls;
-                controls.OnPortraitDataChanged += d => typeof(PortraitGeneratorController).GetMethod("OnPortraitDataChanged", flags).Invoke(controller, new object[] { d });
+                Player.Frame();
+                var (controls, controller) = PortraitScreen(go);
+                object Call(object target, string method, params object[] args) => target.GetType().GetMethod(method, flags).Invoke(target, args);
+                UnityEngine.UI.Extensions.DropDownList Dropdown(string field, object type) => (UnityEngine.UI.Extensions.DropDownList)((System.Collections.IDictionary)typeof(PortraitGeneratorControls).GetField(field, flags).GetValue(controls))[type];
 
-                // CreateRandomCharacterClick: a generated character, its portrait data on the controls.
-                var data = new CharacterData(CharacterGenerator.GenerateCharacter(null));
-                controller.CurrentCharacter = data;
-                controls.SetPortraitData(data);
+                controls.Init();
+                controls.OnPortraitDataChanged += d => Call(controller, "OnPortraitDataChanged", d);
+                Call(controller, "CreateRandomCharacterClick");
+                CharacterData data = controller.CurrentCharacter;
 
-                // Another hair and another hair colour, as a part and a colour dropdown set them.
-                var hairGroup = GameData.FaceGroups_Obj.Hair;
-                var hair = GameData.FaceParts.First(p => p.Group == hairGroup && !data.Character.Face.FaceParts.Contains(p));
-                PortraitData portrait = controls.GetPortraitData();
-                portrait.FacePartsIDs.RemoveAll(id => GameData.FaceParts.Any(p => p.ID == id && p.Group == hairGroup));
-                portrait.FacePartsIDs.Add(hair.ID);
-                var hairColor = GameData.Colors.First(c => c.ColorType == GameData.ColorTypes_Obj.Hair && c.ID != portrait.HairColor.ID);
-                portrait.HairColor = new ColorShadedData(hairColor);
-                controls.OnPortraitDataChanged(portrait);
-
-                // The face is on the character and the portrait is rendered under its ID.
-                Assert.Contains(hair, data.Character.Face.FaceParts);
-                string rgb = new ColorShadedData(hairColor).GetColor().RGB;
-                Assert.Contains(data.Character.Face.Colors, c => c.ColorType == GameData.ColorTypes_Obj.Hair && c.RGB == rgb);
+                // Another hair and another hair colour, clicked in their dropdowns.
+                var hairList = Dropdown("_partsControlsDictionary", EPortraitPartType.Hair);
+                int hair = hairList.Items.FindIndex(i => i.ID != 0 && !data.Character.Face.FaceParts.Any(p => p.ID == i.ID));
+                hairList.OnItemClicked(hair);
+                var colorList = Dropdown("_colorControlsDictionary", EPortraitColorType.HAIR);
+                long oldColor = controls.GetPortraitData().HairColor.ID;
+                int color = colorList.Items.FindIndex(i => i.ID != oldColor);
+                colorList.OnItemClicked(color);
+                long hairID = hairList.Items[hair].ID, colorID = colorList.Items[color].ID;
+                Assert.Contains(data.Character.Face.FaceParts, p => p.ID == hairID);
+                Assert.Contains(data.Character.Face.Colors, c => c.ColorType == GameData.ColorTypes_Obj.Hair && c.ID == colorID);
                 Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(data.ID) != null, 60));
 
-                // Applied to another character through SetPortraitData, the look comes back the same.
-                var other = CharacterGenerator.GenerateCharacter(null);
-                other.SetPortraitData(data.Character.GetPortraitData());
-                Assert.Equal(data.Character.Face.FaceParts, other.Face.FaceParts);
-                Assert.Equal(rgb, other.GetPortraitData().HairColor.GetColor().RGB);
+                // Saved, then read back as the screen does once the parts are loaded.
+                Call(controller, "SaveCharacterClick");
+                controller.Characters = new List<CharacterData>();
+                Call(controller, "LoadCharacters");
+                var loaded = Assert.Single(controller.Characters).Character;
+                Assert.Equal(data.ID, loaded.ID);
+                Assert.Contains(loaded.Face.FaceParts, p => p.ID == hairID);
+                Assert.Contains(loaded.Face.Colors, c => c.ID == colorID);
 
-                // SaveCharacters writes the list to Characters.dat in the data folder. (Reading it back,
-                // as LoadCharacters does, fails: the JSON holds the character's delegate fields.)
-                controller.Characters = new List<CharacterData> { data };
-                typeof(PortraitGeneratorController).GetMethod("SaveCharacters", flags).Invoke(controller, null);
-                var saved = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
-                Assert.Equal(data.ID, (long)Assert.Single(saved)["Character"]["ID"]);
-                Assert.Contains(saved[0]["Character"]["Face"]["FaceParts"], p => (long?)p["ID"] == hair.ID);
+                Call(controls, "OnSaveColorsClick");
+                Assert.Contains(JsonString.Deserialize<PortraitColorsData>(File.ReadAllText(colorsFile)).GetColorGroup(EPortraitColorType.HAIR).Colors, c => c.ID == colorID);
             }
             finally
             {
                 File.Delete(file);
+                if (File.Exists(colorsFile)) File.Delete(colorsFile);
                 UnityEngine.Object.Destroy(go);
+                UnityEngine.Object.Destroy(loader.gameObject);
+                PortraitsLoader.OnAllPartsLoaded = null;
                 Player.Frame();
             }
+        }
+
+        /// <summary>The portrait generator screen's objects: its controls with their dropdown prefabs, and the controller.</summary>
+        static (PortraitGeneratorControls, PortraitGeneratorController) PortraitScreen(GameObject go)
+        {
+            var dropdown = new GameObject("Dropdown");
+            dropdown.SetActive(false);
+            dropdown.AddComponent<PortraitControlsItem>().DropdownList = dropdown.AddComponent<UnityEngine.UI.Extensions.DropDownList>();
+            var controls = go.AddComponent<PortraitGeneratorControls>();
+            controls.ColorDropDownPrefab = controls.PortraitPartDropDownPrefab = dropdown;
+            controls.ControlsContentFace = controls.ControlsContentDetails = controls.ControlsContentColors = go;
+            controls.PartsSortingOrder = Enum.GetValues<EPortraitPartType>().Where(t => t != EPortraitPartType.NONE && t != EPortraitPartType.Clothes).ToList();
+            controls.ColorsSortingOrder = new List<EPortraitColorType> { EPortraitColorType.SKIN, EPortraitColorType.HAIR, EPortraitColorType.EYE_IRIS };
+
+            var controller = go.AddComponent<PortraitGeneratorController>();
+            controller.GeneratorControls = controls;
+            controller.CharacterDataGroup = go.AddComponent<CharacterDataGroup>();
+            controller.NameInputField = go.AddComponent<TMPro.TMP_InputField>();
+            controller.NameInputFieldExport = go.AddComponent<TMPro.TMP_InputField>();
+            controller.BioInputField = go.AddComponent<TMPro.TMP_InputField>();
+            controller.BioInputFieldExport = go.AddComponent<TMPro.TMP_InputField>();
+            controller.GenderMaleToggle = go.AddComponent<UnityEngine.UI.Toggle>();
+            controller.GenderFemaleToggle = go.AddComponent<UnityEngine.UI.Toggle>();
+            foreach (var name in new[] { "PortraitView", "PortraitViewExport" })
+            {
+                var view = go.AddComponent<PortraitView>();
+                view.PortraitImage = go.AddComponent<UnityEngine.UI.Image>();
+                typeof(PortraitGeneratorController).GetField(name).SetValue(controller, view);
+            }
+            return (controls, controller);
         }
 
         // F12: commands that only AbilityLogic makes, run through the game's command queue.

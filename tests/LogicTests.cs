@@ -6,6 +6,7 @@ using System.Reflection;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.UI;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
 
@@ -171,6 +172,28 @@ namespace GameTests
                     failures.Add(entry.Key + ": [" + string.Join(",", commands.Select(c => c.GetType().Name)) + "] changed " + change + ", not " + expected);
             }
             Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+
+        /// <summary>
+        /// The Gain…Character bases name no character, so one is generated: the tutorial cage's OK
+        /// (GainTutorialCharacters) brings two, a story's GainOorlCharacter one.
+        /// </summary>
+        [Fact]
+        public void GainCharacterBasesAddGeneratedCharacters()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            HexCoord coord = SM.Game.PlayerParty.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Location == null);
+            var cage = (InterestPoint)MapLogic.AddLocationToCoord(GameData.InterestPointTypes_Obj.InteractiveCage, coord);
+            int before = Party.Count;
+            var form = GM.UIManager.CreateForm<UIInterestPointActivationForm>();
+            form.Show(cage);
+            form.OkButton.Click();
+            Run(new List<ICommand>());
+            Assert.Equal(before + 2, Party.Count);
+            Run(GameData.ActionLines[3].Abilities[0].GetCommands(null));
+            Assert.Equal(before + 3, Party.Count);
+            ShellTests.BackToMainMenu();
         }
 
         [Fact]

@@ -103,13 +103,7 @@ namespace GameTests
             StartNewGame();
             var mapId = SM.Game.Map.ID;
             var members = SM.Game.PlayerParty.Members.OfType<Character>().Select(c => c.Name).ToList();
-
-            bool saved = false;
-            System.Action onSaved = () => saved = true;
-            GM.EventManager.OnGameSaveComplete += onSaved;
-            GM.SaveLoadManager.Save("shell-test");
-            Assert.True(Player.RunUntil(() => saved, 600));
-            GM.EventManager.OnGameSaveComplete -= onSaved;
+            SaveAs("shell-test");
 
             var save = GM.SaveLoadManager.GetAllSaveDatas().First(s => s.Name == "shell-test");
             var before = SM.Game;
@@ -118,6 +112,32 @@ namespace GameTests
             Assert.Equal(mapId, SM.Game.Map.ID);
             Assert.Equal(members, SM.Game.PlayerParty.Members.OfType<Character>().Select(c => c.Name).ToList());
             BackToMainMenu();
+        }
+
+        /// <summary>A3: after two saves and the exit to the main menu, its Continue loads the later one.</summary>
+        [Fact]
+        public void ContinueLoadsTheLatestSave()
+        {
+            GameBoot.Ensure();
+            StartNewGame();
+            SaveAs("shell-continue-1");
+            SM.Game.PlayerParty.Members.OfType<Character>().First().Nickname = "Latest";
+            SaveAs("shell-continue-2");
+            BackToMainMenu();
+            Call(GM.UIManager.GetForm<UIMainMenuForm>(), "OnContinueClick");
+            Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
+            Assert.Equal("Latest", SM.Game.PlayerParty.Members.OfType<Character>().First().Nickname);
+            BackToMainMenu();
+        }
+
+        static void SaveAs(string name)
+        {
+            bool saved = false;
+            System.Action onSaved = () => saved = true;
+            GM.EventManager.OnGameSaveComplete += onSaved;
+            GM.SaveLoadManager.Save(name);
+            Assert.True(Player.RunUntil(() => saved, 600));
+            GM.EventManager.OnGameSaveComplete -= onSaved;
         }
 
         [Fact]
@@ -213,6 +233,11 @@ namespace GameTests
             Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Character.DrivingForce);
 
             Assert.Same(GameData.SpellClasses_Obj.FrostClass, view.SpellClassView.Data);
+            // Before a game exists the apprentice has no party: the spell tree opens all the same.
+            view.ShowSpellTree();
+            var tree = GM.UIManager.GetForm<UISpellTreeForm>();
+            Assert.True(tree.Visible);
+            tree.Hide();
 
             // UICharacterEditController works on the character its view shows.
             var edit = holder.AddComponent<UICharacterEditController>();

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Cards;
 using LogicEngine;
 using UnityEngine;
 using Player = UnityEngine.StandIn.Player;
@@ -9,35 +11,290 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>A4: the tutorial, from the main menu's handler.</summary>
+    /// <summary>A4: the tutorial, from the main menu's handler, played the way the player's handlers play it.</summary>
     public class TutorialTests
     {
+        static readonly List<string> Errors = new List<string>();
+
+        static Tutorial T => GM.TutorialManager.Tutorial;
+
+        /// <summary>The step playing, after the last IndexScenario passed, for failure messages.</summary>
+        static string At()
+        {
+            if (T?.Current == null)
+                return "no step";
+            int pos = T.Scenarios.IndexOf(T.Current);
+            var index = T.Scenarios.Take(pos + 1).LastOrDefault(s => s.GetType().Name == "IndexScenario");
+            return $"index {index} step {pos} {T.Current.GetType().Name} state={SM.GameLogic?.CurrentState} | " + string.Join("\n", Errors.Distinct().Take(5));
+        }
+
+        /// <summary>The list position of IndexScenario n.</summary>
+        static int Pos(int n) => T.Scenarios.FindIndex(s => s.GetType().Name == "IndexScenario" && s.ToString() == n.ToString());
+
+        /// <summary>True once the tutorial has played past IndexScenario n and waits on a step of the given kind.</summary>
+        static bool Waits(int n, string kind) => T?.Current != null && T.Scenarios.IndexOf(T.Current) > Pos(n) && T.Current.GetType().Name == kind;
+
+        /// <summary>Runs frames until cond, the player reading and closing each speech and lore form as it shows.</summary>
+        static void Play(Func<bool> cond, int frames = 1200)
+        {
+            Assert.True(Player.RunUntil(() =>
+            {
+                var name = T?.Current?.GetType().Name;
+                if (name == "SpeechScenario")
+                    Close(GM.UIManager.GetForm<UICharacterSpeechForm>());
+                if (name == "LoreScenario")
+                {
+                    Close(GM.UIManager.GetForm<UIChapterIntroForm>());
+                    Close(GM.UIManager.GetForm<UIChapterOutroForm>());
+                }
+                return cond();
+            }, frames), At());
+        }
+
+        static void Close(UIForm form)
+        {
+            if (form != null && form.Visible)
+                form.Hide();
+        }
+
+        static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+
+        /// <summary>
+        /// Selects the party and clicks the target hex until done (or the party stands there),
+        /// ending the day whenever the move points run short.
+        /// </summary>
+        static void Walk(HexCoord target, Func<bool> done = null)
+        {
+            var party = (MovingParty)SM.Game.PlayerParty;
+            done ??= () => party.Coord == target;
+            for (int day = 0; day < 6 && !done(); day++)
+            {
+                GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                GM.EventManager.OnMapCoordLeftClick(target);
+                if (Player.RunUntil(() => done() || Idle(), 600) && done())
+                    break;
+                if (Player.RunUntil(done, 60))
+                    break;
+                int round = SM.Game.Round;
+                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Play(() => done() || SM.Game.Round == round + 1 && Idle(), 600);
+            }
+            Assert.True(done(), At());
+        }
+
+        /// <summary>True once the tutorial has played past IndexScenario n.</summary>
+        static bool Past(int n) => T?.Current != null && T.Scenarios.IndexOf(T.Current) > Pos(n);
+
+        /// <summary>
+        /// The step after IndexScenario n of the given kind plays and throws, so it never finishes;
+        /// the cheat terminal's "Tutorial next" then goes on from IndexScenario next.
+        /// </summary>
+        static void Stops(int n, string kind, int next)
+        {
+            Play(() => Waits(n, kind), 600);
+            var step = T.Current;
+            int errors = Errors.Count;
+            Player.RunUntil(() => false, 30);
+            Assert.True(T.Current == step && Errors.Count > errors, At());
+            Jump(next);
+        }
+
+        /// <summary>The cheat terminal's "Tutorial n".</summary>
+        static void Jump(int n) => CommandTerminal.Terminal.Shell.RunCommand("Tutorial " + n);
+
+        static bool BattleIdle() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning;
+
+        /// <summary>A handler of the battle screen, called as its button does.</summary>
+        static void Battle(string name, params object[] args)
+        {
+            typeof(BattleController).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(BattleController.instance, args);
+            Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
+        }
+
+        /// <summary>The OK button of a confirmation dialog.</summary>
+        static void Ok<TForm>() where TForm : UIModalDialogForm
+        {
+            var form = GM.UIManager.GetForm<TForm>();
+            Assert.True(form != null, At());
+            form.ButtonOk.Button.onClick.Invoke();
+        }
+
+        /// <summary>The party retreats (Retreat, then OK); the end form's and the results' Confirm take it back to the map.</summary>
+        static void LeaveBattle()
+        {
+            Play(BattleIdle);
+            BattleController.instance.Retreat();
+            Ok<UIRetreatConfirmationForm>();
+            Play(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true);
+            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
+            GM.UIManager.GetForm<UIEncounterResultsForm>().ConfirmButton.Click();
+            Play(() => GM.IsMapActive() && Idle());
+        }
+
+        /// <summary>
+        /// The first mage picks a known spell a card in hand fits (the spellbook's OnSpellSelected),
+        /// plays cards onto it until complete, then casts it at the first enemy (PlaySpell).
+        /// </summary>
+        static void CastASpell()
+        {
+            var mage = CardBattleState.instance.PlayerMages[0];
+            var spell = mage.Character.SpellSystem.KnownSpells.First(s => mage.Hand.Any(c => new SpellScheme(mage, s).CanAddCard(c.CardType)));
+            Battle("OnSpellSelected", mage, new List<SpellType> { spell });
+            for (int i = 0; i < 6 && !mage.SpellScheme.Value.IsComplete.Value; i++)
+            {
+                var card = mage.Hand.First(c => mage.SpellScheme.Value.CanAddCard(c.CardType));
+                Battle("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+            }
+            var data = new PlaySpellData { Owner = mage, Target = CardBattleState.instance.Enemies.First(), Spell = spell };
+            TargetManager.GetTargets(data);
+            Battle("PlaySpell", data);
+        }
+
+        /// <summary>The profile's double click on an inventory item, confirmed where asked.</summary>
+        static void Use(UICharacterProfileForm profile, clItemType type)
+        {
+            profile.CharacterView.TryConsumeItem(SM.Game.PlayerParty.Inventory.Items.First(i => i.ItemType == type));
+            if (GM.UIManager.GetForm<UIConsumptionConfirmationForm>()?.Visible == true)
+                Ok<UIConsumptionConfirmationForm>();
+        }
+
         [Fact]
-        public void TutorialButtonLoadsTheTutorialMapAndStartsTheFirstScenario()
+        public void TutorialButtonLoadsTheTutorialMapAndPlaysItsScenarios()
         {
             GameBoot.Ensure();
             bool askFlag = GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START");
             bool consumeFlag = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
-            var errors = new List<string>();
+            Errors.Clear();
             Application.LogCallback record = (text, trace, type) =>
             {
                 if (type == LogType.Error || type == LogType.Exception)
-                    errors.Add(text + " @ " + trace);
+                    Errors.Add(text + " @ " + string.Join(" / ", (trace ?? "").Split('\n').Take(4)));
             };
             Application.logMessageReceived += record;
-            GM.UIManager.GetForm<UIMainMenuForm>().OnTutorialClick();
-            bool started = Player.RunUntil(() => GM.TutorialManager.Tutorial?.Current != null
-                && GM.TutorialManager.Tutorial.Current != GM.TutorialManager.Tutorial.Scenarios[0], 600);
-            Application.logMessageReceived -= record;
-            Assert.True(started, string.Join("\n", errors.Distinct().Take(5)));
-            Assert.Equal(TutorialManager.TutorialMapID, SM.Game.Map.ID);
-            // The first scenario has played: it turned the consumption confirmation back on.
-            Assert.False(GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION"));
-            Assert.True(GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START"));
-            ShellTests.BackToMainMenu();
+            try
+            {
+                GM.UIManager.GetForm<UIMainMenuForm>().OnTutorialClick();
+                Play(() => T?.Current != null && T.Current != T.Scenarios[0], 600);
+                Assert.Equal(TutorialManager.TutorialMapID, SM.Game.Map.ID);
+                // The first scenario has played: it turned the consumption confirmation back on.
+                Assert.False(GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION"));
+                Assert.True(GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START"));
+                var map = SM.Game.Map;
+                var party = (MovingParty)SM.Game.PlayerParty;
+                var mage = (Character)party.Members[0];
+                HexCoord Deposit(clItemGroup group) => map.Locations.OfType<Deposit>().First(d => d.ResourceItem.Groups.Contains(group)).Coord;
+
+                // 3: the day ends (End_Day); 5: the party walks to the food deposit and gathers it.
+                Play(() => Waits(3, "TriggerCommandScenario"));
+                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Play(() => Waits(5, "TriggerCommandScenario") && Idle());
+                Walk(Deposit(GameData.ItemGroups_Obj.FoodResources));
+                // 7: the cooking pot opens. 8 stops: the placeholder form has no recipe views.
+                Play(() => Waits(7, "TriggerFormScenario"));
+                UIOpenFormButton.Forms["Cooking"]();
+                Stops(8, "ActionScenario", 14);
+                GM.UIManager.GetForm<UIFoodCauldronForm>().Hide();
+
+                // 15: the party walks onto the first creature party, which starts the battle.
+                Play(() => Waits(15, "TriggerCommandScenario") && Idle());
+                Walk(map.AIParties.First(p => p.ID == 1).Coord, () => Past(16));
+                // 17 stops: the battle scene's enemy views have no AttackSourceSelection.
+                Stops(17, "TutorialScenario", 29);
+                Play(() => Waits(29, "TriggerFormScenario"));
+                LeaveBattle();
+
+                // 30: the alchemy deposit; 32: the alchemy cauldron. 33 stops: no recipe views.
+                Play(() => Waits(30, "TriggerCommandScenario") && Idle());
+                Walk(Deposit(GameData.ItemGroups_Obj.AlchemyResources));
+                Play(() => Waits(32, "TriggerFormScenario"));
+                UIOpenFormButton.Forms["Alchemy"]();
+                Stops(33, "ActionScenario", 35);
+                Play(() => Waits(36, "TriggerFormScenario"));
+                GM.UIManager.GetForm<UIAlchemyCauldronForm>().Hide();
+
+                // 38: the guarding creatures offer their encounter; 39: accepting it spawns both.
+                Play(() => Waits(38, "TriggerFormScenario") && Idle());
+                Walk(map.AIParties.First(p => p.ID == 2).Coord, () => GM.UIManager.GetForm<UIEncounterActivationForm>()?.Visible == true);
+                Play(() => Waits(40, "TriggerCommandScenario"));
+                GM.UIManager.GetForm<UIEncounterActivationForm>().OkButton.onClick.Invoke();
+                // 41: the substances button opens the alchemy select; 42: the Fetid hisser is used.
+                Play(() => Waits(41, "TriggerFormScenario") && BattleIdle(), 1800);
+                Battle("OnAlchemyClick");
+                Play(() => Waits(42, "TriggerCommandScenario"));
+                GM.UIManager.GetForm<UIInventoryItemSelectForm>().OnInventoryItemSelect(party.Inventory.Items.Where(i => i.ItemType == GameData.Items_Obj.FetidHisser).ToList());
+                Ok<UIConsumptionConfirmationForm>();
+                // 44 stops: the mage views' spell school group has no views. 51: the round ends.
+                Stops(44, "ActionScenario", 50);
+                Play(() => Waits(51, "TriggerCommandScenario") && BattleIdle());
+                BattleController.instance.EndRound();
+                // 52 stops as 44 does; 57: a new hand; 60: a spell is cast; 61: the battle ends.
+                Stops(52, "ActionScenario", 57);
+                Play(() => Waits(57, "TriggerCommandScenario") && BattleIdle());
+                Battle("DrawNewHandClick", CardBattleState.instance.PlayerMages[0]);
+                Play(() => Waits(60, "TriggerCommandScenario") && BattleIdle());
+                CastASpell();
+                Play(() => Waits(61, "TriggerFormScenario"));
+                LeaveBattle();
+
+                // 63 stops: no pointman views. The profile opens as a pointman's click opens it.
+                Stops(63, "ActionScenario", 64);
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(mage);
+                // 64: the Bloodplaster is used, 67: the Soldier's amulet worn, 70: the Cheerblossom used (double clicks).
+                Play(() => Waits(64, "TriggerCommandScenario"));
+                Use(profile, GameData.Items_Obj.Bloodplaster);
+                Play(() => Waits(67, "ActionTriggerScenario"));
+                Use(profile, GameData.Items_Obj.SoldiersAmulet);
+                Play(() => Waits(70, "TriggerCommandScenario"));
+                Use(profile, GameData.Items_Obj.Cheerblossom);
+                Play(() => Waits(71, "TriggerFormScenario"));
+                profile.Hide();
+
+                // 72: the cage offers itself; OK frees two companions (73).
+                Play(() => Waits(72, "TriggerFormScenario") && Idle());
+                var cage = map.Locations.First(l => l.Type == GameData.InterestPointTypes_Obj.InteractiveCage);
+                Walk(cage.Coord, () => GM.UIManager.GetForm<UIInterestPointActivationForm>()?.Visible == true);
+                Play(() => Waits(72, "TriggerCommandScenario"));
+                GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton.onClick.Invoke();
+                // 73 waits for a second AddNewCharacterCommand, but the cage's ability adds both
+                // companions at once, before 73 plays.
+                Play(() => Waits(73, "TriggerCommandScenario"));
+                Assert.Equal(3, party.Members.Count);
+                Jump(74);
+
+                // 75: the Butterflies are used; 79: the party walks to the exit.
+                Play(() => Waits(75, "TriggerCommandScenario"));
+                profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(mage);
+                Use(profile, GameData.Items_Obj.Butterflies);
+                profile.Hide();
+                Play(() => Waits(79, "TriggerCommandScenario") && Idle());
+                Walk(new HexCoord(23, 20));
+                // 81: the third creature party is sent to attack; at the day's end it does.
+                Play(() => Waits(81, "TriggerCommandScenario") && Idle());
+                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Play(() => Waits(81, "TriggerCommandScenario") && BattleIdle(), 3000);
+                // The second player phase: the round ends, the creature attacks.
+                BattleController.instance.EndRound();
+                // 92: the party retreats; 94, 95: the outro, then the main menu.
+                Play(() => Waits(92, "TriggerCommandScenario"), 3000);
+                LeaveBattle();
+                var tutorial = T;
+                bool last = false;
+                Play(() => (last |= tutorial.Current == tutorial.Scenarios.Last()) && T == null, 1200);
+                Assert.Null(SM.Game);
+                Assert.True(GM.UIManager.GetForm<UIMainMenuForm>()?.Visible, At());
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+                if (GM.GameManager.IsGameLoaded)
+                    ShellTests.BackToMainMenu();
+                GM.UserConfigManager.SetFlag("DO_NOT_ASK_TUTORIAL_START", askFlag);
+                GM.UserConfigManager.SetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION", consumeFlag);
+            }
             Assert.Null(GM.TutorialManager.Tutorial);
-            GM.UserConfigManager.SetFlag("DO_NOT_ASK_TUTORIAL_START", askFlag);
-            GM.UserConfigManager.SetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION", consumeFlag);
         }
     }
 }

@@ -37,6 +37,8 @@ namespace LogicEngine
     /// CollectDeposit                    Deposit.CollectDeposit, then AddItemToInventoryCommand
     /// GetLoot                           AddItemsToInventoryCommand (+ MoveItemCommand for a location's items)
     /// AddCharacter                      AddNewCharacterCommand (in an encounter: joins at its end)
+    /// GainWildMageCharacter / GainWeeperCharacter / GainOorlCharacter   as AddCharacter; with no Object a generated character
+    /// GainTutorialCharacters            as those, two characters (the tutorial waits for two at the cage)
     /// AddCreatures / SpawnCreatures / AddChildren   MapLogic.CreateCreatureParty
     /// Enrage                            EnrageCommand
     /// ChangeFace                        ChangeFaceCommand
@@ -78,6 +80,10 @@ namespace LogicEngine
     /// FinishQuest                       QuestGoal.CompleteGoal of the quests at that stage
     /// RemoveTrigger                     MapTrigger.DeleteTrigger
     /// ChangeMoodEveryday                none: the daily mood change is dealt by DealHungerMoodCommand
+    /// ChangeMoodFromTaste               none: ItemLogic.ConsumeItem / ConsumeFood give the taste as mood
+    /// Unmapped, the code gives no hint: SpellBoost, HexDeath, GetElements, PreviewElements,
+    /// TriggerConditionOnHex, CreateExitSignpost, TravelImmunity, MonolithSwampDestroyed; and
+    /// ChangeTokenExceptWildMage, as nothing tells which character is the wild mage.
     ///
     /// Reverts (GetRevertCommands, used when a trait is removed): AddTrait(Everyone) -> RemoveTraitCommand,
     /// AddImmunity -> RemoveImmunityCommand, the targeted token, stat, score, duration, hand,
@@ -118,6 +124,7 @@ namespace LogicEngine
             new Dictionary<long, Func<AbilityData, List<ICommand>>>()
             {
                 { GameData.AbilityBases_Obj.ChangeMoodEveryday.ID, data => new List<ICommand>() },
+                { GameData.AbilityBases_Obj.ChangeMoodFromTaste.ID, data => new List<ICommand>() },
                 { GameData.AbilityBases_Obj.GetInspired.ID, GetInspired },
                 { GameData.AbilityBases_Obj.ChangeToken.ID, ChangeToken },
                 { GameData.AbilityBases_Obj.ChangeTokenHidden.ID, ChangeTokenHidden },
@@ -144,7 +151,7 @@ namespace LogicEngine
                 { GameData.AbilityBases_Obj.MissAttack.ID, MissAttack },
                 { GameData.AbilityBases_Obj.CollectDeposit.ID, CollectDeposit },
                 { GameData.AbilityBases_Obj.GetLoot.ID, GetLoot },
-                { GameData.AbilityBases_Obj.AddCharacter.ID, AddCharacter },
+                { GameData.AbilityBases_Obj.AddCharacter.ID, data => data.Ability.Object is NewCharacter ? AddCharacter(data, 1) : new List<ICommand>() },
                 { GameData.AbilityBases_Obj.AddCreatures.ID, data => AddCreatures(data, false) },
                 { GameData.AbilityBases_Obj.Enrage.ID, Enrage },
                 { GameData.AbilityBases_Obj.ChangeFace.ID, ChangeFace },
@@ -207,6 +214,10 @@ namespace LogicEngine
                 { GameData.AbilityBases_Obj.ChangeAudio.ID, ChangeAudio },
                 { GameData.AbilityBases_Obj.FinishQuest.ID, FinishQuest },
                 { GameData.AbilityBases_Obj.RemoveTrigger.ID, RemoveTrigger },
+                { GameData.AbilityBases_Obj.GainTutorialCharacters.ID, data => AddCharacter(data, 2) },
+                { GameData.AbilityBases_Obj.GainWildMageCharacter.ID, data => AddCharacter(data, 1) },
+                { GameData.AbilityBases_Obj.GainWeeperCharacter.ID, data => AddCharacter(data, 1) },
+                { GameData.AbilityBases_Obj.GainOorlCharacter.ID, data => AddCharacter(data, 1) },
             };
 
         private static HashSet<long> OwnChance = new HashSet<long>()
@@ -1118,20 +1129,18 @@ namespace LogicEngine
         /// <summary>
         /// In an encounter the new character joins when it ends (CardBattleState.PartyGetsCharacters);
         /// from a won location it joins at once, as the encounter's recruits are handed out before
-        /// those commands run.
+        /// those commands run. With no NewCharacter Object the character is generated, as
+        /// AddNewCharacterCommand does for a null form.
         /// </summary>
-        private static List<ICommand> AddCharacter(AbilityData data)
+        private static List<ICommand> AddCharacter(AbilityData data, int count)
         {
-            if (!(data.Ability.Object is NewCharacter newCharacter))
-            {
-                return new List<ICommand>();
-            }
+            NewCharacter newCharacter = data.Ability.Object as NewCharacter;
             if (SM.GameLogic.IsEncounter() && !(data.Source is LocationEntityType))
             {
-                return new List<ICommand>() { new SimpleActionCommand(() => CardBattleState.instance.NewCharacters.Add(newCharacter)) };
+                return new List<ICommand>() { new SimpleActionCommand(() => CardBattleState.instance.NewCharacters.AddRange(Enumerable.Repeat(newCharacter, count))) };
             }
             MovingParty party = PlayerParty(data);
-            return party != null ? new List<ICommand>() { new AddNewCharacterCommand(newCharacter, party) } : new List<ICommand>();
+            return party != null ? Enumerable.Range(0, count).Select(i => (ICommand)new AddNewCharacterCommand(newCharacter, party)).ToList() : new List<ICommand>();
         }
 
         /// <summary>

@@ -1114,6 +1114,9 @@ namespace LogicEngine
 				FaceParts[95].Group = FaceGroups[9]; // Tattoo
 				FaceParts[95].Gender = Dictionary.Gender[0];
 
+				FaceParts[96].Group = FaceGroups[9];
+				FaceParts[96].Gender = Dictionary.Gender[0];
+
 				// Beauty marks start at FaceParts[97].
 				FaceParts[97].Group = FaceGroups[8]; // Beauty Marks
 				FaceParts[97].Gender = Dictionary.Gender[0];

@@ -88,6 +88,7 @@ namespace LogicEngine {
     public UDPConfirm() {
       checkTimer.Interval =  100;
       checkTimer.Elapsed  += onCheckTimer;
+      checkTimer.Enabled  =  true;
     }
 
     /// <summary>
@@ -111,6 +112,8 @@ namespace LogicEngine {
       var tik = DateTime.Now.Ticks;
       var ar  = getList;
       foreach (var d in ar) {
+        // Free pool entries (Use 0) wait for getData, not for a resend.
+        if (d.Use != 1) continue;
         // Resend interval is in ms; DateTime ticks are 100 ns, hence the factor 10000.
         if (tik - d.SendTick > ReSendInterval * 10000) {
           // Gives up after more than ReSendCount resends, so with 10 the command is sent up to 12

@@ -13,7 +13,7 @@ namespace VALSAFEN
     /// JSON text of the game's data classes (user config, editor maps, discovery and portrait
     /// data), with the rules of FullSerializer, whose [fsIgnore] these classes carry: public
     /// fields and fields marked [SerializeField] or [fsProperty], and auto-properties; members
-    /// marked [NonSerialized] or [fsIgnore] are left out; enums are written by name; a value whose
+    /// marked [NonSerialized] or [fsIgnore] and delegates are left out; enums are written by name; a value whose
     /// type differs from the declared one carries "$type" with the full type name, so lists of
     /// subclasses (List&lt;MapAction&gt;) come back as the same subclasses; an object met again is
     /// written as a reference ("$id"/"$ref"), so shared and looping references come back as one.
@@ -71,7 +71,7 @@ namespace VALSAFEN
                     {
                         if (f.IsDefined(typeof(CompilerGeneratedAttribute), false))
                             continue;
-                        if (f.IsNotSerialized || hasAttribute(f, "fsIgnoreAttribute"))
+                        if (f.IsNotSerialized || hasAttribute(f, "fsIgnoreAttribute") || typeof(Delegate).IsAssignableFrom(f.FieldType))
                             continue;
                         if (f.IsPublic || hasAttribute(f, "SerializeField") || hasAttribute(f, "SerializeFieldAttribute") || hasAttribute(f, "fsPropertyAttribute"))
                             members.Add(f);
@@ -80,7 +80,7 @@ namespace VALSAFEN
                     {
                         if (p.GetIndexParameters().Length > 0 || !p.CanRead || !p.CanWrite)
                             continue;
-                        if (hasAttribute(p, "fsIgnoreAttribute"))
+                        if (hasAttribute(p, "fsIgnoreAttribute") || typeof(Delegate).IsAssignableFrom(p.PropertyType))
                             continue;
                         bool auto = t.GetField("<" + p.Name + ">k__BackingField", flags) != null;
                         if ((auto && p.GetGetMethod() != null) || hasAttribute(p, "fsPropertyAttribute"))

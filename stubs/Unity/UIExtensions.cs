@@ -180,7 +180,8 @@ namespace UnityEngine.UI.Extensions
 
         bool m_IsPanelActive;
 
-        public DropDownListItem SelectedItem { get; private set; }
+        // A serialized item, so Unity has made it before any selection.
+        public DropDownListItem SelectedItem { get; private set; } = new DropDownListItem();
         public bool IsPanelActive => m_IsPanelActive;
 
         public void Start() => Init();

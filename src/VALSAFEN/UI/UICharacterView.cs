@@ -341,7 +341,7 @@ namespace VALSAFEN.UI
 
             // The consumption slot is available only during an encounter, while the expel button
             // in Init is shown only outside one.
-            ConsumptionSlotView?.SetAvailable(SM.GameLogic.IsEncounter());
+            ConsumptionSlotView?.SetAvailable(SM.GameLogic?.IsEncounter() == true);
 
             EquipmentSlotView?.SetData(new UIItemSlot()
             {
@@ -520,8 +520,9 @@ namespace VALSAFEN.UI
         {
             var movingParty = Data.Party as MovingParty;
             // The hunger state's trait is added to TraitsGroup, and GetTemporaryTraits appends it
-            // to the temporary list as well.
-            TraitsGroup?.AddData(movingParty.HungerSystem.CurrentState.Trait);
+            // to the temporary list as well. Before a game exists the character has no party.
+            if (movingParty != null)
+                TraitsGroup?.AddData(movingParty.HungerSystem.CurrentState.Trait);
             TraitsGroup?.SetCharacter(Data);
 
             ConditionsGroup?.CreateGroup(GetConditions());
