@@ -281,12 +281,12 @@ public class UIPointMenController : MonoBehaviour
     }
 
     /// <summary>
-    /// Negative, zero or positive by party index; a character absent from the party has index -1
-    /// and sorts first.
+    /// Negative, zero or positive by party index; an empty slot (null) sorts after the members, a
+    /// character absent from the party (index -1) first.
     /// </summary>
     private int SortingComparison(Character x, Character y)
     {
-        return _party.Members.IndexOf(x) - _party.Members.IndexOf(y);
+        return (x == null ? _party.Members.Count : _party.Members.IndexOf(x)) - (y == null ? _party.Members.Count : _party.Members.IndexOf(y));
     }
 
     private bool IsPointmen(Character character)

@@ -39,7 +39,8 @@ public class UISpellSchemeView : UIBaseDataView<SpellScheme>, IPointerEnterHandl
 
         if (SpellType != null)
         {
-            SpellType.SetData(Data.SpellType);
+            // Forced, so a new scheme of the same spell type gets empty slots again.
+            SpellType.SetData(Data.SpellType, true);
             SpellType.OnPointerEnterCardSlotView = (view) => OnPointerEnterCardSlotView?.Invoke(view);
             SpellType.OnPointerExitCardSlotView = (view) => OnPointerExitCardSlotView?.Invoke(view);
         }

@@ -202,6 +202,7 @@ public static class Program
             var battleController = Child(root, "BattleController").AddComponent<BattleController>();
             battleController.Draft_Canvas = Child(root, "Draft_Canvas");
             battleController.Draft_Blocker = Child(root, "Draft_Blocker");
+            battleController.SpellTypeSelectFrom_Anchor = Child(root, "SpellTypeSelectFrom_Anchor").AddComponent<RectTransform>();
             var retreat = Child(root, "Retreat").AddComponent<UIRetreatController>();
             retreat.Button = retreat.gameObject.AddComponent<UIButton>();
             retreat.Button.Button = retreat.gameObject.AddComponent<UnityEngine.UI.Button>();
@@ -209,7 +210,8 @@ public static class Program
 
             // The enemy and remains views of the battle screen, three of each (SetEnemiesLayout
             // reads three, SpawnEntity takes a free enemy view), each enemy view with its info
-            // canvas and attack view, whose preparation indicators spawn from a blank prefab.
+            // canvas, attack source highlight and attack view, whose preparation indicators
+            // spawn from a blank prefab.
             var preparationIndicatorPrefab = Resources.Load<GameObject>("Prefabs/Battle_Preparation_Indicator");
             for (int i = 0; i < 3; i++)
             {
@@ -219,6 +221,7 @@ public static class Program
                 view.AttackView = enemy.AddComponent<UIAttackView>();
                 view.AttackView.IndicatorsContent = enemy.transform;
                 view.AttackView.PreparationIndicatorPrefab = preparationIndicatorPrefab;
+                view.AttackSourceSelection = Child(enemy, "AttackSourceSelection");
                 battleController.Enemies.Add(view);
                 battleController.Remains.Add(Child(battleController.gameObject, "Remains" + i).AddComponent<UIDeathTypeView>());
             }
@@ -235,6 +238,11 @@ public static class Program
                 view.CharacterView.PortraitView = view.CharacterView.gameObject.AddComponent<UIPortraitView>();
                 view.TokenSystemView = Child(mage, "TokenSystemView").AddComponent<UITokenSystemView>();
                 view.SpellSchoolsView = Child(mage, "SpellSchoolsView").AddComponent<UISpellClassGroupView>();
+                // Its views spawn from a blank spell school view, kept inactive under the group.
+                var schoolPrefab = Child(view.SpellSchoolsView.gameObject, "SpellSchoolPrefab");
+                schoolPrefab.SetActive(false);
+                schoolPrefab.AddComponent<UISpellClassView>();
+                view.SpellSchoolsView.Prefab = schoolPrefab;
                 view.SpellSchemeView = Child(mage, "SpellSchemeView").AddComponent<UISpellSchemeView>();
                 view.SpellSchemeView.SpellType = Child(view.SpellSchemeView.gameObject, "SpellType").AddComponent<UISpellTypeView>();
                 view.SpellSchemeView.SpellType.CardSlotGroup = Child(view.SpellSchemeView.SpellType.gameObject, "CardSlotGroup").AddComponent<UICardSlotGroup>();

@@ -14,8 +14,6 @@ namespace GameTests
     /// <summary>A4: the tutorial, from the main menu's handler, played the way the player's handlers play it.</summary>
     public class TutorialTests
     {
-        static readonly List<string> Errors = new List<string>();
-
         static Tutorial T => GM.TutorialManager.Tutorial;
 
         /// <summary>The step playing, after the last IndexScenario passed, for failure messages.</summary>
@@ -25,7 +23,7 @@ namespace GameTests
                 return "no step";
             int pos = T.Scenarios.IndexOf(T.Current);
             var index = T.Scenarios.Take(pos + 1).LastOrDefault(s => s.GetType().Name == "IndexScenario");
-            return $"index {index} step {pos} {T.Current.GetType().Name} state={SM.GameLogic?.CurrentState} | " + string.Join("\n", Errors.Distinct().Take(5));
+            return $"index {index} step {pos} {T.Current.GetType().Name} state={SM.GameLogic?.CurrentState}";
         }
 
         /// <summary>The list position of IndexScenario n.</summary>
@@ -33,6 +31,13 @@ namespace GameTests
 
         /// <summary>True once the tutorial has played past IndexScenario n and waits on a step of the given kind.</summary>
         static bool Waits(int n, string kind) => T?.Current != null && T.Scenarios.IndexOf(T.Current) > Pos(n) && T.Current.GetType().Name == kind;
+
+        /// <summary>Runs frames until an action step after IndexScenario n has played (0.1 s after it is current).</summary>
+        static void Played(int n, Func<bool> idle = null)
+        {
+            Play(() => Waits(n, "ActionTriggerScenario") && (idle?.Invoke() ?? true));
+            Player.RunUntil(() => false, 10);
+        }
 
         /// <summary>Runs frames until cond, the player reading and closing each speech and lore form as it shows.</summary>
         static void Play(Func<bool> cond, int frames = 1200)
@@ -85,20 +90,6 @@ namespace GameTests
         /// <summary>True once the tutorial has played past IndexScenario n.</summary>
         static bool Past(int n) => T?.Current != null && T.Scenarios.IndexOf(T.Current) > Pos(n);
 
-        /// <summary>
-        /// The step after IndexScenario n of the given kind plays and throws, so it never finishes;
-        /// the cheat terminal's "Tutorial next" then goes on from IndexScenario next.
-        /// </summary>
-        static void Stops(int n, string kind, int next)
-        {
-            Play(() => Waits(n, kind), 600);
-            var step = T.Current;
-            int errors = Errors.Count;
-            Player.RunUntil(() => false, 30);
-            Assert.True(T.Current == step && Errors.Count > errors, At());
-            Jump(next);
-        }
-
         /// <summary>The cheat terminal's "Tutorial n".</summary>
         static void Jump(int n) => CommandTerminal.Terminal.Shell.RunCommand("Tutorial " + n);
 
@@ -132,23 +123,57 @@ namespace GameTests
             Play(() => GM.IsMapActive() && Idle());
         }
 
+        static Mage FirstMage => CardBattleState.instance.PlayerMages[0];
+
+        /// <summary>The first mage's spell school opens the spellbook at IndexScenario n; the spell left available is clicked.</summary>
+        static void PickSpell(int n, int school)
+        {
+            Play(() => Waits(n, "TriggerFormScenario") && BattleIdle());
+            BattleController.instance.Mages[0].SpellSchoolsView.ViewsList[school].Click();
+            var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
+            Play(() => book.SpellTypeGroup_Known.ViewsList.Any(v => v.AvaiableBlocksClick) && T.Current.GetType().Name.StartsWith("Trigger"));
+            book.SpellTypeGroup_Known.ViewsList.First(v => v.Available).Click();
+            Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
+        }
+
+        /// <summary>The first mage plays a card of its hand onto its spell scheme.</summary>
+        static void PlayACard()
+        {
+            var card = FirstMage.Hand.First(c => FirstMage.SpellScheme.Value.CanAddCard(c.CardType));
+            Battle("PlayCard", new PlayCardData { Card = card, Owner = FirstMage, Target = FirstMage.SpellScheme.Value });
+        }
+
         /// <summary>
-        /// The first mage picks a known spell a card in hand fits (the spellbook's OnSpellSelected),
+        /// The first mage, with no spell scheme, picks a known spell a card in hand fits (OnSpellSelected),
         /// plays cards onto it until complete, then casts it at the first enemy (PlaySpell).
         /// </summary>
         static void CastASpell()
         {
-            var mage = CardBattleState.instance.PlayerMages[0];
-            var spell = mage.Character.SpellSystem.KnownSpells.First(s => mage.Hand.Any(c => new SpellScheme(mage, s).CanAddCard(c.CardType)));
-            Battle("OnSpellSelected", mage, new List<SpellType> { spell });
-            for (int i = 0; i < 6 && !mage.SpellScheme.Value.IsComplete.Value; i++)
-            {
-                var card = mage.Hand.First(c => mage.SpellScheme.Value.CanAddCard(c.CardType));
-                Battle("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
-            }
-            var data = new PlaySpellData { Owner = mage, Target = CardBattleState.instance.Enemies.First(), Spell = spell };
+            if (FirstMage.SpellScheme.Value == null)
+                Battle("OnSpellSelected", FirstMage, new List<SpellType> { FirstMage.Character.SpellSystem.KnownSpells.First(s => FirstMage.Hand.Any(c => new SpellScheme(FirstMage, s).CanAddCard(c.CardType))) });
+            while (!FirstMage.SpellScheme.Value.IsComplete.Value)
+                PlayACard();
+            var data = new PlaySpellData { Owner = FirstMage, Target = CardBattleState.instance.Enemies.First(), Spell = FirstMage.SpellScheme.Value.SpellType };
             TargetManager.GetTargets(data);
             Battle("PlaySpell", data);
+        }
+
+        /// <summary>Once IndexScenario n leaves one recipe available, it is clicked, then (n + 1) Craft.</summary>
+        static clItemType Craft(UIConcoctingController pot, int n)
+        {
+            Played(n);
+            var recipe = pot.RecipesGroup.ViewsList.First(v => v.Available);
+            recipe.Click();
+            Play(() => Waits(n + 1, "TriggerCommandScenario"));
+            pot.CraftButton.Click();
+            return recipe.Data.GetItem();
+        }
+
+        /// <summary>A click on the first pointman's view opens its profile.</summary>
+        static UICharacterProfileForm Profile()
+        {
+            UIPointMenController.instance.PointmenCharactersGroup.ViewsList.First(v => v.Available).Click();
+            return GM.UIManager.GetForm<UICharacterProfileForm>();
         }
 
         /// <summary>The profile's double click on an inventory item, confirmed where asked.</summary>
@@ -165,13 +190,6 @@ namespace GameTests
             GameBoot.Ensure();
             bool askFlag = GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START");
             bool consumeFlag = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
-            Errors.Clear();
-            Application.LogCallback record = (text, trace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception)
-                    Errors.Add(text + " @ " + string.Join(" / ", (trace ?? "").Split('\n').Take(4)));
-            };
-            Application.logMessageReceived += record;
             try
             {
                 GM.UIManager.GetForm<UIMainMenuForm>().OnTutorialClick();
@@ -182,7 +200,6 @@ namespace GameTests
                 Assert.True(GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START"));
                 var map = SM.Game.Map;
                 var party = (MovingParty)SM.Game.PlayerParty;
-                var mage = (Character)party.Members[0];
                 HexCoord Deposit(clItemGroup group) => map.Locations.OfType<Deposit>().First(d => d.ResourceItem.Groups.Contains(group)).Coord;
 
                 // 3: the day ends (End_Day); 5: the party walks to the food deposit and gathers it.
@@ -190,26 +207,49 @@ namespace GameTests
                 SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
                 Play(() => Waits(5, "TriggerCommandScenario") && Idle());
                 Walk(Deposit(GameData.ItemGroups_Obj.FoodResources));
-                // 7: the cooking pot opens. 8 stops: the placeholder form has no recipe views.
+                // 7: the cooking pot opens; 8, 9: the RawMeat recipe is cooked; 11: the meal eaten; 13: the pot closed.
                 Play(() => Waits(7, "TriggerFormScenario"));
                 UIOpenFormButton.Forms["Cooking"]();
-                Stops(8, "ActionScenario", 14);
-                GM.UIManager.GetForm<UIFoodCauldronForm>().Hide();
+                var pot = GM.UIManager.GetForm<UIFoodCauldronForm>();
+                var meal = Craft(pot.ConcoctingController, 8);
+                Play(() => Waits(11, "TriggerFormScenario"));
+                pot.TryConsumeItem(party.Inventory.FindItem(meal));
+                Play(() => Waits(11, "TriggerCommandScenario"));
+                Ok<UIConsumptionConfirmationForm>();
+                Play(() => Waits(13, "TriggerFormScenario"));
+                pot.Hide();
 
                 // 15: the party walks onto the first creature party, which starts the battle.
                 Play(() => Waits(15, "TriggerCommandScenario") && Idle());
                 Walk(map.AIParties.First(p => p.ID == 1).Coord, () => Past(16));
-                // 17 stops: the battle scene's enemy views have no AttackSourceSelection.
-                Stops(17, "TutorialScenario", 29);
+                // 17: the pointer rests on the enemy; 19, 22: Fire1 is picked from its school; 23: a card is played.
+                Played(17);
+                BattleController.instance.Enemies[0].OnPointerEnter(null);
+                PickSpell(19, 0);
+                Play(() => Waits(23, "TriggerCommandScenario") && BattleIdle());
+                PlayACard();
+                // 24 waits for a second card, but Fire1 costs one Heat in the content (the patched deck
+                // starts with two Heat1): on to 27, the complete scheme's click; 28: the enemy is cast at.
+                Play(() => Waits(24, "TriggerCommandScenario") && BattleIdle());
+                Assert.True(FirstMage.SpellScheme.Value.IsComplete.Value);
+                Jump(27);
+                Played(27, BattleIdle);
+                BattleController.instance.Mages[0].SpellSchemeView.Click();
+                Play(() => Waits(28, "TriggerCommandScenario") && BattleIdle());
+                CastASpell();
+                // 28 waits for its death, but it outlives Fire1 and what the deck offers (content): on to 29.
+                Play(BattleIdle);
+                Assert.False(CardBattleState.instance.Enemies.Cast<EncounterEntity>().First().IsDead.Value);
+                Jump(29);
                 Play(() => Waits(29, "TriggerFormScenario"));
                 LeaveBattle();
 
-                // 30: the alchemy deposit; 32: the alchemy cauldron. 33 stops: no recipe views.
+                // 30: the alchemy deposit; 32: the alchemy cauldron; 33, 34: a potion brewed.
                 Play(() => Waits(30, "TriggerCommandScenario") && Idle());
                 Walk(Deposit(GameData.ItemGroups_Obj.AlchemyResources));
                 Play(() => Waits(32, "TriggerFormScenario"));
                 UIOpenFormButton.Forms["Alchemy"]();
-                Stops(33, "ActionScenario", 35);
+                Craft(GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController, 33);
                 Play(() => Waits(36, "TriggerFormScenario"));
                 GM.UIManager.GetForm<UIAlchemyCauldronForm>().Hide();
 
@@ -224,23 +264,25 @@ namespace GameTests
                 Play(() => Waits(42, "TriggerCommandScenario"));
                 GM.UIManager.GetForm<UIInventoryItemSelectForm>().OnInventoryItemSelect(party.Inventory.Items.Where(i => i.ItemType == GameData.Items_Obj.FetidHisser).ToList());
                 Ok<UIConsumptionConfirmationForm>();
-                // 44 stops: the mage views' spell school group has no views. 51: the round ends.
-                Stops(44, "ActionScenario", 50);
+                // 44: Fire1 is picked, then an enemy's death awaited, which as at 28 no cast brings (the
+                // Fetid hisser's poison kills both at once rounds later, ending the battle): on to 50. 51: the round ends.
+                PickSpell(44, 0);
+                Jump(50);
                 Play(() => Waits(51, "TriggerCommandScenario") && BattleIdle());
                 BattleController.instance.EndRound();
-                // 52 stops as 44 does; 57: a new hand; 60: a spell is cast; 61: the battle ends.
-                Stops(52, "ActionScenario", 57);
+                // 52: Frost1 is picked and a card played on it; 57: a new hand; 60: a spell is cast; 61: the battle ends.
+                PickSpell(52, 1);
+                PlayACard();
                 Play(() => Waits(57, "TriggerCommandScenario") && BattleIdle());
-                Battle("DrawNewHandClick", CardBattleState.instance.PlayerMages[0]);
+                Battle("DrawNewHandClick", FirstMage);
                 Play(() => Waits(60, "TriggerCommandScenario") && BattleIdle());
                 CastASpell();
                 Play(() => Waits(61, "TriggerFormScenario"));
                 LeaveBattle();
 
-                // 63 stops: no pointman views. The profile opens as a pointman's click opens it.
-                Stops(63, "ActionScenario", 64);
-                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                profile.Show(mage);
+                // 63: the first pointman's view opens the profile.
+                Play(() => Waits(63, "TriggerFormScenario"));
+                var profile = Profile();
                 // 64: the Bloodplaster is used, 67: the Soldier's amulet worn, 70: the Cheerblossom used (double clicks).
                 Play(() => Waits(64, "TriggerCommandScenario"));
                 Use(profile, GameData.Items_Obj.Bloodplaster);
@@ -257,16 +299,15 @@ namespace GameTests
                 Walk(cage.Coord, () => GM.UIManager.GetForm<UIInterestPointActivationForm>()?.Visible == true);
                 Play(() => Waits(72, "TriggerCommandScenario"));
                 GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton.onClick.Invoke();
-                // 73 waits for a second AddNewCharacterCommand, but the cage's ability adds both
-                // companions at once, before 73 plays.
+                // 73 waits for a second AddNewCharacterCommand, but the cage's ability adds both companions
+                // at once, before 73 plays: the new character notice doesn't pause the logic as other notices do.
                 Play(() => Waits(73, "TriggerCommandScenario"));
                 Assert.Equal(3, party.Members.Count);
                 Jump(74);
 
                 // 75: the Butterflies are used; 79: the party walks to the exit.
                 Play(() => Waits(75, "TriggerCommandScenario"));
-                profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                profile.Show(mage);
+                profile = Profile();
                 Use(profile, GameData.Items_Obj.Butterflies);
                 profile.Hide();
                 Play(() => Waits(79, "TriggerCommandScenario") && Idle());
@@ -288,7 +329,6 @@ namespace GameTests
             }
             finally
             {
-                Application.logMessageReceived -= record;
                 if (GM.GameManager.IsGameLoaded)
                     ShellTests.BackToMainMenu();
                 GM.UserConfigManager.SetFlag("DO_NOT_ASK_TUTORIAL_START", askFlag);

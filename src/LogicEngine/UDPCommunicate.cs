@@ -120,7 +120,7 @@ namespace LogicEngine {
           // times in total.
           if (d.ReSendCount > ReSendCount) {
             Error.AddError(
-                           "Send command " + ComDsp.DeserializeCommand(d.ComData).CommandName + " to " + (d.Addr != null ? d.Addr.Address.ToString() : "server") + " failed", ""
+                           "Send command " + ComDsp.DeserializeCommand(UdpProtocol.GetCommand(d.ComData)).CommandName + " to " + (d.Addr != null ? d.Addr.Address.ToString() : "server") + " failed", ""
                           );
             d.Free();
           } else {
