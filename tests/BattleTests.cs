@@ -138,7 +138,8 @@ namespace GameTests
                 {
                     var scheme = new SpellScheme(mage, spell);
                     var card = mage.Hand.FirstOrDefault(c => scheme.CanAddCard(c.CardType));
-                    if (card != null)
+                    // The hand must also hold the spell's whole cost, so that E4 can complete the scheme.
+                    if (card != null && spell.ElementCosts.All(cost => mage.Hand.Sum(c => c.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost))
                     {
                         Handler("OnSpellSelected", mage, new List<SpellType> { spell });
                         Settle();

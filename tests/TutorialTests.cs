@@ -111,12 +111,15 @@ namespace GameTests
             form.ButtonOk.Button.onClick.Invoke();
         }
 
-        /// <summary>The party retreats (Retreat, then OK); the end form's and the results' Confirm take it back to the map.</summary>
-        static void LeaveBattle()
+        /// <summary>The party retreats (Retreat, then OK) unless it has won; the end form's and the results' Confirm take it back to the map.</summary>
+        static void LeaveBattle(bool retreat = true)
         {
-            Play(BattleIdle);
-            BattleController.instance.Retreat();
-            Ok<UIRetreatConfirmationForm>();
+            if (retreat)
+            {
+                Play(BattleIdle);
+                BattleController.instance.Retreat();
+                Ok<UIRetreatConfirmationForm>();
+            }
             Play(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true);
             GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
             GM.UIManager.GetForm<UIEncounterResultsForm>().ConfirmButton.Click();
@@ -228,21 +231,18 @@ namespace GameTests
                 PickSpell(19, 0);
                 Play(() => Waits(23, "TriggerCommandScenario") && BattleIdle());
                 PlayACard();
-                // 24 waits for a second card, but Fire1 costs one Heat in the content (the patched deck
-                // starts with two Heat1): on to 27, the complete scheme's click; 28: the enemy is cast at.
+                // 24: the second Heat1 completes Fire1 (two Heat); 27: the complete scheme's click; 28: the enemy is cast at.
                 Play(() => Waits(24, "TriggerCommandScenario") && BattleIdle());
-                Assert.True(FirstMage.SpellScheme.Value.IsComplete.Value);
-                Jump(27);
+                Assert.False(FirstMage.SpellScheme.Value.IsComplete.Value);
+                PlayACard();
                 Played(27, BattleIdle);
                 BattleController.instance.Mages[0].SpellSchemeView.Click();
                 Play(() => Waits(28, "TriggerCommandScenario") && BattleIdle());
                 CastASpell();
-                // 28 waits for its death, but it outlives Fire1 and what the deck offers (content): on to 29.
-                Play(BattleIdle);
-                Assert.False(CardBattleState.instance.Enemies.Cast<EncounterEntity>().First().IsDead.Value);
-                Jump(29);
+                // 28: at the round's end its two Fire tokens burn the ScavengerEasy to death; the battle is won.
+                BattleController.instance.EndRound();
                 Play(() => Waits(29, "TriggerFormScenario"));
-                LeaveBattle();
+                LeaveBattle(false);
 
                 // 30: the alchemy deposit; 32: the alchemy cauldron; 33, 34: a potion brewed.
                 Play(() => Waits(30, "TriggerCommandScenario") && Idle());
@@ -264,10 +264,13 @@ namespace GameTests
                 Play(() => Waits(42, "TriggerCommandScenario"));
                 GM.UIManager.GetForm<UIInventoryItemSelectForm>().OnInventoryItemSelect(party.Inventory.Items.Where(i => i.ItemType == GameData.Items_Obj.FetidHisser).ToList());
                 Ok<UIConsumptionConfirmationForm>();
-                // 44: Fire1 is picked, then an enemy's death awaited, which as at 28 no cast brings (the
-                // Fetid hisser's poison kills both at once rounds later, ending the battle): on to 50. 51: the round ends.
+                // 44: Fire1 is picked and cast; as at 28 the round's end burns the first enemy to death.
+                // 50: the speech is read while the round plays on; 51: the round ends.
                 PickSpell(44, 0);
-                Jump(50);
+                CastASpell();
+                BattleController.instance.EndRound();
+                Assert.True(Player.RunUntil(() => Waits(50, "SpeechScenario") && BattleIdle(), 1200), At());
+                Assert.Single(CardBattleState.instance.Enemies);
                 Play(() => Waits(51, "TriggerCommandScenario") && BattleIdle());
                 BattleController.instance.EndRound();
                 // 52: Frost1 is picked and a card played on it; 57: a new hand; 60: a spell is cast; 61: the battle ends.
@@ -323,7 +326,13 @@ namespace GameTests
                 LeaveBattle();
                 var tutorial = T;
                 bool last = false;
+                // The last step opens the main menu, which stops the tutorial before the step finishes.
+                var errors = new List<string>();
+                Application.LogCallback record = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+                Application.logMessageReceived += record;
                 Play(() => (last |= tutorial.Current == tutorial.Scenarios.Last()) && T == null, 1200);
+                Application.logMessageReceived -= record;
+                Assert.Empty(errors);
                 Assert.Null(SM.Game);
                 Assert.True(GM.UIManager.GetForm<UIMainMenuForm>()?.Visible, At());
             }

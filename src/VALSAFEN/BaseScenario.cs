@@ -52,7 +52,7 @@ namespace VALSAFEN
             }
             
             _isFinished = true;
-            GM.TutorialManager.Tutorial.OnFinish(this);
+            GM.TutorialManager.Tutorial?.OnFinish(this);
         }
 
         public void AddScenario(BaseScenario scenario)

@@ -863,8 +863,8 @@ namespace VALSAFEN
             Scenarios.Add(new LoreScenario(0, 2881684861210606264, false));
             Scenarios.Add(new ActionScenario(()=>
             {
-                // This is the last step. After it, NextScenario returns null and Current becomes
-                // null.
+                // This is the last step. Unloading the game stops the tutorial and clears it, so
+                // this step's Finish finds no tutorial to report to.
                 GM.GameManager.ShowMainMenu();
             }));
         }
