@@ -32,6 +32,7 @@ public static class Program
         // GM.Init is one of the hooks (before the scene loads), so the scene objects find every
         // manager ready.
         Player.RunInitializeHooks(typeof(GM).Assembly);
+        Placeholders.AddFormPrefabs();
         LoadBootScene();
         SceneManager.sceneLoaded += (scene, mode) => FillScene(scene);
 

@@ -134,6 +134,38 @@ namespace GameTests
         /// MainLogic.StartGame starts the first available chapter with the call UIChapterForm.StartMap
         /// makes; the player closes the chapter intro.
         /// </summary>
+        /// <summary>
+        /// Back in the Spire, the entry chamber's Map button opens the campaign form with the party and the
+        /// chapters; a click on the next chapter shows it in its chapter form. An ailment added there
+        /// (terminal AddInjury) shows its notice, and the queue goes on.
+        /// </summary>
+        [Fact]
+        public void B1_TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
+        {
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            var chamber = GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>();
+            Assert.True(chamber.Visible);
+            chamber.transform.Find("MapButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
+            Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.Equal(Party, campaign.PartyView.CharactersGroup.ViewsList.Select(view => view.Data));
+            var chapter2 = campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2);
+            Assert.True(chapter2.Visible);
+            Assert.False(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter3).Visible);
+            chapter2.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, GM.UIManager.GetForm<UIChapterForm>().CampaignMapView.Data);
+            GM.UIManager.HideActiveForm();
+
+            CommandTerminal.Terminal.Shell.RunCommand("AddInjury injury6permanent");
+            Assert.Null(CommandTerminal.Terminal.Shell.IssuedErrorMessage);
+            Run();
+            var notice = GM.UIManager.GetForm<UINewInjuryNotification>();
+            Assert.True(notice != null && notice.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.Contains(notice.CharacterView.Data, Party);
+            Assert.Empty(Errors);
+        }
+
         [Fact]
         public void B1_StartTheFirstChapter()
         {

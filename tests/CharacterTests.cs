@@ -167,6 +167,50 @@ namespace GameTests
             Assert.Equal(first - 1, Count(recipe.Items[0]));
         }
 
+        // D5: the crafter the player picks in the alchemy cauldron's slot (its character select form,
+        // a click on a character, Confirm) crafts the recipe clicked in the cauldron.
+        [Fact]
+        public void D5_TheCrafterPickedInTheCauldronsSlotCrafts()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
+                    .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
+                // Found on the way, as the map's deposits and loot give them, so the cauldron lists the recipe.
+                foreach (clItemType ingredient in recipe.Items)
+                    Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
+                VALSAFEN.UI.UIOpenFormButton.Forms["Alchemy"]();
+                var pot = GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController;
+                var others = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
+                Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
+                others.Remove(crafter);
+                pot.CharacterSlotView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                var select = GM.UIManager.GetForm<UICharacterSelectForm>();
+                select.CharactersGroup.GetView(crafter).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                select.ConfirmButton.Click();
+                Assert.Same(crafter, pot.CharacterSlotView.Data.Character);
+                Assert.Same(crafter, UIConcoctingController._alchemist);
+
+                // The crafter's modifiers take the craft from ItemLogic.OnCraftItem.
+                Character crafted = null;
+                System.Action<eModifierCondition, Character> record = (condition, character) => crafted = character;
+                ItemLogic.OnCraftItem += record;
+                int before = Count(recipe.GetItem());
+                pot.RecipesGroup.GetView(recipe).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                pot.CraftButton.Click();
+                ItemLogic.OnCraftItem -= record;
+                Run();
+                Assert.Same(crafter, crafted);
+                Assert.Equal(before + recipe.OutputValue, Count(recipe.GetItem()));
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // D6: ItemLogic.MoveItem moves a part of a stack (split) and then the rest.
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()

@@ -148,6 +148,13 @@ namespace GameTests
             Assert.Same(point, form.LocationView.Data);
             Assert.True(form.LocationStoryButton.gameObject.activeSelf);
 
+            // A creature party's hex shows its members, one view each.
+            var creatures = map.AIParties.OfType<CreatureParty>().First();
+            map.RevealArea(creatures.Coord, 0);
+            GM.EventManager.OnMapCoordRightClick(creatures.Coord);
+            Assert.True(form.CreaturePartyView.Visible, string.Join("\n", errors));
+            Assert.Equal(creatures.Members, form.CreaturePartyView.PartyMemberGroup.ViewsList.Select(view => view.Data));
+
             var hidden = map.Coords.First(c => map.GetCoordData(c).Visibility == eVisibility.Hidden);
             GM.EventManager.OnMapCoordRightClick(hidden);
             Assert.False(form.Visible);

@@ -372,7 +372,14 @@ namespace UnityEngine
             var t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string || value is decimal) return value;
             if (t.IsValueType) return value;
-            if (value is Delegate || value is UnityEventBase) return Skip;
+            if (value is Delegate) return Skip;
+            if (value is UnityEventBase ev)
+            {
+                var evCopy = (UnityEventBase)Activator.CreateInstance(t, true);
+                foreach (var call in ev.m_PersistentCalls)
+                    evCopy.m_PersistentCalls.Add(new PersistentCall { m_Target = (MonoBehaviour)CloneValue(call.m_Target, typeof(MonoBehaviour), map, odin, depth + 1), m_MethodName = call.m_MethodName });
+                return evCopy;
+            }
             if (depth > 10) return null;
             if (value is Array arr)
             {

@@ -1,6 +1,9 @@
-// Stands in for UnityEngine.Events: UnityEvent with a real listener list.
+// Stands in for UnityEngine.Events: UnityEvent with a real listener list, and the calls a prefab wires in
+// (m_PersistentCalls: {"m_Target": {"$ref": ...}, "m_MethodName": "..."}), run first with the event's arguments
+// or with none, as the method takes them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -11,9 +14,17 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
+    internal class PersistentCall
+    {
+        public MonoBehaviour m_Target; // here only a script of the prefab
+        public string m_MethodName;
+    }
+
+    [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners() => m_Listeners.Clear();
 
@@ -29,6 +40,15 @@ namespace UnityEngine.Events
         // Listeners added or removed while invoking take effect from the next Invoke.
         protected Delegate[] Snapshot() => m_Listeners.ToArray();
 
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                var method = call.m_Target?.GetType().GetMethods().FirstOrDefault(m => m.Name == call.m_MethodName && (m.GetParameters().Length == 0 || m.GetParameters().Length == args.Length));
+                method?.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : args);
+            }
+        }
+
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
 
@@ -40,6 +60,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (UnityAction d in Snapshot()) d();
         }
     }
@@ -52,6 +73,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (UnityAction<T0> d in Snapshot()) d(arg0);
         }
     }
@@ -64,6 +86,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistent(arg0, arg1);
             foreach (UnityAction<T0, T1> d in Snapshot()) d(arg0, arg1);
         }
     }
@@ -76,6 +99,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            InvokePersistent(arg0, arg1, arg2);
             foreach (UnityAction<T0, T1, T2> d in Snapshot()) d(arg0, arg1, arg2);
         }
     }

@@ -213,6 +213,15 @@ namespace UnityEngine.StandIn
             if (QuitRequested && !s_QuitHandled) HandleQuit();
         }
 
+        /// <summary>
+        /// A prefab made by the host, as one read from an asset file: an inactive template outside every scene
+        /// (its components don't wake); Instantiate makes an active copy.
+        /// </summary>
+        public static GameObject CreatePrefab(string name)
+        {
+            return new GameObject(name) { m_ActiveSelf = false, m_Scene = null, m_Asset = true };
+        }
+
         /// <summary>Run n frames (stops early when the application quits).</summary>
         public static void RunFrames(int n)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using VALSAFEN.UI;
 using Object = UnityEngine.Object;
@@ -10,8 +9,7 @@ namespace VALSAFEN.Managers
 {
     /// <summary>
     /// Opens forms and UI elements on its own canvas. A form comes from the prefab of the same
-    /// name in PrefabManager's data set; with no such prefab the form is its own component on a
-    /// new object under the canvas. At most one form of a type is open at a time: CreateForm hands
+    /// name in PrefabManager's data set. At most one form of a type is open at a time: CreateForm hands
     /// back the open one. The canvas and the UI camera survive scene loads and are made again if
     /// something destroys them.
     /// </summary>
@@ -22,11 +20,6 @@ namespace VALSAFEN.Managers
         /// takes over the screen, and Escape never closes them.
         /// </summary>
         private static readonly Type[] CoreForms = { typeof(UIGameCoreForm) };
-
-        /// <summary>
-        /// How deep BuildPlaceholder nests placeholder children below a form.
-        /// </summary>
-        private const int PlaceholderDepth = 4;
 
         public event Action<UIForm> OnFormShow;
         public event Action<UIForm> OnFormHide;
@@ -104,33 +97,16 @@ namespace VALSAFEN.Managers
 
             Transform container = parent != null ? parent : Canvas.transform;
             var prefab = PrefabManager.GetPrefab(formType.Name);
-            if (prefab != null)
+            if (prefab == null)
             {
-                var formObject = Object.Instantiate(prefab, container, false);
-                formObject.SetActive(false);
-                form = formObject.GetComponent(formType) as UIForm;
-                if (form == null)
-                {
-                    form = (UIForm)formObject.AddComponent(formType);
-                }
-
-                // The parts the prefab leaves empty (no art here) get placeholders as below.
-                BuildPlaceholder(form, new List<Type> { formType });
-                formObject.SetActive(true);
-            }
-            else
-            {
-                // Built inactive, so the form and its placeholder children wake with their fields set.
-                var formObject = new GameObject(formType.Name);
-                formObject.SetActive(false);
-                formObject.transform.SetParent(container, false);
-                form = (UIForm)formObject.AddComponent(formType);
-                BuildPlaceholder(form, new List<Type> { formType });
-                formObject.SetActive(true);
+                Debug.LogError($"UIManager: no prefab for the form {formType.Name}");
+                return null;
             }
 
-            // Init has run in the form's Awake (or runs at its first Show when the prefab is
-            // inactive); it is not called again here, because overrides are not guarded.
+            form = (UIForm)Object.Instantiate(prefab, container, false).GetComponent(formType);
+
+            // Init has run in the form's Awake; it is not called again here, because overrides are
+            // not guarded.
             _forms.Add(form);
             return form;
         }
@@ -159,140 +135,6 @@ namespace VALSAFEN.Managers
             var entry = _formsQueue.Dequeue();
             _queuedForm = CreateForm(entry.Key);
             entry.Value?.Invoke(_queuedForm);
-        }
-
-        /// <summary>
-        /// The blank stand-in for missing art: each empty serialized field (public, [SerializeField]
-        /// or [AutoReference]) of the game's own code whose type is a component gets a child object
-        /// named after the field, holding that component, filled the same way in turn. An element
-        /// below the form also gets on its own object the Unity or plug-in components (Button,
-        /// Slider, TMP_InputField, or a game subclass of one) its code takes with GetComponent, as
-        /// UIButton takes its Button, and a field of such a type holds that one. A GameObject field
-        /// gets an empty child, unless its name says it holds a prefab (one spells it "Pefab"), and
-        /// a data set field (a ScriptableObject of the game's own) a blank instance. Lists and
-        /// arrays stay empty; path holds the component types above, so no type repeats inside
-        /// itself, and the nesting stops after a few levels (the last level still gets its wrapped
-        /// components).
-        /// </summary>
-        private static void BuildPlaceholder(Component component, List<Type> path)
-        {
-            var gameAssembly = typeof(UIManager).Assembly;
-            for (var type = component.GetType(); type != null && type.Assembly == gameAssembly; type = type.BaseType)
-            {
-                var wrappedTypes = path.Count > 1 ? WrappedComponents(type).ToList() : new List<Type>();
-                foreach (var wrapped in wrappedTypes)
-                {
-                    if (component.GetComponent(wrapped) == null)
-                    {
-                        component.gameObject.AddComponent(wrapped);
-                    }
-                }
-
-                if (path.Count > PlaceholderDepth)
-                {
-                    continue;
-                }
-
-                var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                foreach (var field in fields)
-                {
-                    var fieldType = field.FieldType;
-                    bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false) || field.IsDefined(typeof(AutoReferenceAttribute), false);
-                    if (!serialized || field.IsInitOnly || field.IsNotSerialized || fieldType.IsAbstract || field.GetValue(component) as Object != null)
-                    {
-                        continue;
-                    }
-
-                    if (fieldType == typeof(GameObject) && !field.Name.Contains("Prefab") && !field.Name.Contains("Pefab"))
-                    {
-                        var empty = new GameObject(field.Name);
-                        empty.transform.SetParent(component.transform, false);
-                        field.SetValue(component, empty);
-                        continue;
-                    }
-
-                    if (typeof(ScriptableObject).IsAssignableFrom(fieldType) && fieldType.Assembly == gameAssembly)
-                    {
-                        field.SetValue(component, ScriptableObject.CreateInstance(fieldType));
-                        continue;
-                    }
-
-                    if (!typeof(Component).IsAssignableFrom(fieldType) || path.Contains(fieldType))
-                    {
-                        continue;
-                    }
-
-                    if (wrappedTypes.Contains(fieldType))
-                    {
-                        field.SetValue(component, component.GetComponent(fieldType));
-                        continue;
-                    }
-
-                    var child = new GameObject(field.Name);
-                    child.transform.SetParent(component.transform, false);
-                    var childComponent = child.AddComponent(fieldType);
-                    path.Add(fieldType);
-                    BuildPlaceholder(childComponent, path);
-                    path.RemoveAt(path.Count - 1);
-                    field.SetValue(component, childComponent);
-                }
-            }
-        }
-
-        /// <summary>
-        /// The concrete Unity or plug-in component types (or game subclasses of them) that the
-        /// type's own methods take with GetComponent&lt;T&gt;(), read from their IL: each call
-        /// operand that is a generic method instance (a MethodSpec token) is resolved.
-        /// </summary>
-        private static IEnumerable<Type> WrappedComponents(Type type)
-        {
-            var methods = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            var typeArguments = type.IsGenericType ? type.GetGenericArguments() : null;
-            foreach (var method in methods)
-            {
-                var il = method.GetMethodBody()?.GetILAsByteArray();
-                for (var i = 0; il != null && i + 4 < il.Length; i++)
-                {
-                    // call or callvirt, then a token of table 0x2B (MethodSpec).
-                    if ((il[i] != 0x28 && il[i] != 0x6F) || il[i + 4] != 0x2B)
-                    {
-                        continue;
-                    }
-
-                    MethodBase called;
-                    try
-                    {
-                        called = type.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1), typeArguments, null);
-                    }
-                    catch (ArgumentException)
-                    {
-                        continue;
-                    }
-
-                    if (called.Name != "GetComponent" || called.GetParameters().Length != 0
-                        || (called.DeclaringType != typeof(Component) && called.DeclaringType != typeof(GameObject)))
-                    {
-                        continue;
-                    }
-
-                    var wrapped = called.GetGenericArguments()[0];
-                    if (wrapped.IsAbstract || wrapped.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(wrapped))
-                    {
-                        continue;
-                    }
-
-                    var unityBase = wrapped;
-                    while (unityBase.Assembly == type.Assembly)
-                    {
-                        unityBase = unityBase.BaseType;
-                    }
-
-                    if (unityBase != typeof(MonoBehaviour))
-                    {
-                        yield return wrapped;
-                    }
-                }
-            }
         }
 
         /// <summary>
