@@ -58,7 +58,7 @@ namespace LogicEngine
 		}
 
 		/// <summary>
-		/// Creature types that can move in this biome (positive speed).
+		/// Creature types whose Biomes list holds this biome.
 		/// </summary>
 		public List<CreatureType> GetCreatures()
 		{
