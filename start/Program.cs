@@ -209,6 +209,21 @@ public static class Program
             retreat.Button.Button = retreat.gameObject.AddComponent<UnityEngine.UI.Button>();
             battleController.RetreatController = retreat;
 
+            // The battle screen's buttons (Awake wires them) and the lists of the environmental
+            // effects and conditions; the visuals list shows every one of them again, each view
+            // with the effect's FX, which a trigger plays.
+            battleController.EndRoundButton = MageButton(root, "EndRoundButton");
+            battleController.LogButton = MageButton(root, "LogButton");
+            battleController.LootButton = MageButton(root, "LootButton");
+            battleController.DeckInfoButton = MageButton(root, "DeckInfoButton");
+            battleController.AlchemyButton = MageButton(root, "AlchemyButton");
+            battleController.EnviromentalEffectGroup = Child(root, "EnviromentalEffectGroup").AddComponent<UIEnviromentalEffectGroup>();
+            battleController.EnviromentalEffectGroup.Prefab = Resources.Load<GameObject>("Prefabs/UIEnviromentalEffectView");
+            battleController.EnviromentalEffectGroup_Visuals = Child(root, "EnviromentalEffectGroup_Visuals").AddComponent<UIEnviromentalEffectGroup>();
+            battleController.EnviromentalEffectGroup_Visuals.Prefab = Resources.Load<GameObject>("Prefabs/UIEnviromentalEffectFXView");
+            battleController.EnviromentalConditionGroup = Child(root, "EnviromentalConditionGroup").AddComponent<UIEnviromentalConditionGroup>();
+            battleController.EnviromentalConditionGroup.Prefab = Resources.Load<GameObject>("Prefabs/UIEnviromentalConditionView");
+
             // The enemy and remains views of the battle screen, three of each (SetEnemiesLayout
             // reads three, SpawnEntity takes a free enemy view), each enemy view with its info
             // canvas, attack source highlight and attack view, whose preparation indicators
@@ -218,6 +233,7 @@ public static class Program
             {
                 var enemy = Child(battleController.gameObject, "Enemy" + i);
                 var view = enemy.AddComponent<UIEncounterEntityView>();
+                enemy.AddComponent<UnityEngine.UI.Button>();
                 view.InfoCanvas = enemy.AddComponent<Canvas>();
                 view.AttackView = enemy.AddComponent<UIAttackView>();
                 view.AttackView.IndicatorsContent = enemy.transform;
@@ -229,12 +245,15 @@ public static class Program
 
             // The mage views and their draft slots, three of each (BattlePhase spawns the first three
             // party members; OnRetreatMage opens the slot at the retreating view's index), each view
-            // with its character, token, spell scheme and spell school views, its buttons and the
-            // card views of a full hand (AddCardToHand takes a free one).
+            // with its character, token, spell scheme and spell school views, its buttons, its deck
+            // info panel and deck preview, and the card views of a full hand (AddCardToHand takes a
+            // free one). A card is clicked or dragged onto the spell scheme, which is clicked or
+            // takes the drop.
             for (int i = 0; i < 3; i++)
             {
                 var mage = Child(battleController.gameObject, "Mage" + i);
                 var view = mage.AddComponent<UIMageView>();
+                mage.AddComponent<UnityEngine.UI.Button>();
                 view.CharacterView = Child(mage, "CharacterView").AddComponent<UICharacterView>();
                 view.CharacterView.PortraitView = view.CharacterView.gameObject.AddComponent<UIPortraitView>();
                 view.TokenSystemView = Child(mage, "TokenSystemView").AddComponent<UITokenSystemView>();
@@ -245,12 +264,20 @@ public static class Program
                 schoolPrefab.AddComponent<UISpellClassView>();
                 view.SpellSchoolsView.Prefab = schoolPrefab;
                 view.SpellSchemeView = Child(mage, "SpellSchemeView").AddComponent<UISpellSchemeView>();
+                view.SpellSchemeView.gameObject.AddComponent<UnityEngine.UI.Button>();
+                view.SpellSchemeView.gameObject.AddComponent<UIDropContainer>().Data = view.SpellSchemeView;
                 view.SpellSchemeView.SpellType = Child(view.SpellSchemeView.gameObject, "SpellType").AddComponent<UISpellTypeView>();
                 view.SpellSchemeView.SpellType.CardSlotGroup = Child(view.SpellSchemeView.SpellType.gameObject, "CardSlotGroup").AddComponent<UICardSlotGroup>();
                 // Its card slots spawn from a blank slot view, kept inactive under the view.
                 var cardSlotPrefab = Child(view.SpellSchemeView.SpellType.CardSlotGroup.gameObject, "CardSlotPrefab");
                 cardSlotPrefab.SetActive(false);
-                cardSlotPrefab.AddComponent<UICardSlotView>();
+                var cardSlot = cardSlotPrefab.AddComponent<UICardSlotView>();
+                cardSlotPrefab.AddComponent<UnityEngine.UI.Button>();
+                cardSlot.ElementIcon = Child(cardSlotPrefab, "ElementIcon").AddComponent<UIElementView>();
+                cardSlot.CanAddElementIndicator = Child(cardSlotPrefab, "CanAddElementIndicator").AddComponent<UIElementView>();
+                cardSlot.CanNotAddElementIndicator = Child(cardSlotPrefab, "CanNotAddElementIndicator").AddComponent<UIElementView>();
+                cardSlot.PlayableCard = Child(cardSlotPrefab, "PlayableCard").AddComponent<UIPlayableCardView>();
+                cardSlot.PlayableCard.gameObject.AddComponent<UnityEngine.UI.Button>();
                 view.SpellSchemeView.SpellType.CardSlotGroup.Prefab = cardSlotPrefab;
                 view.PointerTriggerArea = mage.AddComponent<UnityEngine.UI.Image>();
                 view.Spellbook_Button = MageButton(mage, "Spellbook_Button");
@@ -258,8 +285,29 @@ public static class Program
                 view.Retreat_Button = MageButton(mage, "Retreat_Button");
                 view.UseItem_Button = MageButton(mage, "UseItem_Button");
                 view.SpecialPower_Button = MageButton(mage, "SpecialPower_Button");
+                view.DiscardSpell_Button = MageButton(mage, "DiscardSpell_Button");
+                view.DeckInfoButton = MageButton(mage, "DeckInfoButton");
+                // The deck info panel, hidden until shown, with the preview of the deck's next cards.
+                var deckInfoPanel = Child(mage, "DeckInfoPanel");
+                deckInfoPanel.SetActive(false);
+                view.DeckInfoPanel = deckInfoPanel.AddComponent<UIBaseElement>();
+                view.DeckPreviewForm = Child(deckInfoPanel, "DeckPreview").AddComponent<UIDeckPreviewForm>();
+                view.DeckPreviewForm.Cards = Child(view.DeckPreviewForm.gameObject, "Cards").AddComponent<UIPlayableCardGroup>();
+                view.DeckPreviewForm.Cards.Prefab = Resources.Load<GameObject>("Prefabs/UIPlayableCardView");
+                // The deck: the scene wires its click to the deck preview form by the mage view
+                // (DeckPreviewController.ShowDeckPreview, which no code calls).
+                var deck = Child(mage, "Deck");
+                var deckPreviewController = deck.AddComponent<DeckPreviewController>();
+                deckPreviewController.MageView = view;
+                deckPreviewController.Anchor = deck;
+                deck.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(deckPreviewController.ShowDeckPreview);
                 for (int c = 0; c < LogicEngine.CONST.MAX_CARDS; c++)
-                    view.Cards.Add(Child(mage, "Card" + c).AddComponent<UIPlayableCardView>());
+                {
+                    var card = Child(mage, "Card" + c);
+                    view.Cards.Add(card.AddComponent<UIPlayableCardView>());
+                    card.AddComponent<UnityEngine.UI.Button>();
+                    card.AddComponent<UIDraggable>();
+                }
                 battleController.Mages.Add(view);
 
                 var slot = Child(battleController.gameObject, "MageSlot" + i).AddComponent<UIMageSlot>();

@@ -3,16 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using Cards;
 using LogicEngine;
+using UnityEngine.EventSystems;
 using VALSAFEN;
 using VALSAFEN.UI;
 using Xunit;
+using Button = UnityEngine.UI.Button;
 using Player = UnityEngine.StandIn.Player;
 
 namespace GameTests
 {
     /// <summary>
-    /// The card battle (jobs E1-E15): each test starts an encounter on the first chapter's map the
-    /// way the map's handlers do, then makes the calls the battle screen's handlers make.
+    /// The card battle (jobs E1-E15): each test starts a new game, puts a creature party beside the
+    /// player's and moves the party onto it, then plays the battle through the battle screen the
+    /// start program's scene fill holds: its buttons, the mage, card, spell scheme and enemy views,
+    /// and the forms they open.
     /// </summary>
     public class BattleTests : IDisposable
     {
@@ -41,44 +45,124 @@ namespace GameTests
         }
 
         private static string Why() => GameLogic.CurrentCommand + " " + SM.GameLogic?.CurrentState + " phase=" + CardBattleState.instance?.CurrentPhase
-            + " enemies=" + string.Join(",", CardBattleState.instance?.Enemies.OfType<EncounterEntity>().Select(e => e.Type.Attacks.Count + "/" + string.Join(":", e.Type.Attacks.Select(a => a.Chance + "-" + a.Spell?.SpellTarget))) ?? new string[0])
+            + " effects=" + string.Join(",", CardBattleState.instance?.Effects.Select(e => e.ToString()) ?? new string[0])
             + " | " + string.Join("\n", Errors.Distinct().Take(6));
 
         private static CardBattleState Battle => CardBattleState.instance;
 
+        private static BattleController Screen => BattleController.instance;
+
         /// <summary>
-        /// A new game on the map, then the encounter with the first roaming creature party, as
-        /// MoveToState.OnArrive (MapLogic.GetEncounter) or UIMapHexInfoForm's Engage button queue it,
-        /// run until the player's phase waits for input.
+        /// A new game on the map, a creature party placed beside the player's (as a spawn rule
+        /// places a roaming party), and the party moved onto it by two clicks on the map, run until
+        /// the player's phase waits for input. By default two creatures of the first type with an
+        /// attack that EncounterEntity.ChooseAttack can roll.
         /// </summary>
-        private static CardBattleState StartBattle()
+        private static CardBattleState StartBattle(CreatureType creatureType = null, int count = 2)
         {
             GameBoot.Ensure();
             Errors.Clear();
             ShellTests.StartNewGame();
-            // Two creatures placed beside the party, as a spawn rule places a roaming party;
-            // the encounter data is what MoveToState.OnArrive takes from MapLogic.GetEncounter.
             var party = SM.Game.PlayerParty as MovingParty;
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
-                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
-            // A creature type with an attack that EncounterEntity.ChooseAttack can roll.
-            var creatureType = GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0));
-            var creatures = MapLogic.CreateCreatureParty(creatureType, coord, 2);
-            Assert.NotNull(creatures);
-            var data = MapLogic.GetEncounter(party, coord);
-            data.HaveInitiative = true;
-            Assert.Same(creatures, data.CreatureParty);
-            var state = new CardBattleState(data);
-            SM.GameLogic.SetNextState(state);
+                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= count);
+            creatureType ??= GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0));
+            Assert.NotNull(MapLogic.CreateCreatureParty(creatureType, coord, count));
+            GM.EventManager.OnMapCoordLeftClick(party.Coord);
+            GM.EventManager.OnMapCoordLeftClick(coord);
             WaitForPlayer();
-            Assert.Same(state, SM.GameLogic.CurrentState);
-            return state;
+            Assert.Same(party, Battle.MageParty);
+            return Battle;
         }
 
         /// <summary>Runs frames until the player's phase holds and the queue is idle.</summary>
         private static void WaitForPlayer(int frames = 1200)
         {
             Assert.True(Player.RunUntil(() => Battle?.CurrentPhase is PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning, frames), Why());
+        }
+
+        /// <summary>Runs frames until the queue is idle again.</summary>
+        private static void Settle(int frames = 1200)
+        {
+            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, frames), Why());
+        }
+
+        /// <summary>The player's click on a view or button: the Button on its object.</summary>
+        private static void Click(UnityEngine.Component view)
+        {
+            var button = view.GetComponent<Button>();
+            Assert.True(button != null, view.name + " has no button");
+            button.onClick.Invoke();
+        }
+
+        /// <summary>The OK button of a confirmation dialog.</summary>
+        private static void PressOk<T>() where T : UIModalDialogForm
+        {
+            var form = GM.UIManager.GetForm<T>();
+            Assert.NotNull(form);
+            form.ButtonOk.Click();
+        }
+
+        private static Mage FirstMage => Battle.PlayerMages.First(m => !m.IsDead.Value);
+
+        private static UIMageView ViewOf(Mage mage) => Screen.Mages.Single(v => v.Data == mage);
+
+        private static UIPlayableCardView CardView(Mage mage, PlayableCard card) => ViewOf(mage).Cards.Single(v => v.Data == card);
+
+        /// <summary>
+        /// The first known spell that a card in a mage's hand fits and the hand can pay for, over
+        /// the mages in turn, picked in the spellbook its button opens; when no hand fits, the mages
+        /// draw new hands, each once.
+        /// </summary>
+        private static (Mage mage, SpellType spell, PlayableCard card) PickSpellForHand()
+        {
+            for (int redraw = 0; redraw <= Battle.PlayerMages.Count; redraw++)
+            {
+                foreach (var mage in Battle.PlayerMages.Where(m => !m.IsDead.Value))
+                    foreach (var spell in mage.Character.SpellSystem.KnownSpells)
+                    {
+                        var scheme = new SpellScheme(mage, spell);
+                        var card = mage.Hand.FirstOrDefault(c => scheme.CanAddCard(c.CardType));
+                        if (card == null || !spell.ElementCosts.All(cost => mage.Hand.Sum(c => c.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost))
+                            continue;
+                        ViewOf(mage).Spellbook_Button.Click();
+                        var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
+                        Assert.NotNull(book);
+                        Click(book.SpellTypeGroup_Known.ViewsList.Single(v => v.Data == spell));
+                        Settle();
+                        Assert.Same(spell, mage.SpellScheme.Value?.SpellType);
+                        return (mage, spell, card);
+                    }
+                if (redraw < Battle.PlayerMages.Count && Battle.PlayerMages[redraw].CanPrepareAttack())
+                {
+                    ViewOf(Battle.PlayerMages[redraw]).DrawNewHand_Button.Click();
+                    Settle();
+                }
+            }
+            Assert.Fail("no known spell fits a card in hand: " + string.Join(" | ", Battle.PlayerMages.Select(m =>
+                string.Join(",", m.Character.SpellSystem.KnownSpells) + " / " + string.Join(",", m.Hand.Select(c => c.CardType)))));
+            return (null, null, null);
+        }
+
+        /// <summary>A card of the hand clicked, then the mage's spell scheme.</summary>
+        private static void PlayByClick(Mage mage, PlayableCard card)
+        {
+            Click(CardView(mage, card));
+            Click(ViewOf(mage).SpellSchemeView);
+            Settle();
+        }
+
+        /// <summary>A card of the hand dragged and dropped on the mage's spell scheme.</summary>
+        private static void PlayByDrag(Mage mage, PlayableCard card)
+        {
+            var cardView = CardView(mage, card);
+            var drag = new PointerEventData(EventSystem.current) { pointerDrag = cardView.gameObject, button = PointerEventData.InputButton.Left };
+            var draggable = cardView.GetComponent<UIDraggable>();
+            draggable.OnBeginDrag(drag);
+            draggable.OnDrag(drag);
+            ViewOf(mage).SpellSchemeView.GetComponent<UIDropContainer>().OnDrop(drag);
+            draggable.OnEndDrag(drag);
+            Settle();
         }
 
         [Fact]
@@ -89,105 +173,98 @@ namespace GameTests
             Assert.NotEmpty(battle.Enemies);
             Assert.Equal(1, battle.CurrentRound.Value);
             Assert.Same(battle, BattleController.CardBattleState);
+            Assert.All(battle.PlayerMages, mage => Assert.True(ViewOf(mage).Visible));
         }
-
-        /// <summary>A private handler of the battle screen, called as its button or key does.</summary>
-        private static void Handler(string name, params object[] args)
-        {
-            var method = typeof(BattleController).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                .First(m => m.Name == name && m.GetParameters().Length == args.Length
-                    && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(x => x));
-            method.Invoke(BattleController.instance, args);
-        }
-
-        /// <summary>Runs frames until the queue is idle again.</summary>
-        private static void Settle(int frames = 1200)
-        {
-            Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, frames), Why());
-        }
-
-        private static Mage FirstMage => Battle.PlayerMages.First(m => !m.IsDead.Value);
 
         /// <summary>
-        /// The spellbook's pick (ShowSpellbook's callback OnSpellSelected) of the first known spell
-        /// that a card in a mage's hand fits, over the mages in turn.
+        /// The clicked card shows on each slot of the schemes whether it fits (ShowAvailableCardSlots);
+        /// the scheme's click plays it into its slot.
         /// </summary>
-        private static (Mage mage, SpellType spell, PlayableCard card) PickSpellForHand()
-        {
-            // When no hand fits, a mage draws a new hand (DrawNewHandClick), each mage once.
-            for (int redraw = 0; redraw <= Battle.PlayerMages.Count; redraw++)
-            {
-                var found = FitSpellToHand();
-                if (found.spell != null)
-                    return found;
-                if (redraw < Battle.PlayerMages.Count && Battle.PlayerMages[redraw].CanPrepareAttack())
-                {
-                    Handler("DrawNewHandClick", Battle.PlayerMages[redraw]);
-                    Settle();
-                }
-            }
-            Assert.Fail("no known spell fits a card in hand: " + string.Join(" | ", Battle.PlayerMages.Select(m =>
-                string.Join(",", m.Character.SpellSystem.KnownSpells) + " / " + string.Join(",", m.Hand.Select(c => c.CardType)))));
-            return (null, null, null);
-        }
-
-        private static (Mage mage, SpellType spell, PlayableCard card) FitSpellToHand()
-        {
-            foreach (var mage in Battle.PlayerMages.Where(m => !m.IsDead.Value))
-                foreach (var spell in mage.Character.SpellSystem.KnownSpells)
-                {
-                    var scheme = new SpellScheme(mage, spell);
-                    var card = mage.Hand.FirstOrDefault(c => scheme.CanAddCard(c.CardType));
-                    // The hand must also hold the spell's whole cost, so that E4 can complete the scheme.
-                    if (card != null && spell.ElementCosts.All(cost => mage.Hand.Sum(c => c.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost))
-                    {
-                        Handler("OnSpellSelected", mage, new List<SpellType> { spell });
-                        Settle();
-                        return (mage, spell, card);
-                    }
-                }
-            return (null, null, null);
-        }
-
         [Fact]
         public void E3_PlayACardOntoASpellScheme()
         {
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
-            Assert.NotNull(spell);
-            Assert.Same(spell, mage.SpellScheme.Value.SpellType);
+            var slots = ViewOf(mage).SpellSchemeView.SpellType.CardSlotGroup.ViewsList.Cast<UICardSlotView>().ToList();
+            Assert.NotEmpty(slots);
 
-            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
+            Click(CardView(mage, card));
+            Assert.Contains(slots, slot => slot.CanAddElementIndicator.Visible);
+            Assert.All(slots, slot => Assert.NotEqual(slot.CanAddElementIndicator.Visible, slot.CanNotAddElementIndicator.Visible));
+            Click(ViewOf(mage).SpellSchemeView);
             Settle();
             Assert.Contains(card, mage.SpellScheme.Value.Cards);
             Assert.DoesNotContain(card, mage.Hand);
+            Assert.Contains(slots, slot => slot.Data.Item == card && slot.PlayableCard.Data == card);
+            Assert.All(slots, slot => Assert.False(slot.CanAddElementIndicator.Visible));
         }
 
+        /// <summary>
+        /// A card the scheme has no slot for: every slot shows that it can't go there, and the
+        /// scheme's click leaves it in the hand (PlayCardCommand.CanExecute) without holding the queue.
+        /// </summary>
+        [Fact]
+        public void E3_ACardTheSchemeDoesNotTakeStaysInTheHand()
+        {
+            StartBattle();
+            var (mage, spell, _) = PickSpellForHand();
+            var card = mage.Hand.FirstOrDefault(c => !mage.SpellScheme.Value.CanAddCard(c.CardType));
+            Assert.True(card != null, "every card in hand fits " + spell);
+            var slots = ViewOf(mage).SpellSchemeView.SpellType.CardSlotGroup.ViewsList.Cast<UICardSlotView>().ToList();
+            Click(CardView(mage, card));
+            Assert.All(slots, slot => Assert.True(slot.CanNotAddElementIndicator.Visible && !slot.CanAddElementIndicator.Visible));
+            Click(ViewOf(mage).SpellSchemeView);
+            Settle();
+            Assert.Contains(card, mage.Hand);
+            Assert.Empty(mage.SpellScheme.Value.Cards);
+            Assert.True(CardView(mage, card).Visible);
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
+        /// A double click on a card (two clicks, then 300 ms with none) places it on the one scheme
+        /// that takes it; the second click alone only releases the card.
+        /// </summary>
+        [Fact]
+        public void E3_ADoubleClickPlacesTheCard()
+        {
+            StartBattle();
+            var (mage, spell, card) = PickSpellForHand();
+            Assert.Single(Battle.PlayerMages, m => m.SpellScheme.Value != null);
+            Click(CardView(mage, card));
+            Click(CardView(mage, card));
+            Assert.Contains(card, mage.Hand);
+            Assert.True(Player.RunUntil(() => mage.SpellScheme.Value.Cards.Contains(card) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120), Why());
+            Assert.DoesNotContain(card, mage.Hand);
+        }
+
+        /// <summary>
+        /// Cards dragged onto the scheme until it is complete; the complete scheme's click, then
+        /// the target's click casts it.
+        /// </summary>
         [Fact]
         public void E4_CastASpellAtAnEnemy()
         {
             StartBattle();
             var (mage, spell, _) = PickSpellForHand();
-            Assert.NotNull(spell);
-            // Cards go on until the scheme is complete; each counted play after the first costs fatigue.
+            // Each counted play after the first costs fatigue.
             for (int i = 0; i < 6 && !mage.SpellScheme.Value.IsComplete.Value; i++)
             {
                 var card = mage.Hand.FirstOrDefault(c => mage.SpellScheme.Value.CanAddCard(c.CardType));
                 if (card == null || !mage.CanPrepareAttack())
                     break;
-                Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
-                Settle();
+                PlayByDrag(mage, card);
+                Assert.Contains(card, mage.SpellScheme.Value.Cards);
             }
             Assert.True(mage.SpellScheme.Value.IsComplete.Value, "scheme " + spell + " not complete");
 
-            // OnEnemyClick with the complete scheme selected.
-            var target = mage.SpellScheme.Value.SpellType.TargetSide == eTargetSide.Friend ? (BaseEntity)mage : Battle.Enemies.First();
             var before = Snapshot();
-            var data = new PlaySpellData { Owner = mage, Target = target, Spell = mage.SpellScheme.Value.SpellType };
-            TargetManager.GetTargets(data);
-            Handler("PlaySpell", data);
+            Click(ViewOf(mage).SpellSchemeView);
+            if (spell.TargetSide == eTargetSide.Friend)
+                Click(ViewOf(mage));
+            else
+                Click(Screen.Enemies.First(v => v.Data != null));
             Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning && Snapshot() != before, 1200), Why());
-            Assert.NotEqual(before, Snapshot());
             Assert.Null(mage.SpellScheme.Value);
         }
 
@@ -200,11 +277,10 @@ namespace GameTests
         {
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
-            Assert.NotNull(spell);
-            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
-            Settle();
+            PlayByClick(mage, card);
+            Assert.Contains(card, mage.SpellScheme.Value.Cards);
 
-            Handler("DiscardSpell", mage);
+            ViewOf(mage).DiscardSpell_Button.Click();
             Settle();
             Assert.Null(mage.SpellScheme.Value);
             Assert.Contains(card, mage.Discard);
@@ -217,42 +293,19 @@ namespace GameTests
             var mage = FirstMage;
             var hand = mage.Hand.ToList();
             Assert.NotEmpty(hand);
-            Handler("DrawNewHandClick", mage);
+            ViewOf(mage).DrawNewHand_Button.Click();
             Settle();
             Assert.NotEmpty(mage.Hand);
             Assert.All(hand, c => Assert.Contains(c, mage.Discard));
+            Assert.All(mage.Hand, c => Assert.True(CardView(mage, c).Visible));
         }
 
-        [Fact]
-        public void E12_E13_EndTheRoundAndTheEnemiesTurn()
+        /// <summary>An item of the select form's list clicked, then the form's use slot.</summary>
+        private static void PickItem(UIInventoryItemSelectForm select, clItem item)
         {
-            StartBattle();
-            var round = Battle.CurrentRound.Value;
-            var phases = new List<string>();
-            Action<BattlePhase> record = phase => phases.Add(phase.ToString());
-            CardBattleState.OnPhaseExecute += record;
-            try
-            {
-                BattleController.instance.EndRound();
-                Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
-                    || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why() + " phases=" + string.Join(",", phases));
-            }
-            finally
-            {
-                CardBattleState.OnPhaseExecute -= record;
-            }
-            Assert.Contains("EnemyPhase", phases);
-            Assert.Contains("RoundEndPhase", phases);
-            if (Battle.CurrentPhase is PlayerPhase)
-                Assert.Equal(round + 1, Battle.CurrentRound.Value);
-        }
-
-        /// <summary>The OK button of a confirmation dialog (UIModalDialogForm.OnOkClick).</summary>
-        private static void PressOk<T>() where T : UIModalDialogForm
-        {
-            var form = GM.UIManager.GetForm<T>();
-            Assert.NotNull(form);
-            typeof(UIModalDialogForm).GetMethod("OnOkClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, null);
+            Assert.NotNull(select);
+            Click(select.InventoryItemsGroup.ViewsList.Single(v => v.Data == item));
+            Click(select.UseContainer);
         }
 
         [Fact]
@@ -265,10 +318,8 @@ namespace GameTests
             Battle.MageParty.Inventory.AddItem(type, 1);
             int count() => Battle.MageParty.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
             var before = count();
-            Handler("UseItemMage", mage);
-            var select = GM.UIManager.GetForm<UIPersonalInventoryItemSelectForm>();
-            Assert.NotNull(select);
-            select.OnInventoryItemSelect(new List<clItem> { Battle.MageParty.Inventory.Items.First(i => i.ItemType == type) });
+            ViewOf(mage).UseItem_Button.Click();
+            PickItem(GM.UIManager.GetForm<UIPersonalInventoryItemSelectForm>(), Battle.MageParty.Inventory.Items.First(i => i.ItemType == type));
             PressOk<UIConsumptionConfirmationForm>();
             Settle();
             Assert.Equal(1, mage.ItemsConsumed.Value);
@@ -284,10 +335,8 @@ namespace GameTests
             var type = GameData.Items.First(t => !t.UseAbilities.IsNullOrEmpty());
             Battle.MageParty.Inventory.AddItem(type, 1);
             var item = Battle.MageParty.Inventory.Items.First(i => i.ItemType == type);
-            Handler("OnAlchemyClick");
-            var select = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
-            Assert.NotNull(select);
-            select.OnInventoryItemSelect(new List<clItem> { item });
+            Screen.AlchemyButton.Click();
+            PickItem(GM.UIManager.GetForm<UIInventoryItemSelectForm>(), item);
             PressOk<UIConsumptionConfirmationForm>();
             Settle();
             Assert.False(Battle.CanUseAlchemy.Value);
@@ -302,12 +351,20 @@ namespace GameTests
             var inspiration = mage.Character.Inspiration;
             inspiration.ChangePoints(inspiration.Trait.PowerCost);
             Assert.True(mage.CanActivateInspiration());
-            Handler("UseSpecialPowerMage", mage);
+            ViewOf(mage).SpecialPower_Button.Click();
             PressOk<UIInspirationConfirmationForm>();
             // A power can end the battle (the end form then holds the queue).
             Assert.True(Player.RunUntil(() => SM.GameLogic.IsPaused || SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
             Assert.Equal(0, inspiration.CurrentPoints);
             Assert.Contains(SM.GameLogic.History, c => c is ActivateInspirationCommand);
+        }
+
+        /// <summary>The mage's Retreat button, then OK; the commands are queued half a second after OK.</summary>
+        private static void RetreatOne(Mage mage)
+        {
+            ViewOf(mage).Retreat_Button.Click();
+            PressOk<UIModalDialogForm>();
+            Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(mage) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
         }
 
         [Fact]
@@ -316,38 +373,77 @@ namespace GameTests
             StartBattle();
             Assert.True(Battle.CanRetreat.Value);
             var mage = FirstMage;
-            var count = Battle.PlayerMages.Count;
-            Handler("RetreatMage", mage);
-            PressOk<UIModalDialogForm>();
-            // The commands are queued half a second after OK.
-            Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(mage) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+            RetreatOne(mage);
             Assert.False(mage.IsInEncounter.Value);
+            Assert.Single(Screen.MageSlots, s => s.Visible);
         }
 
+        /// <summary>
+        /// E2 in a battle with a Giggler adult, whose Sickness counts each mage that enters the
+        /// battle after it (IncreaseECCount): a fourth character joins (as the cheat AddCharacter
+        /// queues it), a mage retreats and the spare is drafted into its slot by the slot's draft
+        /// button, the form's character and its Confirm. E13: at the next environment turn the
+        /// ready Sickness brings ContagiousEnvironment, which the screen lists and which infects
+        /// at once; the battle goes on to the player's next round.
+        /// </summary>
         [Fact]
-        public void E2_DraftAReplacementMage()
+        public void E2_E13_DraftAMageThenTheEnvironmentTurn()
         {
-            StartBattle();
-            // The new game's three characters are all fielded; a fourth joins, as the cheat
-            // AddCharacter queues it.
+            StartBattle(GameData.Creatures_Obj.GigglerAdult, 1);
+            var sickness = Battle.Effects.OfType<EnviromentalCondition>().Single(e => e.Type == GameData.EnvironmentConditions_Obj.Sickness);
+            Assert.NotNull(Screen.EnviromentalConditionGroup.GetView(sickness));
+            Assert.NotNull(Screen.EnviromentalEffectGroup_Visuals.GetView(sickness));
+
             var join = new AddNewCharacterCommand(CharacterGenerator.GenerateCharacter(), SM.Game.PlayerParty);
             SM.GameLogic.AddCommand(join);
             Settle();
             var spare = join.Character;
-            Assert.Contains(spare, Battle.MageParty.Members);
-            // A mage retreats (E10); OnRetreatMage then shows its freed slot.
-            var gone = FirstMage;
-            Handler("RetreatMage", gone);
-            PressOk<UIModalDialogForm>();
-            Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(gone) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
-            var slot = BattleController.instance.MageSlots.Single(s => s.Visible);
-            // The slot's draft button, the form's character click, then its Confirm.
+            RetreatOne(FirstMage);
+            var slot = Screen.MageSlots.Single(s => s.Visible);
             slot.DraftButton.Click();
             var form = GM.UIManager.GetForm<UICharacterDraftForm>();
-            form.CharactersGroup.OnClickItem(spare);
-            form.ConfirmDraft();
+            Assert.NotNull(form);
+            Click(form.CharactersGroup.ViewsList.Single(v => v.Data == spare));
+            Assert.Same(spare, slot.Character);
+            form.ConfirmButton.Click();
             Settle();
             Assert.Contains(Battle.PlayerMages, m => m.Character == spare && !m.IsDead.Value);
+            Assert.Same(spare, Screen.Mages[Screen.MageSlots.IndexOf(slot)].Data.Character);
+            Assert.True(sickness.IsReady, sickness.ToString());
+
+            var round = Battle.CurrentRound.Value;
+            Screen.EndRoundButton.Click();
+            Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && Battle.CurrentRound.Value == round + 1 && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
+                || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why());
+            var contagion = Battle.Effects.Single(e => e.Type == GameData.EnviromentalEffects_Obj.ContagiousEnvironment);
+            Assert.NotNull(Screen.EnviromentalEffectGroup.GetView(contagion));
+            Assert.NotNull(Screen.EnviromentalEffectGroup_Visuals.GetView(contagion));
+            Assert.Contains(SM.GameLogic.History, c => c is GetReadyEnviromentalEffectCommand ready && ready.Effect == contagion);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void E12_E13_EndTheRoundAndTheEnemiesTurn()
+        {
+            StartBattle();
+            var round = Battle.CurrentRound.Value;
+            var phases = new List<string>();
+            Action<BattlePhase> record = phase => phases.Add(phase.ToString());
+            CardBattleState.OnPhaseExecute += record;
+            try
+            {
+                Screen.EndRoundButton.Click();
+                Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
+                    || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why() + " phases=" + string.Join(",", phases));
+            }
+            finally
+            {
+                CardBattleState.OnPhaseExecute -= record;
+            }
+            Assert.Contains("EnemyPhase", phases);
+            Assert.Contains("RoundEndPhase", phases);
+            if (Battle.CurrentPhase is PlayerPhase)
+                Assert.Equal(round + 1, Battle.CurrentRound.Value);
         }
 
         /// <summary>
@@ -359,7 +455,7 @@ namespace GameTests
         {
             StartBattle();
             var party = Battle.MageParty;
-            BattleController.instance.Retreat();
+            Screen.RetreatButton.Click();
             PressOk<UIRetreatConfirmationForm>();
             Assert.True(Player.RunUntil(() => Battle.CurrentPhase is LosePhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
             Assert.Empty(Battle.Friends);
@@ -377,16 +473,41 @@ namespace GameTests
             Assert.True(GM.IsMapActive(), Why());
         }
 
+        /// <summary>
+        /// A mage killed in battle (the command a kill ability makes) kills its character: the death
+        /// notice pauses the logic until its Confirm; the battle goes on and the mage's slot opens.
+        /// </summary>
         [Fact]
-        public void E15_TheBattleLog()
+        public void E14_AMageDiesInBattle()
         {
             StartBattle();
-            // The log button (OnLogClick) shows the battle's token commands from the history,
-            // through the AllowedCommands set of the form's prefab.
+            var mage = FirstMage;
+            var slot = Screen.MageSlots[Screen.Mages.IndexOf(ViewOf(mage))];
+            SM.GameLogic.AddCommand(new EncounterDeathCommand(mage, GameData.DeathTypes_Obj.Destroyed, null));
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UICharacterDeathNotification>()?.Visible == true, 600), Why());
+            Assert.True(SM.GameLogic.IsPaused);
+            var notice = GM.UIManager.GetForm<UICharacterDeathNotification>();
+            Assert.Same(mage.Character, notice.CharacterView.Data);
+            notice.GetComponentsInChildren<UIButton>().Single().Click();
+            Assert.False(SM.GameLogic.IsPaused);
+            Assert.Null(GM.UIManager.GetForm<UICharacterDeathNotification>());
+            WaitForPlayer();
+            Assert.DoesNotContain(mage, Battle.Friends);
+            Assert.True(slot.Visible);
+        }
+
+        /// <summary>
+        /// The Log button shows the battle's token commands from the history, through the
+        /// AllowedCommands set of the form's prefab; the Deck info button shows each mage's deck
+        /// info panel with the deck's next cards, and a mage's deck opens the deck preview form.
+        /// </summary>
+        [Fact]
+        public void E15_TheBattleLogAndTheDeckInfo()
+        {
+            StartBattle();
             var (mage, spell, card) = PickSpellForHand();
-            Handler("PlayCard", new PlayCardData { Card = card, Owner = mage, Target = mage.SpellScheme.Value });
-            Settle();
-            Handler("OnLogClick");
+            PlayByClick(mage, card);
+            Screen.LogButton.Click();
             var log = GM.UIManager.GetForm<UIEncounterLogForm>();
             Assert.True(log.Visible);
             var expected = SM.GameLogic.History.Where(c => c is AddTokenCommand || c is NextPhaseCommand n && n.Phase is PlayerPhase).ToList();
@@ -396,17 +517,25 @@ namespace GameTests
             Assert.Contains(SM.GameLogic.History, c => c is SpawnEnemyCommand);
             GM.GameLogManager.SaveToFile();
             Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
-            var visible = typeof(BattleController).GetField("DeckInfoVisible", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            BattleController.instance.DeckInfoToggle();
-            Assert.True((bool)visible.GetValue(BattleController.instance));
-            BattleController.instance.DeckInfoToggle();
-            Assert.False((bool)visible.GetValue(BattleController.instance));
+            log.Hide();
+
+            var view = ViewOf(mage);
+            Screen.DeckInfoButton.Click();
+            Assert.All(Battle.PlayerMages, m => Assert.True(ViewOf(m).DeckInfoPanel.Visible));
+            Assert.Equal(mage.Deck.Take(view.DeckPreviewForm.PreviewCount), view.DeckPreviewForm.Cards.ViewsList.Select(v => v.Data));
+            Screen.DeckInfoButton.Click();
+            Assert.All(Battle.PlayerMages, m => Assert.False(ViewOf(m).DeckInfoPanel.Visible));
+
+            Click(view.GetComponentInChildren<DeckPreviewController>());
+            var preview = GM.UIManager.GetForm<UIDeckPreviewForm>();
+            Assert.True(preview != null && preview.Visible);
+            Assert.Equal(mage.Deck.Take(preview.PreviewCount), preview.Cards.ViewsList.Select(v => v.Data));
         }
 
         /// <summary>
-        /// E14: every enemy dies by the command a kill ability makes (AbilityLogic.KillEntity);
-        /// CheckBattleStateCommand sets WinPhase, the party gets the battle's pooled loot
-        /// (PartyGetsBonusLoot), the loot form lists it, and the results resume the queue.
+        /// E14: the Loot button lists the battle's pooled loot; every enemy dies by the command a
+        /// kill ability makes (AbilityLogic.KillEntity); CheckBattleStateCommand sets WinPhase, the
+        /// party gets the loot (PartyGetsBonusLoot), and the results resume the queue.
         /// </summary>
         [Fact]
         public void E14_WinWithTheLoot()
@@ -417,7 +546,7 @@ namespace GameTests
             int count() => party.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
             var before = count();
             Battle.Inventory.AddItem(type, 2);
-            Handler("OnLootClick");
+            Screen.LootButton.Click();
             var loot = GM.UIManager.GetForm<UILootForm>();
             Assert.True(loot.Visible);
             Assert.Contains(loot.ItemsGroup.DataList, i => i.ItemType == type);

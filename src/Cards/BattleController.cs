@@ -119,6 +119,7 @@ namespace Cards
                 view.Retreat_Button.Button.onClick.AddListener(() => RetreatMage(view.Data));
                 view.UseItem_Button.Button.onClick.AddListener(() => UseItemMage(view.Data));
                 view.SpecialPower_Button.Button.onClick.AddListener(() => UseSpecialPowerMage(view.Data));
+                view.DiscardSpell_Button.Button.onClick.AddListener(() => DiscardSpell(view.Data));
                 view.SpellSchoolsView.OnClickItem = spellclass => OnSpellschoolClick(view, spellclass);
 
                 view.Hide();
