@@ -82,7 +82,8 @@ public class ColorsDataSet : VALSAFEN.DataSet
 
         foreach (LogicEngine.clRarity data in Dictionary.Rarity)
         {
-            ColorData color = Colors.Find(d => { return d.ID == data.ID || d.Name == data.Name; });
+            // Rarities have no name tag (Dictionary.InitValues sets 0), so an empty name matches none.
+            ColorData color = Colors.Find(d => { return d.ID == data.ID || (!string.IsNullOrEmpty(data.Name) && d.Name == data.Name); });
 
             if (color != null)
             {

@@ -530,8 +530,8 @@ public class UIConcoctingController : UIBaseElement
             ShowResult();
 
             // A crafted item whose first recipe is not yet listed is added live so it shows
-            // without rebuilding the list.
-            if (!_recipes.Contains(item.Recipes[0]))
+            // without rebuilding the list; ingredients given back have no recipe.
+            if (!item.Recipes.IsNullOrEmpty() && !_recipes.Contains(item.Recipes[0]))
             {
                 _recipes.Add(item.Recipes[0]);
                 RecipesGroup.AddData(item.Recipes[0]);

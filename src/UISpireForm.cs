@@ -56,7 +56,6 @@ public class UISpireForm : UIForm
             GameData.Rooms_Obj.Scriptorium,
             GameData.Rooms_Obj.Orangerie,
             GameData.Rooms_Obj.CavernOfResurrection,
-            GameData.Rooms_Obj.ScribeCorner,
         };
 
         _disabledRooms = new List<RoomType>
@@ -64,6 +63,7 @@ public class UISpireForm : UIForm
             GameData.Rooms_Obj.SlumberChamber,
             GameData.Rooms_Obj.Workshop,
             GameData.Rooms_Obj.AlchemicLab,
+            GameData.Rooms_Obj.ScribeCorner,
         };
 
         if (_roomFormsDict == null)
@@ -98,7 +98,6 @@ public class UISpireForm : UIForm
             { GameData.Rooms_Obj.SlumberChamber, typeof(UISlumberChamberRoom) },
             { GameData.Rooms_Obj.AltarOfRestoration, typeof(UIAltarOfRestorationRoom) },
             { GameData.Rooms_Obj.CavernOfResurrection, typeof(UICavernOfResurrectionRoom) },
-            { GameData.Rooms_Obj.ScribeCorner, typeof(UIMagicStudyRoom) },
         };
     }
 

@@ -165,16 +165,15 @@ namespace GameTests
             Assert.IsType<MagicStudyRoom>(SM.Game.Spire.CreateRoom(GameData.Rooms_Obj.Scriptorium, new DoubleInt(0, 2)));
         }
 
-        /// <summary>Every room UISpireForm lets the player build opens a form, the Scribe Corner the magic study.</summary>
+        /// <summary>Every room UISpireForm lets the player build opens a form.</summary>
         [Fact]
-        public void B4_B12_EveryBuildableRoomOpensAForm()
+        public void B4_EveryBuildableRoomOpensAForm()
         {
             NewGame();
             GM.UIManager.CreateForm<UISpireForm>().Hide();
-            Assert.Equal(7, UISpireForm._allowedRooms.Count);
+            Assert.Equal(6, UISpireForm._allowedRooms.Count);
             foreach (RoomType type in UISpireForm._allowedRooms)
                 Assert.True(UISpireForm.RoomFormsDict.ContainsKey(type), type.EditorObjectName);
-            Assert.Equal(typeof(UIMagicStudyRoom), UISpireForm.RoomFormsDict[GameData.Rooms_Obj.ScribeCorner]);
         }
 
         /// <summary>UISpireForm.OpenRoom on the living quarters the first chapter builds.</summary>
@@ -306,47 +305,19 @@ namespace GameTests
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
         }
 
-        /// <summary>
-        /// UISpireForm.OpenRoom on the Scribe Corner opens the magic study of the Scriptorium's
-        /// MagicStudyRoom; a combo spell is priced in essence (UIMagicStudyRoom.ShowDetails).
-        /// </summary>
-        [Fact]
-        public void B12_MagicStudyUnlocksAComboSpell()
-        {
-            NewGame();
-            var room = (MagicStudyRoom)Build(GameData.Rooms_Obj.Scriptorium);
-            Build(GameData.Rooms_Obj.ScribeCorner, 2);
-            var form = (UIMagicStudyRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.ScribeCorner]);
-            form.Show();
-            ComboSpellType spell = GameData.ComboSpells.First();
-            form.ComboSpellTypeGroup.OnClickItem(spell);
-            EssenceValue price = room.GetActionCost(spell).EssenceCost[0];
-            Assert.Same(price, form.Cost.Data);
-            Assert.False(room.CanUnlock(spell));
-
-            Run(new ChangeEssenceCommand(price.Essence, price.Value, SM.Game.ScoreContainer, null));
-            Assert.True(room.CanUnlock(spell));
-            Run(new UnlockComboSpellCommand(spell, room));
-            Assert.True(room.HasSpell(spell));
-            Assert.False(room.CanUnlock(spell));
-            Assert.Equal(0, SM.Game.ScoreContainer.GetEssenceScore(price.Essence).Value);
-            form.Hide();
-        }
-
         /// <summary>The rooms' commands refuse what cannot be paid or was done already.</summary>
         [Fact]
         public void RoomActionsRefuseWhatCannotBePaidOrIsDone()
         {
             NewGame();
             var orangerie = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie);
-            var study = (MagicStudyRoom)Build(GameData.Rooms_Obj.Scriptorium, 2);
+            Build(GameData.Rooms_Obj.Scriptorium, 2);
             BaseRoom altar = Build(GameData.Rooms_Obj.AltarOfRestoration, 3);
             BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection, 4);
             SM.Game.ScoreContainer.MagicScore = 0;
 
             // Nothing is priced for an asset the room does not list.
             Assert.Null(orangerie.GetActionCost(GameData.ComboSpells.First()));
-            Assert.False(new UnlockComboSpellCommand(GameData.ComboSpells.First(), study).CanExecute());
             Assert.False(cavern.GetActionCost(GameData.RoomActions_Obj.Revive).CanPay());
             Assert.False(altar.GetActionCost(GameData.TraitGroups_Obj.Injury).CanPay());
             Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(5, 0)));

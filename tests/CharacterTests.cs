@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.UI;
 using VALSAFEN.Portraits;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
@@ -114,6 +116,43 @@ namespace GameTests
             Assert.Equal(0, Count(book));
         }
 
+        // D2: a RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile's character
+        // view (TryConsumeItem, then OK on the consumption confirmation) takes off two fatigue
+        // every time. Each apprentice drinks three, as many as its toxicity allows.
+        [Fact]
+        public void D2_APotionHealsItsStatedFatigue()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                ConditionTokenType fatigue = GameData.ConditionTokens_Obj.Fatigue;
+                clItemType brew = GameData.Items_Obj.RefreshingBrew;
+                List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
+                Give(brew, 3 * party.Count);
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                foreach (Character ch in party)
+                {
+                    profile.Show(ch);
+                    for (int i = 0; i < 3; i++)
+                    {
+                        ch.TokenSystem.AddToken(fatigue, 2);
+                        int before = ch.TokenSystem.FindToken(fatigue).Power;
+                        profile.CharacterView.TryConsumeItem(Inventory.FindItem(brew));
+                        GM.UIManager.GetForm<UIConsumptionConfirmationForm>()?.ButtonOk.Button.onClick.Invoke();
+                        Run();
+                        Assert.Equal(before - 2, ch.TokenSystem.FindToken(fatigue)?.Power ?? 0);
+                    }
+                }
+                Assert.Equal(0, Count(brew));
+                profile.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // D3: DragNDropManager drops an item usable on the party onto it: UseItemCommand.
         [Fact]
         public void D3_UseAnItemOnTheParty()
@@ -165,6 +204,38 @@ namespace GameTests
             Assert.Same(recipe, found.Item2);
             Assert.Equal(before + recipe.OutputValue, Count(output));
             Assert.Equal(first - 1, Count(recipe.Items[0]));
+        }
+
+        // D5: two Stinkcaps, which no recipe joins, dropped into the open alchemy cauldron's
+        // slots and crafted: ConcoctItem gives both back (AddItemToInventoryCommand), which the
+        // open cauldron shows, and the command queue runs on.
+        [Fact]
+        public void D5_CraftTwoIngredientsWithNoRecipe()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                clItemType stinkcap = GameData.Items_Obj.Stinkcap;
+                Assert.Null(ItemLogic.GetRecipe(stinkcap, stinkcap).Item2);
+                Assert.Empty(stinkcap.Recipes);
+                Give(stinkcap, 2);
+                int before = Count(stinkcap);
+                UIOpenFormButton.Forms["Alchemy"]();
+                var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
+                UIConcoctingController pot = form.ConcoctingController;
+                // UIItemTypeSlotView.OnDropComplete: the dropped item's type goes to the slot.
+                foreach (UIItemTypeSlotView slot in pot.ItemTypeSlots)
+                    ((UIBaseDataView)slot).SetData(stinkcap);
+                pot.CraftButton.Click();
+                Run();
+                Assert.Equal(before, Count(stinkcap));
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D6: ItemLogic.MoveItem moves a part of a stack (split) and then the rest.

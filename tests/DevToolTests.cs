@@ -116,6 +116,42 @@ namespace GameTests
             }
         }
 
+        static bool Idle() => Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 300);
+
+        // F2: KillCharacter kills the first member; once its death notice is closed,
+        // ReviveCharacters brings it back into the party, its tokens taken off.
+        [Fact]
+        public void CheatCommand_KillAndReviveACharacter()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                var first = (Character)SM.Game.PlayerParty.Members[0];
+                int members = SM.Game.PlayerParty.Members.Count;
+                Terminal.Shell.RunCommand("AddToken fatigue 2");
+                Assert.True(Idle());
+                Assert.NotEmpty(first.TokenSystem.Tokens);
+
+                Terminal.Shell.RunCommand("KillCharacter");
+                Assert.True(Player.RunUntil(() => GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Any(), 300));
+                GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Single().OnConfirmClick();
+                Assert.True(Idle());
+                Assert.Contains(first, SM.Game.Dead);
+
+                Terminal.Shell.RunCommand("ReviveCharacters");
+                Assert.True(Idle());
+                Assert.Empty(SM.Game.Dead);
+                Assert.Contains(first, SM.Game.PlayerParty.Members);
+                Assert.Equal(members, SM.Game.PlayerParty.Members.Count);
+                Assert.Empty(first.TokenSystem.Tokens);
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         static int FreeTcpPort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -374,50 +410,109 @@ namespace GameTests
             Assert.Equal(GameData.Seasons.Select(x => (x.ID, x.Name)), colors.Colors.Select(x => (x.ID, x.Name)));
         }
 
-        // F7: SM.Game goes through each save form of SM and comes back with its fields.
+        // F4: the colour table of the rarities gets one entry per rarity; the rarities have no
+        // names (Dictionary.InitValues gives them tag 0), so they are told apart by ID.
+        [Fact]
+        public void DataSetEditors_ColoursKeepOneEntryPerRarity()
+        {
+            GameBoot.Ensure();
+            var colors = ScriptableObject.CreateInstance<ColorsDataSet>();
+            colors.SetType = EDataSetType.RARITY_LEVELS;
+            colors.CreateType();
+            colors.CreateType();
+            Assert.Equal(Dictionary.Rarity.Select(x => x.ID), colors.Colors.Select(x => x.ID));
+        }
+
+        // F7: a game played for some rounds (a map, the party with its apprentices, the known
+        // spells) goes through each save form of SM and comes back with its round, its map's
+        // hexes, its party at its hex with its inventory, its characters (stats, modifiers) in
+        // that party and its known spells.
+        // The party's Members list is not among the fields these forms write (only the save
+        // games' Pack does), so the characters are read from Game.Characters.
         [Fact]
         public void SM_SavesAndLoadsTheGameInEachForm()
         {
             GameBoot.Ensure();
-            Game before = SM.Game;
+            ShellTests.StartNewGame();
             string dir = Path.Combine(Path.GetTempPath(), "dev-sm-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, "SM.dat");
-            var spells = GameData.ElementSpells.Take(2).ToList();
-            var forms = new Dictionary<string, (Action save, Action load)>
-            {
-                ["bin"] = (() => SM.SerializeToBinFile(file), () => SM.DeserializeFromBinFile(file)),
-                ["bin zip"] = (() => SM.SerializeToBinFileZip(file), () => SM.DeserializeFromBinFileZip(file)),
-                ["version safe"] = (() => SM.SerializeToBinFileVersionSafe(file), () => SM.DeserializeFromBinFileVersionSafe(file)),
-                ["version safe zip"] = (() => SM.SerializeToBinFileVersionSafeZip(file), () => SM.DeserializeFromBinFileVersionSafeZip(file)),
-                ["Save/Load"] = (() => SM.Save(file), () => SM.Load(file)),
-                ["SaveStr/LoadStr"] = (() => SM.SaveStr(file), () => SM.LoadStr(file)),
-                ["Serialize/Deserialize"] = (() => File.WriteAllText(file, SM.Serialize()), () => SM.Deserialize(File.ReadAllText(file))),
-                ["ProxyDSP.LoadDynamic"] = (() => File.WriteAllText(Utils.GetCurrAppDir() + "SM.dat", SM.Serialize()), ProxyDSP.LoadDynamic),
-            };
-            var failed = new List<string>();
+            Game game = SM.Game;
             try
             {
+                // Space ends the player's turn (HotkeyManager.NextTurn).
+                for (int i = 0; i < 3; i++)
+                {
+                    GM.InputManager.OnKeyPress?.Invoke(KeyCode.Space);
+                    Assert.True(Player.RunUntil(() => SM.Game.Round == 2 + i && SM.GameLogic.CurrentState is PlayerTurnState
+                                                      && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
+                }
+                Assert.NotEmpty(game.KnownSpells);
+                Assert.Contains(game.PlayerParty.Inventory.Items, i => i.ItemType is FoodType);
+                var forms = new Dictionary<string, (Action save, Action load)>
+                {
+                    ["bin"] = (() => SM.SerializeToBinFile(file), () => SM.DeserializeFromBinFile(file)),
+                    ["bin zip"] = (() => SM.SerializeToBinFileZip(file), () => SM.DeserializeFromBinFileZip(file)),
+                    ["version safe"] = (() => SM.SerializeToBinFileVersionSafe(file), () => SM.DeserializeFromBinFileVersionSafe(file)),
+                    ["version safe zip"] = (() => SM.SerializeToBinFileVersionSafeZip(file), () => SM.DeserializeFromBinFileVersionSafeZip(file)),
+                    ["Save/Load"] = (() => SM.Save(file), () => SM.Load(file)),
+                    ["SaveStr/LoadStr"] = (() => SM.SaveStr(file), () => SM.LoadStr(file)),
+                    ["Serialize/Deserialize"] = (() => File.WriteAllText(file, SM.Serialize()), () => SM.Deserialize(File.ReadAllText(file))),
+                    ["ProxyDSP.LoadDynamic"] = (() => File.WriteAllText(Utils.GetCurrAppDir() + "SM.dat", SM.Serialize()), ProxyDSP.LoadDynamic),
+                };
+                var failed = new List<string>();
                 foreach (var form in forms)
                 {
-                    var game = new Game { Round = 17, Version = "dev-" + form.Key };
-                    game.KnownSpells.AddRange(spells);
                     SM.Game = game;
-                    form.Value.save();
-                    SM.Game = null;
-                    form.Value.load();
-                    Game back = SM.Game;
-                    if (back == null || back == game || back.Round != 17 || back.Version != "dev-" + form.Key || !back.KnownSpells.SequenceEqual(spells))
-                        failed.Add($"{form.Key}: {(back == null ? "null" : $"round {back.Round}, version '{back.Version}', spells {back.KnownSpells.Count}")}");
+                    Game back = null;
+                    try
+                    {
+                        form.Value.save();
+                        SM.Game = null;
+                        form.Value.load();
+                        back = SM.Game;
+                    }
+                    catch (Exception ex)
+                    {
+                        failed.Add(form.Key + ": " + ex.GetType().Name + " " + ex.Message);
+                        continue;
+                    }
+                    string differs = Differs(game, back);
+                    if (differs != null)
+                        failed.Add(form.Key + ": " + differs);
                 }
                 Assert.Empty(failed);
             }
             finally
             {
-                SM.Game = before;
+                SM.Game = game;
                 File.Delete(Utils.GetCurrAppDir() + "SM.dat");
                 Directory.Delete(dir, true);
+                ShellTests.BackToMainMenu();
             }
+        }
+
+        /// <summary>What of the game did not come back, or null.</summary>
+        static string Differs(Game game, Game back)
+        {
+            if (back == null || back == game)
+                return "no game read";
+            if (back.Round != game.Round)
+                return "round " + back.Round;
+            if (back.Map?.Coords.Count != game.Map.Coords.Count)
+                return "hexes " + back.Map?.Coords.Count;
+            if (!(back.PlayerParty is MovingParty party) || !party.Coord.Equals(game.PlayerParty.Coord) || party.Inventory.Owner != party)
+                return "party " + back.PlayerParty?.GetType().Name;
+            var items = back.PlayerParty.Inventory.Items;
+            if (!items.Select(i => (i.ItemType, i.Quantity)).SequenceEqual(game.PlayerParty.Inventory.Items.Select(i => (i.ItemType, i.Quantity)))
+                || items.Any(i => i.Inventory != back.PlayerParty.Inventory))
+                return "items " + string.Join(",", items.Select(i => i.ItemType?.EditorObjectName + "x" + i.Quantity));
+            Func<Game, IEnumerable<string>> characters = g => g.Characters.Select(c => c.Name + " " + c.GetModifiers.Count + string.Concat(GameData.Stats.Select(t => " " + c.GetStatValue(t))));
+            if (!characters(back).SequenceEqual(characters(game)) || back.Characters.Any(c => c.Party != party))
+                return "characters " + string.Join(";", characters(back));
+            if (!back.KnownSpells.SequenceEqual(game.KnownSpells))
+                return "spells " + back.KnownSpells.Count;
+            return null;
         }
 
         // F9: executed commands reach the game log, which SaveToFile writes to GameLogFilePath;

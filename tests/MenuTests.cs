@@ -300,6 +300,27 @@ namespace GameTests
             Assert.Equal("The sample mod is loaded.", TagValues.GetValue(sampleTag));
         }
 
+        /// <summary>A9, A16: after a switch to French and back to English the sample mod's text is there again.</summary>
+        [Fact]
+        public void ModTextsComeBackAfterALanguageChange()
+        {
+            GameBoot.Ensure();
+            const long sampleTag = 7199999999999999999;
+            var localization = GM.LocalizationManager;
+            try
+            {
+                localization.SetLanguage(SystemLanguage.French);
+                localization.SetLanguage(SystemLanguage.English);
+                Assert.Equal(SystemLanguage.English, localization.CurrentLanguage);
+                Assert.Equal("The sample mod is loaded.", TagValues.GetValue(sampleTag));
+            }
+            finally
+            {
+                if (localization.CurrentLanguage != SystemLanguage.English)
+                    localization.SetLanguage(SystemLanguage.English);
+            }
+        }
+
         /// <summary>A17: InputManager's key events drive the hotkeys: Esc hides the top form, F5 quick-saves, Space ends the turn.</summary>
         [Fact]
         public void HotkeysReactToKeyPresses()

@@ -250,11 +250,11 @@ namespace LogicEngine
         #region Targets
 
         /// <summary>
-        /// Power, or a roll in Power..MaxPower when MaxPower is the larger.
+        /// Power, or a roll in Power..MaxPower when MaxPower is set and the larger.
         /// </summary>
         private static int RollPower(Ability ability)
         {
-            if (ability.MaxPower > ability.Power)
+            if (ability.MaxPower != 0 && ability.MaxPower > ability.Power)
             {
                 return ability.Power + DM.RandomIn(ability.MaxPower - ability.Power);
             }

@@ -954,6 +954,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			for(int i = 0; i < cnt; i++){
 				DeserializeFieldVersionSafe( br );
 			}
+			OnAfterDeserialize();
 		}catch(Exception ex){
 			ret = false;
 			Error.AddError(ex.Message);
@@ -984,9 +985,6 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 				br.Position = index;
 			}
 		}
-		// OnAfterDeserialize runs after every single field, not once per object. It must therefore
-		// cope with a character whose remaining fields still hold old or default values.
-		OnAfterDeserialize();
 	}
 	#endregion
 //-----------------------------------------------------------------------------------------------------

@@ -20,7 +20,10 @@ namespace LogicEngine
                 // Returning leaves the reader positioned for whoever called Load, so the rest of
                 // the stream is not read as character fields.
                 if (item.Mode == 'E')
+                {
+                    OnAfterDeserialize();
                     return;
+                }
                 // The field ID is kept because the skip loops and the list cases look for the 'E'
                 // item that carries this same ID to find where the field ends.
                 string fieldId = item.FieldID;

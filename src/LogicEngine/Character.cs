@@ -160,9 +160,8 @@ namespace LogicEngine
 
         public void ResetState()
         {
-            // Removals are only queued as commands, so the token and trait collections are not
-            // changed while they are being iterated.
-            foreach (ConditionToken token in GetTokenSystem.Tokens)
+            // An idle queue runs a removal at once, so both loops go over a snapshot.
+            foreach (ConditionToken token in GetTokenSystem.Tokens.ToList())
             {
                 SM.GameLogic.AddCommand(new RemoveTokenCommand(this, token.Type, token.Power, "Spire", false));
             }

@@ -1481,6 +1481,7 @@ namespace LogicEngine
                 FSItem fsNode = sr.Read();
                 if (fsNode.Mode == 'E')
                 {
+                    OnAfterDeserialize();
                     return;
                 }
                 switch (fsNode.FieldID)

@@ -3237,6 +3237,28 @@ namespace LogicEngine
 				}
 			}
 			
+			// The party goes before the map and the characters, which hold it as a Party: the text
+			// readers make the declared type where a body first comes, so it must be read as itself.
+			if(PlayerParty != null)
+			{
+				if(PlayerParty.MovingParty_ObjectID != 0)
+				{					
+					fs.Write(new FSItem('P') { Name = "PlayerParty", ClassID="2B51FD4BF906F604", FieldType="Class", FieldID ="7E32CC71B8025204" ,StaticID=PlayerParty.MovingParty_ObjectID.ToString()});
+				}
+				else
+				{
+					if(!fs.ObjSet.Contains(PlayerParty.GetHashCode()))
+					{
+						fs.ObjSet.Add(PlayerParty.GetHashCode());
+						PlayerParty.Save(fs, "PlayerParty", "7E32CC71B8025204", ((uint)PlayerParty.GetHashCode()).ToString());
+					}
+					else
+					{
+						fs.Write(new FSItem('P') { Name = "PlayerParty", Hash = ((uint)PlayerParty.GetHashCode()).ToString(), ClassID="2B51FD4BF906F604", FieldType="Class", FieldID ="7E32CC71B8025204"});
+					}
+				}
+			}
+			
 			if(Map != null)
 			{
 				if(Map.HexMap_ObjectID != 0)
@@ -3312,26 +3334,6 @@ namespace LogicEngine
 					}
 				}
 				fs.Write(new FSItem('E') { Name = "Characters", FieldID="5B1BFB17BD076C01"});
-			}
-			
-			if(PlayerParty != null)
-			{
-				if(PlayerParty.MovingParty_ObjectID != 0)
-				{					
-					fs.Write(new FSItem('P') { Name = "PlayerParty", ClassID="2B51FD4BF906F604", FieldType="Class", FieldID ="7E32CC71B8025204" ,StaticID=PlayerParty.MovingParty_ObjectID.ToString()});
-				}
-				else
-				{
-					if(!fs.ObjSet.Contains(PlayerParty.GetHashCode()))
-					{
-						fs.ObjSet.Add(PlayerParty.GetHashCode());
-						PlayerParty.Save(fs, "PlayerParty", "7E32CC71B8025204", ((uint)PlayerParty.GetHashCode()).ToString());
-					}
-					else
-					{
-						fs.Write(new FSItem('P') { Name = "PlayerParty", Hash = ((uint)PlayerParty.GetHashCode()).ToString(), ClassID="2B51FD4BF906F604", FieldType="Class", FieldID ="7E32CC71B8025204"});
-					}
-				}
 			}
 			
 			if(Dead != null)
@@ -5377,6 +5379,25 @@ namespace LogicEngine
 				}
 			}
 			
+			// Before the map and the characters, as in Save.
+			if(PlayerParty != null)
+			{
+				if(PlayerParty.MovingParty_ObjectID != 0)
+				{
+					sw.WriteField("PlayerParty.ObjectID", PlayerParty.MovingParty_ObjectID);				
+				}
+				else
+				{
+					sw.WriteField("PlayerParty.Hash", PlayerParty.GetHashCode());	
+				
+					if(!sw.ObjSet.Contains(PlayerParty.GetHashCode()))
+					{
+						PlayerParty.Serialize(sw, "PlayerParty");
+						sw.ObjSet.Add(PlayerParty.GetHashCode());
+					}
+				}
+			}
+			
 			if(Map != null)
 			{
 				if(Map.HexMap_ObjectID != 0)
@@ -5443,24 +5464,6 @@ namespace LogicEngine
 				}
 				
 				sw.WriteEndObject("Characters");
-			}
-			
-			if(PlayerParty != null)
-			{
-				if(PlayerParty.MovingParty_ObjectID != 0)
-				{
-					sw.WriteField("PlayerParty.ObjectID", PlayerParty.MovingParty_ObjectID);				
-				}
-				else
-				{
-					sw.WriteField("PlayerParty.Hash", PlayerParty.GetHashCode());	
-				
-					if(!sw.ObjSet.Contains(PlayerParty.GetHashCode()))
-					{
-						PlayerParty.Serialize(sw, "PlayerParty");
-						sw.ObjSet.Add(PlayerParty.GetHashCode());
-					}
-				}
 			}
 			
 			if(Dead != null)
@@ -5776,6 +5779,31 @@ namespace LogicEngine
 							sr.StringReader.Objects[objectKey] = Campaign;
 					}
 				}
+				// Before the map and the characters, which refer to the party's body (see Save).
+				if(sr.Exists("PlayerParty.ObjectID"))
+				{
+					objectID = sr.ReadInt64("PlayerParty.ObjectID");
+					if(objectID != 0 && LogicEngine.ClassCreator.StaticObjects.ContainsKey(objectID))
+					{
+						PlayerParty = (MovingParty)LogicEngine.ClassCreator.StaticObjects[objectID];
+					}
+				}
+				else if(sr.Exists("PlayerParty") || sr.Exists("PlayerParty.Hash"))
+				{
+					objectKey = sr.ReadInt32("PlayerParty.Hash");
+					if(objectKey != 0 && sr.StringReader.Exists( objectKey))
+					{
+						PlayerParty = (MovingParty)sr.StringReader.Objects[objectKey];
+					}
+					else
+					{
+						PlayerParty = new LogicEngine.MovingParty();
+						ReadItem objReadItem = sr.ReadObject("PlayerParty");			
+						PlayerParty.Deserialize(objReadItem, isStatic);					
+						if(objectKey != 0)
+							sr.StringReader.Objects[objectKey] = PlayerParty;
+					}
+				}
 				if(sr.Exists("Map.ObjectID"))
 				{
 					objectID = sr.ReadInt64("Map.ObjectID");
@@ -5858,30 +5886,6 @@ namespace LogicEngine
 									arrRead.StringReader.Objects[objectKey] = Characters[i5];
 							}
 						}
-					}
-				}
-				if(sr.Exists("PlayerParty.ObjectID"))
-				{
-					objectID = sr.ReadInt64("PlayerParty.ObjectID");
-					if(objectID != 0 && LogicEngine.ClassCreator.StaticObjects.ContainsKey(objectID))
-					{
-						PlayerParty = (MovingParty)LogicEngine.ClassCreator.StaticObjects[objectID];
-					}
-				}
-				else if(sr.Exists("PlayerParty") || sr.Exists("PlayerParty.Hash"))
-				{
-					objectKey = sr.ReadInt32("PlayerParty.Hash");
-					if(objectKey != 0 && sr.StringReader.Exists( objectKey))
-					{
-						PlayerParty = (MovingParty)sr.StringReader.Objects[objectKey];
-					}
-					else
-					{
-						PlayerParty = new LogicEngine.MovingParty();
-						ReadItem objReadItem = sr.ReadObject("PlayerParty");			
-						PlayerParty.Deserialize(objReadItem, isStatic);					
-						if(objectKey != 0)
-							sr.StringReader.Objects[objectKey] = PlayerParty;
 					}
 				}
 				if((arrRead = sr.ReadObject("Dead")) != null)

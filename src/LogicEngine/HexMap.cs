@@ -2622,6 +2622,7 @@ namespace LogicEngine
                 {
                     DeserializeFieldVersionSafe(br);
                 }
+                OnAfterDeserialize();
             }
             catch (Exception e)
             {
@@ -2658,8 +2659,6 @@ namespace LogicEngine
                     br.Position = nextPos;
                 }
             }
-
-            OnAfterDeserialize();
         }
 
         public override void DeserializeFromBinFileVersionSafeZip(string fileName)
@@ -3803,6 +3802,7 @@ namespace LogicEngine
                 var fsStruct = sr.Read();
                 if (fsStruct.Mode == 'E')
                 {
+                    OnAfterDeserialize();
                     return;
                 }
 

@@ -840,7 +840,7 @@ namespace LogicEngine
 			while (!sr.EndFile)
 			{
 				// An 'E' entry closes this object and ends the load.
-				fi = sr.Read(); if (fi.Mode == 'E') return; fID = fi.FieldID;
+				fi = sr.Read(); if (fi.Mode == 'E') { OnAfterDeserialize(); return; } fID = fi.FieldID;
 				if (fID == "135616953E06F001")
 				{
 					if (fi.ListType == "List" && fi.FieldType == "Class" && fi.ClassID == "5A8232FE469AC6D7")

@@ -705,7 +705,7 @@ namespace LogicEngine
 
         if (ItemType != null)
         {
-                        if (ItemType.clItemType_ObjectID != 0)
+                        if (ItemType.Static_ObjectID != 0)
             pc.IncMax();
                     else
             if(!pc.ObjSet.Contains(ItemType.GetHashCode()))
@@ -772,8 +772,8 @@ namespace LogicEngine
         {
         // A static ItemType is stored by id alone. A non-static one is written in full on its
         // first occurrence and afterwards as a hash reference.
-        if (this.ItemType.clItemType_ObjectID != 0)
-        fs.Write(new FSItem('P') { Name = "ItemType", ClassID = "138232FE1FEE1D1F", FieldType = "Class", FieldID = "76C232FEADD64979", StaticID = this.ItemType.clItemType_ObjectID.ToString() });
+        if (this.ItemType.Static_ObjectID != 0)
+        fs.Write(new FSItem('P') { Name = "ItemType", ClassID = "138232FE1FEE1D1F", FieldType = "Class", FieldID = "76C232FEADD64979", StaticID = this.ItemType.Static_ObjectID.ToString() });
         else
         if(!fs.ObjSet.Contains(ItemType.GetHashCode()))
         {
@@ -1010,8 +1010,8 @@ namespace LogicEngine
 
             if (ItemType != null)
             {
-                if(this.ItemType.clItemType_ObjectID != 0)
-                sw.WriteField("ItemType.ObjectID", this.ItemType.clItemType_ObjectID);
+                if(this.ItemType.Static_ObjectID != 0)
+                sw.WriteField("ItemType.ObjectID", this.ItemType.Static_ObjectID);
                 else
                 {
                 // The hash is written before the body so the reader can match later references to

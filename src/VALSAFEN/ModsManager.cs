@@ -9,7 +9,8 @@ using UnityEngine.TextCore;
 namespace VALSAFEN
 {
     /// <summary>
-    /// Loads every .mod file under Resources/Mods when it is built.
+    /// Loads every .mod file under Resources/Mods when it is built, and again after each language
+    /// load.
     /// </summary>
     public class ModsManager
     {
@@ -22,6 +23,8 @@ namespace VALSAFEN
         public ModsManager()
         {
             LoadMods();
+            // A language load clears every text, the mods' texts among them.
+            GM.LocalizationManager.OnLangChanged += language => LoadMods();
         }
         #endregion
 
