@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
+using VALSAFEN.UI;
 using VALSAFEN.Portraits;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
@@ -114,6 +116,43 @@ namespace GameTests
             Assert.Equal(0, Count(book));
         }
 
+        // D2: a RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile's character
+        // view (TryConsumeItem, then OK on the consumption confirmation) takes off two fatigue
+        // every time. Each apprentice drinks three, as many as its toxicity allows.
+        [Fact]
+        public void D2_APotionHealsItsStatedFatigue()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                ConditionTokenType fatigue = GameData.ConditionTokens_Obj.Fatigue;
+                clItemType brew = GameData.Items_Obj.RefreshingBrew;
+                List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
+                Give(brew, 3 * party.Count);
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                foreach (Character ch in party)
+                {
+                    profile.Show(ch);
+                    for (int i = 0; i < 3; i++)
+                    {
+                        ch.TokenSystem.AddToken(fatigue, 2);
+                        int before = ch.TokenSystem.FindToken(fatigue).Power;
+                        profile.CharacterView.TryConsumeItem(Inventory.FindItem(brew));
+                        GM.UIManager.GetForm<UIConsumptionConfirmationForm>()?.ButtonOk.Button.onClick.Invoke();
+                        Run();
+                        Assert.Equal(before - 2, ch.TokenSystem.FindToken(fatigue)?.Power ?? 0);
+                    }
+                }
+                Assert.Equal(0, Count(brew));
+                profile.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // D3: DragNDropManager drops an item usable on the party onto it: UseItemCommand.
         [Fact]
         public void D3_UseAnItemOnTheParty()
@@ -181,7 +220,7 @@ namespace GameTests
                 // Found on the way, as the map's deposits and loot give them, so the cauldron lists the recipe.
                 foreach (clItemType ingredient in recipe.Items)
                     Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
-                VALSAFEN.UI.UIOpenFormButton.Forms["Alchemy"]();
+                UIOpenFormButton.Forms["Alchemy"]();
                 var pot = GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController;
                 var others = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
@@ -204,6 +243,38 @@ namespace GameTests
                 Run();
                 Assert.Same(crafter, crafted);
                 Assert.Equal(before + recipe.OutputValue, Count(recipe.GetItem()));
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
+        // D5: two Stinkcaps, which no recipe joins, dropped into the open alchemy cauldron's
+        // slots and crafted: ConcoctItem gives both back (AddItemToInventoryCommand), which the
+        // open cauldron shows, and the command queue runs on.
+        [Fact]
+        public void D5_CraftTwoIngredientsWithNoRecipe()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                clItemType stinkcap = GameData.Items_Obj.Stinkcap;
+                Assert.Null(ItemLogic.GetRecipe(stinkcap, stinkcap).Item2);
+                Assert.Empty(stinkcap.Recipes);
+                Give(stinkcap, 2);
+                int before = Count(stinkcap);
+                UIOpenFormButton.Forms["Alchemy"]();
+                var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
+                UIConcoctingController pot = form.ConcoctingController;
+                // UIItemTypeSlotView.OnDropComplete: the dropped item's type goes to the slot.
+                foreach (UIItemTypeSlotView slot in pot.ItemTypeSlots)
+                    ((UIBaseDataView)slot).SetData(stinkcap);
+                pot.CraftButton.Click();
+                Run();
+                Assert.Equal(before, Count(stinkcap));
+                form.Hide();
             }
             finally
             {
