@@ -145,7 +145,10 @@ public static class Program
         // The editor scene holds the same map view and camera rig as the map scene.
         if (scene.name == GM.GameManager.MapScene || scene.name == GM.GameManager.EditorScene)
         {
-            // The map camera rig: anchor, tilt anchor, camera.
+            // The map camera rig: anchor, tilt anchor, camera. MapCameraNavigation zooms by moving the
+            // camera back along local z within ClampSize (1 to 200 units) and tilts it by
+            // CameraAngleCurve over that range: leaning 30 degrees closest in, straight down fully
+            // out. The camera starts halfway out, tilted to match.
             var anchor = Child(root, "CameraAnchor");
             var rotationAnchor = Child(anchor, "CameraRotationAnchor");
             var cameraObject = Child(rotationAnchor, "MapCamera");
@@ -158,7 +161,23 @@ public static class Program
             navigation.CameraAnchor = anchor;
             navigation.CameraRotationAnchor = rotationAnchor;
             navigation.MapCamera = camera;
-            navigation.CameraAngleCurve = new AnimationCurve();
+            navigation.CameraAngleCurve = new AnimationCurve(new Keyframe(0f, -30f), new Keyframe(1f, 0f));
+            const float distance = 100f;
+            cameraObject.transform.localPosition = new Vector3(0f, 0f, -distance);
+            float zoom = (distance - navigation.ClampSize.x) / (navigation.ClampSize.y - navigation.ClampSize.x);
+            rotationAnchor.transform.localRotation = Quaternion.Euler(navigation.CameraAngleCurve.Evaluate(zoom), 0f, 0f);
+
+            // The UI map camera, which finds the hex under the cursor (MapManager.CursorMapPos projects
+            // the cursor through it onto the map): orthographic, looking straight down on the anchor
+            // and showing what the map camera shows there at the starting distance.
+            var uiCameraObject = Child(anchor, "UIMapCamera");
+            uiCameraObject.transform.localPosition = new Vector3(0f, 0f, -distance);
+            var uiCamera = uiCameraObject.AddComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = distance * Mathf.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+            var uiCameraController = uiCameraObject.AddComponent<CameraController>();
+            uiCameraController.CameraType = ECameraType.UIMapCamera;
+            uiCameraController.Camera = uiCamera;
 
             var mapManager = Child(root, "MapManager").AddComponent<MapManager>();
             var hexMapView = mapManager.HexMapView = Child(root, "HexMapView").AddComponent<HexMapView>();
@@ -171,22 +190,16 @@ public static class Program
             hexMapView.BiomeMapObjectsDataSet = Resources.Load<BiomeMapObjectsDataSet>("Prefabs/BiomeMapObjects_DataSet");
             hexMapView.BiomeSplatDataSet = Resources.Load<BiomeSplatDataSet>("Prefabs/BiomeSplat_DataSet");
 
+            // The fog covers every map either scene shows: the chapter and tutorial maps near hex
+            // (0, 0) (the tutorial's reaches hex (23, 20), Tutorial.CreateScenarios's exit) and the
+            // editor's, built around hex (100, 100) (MapEditorManager.CreateMap), about 1700 world
+            // units out, which the map scene plays too (MapEditorManager.PlayMap). With a texel every
+            // 8 units each hex (over 17 units across) holds one, as FOWManager.RedrawFOW needs.
             var fowObject = Child(root, "FOW");
             var fow = fowObject.AddComponent<FOWController>();
             fow.FOW = fowObject.AddComponent<FogOfWar>();
-            if (scene.name == GM.GameManager.EditorScene)
-            {
-                // The editor builds its maps around hex (100, 100) (MapEditorManager.CreateMap),
-                // about 1700 world units out, so its fog spans a wider area.
-                fow.FOW.mapSize = 4096;
-                fow.FOW.mapResolution = new Vector2Int(1024, 1024);
-            }
-            else
-            {
-                // The tutorial map reaches hex (23, 20) (Tutorial.CreateScenarios's exit).
-                fow.FOW.mapSize = 1024;
-                fow.FOW.mapResolution = new Vector2Int(256, 256);
-            }
+            fow.FOW.mapSize = 4096;
+            fow.FOW.mapResolution = new Vector2Int(512, 512);
             fow.FowPlane = Child(fowObject, "FowPlane");
             fow.Renderer = fow.FowPlane.AddComponent<MeshRenderer>();
             fow.Renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));

@@ -10,8 +10,9 @@ namespace GameTests
 {
     /// <summary>
     /// Characters, items and spells (jobs D2-D9, D11): each test makes the calls the job's screen
-    /// handler makes on a fresh game and checks the game state. The profile (D1) and the expel
-    /// (D10, whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
+    /// handler makes on a fresh game and checks the game state; the item jobs (D2, D3, D6) click and
+    /// drag the item views of their screens. The profile (D1) and the expel (D10, whose death notice
+    /// shows the portrait) draw through the boot scene's PortraitGenerator.
     /// </summary>
     public class CharacterTests
     {
@@ -91,39 +92,111 @@ namespace GameTests
             }
         }
 
-        // D2: UICharacterView.ConsumeItem: equipment goes through ChangeEquipmentCommand, a
-        // curative through ConsumeItemCommand.
+        // D2: on the map screen a click on an apprentice in the party view opens its profile; there an
+        // equipment item clicked in the inventory and then the equipment slot is equipped
+        // (ChangeEquipmentCommand), a curative dragged onto the consumption slot is consumed and a book
+        // clicked onto the book slot is read after its confirmation (ConsumeItemCommand).
         [Fact]
         public void D2_EquipAndConsumeAnItemOnACharacter()
         {
-            Character ch = GameBoot.NewGame();
-            clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
-            Run(new ChangeEquipmentCommand(ch, Give(gear)));
-            Assert.Equal(gear, ch.Equipment.ItemType);
-            Assert.Equal(0, Count(gear));
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
+                clItemType cure = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative) && t.RemovedAfterConsume && !t.ConsumeAbilities.IsNullOrEmpty()
+                                                          && !t.Groups.Contains(GameData.ItemGroups_Obj.Food) && !t.Groups.Contains(GameData.ItemGroups_Obj.EncounterUse));
+                clItemType book = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Books) && t.RemovedAfterConsume);
+                Run(new AddItemToInventoryCommand(null, Inventory, gear, 1));
+                Run(new AddItemToInventoryCommand(null, Inventory, cure, 2));
+                Run(new AddItemToInventoryCommand(null, Inventory, book, 1));
+                int cures = Count(cure);
 
-            clItemType cure = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative)
-                                                      && t.RemovedAfterConsume && !t.ConsumeAbilities.IsNullOrEmpty());
-            Give(cure, 2);
-            Run(new ConsumeItemCommand(ch, Inventory.FindItem(cure)));
-            Assert.Equal(1, Count(cure));
+                var party = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView.GetComponent<UIPointMenController>();
+                var apprentice = party.PointmenCharactersGroup.ViewsList.First();
+                Character ch = apprentice.Data;
+                apprentice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                var profile = GM.UIManager.GetForm<UICharacterProfileForm>();
+                Assert.True(profile.Visible);
+                var items = profile.InventoryView.ItemsGroup;
+                UnityEngine.UI.Button ItemButton(clItemType type) => items.GetView(Inventory.FindItem(type)).GetComponent<UnityEngine.UI.Button>();
 
-            // A book is read through the same consume command.
-            clItemType book = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Books) && t.RemovedAfterConsume);
-            Run(new ConsumeItemCommand(ch, Give(book)));
-            Assert.Equal(0, Count(book));
+                ItemButton(gear).onClick.Invoke();
+                profile.EquipmentContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Run();
+                Assert.Equal(gear, ch.Equipment.ItemType);
+                Assert.Equal(0, Count(gear));
+
+                Assert.True(ch.CanConsumeItem(cure));
+                Drag(items.GetView(Inventory.FindItem(cure)).gameObject, profile.ConsumptionContainer.gameObject);
+                var confirm = GM.UIManager.GetForm<UIConsumptionConfirmationForm>();
+                if (ItemLogic.CreateItem(cure).NeedConsumeConfirmation())
+                    confirm.ButtonOk.Button.onClick.Invoke();
+                Run();
+                Assert.Equal(cures - 1, Count(cure));
+
+                ItemButton(book).onClick.Invoke();
+                profile.BookContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                confirm = GM.UIManager.GetForm<UIConsumptionConfirmationForm>();
+                Assert.True(confirm.Visible);
+                confirm.ButtonOk.Button.onClick.Invoke();
+                Run();
+                Assert.Equal(0, Count(book));
+                profile.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
-        // D3: DragNDropManager drops an item usable on the party onto it: UseItemCommand.
+        // D3: on the map screen a book is dragged from the party's inventory (UIGameCoreForm's party
+        // view) onto the drop container over the party: DragNDropManager queues UseItemCommand and one
+        // book is used up (the shipped books have no use abilities); food is not used there.
         [Fact]
         public void D3_UseAnItemOnTheParty()
         {
-            GameBoot.NewGame();
-            clItemType type = GameData.Items.First(t => ItemLogic.CreateItem(t).CanUseOnParty());
-            clItem item = Give(type, 2);
-            Assert.True(item.CanUseOnParty());
-            Run(new UseItemCommand(item));
-            Assert.Equal(1, Count(type));
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                clItemType book = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Books));
+                Run(new AddItemToInventoryCommand(null, Inventory, book, 2));
+                var party = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView;
+                var view = party.InventoryView.ItemsGroup.GetView(Inventory.FindItem(book));
+                var drop = party.GetComponentInChildren<VALSAFEN.UI.UIDropContainer>();
+                var executed = new System.Collections.Generic.List<ICommand>();
+                System.Action<ICommand> record = executed.Add;
+                GameLogic.OnCommandExecute += record;
+                Drag(view.gameObject, drop.gameObject);
+                Run();
+                GameLogic.OnCommandExecute -= record;
+                Assert.Equal(1, Count(book));
+                Assert.Contains(executed, c => c is UseItemCommand use && use.Item.ItemType == book);
+
+                // Only what can be used on the party is: food dropped there stays in the inventory.
+                clItemType food = GameData.Food.First();
+                Run(new AddItemToInventoryCommand(null, Inventory, food, 1));
+                int foods = Count(food);
+                Player.Frame();
+                Drag(party.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food)).gameObject, drop.gameObject);
+                Run();
+                Assert.Equal(foods, Count(food));
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
+        /// <summary>A drag with the left button as the event system runs it: begin and drag on the view, drop on the target, end on the view.</summary>
+        private static void Drag(UnityEngine.GameObject view, UnityEngine.GameObject target)
+        {
+            var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerDrag = view, button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(target, pointer, UnityEngine.EventSystems.ExecuteEvents.dropHandler);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
         }
 
         // D4: UIFoodCauldronForm.ConsumeItem: the first member eats, the party's sustenance rises.
@@ -211,21 +284,55 @@ namespace GameTests
             }
         }
 
-        // D6: ItemLogic.MoveItem moves a part of a stack (split) and then the rest.
+        // D6: the exchange form shows the party's inventory beside a stash; a click on a stack asks
+        // the split form how many (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem),
+        // Cancel moves nothing, and a single item moves whole without asking.
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()
         {
-            GameBoot.NewGame();
-            clItemType type = GameData.Food.First();
-            clItem stack = Give(type, 5);
-            int start = Count(type);
-            var other = new Inventory();
-            ItemLogic.MoveItem(stack, 2, Inventory, other);
-            Assert.Equal(start - 2, Count(type));
-            Assert.Equal(2, other.FindItem(type).Quantity);
-            ItemLogic.MoveItem(other.FindItem(type), other, Inventory);
-            Assert.Equal(start, Count(type));
-            Assert.Null(other.FindItem(type));
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                clItemType food = GameData.Food.First();
+                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
+                Run(new AddItemToInventoryCommand(null, Inventory, food, 5));
+                Run(new AddItemToInventoryCommand(null, Inventory, gear, 1));
+                int start = Count(food);
+                var stash = new Inventory();
+                var form = GM.UIManager.CreateForm<VALSAFEN.UI.UIItemsExchangeForm>();
+                form.Show(Inventory, stash);
+                UnityEngine.UI.Button ItemButton(VALSAFEN.UI.UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
+
+                ItemButton(form.ItemsGroup01, Inventory.FindItem(food)).onClick.Invoke();
+                var split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
+                Assert.True(split.Visible);
+                split.transform.Find("AddButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                split.AcceptButton.onClick.Invoke();
+                Assert.False(split.Visible);
+                Assert.Equal(start - 2, Count(food));
+                Assert.Equal(2, stash.FindItem(food).Quantity);
+                Assert.Equal(2, form.ItemsGroup02.GetView(stash.FindItem(food)).Data.Quantity);
+                Player.Frame();
+
+                ItemButton(form.ItemsGroup02, stash.FindItem(food)).onClick.Invoke();
+                split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
+                Assert.True(split.Visible);
+                split.CancelButton.onClick.Invoke();
+                Assert.Equal(2, stash.FindItem(food).Quantity);
+                Player.Frame();
+
+                ItemButton(form.ItemsGroup01, Inventory.FindItem(gear)).onClick.Invoke();
+                Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>());
+                Assert.Equal(0, Count(gear));
+                Assert.Equal(1, stash.FindItem(gear).Quantity);
+                Assert.NotNull(form.ItemsGroup02.GetView(stash.FindItem(gear)));
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D7: UISpellbookForm / UISpellTreeForm: Character.UnlockSpell pays the essence.

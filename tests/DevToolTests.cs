@@ -350,6 +350,108 @@ namespace GameTests
             }
         }
 
+        // F1: in the editor (the MapEditor command) a 9 x 7 map is made from the typed size, a biome
+        // picked by a click in the asset picker (UISelectAssetForm) is painted by a click on a hex, a
+        // hex is tagged as the start and Play starts a game on the map in the map scene, its party on
+        // the tagged hex and the painted hex as painted.
+        [Fact]
+        public void MapEditor_PaintsWithAPickedAssetAndPlaysTheMap()
+        {
+            GameBoot.Ensure();
+            var errors = new List<string>();
+            Application.LogCallback record = (text, trace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    errors.Add(text);
+            };
+            Application.logMessageReceived += record;
+            try
+            {
+                // Works around a fault outside the editor: MapLogic.Map keeps the map of a game played
+                // before (going back to the menu leaves it), and a new editor map's reveal then asks
+                // that map for its hexes (MapUtils.CoordData in SFXManager.OnOpenedCoords) and throws.
+                MapLogic.Map = null;
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "9";
+                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "7";
+                form.CreateMap();
+                var editor = GM.MapEditorManager;
+                Assert.Equal(63, editor.Map.Coords.Count);
+
+                form.SelectBiome();
+                var picker = GM.UIManager.GetForm<UISelectAssetForm>();
+                clBiomeType biome = GameData.Biomes.First(x => x != GameData.Biomes_Obj.Elderwood && !x.Impassable);
+                Assert.Equal(GameData.Biomes.Count, picker.AssetGroup.ViewsList.Count);
+                picker.AssetGroup.GetView(biome).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.False(picker.Visible);
+                HexCoord painted = editor.Map.Coords.ElementAt(20), spawn = editor.Map.Coords.ElementAt(31);
+                GM.EventManager.OnEditorCoordLeftClick(painted);
+                Assert.Equal(biome, editor.Map.GetCoordData(painted).BiomeType);
+                // The party's start: the START_COORD tag typed into the hex's tag form (the tag tool).
+                form.SelectTagTool();
+                GM.EventManager.OnEditorCoordLeftClick(spawn);
+                var tags = GM.UIManager.GetForm<UICoordEditorDataForm>();
+                Assert.True(tags.Visible);
+                tags.TextInputView.GetComponent<TMPro.TMP_InputField>().onEndEdit.Invoke("START_COORD");
+                Assert.True(editor.MapEditorData.GetCoordEditorData(spawn).HasTag("START_COORD"));
+                tags.Hide();
+
+                form.Play();
+                Assert.True(Player.RunUntil(() => SM.Game?.Map != null && SM.GameLogic.CurrentState is PlayerTurnState, 600),
+                    SM.GameLogic?.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+                Assert.Equal(63, SM.Game.Map.Coords.Count);
+                Assert.Equal(biome, SM.Game.Map.GetCoordData(painted).BiomeType);
+                Assert.Equal(spawn, SM.Game.PlayerParty.Coord);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+                BackToMenu();
+            }
+        }
+
+        // F2: on the map the R hotkey (CheatManager.RevealMapArea) uncovers the hexes within three of the
+        // one under the cursor (MapManager.CursorMapPos, through the map scene's UI map camera), and
+        // RevealFullMap uncovers the whole map.
+        [Fact]
+        public void RevealMap_TheRHotkeyUncoversAroundTheCursorAndRevealFullMapAll()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                var map = SM.Game.Map;
+                bool Hidden(HexCoord c) => map.GetCoordData(c)?.Visibility == eVisibility.Hidden;
+                // The view moved (as CameraFocusScenario moves it) so that the cursor, which stays in
+                // the screen's corner here, lies on a hidden hex.
+                var navigation = VALSAFEN.Map.MapCameraManager.MapCameraNavigation;
+                HexCoord start = SM.Game.PlayerParty.Coord, cursor = default;
+                navigation.SetPosition(start);
+                HexCoord probe = GM.MapManager.CursorMapPos;
+                Assert.Contains(map.Coords.Where(Hidden).ToList(), hidden =>
+                {
+                    navigation.SetPosition(new HexCoord(hidden.q + start.q - probe.q, hidden.r + start.r - probe.r));
+                    cursor = GM.MapManager.CursorMapPos;
+                    return Hidden(cursor);
+                });
+                var around = HexUtils.GetCircle(cursor, 3).Where(c => map.GetCoordData(c) != null).ToList();
+                GM.InputManager.OnKeyPress(KeyCode.R);
+                Assert.All(around, c => Assert.Equal(eVisibility.Explored, map.GetCoordData(c).Visibility));
+                Assert.Contains(map.Coords, Hidden);
+
+                Terminal.Shell.RunCommand("RevealFullMap");
+                Assert.Null(Terminal.Shell.IssuedErrorMessage);
+                Assert.DoesNotContain(map.Coords, Hidden);
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // F4: the data-table editors fill their lists from GameData, once per entry however often they run.
         [Fact]
         public void DataSetEditors_FillTheirListsFromGameData()
@@ -487,7 +589,8 @@ namespace GameTests
             }
         }
 
-        // F11: the debug behaviours run as Unity runs them (AddComponent, then a frame).
+        // F11: the debug behaviours run as Unity runs them (AddComponent, then a frame) and compute what
+        // they are for.
         [Fact]
         public void DebugBehaviours_RunTheirEntryMethods()
         {
@@ -502,10 +605,34 @@ namespace GameTests
                 Assert.Contains(reflection, l => l.StartsWith("Log: Direct access test - "));
                 Assert.DoesNotContain(reflection, l => l.StartsWith("Exception"));
 
-                // QuadTreeTest.OnEnable fills a tree with Amount points.
+                // QuadTreeTest.OnEnable fills a tree with Amount points: each is held once, in a leaf
+                // whose bounds hold it, and no leaf above the depth limit holds more than MaxSize.
                 var quad = go.AddComponent<QuadTreeTest>();
-                var tree = typeof(QuadTreeTest).GetField("quadTree", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(quad);
-                Assert.NotNull(tree);
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var tree = typeof(QuadTreeTest).GetField("quadTree", flags).GetValue(quad);
+                var nodeType = tree.GetType();
+                var held = new List<Vector2>();
+                int leaves = 0;
+                void Walk(object node, int depth)
+                {
+                    var cells = (Array)nodeType.GetField("m_cells", flags).GetValue(node);
+                    var stored = ((System.Collections.IEnumerable)nodeType.GetField("m_storedObjects", flags).GetValue(node)).Cast<IQuadTreeObject>().ToList();
+                    if (cells != null)
+                    {
+                        Assert.Empty(stored);
+                        foreach (var cell in cells)
+                            Walk(cell, depth + 1);
+                        return;
+                    }
+                    leaves++;
+                    var bounds = (Rect)nodeType.GetField("m_bounds", flags).GetValue(node);
+                    Assert.True(stored.Count <= quad.MaxSize || depth == 16);
+                    Assert.All(stored, o => Assert.True(bounds.Contains(o.GetPosition()), o.GetPosition() + " outside " + bounds));
+                    held.AddRange(stored.Select(o => o.GetPosition()));
+                }
+                Walk(tree, 0);
+                Assert.Equal(quad.Amount, held.Count);
+                Assert.True(leaves >= quad.Amount / quad.MaxSize);
             }
             finally
             {
@@ -657,6 +784,43 @@ namespace GameTests
             {
                 BackToMenu();
                 SM.Clear();
+            }
+        }
+
+        // F12: on the map the StartCutscene ability (AbilityLogic) plays its cutscene (CutsceneManager):
+        // after the view goes to the bridge, the cutscene's effect (VFX_SpireAttack) stands on the
+        // bridge's hex.
+        [Fact]
+        public void StartCutsceneAbility_PlaysTheBridgeLightningOnTheMap()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = new List<string>();
+            Application.LogCallback record = (text, trace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    errors.Add(text);
+            };
+            Application.logMessageReceived += record;
+            try
+            {
+                List<ICommand> commands = AbilityLogic.GetAbilityCommands(new AbilityData
+                {
+                    Ability = new Ability { Type = GameData.AbilityBases_Obj.StartCutscene, Chance = 100, Object = GameData.Cutscenes_Obj.BridgeLightning },
+                });
+                Assert.IsType<StartCutsceneCommand>(Assert.Single(commands));
+                SM.GameLogic.AddCommands(commands);
+                GameObject effect = null;
+                Assert.True(Player.RunUntil(() => (effect = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                    .FirstOrDefault(g => g.name.StartsWith("VFX_SpireAttack"))) != null, 300), string.Join("\n", errors));
+                var bridge = new HexCoord(65, 115);
+                Assert.Equal((Vector3)GM.MapManager.HexMapView.GetWorldPosition(bridge), effect.transform.localPosition);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+                ShellTests.BackToMainMenu();
             }
         }
 

@@ -7,7 +7,10 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The campaign map's jobs (C0-C11, C13; C12, the camera, is Unity-only), through the calls the map's handlers make.</summary>
+    /// <summary>
+    /// The campaign map's jobs (C0-C12), through the calls the map's handlers make. C13 (releasing C hides
+    /// the danger areas) reaches PartyMapObject.HideArea, whose body is empty: it has nothing to check.
+    /// </summary>
     public class MapTests
     {
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
@@ -175,7 +178,6 @@ namespace GameTests
             var errors = Record(out var callback);
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var point = SM.Game.Map.Locations.OfType<InterestPoint>().First(ip => ip.IsInteractive());
-            var storyForm = GM.UIManager.CreateForm<UIStoryForm>();
             Walk(party, point.Coord, errors);
             UIInterestPointActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
@@ -185,10 +187,12 @@ namespace GameTests
             GameLogic.OnCommandExecute += onCommand;
             offer.OkButton.onClick.Invoke();
             Assert.False(offer.Visible);
-            Assert.True(Player.RunUntil(() => StoryPlayerOf(storyForm).CurrentStory != null, 300), string.Join("\n", errors.Distinct()));
+            UIStoryForm storyForm = null;
+            Assert.True(Player.RunUntil(() => (storyForm = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), string.Join("\n", errors.Distinct()));
             GameLogic.OnCommandExecute -= onCommand;
             Assert.Contains(executed, c => c is StartInterestPointCommand sc && sc.InterestPoint == point);
             Assert.Same(GameData.Stories[19], StoryPlayerOf(storyForm).CurrentStory);
+            Assert.NotEmpty(storyForm.LineEntries.GetComponentsInChildren<VALSAFEN.UI.UIBaseDataView>());
             UnityEngine.Application.logMessageReceived -= callback;
             ShellTests.BackToMainMenu();
         }
@@ -243,9 +247,10 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: a story (StartStoryCommand, as the StartStory ability queues it) plays line by line in
-        /// UIStoryForm up to its choice; the choice (UIChoiceLineView.MakeChoice: ChoiceLine.MakeChoice)
-        /// plays its branch and moves the driving force's score; Finish closes the form.
+        /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
+        /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
+        /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
+        /// choices hide; Finish closes the form.
         /// </summary>
         [Fact]
         public void AStoryPlaysToItsChoiceAndOutcome()
@@ -253,34 +258,37 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             var errors = Record(out var callback);
-            var form = GM.UIManager.CreateForm<UIStoryForm>();
-            var story = GameData.Stories[19];
-            SM.GameLogic.AddCommand(new StartStoryCommand(story));
-            var storyPlayer = StoryPlayerOf(form);
-            Assert.True(Player.RunUntil(() => storyPlayer.CurrentStory != null, 120), string.Join("\n", errors.Distinct()));
-            Assert.True(form.Visible);
-            for (int i = 0; i < 50 && storyPlayer.CanGoNext(); i++)
-                form.Next();
-            var line = typeof(StoryPlayer).GetField("_currentLine", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(storyPlayer);
-            var choiceLine = Assert.IsType<ChoiceLine>(line);
-            Assert.False(storyPlayer.IsStoryComplete());
+            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories[19]));
+            UIStoryForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
+            var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            Assert.False(form.FinishButton.activeSelf);
+            var lines = form.LineEntries.GetComponentsInChildren<VALSAFEN.UI.UIBaseDataView>().Where(v => v.transform.parent == form.LineEntries).ToList();
+            Assert.True(lines.Count > 1);
+            var choiceView = Assert.IsType<UIChoiceLineView>(lines.Last());
+
             // The choice that speaks to a member's driving force: it moves that member's mood.
             var members = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
-            var choice = choiceLine.Choices.First(c => members.Any(m => m.DrivingForce == c.DrivingForce));
+            var choice = choiceView.Data.Choices.First(c => members.Any(m => m.DrivingForce == c.DrivingForce));
             var moved = members.First(m => m.DrivingForce == choice.DrivingForce);
             int mood = moved.GetStatValue(GameData.Stats_Obj.Mood);
             var executed = new System.Collections.Generic.List<ICommand>();
             System.Action<ICommand> onCommand = executed.Add;
             GameLogic.OnCommandExecute += onCommand;
-            choiceLine.MakeChoice(choice);
-            for (int i = 0; i < 50 && storyPlayer.CanGoNext(); i++)
-                form.Next();
-            Assert.True(storyPlayer.IsStoryComplete());
+            Assert.Equal(choiceView.Data.Choices.Count, choiceView.ChoiceGroupView.ViewsList.Count);
+            choiceView.ChoiceGroupView.GetView(choice).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.All(choiceView.ChoiceGroupView.ViewsList, v => Assert.Equal(v.Data == choice, v.gameObject.activeSelf));
+            Assert.False(choiceView.ChoiceGroupView.GetView(choice).GetComponent<UnityEngine.UI.Button>().interactable);
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            Assert.True(form.FinishButton.activeSelf);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
             GameLogic.OnCommandExecute -= onCommand;
             Assert.Contains(executed, c => c is ChangeMoodCommand m && m.Character == moved);
             Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
-            form.Finish();
+            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.False(form.Visible);
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.Empty(errors);
@@ -346,19 +354,39 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C13: releasing C (HotkeyManager.HideAllDangers) reaches PartyMapObject.HideArea for every
-        /// creature party's marker; HideArea's body is empty in the project's code, so nothing more shows.
+        /// C12: the map camera (MapCameraNavigation). At the map's start the game focuses on the party
+        /// and zooms fully in (PlayerPartyManager): the camera sits ClampSize.x from the anchor, tilted
+        /// by CameraAngleCurve's value there. With the cursor resting in the screen's lower left corner
+        /// the view scrolls down, never past the map's edges (ClampPosition); a view moved beyond them
+        /// comes back to the map's corner.
         /// </summary>
         [Fact]
-        public void ReleasingCHidesTheEnemyDangerAreas()
+        public void TheMapCameraZoomsInOnThePartyAndScrollsWithinTheMap()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            var errors = Record(out var callback);
-            Assert.Contains(GM.PartyManager.PartyDataList, d => SM.Game.Map.AIParties.Contains(d.Party) && d.PartyMapObject != null);
-            GM.InputManager.OnKeyRelease(UnityEngine.KeyCode.C);
-            UnityEngine.Application.logMessageReceived -= callback;
-            Assert.Empty(errors);
+            var navigation = VALSAFEN.Map.MapCameraManager.MapCameraNavigation;
+            var anchor = navigation.CameraAnchor.transform;
+            Player.RunFrames(90);
+            Assert.Equal(navigation.ClampSize.x, navigation.CameraDistance, 3);
+            float tilt = navigation.CameraAngleCurve.Evaluate(0f);
+            Assert.NotEqual(0f, tilt);
+            Assert.True(UnityEngine.Quaternion.Angle(UnityEngine.Quaternion.Euler(tilt, 0f, 0f), navigation.CameraRotationAnchor.transform.localRotation) < 0.01f);
+
+            var map = SM.Game.Map;
+            var view = GM.MapManager.HexMapView;
+            UnityEngine.Vector2 min = view.GetWorldPosition(map.MinCoord()), max = view.GetWorldPosition(map.MaxCoord());
+            float xMin = System.Math.Min(min.x, max.x), xMax = System.Math.Max(min.x, max.x), yMin = System.Math.Min(min.y, max.y), yMax = System.Math.Max(min.y, max.y);
+            var before = anchor.position;
+            Player.RunFrames(120);
+            var after = anchor.position;
+            Assert.True(after.y < before.y, before + " -> " + after);
+            Assert.True(after.x >= xMin && after.x <= xMax && after.y >= yMin && after.y <= yMax, after + " outside " + min + " " + max);
+
+            navigation.SetPosition(new HexCoord(-30, 60));
+            Player.Frame();
+            Assert.Equal(xMin, anchor.position.x, 3);
+            Assert.Equal(yMin, anchor.position.y, 3);
             ShellTests.BackToMainMenu();
         }
 

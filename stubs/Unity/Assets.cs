@@ -268,7 +268,7 @@ namespace UnityEngine
 
             internal PrefabReferenceConverter(GameObject root, AssetReferenceConverter assets) { m_Root = root; m_Assets = assets; }
 
-            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType) || objectType.IsInterface;
             public override bool CanWrite => false;
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
 
