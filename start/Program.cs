@@ -107,6 +107,10 @@ public static class Program
 
         Child(root, "MusicController").AddComponent<MusicController>();
 
+        // The discovery notices over every screen; a card opened in the book hides them (UIDiscoveryForm.ShowCard).
+        var discovery = Child(canvasObject, "DiscoveryController").AddComponent<UIDiscoveryController>();
+        discovery.NotificationButton = Child(discovery.gameObject, "NotificationButton").AddComponent<UnityEngine.UI.Button>();
+
         // The portrait rig: the parts are posed in front of a camera that draws into the render
         // texture (blank here), with the dead look's colour effect and overlay.
         var portraitGenerator = Child(root, "PortraitGenerator").AddComponent<PortraitGenerator>();

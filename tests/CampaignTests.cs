@@ -10,8 +10,8 @@ using Player = UnityEngine.StandIn.Player;
 namespace GameTests
 {
     /// <summary>
-    /// The campaign and the Spire (jobs B1-B15): each test makes the calls the job's screen
-    /// handler makes and checks the game state.
+    /// The campaign and the Spire (jobs B1-B15): each job's test goes through its screen (the views
+    /// and buttons the form's prefab holds) and checks the game state; the rules' tests call the logic.
     /// </summary>
     public class CampaignTests : IDisposable
     {
@@ -166,14 +166,80 @@ namespace GameTests
             Assert.Empty(Errors);
         }
 
+        /// <summary>The Spire form's slot view at a place of the Spire (UIRoomSlotView.Pos).</summary>
+        private static UIRoomSlotView Slot(UISpireForm spire, int x, int y) =>
+            spire.RoomSlotGroup.ViewsList.Cast<UIRoomSlotView>().Single(view => view.Pos == new UnityEngine.Vector2Int(x, y));
+
+        private static void Click(UnityEngine.Component view) => view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        /// <summary>
+        /// B3, B4: back in the Spire after the first chapter, the entry chamber's Rooms button opens the
+        /// Spire form. The chapter's rebuilt Spire has no Portal (CampaignProgressManager.OnCompleteMap),
+        /// so its empty slot clicked offers the rooms to build; the Portal picked and confirmed is built
+        /// there and paid for, and the slot clicked again opens the Portal's form, the campaign.
+        /// </summary>
         [Fact]
-        public void B1_StartTheFirstChapter()
+        public void B3_B4_ASpireSlotBuildsItsRoomAndOpensIt()
         {
             NewGameOnTheMap();
-            Run();
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter1, SM.Game.Map.Settings.CampaignMap);
-            Assert.False(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter1));
-            Assert.False(GM.UIManager.GetForm<UIChapterIntroForm>()?.Visible ?? false);
+            Run(new CompleteMapCommand());
+            SM.Game.ScoreContainer.MagicScore = 100;
+            var chamber = GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>();
+            Click(chamber.transform.Find("RoomsButton"));
+            var spire = GM.UIManager.GetForm<UISpireForm>();
+            Assert.True(spire != null && spire.Visible);
+            Player.Frame();
+            RoomType portal = GameData.Rooms_Obj.Portal;
+            Assert.Contains(portal, spire.RoomTypeGroup.DataList);
+            var slot = Slot(spire, 0, 0);
+            Assert.Null(slot.Data.Room);
+
+            Click(slot);
+            var select = GM.UIManager.GetForm<UISelectRoomForm>();
+            Assert.True(select != null && select.Visible);
+            // Built rooms are not offered again.
+            Assert.DoesNotContain(GameData.Rooms_Obj.Beacon, select.RoomTypeGroup.DataList);
+            int cost = SM.Game.Spire.GetRoomCost(portal, new DoubleInt(0, 0));
+            Click(select.RoomTypeGroup.GetView(portal));
+            Assert.Null(GM.UIManager.GetForm<UISelectRoomForm>());
+            var confirm = GM.UIManager.GetForm<UIRoomTypeBuildConfirmationForm>();
+            Assert.True(confirm != null && confirm.Visible);
+            confirm.ButtonOk.Click();
+            Assert.True(Player.RunUntil(() => portal.IsBuilt() && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
+            Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
+            Assert.Equal(100 - cost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Same(portal, slot.RoomTypeView.Data);
+
+            Click(slot);
+            var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
+            Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
+        /// B1: back in the Spire, the campaign form's next chapter clicked opens its chapter form, whose Start
+        /// button starts that chapter's map.
+        /// </summary>
+        [Fact]
+        public void B1_TheNextChapterStartsFromItsChapterForm()
+        {
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            var campaign = OpenCampaign();
+            Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
+            var chapter = GM.UIManager.GetForm<UIChapterForm>();
+            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, chapter.CampaignMapView.Data);
+            chapter.StartButton.Click();
+            Assert.Null(GM.UIManager.GetForm<UIChapterForm>());
+            Assert.True(Player.RunUntil(() =>
+            {
+                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
+                if (intro != null && intro.Visible)
+                    intro.Hide();
+                return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+            }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Map.Settings.CampaignMap);
+            Assert.False(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
         }
 
         [Fact]
@@ -219,6 +285,7 @@ namespace GameTests
             var form = (UIBarracksRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.LivingQuarters]);
             form.Show();
             Assert.Equal(SM.Game.Characters, form.CharactersGroup.DataList);
+            Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
             Assert.Same(SM.Game.PlayerParty.Inventory, form.InventoryView.Data);
             Assert.Equal(SM.Game.PlayerParty.Inventory.Items, form.InventoryView.ItemsGroup.DataList);
             form.Hide();
@@ -250,53 +317,82 @@ namespace GameTests
             form.Hide();
         }
 
+        /// <summary>The room's form as UISpireForm.OpenRoom opens it.</summary>
+        private static T OpenRoom<T>(RoomType type) where T : VALSAFEN.UI.UIForm
+        {
+            var form = (T)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[type]);
+            form.Show();
+            return form;
+        }
+
+        /// <summary>
+        /// B7: in the Scriptorium, a character's add-school button offers every school; the one clicked is
+        /// learnt with its first spell. The character clicked shows its schools; one clicked is priced, and
+        /// the room's button forgets it for that price.
+        /// </summary>
         [Fact]
         public void B7_ScriptoriumLearnsAndForgetsASchool()
         {
             NewGame();
             var room = Build(GameData.Rooms_Obj.Scriptorium);
             Character ch = Party[0];
-            // UIMagicSchoolUnlockForm.UnlockSpellSchool
+            var form = OpenRoom<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
+            var view = (VALSAFEN.UI.UICharacterView)form.CharactersGroup.GetView(ch);
+            view.AddSpellSchoolButton.Click();
+            var unlock = GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>();
+            Assert.Equal(GameData.SpellClasses, unlock.GroupView.DataList.Select(item => item.SpellClass));
             SpellClass school = GameData.SpellClasses.First(c => !ch.SpellSystem.SpellClasses.Contains(c) && c.StartSpells.Count > 0);
-            Assert.True(ch.UnlockSpell(school.StartSpells.First()));
-            ch.SpellSystem.AddSpellClass(school);
+            Click(unlock.GroupView.ViewsList.First(item => item.Data.SpellClass == school));
+            Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>());
             Assert.Contains(school, ch.SpellSystem.SpellClasses);
             Assert.Contains(school.StartSpells.First(), ch.SpellSystem.KnownSpells);
 
-            // UIScriptoriumRoom.ShowSchool / ForgetSchool
+            Click(form.CharactersGroup.GetView(ch));
+            Assert.Equal(ch.SpellSystem.SpellClasses, form.SchoolItemGroup.DataList.Select(item => item.SpellClass));
+            Click(form.SchoolItemGroup.ViewsList.First(item => item.Data.SpellClass == school));
             RoomActionCost cost = room.GetActionCost(GameData.RoomActions_Obj.RemoveMagicSchool);
-            Assert.True(cost.CanPay());
+            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
             int score = SM.Game.ScoreContainer.MagicScore;
-            ch.SpellSystem.RemoveSpellClass(school);
-            Run(new ChangeMagicScoreCommand(-cost.ScoreCost, SM.Game.ScoreContainer, school));
+            form.RoomButton.Click();
+            Run();
             Assert.DoesNotContain(school, ch.SpellSystem.SpellClasses);
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
+            form.Hide();
         }
 
+        /// <summary>
+        /// B8: the Beacon shows the characters and a recruit; its button takes the recruit, taught its
+        /// school's start spells, for the price of the call.
+        /// </summary>
         [Fact]
         public void B8_BeaconRecruitsAnApprentice()
         {
             NewGame();
             BaseRoom beacon = Build(GameData.Rooms_Obj.Beacon);
             int count = SM.Game.Characters.Count;
-            // UIBeaconRoom.UpdateCost and OnRoomButtonClick
+            var form = OpenRoom<UIBeaconRoom>(GameData.Rooms_Obj.Beacon);
+            Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
             RoomActionCost cost = beacon.GetActionCost(count < 3 ? GameData.RoomActions_Obj.AddToDefault : GameData.RoomActions_Obj.CallNew);
-            Assert.True(cost.CanPay());
-            SpellClass school = GameData.SpellClasses_Obj.FireClass;
-            Character recruit = CharacterGenerator.GenerateCharacter(GameData.NewCharacters_Obj.DefaultCharacter);
-            recruit.SpellSystem.SpellClasses.Clear();
-            recruit.SpellSystem.KnownSpells.Clear();
-            foreach (var spell in school.StartSpells)
-                recruit.SpellSystem.AddSpell(spell);
+            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
+            Character recruit = form.MulliganItemView.Data.Character;
+            SpellClass school = form.MulliganItemView.Data.SpellClass;
             int score = SM.Game.ScoreContainer.MagicScore;
-            SM.Game.Characters.Add(recruit);
-            Run(new ChangeMagicScoreCommand(-cost.ScoreCost, SM.Game.ScoreContainer, beacon));
+            form.RoomButton.Click();
+            Run();
             Assert.Equal(count + 1, SM.Game.Characters.Count);
+            Assert.Same(recruit, SM.Game.Characters.Last());
             Assert.Equal(school.StartSpells.Count, recruit.SpellSystem.KnownSpells.Count);
             Assert.Equal(new[] { school }, recruit.SpellSystem.SpellClasses);
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Contains(recruit, form.CharactersGroup.DataList);
+            Assert.NotSame(recruit, form.MulliganItemView.Data.Character);
+            form.Hide();
         }
 
+        /// <summary>
+        /// B9: the Altar lists the characters with ailments; the one clicked shows its ailments, the ailment
+        /// clicked its price; Heal, confirmed, heals it for that price and the healed character leaves the list.
+        /// </summary>
         [Fact]
         public void B9_AltarHealsAnAilment()
         {
@@ -305,17 +401,26 @@ namespace GameTests
             Character ch = Party[0];
             Trait ailment = GameData.Injuries.First();
             ch.TraitSystem.AddTrait(ailment);
-            // UIAltarOfRestorationRoom: the characters with ailments, OnTraitClick, HealAilment
-            Assert.Contains(ch, SM.Game.Characters.FindAll(c => c.TraitSystem.GetAilments().Count > 0));
-            Assert.Contains(ailment, ch.TraitSystem.GetAilments());
+            var form = OpenRoom<UIAltarOfRestorationRoom>(GameData.Rooms_Obj.AltarOfRestoration);
+            Assert.Equal(new[] { ch }, form.CharactersGroup.DataList);
+            Click(form.CharactersGroup.GetView(ch));
+            Assert.Equal(ch.TraitSystem.GetAilments(), form.TraitsGroup.DataList);
+            Click(form.TraitsGroup.GetView(ailment));
             RoomActionCost cost = altar.GetActionCost(ailment.GetAilmentTraitGroup());
-            Assert.True(cost.CanPay());
+            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
             int score = SM.Game.ScoreContainer.MagicScore;
-            Run(new HealAilmentCommand(ch, ailment, cost));
-            Assert.DoesNotContain(ailment, ch.TraitSystem.Traits);
+            form.HealButton.Click();
+            GM.UIManager.GetForm<UIHealTraitConfirmationForm>().ButtonOk.Click();
+            Assert.True(Player.RunUntil(() => !ch.TraitSystem.Traits.Contains(ailment) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Empty(form.CharactersGroup.DataList);
+            form.Hide();
         }
 
+        /// <summary>
+        /// B10: the Cavern lists the dead; the one clicked and revived lives again, for the price of the
+        /// revival, and leaves the list.
+        /// </summary>
         [Fact]
         public void B10_CavernRevivesAnApprentice()
         {
@@ -326,16 +431,20 @@ namespace GameTests
             Run();
             Assert.Contains(ch, SM.Game.Dead);
             Assert.DoesNotContain(ch, SM.Game.Characters);
-            // UICavernOfResurrectionRoom.SelectDead and DoRevive
+            var form = OpenRoom<UICavernOfResurrectionRoom>(GameData.Rooms_Obj.CavernOfResurrection);
+            Assert.Equal(new[] { ch }, form.DeadGroup.ViewsList.Select(view => view.Data));
             RoomActionCost cost = cavern.GetActionCost(GameData.RoomActions_Obj.Revive);
-            Assert.True(cost.CanPay());
+            Assert.False(form.ReviveButton.Available);
+            Click(form.DeadGroup.GetView(ch));
+            Assert.True(form.ReviveButton.Available);
             int score = SM.Game.ScoreContainer.MagicScore;
-            cost.Pay();
-            ch.Revive();
+            form.ReviveButton.Click();
             Assert.False(ch.GetIsDead());
             Assert.Contains(ch, SM.Game.Characters);
             Assert.DoesNotContain(ch, SM.Game.Dead);
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Empty(form.DeadGroup.DataList);
+            form.Hide();
         }
 
         /// <summary>
@@ -399,43 +508,121 @@ namespace GameTests
             Assert.False(new PlantOrangerieCommand(seed, orangerie).CanExecute());
         }
 
+        /// <summary>The campaign form opened by the Spire's entry chamber Map button, after its first frame.</summary>
+        private static VALSAFEN.UI.UICampaignForm OpenCampaign()
+        {
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("MapButton"));
+            var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
+            Assert.True(campaign != null && campaign.Visible);
+            Player.Frame();
+            return campaign;
+        }
+
+        /// <summary>
+        /// B13: in the Spire's campaign form the party roster lists the party and the apprentices left in the
+        /// Spire; a party member clicked and sent to the Spire leaves the party, and clicked there and added
+        /// joins it again, last.
+        /// </summary>
         [Fact]
         public void B13_MovesApprenticesBetweenTheSpireAndTheParty()
         {
-            NewGame();
-            Character a = Party[0], b = Party[1];
-            // UIPartyManagmentController.TransferToSpire / TransferToParty
-            SM.Game.PlayerParty.RemoveMember(a);
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            var roster = OpenCampaign().GetComponentInChildren<UIPartyManagmentController>();
+            Character a = Party[0];
+            Assert.Equal(Party, roster.PartyCharactersGroup.DataList);
+            Assert.Empty(roster.SpireCharactersGroup.DataList);
+
+            Click(roster.PartyCharactersGroup.GetView(a));
+            Assert.True(roster.RemoveFromPartyButton.Visible);
+            Assert.False(roster.AddToPartyButton.Visible);
+            roster.RemoveFromPartyButton.Click();
             Assert.DoesNotContain(a, SM.Game.PlayerParty.Members);
             Assert.Contains(a, SM.Game.Characters);
-            SM.Game.PlayerParty.AddMember(a);
-            Assert.Contains(a, SM.Game.PlayerParty.Members);
-            // UIPointMenController.OnSwapCharacters
-            int ia = SM.Game.PlayerParty.Members.IndexOf(a), ib = SM.Game.PlayerParty.Members.IndexOf(b);
-            SM.Game.PlayerParty.Members.Swap(a, b);
-            Assert.Same(a, SM.Game.PlayerParty.Members[ib]);
-            Assert.Same(b, SM.Game.PlayerParty.Members[ia]);
+            Assert.Equal(new[] { a }, roster.SpireCharactersGroup.DataList);
+            Assert.Equal(Party, roster.PartyCharactersGroup.DataList);
+
+            Click(roster.SpireCharactersGroup.GetView(a));
+            Assert.True(roster.AddToPartyButton.Visible);
+            roster.AddToPartyButton.Click();
+            Assert.Same(a, SM.Game.PlayerParty.Members.Last());
+            Assert.Empty(roster.SpireCharactersGroup.DataList);
+            Assert.Empty(Errors);
         }
 
+        /// <summary>
+        /// B13: on the map, the party view's swap mode shows each pointman's swap button; the first two
+        /// clicked swap their places in the party, and the pointmen follow the new order.
+        /// </summary>
+        [Fact]
+        public void B13_PointmenSwapPlacesInSwapMode()
+        {
+            NewGameOnTheMap();
+            Run();
+            var pointmen = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView.GetComponent<UIPointMenController>();
+            Character a = Party[0], b = Party[1];
+            pointmen.SwapModeButton.Click();
+            var viewA = (VALSAFEN.UI.UICharacterView)pointmen.PointmenCharactersGroup.GetView(a);
+            var viewB = (VALSAFEN.UI.UICharacterView)pointmen.PointmenCharactersGroup.GetView(b);
+            Assert.True(viewA.SwapButton.Visible);
+            viewA.SwapButton.Click();
+            viewB.SwapButton.Click();
+            Assert.Same(b, SM.Game.PlayerParty.Members[0]);
+            Assert.Same(a, SM.Game.PlayerParty.Members[1]);
+            Assert.Equal(Party.Take(3).ToList(), pointmen.PointmenCharactersGroup.DataList);
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
+        /// B14: back in the Spire after the first chapter, the entry chamber's Conversations button lists the
+        /// conversations that chapter unlocks; one clicked opens in the card panel, with paging to the next.
+        /// </summary>
         [Fact]
         public void B14_ConversationsOpenWithTheirChapter()
         {
-            NewGame();
-            Func<List<SpireConversationDiscoveryCard>> cards = () => GM.DiscoveryManager.GetCardsByCategory(EDiscoveryCategory.SPIRE_CONVERSATIONS)
-                .Cast<SpireConversationDiscoveryCard>()
-                .Where(x => x.SpireConversation.UnlockingChapter != null && SM.Game.Campaign.CompletedMaps.Contains(x.SpireConversation.UnlockingChapter)).ToList();
-            Assert.Empty(cards());
-            SM.Game.Campaign.CompletedMap(GameData.CampaignMaps_Obj.Chapter1);
-            Assert.NotEmpty(cards());
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("ConversationsButton"));
+            var form = GM.UIManager.GetForm<VALSAFEN.UI.UISpireConversationsForm>();
+            Assert.True(form != null && form.Visible);
+            var cards = form.GroupView.DataList;
+            Assert.NotEmpty(cards);
+            Assert.All(cards, card => Assert.Same(GameData.CampaignMaps_Obj.Chapter1, card.SpireConversation.UnlockingChapter));
+            Assert.Equal(GameData.SpireConversations.Count(conversation => conversation.UnlockingChapter == GameData.CampaignMaps_Obj.Chapter1), cards.Count);
+
+            var first = cards[0];
+            Assert.True(first.Discovered);
+            Click(form.GroupView.GetView(first));
+            Assert.Same(first, form.ItemView.Data);
+            Assert.True(form.ItemPanel.activeSelf);
+            Assert.False(form.GroupView.Visible);
+            Assert.True(first.IsShown);
+            Assert.True(cards.Count > 1);
+            form.ForwardButton.Click();
+            Assert.Same(cards[1], form.ItemView.Data);
+            form.ToListButton.Click();
+            Assert.True(form.GroupView.Visible);
+            Assert.False(form.ItemPanel.activeSelf);
+            Assert.Empty(Errors);
         }
 
+        /// <summary>
+        /// B15: the campaign form holds a view of each campaign lore, bound by its name; one clicked opens
+        /// the lore form with that lore.
+        /// </summary>
         [Fact]
-        public void B15_CampaignLoreIsFoundByName()
+        public void B15_CampaignLoreOpensFromTheCampaign()
         {
-            GameBoot.Ensure();
-            Assert.NotEmpty(GameData.CampaignLoreObjects);
-            foreach (CampaignLore lore in GameData.CampaignLoreObjects)
-                Assert.Same(lore, GameData.CampaignLoreObjects.Find(l => l.EditorObjectName == lore.EditorObjectName));
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            var views = OpenCampaign().GetComponentsInChildren<UICampaignLoreView>();
+            Assert.Equal(GameData.CampaignLoreObjects, views.Select(view => view.Data));
+            var spire = views.Single(view => view.Data == GameData.CampaignLoreObjects_Obj.Spire);
+            Click(spire);
+            var form = GM.UIManager.GetForm<UICampaignLoreForm>();
+            Assert.True(form != null && form.Visible);
+            Assert.Same(GameData.CampaignLoreObjects_Obj.Spire, form.CampaignLoreView.Data);
+            Assert.Empty(Errors);
         }
     }
 }

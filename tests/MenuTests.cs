@@ -20,7 +20,21 @@ namespace GameTests
             return (UserConfigData)JsonString.Deserialize(typeof(UserConfigData), text);
         }
 
-        /// <summary>A8: the settings form's controls reach the user config; Apply keeps it in UserConfig.cfg.</summary>
+        /// <summary>The main menu's Settings button: the settings form.</summary>
+        static UISettingsForm OpenSettings()
+        {
+            if (GM.IsGameActive())
+                ShellTests.BackToMainMenu();
+            GM.UIManager.GetForm<UIMainMenuForm>().SettingsButton.onClick.Invoke();
+            var form = GM.UIManager.GetForm<UISettingsForm>();
+            Assert.True(form != null && form.Visible);
+            return form;
+        }
+
+        /// <summary>
+        /// A8: the settings form opens on the config's values (the volume sliders run 0..100 for the config's
+        /// 0..1); its controls reach the user config, and Apply keeps it in UserConfig.cfg.
+        /// </summary>
         [Fact]
         public void SettingsAreAppliedAndKeptInUserConfig()
         {
@@ -29,23 +43,22 @@ namespace GameTests
             var before = new { data.MusicVolume, data.SfxVolume, data.FontSizeCoef, data.Resolution, data.Fullscreen, data.VSync };
             bool notificationsHidden = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
 
-            // The main menu's Settings button.
-            var form = GM.UIManager.CreateForm<UISettingsForm>();
-            form.Show();
+            var form = OpenSettings();
             try
             {
                 Assert.Contains(form, GM.UIManager.ActiveForms);
-                // The prefab's volume sliders run 0..100.
-                form.musicSlider.maxValue = 100;
-                form.sfxSlider.maxValue = 100;
+                // Opening changes nothing.
+                Assert.Equal(before.MusicVolume, data.MusicVolume, 3);
+                Assert.Equal(before.SfxVolume, data.SfxVolume, 3);
+                Assert.Equal(before.MusicVolume * 100, form.musicSlider.value, 3);
                 form.musicSlider.value = 30;
                 form.sfxSlider.value = 70;
                 form.FontSizeSlider.value = 2;
                 form.vsyncToggle.isOn = !before.VSync;
                 form.windowedScreenToggle.isOn = before.Fullscreen;
-                form.availableResolutions.Add(new ResolutionItem(1280, 720));
-                form.ScreenResDropdown.options.Add(new TMPro.TMP_Dropdown.OptionData("1280 x 720"));
-                form.ScreenResDropdown.value = form.availableResolutions.Count - 1;
+                int hd = form.ScreenResDropdown.options.FindIndex(option => option.text == "1280 x 720");
+                Assert.True(hd >= 0);
+                form.ScreenResDropdown.value = hd;
                 form.NotificationsToggle.isOn = notificationsHidden;
 
                 Assert.Equal(0.3f, data.MusicVolume, 3);
@@ -84,7 +97,10 @@ namespace GameTests
             }
         }
 
-        /// <summary>A9: a language change is kept in the config; English.lang stays the fallback.</summary>
+        /// <summary>
+        /// A9: the settings form's language select lists the languages of the language list; a language picked
+        /// there is kept in the config, and a language without a file of its own falls back to English.lang.
+        /// </summary>
         [Fact]
         public void LanguageChangeKeepsEnglishAsTheFallback()
         {
@@ -97,19 +113,29 @@ namespace GameTests
             Assert.False(string.IsNullOrEmpty(TagValues.GetValue(english.TagID)));
             var englishText = TagValues.GetValue(english.TagID);
 
+            // A language the list offers without a file of its own.
+            var german = new LanguageData { Language = SystemLanguage.German, FileName = "German", TagID = english.TagID };
+            localization.LangDB.Languages.Add(german);
             var changed = new List<SystemLanguage>();
             System.Action<SystemLanguage> onChanged = changed.Add;
             localization.OnLangChanged += onChanged;
+            UISettingsForm form = null;
             try
             {
-                // A language without a file of its own: the choice is saved, the texts fall back to English.
-                localization.SetLanguage(SystemLanguage.German);
+                form = OpenSettings();
+                var dropdown = form.GetComponentInChildren<UILangSelect>().Dropdown;
+                Assert.Equal(localization.LangDB.Languages.Count, dropdown.options.Count);
+                Assert.Equal(englishText, dropdown.options[localization.LangDB.Languages.IndexOf(english)].text);
+                Assert.Equal(localization.LangDB.Languages.IndexOf(english), dropdown.value);
+
+                // The choice is saved, the texts fall back to English.
+                dropdown.value = localization.LangDB.Languages.IndexOf(german);
                 Assert.Equal(SystemLanguage.German, localization.CurrentLanguage);
                 Assert.Equal(SystemLanguage.German, ReadConfigFile().Language);
                 Assert.Equal(englishText, TagValues.GetValue(english.TagID));
 
-                localization.SetLanguage(SystemLanguage.English);
-                Assert.Equal(new[] { SystemLanguage.German, SystemLanguage.English }, changed);
+                dropdown.value = localization.LangDB.Languages.IndexOf(english);
+                Assert.Equal(new[] { SystemLanguage.German, SystemLanguage.English }, changed.Distinct());
                 Assert.Equal(SystemLanguage.English, ReadConfigFile().Language);
                 // English.lang is read as the fallback too.
                 Assert.EndsWith("English.lang", TagValues.CurrDefFile);
@@ -122,40 +148,37 @@ namespace GameTests
             }
             finally
             {
+                form?.Hide();
                 localization.OnLangChanged -= onChanged;
+                localization.LangDB.Languages.Remove(german);
                 if (localization.CurrentLanguage != SystemLanguage.English)
                     localization.SetLanguage(SystemLanguage.English);
                 TagValues.Values[english.TagID] = englishText;
             }
         }
 
-        /// <summary>A10: the autosave dropdown stores the chosen interval in the config file.</summary>
+        /// <summary>A10: the settings form's autosave dropdown stores the chosen interval in the config file.</summary>
         [Fact]
         public void AutosaveIntervalIsStored()
         {
             GameBoot.Ensure();
             int before = GM.SaveLoadManager.AutoSaveInterval;
-            var holder = new GameObject("AutosaveSelect");
-            holder.SetActive(false);
-            var select = holder.AddComponent<UIAutosaveSelect>();
-            select.Dropdown = new GameObject("Dropdown").AddComponent<TMPro.TMP_Dropdown>();
-            holder.SetActive(true);
+            var form = OpenSettings();
             try
             {
-                select.Init();
-                Assert.Equal(6, select.Dropdown.options.Count);
-                // Options: never, 5, 10, 15, 20, 30 minutes.
-                select.Dropdown.value = before == 15 ? 4 : 3;
+                var dropdown = form.GetComponentInChildren<UIAutosaveSelect>().Dropdown;
+                // Options: never, 5, 10, 15, 20, 30 minutes; the stored interval is shown.
+                Assert.Equal(6, dropdown.options.Count);
+                Assert.Equal(new List<int> { 0, 5, 10, 15, 20, 30 }.IndexOf(before), dropdown.value);
+                dropdown.value = before == 15 ? 4 : 3;
                 int expected = before == 15 ? 20 : 15;
                 Assert.Equal(expected, GM.SaveLoadManager.AutoSaveInterval);
                 Assert.Equal(expected, ReadConfigFile().AutoSaveInterval);
             }
             finally
             {
+                form.Hide();
                 GM.SaveLoadManager.SetAutosaveInterval(before);
-                Object.Destroy(select.Dropdown.gameObject);
-                Object.Destroy(holder);
-                Player.Frame();
             }
         }
 
@@ -186,16 +209,21 @@ namespace GameTests
             Assert.True(GM.UIManager.GetForm<UIMainMenuForm>().Visible);
         }
 
-        /// <summary>A13: the main menu's Wiki opens the discovery book, with the default cards discovered.</summary>
+        /// <summary>
+        /// A13: the main menu's Wiki opens the discovery book, with the default cards discovered; a card
+        /// opened (as a view's ShowDetails does) shows in the book's card view.
+        /// </summary>
         [Fact]
         public void EncyclopediaOpensWithItsCards()
         {
             GameBoot.Ensure();
-            var form = GM.UIManager.CreateForm<UIDiscoveryForm>();
-            form.ShowContent();
+            if (GM.IsGameActive())
+                ShellTests.BackToMainMenu();
+            GM.UIManager.GetForm<UIMainMenuForm>().WikiButton.onClick.Invoke();
+            var form = GM.UIManager.GetForm<UIDiscoveryForm>();
             try
             {
-                Assert.True(form.Visible);
+                Assert.True(form != null && form.Visible);
                 Assert.Contains(form, GM.UIManager.ActiveForms);
                 var cards = GM.DiscoveryManager.GetAllCards();
                 Assert.NotEmpty(cards);
@@ -203,18 +231,30 @@ namespace GameTests
                 Assert.NotNull(rawMeat);
                 Assert.True(rawMeat.Discovered);
                 Assert.True(File.Exists(Application.persistentDataPath + "/Discovery/Discovery.data"));
+
+                GM.DiscoveryManager.ShowDiscoveryCard(GameData.Items_Obj.RawMeat);
+                Assert.Same(form, GM.UIManager.GetForm<UIDiscoveryForm>());
+                Assert.Same(rawMeat, form.DiscoveryCardView.Data);
             }
             finally
             {
-                form.Hide();
+                form?.Hide();
             }
         }
 
-        /// <summary>A14: a logged error opens the bug report; submitting it is logged, not sent. Credits open.</summary>
+        /// <summary>
+        /// A14: the main menu shows the news list (no network here: no posts); a logged error opens the bug
+        /// report; submitting it is logged, not sent. Credits open.
+        /// </summary>
         [Fact]
         public void BugReportIsLoggedNotSent()
         {
             GameBoot.Ensure();
+            if (GM.IsGameActive())
+                ShellTests.BackToMainMenu();
+            var news = GM.UIManager.GetForm<UIMainMenuForm>().GetComponentInChildren<UIRssViewGroup>();
+            Assert.NotNull(news.Prefab.GetComponent<UIRssView>());
+            Assert.Empty(news.DataList);
             var log = new List<string>();
             Application.LogCallback record = (text, trace, type) => log.Add(text);
             Application.logMessageReceived += record;
@@ -242,7 +282,15 @@ namespace GameTests
             }
         }
 
-        /// <summary>A15: with no Steam client no DLC is owned; a DLC the test marks owned adds its items to a new game.</summary>
+        /// <summary>The settings form's switch of one content of the supporter DLC.</summary>
+        static UnityEngine.UI.ExtensionsToggle DlcSwitch(UISettingsForm form, string content) =>
+            form.GetComponentsInChildren<DLCActivationControls>().Single(control => control.Content == content).Toggle;
+
+        /// <summary>
+        /// A15: with no Steam client no DLC is owned, and the settings form's DLC switches show off. A DLC the
+        /// test marks owned shows on; its item switch turned off and on again is kept in the config, and a new
+        /// game gets the DLC's items.
+        /// </summary>
         [Fact]
         public void DlcContentAppliesOnlyWhenOwned()
         {
@@ -250,20 +298,25 @@ namespace GameTests
             int dlc = SteamManager.DLC_Support_Developer;
             string items = DLC_Support_Developer_Content.Items;
             Assert.False(GM.SteamManager.HasDLC(dlc));
-            Assert.False(GM.SteamManager.GetActiveDLC(dlc));
+            var form = OpenSettings();
+            Assert.False(DlcSwitch(form, items).IsOn);
             Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+            form.Hide();
 
             Steamworks.SteamApps.SetOwnedForTest((uint)dlc);
             try
             {
                 Assert.True(GM.SteamManager.HasDLC(dlc));
-                Assert.True(GM.SteamManager.GetActiveDLC_Content(dlc, items));
-                // The DLC screen's toggle turns one content off, and back on.
-                GM.SteamManager.SetActiveDLC_Content(dlc, items, false);
+                form = OpenSettings();
+                var toggle = DlcSwitch(form, items);
+                Assert.True(toggle.IsOn);
+                // The switch turns the content off, and back on.
+                toggle.IsOn = false;
                 Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
                 Assert.False(ReadConfigFile().CustomFlags["DLC" + dlc + "_" + items]);
-                GM.SteamManager.SetActiveDLC_Content(dlc, items, true);
+                toggle.IsOn = true;
                 Assert.True(GM.SteamManager.GetActiveDLC_Content(dlc, items));
+                form.ApplyButton.onClick.Invoke();
 
                 ShellTests.StartNewGame();
                 var inventory = SM.Game.PlayerParty.Inventory.Items.Select(item => item.ItemType).ToList();

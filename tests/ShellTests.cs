@@ -11,42 +11,46 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The application shell's jobs, through the calls their screens' handlers make.</summary>
+    /// <summary>The application shell's jobs, through their screens: the views and buttons the forms' prefabs hold.</summary>
     public class ShellTests
     {
+        static void Click(Component view) => view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         /// <summary>
-        /// The roster UICharacterMulliganForm hands over: default-template apprentices, each reset
-        /// to its school's start spells (OnNextClick), schools by slot, with the difficulty settings.
+        /// The main menu's New Game up to the roster: the tutorial question (unless the player said not to
+        /// ask again) answered No, then the difficulty form's Accept with its toggles as they start. The
+        /// mulligan form opens with its slot views filled.
         /// </summary>
-        internal static NewGameData MulliganNewGameData()
+        internal static UICharacterMulliganForm OpenRoster()
         {
-            var schools = new[] { GameData.SpellClasses_Obj.FireClass, GameData.SpellClasses_Obj.FrostClass,
-                GameData.SpellClasses_Obj.DamageClass, GameData.SpellClasses_Obj.FearClass };
-            var list = new List<Character>();
-            for (int i = 0; i < CONST.STARTING_APPRENTICES; i++)
-            {
-                var character = CharacterGenerator.GenerateCharacter(GameData.NewCharacters_Obj.DefaultCharacter);
-                character.SpellSystem.RemoveSpellClass(character.SpellSystem.SpellClasses[0]);
-                character.SpellSystem.KnownSpells.Clear();
-                foreach (var spellType in schools[i % schools.Length].StartSpells)
-                    character.SpellSystem.AddSpell(spellType);
-                list.Add(character);
-            }
-            var data = new NewGameData { Characters = list, Items = new Inventory().Items, BuildVersion = Application.version };
-            // The difficulty form comes first (UIMainMenuForm.ShowDifficultySettings): its Accept, toggles as they start.
-            var difficulty = GM.UIManager.CreateForm<UIDifficultySettingsForm>();
-            difficulty.Show(data, accepted => data = accepted);
-            difficulty.Accept();
-            return data;
+            if (GM.IsGameActive())
+                BackToMainMenu();
+            var menu = GM.UIManager.GetForm<UIMainMenuForm>();
+            Assert.True(menu != null && menu.Visible);
+            Click(menu.NewGameButton);
+            var tutorial = GM.UIManager.GetForm<UITutorialSelectForm>();
+            if (tutorial != null)
+                tutorial.ButtonCancel.Click();
+            var difficulty = GM.UIManager.GetForm<UIDifficultySettingsForm>();
+            Assert.True(difficulty != null && difficulty.Visible);
+            Click(difficulty.transform.Find("AcceptButton"));
+            Assert.Null(GM.UIManager.GetForm<UIDifficultySettingsForm>());
+            var roster = GM.UIManager.GetForm<UICharacterMulliganForm>();
+            Assert.NotNull(roster);
+            return roster;
         }
 
         /// <summary>
-        /// A new game through GameManager.CreateNewGame, run by frames until the first chapter's
-        /// map is generated and shown and the round has reached the player's turn with the command
-        /// queue idle. The chapter intro holds the queue while it shows; the player closes it.
+        /// A new game as the player starts it (OpenRoster, then the roster's Next), run by frames until the
+        /// first chapter's map is generated and shown and the round has reached the player's turn with the
+        /// command queue idle. The chapter intro holds the queue while it shows; the player closes it.
+        /// Returns the roster the form handed over.
         /// </summary>
-        internal static void StartNewGame()
+        internal static List<Character> StartNewGame(System.Action<UICharacterMulliganForm> editRoster = null)
         {
+            var roster = OpenRoster();
+            editRoster?.Invoke(roster);
+            var characters = roster.MulliganRoster.ViewsList.Select(view => view.Data.Character).ToList();
             var errors = new List<string>();
             Application.LogCallback record = (text, trace, type) =>
             {
@@ -54,7 +58,7 @@ namespace GameTests
                     errors.Add(text + " @ " + trace);
             };
             Application.logMessageReceived += record;
-            GM.GameManager.CreateNewGame(MulliganNewGameData());
+            roster.NextButton.Click();
             bool started = Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
@@ -66,6 +70,7 @@ namespace GameTests
             Application.logMessageReceived -= record;
             Assert.True(started, $"{SM.GameLogic?.CurrentState} running={SM.GameLogic?.IsRunning} command={GameLogic.CurrentCommand} delays={DelayHolders()} | "
                 + string.Join("\n", errors.Distinct().Take(5)));
+            return characters;
         }
 
         /// <summary>What holds the command queue (DelayController), for a stalled start's message.</summary>
@@ -75,14 +80,17 @@ namespace GameTests
             return string.Join(";", dict.Keys.Cast<object>().Select(k => k + ":" + string.Join(",", ((System.Collections.IEnumerable)dict[k]).Cast<object>())));
         }
 
+        /// <summary>A2: New Game from the main menu reaches the first chapter's map with the roster the mulligan form made.</summary>
         [Fact]
         public void NewGameReachesTheFirstChaptersMap()
         {
             GameBoot.Ensure();
-            StartNewGame();
+            var roster = StartNewGame();
             Assert.True(GM.IsMapActive());
             Assert.IsType<PlayerTurnState>(SM.GameLogic.CurrentState);
-            Assert.Equal(CONST.STARTING_APPRENTICES, SM.Game.PlayerParty.Members.Count);
+            Assert.Equal(CONST.STARTING_APPRENTICES, roster.Count);
+            Assert.Equal(roster, SM.Game.PlayerParty.Members.OfType<Character>().ToList());
+            Assert.Equal(roster, SM.Game.Characters);
             Assert.Same(GM.MapManager, Object.FindObjectOfType<VALSAFEN.Map.MapManager>());
             BackToMainMenu();
         }
@@ -96,6 +104,19 @@ namespace GameTests
             Assert.False(GM.IsGameActive());
         }
 
+        /// <summary>The main menu's Load: the save/load form with the saves' views.</summary>
+        static UISaveLoadForm OpenLoad()
+        {
+            Click(GM.UIManager.GetForm<UIMainMenuForm>().SaveLoadButton);
+            var form = GM.UIManager.GetForm<UISaveLoadForm>();
+            Assert.True(form != null && form.Visible);
+            return form;
+        }
+
+        static UIBaseDataView<SaveData> SaveView(UISaveLoadForm form, string name) =>
+            form.SavesGroup.ViewsList.SingleOrDefault(view => view.Data.Name == name);
+
+        /// <summary>A6: a save picked in the main menu's Load list and loaded brings the game back.</summary>
         [Fact]
         public void SaveThenLoadRestoresTheGame()
         {
@@ -104,11 +125,15 @@ namespace GameTests
             var mapId = SM.Game.Map.ID;
             var members = SM.Game.PlayerParty.Members.OfType<Character>().Select(c => c.Name).ToList();
             SaveAs("shell-test");
+            BackToMainMenu();
 
-            var save = GM.SaveLoadManager.GetAllSaveDatas().First(s => s.Name == "shell-test");
-            var before = SM.Game;
-            GM.SaveLoadManager.Load(save);
-            Assert.True(Player.RunUntil(() => SM.Game != null && SM.Game != before && GM.IsGameActive() && SM.Game.Map != null, 600));
+            var form = OpenLoad();
+            Assert.False(form.ActionButton.gameObject.activeSelf);
+            Click(SaveView(form, "shell-test"));
+            Assert.True(form.ActionButton.gameObject.activeSelf);
+            form.ActionButton.onClick.Invoke();
+            Assert.Null(GM.UIManager.GetForm<UISaveLoadForm>());
+            Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
             Assert.Equal(mapId, SM.Game.Map.ID);
             Assert.Equal(members, SM.Game.PlayerParty.Members.OfType<Character>().Select(c => c.Name).ToList());
             BackToMainMenu();
@@ -124,7 +149,9 @@ namespace GameTests
             SM.Game.PlayerParty.Members.OfType<Character>().First().Nickname = "Latest";
             SaveAs("shell-continue-2");
             BackToMainMenu();
-            Call(GM.UIManager.GetForm<UIMainMenuForm>(), "OnContinueClick");
+            var menu = GM.UIManager.GetForm<UIMainMenuForm>();
+            Assert.True(menu.ContinueButton.Available);
+            menu.ContinueButton.Click();
             Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
             Assert.Equal("Latest", SM.Game.PlayerParty.Members.OfType<Character>().First().Nickname);
             BackToMainMenu();
@@ -140,33 +167,45 @@ namespace GameTests
             GM.EventManager.OnGameSaveComplete -= onSaved;
         }
 
+        /// <summary>
+        /// A7: a save dragged out of the Load list asks to be deleted; OK deletes its file and the list
+        /// shows it no more.
+        /// </summary>
         [Fact]
         public void SavesAreListedAndDeleted()
         {
             GameBoot.Ensure();
             StartNewGame();
-            bool saved = false;
-            System.Action onSaved = () => saved = true;
-            GM.EventManager.OnGameSaveComplete += onSaved;
-            GM.SaveLoadManager.ForceSave("shell-delete");
-            Assert.True(Player.RunUntil(() => saved, 600));
-            GM.EventManager.OnGameSaveComplete -= onSaved;
-
+            SaveAs("shell-delete");
+            BackToMainMenu();
             var save = GM.SaveLoadManager.GetAllSaveDatas().Single(s => s.Name == "shell-delete");
             Assert.True(File.Exists(save.Path));
-            GM.SaveLoadManager.DeleteSave(save);
+
+            var form = OpenLoad();
+            var view = SaveView(form, "shell-delete");
+            var drag = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerDrag = view.gameObject };
+            view.GetComponent<UIDraggable>().OnBeginDrag(drag);
+            view.GetComponent<UIDraggable>().OnEndDrag(drag);
+            var confirm = GM.UIManager.GetForm<UIModalDialogForm>();
+            Assert.True(confirm != null && confirm.Visible);
+            Assert.True(File.Exists(save.Path));
+            confirm.ButtonOk.Click();
+            Assert.False(File.Exists(save.Path));
+            Assert.Null(SaveView(form, "shell-delete"));
             Assert.DoesNotContain(GM.SaveLoadManager.GetAllSaveDatas(), s => s.Name == "shell-delete");
-            Assert.NotNull(GM.SaveLoadManager.GetAllEditorSaveDatas());
-            BackToMainMenu();
+            form.Hide();
         }
 
+        /// <summary>A12: the main menu's Exit quits: the player runs no more frames.</summary>
         [Fact]
         public void QuitEndsTheLoop()
         {
             GameBoot.Ensure();
+            if (GM.IsGameActive())
+                BackToMainMenu();
             Assert.False(Player.QuitRequested);
             float time = Time.time;
-            Application.Quit();
+            Click(GM.UIManager.GetForm<UIMainMenuForm>().ExitButton);
             try
             {
                 Assert.True(Player.QuitRequested);
@@ -179,100 +218,72 @@ namespace GameTests
                 typeof(Player).GetProperty(nameof(Player.QuitRequested)).SetValue(null, false);
             }
         }
-        static object Call(object target, string name, params object[] args)
-        {
-            return target.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(target, args);
-        }
 
-        /// <summary>A2a: the mulligan slot's rerolls and pickers, the edit controller and a stat row, each change read back.</summary>
+        /// <summary>
+        /// A2a: the roster's first slot view, through its buttons: the reroll keeps who the apprentice is,
+        /// the portrait reroll gives a new face, the school and driving force pickers set the slot's school
+        /// and the apprentice's force, the spell tree opens; the edit controller switches the gender and
+        /// rolls face and name. Next starts the game with that apprentice, taught its school's start spells.
+        /// </summary>
         [Fact]
         public void RosterIsEditedBeforeStarting()
         {
             GameBoot.Ensure();
-            var roster = new List<MulliganItem>();
-            for (int i = 0; i < CONST.STARTING_APPRENTICES; i++)
-                roster.Add(new MulliganItem { Character = CharacterGenerator.GenerateCharacter(), SpellClass = GameData.SpellClasses_Obj.FireClass, Roster = roster });
-            var slot = roster[0];
-            var first = slot.Character;
+            Character edited = null;
+            var roster = StartNewGame(form =>
+            {
+                var slot = (UIMulliganItemView)form.MulliganRoster.ViewsList[0];
+                var first = slot.Data.Character;
+                Assert.Same(first, slot.CharacterView.Data);
+                slot.RerollButton.Click();
+                Assert.NotSame(first, slot.Data.Character);
+                Assert.Equal(first.ID, slot.Data.Character.ID);
+                Assert.Equal(first.Name_TagID, slot.Data.Character.Name_TagID);
+                Assert.Same(first.Gender, slot.Data.Character.Gender);
+                Assert.Same(slot.Data.Character, slot.CharacterView.Data);
 
-            var holder = new GameObject("MulliganItem");
-            holder.SetActive(false);
-            var view = holder.AddComponent<UIMulliganItemView>();
-            view.CharacterView = new GameObject("CharacterView").AddComponent<UICharacterView>();
-            view.SpellClassView = new GameObject("SpellClassView").AddComponent<UISpellClassView>();
-            holder.SetActive(true);
-            view.SetData(slot);
-            // First fill: a fresh character with the old one's identity, the school kept.
-            Assert.NotSame(first, slot.Character);
-            Assert.Equal(first.ID, slot.Character.ID);
-            Assert.Same(first.Face, slot.Character.Face);
-            Assert.Same(GameData.SpellClasses_Obj.FireClass, slot.SpellClass);
+                var face = slot.Data.Character.Face;
+                slot.RerollPortraitButton.Click();
+                Assert.NotSame(face, slot.Data.Character.Face);
 
-            var before = slot.Character;
-            view.RegenerateCharacter();
-            Assert.NotSame(before, slot.Character);
-            Assert.Equal(before.Name_TagID, slot.Character.Name_TagID);
-            Assert.Same(before.Gender, slot.Character.Gender);
-            Assert.Same(slot.Character, view.CharacterView.Data);
+                slot.SelectSpellClassButton.Click();
+                var schools = GM.UIManager.GetForm<UIMagicSchoolSelectionForm>();
+                Assert.True(schools != null && schools.Visible);
+                Click(schools.GroupView.ViewsList.First(view => view.Data.SpellClass == GameData.SpellClasses_Obj.FrostClass));
+                Assert.Null(GM.UIManager.GetForm<UIMagicSchoolSelectionForm>());
+                Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.Data.SpellClass);
+                Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.SpellClassView.Data);
 
-            var face = slot.Character.Face;
-            Call(view, "GeneratePortrait");
-            Assert.NotSame(face, slot.Character.Face);
-            Assert.False(string.IsNullOrEmpty(slot.Character.Name));
+                slot.SelectDrivingForceButton.Click();
+                // The picker's buttons pass their index (a prefab argument): the third is Revenge.
+                GM.UIManager.GetForm<UIDrivingForceSelectionForm>().DrivingForceSelected(2);
+                Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Data.Character.DrivingForce);
+                Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.CharacterView.DrivingForceView.Data);
 
-            Call(view, "SelectSpellClass");
-            var schools = GM.UIManager.GetForm<UIMagicSchoolSelectionForm>();
-            Assert.True(schools.Visible);
-            schools.SpellSchoolSelected(new SpellSchoolItem { Character = slot.Character, SpellClass = GameData.SpellClasses_Obj.FrostClass });
-            Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.SpellClass);
-            Assert.False(schools.Visible);
+                slot.SpellTreeButton.Click();
+                var tree = GM.UIManager.GetForm<UISpellTreeForm>();
+                Assert.True(tree != null && tree.Visible);
+                tree.Hide();
 
-            Call(view, "SelectDrivingForce");
-            var forces = GM.UIManager.GetForm<UIDrivingForceSelectionForm>();
-            forces.DrivingForceSelected(2);
-            Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Character.DrivingForce);
-
-            Assert.Same(GameData.SpellClasses_Obj.FrostClass, view.SpellClassView.Data);
-            // Before a game exists the apprentice has no party: the spell tree opens all the same.
-            view.ShowSpellTree();
-            var tree = GM.UIManager.GetForm<UISpellTreeForm>();
-            Assert.True(tree.Visible);
-            tree.Hide();
-
-            // UICharacterEditController works on the character its view shows.
-            var edit = holder.AddComponent<UICharacterEditController>();
-            edit.CharacterView = view.CharacterView;
-            var gender = slot.Character.Gender;
-            face = slot.Character.Face;
-            Call(edit, "OnGenderSwitchClick");
-            Assert.NotSame(gender, slot.Character.Gender);
-            Assert.NotSame(face, slot.Character.Face);
-            Assert.Contains(GameData.CharacterNames, n => n.Name_TagID == slot.Character.Name_TagID && (n.Gender == slot.Character.Gender || n.Gender == Dictionary.Gender_Obj.Any));
-            face = slot.Character.Face;
-            Call(edit, "OnFaceRollClick");
-            Assert.NotSame(face, slot.Character.Face);
-            Call(edit, "OnNameRollClick");
-            Assert.False(string.IsNullOrEmpty(slot.Character.Name));
-
-            // A stat row reports its stat type to its owner on + and -.
-            var rowObject = new GameObject("StatRow");
-            rowObject.SetActive(false);
-            var row = rowObject.AddComponent<UIStatSpecializationEdit>();
-            row.StatView = new GameObject("StatView").AddComponent<UIStatView>();
-            row.AddButton = new GameObject("Add").AddComponent<UnityEngine.UI.Button>();
-            row.SubButton = new GameObject("Sub").AddComponent<UnityEngine.UI.Button>();
-            rowObject.SetActive(true);
-            var stat = slot.Character.GetStat(GameData.Stats.First());
-            row.StatView.SetData(stat);
-            var clicks = new List<string>();
-            row.OnAdd = t => clicks.Add("+" + t.ID);
-            row.OnSub = t => clicks.Add("-" + t.ID);
-            row.AddButton.onClick.Invoke();
-            row.SubButton.onClick.Invoke();
-            Assert.Equal(new[] { "+" + stat.Type.ID, "-" + stat.Type.ID }, clicks);
-            Object.Destroy(holder);
-            Object.Destroy(rowObject);
-            Player.Frame();
+                var edit = slot.GetComponent<UICharacterEditController>();
+                var gender = slot.Data.Character.Gender;
+                face = slot.Data.Character.Face;
+                edit.GenderSwitchButton.onClick.Invoke();
+                Assert.NotSame(gender, slot.Data.Character.Gender);
+                Assert.NotSame(face, slot.Data.Character.Face);
+                Assert.Contains(GameData.CharacterNames, n => n.Name_TagID == slot.Data.Character.Name_TagID && (n.Gender == slot.Data.Character.Gender || n.Gender == Dictionary.Gender_Obj.Any));
+                face = slot.Data.Character.Face;
+                edit.FaceRollButton.onClick.Invoke();
+                Assert.NotSame(face, slot.Data.Character.Face);
+                edit.NameRollButton.onClick.Invoke();
+                Assert.False(string.IsNullOrEmpty(slot.Data.Character.Name));
+                edited = slot.Data.Character;
+            });
+            Assert.Same(edited, roster[0]);
+            Assert.Same(edited, SM.Game.PlayerParty.Members[0]);
+            Assert.Same(GameData.DrivingForces_Obj.Revenge, edited.DrivingForce);
+            Assert.Equal(GameData.SpellClasses_Obj.FrostClass.StartSpells.OrderBy(spell => spell.ID), edited.SpellSystem.KnownSpells.OrderBy(spell => spell.ID));
+            BackToMainMenu();
         }
 
         /// <summary>A2b: the older new-game form makes a fresh game and its apprentices, and its start button opens the first chapter.</summary>

@@ -268,7 +268,8 @@ namespace UnityEngine
 
             internal PrefabReferenceConverter(GameObject root, AssetReferenceConverter assets) { m_Root = root; m_Assets = assets; }
 
-            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+            // A field of an interface type (Odin writes it) may point at a component of the prefab too: {"$ref": ...}.
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType) || objectType.IsInterface;
             public override bool CanWrite => false;
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
 

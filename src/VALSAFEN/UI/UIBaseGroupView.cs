@@ -70,6 +70,12 @@ namespace VALSAFEN.UI
         public override void Init()
         {
             base.Init();
+            // Views laid out in advance are clicked like the ones the group makes.
+            foreach (var view in ViewsList.Where(view => view != null))
+            {
+                view.OnClick += () => OnClick(view.Data);
+            }
+
             CreateFilters();
             DataEventsSubscribe();
 
