@@ -323,7 +323,7 @@ namespace GameTests
             }
         }
 
-        // D5: two Stinkcaps, which no recipe joins, dropped into the open alchemy cauldron's
+        // D5: two Stinkcaps, which no recipe joins, dragged into the open alchemy cauldron's
         // slots and crafted: ConcoctItem gives both back (AddItemToInventoryCommand), which the
         // open cauldron shows, and the command queue runs on.
         [Fact]
@@ -341,9 +341,12 @@ namespace GameTests
                 UIOpenFormButton.Forms["Alchemy"]();
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 UIConcoctingController pot = form.ConcoctingController;
-                // UIItemTypeSlotView.OnDropComplete: the dropped item's type goes to the slot.
+                // The Stinkcap is dragged from the cauldron's list onto each slot (UIItemTypeSlotView.OnDropComplete).
+                clItem item = Inventory.FindItem(stinkcap);
+                var view = pot.ResourcesGroup.ItemsGroup.GetView(item) ?? pot.AlchemyGroup.ItemsGroup.GetView(item);
                 foreach (UIItemTypeSlotView slot in pot.ItemTypeSlots)
-                    ((UIBaseDataView)slot).SetData(stinkcap);
+                    Drag(view.gameObject, slot.gameObject);
+                Assert.All(pot.ItemTypeSlots, slot => Assert.Same(stinkcap, slot.Data.ItemType));
                 pot.CraftButton.Click();
                 Run();
                 Assert.Equal(before, Count(stinkcap));

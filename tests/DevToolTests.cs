@@ -403,10 +403,6 @@ namespace GameTests
             Application.logMessageReceived += record;
             try
             {
-                // Works around a fault outside the editor: MapLogic.Map keeps the map of a game played
-                // before (going back to the menu leaves it), and a new editor map's reveal then asks
-                // that map for its hexes (MapUtils.CoordData in SFXManager.OnOpenedCoords) and throws.
-                MapLogic.Map = null;
                 Terminal.Shell.RunCommand("MapEditor");
                 Player.Frame();
                 var form = GM.UIManager.GetForm<UIMapEditorForm>();

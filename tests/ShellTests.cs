@@ -255,8 +255,7 @@ namespace GameTests
                 Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.SpellClassView.Data);
 
                 slot.SelectDrivingForceButton.Click();
-                // The picker's buttons pass their index (a prefab argument): the third is Revenge.
-                GM.UIManager.GetForm<UIDrivingForceSelectionForm>().DrivingForceSelected(2);
+                GM.UIManager.GetForm<UIDrivingForceSelectionForm>().transform.Find("RevengeButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Data.Character.DrivingForce);
                 Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.CharacterView.DrivingForceView.Data);
 

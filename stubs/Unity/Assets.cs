@@ -378,7 +378,7 @@ namespace UnityEngine
             {
                 var evCopy = (UnityEventBase)Activator.CreateInstance(t, true);
                 foreach (var call in ev.m_PersistentCalls)
-                    evCopy.m_PersistentCalls.Add(new PersistentCall { m_Target = (MonoBehaviour)CloneValue(call.m_Target, typeof(MonoBehaviour), map, odin, depth + 1), m_MethodName = call.m_MethodName });
+                    evCopy.m_PersistentCalls.Add(new PersistentCall { m_Target = (MonoBehaviour)CloneValue(call.m_Target, typeof(MonoBehaviour), map, odin, depth + 1), m_MethodName = call.m_MethodName, m_IntArgument = call.m_IntArgument });
                 return evCopy;
             }
             if (depth > 10) return null;

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Events: UnityEvent with a real listener list, and the calls a prefab wires in
 // (m_PersistentCalls: {"m_Target": {"$ref": ...}, "m_MethodName": "..."}), run first with the event's arguments
-// or with none, as the method takes them.
+// or with none, as the method takes them, or with the int the call holds ("m_IntArgument").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,7 @@ namespace UnityEngine.Events
     {
         public MonoBehaviour m_Target; // here only a script of the prefab
         public string m_MethodName;
+        public int? m_IntArgument;
     }
 
     [Serializable]
@@ -44,6 +45,11 @@ namespace UnityEngine.Events
         {
             foreach (var call in m_PersistentCalls.ToArray())
             {
+                if (call.m_IntArgument.HasValue)
+                {
+                    call.m_Target?.GetType().GetMethod(call.m_MethodName, new[] { typeof(int) })?.Invoke(call.m_Target, new object[] { call.m_IntArgument.Value });
+                    continue;
+                }
                 var method = call.m_Target?.GetType().GetMethods().FirstOrDefault(m => m.Name == call.m_MethodName && (m.GetParameters().Length == 0 || m.GetParameters().Length == args.Length));
                 method?.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : args);
             }

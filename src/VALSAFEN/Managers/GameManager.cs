@@ -182,6 +182,8 @@ namespace VALSAFEN.Managers
             CompositeDisposable.Dispose();
             CompositeDisposable = new CompositeDisposable();
             SM.Clear();
+            // A map editor opened next reads MapUtils' coordinates from MapLogic.Map.
+            MapLogic.Map = null;
         }
 
         /// <summary>
