@@ -98,8 +98,9 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A9: the settings form's language select lists the languages of the language list; a language picked
-        /// there is kept in the config, and a language without a file of its own falls back to English.lang.
+        /// A9: the settings form's language select lists the shipped languages; French picked there is kept in
+        /// the config and shows its texts, a text French.lang lacks comes from the English fallback, and
+        /// English picked again brings the English texts back.
         /// </summary>
         [Fact]
         public void LanguageChangeKeepsEnglishAsTheFallback()
@@ -108,14 +109,8 @@ namespace GameTests
             var localization = GM.LocalizationManager;
             Assert.Equal(SystemLanguage.English, localization.CurrentLanguage);
             var english = localization.LangDB.GetData(SystemLanguage.English);
-            Assert.NotNull(english);
-            // The tag naming English in the language list has its text.
-            Assert.False(string.IsNullOrEmpty(TagValues.GetValue(english.TagID)));
-            var englishText = TagValues.GetValue(english.TagID);
-
-            // A language the list offers without a file of its own.
-            var german = new LanguageData { Language = SystemLanguage.German, FileName = "German", TagID = english.TagID };
-            localization.LangDB.Languages.Add(german);
+            var french = localization.LangDB.GetData(SystemLanguage.French);
+            const long portal = 536454711009949875, treasure = 511996147194739637;
             var changed = new List<SystemLanguage>();
             System.Action<SystemLanguage> onChanged = changed.Add;
             localization.OnLangChanged += onChanged;
@@ -124,36 +119,27 @@ namespace GameTests
             {
                 form = OpenSettings();
                 var dropdown = form.GetComponentInChildren<UILangSelect>().Dropdown;
-                Assert.Equal(localization.LangDB.Languages.Count, dropdown.options.Count);
-                Assert.Equal(englishText, dropdown.options[localization.LangDB.Languages.IndexOf(english)].text);
+                Assert.Equal(new[] { "English", "French" }, dropdown.options.Select(option => option.text));
                 Assert.Equal(localization.LangDB.Languages.IndexOf(english), dropdown.value);
 
-                // The choice is saved, the texts fall back to English.
-                dropdown.value = localization.LangDB.Languages.IndexOf(german);
-                Assert.Equal(SystemLanguage.German, localization.CurrentLanguage);
-                Assert.Equal(SystemLanguage.German, ReadConfigFile().Language);
-                Assert.Equal(englishText, TagValues.GetValue(english.TagID));
+                dropdown.value = localization.LangDB.Languages.IndexOf(french);
+                Assert.Equal(SystemLanguage.French, localization.CurrentLanguage);
+                Assert.Equal(SystemLanguage.French, ReadConfigFile().Language);
+                Assert.Equal("Portail", LocalizationManager.GetTagValue(portal));
+                Assert.Equal("Win the treasure.", LocalizationManager.GetTagValue(treasure));
+                Assert.EndsWith("English.lang", TagValues.CurrDefFile);
 
                 dropdown.value = localization.LangDB.Languages.IndexOf(english);
-                Assert.Equal(new[] { SystemLanguage.German, SystemLanguage.English }, changed.Distinct());
+                Assert.Equal(new[] { SystemLanguage.French, SystemLanguage.English }, changed.Distinct());
                 Assert.Equal(SystemLanguage.English, ReadConfigFile().Language);
-                // English.lang is read as the fallback too.
-                Assert.EndsWith("English.lang", TagValues.CurrDefFile);
-                Assert.Equal(englishText, TagValues.DefValues[english.TagID]);
-
-                // A text missing from the current language comes from the English fallback.
-                Assert.True(TagValues.Values.Remove(english.TagID));
-                Assert.Equal(englishText, TagValues.GetValue(english.TagID));
-                Assert.Equal(englishText, LocalizationManager.GetTagValue(english.TagID));
+                Assert.Equal("Portal", LocalizationManager.GetTagValue(portal));
             }
             finally
             {
                 form?.Hide();
                 localization.OnLangChanged -= onChanged;
-                localization.LangDB.Languages.Remove(german);
                 if (localization.CurrentLanguage != SystemLanguage.English)
                     localization.SetLanguage(SystemLanguage.English);
-                TagValues.Values[english.TagID] = englishText;
             }
         }
 
