@@ -55,13 +55,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal AsyncOperationHandle(AssetOperation<TObject> op) { m_Op = op; }
 
         public TObject Result => m_Op != null ? m_Op.Result : default;
-        public AsyncOperationStatus Status => m_Op?.Status ?? AsyncOperationStatus.None;
         public bool IsDone => m_Op != null && m_Op.IsDone;
-        public float PercentComplete => IsDone ? 1f : 0f;
-        public Exception OperationException => m_Op?.Exception;
-        public Task<TObject> Task => m_Op?.Task.Task;
-        public string DebugName => m_Op?.Key?.ToString();
-        public bool IsValid() => m_Op != null;
 
         // A handler added after completion runs on the next frame.
         public event Action<AsyncOperationHandle<TObject>> Completed
@@ -94,10 +88,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         readonly Func<bool> m_Done;
 
         internal AsyncOperationHandle(object op, Func<object> result, Func<bool> done) { m_Op = op; m_Result = result; m_Done = done; }
-
-        public object Result => m_Result?.Invoke();
-        public bool IsDone => m_Done != null && m_Done();
-        public bool IsValid() => m_Op != null;
     }
 }
 
@@ -111,9 +101,5 @@ namespace UnityEngine.AddressableAssets
             Player.AtFrameStart(op.Finish);
             return new AsyncOperationHandle<TObject>(op);
         }
-
-        public static void Release<TObject>(TObject obj) { }
-        public static void Release<TObject>(AsyncOperationHandle<TObject> handle) { }
-        public static void Release(AsyncOperationHandle handle) { }
     }
 }

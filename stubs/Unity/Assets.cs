@@ -37,9 +37,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b);
             }
         }
-
-        public byte[] bytes => m_Bytes;
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 
@@ -50,8 +47,6 @@ namespace UnityEngine
         internal static void ClearCache() => s_Cache.Clear();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -67,8 +62,6 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     // Reads assets by name from a folder: a TextAsset from <path>.<any ext>, other objects from <path>.json;

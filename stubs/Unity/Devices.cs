@@ -33,30 +33,14 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => Vector3.zero;
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => false;
-        public static bool anyKey => false;
-        public static bool anyKeyDown => false;
-        public static string inputString => "";
-        public static int touchCount => 0;
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; }
-        public static bool simulateMouseWithTouches { get; set; }
 
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKey(string name) => false;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyDown(string name) => false;
         public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetKeyUp(string name) => false;
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
         public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static void ResetInputAxes() { }
     }
 
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
@@ -76,11 +60,8 @@ namespace UnityEngine
 
         public static int width => s_Width;
         public static int height => s_Height;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static int sleepTimeout { get; set; }
-        public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
 
         public static Resolution[] resolutions => new[]
         {
@@ -95,16 +76,6 @@ namespace UnityEngine
             s_Height = height;
             fullScreen = fullscreen;
         }
-
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreenMode = fullscreenMode;
-            fullScreen = fullscreenMode != FullScreenMode.Windowed;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
     }
 
     public static class Cursor
@@ -115,18 +86,11 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-        public static string[] names => new[] { "Default" };
-        public static int GetQualityLevel() => 0;
-        public static void SetQualityLevel(int index) { }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     public static class GUIUtility
     {
         public static string systemCopyBuffer { get; set; } = "";
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
     }
 
     /// <summary>No particles are simulated; the system keeps its settings and its playing state.</summary>
@@ -135,19 +99,12 @@ namespace UnityEngine
         [Serializable]
         internal sealed class Settings
         {
-            public float simulationSpeed = 1f, duration = 5f;
-            public bool loop = true, playOnAwake = true;
+            public float simulationSpeed = 1f;
             public Vector3 shapeScale = Vector3.one;
         }
 
         Settings m_Settings = new Settings();
         bool m_Playing, m_Paused;
-
-        public bool isPlaying => m_Playing;
-        public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing && !m_Paused;
-        public bool isEmitting => m_Playing;
-        public int particleCount => 0;
 
         public MainModule main => new MainModule(m_Settings);
         public ShapeModule shape => new ShapeModule(m_Settings);
@@ -156,12 +113,6 @@ namespace UnityEngine
         public void Play(bool withChildren) => Each(withChildren, p => { p.m_Playing = true; p.m_Paused = false; });
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) => Each(withChildren, p => { p.m_Playing = false; p.m_Paused = false; });
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) => Each(withChildren, p => { if (p.m_Playing) { p.m_Playing = false; p.m_Paused = true; } });
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
-        public bool IsAlive() => m_Playing;
-        public bool IsAlive(bool withChildren) => m_Playing;
 
         void Each(bool withChildren, Action<ParticleSystem> a)
         {
@@ -175,9 +126,6 @@ namespace UnityEngine
             readonly Settings s;
             internal MainModule(Settings s) { this.s = s; }
             public float simulationSpeed { get => s.simulationSpeed; set => s.simulationSpeed = value; }
-            public float duration { get => s.duration; set => s.duration = value; }
-            public bool loop { get => s.loop; set => s.loop = value; }
-            public bool playOnAwake { get => s.playOnAwake; set => s.playOnAwake = value; }
         }
 
         public struct ShapeModule
@@ -190,8 +138,5 @@ namespace UnityEngine
 
     public sealed class ParticleSystemRenderer : Renderer
     {
-        public Mesh mesh { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
     }
 }

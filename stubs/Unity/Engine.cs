@@ -15,20 +15,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
-        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
         public static float realtimeSinceStartup => unscaledTime;
-        public static double timeAsDouble => time;
-        public static double realtimeSinceStartupAsDouble => unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float fixedUnscaledTime => unscaledTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float captureDeltaTime { get; set; }
-        public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep => false;
 
         static float s_LevelLoadTime;
 
@@ -70,42 +59,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntilTime = -1f;
-
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntilTime < 0f) m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
-                if (!wait) m_WaitUntilTime = -1f;
-                return wait;
-            }
-        }
-
-        public override void Reset() => m_WaitUntilTime = -1f;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum WaitKind { NextFrame, Seconds, EndOfFrame, Child, Async }
@@ -130,20 +83,6 @@ namespace UnityEngine
         bool m_IsDone;
 
         public bool isDone => m_IsDone;
-        public float progress => m_IsDone ? 1f : 0f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        // Unity calls a handler added after completion straight away.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone) value?.Invoke(this);
-                else m_Completed += value;
-            }
-            remove => m_Completed -= value;
-        }
 
         internal void Complete()
         {
@@ -159,28 +98,18 @@ namespace UnityEngine
     {
         public UnityException() : base("A Unity Runtime error occurred!") { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => LogException(exception, null);
 
         public static void LogException(Exception exception, Object context)
@@ -189,22 +118,6 @@ namespace UnityEngine
             var condition = exception.GetType().FullName + ": " + exception.Message;
             Emit(LogType.Exception, condition, exception.StackTrace ?? "", exception.ToString());
         }
-
-        public static void LogAssertion(object message) => Write(LogType.Assert, message);
-
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
 
         static void Write(LogType type, object message)
         {
@@ -242,8 +155,6 @@ namespace UnityEngine
         ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -252,7 +163,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
         public static event Func<bool> wantsToQuit;
-        public static event Action<bool> focusChanged;
 
         internal static bool s_IsFocused = true;
         internal static string s_Company = "DefaultCompany", s_Product = "Game", s_Version = "1.0";
@@ -260,23 +170,11 @@ namespace UnityEngine
         public static string dataPath => Player.s_DataPath;
         public static string persistentDataPath => Player.s_PersistentDataPath;
         public static string streamingAssetsPath => Player.s_StreamingAssetsPath;
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "UnityStandIn", "Cache");
-        public static string consoleLogPath => "";
         public static string companyName => s_Company;
         public static string productName => s_Product;
         public static string version => s_Version;
-        public static string unityVersion => "2021.3.0f1";
-        public static string identifier => "com." + s_Company + "." + s_Product;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isBatchMode => true;
         public static bool isFocused => s_IsFocused;
-        public static bool isMobilePlatform => false;
-        public static bool isConsolePlatform => false;
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
 
         public static RuntimePlatform platform =>
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer :
@@ -303,7 +201,6 @@ namespace UnityEngine
         }
 
         internal static void RaiseQuitting() => quitting?.Invoke();
-        internal static void RaiseFocusChanged(bool focus) => focusChanged?.Invoke(focus);
     }
 
     public static class PlayerPrefs
@@ -334,15 +231,5 @@ namespace UnityEngine
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonConvert.SerializeObject(s_Values, Formatting.Indented));
         }
-
-        public static void SetInt(string key, int value) { s_Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { s_Values[key] = value; Save(); }
-        public static void SetString(string key, string value) { s_Values[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => s_Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => s_Values.ContainsKey(key);
-        public static void DeleteKey(string key) { s_Values.Remove(key); Save(); }
-        public static void DeleteAll() { s_Values.Clear(); Save(); }
     }
 }

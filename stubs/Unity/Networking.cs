@@ -42,10 +42,6 @@ namespace UnityEngine
         readonly List<(string name, string value)> m_Fields = new List<(string, string)>();
 
         public void AddField(string fieldName, string value) => m_Fields.Add((fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents) => AddField(fieldName, Convert.ToBase64String(contents));
-
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 
         public byte[] data
         {
@@ -75,10 +71,6 @@ namespace UnityEngine
 
         public string url { get; }
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
-        public byte[] bytes => m_Bytes ?? new byte[0];
-        public string text => m_Bytes == null ? "" : Encoding.UTF8.GetString(m_Bytes);
         public override bool keepWaiting => false;
 
         public Texture2D texture
@@ -106,9 +98,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] m_Data;
-        public byte[] data => m_Data;
-        public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
-        public bool isDone => true;
         public void Dispose() { }
     }
 
@@ -117,7 +106,6 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         internal byte[] m_Data;
-        public byte[] data => m_Data;
         public string contentType { get; set; }
         public void Dispose() { }
     }
@@ -139,37 +127,24 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
 
-        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
-
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public string url { get; set; }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
         public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public bool isDone { get; private set; }
         public Result result { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
             => new UnityWebRequest(uri, kHttpVerbPOST) { uploadHandler = new UploadHandlerRaw(formData?.data) { contentType = "application/x-www-form-urlencoded" } };
-
-        public static UnityWebRequest Post(string uri, string postData)
-            => new UnityWebRequest(uri, kHttpVerbPOST) { uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) };
-
-        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-        public string GetRequestHeader(string name) => m_Headers.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) => null;
 
         // Completes on the next frame.
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -194,8 +169,6 @@ namespace UnityEngine.Networking
             });
             return op;
         }
-
-        public void Abort() { }
         public void Dispose() { }
     }
 }

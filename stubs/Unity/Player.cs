@@ -138,14 +138,6 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Reload();
         }
 
-        /// <summary>What Application.companyName, productName and version report (defaults: "DefaultCompany", "Game", "1.0").</summary>
-        public static void SetApplicationInfo(string companyName, string productName, string version)
-        {
-            Application.s_Company = companyName;
-            Application.s_Product = productName;
-            Application.s_Version = version;
-        }
-
         /// <summary>Call the static [RuntimeInitializeOnLoadMethod] methods of the assemblies, in Unity's load-type order.</summary>
         public static void RunInitializeHooks(params Assembly[] assemblies)
         {
@@ -269,15 +261,6 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Save();
             foreach (var go in s_GameObjects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
-        }
-
-        /// <summary>Send OnApplicationFocus(bool) to every active behaviour, as a window focus change does.</summary>
-        public static void SendApplicationFocus(bool focus)
-        {
-            Application.s_IsFocused = focus;
-            foreach (var mb in Snapshot())
-                if (mb.isActiveAndEnabled && HasMessage(mb.GetType(), "OnApplicationFocus")) Invoke(mb, "OnApplicationFocus", focus);
-            Application.RaiseFocusChanged(focus);
         }
 
         // ---------------- objects ----------------
@@ -635,35 +618,13 @@ namespace UnityEngine.StandIn
             if (c.m_Owner == owner) Finish(c, false);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in s_Coroutines.ToArray())
-                if (c.m_Owner == owner && ReferenceEquals(c.m_Routine, routine)) Finish(c, false);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (var c in s_Coroutines.ToArray())
-                if (c.m_Owner == owner && c.m_MethodName == methodName) Finish(c, false);
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var c in s_Coroutines.ToArray())
                 if (ReferenceEquals(c.m_Owner, owner)) Finish(c, false);
         }
 
-        // ---------------- Invoke ----------------
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            if (repeat == 0f) repeat = -1f;
-            s_Invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + time, repeat = repeat });
-        }
-
         internal static void CancelInvoke(MonoBehaviour target, string method) => s_Invokes.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) => s_Invokes.Any(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
 
         static void RunInvokes()
         {

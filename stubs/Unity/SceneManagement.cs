@@ -19,26 +19,12 @@ namespace UnityEngine.SceneManagement
 
         public int handle => m_Data?.handle ?? 0;
         public string name => m_Data?.name;
-        public string path => m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity";
-        public int buildIndex => m_Data?.buildIndex ?? -1;
-        public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public bool isDirty => false;
-        public bool isSubScene { get => false; set { } }
-        public int rootCount => GetRootGameObjects().Length;
-
-        public bool IsValid() => m_Data != null && (m_Data.isLoaded || Player.s_Scenes.Contains(m_Data));
 
         public GameObject[] GetRootGameObjects()
         {
             if (m_Data == null || !m_Data.isLoaded) return new GameObject[0];
             var data = m_Data;
             return Player.AllGameObjects().Where(g => g.m_Scene == data && g.transform.parent == null).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
         }
 
         public static bool operator ==(Scene lhs, Scene rhs) => lhs.handle == rhs.handle;
@@ -65,20 +51,8 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => Player.s_Scenes.Count;
-        public static int loadedSceneCount => Player.s_Scenes.Count(s => s.isLoaded);
-        public static int sceneCountInBuildSettings => Player.s_Scenes.Count;
 
         public static Scene GetActiveScene() => new Scene(Player.s_ActiveScene);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            var d = scene.Data;
-            if (d == null || !d.isLoaded || !Player.s_Scenes.Contains(d)) return false;
-            var old = Player.s_ActiveScene;
-            Player.s_ActiveScene = d;
-            if (old != d) activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
 
         public static Scene GetSceneAt(int index)
         {
@@ -88,22 +62,9 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name) => new Scene(Player.s_Scenes.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name ?? "")));
 
-        public static Scene GetSceneByPath(string scenePath) => GetSceneByName(System.IO.Path.GetFileNameWithoutExtension(scenePath ?? ""));
-
-        public static Scene CreateScene(string sceneName)
-        {
-            var d = new Player.SceneData { name = sceneName, isLoaded = true };
-            Player.s_Scenes.Add(d);
-            return new Scene(d);
-        }
-
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode);
 
         static AsyncOperation Queue(string sceneName, LoadSceneMode mode)
         {
@@ -150,8 +111,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(new Scene(Player.s_Scenes.FirstOrDefault(s => s.buildIndex == sceneBuildIndex)));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

@@ -9,28 +9,18 @@ namespace UnityEngine.UI
 {
     public class ExtensionsToggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition { None = 0, Fade = 1 }
 
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
         [Serializable]
         public class ToggleEventObject : UnityEvent<ExtensionsToggle> { }
-
-        public string UniqueID;
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
         public ToggleEventObject onToggleChanged = new ToggleEventObject();
 
         [SerializeField] ExtensionsToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
-
-        public ExtensionsToggleGroup Group
-        {
-            get => m_Group;
-            set => SetToggleGroup(value, true);
-        }
 
         public bool IsOn
         {
@@ -133,16 +123,6 @@ namespace UnityEngine.UI
         void NotifyToggleChanged(bool isOn) => onToggleGroupToggleChanged.Invoke(isOn);
 
         public bool AnyTogglesOn() => m_Toggles.Find(x => x.IsOn) != null;
-        public IEnumerable<ExtensionsToggle> ActiveToggles() => m_Toggles.Where(x => x.IsOn);
-
-        public void SetAllTogglesOff()
-        {
-            bool old = AllowSwitchOff;
-            AllowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) t.IsOn = false;
-            AllowSwitchOff = old;
-            SelectedToggle = null;
-        }
     }
 }
 
@@ -175,14 +155,12 @@ namespace UnityEngine.UI.Extensions
         public class SelectionChangedEvent : UnityEvent<int> { }
 
         public List<DropDownListItem> Items = new List<DropDownListItem>();
-        public bool OverrideHighlighted = true;
         public SelectionChangedEvent OnSelectionChanged = new SelectionChangedEvent();
 
         bool m_IsPanelActive;
 
         // A serialized item, so Unity has made it before any selection.
         public DropDownListItem SelectedItem { get; private set; } = new DropDownListItem();
-        public bool IsPanelActive => m_IsPanelActive;
 
         public void Start() => Init();
 
@@ -209,19 +187,11 @@ namespace UnityEngine.UI.Extensions
             m_IsPanelActive = false;
             OnSelectionChanged.Invoke(indx);
         }
-
-        public void ToggleDropdownPanel(bool directClick) => m_IsPanelActive = !m_IsPanelActive;
-        public void AddItem(DropDownListItem item) { Items.Add(item); RebuildPanel(); }
-        public void RemoveItem(DropDownListItem item) { Items.Remove(item); RebuildPanel(); }
-        public void ResetItems() { Items.Clear(); RebuildPanel(); }
     }
 
     /// <summary>Children placed on a circle; the stand-in keeps the angles and reports rotation changes.</summary>
     public class RadialLayout : LayoutGroup
     {
-        public float fDistance;
-        [Range(0f, 360f)] public float MinAngle;
-        [Range(0f, 360f)] public float MaxAngle;
         [Range(0f, 360f)] public float StartAngle;
 
         public Action<float> OnRotationChanged;
@@ -245,15 +215,6 @@ namespace UnityEngine.UI.Extensions
 
     public class FlowLayoutGroup : LayoutGroup
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-
-        public float SpacingX;
-        public float SpacingY;
-        public bool ExpandHorizontalSpacing;
-        public bool ChildForceExpandWidth;
-        public bool ChildForceExpandHeight;
-        public bool invertOrder;
-        public Axis StartAxis;
 
         public override void CalculateLayoutInputVertical() { }
         public override void SetLayoutHorizontal() { }
@@ -286,10 +247,5 @@ namespace UnityEngine.UI.Extensions.ColorPicker
                 onValueChanged.Invoke(CurrentColor);
             }
         }
-
-        public float H { get { Color.RGBToHSV(CurrentColor, out var h, out _, out _); return h; } }
-        public float S { get { Color.RGBToHSV(CurrentColor, out _, out var s, out _); return s; } }
-        public float V { get { Color.RGBToHSV(CurrentColor, out _, out _, out var v); return v; } }
-        public float A => _alpha;
     }
 }

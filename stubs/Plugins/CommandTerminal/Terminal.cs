@@ -50,28 +50,6 @@ namespace CommandTerminal
             }
         }
 
-        public float Float
-        {
-            get
-            {
-                float value;
-                if (float.TryParse(String, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return value;
-                TypeError("float");
-                return 0;
-            }
-        }
-
-        public bool Bool
-        {
-            get
-            {
-                if (string.Compare(String, "TRUE", StringComparison.OrdinalIgnoreCase) == 0) return true;
-                if (string.Compare(String, "FALSE", StringComparison.OrdinalIgnoreCase) == 0) return false;
-                TypeError("bool");
-                return false;
-            }
-        }
-
         public override string ToString() { return String; }
 
         void TypeError(string expected_type)
@@ -160,11 +138,6 @@ namespace CommandTerminal
             commands.Add(name, info);
         }
 
-        public bool HasCommand(string name)
-        {
-            return Commands.ContainsKey(name.ToUpperInvariant());
-        }
-
         /// <summary>Parses one typed line ("name arg1 \"arg two\" ...") and runs it; errors are logged and kept in IssuedErrorMessage.</summary>
         public void RunCommand(string line)
         {
@@ -238,13 +211,6 @@ namespace CommandTerminal
         {
             known_words.Add(word.ToLowerInvariant());
         }
-
-        /// <summary>The registered words that start with the given text.</summary>
-        public string[] Complete(string text)
-        {
-            string partial = (text ?? "").ToLowerInvariant();
-            return known_words.FindAll(w => w.StartsWith(partial, StringComparison.Ordinal)).ToArray();
-        }
     }
 
     public struct LogItem
@@ -257,8 +223,6 @@ namespace CommandTerminal
     {
         readonly List<LogItem> logs = new List<LogItem>();
 
-        public List<LogItem> Logs { get { return logs; } }
-
         /// <summary>Keeps the line and prints it to the console.</summary>
         public void HandleLog(string message, TerminalLogType type)
         {
@@ -267,11 +231,6 @@ namespace CommandTerminal
                 Console.Error.WriteLine(message);
             else
                 Console.Out.WriteLine(message);
-        }
-
-        public void Clear()
-        {
-            logs.Clear();
         }
     }
 

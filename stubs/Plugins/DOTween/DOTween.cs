@@ -22,16 +22,6 @@ namespace DG.Tweening
             return TweenFactory.Float(null, getter, setter, endValue, duration);
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-        {
-            return TweenFactory.Vector2(null, getter, setter, endValue, duration);
-        }
-
-        public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return TweenFactory.Vector3(null, getter, setter, endValue, duration);
-        }
-
         public static TweenerCore<Color, Color, ColorOptions> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
             return TweenFactory.Color(null, getter, setter, endValue, duration);

@@ -47,7 +47,6 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    public struct NoOptions { }
     public struct FloatOptions { }
     public struct ColorOptions { }
     public struct VectorOptions { }

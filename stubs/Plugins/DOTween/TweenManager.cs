@@ -66,19 +66,6 @@ namespace DG.Tweening
             return count;
         }
 
-        internal static int CompleteBy(object targetOrId)
-        {
-            int count = 0;
-            foreach (var t in tweens.ToArray())
-            {
-                if (!t.active || t.isSequenced) continue;
-                if (!Equals(t.target, targetOrId) && !Equals(t.id, targetOrId)) continue;
-                t.Complete(false);
-                count++;
-            }
-            return count;
-        }
-
         /// <summary>A Unity object target that was destroyed: its tweens stop without callbacks.</summary>
         internal static bool TargetGone(object target)
         {

@@ -98,8 +98,6 @@ namespace Dreamteck.Splines
 
         public SplinePoint[] GetPoints() { return spline.points; }
 
-        public void SetPoints(SplinePoint[] points) { spline.points = points; }
-
         public Vector3 EvaluatePosition(double percent) { return spline.EvaluatePosition(percent); }
 
         public float CalculateLength(double from = 0, double to = 1, double resolution = 1) { return spline.CalculateLength(from, to, resolution); }

@@ -35,11 +35,6 @@ namespace Sirenix.OdinInspector
         {
             Add(new ValueDropdownItem<T>(text, value));
         }
-
-        public void Add(T value)
-        {
-            Add(new ValueDropdownItem<T>(value == null ? "" : value.ToString(), value));
-        }
     }
 
     /// <summary>A MonoBehaviour whose fields Odin serializes; here an ordinary MonoBehaviour.</summary>

@@ -8,11 +8,6 @@ namespace Spine
     public class Animation
     {
         public string Name { get; private set; }
-
-        public Animation(string name)
-        {
-            Name = name;
-        }
     }
 
     public class SkeletonData
@@ -25,7 +20,6 @@ namespace Spine
         public SkeletonData Data { get; private set; }
         public string SkinName { get; private set; }
         public float ScaleX { get; set; } = 1;
-        public float ScaleY { get; set; } = 1;
 
         public Skeleton(SkeletonData data)
         {

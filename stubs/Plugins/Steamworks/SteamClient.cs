@@ -101,8 +101,6 @@ namespace Steamworks.Data
 {
     public struct Image
     {
-        public uint Width;
-        public uint Height;
         public byte[] Data;
     }
 

@@ -70,8 +70,6 @@ namespace TMPro
 
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -105,11 +103,6 @@ namespace TMPro
             this.options.AddRange(options);
         }
 
-        public void AddOptions(List<string> options)
-        {
-            foreach (var option in options) this.options.Add(new OptionData(option));
-        }
-
         public void ClearOptions()
         {
             options.Clear();
@@ -122,9 +115,7 @@ namespace TMPro
     public class FaceInfo_Legacy
     {
         public string Name;
-        public float PointSize;
         public float Scale = 1;
-        public float LineHeight;
     }
 
     public class TMP_FontAsset : ScriptableObject

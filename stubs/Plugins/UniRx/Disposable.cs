@@ -32,8 +32,6 @@ namespace UniRx
         readonly List<IDisposable> disposables = new List<IDisposable>();
         bool isDisposed;
 
-        public bool IsDisposed { get { return isDisposed; } }
-
         public void Add(IDisposable item)
         {
             if (item == null) throw new ArgumentNullException("item");

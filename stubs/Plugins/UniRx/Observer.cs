@@ -51,29 +51,9 @@ namespace UniRx
         static readonly Action<Exception> Throw = ex => { throw ex; };
         static readonly Action Nop = () => { };
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source)
-        {
-            return source.Subscribe(Observer.Create<T>(_ => { }, Throw, Nop));
-        }
-
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
         {
             return source.Subscribe(Observer.Create(onNext, Throw, Nop));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-        {
-            return source.Subscribe(Observer.Create(onNext, onError, Nop));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-        {
-            return source.Subscribe(Observer.Create(onNext, Throw, onCompleted));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return source.Subscribe(Observer.Create(onNext, onError, onCompleted));
         }
     }
 }

@@ -75,12 +75,6 @@ namespace UniRx
             countChanged?.OnNext(Count);
         }
 
-        public IObservable<int> ObserveCountChanged()
-        {
-            if (isDisposed) return Observable.Empty<int>();
-            return countChanged ?? (countChanged = new Subject<int>());
-        }
-
         public IObservable<Unit> ObserveReset()
         {
             if (isDisposed) return Observable.Empty<Unit>();

@@ -10,8 +10,6 @@ namespace UniRx
         bool isStopped;
         bool isDisposed;
 
-        public bool HasObservers { get { return observers.Count > 0; } }
-
         public void OnNext(T value)
         {
             if (isStopped) return;

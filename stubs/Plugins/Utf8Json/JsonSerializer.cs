@@ -26,11 +26,6 @@ namespace Utf8Json
     {
         StringBuilder buffer;
 
-        StringBuilder Buffer { get { return buffer ?? (buffer = new StringBuilder()); } }
-
-        public void WriteRaw(string rawJson) { Buffer.Append(rawJson); }
-        public void WriteString(string value) { Buffer.Append(JsonConvert.ToString(value)); }
-
         public override string ToString() { return buffer == null ? "" : buffer.ToString(); }
     }
 
