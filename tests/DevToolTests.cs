@@ -506,19 +506,14 @@ namespace GameTests
             colors.SetType = EDataSetType.SEASONS;
             colors.CreateType();
             Assert.Equal(GameData.Seasons.Select(x => (x.ID, x.Name)), colors.Colors.Select(x => (x.ID, x.Name)));
-        }
 
-        // F4: the colour table of the rarities gets one entry per rarity; the rarities have no
-        // names (Dictionary.InitValues gives them tag 0), so they are told apart by ID.
-        [Fact]
-        public void DataSetEditors_ColoursKeepOneEntryPerRarity()
-        {
-            GameBoot.Ensure();
-            var colors = ScriptableObject.CreateInstance<ColorsDataSet>();
-            colors.SetType = EDataSetType.RARITY_LEVELS;
-            colors.CreateType();
-            colors.CreateType();
-            Assert.Equal(Dictionary.Rarity.Select(x => x.ID), colors.Colors.Select(x => x.ID));
+            // The rarities have no names (Dictionary.InitValues gives them tag 0), so their colours
+            // are told apart by ID: one entry per rarity.
+            var rarities = ScriptableObject.CreateInstance<ColorsDataSet>();
+            rarities.SetType = EDataSetType.RARITY_LEVELS;
+            rarities.CreateType();
+            rarities.CreateType();
+            Assert.Equal(Dictionary.Rarity.Select(x => x.ID), rarities.Colors.Select(x => x.ID));
         }
 
         // F7: a game played for some rounds (a map, the party with its apprentices, the known

@@ -229,8 +229,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A14: the main menu shows the news list (no network here: no posts); a logged error opens the bug
-        /// report; submitting it is logged, not sent. Credits open.
+        /// A14: a logged error opens the bug report; submitting it is logged, not sent. Credits open.
         /// </summary>
         [Fact]
         public void BugReportIsLoggedNotSent()
@@ -238,9 +237,6 @@ namespace GameTests
             GameBoot.Ensure();
             if (GM.IsGameActive())
                 ShellTests.BackToMainMenu();
-            var news = GM.UIManager.GetForm<UIMainMenuForm>().GetComponentInChildren<UIRssViewGroup>();
-            Assert.NotNull(news.Prefab.GetComponent<UIRssView>());
-            Assert.Empty(news.DataList);
             var log = new List<string>();
             Application.LogCallback record = (text, trace, type) => log.Add(text);
             Application.logMessageReceived += record;

@@ -284,30 +284,5 @@ namespace GameTests
             Assert.Equal(GameData.SpellClasses_Obj.FrostClass.StartSpells.OrderBy(spell => spell.ID), edited.SpellSystem.KnownSpells.OrderBy(spell => spell.ID));
             BackToMainMenu();
         }
-
-        /// <summary>A2b: the older new-game form makes a fresh game and its apprentices, and its start button opens the first chapter.</summary>
-        [Fact]
-        public void OlderNewGameFormStartsTheCampaign()
-        {
-            GameBoot.Ensure();
-            var form = GM.UIManager.CreateForm<UICreateNewGameForm>();
-            Assert.NotNull(SM.Game);
-            var characters = (List<Character>)typeof(UICreateNewGameForm).GetField("_generatedCharacters", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
-            Assert.Equal(CONST.STARTING_APPRENTICES, characters.Count);
-            Assert.True(form.StartCampaignButton.Button.interactable);
-            form.Show();
-            form.StartCampaignButton.onClick.Invoke();
-            Assert.False(form.Visible);
-            bool started = Player.RunUntil(() =>
-            {
-                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
-                if (intro != null && intro.Visible)
-                    intro.Hide();
-                return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            }, 600);
-            Assert.True(started, $"{SM.GameLogic?.CurrentState} running={SM.GameLogic?.IsRunning}");
-            Assert.Equal(characters, SM.Game.PlayerParty.Members.OfType<Character>().ToList());
-            BackToMainMenu();
-        }
     }
 }

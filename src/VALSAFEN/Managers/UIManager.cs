@@ -97,12 +97,6 @@ namespace VALSAFEN.Managers
 
             Transform container = parent != null ? parent : Canvas.transform;
             var prefab = PrefabManager.GetPrefab(formType.Name);
-            if (prefab == null)
-            {
-                Debug.LogError($"UIManager: no prefab for the form {formType.Name}");
-                return null;
-            }
-
             form = (UIForm)Object.Instantiate(prefab, container, false).GetComponent(formType);
 
             // Init has run in the form's Awake; it is not called again here, because overrides are
