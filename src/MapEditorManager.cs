@@ -184,7 +184,8 @@ public class MapEditorManager
     public void StopRecording()
     {
         var path = FileManager.EditorSavePath;
-        // Stopping writes the sequence to disk but does not clear IsRecording.
+        // Stopping ends the recording and writes the sequence to disk.
+        MapActionsSequence?.StopRecording();
         FileManager.Save(MapActionsSequence, path, "actions", ".act");
     }
 

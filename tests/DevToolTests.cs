@@ -336,60 +336,78 @@ namespace GameTests
             SM.GameLogic?.Clear();
         }
 
-        // F1: the MapEditor cheat opens the editor; a map is made, painted, saved as .edat under the
-        // persistent folder and loaded back.
+        static void Click(Component view, string button = null) =>
+            (button == null ? view : view.transform.Find(button)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        // F1: the editor (the MapEditor command) from its prefab's inputs and buttons: the size typed and Create,
+        // a biome picked in the asset picker by its shown name and painted, a recording made, reverted, saved,
+        // loaded and played, the map saved as .edat (the file dialog answered), a fresh map, then Load.
         [Fact]
         public void MapEditor_CreatesEditsSavesAndLoadsAnEdatMap()
         {
             GameBoot.Ensure();
-            string path = FileManager.EditorSavePath + "devtools_test.edat";
+            string path = FileManager.EditorSavePath + "devtools_test.edat", actions = FileManager.EditorSavePath + "devtools_test.mact";
             try
             {
                 Terminal.Shell.RunCommand("MapEditor");
-                Assert.Null(Terminal.Shell.IssuedErrorMessage);
                 Player.Frame();
                 var form = GM.UIManager.GetForm<UIMapEditorForm>();
-                Assert.NotNull(form);
-                Assert.Same(form, GM.MapEditorManager.MapEditorForm);
-
-                // UIMapEditorForm.CreateMap with 6 x 5 typed in, then the biome brush on two hexes.
                 var editor = GM.MapEditorManager;
-                editor.CreateMap(new CampaignMap { X = 6, Y = 5 });
+                void Create(string x, string y)
+                {
+                    form.InputX.GetComponent<TMPro.TMP_InputField>().text = x;
+                    form.InputY.GetComponent<TMPro.TMP_InputField>().text = y;
+                    Click(form, "CreateMapButton");
+                }
+                Create("6", "5");
                 Assert.Equal(30, editor.Map.Coords.Count);
-                HexCoord a = editor.Map.Coords.ElementAt(7), b = editor.Map.Coords.ElementAt(8);
+
                 clBiomeType biome = GameData.Biomes.First(x => x != GameData.Biomes_Obj.Elderwood);
-                editor.SetBiome(biome, a);
-                editor.SetBiome(biome, b);
-                Assert.Equal(biome, editor.Map.GetCoordData(b).BiomeType);
-                editor.UndoLastAction();
-                Assert.Equal(GameData.Biomes_Obj.Elderwood, editor.Map.GetCoordData(b).BiomeType);
-                editor.AddTag(editor.MapEditorData.GetCoordEditorData(a), "DEV_TAG");
+                Click(form, "BiomeButton");
+                var picker = GM.UIManager.GetForm<UISelectAssetForm>();
+                Click(picker.AssetGroup.ViewsList.Cast<UIAssetView>().First(v => v.Name.TextMeshProUGUI.text == biome.EditorObjectName));
+                HexCoord a = editor.Map.Coords.ElementAt(7), b = editor.Map.Coords.ElementAt(8);
+                clBiomeType BiomeOf(HexCoord c) => editor.Map.GetCoordData(c).BiomeType;
+                Click(form, "StartRecordingButton");
+                GM.EventManager.OnEditorCoordLeftClick(b);
+                Click(form, "StopRecordingButton");
+                GM.EventManager.OnEditorCoordLeftClick(a);
+                Assert.Equal(biome, BiomeOf(b));
+                Click(form, "RevertRecordingButton");
+                Assert.Equal(GameData.Biomes_Obj.Elderwood, BiomeOf(b));
+                Assert.Equal(biome, BiomeOf(a));
+                SFB.StandaloneFileBrowser.PathForTest = actions;
+                Click(form, "SaveRecordingButton");
+                Click(form, "ClearRecordingButton");
+                Click(form, "LoadRecordingButton");
+                Click(form, "PlayRecordingButton");
+                Assert.Equal(biome, BiomeOf(b));
+                GM.InputManager.OnKeyPress(KeyCode.Z);
+                Assert.Equal(GameData.Biomes_Obj.Elderwood, BiomeOf(a));
 
-                // UIMapEditorForm.Save with the file dialog answered.
-                editor.SaveMap(path);
-                Assert.True(File.Exists(path));
-
-                // UIMapEditorForm.Load: a fresh map first, then the file.
-                editor.CreateMap(new CampaignMap { X = 3, Y = 3 });
-                MapEditorData loaded = FileManager.Load<MapEditorData>(path);
-                Assert.Equal("devtools_test", loaded.Name);
-                editor.LoadMap(loaded);
+                SFB.StandaloneFileBrowser.PathForTest = path;
+                Click(form, "SaveButton");
+                Create("3", "3");
+                Click(form, "LoadButton");
                 Assert.Equal(30, editor.Map.Coords.Count);
-                Assert.Equal(biome, editor.Map.GetCoordData(a).BiomeType);
-                Assert.Equal(GameData.Biomes_Obj.Elderwood, editor.Map.GetCoordData(b).BiomeType);
-                Assert.True(editor.MapEditorData.GetCoordEditorData(a).HasTag("DEV_TAG"));
+                Assert.Equal("devtools_test", editor.MapEditorData.Name);
+                Assert.Equal(biome, BiomeOf(b));
+                Assert.Equal(GameData.Biomes_Obj.Elderwood, BiomeOf(a));
+                Click(form, "HideMapButton");
+                Assert.All(editor.Map.Coords, c => Assert.Equal(eVisibility.Hidden, editor.Map.GetCoordData(c).Visibility));
             }
             finally
             {
+                SFB.StandaloneFileBrowser.PathForTest = null;
                 File.Delete(path);
+                File.Delete(actions);
                 BackToMenu();
             }
         }
 
-        // F1: in the editor (the MapEditor command) a 9 x 7 map is made from the typed size, a biome
-        // picked by a click in the asset picker (UISelectAssetForm) is painted by a click on a hex, a
-        // hex is tagged as the start and Play starts a game on the map in the map scene, its party on
-        // the tagged hex and the painted hex as painted.
+        // F1: in the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
+        // and, the brush slider at 2, another biome painted by a click on a hex; the tag tool tags a hex as the
+        // start and Play starts a game on the map, its party on the tagged hex and the hexes as painted.
         [Fact]
         public void MapEditor_PaintsWithAPickedAssetAndPlaysTheMap()
         {
@@ -408,21 +426,35 @@ namespace GameTests
                 var form = GM.UIManager.GetForm<UIMapEditorForm>();
                 form.InputX.GetComponent<TMPro.TMP_InputField>().text = "9";
                 form.InputY.GetComponent<TMPro.TMP_InputField>().text = "7";
-                form.CreateMap();
+                Click(form, "CreateMapButton");
                 var editor = GM.MapEditorManager;
                 Assert.Equal(63, editor.Map.Coords.Count);
 
-                form.SelectBiome();
-                var picker = GM.UIManager.GetForm<UISelectAssetForm>();
-                clBiomeType biome = GameData.Biomes.First(x => x != GameData.Biomes_Obj.Elderwood && !x.Impassable);
+                UISelectAssetForm picker = null;
+                void Pick(clBiomeType b)
+                {
+                    Click(form, "BiomeButton");
+                    picker = GM.UIManager.GetForm<UISelectAssetForm>();
+                    Click(picker.AssetGroup.GetView(b));
+                }
+                var passable = GameData.Biomes.Where(x => x != GameData.Biomes_Obj.Elderwood && !x.Impassable).ToList();
+                clBiomeType ground = passable[0], biome = passable[1];
+                Pick(ground);
                 Assert.Equal(GameData.Biomes.Count, picker.AssetGroup.ViewsList.Count);
-                picker.AssetGroup.GetView(biome).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.False(picker.Visible);
-                HexCoord painted = editor.Map.Coords.ElementAt(20), spawn = editor.Map.Coords.ElementAt(31);
+                Click(form, "FillBiomeButton");
+                Assert.All(editor.Map.Coords, c => Assert.Equal(ground, editor.Map.GetCoordData(c).BiomeType));
+                Pick(biome);
+                var brush = form.BrushSizeSlider.GetComponent<SliderExtended>();
+                brush.value = 2;
+                HexCoord painted = editor.Map.Coords.ElementAt(20), spawn = editor.Map.Coords.ElementAt(40);
                 GM.EventManager.OnEditorCoordLeftClick(painted);
-                Assert.Equal(biome, editor.Map.GetCoordData(painted).BiomeType);
-                // The party's start: the START_COORD tag typed into the hex's tag form (the tag tool).
-                form.SelectTagTool();
+                var circle = HexUtils.GetCircle(painted, 1).Where(editor.Map.Coords.Contains).ToList();
+                Assert.Equal(7, circle.Count);
+                Assert.All(circle, c => Assert.Equal(biome, editor.Map.GetCoordData(c).BiomeType));
+                // The party's start: the START_COORD tag typed into the hex's tag form (the tag tool, brush 1).
+                brush.value = 1;
+                Click(form, "TagToolButton");
                 GM.EventManager.OnEditorCoordLeftClick(spawn);
                 var tags = GM.UIManager.GetForm<UICoordEditorDataForm>();
                 Assert.True(tags.Visible);
@@ -430,11 +462,12 @@ namespace GameTests
                 Assert.True(editor.MapEditorData.GetCoordEditorData(spawn).HasTag("START_COORD"));
                 tags.Hide();
 
-                form.Play();
+                Click(form, "PlayButton");
                 Assert.True(Player.RunUntil(() => SM.Game?.Map != null && SM.GameLogic.CurrentState is PlayerTurnState, 600),
                     SM.GameLogic?.CurrentState + " | " + string.Join("\n", errors.Distinct()));
                 Assert.Equal(63, SM.Game.Map.Coords.Count);
                 Assert.Equal(biome, SM.Game.Map.GetCoordData(painted).BiomeType);
+                Assert.Equal(ground, SM.Game.Map.GetCoordData(spawn).BiomeType);
                 Assert.Equal(spawn, SM.Game.PlayerParty.Coord);
                 Assert.Empty(errors);
             }

@@ -1,4 +1,5 @@
-// Stand-in for the Standalone File Browser (SFB): there is no desktop file dialog here, so every dialog returns as cancelled.
+// Stand-in for the Standalone File Browser (SFB): there is no desktop file dialog here, so every dialog returns as cancelled
+// unless a test has set the path it answers with (PathForTest).
 namespace SFB
 {
     public struct ExtensionFilter
@@ -15,16 +16,19 @@ namespace SFB
 
     public static class StandaloneFileBrowser
     {
-        /// <summary>No dialog: no file chosen (empty array).</summary>
+        /// <summary>Test hook: the path every dialog answers with (null: cancelled).</summary>
+        public static string PathForTest;
+
+        /// <summary>No dialog: PathForTest, or no file chosen (empty array).</summary>
         public static string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect)
         {
-            return new string[0];
+            return PathForTest == null ? new string[0] : new[] { PathForTest };
         }
 
-        /// <summary>No dialog: no path chosen (empty string).</summary>
+        /// <summary>No dialog: PathForTest, or no path chosen (empty string).</summary>
         public static string SaveFilePanel(string title, string directory, string defaultName, string extension)
         {
-            return "";
+            return PathForTest ?? "";
         }
     }
 }
