@@ -250,7 +250,7 @@ namespace GameTests
         /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
         /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
         /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
-        /// choices hide; Finish closes the form.
+        /// choices hide; Finish closes the form. Another story shows its lines' texts and plays its chosen branch to Finish.
         /// </summary>
         [Fact]
         public void AStoryPlaysToItsChoiceAndOutcome()
@@ -290,6 +290,22 @@ namespace GameTests
             Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
             form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.False(form.Visible);
+
+            // Another story with a choice shows its lines' texts and plays the chosen branch to its Finish.
+            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.BlackSitePrisonersFate_Story));
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120));
+            Assert.Equal("Black site prisoners fate 1N.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
+            next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+            choiceView.ChoiceGroupView.ViewsList.Last().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            Assert.True(form.FinishButton.activeSelf);
+            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.False(form.Visible);
+            Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.Empty(errors);
             ShellTests.BackToMainMenu();
