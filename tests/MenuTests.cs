@@ -63,6 +63,7 @@ namespace GameTests
 
                 Assert.Equal(0.3f, data.MusicVolume, 3);
                 Assert.Equal(0.7f, data.SfxVolume, 3);
+                Assert.Equal("30", form.musicVolText.text);
                 Assert.Equal(2, data.FontSizeCoef);
                 Assert.Equal(!before.VSync ? 1 : 0, QualitySettings.vSyncCount);
                 Assert.Equal(!before.Fullscreen, Screen.fullScreen);
@@ -196,8 +197,8 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A13: the main menu's Wiki opens the discovery book, with the default cards discovered; a card
-        /// opened (as a view's ShowDetails does) shows in the book's card view.
+        /// A13: the main menu's Wiki opens the discovery book, with the default cards discovered; it lists
+        /// the categories and their cards, and a card view clicked opens that card in the book's card view.
         /// </summary>
         [Fact]
         public void EncyclopediaOpensWithItsCards()
@@ -211,16 +212,20 @@ namespace GameTests
             {
                 Assert.True(form != null && form.Visible);
                 Assert.Contains(form, GM.UIManager.ActiveForms);
-                var cards = GM.DiscoveryManager.GetAllCards();
-                Assert.NotEmpty(cards);
                 var rawMeat = GM.DiscoveryManager.GetDiscoveryCard(GameData.Items_Obj.RawMeat);
-                Assert.NotNull(rawMeat);
                 Assert.True(rawMeat.Discovered);
                 Assert.True(File.Exists(Application.persistentDataPath + "/Discovery/Discovery.data"));
 
-                GM.DiscoveryManager.ShowDiscoveryCard(GameData.Items_Obj.RawMeat);
-                Assert.Same(form, GM.UIManager.GetForm<UIDiscoveryForm>());
+                Player.Frame();
+                var categories = form.DiscoveryCategoriesController;
+                Assert.NotEmpty(categories.DiscoveryCategoryContent.ViewsList);
+                var cardViews = categories.DiscoveryCategoryExpanded.ViewsList
+                    .SelectMany(view => ((UIDiscoveryCategoryView)view).DiscoveryCardGroup.ViewsList).ToList();
+                Assert.Contains(cardViews, view => view.Data.Discovered);
+                cardViews.First(view => view.Data == rawMeat).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Same(rawMeat, form.DiscoveryCardView.Data);
+                Assert.False(form.ContentPanel.activeSelf);
+                Assert.Equal(LocalizationManager.GetTagValue(GameData.Items_Obj.RawMeat.Name_TagID), form.DiscoveryCardView.Name.TextMeshProUGUI.text);
             }
             finally
             {
@@ -229,7 +234,8 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A14: a logged error opens the bug report; submitting it is logged, not sent. Credits open.
+        /// A14: a logged error opens the bug report, and so does the pause menu's bug report button; the
+        /// report's Submit is logged, not sent. Credits open.
         /// </summary>
         [Fact]
         public void BugReportIsLoggedNotSent()
@@ -244,11 +250,20 @@ namespace GameTests
             {
                 Debug.LogError("menu test error");
                 var report = GM.UIManager.GetForm<UIBugReportForm>();
-                Assert.NotNull(report);
-                Assert.True(report.Visible);
+                Assert.True(report != null && report.Visible);
+                Assert.False(GM.HotkeyManager.Active);
+                report.Hide();
+                Assert.True(GM.HotkeyManager.Active);
+
+                ShellTests.StartNewGame();
+                GM.UIManager.OpenPauseFrom();
+                GM.UIManager.GetForm<UIPauseForm>().transform.Find("BugReportButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
+                report = GM.UIManager.GetForm<UIBugReportForm>();
+                Assert.True(report != null && report.Visible);
                 Assert.False(GM.HotkeyManager.Active);
 
-                report.SubmitBugReport();
+                report.transform.Find("SubmitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Contains("Bug report submitted (not sent)", log);
                 Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
                 Assert.True(GM.HotkeyManager.Active);
@@ -257,6 +272,7 @@ namespace GameTests
                 credits.Show();
                 Assert.True(credits.Visible);
                 credits.Hide();
+                ShellTests.BackToMainMenu();
             }
             finally
             {
