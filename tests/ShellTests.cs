@@ -33,6 +33,7 @@ namespace GameTests
                 tutorial.ButtonCancel.Click();
             var difficulty = GM.UIManager.GetForm<UIDifficultySettingsForm>();
             Assert.True(difficulty != null && difficulty.Visible);
+            Assert.Equal("5", difficulty.EasyAilmentValueText.TextMeshProUGUI.text);
             Click(difficulty.transform.Find("AcceptButton"));
             Assert.Null(GM.UIManager.GetForm<UIDifficultySettingsForm>());
             var roster = GM.UIManager.GetForm<UICharacterMulliganForm>();
@@ -110,6 +111,7 @@ namespace GameTests
             Click(GM.UIManager.GetForm<UIMainMenuForm>().SaveLoadButton);
             var form = GM.UIManager.GetForm<UISaveLoadForm>();
             Assert.True(form != null && form.Visible);
+            Assert.Equal("Load", form.HeaderText.TextMeshProUGUI.text);
             return form;
         }
 
@@ -131,6 +133,7 @@ namespace GameTests
             Assert.False(form.ActionButton.gameObject.activeSelf);
             Click(SaveView(form, "shell-test"));
             Assert.True(form.ActionButton.gameObject.activeSelf);
+            Assert.Equal("Load", form.ActionButtonText.TextMeshProUGUI.text);
             form.ActionButton.onClick.Invoke();
             Assert.Null(GM.UIManager.GetForm<UISaveLoadForm>());
             Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
@@ -177,12 +180,14 @@ namespace GameTests
             GameBoot.Ensure();
             StartNewGame();
             SaveAs("shell-delete");
+            int round = SM.Game.Round;
             BackToMainMenu();
             var save = GM.SaveLoadManager.GetAllSaveDatas().Single(s => s.Name == "shell-delete");
             Assert.True(File.Exists(save.Path));
 
             var form = OpenLoad();
             var view = SaveView(form, "shell-delete");
+            Assert.Equal(round.ToString(), ((UISaveView)view).DaysText.TextMeshProUGUI.text);
             var drag = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerDrag = view.gameObject };
             view.GetComponent<UIDraggable>().OnBeginDrag(drag);
             view.GetComponent<UIDraggable>().OnEndDrag(drag);
@@ -276,6 +281,7 @@ namespace GameTests
                 Assert.NotSame(face, slot.Data.Character.Face);
                 edit.NameRollButton.onClick.Invoke();
                 Assert.False(string.IsNullOrEmpty(slot.Data.Character.Name));
+                Assert.Equal(slot.Data.Character.Name, slot.CharacterView.Name.TextMeshProUGUI.text);
                 edited = slot.Data.Character;
             });
             Assert.Same(edited, roster[0]);
