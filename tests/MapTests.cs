@@ -13,6 +13,13 @@ namespace GameTests
     /// </summary>
     public class MapTests
     {
+        /// <summary>The map screen (UIGameCoreForm).</summary>
+        static VALSAFEN.UI.UIGameCoreForm Core => GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
+
+        /// <summary>The player's click on a button: the Button on its object (or on the named child of it).</summary>
+        static void Click(UnityEngine.Component view, string child = null) =>
+            (child == null ? view.transform : view.transform.Find(child)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
 
         /// <summary>C0: a new game generates the first chapter's map (its editor map) with locations, creatures and fog, and shows it, markers in the view's areas.</summary>
@@ -40,7 +47,8 @@ namespace GameTests
 
         /// <summary>
         /// C1, C2: a left click on the party's hex selects it (EventManager.OnMapCoordLeftClick, as MapManager.TryMapClick
-        /// raises it); a click on a neighbour moves the party one step, spends move points and reveals hexes.
+        /// raises it), the party view's button opens its info; a click on a neighbour moves the party one step, spends
+        /// move points (the party view shows them) and reveals hexes.
         /// </summary>
         [Fact]
         public void ClickingThePartyThenAHexMovesItSpendingMovePointsAndRevealing()
@@ -52,6 +60,12 @@ namespace GameTests
 
             GM.EventManager.OnMapCoordLeftClick(party.Coord);
             Assert.Same(party, GM.PlayerPartyManager.SelectedParty);
+            // The map screen's party view opens the party's info.
+            Click(Core.PartyView, "PartyInfoButton");
+            var info = GM.UIManager.GetForm<UIPartyInfoForm>();
+            Assert.True(info.Visible);
+            Assert.Same(party, info.PartyView.Data);
+            info.Hide();
 
             var start = party.Coord;
             var target = start.Neighbors().First(c => map.IsAccessible(c) && map.GetCoordData(c)?.Location == null
@@ -61,13 +75,14 @@ namespace GameTests
             GM.EventManager.OnMapCoordLeftClick(target);
             Assert.True(Player.RunUntil(() => party.Coord == target && SM.GameLogic.CurrentState is PlayerTurnState, 300));
             Assert.True(party.MovePointsLeft < points);
+            Assert.Equal(party.MovePointsLeft.ToString(), Core.PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
             Assert.True(Explored() > explored);
             ShellTests.BackToMainMenu();
         }
 
         /// <summary>
-        /// C3: ending the turn (the End_Day button / Space: EndPlayerTurnCommand) runs the AI's turn and starts a new
-        /// day, which gives the party its move points again.
+        /// C3: the map screen's End Day button (EndPlayerTurnCommand, as Space) runs the AI's turn and starts a new
+        /// day, which gives the party its move points again; the party view shows them.
         /// </summary>
         [Fact]
         public void EndingTheTurnStartsANewDay()
@@ -84,9 +99,10 @@ namespace GameTests
             int spent = party.MovePointsLeft;
             int round = SM.Game.Round;
 
-            SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+            Click(Core, "EndDayButton");
             Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && SM.GameLogic.CurrentState is PlayerTurnState, 600));
             Assert.True(party.MovePointsLeft > spent);
+            Assert.Equal(party.MovePointsLeft.ToString(), Core.PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
             ShellTests.BackToMainMenu();
         }
     
@@ -119,7 +135,7 @@ namespace GameTests
                     break;
                 Assert.True(Player.RunUntil(Idle, 300), "not idle: " + SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct().Take(5)));
                 int round = SM.Game.Round;
-                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Click(Core, "EndDayButton");
                 Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600), "no new day | " + string.Join("\n", errors.Distinct().Take(5)));
             }
             Assert.Equal(target, party.Coord);
@@ -128,7 +144,7 @@ namespace GameTests
         static StoryPlayer StoryPlayerOf(UIStoryForm form) =>
             (StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
 
-        /// <summary>C4: a right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
+        /// <summary>C4: a right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) or the party view's hex info button opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
         [Fact]
         public void RightClickingAHexShowsItsInfo()
         {
@@ -149,6 +165,7 @@ namespace GameTests
             GM.EventManager.OnMapCoordRightClick(point.Coord);
             Assert.True(form.Visible);
             Assert.Same(point, form.LocationView.Data);
+            Assert.Equal(TagValues.GetValue(point.Type.Name_TagID), form.LocationView.Name.TextMeshProUGUI.text);
             Assert.True(form.LocationStoryButton.gameObject.activeSelf);
 
             // A creature party's hex shows its members, one view each.
@@ -157,6 +174,11 @@ namespace GameTests
             GM.EventManager.OnMapCoordRightClick(creatures.Coord);
             Assert.True(form.CreaturePartyView.Visible, string.Join("\n", errors));
             Assert.Equal(creatures.Members, form.CreaturePartyView.PartyMemberGroup.ViewsList.Select(view => view.Data));
+
+            // The party view's hex info button shows the party's own hex.
+            Click(Core.PartyView, "HexInfoButton");
+            Assert.True(form.Visible);
+            Assert.Same(map.GetCoordData(SM.Game.PlayerParty.Coord).BiomeType, form.BiomeTypeView.Data);
 
             var hidden = map.Coords.First(c => map.GetCoordData(c).Visibility == eVisibility.Hidden);
             GM.EventManager.OnMapCoordRightClick(hidden);
@@ -296,8 +318,9 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C10: a quest stage received (AddQuestCommand) is tracked by its goals (ItemGoal follows
-        /// the party's inventory); with both items held it completes by itself and its reward (GetLoot) is given.
+        /// C10: a quest stage received (AddQuestCommand) shows its notice, whose button opens the quest form; it is
+        /// tracked by its goals (ItemGoal follows the party's inventory); with both items held it completes by itself
+        /// and its reward (GetLoot) is given; the map screen's quest button then shows it.
         /// </summary>
         [Fact]
         public void AQuestIsReceivedTrackedCompletedAndRewarded()
@@ -310,6 +333,14 @@ namespace GameTests
             Assert.True(Player.RunUntil(Idle, 120));
             var quest = SM.Game.Quests.Single(q => q.Stage == stage);
             Assert.False(quest.CheckCanComplete());
+            // The new quest's notice names it; its button opens the quest form on it.
+            var notice = GM.UIManager.GetForm<UINewQuestNotification>();
+            Assert.Equal(TagValues.GetValue(stage.Name_TagID), notice.QuestGoalView.Name.TextMeshProUGUI.text);
+            Click(notice, "QuestButton");
+            Assert.False(notice.Visible);
+            var form = GM.UIManager.GetForm<UIQuestForm>();
+            Assert.Same(quest, form.questGoalView.Data);
+            form.Hide();
 
             var inventory = SM.Game.PlayerParty.Inventory;
             var first = (clItemType)stage.Goals[0].GoalAssets[0];
@@ -323,6 +354,9 @@ namespace GameTests
             Assert.Contains(quest, SM.Game.CompletedQuests);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
             Assert.True(inventory.Items.Sum(i => i.Quantity) > held, "no reward");
+            // The map screen's quest button shows the first quest: with none open, the completed one.
+            Click(Core, "QuestButton");
+            Assert.Same(quest, GM.UIManager.GetForm<UIQuestForm>().questGoalView.Data);
             UnityEngine.Application.logMessageReceived -= callback;
             ShellTests.BackToMainMenu();
         }
@@ -346,7 +380,8 @@ namespace GameTests
                 SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.IsType<GameEndState>(SM.GameLogic.CurrentState);
-            end.OnConfirmClick();
+            Assert.Equal("-", Core.PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
+            Click(end, "ConfirmButton");
             Player.Frame();
             Assert.Null(SM.Game);
             Assert.False(GM.IsGameActive());

@@ -62,6 +62,21 @@ namespace GameTests
                 form.Hide();
         }
 
+        /// <summary>A button of the map screen (UIGameCoreForm), or of its party view.</summary>
+        static void Core(string button, bool partyView = false)
+        {
+            var core = GM.UIManager.GetForm<UIGameCoreForm>();
+            (partyView ? core.PartyView.transform : core.transform).Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        /// <summary>The End Day button where the tutorial focuses it (its End_Day focus object shown).</summary>
+        static void EndDayWhereFocused()
+        {
+            var focus = GM.FocusManager.GetAllFocusObjects("End_Day").Single();
+            Assert.True(focus.Visible, At());
+            focus.transform.parent.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
         static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
 
         /// <summary>
@@ -81,7 +96,7 @@ namespace GameTests
                 if (Player.RunUntil(done, 60))
                     break;
                 int round = SM.Game.Round;
-                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                Core("EndDayButton");
                 Play(() => done() || SM.Game.Round == round + 1 && Idle(), 600);
             }
             Assert.True(done(), At());
@@ -205,14 +220,15 @@ namespace GameTests
                 var party = (MovingParty)SM.Game.PlayerParty;
                 HexCoord Deposit(clItemGroup group) => map.Locations.OfType<Deposit>().First(d => d.ResourceItem.Groups.Contains(group)).Coord;
 
-                // 3: the day ends (End_Day); 5: the party walks to the food deposit and gathers it.
+                // 3: the day ends (End_Day, where it is focused), the party view shows the new day's move points; 5: the party walks to the food deposit and gathers it.
                 Play(() => Waits(3, "TriggerCommandScenario"));
-                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                EndDayWhereFocused();
                 Play(() => Waits(5, "TriggerCommandScenario") && Idle());
+                Assert.Equal(party.MovePointsLeft.ToString(), GM.UIManager.GetForm<UIGameCoreForm>().PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
                 Walk(Deposit(GameData.ItemGroups_Obj.FoodResources));
-                // 7: the cooking pot opens; 8, 9: the RawMeat recipe is cooked; 11: the meal eaten; 13: the pot closed.
+                // 7: the cooking pot opens (the party view's button); 8, 9: the RawMeat recipe is cooked; 11: the meal eaten; 13: the pot closed.
                 Play(() => Waits(7, "TriggerFormScenario"));
-                UIOpenFormButton.Forms["Cooking"]();
+                Core("CookingButton", true);
                 var pot = GM.UIManager.GetForm<UIFoodCauldronForm>();
                 var meal = Craft(pot.ConcoctingController, 8);
                 Play(() => Waits(11, "TriggerFormScenario"));
@@ -248,7 +264,7 @@ namespace GameTests
                 Play(() => Waits(30, "TriggerCommandScenario") && Idle());
                 Walk(Deposit(GameData.ItemGroups_Obj.AlchemyResources));
                 Play(() => Waits(32, "TriggerFormScenario"));
-                UIOpenFormButton.Forms["Alchemy"]();
+                Core("ConcoctionButton", true);
                 Craft(GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController, 33);
                 Play(() => Waits(36, "TriggerFormScenario"));
                 GM.UIManager.GetForm<UIAlchemyCauldronForm>().Hide();
@@ -308,16 +324,17 @@ namespace GameTests
                 Assert.Equal(3, party.Members.Count);
                 Jump(74);
 
-                // 75: the Butterflies are used; 79: the party walks to the exit.
+                // 75: the Butterflies are used (the party view's first member profile); 79: the party walks to the exit.
                 Play(() => Waits(75, "TriggerCommandScenario"));
-                profile = Profile();
+                Core("FirstMemberButton", true);
+                profile = GM.UIManager.GetForm<UICharacterProfileForm>();
                 Use(profile, GameData.Items_Obj.Butterflies);
                 profile.Hide();
                 Play(() => Waits(79, "TriggerCommandScenario") && Idle());
                 Walk(new HexCoord(23, 20));
                 // 81: the third creature party is sent to attack; at the day's end it does.
                 Play(() => Waits(81, "TriggerCommandScenario") && Idle());
-                SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+                EndDayWhereFocused();
                 Play(() => Waits(81, "TriggerCommandScenario") && BattleIdle(), 3000);
                 // The second player phase: the round ends, the creature attacks.
                 BattleController.instance.EndRound();

@@ -150,6 +150,14 @@ namespace VALSAFEN.UI
         }
 
         /// <summary>
+        /// The End Day button ends the player's turn, as Space does on the map.
+        /// </summary>
+        public void EndDay()
+        {
+            SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+        }
+
+        /// <summary>
         /// Mirrors Init and detaches the same three handlers.
         /// </summary>
         public override void Destroy()
