@@ -263,9 +263,9 @@ public static class Program
             // The mage views and their draft slots, three of each (BattlePhase spawns the first three
             // party members; OnRetreatMage opens the slot at the retreating view's index), each view
             // with its character, token, spell scheme and spell school views, its buttons, its deck
-            // info panel and deck preview, and the card views of a full hand (AddCardToHand takes a
-            // free one). A card is clicked or dragged onto the spell scheme, which is clicked or
-            // takes the drop.
+            // counter, its deck info panel and deck preview, and the card views of a full hand
+            // (AddCardToHand takes a free one). A card is clicked or dragged onto the spell scheme,
+            // which is clicked or takes the drop.
             for (int i = 0; i < 3; i++)
             {
                 var mage = Child(battleController.gameObject, "Mage" + i);
@@ -275,11 +275,9 @@ public static class Program
                 view.CharacterView.PortraitView = view.CharacterView.gameObject.AddComponent<UIPortraitView>();
                 view.TokenSystemView = Child(mage, "TokenSystemView").AddComponent<UITokenSystemView>();
                 view.SpellSchoolsView = Child(mage, "SpellSchoolsView").AddComponent<UISpellClassGroupView>();
-                // Its views spawn from a blank spell school view, kept inactive under the group.
-                var schoolPrefab = Child(view.SpellSchoolsView.gameObject, "SpellSchoolPrefab");
-                schoolPrefab.SetActive(false);
-                schoolPrefab.AddComponent<UISpellClassView>();
-                view.SpellSchoolsView.Prefab = schoolPrefab;
+                // Its views spawn from the spell school view's prefab; a click on one opens the
+                // spellbook at the school (BattleController.OnSpellschoolClick).
+                view.SpellSchoolsView.Prefab = Resources.Load<GameObject>("Prefabs/UISpellClassView");
                 view.SpellSchemeView = Child(mage, "SpellSchemeView").AddComponent<UISpellSchemeView>();
                 view.SpellSchemeView.gameObject.AddComponent<UnityEngine.UI.Button>();
                 view.SpellSchemeView.gameObject.AddComponent<UIDropContainer>().Data = view.SpellSchemeView;
@@ -304,6 +302,8 @@ public static class Program
                 view.SpecialPower_Button = MageButton(mage, "SpecialPower_Button");
                 view.DiscardSpell_Button = MageButton(mage, "DiscardSpell_Button");
                 view.DeckInfoButton = MageButton(mage, "DeckInfoButton");
+                view.DeckCount = Child(mage, "DeckCount").AddComponent<UITextView>();
+                view.DeckCount.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
                 // The deck info panel, hidden until shown, with the preview of the deck's next cards.
                 var deckInfoPanel = Child(mage, "DeckInfoPanel");
                 deckInfoPanel.SetActive(false);
@@ -312,12 +312,14 @@ public static class Program
                 view.DeckPreviewForm.Cards = Child(view.DeckPreviewForm.gameObject, "Cards").AddComponent<UIPlayableCardGroup>();
                 view.DeckPreviewForm.Cards.Prefab = Resources.Load<GameObject>("Prefabs/UIPlayableCardView");
                 // The deck: the scene wires its click to the deck preview form by the mage view
-                // (DeckPreviewController.ShowDeckPreview, which no code calls).
+                // (DeckPreviewController.ShowDeckPreview, which no code calls), and its close
+                // button's to HideDeckPreview.
                 var deck = Child(mage, "Deck");
                 var deckPreviewController = deck.AddComponent<DeckPreviewController>();
                 deckPreviewController.MageView = view;
                 deckPreviewController.Anchor = deck;
                 deck.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(deckPreviewController.ShowDeckPreview);
+                Child(deck, "CloseDeckPreview").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(deckPreviewController.HideDeckPreview);
                 for (int c = 0; c < LogicEngine.CONST.MAX_CARDS; c++)
                 {
                     var card = Child(mage, "Card" + c);

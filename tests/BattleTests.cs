@@ -276,6 +276,16 @@ namespace GameTests
         public void E5_PickThenDiscardASpell()
         {
             StartBattle();
+            // A mage's school view, which shows the school's name, opens the spellbook at that school; a second click closes it.
+            var school = (UISpellClassView)ViewOf(FirstMage).SpellSchoolsView.ViewsList[0];
+            Assert.Equal(TagValues.GetValue(school.Data.Name_TagID), school.Name.TextMeshProUGUI.text);
+            Click(school);
+            var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
+            Assert.True(book != null && book.Visible);
+            Assert.Same(school.Data.Token, book.FilterByToken);
+            Click(school);
+            Assert.Null(GM.UIManager.GetForm<UISpellbookEncounterForm>());
+
             var (mage, spell, card) = PickSpellForHand();
             PlayByClick(mage, card);
             Assert.Contains(card, mage.SpellScheme.Value.Cards);
@@ -499,7 +509,8 @@ namespace GameTests
         /// <summary>
         /// The Log button shows the battle's token commands from the history, through the
         /// AllowedCommands set of the form's prefab; the Deck info button shows each mage's deck
-        /// info panel with the deck's next cards, and a mage's deck opens the deck preview form.
+        /// info panel with the deck's next cards, and a mage's deck (its count shown) opens the deck
+        /// preview form, which its close button hides.
         /// </summary>
         [Fact]
         public void E15_TheBattleLogAndTheDeckInfo()
@@ -507,6 +518,7 @@ namespace GameTests
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
             PlayByClick(mage, card);
+            Assert.Equal(mage.Deck.Count.ToString(), ViewOf(mage).DeckCount.TextMeshProUGUI.text);
             Screen.LogButton.Click();
             var log = GM.UIManager.GetForm<UIEncounterLogForm>();
             Assert.True(log.Visible);
@@ -530,6 +542,8 @@ namespace GameTests
             var preview = GM.UIManager.GetForm<UIDeckPreviewForm>();
             Assert.True(preview != null && preview.Visible);
             Assert.Equal(mage.Deck.Take(preview.PreviewCount), preview.Cards.ViewsList.Select(v => v.Data));
+            Click(view.GetComponentInChildren<DeckPreviewController>().transform.Find("CloseDeckPreview"));
+            Assert.Null(GM.UIManager.GetForm<UIDeckPreviewForm>());
         }
 
         /// <summary>

@@ -147,7 +147,7 @@ namespace GameTests
         static void PickSpell(int n, int school)
         {
             Play(() => Waits(n, "TriggerFormScenario") && BattleIdle());
-            BattleController.instance.Mages[0].SpellSchoolsView.ViewsList[school].Click();
+            BattleController.instance.Mages[0].SpellSchoolsView.ViewsList[school].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
             Play(() => book.SpellTypeGroup_Known.ViewsList.Any(v => v.AvaiableBlocksClick) && T.Current.GetType().Name.StartsWith("Trigger"));
             book.SpellTypeGroup_Known.ViewsList.First(v => v.Available).Click();
