@@ -13,10 +13,11 @@ public class UIUpcomingChapterForm : UIForm
     #endregion
 
     /// <summary>
-    /// Keeps the map and passes it to the view when one is assigned.
+    /// Shows the form, keeps the map and passes it to the view when one is assigned.
     /// </summary>
     public void Show(CampaignMap campaignMap)
     {
+        Show((RectTransform)null);
         _campaignMap = campaignMap;
         CampaignMapView?.SetData(_campaignMap, true);
     }

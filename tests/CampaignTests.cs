@@ -131,31 +131,34 @@ namespace GameTests
         }
 
         /// <summary>
-        /// MainLogic.StartGame starts the first available chapter with the call UIChapterForm.StartMap
-        /// makes; the player closes the chapter intro.
-        /// </summary>
-        /// <summary>
         /// Back in the Spire, the entry chamber's Map button opens the campaign form with the party and the
-        /// chapters; a click on the next chapter shows it in its chapter form. An ailment added there
-        /// (terminal AddInjury) shows its notice, and the queue goes on.
+        /// chapters the first one unlocks: the next one, and one to come, whose view opens its upcoming chapter
+        /// form. The form's buttons open the inventory and the cauldron. An ailment added there (terminal
+        /// AddInjury) shows its notice, and the queue goes on.
         /// </summary>
         [Fact]
         public void B1_TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
-            var chamber = GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>();
-            Assert.True(chamber.Visible);
-            chamber.transform.Find("MapButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
-            Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            var campaign = OpenCampaign();
             Assert.Equal(Party, campaign.PartyView.CharactersGroup.ViewsList.Select(view => view.Data));
-            var chapter2 = campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2);
-            Assert.True(chapter2.Visible);
+            Assert.True(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2).Visible);
             Assert.False(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter3).Visible);
-            chapter2.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, GM.UIManager.GetForm<UIChapterForm>().CampaignMapView.Data);
+            // Chapter5 comes with Chapter2.
+            Assert.False(campaign.transform.Find("UpcomingChapters/Chapter5").gameObject.activeSelf);
+            Click(campaign.transform.Find("UpcomingChapters/Chapter6"));
+            var upcoming = GM.UIManager.GetForm<UIUpcomingChapterForm>();
+            Assert.Equal("The Rusted Forest", upcoming.CampaignMapView.Name.TextMeshProUGUI.text);
             GM.UIManager.HideActiveForm();
+            Assert.Null(GM.UIManager.GetForm<UIUpcomingChapterForm>());
+            Click(campaign.transform.Find("InventoryButton"));
+            Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UIInventoryItemSelectForm>().Visible);
+            GM.UIManager.HideActiveForm();
+            Click(campaign.transform.Find("ConcoctionButton"));
+            Assert.True(GM.UIManager.GetForm<UIAlchemyCauldronForm>().Visible);
+            GM.UIManager.HideActiveForm();
+            Assert.True(campaign.Visible);
 
             CommandTerminal.Terminal.Shell.RunCommand("AddInjury injury6permanent");
             Assert.Null(CommandTerminal.Terminal.Shell.IssuedErrorMessage);
@@ -217,20 +220,19 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B1: back in the Spire, the campaign form's next chapter clicked opens its chapter form, whose Start
-        /// button starts that chapter's map.
+        /// B1: back in the Spire, the campaign form's next chapter clicked shows in its map view, whose Start
+        /// button starts that chapter's map: the map screen shows the party and its pointmen.
         /// </summary>
         [Fact]
-        public void B1_TheNextChapterStartsFromItsChapterForm()
+        public void B1_TheNextChapterStartsFromTheCampaign()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
             var campaign = OpenCampaign();
             Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-            var chapter = GM.UIManager.GetForm<UIChapterForm>();
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, chapter.CampaignMapView.Data);
-            chapter.StartButton.Click();
-            Assert.Null(GM.UIManager.GetForm<UIChapterForm>());
+            Assert.Equal("The Weaver Forest", campaign.SharedMapView.Name.TextMeshProUGUI.text);
+            Assert.False(campaign.UnavailableText.gameObject.activeSelf);
+            campaign.StartMapButton.Click();
             Assert.True(Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
@@ -239,7 +241,11 @@ namespace GameTests
                 return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
             Assert.Same(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Map.Settings.CampaignMap);
-            Assert.False(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
+            var core = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
+            Assert.True(core != null && core.Visible);
+            Assert.Same(SM.Game.PlayerParty, core.PartyView.Data);
+            Assert.Equal(Party, core.PartyView.GetComponent<UIPointMenController>().PointmenCharactersGroup.DataList);
+            Assert.Empty(Errors);
         }
 
         [Fact]
