@@ -179,7 +179,8 @@ namespace GameTests
         /// B3, B4: back in the Spire after the first chapter, the entry chamber's Rooms button opens the
         /// Spire form. The chapter's rebuilt Spire has no Portal (CampaignProgressManager.OnCompleteMap),
         /// so its empty slot clicked offers the rooms to build; the Portal picked and confirmed is built
-        /// there and paid for, and the slot clicked again opens the Portal's form, the campaign.
+        /// there and paid for, and the slot clicked again opens the Portal's form, the campaign. The Spire
+        /// form's Spire button brings back the entry chamber the Rooms button hid.
         /// </summary>
         [Fact]
         public void B3_B4_ASpireSlotBuildsItsRoomAndOpensIt()
@@ -191,6 +192,7 @@ namespace GameTests
             Click(chamber.transform.Find("RoomsButton"));
             var spire = GM.UIManager.GetForm<UISpireForm>();
             Assert.True(spire != null && spire.Visible);
+            Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>());
             Player.Frame();
             RoomType portal = GameData.Rooms_Obj.Portal;
             Assert.Contains(portal, spire.RoomTypeGroup.DataList);
@@ -202,20 +204,25 @@ namespace GameTests
             Assert.True(select != null && select.Visible);
             // Built rooms are not offered again.
             Assert.DoesNotContain(GameData.Rooms_Obj.Beacon, select.RoomTypeGroup.DataList);
-            int cost = SM.Game.Spire.GetRoomCost(portal, new DoubleInt(0, 0));
-            Click(select.RoomTypeGroup.GetView(portal));
+            var portalView = (UIRoomTypeView)select.RoomTypeGroup.GetView(portal);
+            Assert.Equal("Portal", portalView.Name.TextMeshProUGUI.text);
+            Click(portalView);
             Assert.Null(GM.UIManager.GetForm<UISelectRoomForm>());
             var confirm = GM.UIManager.GetForm<UIRoomTypeBuildConfirmationForm>();
             Assert.True(confirm != null && confirm.Visible);
             confirm.ButtonOk.Click();
             Assert.True(Player.RunUntil(() => portal.IsBuilt() && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
-            Assert.Equal(100 - cost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Equal(90, SM.Game.ScoreContainer.MagicScore);
             Assert.Same(portal, slot.RoomTypeView.Data);
 
             Click(slot);
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
             Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            GM.UIManager.HideActiveForm();
+            Click(spire.transform.Find("SpireButton"));
+            Assert.Null(GM.UIManager.GetForm<UISpireForm>());
+            Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().Visible);
             Assert.Empty(Errors);
         }
 
@@ -280,46 +287,73 @@ namespace GameTests
                 Assert.True(UISpireForm.RoomFormsDict.ContainsKey(type), type.EditorObjectName);
         }
 
-        /// <summary>UISpireForm.OpenRoom on the living quarters the first chapter builds.</summary>
+        /// <summary>
+        /// The room's form as the player opens it after the first chapter: the entry chamber's Rooms button,
+        /// then the room's slot in the Spire form.
+        /// </summary>
+        private static T OpenRoomInTheSpire<T>(RoomType type) where T : VALSAFEN.UI.UIForm
+        {
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("RoomsButton"));
+            var spire = GM.UIManager.GetForm<UISpireForm>();
+            Player.Frame();
+            Click(spire.RoomSlotGroup.ViewsList.Single(view => view.Data.RoomType == type));
+            var form = GM.UIManager.GetForm<T>();
+            Assert.True(form != null && form.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            return form;
+        }
+
+        /// <summary>
+        /// B11: the living quarters the first chapter builds, clicked in the Spire, show every character and a
+        /// view of each item the party holds.
+        /// </summary>
         [Fact]
         public void B11_LivingQuartersShowsEveryCharacterAndTheInventory()
         {
-            NewGame();
-            Build(GameData.Rooms_Obj.LivingQuarters);
-            SM.Game.PlayerParty.Inventory.AddItem(GameData.Items_Obj.MoonFruit, 1);
-            var form = (UIBarracksRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.LivingQuarters]);
-            form.Show();
-            Assert.Equal(SM.Game.Characters, form.CharactersGroup.DataList);
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            SM.Game.PlayerParty.Inventory.AddItem(GameData.Items_Obj.MoonFruit, 2);
+            var form = OpenRoomInTheSpire<UIBarracksRoom>(GameData.Rooms_Obj.LivingQuarters);
             Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
-            Assert.Same(SM.Game.PlayerParty.Inventory, form.InventoryView.Data);
             Assert.Equal(SM.Game.PlayerParty.Inventory.Items, form.InventoryView.ItemsGroup.DataList);
-            form.Hide();
+            var items = form.InventoryView.ItemsGroup.ViewsList;
+            Assert.Equal(3, items.Count);
+            var moonFruit = (VALSAFEN.UI.UIItemView)items.Single(view => view.Data.ItemType == GameData.Items_Obj.MoonFruit);
+            Assert.Equal("2", moonFruit.Quantity.TextMeshProUGUI.text);
+            Assert.Empty(Errors);
         }
 
-        /// <summary>UISpireForm.OpenRoom on the Orangerie; the player plants a seed in a slot of the form and harvests it.</summary>
+        /// <summary>
+        /// B5, B6: an Orangerie built after the first chapter, clicked in the Spire, shows a slot for each
+        /// seed and the seeds held. The seed's Plant button, confirmed, plants it; its Harvest button then
+        /// gives three for the price.
+        /// </summary>
         [Fact]
         public void B5_B6_PlantAndHarvestInTheOrangerie()
         {
-            NewGame();
-            var room = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie);
-            var form = (UIOrangerieRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.Orangerie]);
-            form.Show();
-            OrangerieSlot slot = form.SlotsGroup.DataList.First(s => s.ItemType != null);
-            clItemType seed = slot.ItemType;
-            Assert.False(slot.CanPlant());
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            SM.Game.ScoreContainer.MagicScore = 100;
+            var room = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie, 0, 1);
+            Assert.Equal(88, SM.Game.ScoreContainer.MagicScore);
+            clItemType seed = GameData.Items_Obj.MoonFruit;
             SM.Game.PlayerParty.Inventory.AddItem(seed, 1);
-            int held = Count(seed);
-            Assert.True(slot.CanPlant());
-            Run(new PlantOrangerieCommand(seed, room));
-            Assert.True(slot.IsPlanted());
-            Assert.Equal(held - 1, Count(seed));
+            var form = OpenRoomInTheSpire<UIOrangerieRoom>(GameData.Rooms_Obj.Orangerie);
+            Assert.Equal(new[] { seed }, form.Items.ViewsList.Select(view => view.Data.ItemType));
+            var slot = (UIOrangerieSlotItem)form.SlotsGroup.ViewsList.Single(view => view.Data.ItemType == seed);
+            Assert.Equal("Moon fruit", slot.PlantItemTypeView.Name.TextMeshProUGUI.text);
+            Assert.True(slot.PlantButton.Available);
+            Assert.False(slot.HarvestButton.Visible);
+            slot.PlantButton.Click();
+            GM.UIManager.GetForm<UIPlantItemConfirmationForm>().ButtonOk.Click();
+            Assert.True(Player.RunUntil(() => room.UnlockedItems.Contains(seed) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
+            Assert.Equal(0, Count(seed));
 
-            int score = SM.Game.ScoreContainer.MagicScore;
-            Assert.True(slot.CanHarvest());
-            Run(new HarvestOrangerieCommand(seed, room));
-            Assert.Equal(held - 1 + 3, Count(seed));
-            Assert.Equal(score - 2, SM.Game.ScoreContainer.MagicScore);
-            form.Hide();
+            Assert.True(slot.HarvestButton.Visible && slot.HarvestButton.Available);
+            slot.HarvestButton.Click();
+            Run();
+            Assert.Equal(3, Count(seed));
+            Assert.Equal(86, SM.Game.ScoreContainer.MagicScore);
+            Assert.Empty(Errors);
         }
 
         /// <summary>The room's form as UISpireForm.OpenRoom opens it.</summary>
