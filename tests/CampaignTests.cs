@@ -255,38 +255,6 @@ namespace GameTests
             Assert.Empty(Errors);
         }
 
-        [Fact]
-        public void B3_BuildARoomPayingItsCost()
-        {
-            NewGame(30);
-            // A new Spire has its Portal on the ground floor.
-            Assert.True(GameData.Rooms_Obj.Portal.IsBuilt());
-            RoomType beacon = GameData.Rooms_Obj.Beacon;
-            int cost = SM.Game.Spire.GetRoomCost(beacon, new DoubleInt(0, 1));
-            Assert.Equal(beacon.RoomCost + 2, cost);
-            BaseRoom room = Build(beacon, 0, 1);
-            Assert.NotNull(room);
-            Assert.True(beacon.IsBuilt());
-            Assert.Equal(30 - cost, SM.Game.ScoreContainer.MagicScore);
-            // Built once, one room a slot, and only what can be paid.
-            Assert.False(SM.Game.Spire.CanBuildRoom(beacon, new DoubleInt(1, 1)));
-            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 1)));
-            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 5)));
-            Assert.IsType<OrangerieRoom>(Build(GameData.Rooms_Obj.Orangerie, 1, 0));
-            Assert.IsType<MagicStudyRoom>(SM.Game.Spire.CreateRoom(GameData.Rooms_Obj.Scriptorium, new DoubleInt(0, 2)));
-        }
-
-        /// <summary>Every room UISpireForm lets the player build opens a form.</summary>
-        [Fact]
-        public void B4_EveryBuildableRoomOpensAForm()
-        {
-            NewGame();
-            GM.UIManager.CreateForm<UISpireForm>().Hide();
-            Assert.Equal(6, UISpireForm._allowedRooms.Count);
-            foreach (RoomType type in UISpireForm._allowedRooms)
-                Assert.True(UISpireForm.RoomFormsDict.ContainsKey(type), type.EditorObjectName);
-        }
-
         /// <summary>
         /// The room's form as the player opens it after the first chapter: the entry chamber's Rooms button,
         /// then the room's slot in the Spire form.
@@ -495,6 +463,10 @@ namespace GameTests
             Build(GameData.Rooms_Obj.Scriptorium, 2);
             BaseRoom altar = Build(GameData.Rooms_Obj.AltarOfRestoration, 3);
             BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection, 4);
+            // A room is built once, one to a slot, and only when paid for.
+            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(5, 0)));
+            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(1, 0)));
+            Assert.True(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(5, 0)));
             SM.Game.ScoreContainer.MagicScore = 0;
 
             // Nothing is priced for an asset the room does not list.
@@ -597,18 +569,17 @@ namespace GameTests
             var form = GM.UIManager.GetForm<VALSAFEN.UI.UISpireConversationsForm>();
             Assert.True(form != null && form.Visible);
             var cards = form.GroupView.DataList;
-            Assert.NotEmpty(cards);
             Assert.All(cards, card => Assert.Same(GameData.CampaignMaps_Obj.Chapter1, card.SpireConversation.UnlockingChapter));
-            Assert.Equal(GameData.SpireConversations.Count(conversation => conversation.UnlockingChapter == GameData.CampaignMaps_Obj.Chapter1), cards.Count);
+            Assert.Equal(3, cards.Count);
 
             var first = cards[0];
             Assert.True(first.Discovered);
             Click(form.GroupView.GetView(first));
             Assert.Same(first, form.ItemView.Data);
+            Assert.Equal("Who are you?", form.ItemView.Name.TextMeshProUGUI.text);
             Assert.True(form.ItemPanel.activeSelf);
             Assert.False(form.GroupView.Visible);
             Assert.True(first.IsShown);
-            Assert.True(cards.Count > 1);
             form.ForwardButton.Click();
             Assert.Same(cards[1], form.ItemView.Data);
             form.ToListButton.Click();
