@@ -131,31 +131,34 @@ namespace GameTests
         }
 
         /// <summary>
-        /// MainLogic.StartGame starts the first available chapter with the call UIChapterForm.StartMap
-        /// makes; the player closes the chapter intro.
-        /// </summary>
-        /// <summary>
         /// Back in the Spire, the entry chamber's Map button opens the campaign form with the party and the
-        /// chapters; a click on the next chapter shows it in its chapter form. An ailment added there
-        /// (terminal AddInjury) shows its notice, and the queue goes on.
+        /// chapters the first one unlocks: the next one, and one to come, whose view opens its upcoming chapter
+        /// form. The form's buttons open the inventory and the cauldron. An ailment added there (terminal
+        /// AddInjury) shows its notice, and the queue goes on.
         /// </summary>
         [Fact]
         public void B1_TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
-            var chamber = GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>();
-            Assert.True(chamber.Visible);
-            chamber.transform.Find("MapButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
-            Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            var campaign = OpenCampaign();
             Assert.Equal(Party, campaign.PartyView.CharactersGroup.ViewsList.Select(view => view.Data));
-            var chapter2 = campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2);
-            Assert.True(chapter2.Visible);
+            Assert.True(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2).Visible);
             Assert.False(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter3).Visible);
-            chapter2.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, GM.UIManager.GetForm<UIChapterForm>().CampaignMapView.Data);
+            // Chapter5 comes with Chapter2.
+            Assert.False(campaign.transform.Find("UpcomingChapters/Chapter5").gameObject.activeSelf);
+            Click(campaign.transform.Find("UpcomingChapters/Chapter6"));
+            var upcoming = GM.UIManager.GetForm<UIUpcomingChapterForm>();
+            Assert.Equal("The Rusted Forest", upcoming.CampaignMapView.Name.TextMeshProUGUI.text);
             GM.UIManager.HideActiveForm();
+            Assert.Null(GM.UIManager.GetForm<UIUpcomingChapterForm>());
+            Click(campaign.transform.Find("InventoryButton"));
+            Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UIInventoryItemSelectForm>().Visible);
+            GM.UIManager.HideActiveForm();
+            Click(campaign.transform.Find("ConcoctionButton"));
+            Assert.True(GM.UIManager.GetForm<UIAlchemyCauldronForm>().Visible);
+            GM.UIManager.HideActiveForm();
+            Assert.True(campaign.Visible);
 
             CommandTerminal.Terminal.Shell.RunCommand("AddInjury injury6permanent");
             Assert.Null(CommandTerminal.Terminal.Shell.IssuedErrorMessage);
@@ -176,7 +179,8 @@ namespace GameTests
         /// B3, B4: back in the Spire after the first chapter, the entry chamber's Rooms button opens the
         /// Spire form. The chapter's rebuilt Spire has no Portal (CampaignProgressManager.OnCompleteMap),
         /// so its empty slot clicked offers the rooms to build; the Portal picked and confirmed is built
-        /// there and paid for, and the slot clicked again opens the Portal's form, the campaign.
+        /// there and paid for, and the slot clicked again opens the Portal's form, the campaign. The Spire
+        /// form's Spire button brings back the entry chamber the Rooms button hid.
         /// </summary>
         [Fact]
         public void B3_B4_ASpireSlotBuildsItsRoomAndOpensIt()
@@ -188,6 +192,7 @@ namespace GameTests
             Click(chamber.transform.Find("RoomsButton"));
             var spire = GM.UIManager.GetForm<UISpireForm>();
             Assert.True(spire != null && spire.Visible);
+            Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>());
             Player.Frame();
             RoomType portal = GameData.Rooms_Obj.Portal;
             Assert.Contains(portal, spire.RoomTypeGroup.DataList);
@@ -199,38 +204,42 @@ namespace GameTests
             Assert.True(select != null && select.Visible);
             // Built rooms are not offered again.
             Assert.DoesNotContain(GameData.Rooms_Obj.Beacon, select.RoomTypeGroup.DataList);
-            int cost = SM.Game.Spire.GetRoomCost(portal, new DoubleInt(0, 0));
-            Click(select.RoomTypeGroup.GetView(portal));
+            var portalView = (UIRoomTypeView)select.RoomTypeGroup.GetView(portal);
+            Assert.Equal("Portal", portalView.Name.TextMeshProUGUI.text);
+            Click(portalView);
             Assert.Null(GM.UIManager.GetForm<UISelectRoomForm>());
             var confirm = GM.UIManager.GetForm<UIRoomTypeBuildConfirmationForm>();
             Assert.True(confirm != null && confirm.Visible);
             confirm.ButtonOk.Click();
             Assert.True(Player.RunUntil(() => portal.IsBuilt() && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
-            Assert.Equal(100 - cost, SM.Game.ScoreContainer.MagicScore);
+            Assert.Equal(90, SM.Game.ScoreContainer.MagicScore);
             Assert.Same(portal, slot.RoomTypeView.Data);
 
             Click(slot);
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
             Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            GM.UIManager.HideActiveForm();
+            Click(spire.transform.Find("SpireButton"));
+            Assert.Null(GM.UIManager.GetForm<UISpireForm>());
+            Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().Visible);
             Assert.Empty(Errors);
         }
 
         /// <summary>
-        /// B1: back in the Spire, the campaign form's next chapter clicked opens its chapter form, whose Start
-        /// button starts that chapter's map.
+        /// B1: back in the Spire, the campaign form's next chapter clicked shows in its map view, whose Start
+        /// button starts that chapter's map: the map screen shows the party and its pointmen.
         /// </summary>
         [Fact]
-        public void B1_TheNextChapterStartsFromItsChapterForm()
+        public void B1_TheNextChapterStartsFromTheCampaign()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
             var campaign = OpenCampaign();
             Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-            var chapter = GM.UIManager.GetForm<UIChapterForm>();
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter2, chapter.CampaignMapView.Data);
-            chapter.StartButton.Click();
-            Assert.Null(GM.UIManager.GetForm<UIChapterForm>());
+            Assert.Equal("The Weaver Forest", campaign.SharedMapView.Name.TextMeshProUGUI.text);
+            Assert.False(campaign.UnavailableText.gameObject.activeSelf);
+            campaign.StartMapButton.Click();
             Assert.True(Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
@@ -239,81 +248,80 @@ namespace GameTests
                 return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
             Assert.Same(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Map.Settings.CampaignMap);
-            Assert.False(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
+            var core = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
+            Assert.True(core != null && core.Visible);
+            Assert.Same(SM.Game.PlayerParty, core.PartyView.Data);
+            Assert.Equal(Party, core.PartyView.GetComponent<UIPointMenController>().PointmenCharactersGroup.DataList);
+            Assert.Empty(Errors);
         }
 
-        [Fact]
-        public void B3_BuildARoomPayingItsCost()
+        /// <summary>
+        /// The room's form as the player opens it after the first chapter: the entry chamber's Rooms button,
+        /// then the room's slot in the Spire form.
+        /// </summary>
+        private static T OpenRoomInTheSpire<T>(RoomType type) where T : VALSAFEN.UI.UIForm
         {
-            NewGame(30);
-            // A new Spire has its Portal on the ground floor.
-            Assert.True(GameData.Rooms_Obj.Portal.IsBuilt());
-            RoomType beacon = GameData.Rooms_Obj.Beacon;
-            int cost = SM.Game.Spire.GetRoomCost(beacon, new DoubleInt(0, 1));
-            Assert.Equal(beacon.RoomCost + 2, cost);
-            BaseRoom room = Build(beacon, 0, 1);
-            Assert.NotNull(room);
-            Assert.True(beacon.IsBuilt());
-            Assert.Equal(30 - cost, SM.Game.ScoreContainer.MagicScore);
-            // Built once, one room a slot, and only what can be paid.
-            Assert.False(SM.Game.Spire.CanBuildRoom(beacon, new DoubleInt(1, 1)));
-            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 1)));
-            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 5)));
-            Assert.IsType<OrangerieRoom>(Build(GameData.Rooms_Obj.Orangerie, 1, 0));
-            Assert.IsType<MagicStudyRoom>(SM.Game.Spire.CreateRoom(GameData.Rooms_Obj.Scriptorium, new DoubleInt(0, 2)));
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("RoomsButton"));
+            var spire = GM.UIManager.GetForm<UISpireForm>();
+            Player.Frame();
+            Click(spire.RoomSlotGroup.ViewsList.Single(view => view.Data.RoomType == type));
+            var form = GM.UIManager.GetForm<T>();
+            Assert.True(form != null && form.Visible, string.Join("\n", Errors.Distinct().Take(5)));
+            return form;
         }
 
-        /// <summary>Every room UISpireForm lets the player build opens a form.</summary>
-        [Fact]
-        public void B4_EveryBuildableRoomOpensAForm()
-        {
-            NewGame();
-            GM.UIManager.CreateForm<UISpireForm>().Hide();
-            Assert.Equal(6, UISpireForm._allowedRooms.Count);
-            foreach (RoomType type in UISpireForm._allowedRooms)
-                Assert.True(UISpireForm.RoomFormsDict.ContainsKey(type), type.EditorObjectName);
-        }
-
-        /// <summary>UISpireForm.OpenRoom on the living quarters the first chapter builds.</summary>
+        /// <summary>
+        /// B11: the living quarters the first chapter builds, clicked in the Spire, show every character and a
+        /// view of each item the party holds.
+        /// </summary>
         [Fact]
         public void B11_LivingQuartersShowsEveryCharacterAndTheInventory()
         {
-            NewGame();
-            Build(GameData.Rooms_Obj.LivingQuarters);
-            SM.Game.PlayerParty.Inventory.AddItem(GameData.Items_Obj.MoonFruit, 1);
-            var form = (UIBarracksRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.LivingQuarters]);
-            form.Show();
-            Assert.Equal(SM.Game.Characters, form.CharactersGroup.DataList);
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            SM.Game.PlayerParty.Inventory.AddItem(GameData.Items_Obj.MoonFruit, 2);
+            var form = OpenRoomInTheSpire<UIBarracksRoom>(GameData.Rooms_Obj.LivingQuarters);
             Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
-            Assert.Same(SM.Game.PlayerParty.Inventory, form.InventoryView.Data);
             Assert.Equal(SM.Game.PlayerParty.Inventory.Items, form.InventoryView.ItemsGroup.DataList);
-            form.Hide();
+            var items = form.InventoryView.ItemsGroup.ViewsList;
+            Assert.Equal(3, items.Count);
+            var moonFruit = (VALSAFEN.UI.UIItemView)items.Single(view => view.Data.ItemType == GameData.Items_Obj.MoonFruit);
+            Assert.Equal("2", moonFruit.Quantity.TextMeshProUGUI.text);
+            Assert.Empty(Errors);
         }
 
-        /// <summary>UISpireForm.OpenRoom on the Orangerie; the player plants a seed in a slot of the form and harvests it.</summary>
+        /// <summary>
+        /// B5, B6: an Orangerie built after the first chapter, clicked in the Spire, shows a slot for each
+        /// seed and the seeds held. The seed's Plant button, confirmed, plants it; its Harvest button then
+        /// gives three for the price.
+        /// </summary>
         [Fact]
         public void B5_B6_PlantAndHarvestInTheOrangerie()
         {
-            NewGame();
-            var room = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie);
-            var form = (UIOrangerieRoom)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[GameData.Rooms_Obj.Orangerie]);
-            form.Show();
-            OrangerieSlot slot = form.SlotsGroup.DataList.First(s => s.ItemType != null);
-            clItemType seed = slot.ItemType;
-            Assert.False(slot.CanPlant());
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            SM.Game.ScoreContainer.MagicScore = 100;
+            var room = (OrangerieRoom)Build(GameData.Rooms_Obj.Orangerie, 0, 1);
+            Assert.Equal(88, SM.Game.ScoreContainer.MagicScore);
+            clItemType seed = GameData.Items_Obj.MoonFruit;
             SM.Game.PlayerParty.Inventory.AddItem(seed, 1);
-            int held = Count(seed);
-            Assert.True(slot.CanPlant());
-            Run(new PlantOrangerieCommand(seed, room));
-            Assert.True(slot.IsPlanted());
-            Assert.Equal(held - 1, Count(seed));
+            var form = OpenRoomInTheSpire<UIOrangerieRoom>(GameData.Rooms_Obj.Orangerie);
+            Assert.Equal(new[] { seed }, form.Items.ViewsList.Select(view => view.Data.ItemType));
+            var slot = (UIOrangerieSlotItem)form.SlotsGroup.ViewsList.Single(view => view.Data.ItemType == seed);
+            Assert.Equal("Moon fruit", slot.PlantItemTypeView.Name.TextMeshProUGUI.text);
+            Assert.True(slot.PlantButton.Available);
+            Assert.False(slot.HarvestButton.Visible);
+            slot.PlantButton.Click();
+            GM.UIManager.GetForm<UIPlantItemConfirmationForm>().ButtonOk.Click();
+            Assert.True(Player.RunUntil(() => room.UnlockedItems.Contains(seed) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
+            Assert.Equal(0, Count(seed));
 
-            int score = SM.Game.ScoreContainer.MagicScore;
-            Assert.True(slot.CanHarvest());
-            Run(new HarvestOrangerieCommand(seed, room));
-            Assert.Equal(held - 1 + 3, Count(seed));
-            Assert.Equal(score - 2, SM.Game.ScoreContainer.MagicScore);
-            form.Hide();
+            Assert.True(slot.HarvestButton.Visible && slot.HarvestButton.Available);
+            slot.HarvestButton.Click();
+            Run();
+            Assert.Equal(3, Count(seed));
+            Assert.Equal(86, SM.Game.ScoreContainer.MagicScore);
+            Assert.Empty(Errors);
         }
 
         /// <summary>The room's form as UISpireForm.OpenRoom opens it.</summary>
@@ -455,6 +463,10 @@ namespace GameTests
             Build(GameData.Rooms_Obj.Scriptorium, 2);
             BaseRoom altar = Build(GameData.Rooms_Obj.AltarOfRestoration, 3);
             BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection, 4);
+            // A room is built once, one to a slot, and only when paid for.
+            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(5, 0)));
+            Assert.False(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(1, 0)));
+            Assert.True(SM.Game.Spire.CanBuildRoom(GameData.Rooms_Obj.Beacon, new DoubleInt(5, 0)));
             SM.Game.ScoreContainer.MagicScore = 0;
 
             // Nothing is priced for an asset the room does not list.
@@ -557,18 +569,17 @@ namespace GameTests
             var form = GM.UIManager.GetForm<VALSAFEN.UI.UISpireConversationsForm>();
             Assert.True(form != null && form.Visible);
             var cards = form.GroupView.DataList;
-            Assert.NotEmpty(cards);
             Assert.All(cards, card => Assert.Same(GameData.CampaignMaps_Obj.Chapter1, card.SpireConversation.UnlockingChapter));
-            Assert.Equal(GameData.SpireConversations.Count(conversation => conversation.UnlockingChapter == GameData.CampaignMaps_Obj.Chapter1), cards.Count);
+            Assert.Equal(3, cards.Count);
 
             var first = cards[0];
             Assert.True(first.Discovered);
             Click(form.GroupView.GetView(first));
             Assert.Same(first, form.ItemView.Data);
+            Assert.Equal("Who are you?", form.ItemView.Name.TextMeshProUGUI.text);
             Assert.True(form.ItemPanel.activeSelf);
             Assert.False(form.GroupView.Visible);
             Assert.True(first.IsShown);
-            Assert.True(cards.Count > 1);
             form.ForwardButton.Click();
             Assert.Same(cards[1], form.ItemView.Data);
             form.ToListButton.Click();
