@@ -11,10 +11,10 @@ using Player = UnityEngine.StandIn.Player;
 namespace GameTests
 {
     /// <summary>
-    /// Characters, items and spells (jobs D2-D9, D11): each test makes the calls the job's screen
-    /// handler makes on a fresh game and checks the game state; the item jobs (D2, D3, D6) click and
-    /// drag the item views of their screens. The profile (D1) and the expel (D10, whose death notice
-    /// shows the portrait) draw through the boot scene's PortraitGenerator.
+    /// Characters, items and spells (jobs D1-D11): the jobs with a screen (D1-D7, D10) click and drag
+    /// the buttons and views of their screens on a started game; the others make the calls the job's
+    /// handler makes on a fresh game. Each checks the game state. The profile (D1) and the expel (D10,
+    /// whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
     /// </summary>
     public class CharacterTests
     {
@@ -40,9 +40,14 @@ namespace GameTests
 
         private static int Count(clItemType type) => Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
 
-        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile,
-        // whose portrait is drawn by the PortraitGenerator. The profile's party view reads the map,
-        // so the game is started in full, as the player starts it.
+        /// <summary>A click on the button of the form's child object at this path.</summary>
+        private static void Click(UnityEngine.Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile. Its
+        // next and previous buttons (wired in Start) step through the party, its toggle makes the
+        // shown apprentice the default alchemist, and its name button's text input gives a nickname,
+        // which the character view shows. The portrait is drawn by the PortraitGenerator. The
+        // profile's party view reads the map, so the game is started in full, as the player starts it.
         [Fact]
         public void D1_ShowACharactersProfile()
         {
@@ -50,10 +55,24 @@ namespace GameTests
             ShellTests.StartNewGame();
             try
             {
-                Character ch = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 var form = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                form.Show(ch);
-                Assert.Contains(form, GM.UIManager.ActiveForms);
+                form.Show(party[0]);
+                Player.Frame();
+                form.NextCharacterButton.Click();
+                Assert.Same(party[1], form.CharacterView.Data);
+                form.PrevCharacterButton.Click();
+                form.PrevCharacterButton.Click();
+                Character ch = party[party.Count - 1];
+                Assert.Same(ch, form.CharacterView.Data);
+                form.DefaultAlchemistToggle.Toggle.IsOn = true;
+                Assert.Same(ch, UIConcoctingController._alchemist);
+                Click(form, "EditNameButton");
+                var input = GM.UIManager.GetForm<UITextInputForm>();
+                input.InputView.GetComponent<TMPro.TMP_InputField>().text = "Wren";
+                input.OkButton.Click();
+                Assert.Equal("Wren", ch.Nickname);
+                Assert.Equal("Wren", form.CharacterView.Name.TextMeshProUGUI.text);
                 Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(ch.ID) != null, 300));
                 form.Hide();
             }
@@ -63,9 +82,9 @@ namespace GameTests
             }
         }
 
-        // D10: UICharacterView.OnExpelClick's OK queues CharacterDeathCommand(Data, null); the
-        // apprentice leaves the party for the dead, the death notice shows and the dead portrait
-        // is drawn.
+        // D10: the profile's Expel button (UICharacterView.OnExpelClick) asks first; its OK queues
+        // CharacterDeathCommand(Data, null): the apprentice leaves the party for the dead, the death
+        // notice shows and the dead portrait is drawn.
         [Fact]
         public void D10_ExpelAnApprentice()
         {
@@ -78,7 +97,12 @@ namespace GameTests
             GM.EventManager.OnPortraitChanged += onPortrait;
             try
             {
-                Run(new CharacterDeathCommand(apprentice, null));
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(apprentice);
+                Assert.Equal(apprentice.Name, profile.CharacterView.Name.TextMeshProUGUI.text);
+                profile.CharacterView.ExpelButton.Click();
+                GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk.Click();
+                Run();
                 Assert.Equal(members - 1, SM.Game.PlayerParty.Members.Count);
                 Assert.DoesNotContain(apprentice, SM.Game.PlayerParty.Members);
                 Assert.Contains(apprentice, SM.Game.Dead);
@@ -86,6 +110,7 @@ namespace GameTests
                 Assert.True(Player.RunUntil(() => redrawn, 300));
                 Assert.NotNull(PortraitGenerator.GetPortrait(apprentice.ID));
                 notice.Hide();
+                profile.Hide();
             }
             finally
             {
