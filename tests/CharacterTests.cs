@@ -434,22 +434,50 @@ namespace GameTests
             }
         }
 
-        // D7: UISpellbookForm / UISpellTreeForm: Character.UnlockSpell pays the essence.
+        // D7: in the profile a click on the apprentice's school opens its spell tree; there the next
+        // spell's Unlock button and OK on the confirmation learn it (Character.UnlockSpell pays the
+        // essence, which the tree shows). The profile's Spellbook button opens the spellbook, whose
+        // Unlock button learns the spell after that one the same way.
         [Fact]
         public void D7_LearnASpell()
         {
-            Character ch = GameBoot.NewGame();
-            SpellType spell = GameData.SpellClasses.Select(c => c.StartSpells.FirstOrDefault())
-                .First(s => s != null && !ch.SpellSystem.KnownSpells.Contains(s) && s.EssenceCost.Count > 0);
-            EssenceValue cost = spell.GetEssenceCost(ch);
-            SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
-            Assert.True(spell.CanUnlockSpell(ch));
-            int cards = ch.SpellSystem.SpellCards.Count;
-            Assert.True(ch.UnlockSpell(spell));
-            Run();
-            Assert.Contains(spell, ch.SpellSystem.KnownSpells);
-            Assert.Equal(3, SM.Game.ScoreContainer.GetEssenceScore(cost.Essence).Value);
-            Assert.Equal(cards + spell.DeckElements.Sum(d => d.Cost), ch.SpellSystem.SpellCards.Count);
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Character ch = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                SpellType Next() => GameData.ElementSpells.First(s => !ch.SpellSystem.KnownSpells.Contains(s) && ch.SpellSystem.KnownSpells.Contains(s.RequiredSpell));
+                SpellType spell = Next();
+                EssenceValue cost = spell.GetEssenceCost(ch);
+                SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
+                int cards = ch.SpellSystem.SpellCards.Count;
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(ch);
+                Player.Frame();
+                profile.SpellClassesView.GetView(spell.SpellClass).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                var tree = GM.UIManager.GetForm<UISpellTreeForm>();
+                tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton.Click();
+                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Contains(spell, ch.SpellSystem.KnownSpells);
+                Assert.Equal("3", tree.EssenceValueView.ValueText.TextMeshProUGUI.text);
+                Assert.Equal(cards + spell.DeckElements.Sum(d => d.Cost), ch.SpellSystem.SpellCards.Count);
+                tree.Hide();
+
+                spell = Next();
+                Click(profile, "SpellbookButton");
+                var book = GM.UIManager.GetForm<UISpellbookForm>();
+                ((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton.Click();
+                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Contains(spell, ch.SpellSystem.KnownSpells);
+                book.Hide();
+                profile.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D8: UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
