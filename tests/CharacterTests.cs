@@ -263,19 +263,39 @@ namespace GameTests
             UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
         }
 
-        // D4: UIFoodCauldronForm.ConsumeItem: the first member eats, the party's sustenance rises.
+        // D4: at the food cauldron (the Cooking button) a double click on a food in its food list,
+        // which shows the stack, and OK on the consumption confirmation feed it to the first member
+        // (UIFoodCauldronForm.ConsumeItem): the party's sustenance rises.
         [Fact]
         public void D4_FeedThePartyAtTheFoodCauldron()
         {
-            GameBoot.NewGame();
-            MovingParty party = SM.Game.PlayerParty;
-            // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
-            FoodType food = GameData.Food.First(f => f.Sustenance > 0);
-            party.ChangeHunger(-50);
-            int before = party.HungerSystem.Sustenance;
-            clItem item = Give(food, 1);
-            Run(new ConsumeItemCommand(party.Members[0] as Character, item));
-            Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                MovingParty party = SM.Game.PlayerParty;
+                // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
+                FoodType food = GameData.Food.First(f => f.Sustenance > 0);
+                party.ChangeHunger(-50);
+                Run();
+                int before = party.HungerSystem.Sustenance;
+                Give(food, 2);
+                UIOpenFormButton.Forms["Cooking"]();
+                var form = GM.UIManager.GetForm<UIFoodCauldronForm>();
+                var view = (UIItemView)form.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food));
+                Assert.Equal(Count(food).ToString(), view.Quantity.TextMeshProUGUI.text);
+                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIConsumptionConfirmationForm>() != null, 60));
+                GM.UIManager.GetForm<UIConsumptionConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D5: UIConcoctingController.OnCraftClick: the recipe's ingredients become its output.
@@ -304,8 +324,11 @@ namespace GameTests
             Assert.Equal(first - 1, Count(recipe.Items[0]));
         }
 
-        // D5: the crafter the player picks in the alchemy cauldron's slot (its character select form,
-        // a click on a character, Confirm) crafts the recipe clicked in the cauldron.
+        // D5: in the open alchemy cauldron the Recipes button lists the recipe that ingredients found
+        // meanwhile make. The crafter the player picks in the cauldron's slot (its character select
+        // form, where a too tired apprentice is marked, a click on a character, Confirm) crafts the
+        // recipe clicked in the cauldron, whose list shows the output. The cauldrons' buttons switch
+        // to the food cauldron and back.
         [Fact]
         public void D5_TheCrafterPickedInTheCauldronsSlotCrafts()
         {
@@ -315,16 +338,21 @@ namespace GameTests
             {
                 Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
                     .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
-                // Found on the way, as the map's deposits and loot give them, so the cauldron lists the recipe.
+                UIOpenFormButton.Forms["Alchemy"]();
+                var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
+                var pot = form.ConcoctingController;
+                // Found on the way, as the map's deposits and loot give them.
                 foreach (clItemType ingredient in recipe.Items)
                     Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
-                UIOpenFormButton.Forms["Alchemy"]();
-                var pot = GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController;
+                Assert.Null(pot.RecipesGroup.GetView(recipe));
+                Click(pot, "RecipesButton");
                 var others = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
-                others.Remove(crafter);
+                Character tired = others.First(c => c != crafter && c != pot.CharacterSlotView.Data.Character);
+                tired.TokenSystem.AddToken(GameData.ConditionTokens_Obj.Fatigue, tired.GetStatValue(GameData.Stats_Obj.Endurance));
                 pot.CharacterSlotView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 var select = GM.UIManager.GetForm<UICharacterSelectForm>();
+                Assert.NotNull(select.CharactersGroup.GetView(tired).transform.Find("UIFatigueLimitIndicator(Clone)"));
                 select.CharactersGroup.GetView(crafter).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 select.ConfirmButton.Click();
                 Assert.Same(crafter, pot.CharacterSlotView.Data.Character);
@@ -334,13 +362,22 @@ namespace GameTests
                 Character crafted = null;
                 System.Action<eModifierCondition, Character> record = (condition, character) => crafted = character;
                 ItemLogic.OnCraftItem += record;
-                int before = Count(recipe.GetItem());
+                clItemType output = recipe.GetItem();
+                int before = Count(output);
                 pot.RecipesGroup.GetView(recipe).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 pot.CraftButton.Click();
                 ItemLogic.OnCraftItem -= record;
                 Run();
                 Assert.Same(crafter, crafted);
-                Assert.Equal(before + recipe.OutputValue, Count(recipe.GetItem()));
+                Assert.Equal(before + recipe.OutputValue, Count(output));
+                var view = (UIItemView)pot.AlchemyGroup.ItemsGroup.GetView(Inventory.FindItem(output));
+                Assert.Equal(Count(output).ToString(), view.Quantity.TextMeshProUGUI.text);
+
+                Click(form, "FoodCauldronButton");
+                Assert.False(form.Visible);
+                Click(GM.UIManager.GetForm<UIFoodCauldronForm>(), "AlchemyCauldronButton");
+                Assert.Null(GM.UIManager.GetForm<UIFoodCauldronForm>());
+                GM.UIManager.GetForm<UIAlchemyCauldronForm>().Hide();
             }
             finally
             {
@@ -348,9 +385,11 @@ namespace GameTests
             }
         }
 
-        // D5: two Stinkcaps, which no recipe joins, dragged into the open alchemy cauldron's
-        // slots and crafted: ConcoctItem gives both back (AddItemToInventoryCommand), which the
-        // open cauldron shows, and the command queue runs on.
+        // D5: two Stinkcaps, which no recipe joins, put into the open alchemy cauldron's slots (one
+        // dragged there, one picked with the slot's picker: SelectItemTypeController, the item select
+        // form, which shows the stack, a click on it and on the use slot) and crafted: ConcoctItem
+        // gives both back (AddItemToInventoryCommand), which the open cauldron shows, and the command
+        // queue runs on.
         [Fact]
         public void D5_CraftTwoIngredientsWithNoRecipe()
         {
@@ -366,11 +405,16 @@ namespace GameTests
                 UIOpenFormButton.Forms["Alchemy"]();
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 UIConcoctingController pot = form.ConcoctingController;
-                // The Stinkcap is dragged from the cauldron's list onto each slot (UIItemTypeSlotView.OnDropComplete).
+                // The Stinkcap is dragged from the cauldron's list onto the first slot (UIItemTypeSlotView.OnDropComplete).
                 clItem item = Inventory.FindItem(stinkcap);
                 var view = pot.ResourcesGroup.ItemsGroup.GetView(item) ?? pot.AlchemyGroup.ItemsGroup.GetView(item);
-                foreach (UIItemTypeSlotView slot in pot.ItemTypeSlots)
-                    Drag(view.gameObject, slot.gameObject);
+                Drag(view.gameObject, pot.ItemTypeSlots[0].gameObject);
+                Click(pot, "Slot1/Slot1Picker");
+                var picker = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
+                var pick = (UIItemView)picker.InventoryItemsGroup.GetView(item);
+                Assert.Equal(before.ToString(), pick.Quantity.TextMeshProUGUI.text);
+                pick.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                picker.UseContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.All(pot.ItemTypeSlots, slot => Assert.Same(stinkcap, slot.Data.ItemType));
                 pot.CraftButton.Click();
                 Run();
