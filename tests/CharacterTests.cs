@@ -427,9 +427,11 @@ namespace GameTests
             }
         }
 
-        // D6: the exchange form shows the party's inventory beside a stash; a click on a stack asks
-        // the split form how many (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem),
-        // Cancel moves nothing, and a single item moves whole without asking.
+        // D6: the terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
+        // the party's inventory, in an exchange form. A click on a stack asks the split form how many
+        // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); its Max button
+        // (UIQuantityControls.SetMax) caps the amount at ten, so the slider dragged to its end takes
+        // ten, which the split form shows. Cancel moves nothing, and a single item moves whole.
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()
         {
@@ -437,40 +439,46 @@ namespace GameTests
             ShellTests.StartNewGame();
             try
             {
-                clItemType food = GameData.Food.First();
-                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
-                Run(new AddItemToInventoryCommand(null, Inventory, food, 5));
+                clItemType herb = GameData.Items_Obj.Stinkcap;
+                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment) && Count(t) == 0);
                 Run(new AddItemToInventoryCommand(null, Inventory, gear, 1));
-                int start = Count(food);
-                var stash = new Inventory();
-                var form = GM.UIManager.CreateForm<VALSAFEN.UI.UIItemsExchangeForm>();
-                form.Show(Inventory, stash);
-                UnityEngine.UI.Button ItemButton(VALSAFEN.UI.UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
+                int start = Count(herb);
+                CommandTerminal.Terminal.Shell.RunCommand("Cheat_Inventory");
+                var cheat = GM.UIManager.GetForm<UICheatItemsForm>();
+                var form = cheat.ExchangeForm;
+                Inventory cheats = form.Inventory01.Data;
+                UnityEngine.UI.Button ItemButton(UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
 
-                ItemButton(form.ItemsGroup01, Inventory.FindItem(food)).onClick.Invoke();
-                var split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
+                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                var split = GM.UIManager.GetForm<UIItemSplitForm>();
                 Assert.True(split.Visible);
-                split.transform.Find("AddButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(split, "AddButton");
                 split.AcceptButton.onClick.Invoke();
                 Assert.False(split.Visible);
-                Assert.Equal(start - 2, Count(food));
-                Assert.Equal(2, stash.FindItem(food).Quantity);
-                Assert.Equal(2, form.ItemsGroup02.GetView(stash.FindItem(food)).Data.Quantity);
+                Assert.Equal(start + 2, Count(herb));
+                Assert.Equal(48, cheats.FindItem(herb).Quantity);
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup02, stash.FindItem(food)).onClick.Invoke();
-                split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
-                Assert.True(split.Visible);
-                split.CancelButton.onClick.Invoke();
-                Assert.Equal(2, stash.FindItem(food).Quantity);
+                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                split = GM.UIManager.GetForm<UIItemSplitForm>();
+                Click(split, "MaxButton");
+                split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 50;
+                Assert.Equal("10", split.UiItemView.Quantity.TextMeshProUGUI.text);
+                split.AcceptButton.onClick.Invoke();
+                Assert.Equal(start + 12, Count(herb));
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup01, Inventory.FindItem(gear)).onClick.Invoke();
-                Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>());
+                ItemButton(form.ItemsGroup02, Inventory.FindItem(herb)).onClick.Invoke();
+                GM.UIManager.GetForm<UIItemSplitForm>().CancelButton.onClick.Invoke();
+                Assert.Equal(start + 12, Count(herb));
+                Player.Frame();
+
+                ItemButton(form.ItemsGroup02, Inventory.FindItem(gear)).onClick.Invoke();
+                Assert.Null(GM.UIManager.GetForm<UIItemSplitForm>());
                 Assert.Equal(0, Count(gear));
-                Assert.Equal(1, stash.FindItem(gear).Quantity);
-                Assert.NotNull(form.ItemsGroup02.GetView(stash.FindItem(gear)));
-                form.Hide();
+                Assert.Equal(51, cheats.FindItem(gear).Quantity);
+                Assert.NotNull(form.ItemsGroup01.GetView(cheats.FindItem(gear)));
+                cheat.Hide();
             }
             finally
             {

@@ -24,8 +24,12 @@ namespace VALSAFEN.UI
                 itemsList.Add(item);
             }
 
-            ExchangeForm.ItemsGroup01.CreateGroup(itemsList);
-            ExchangeForm.ItemsGroup02.CreateGroup(SM.Game.PlayerParty.GetItems());
+            // The exchange form moves items between its views' inventories (ItemLogic.MoveItem), so
+            // each side is set as an inventory, not as a bare list of views.
+            var cheatInventory = new Inventory();
+            cheatInventory.AddItems(itemsList);
+            ExchangeForm.Inventory01.SetData(cheatInventory);
+            ExchangeForm.Inventory02.SetData(SM.Game.PlayerParty.Inventory);
 
             ExchangeForm.OnComplete += OnComplete;
         }
