@@ -11,10 +11,10 @@ using Player = UnityEngine.StandIn.Player;
 namespace GameTests
 {
     /// <summary>
-    /// Characters, items and spells (jobs D2-D9, D11): each test makes the calls the job's screen
-    /// handler makes on a fresh game and checks the game state; the item jobs (D2, D3, D6) click and
-    /// drag the item views of their screens. The profile (D1) and the expel (D10, whose death notice
-    /// shows the portrait) draw through the boot scene's PortraitGenerator.
+    /// Characters, items and spells (jobs D1-D11): the jobs with a screen (D1-D7, D10) click and drag
+    /// the buttons and views of their screens on a started game; the others make the calls the job's
+    /// handler makes on a fresh game. Each checks the game state. The profile (D1) and the expel (D10,
+    /// whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
     /// </summary>
     public class CharacterTests
     {
@@ -40,9 +40,14 @@ namespace GameTests
 
         private static int Count(clItemType type) => Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
 
-        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile,
-        // whose portrait is drawn by the PortraitGenerator. The profile's party view reads the map,
-        // so the game is started in full, as the player starts it.
+        /// <summary>A click on the button of the form's child object at this path.</summary>
+        private static void Click(UnityEngine.Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile. Its
+        // next and previous buttons (wired in Start) step through the party, its toggle makes the
+        // shown apprentice the default alchemist, and its name button's text input gives a nickname,
+        // which the character view shows. The portrait is drawn by the PortraitGenerator. The
+        // profile's party view reads the map, so the game is started in full, as the player starts it.
         [Fact]
         public void D1_ShowACharactersProfile()
         {
@@ -50,10 +55,24 @@ namespace GameTests
             ShellTests.StartNewGame();
             try
             {
-                Character ch = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 var form = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                form.Show(ch);
-                Assert.Contains(form, GM.UIManager.ActiveForms);
+                form.Show(party[0]);
+                Player.Frame();
+                form.NextCharacterButton.Click();
+                Assert.Same(party[1], form.CharacterView.Data);
+                form.PrevCharacterButton.Click();
+                form.PrevCharacterButton.Click();
+                Character ch = party[party.Count - 1];
+                Assert.Same(ch, form.CharacterView.Data);
+                form.DefaultAlchemistToggle.Toggle.IsOn = true;
+                Assert.Same(ch, UIConcoctingController._alchemist);
+                Click(form, "EditNameButton");
+                var input = GM.UIManager.GetForm<UITextInputForm>();
+                input.InputView.GetComponent<TMPro.TMP_InputField>().text = "Wren";
+                input.OkButton.Click();
+                Assert.Equal("Wren", ch.Nickname);
+                Assert.Equal("Wren", form.CharacterView.Name.TextMeshProUGUI.text);
                 Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(ch.ID) != null, 300));
                 form.Hide();
             }
@@ -63,9 +82,9 @@ namespace GameTests
             }
         }
 
-        // D10: UICharacterView.OnExpelClick's OK queues CharacterDeathCommand(Data, null); the
-        // apprentice leaves the party for the dead, the death notice shows and the dead portrait
-        // is drawn.
+        // D10: the profile's Expel button (UICharacterView.OnExpelClick) asks first; its OK queues
+        // CharacterDeathCommand(Data, null): the apprentice leaves the party for the dead, the death
+        // notice shows and the dead portrait is drawn.
         [Fact]
         public void D10_ExpelAnApprentice()
         {
@@ -78,7 +97,12 @@ namespace GameTests
             GM.EventManager.OnPortraitChanged += onPortrait;
             try
             {
-                Run(new CharacterDeathCommand(apprentice, null));
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(apprentice);
+                Assert.Equal(apprentice.Name, profile.CharacterView.Name.TextMeshProUGUI.text);
+                profile.CharacterView.ExpelButton.Click();
+                GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk.Click();
+                Run();
                 Assert.Equal(members - 1, SM.Game.PlayerParty.Members.Count);
                 Assert.DoesNotContain(apprentice, SM.Game.PlayerParty.Members);
                 Assert.Contains(apprentice, SM.Game.Dead);
@@ -86,6 +110,7 @@ namespace GameTests
                 Assert.True(Player.RunUntil(() => redrawn, 300));
                 Assert.NotNull(PortraitGenerator.GetPortrait(apprentice.ID));
                 notice.Hide();
+                profile.Hide();
             }
             finally
             {
@@ -238,19 +263,39 @@ namespace GameTests
             UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
         }
 
-        // D4: UIFoodCauldronForm.ConsumeItem: the first member eats, the party's sustenance rises.
+        // D4: at the food cauldron (the Cooking button) a double click on a food in its food list,
+        // which shows the stack, and OK on the consumption confirmation feed it to the first member
+        // (UIFoodCauldronForm.ConsumeItem): the party's sustenance rises.
         [Fact]
         public void D4_FeedThePartyAtTheFoodCauldron()
         {
-            GameBoot.NewGame();
-            MovingParty party = SM.Game.PlayerParty;
-            // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
-            FoodType food = GameData.Food.First(f => f.Sustenance > 0);
-            party.ChangeHunger(-50);
-            int before = party.HungerSystem.Sustenance;
-            clItem item = Give(food, 1);
-            Run(new ConsumeItemCommand(party.Members[0] as Character, item));
-            Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                MovingParty party = SM.Game.PlayerParty;
+                // The shipped food is not removed after it is eaten (RemovedAfterConsume is false).
+                FoodType food = GameData.Food.First(f => f.Sustenance > 0);
+                party.ChangeHunger(-50);
+                Run();
+                int before = party.HungerSystem.Sustenance;
+                Give(food, 2);
+                UIOpenFormButton.Forms["Cooking"]();
+                var form = GM.UIManager.GetForm<UIFoodCauldronForm>();
+                var view = (UIItemView)form.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food));
+                Assert.Equal(Count(food).ToString(), view.Quantity.TextMeshProUGUI.text);
+                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIConsumptionConfirmationForm>() != null, 60));
+                GM.UIManager.GetForm<UIConsumptionConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D5: UIConcoctingController.OnCraftClick: the recipe's ingredients become its output.
@@ -279,8 +324,11 @@ namespace GameTests
             Assert.Equal(first - 1, Count(recipe.Items[0]));
         }
 
-        // D5: the crafter the player picks in the alchemy cauldron's slot (its character select form,
-        // a click on a character, Confirm) crafts the recipe clicked in the cauldron.
+        // D5: in the open alchemy cauldron the Recipes button lists the recipe that ingredients found
+        // meanwhile make. The crafter the player picks in the cauldron's slot (its character select
+        // form, where a too tired apprentice is marked, a click on a character, Confirm) crafts the
+        // recipe clicked in the cauldron, whose list shows the output. The cauldrons' buttons switch
+        // to the food cauldron and back.
         [Fact]
         public void D5_TheCrafterPickedInTheCauldronsSlotCrafts()
         {
@@ -290,16 +338,21 @@ namespace GameTests
             {
                 Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
                     .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
-                // Found on the way, as the map's deposits and loot give them, so the cauldron lists the recipe.
+                UIOpenFormButton.Forms["Alchemy"]();
+                var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
+                var pot = form.ConcoctingController;
+                // Found on the way, as the map's deposits and loot give them.
                 foreach (clItemType ingredient in recipe.Items)
                     Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
-                UIOpenFormButton.Forms["Alchemy"]();
-                var pot = GM.UIManager.GetForm<UIAlchemyCauldronForm>().ConcoctingController;
+                Assert.Null(pot.RecipesGroup.GetView(recipe));
+                Click(pot, "RecipesButton");
                 var others = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
-                others.Remove(crafter);
+                Character tired = others.First(c => c != crafter && c != pot.CharacterSlotView.Data.Character);
+                tired.TokenSystem.AddToken(GameData.ConditionTokens_Obj.Fatigue, tired.GetStatValue(GameData.Stats_Obj.Endurance));
                 pot.CharacterSlotView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 var select = GM.UIManager.GetForm<UICharacterSelectForm>();
+                Assert.NotNull(select.CharactersGroup.GetView(tired).transform.Find("UIFatigueLimitIndicator(Clone)"));
                 select.CharactersGroup.GetView(crafter).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 select.ConfirmButton.Click();
                 Assert.Same(crafter, pot.CharacterSlotView.Data.Character);
@@ -309,13 +362,22 @@ namespace GameTests
                 Character crafted = null;
                 System.Action<eModifierCondition, Character> record = (condition, character) => crafted = character;
                 ItemLogic.OnCraftItem += record;
-                int before = Count(recipe.GetItem());
+                clItemType output = recipe.GetItem();
+                int before = Count(output);
                 pot.RecipesGroup.GetView(recipe).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 pot.CraftButton.Click();
                 ItemLogic.OnCraftItem -= record;
                 Run();
                 Assert.Same(crafter, crafted);
-                Assert.Equal(before + recipe.OutputValue, Count(recipe.GetItem()));
+                Assert.Equal(before + recipe.OutputValue, Count(output));
+                var view = (UIItemView)pot.AlchemyGroup.ItemsGroup.GetView(Inventory.FindItem(output));
+                Assert.Equal(Count(output).ToString(), view.Quantity.TextMeshProUGUI.text);
+
+                Click(form, "FoodCauldronButton");
+                Assert.False(form.Visible);
+                Click(GM.UIManager.GetForm<UIFoodCauldronForm>(), "AlchemyCauldronButton");
+                Assert.Null(GM.UIManager.GetForm<UIFoodCauldronForm>());
+                GM.UIManager.GetForm<UIAlchemyCauldronForm>().Hide();
             }
             finally
             {
@@ -323,9 +385,11 @@ namespace GameTests
             }
         }
 
-        // D5: two Stinkcaps, which no recipe joins, dragged into the open alchemy cauldron's
-        // slots and crafted: ConcoctItem gives both back (AddItemToInventoryCommand), which the
-        // open cauldron shows, and the command queue runs on.
+        // D5: two Stinkcaps, which no recipe joins, put into the open alchemy cauldron's slots (one
+        // dragged there, one picked with the slot's picker: SelectItemTypeController, the item select
+        // form, which shows the stack, a click on it and on the use slot) and crafted: ConcoctItem
+        // gives both back (AddItemToInventoryCommand), which the open cauldron shows, and the command
+        // queue runs on.
         [Fact]
         public void D5_CraftTwoIngredientsWithNoRecipe()
         {
@@ -341,11 +405,16 @@ namespace GameTests
                 UIOpenFormButton.Forms["Alchemy"]();
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 UIConcoctingController pot = form.ConcoctingController;
-                // The Stinkcap is dragged from the cauldron's list onto each slot (UIItemTypeSlotView.OnDropComplete).
+                // The Stinkcap is dragged from the cauldron's list onto the first slot (UIItemTypeSlotView.OnDropComplete).
                 clItem item = Inventory.FindItem(stinkcap);
                 var view = pot.ResourcesGroup.ItemsGroup.GetView(item) ?? pot.AlchemyGroup.ItemsGroup.GetView(item);
-                foreach (UIItemTypeSlotView slot in pot.ItemTypeSlots)
-                    Drag(view.gameObject, slot.gameObject);
+                Drag(view.gameObject, pot.ItemTypeSlots[0].gameObject);
+                Click(pot, "Slot1/Slot1Picker");
+                var picker = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
+                var pick = (UIItemView)picker.InventoryItemsGroup.GetView(item);
+                Assert.Equal(before.ToString(), pick.Quantity.TextMeshProUGUI.text);
+                pick.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                picker.UseContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.All(pot.ItemTypeSlots, slot => Assert.Same(stinkcap, slot.Data.ItemType));
                 pot.CraftButton.Click();
                 Run();
@@ -358,9 +427,11 @@ namespace GameTests
             }
         }
 
-        // D6: the exchange form shows the party's inventory beside a stash; a click on a stack asks
-        // the split form how many (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem),
-        // Cancel moves nothing, and a single item moves whole without asking.
+        // D6: the terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
+        // the party's inventory, in an exchange form. A click on a stack asks the split form how many
+        // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); its Max button
+        // (UIQuantityControls.SetMax) caps the amount at ten, so the slider dragged to its end takes
+        // ten, which the split form shows. Cancel moves nothing, and a single item moves whole.
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()
         {
@@ -368,40 +439,46 @@ namespace GameTests
             ShellTests.StartNewGame();
             try
             {
-                clItemType food = GameData.Food.First();
-                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment));
-                Run(new AddItemToInventoryCommand(null, Inventory, food, 5));
+                clItemType herb = GameData.Items_Obj.Stinkcap;
+                clItemType gear = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Equipment) && Count(t) == 0);
                 Run(new AddItemToInventoryCommand(null, Inventory, gear, 1));
-                int start = Count(food);
-                var stash = new Inventory();
-                var form = GM.UIManager.CreateForm<VALSAFEN.UI.UIItemsExchangeForm>();
-                form.Show(Inventory, stash);
-                UnityEngine.UI.Button ItemButton(VALSAFEN.UI.UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
+                int start = Count(herb);
+                CommandTerminal.Terminal.Shell.RunCommand("Cheat_Inventory");
+                var cheat = GM.UIManager.GetForm<UICheatItemsForm>();
+                var form = cheat.ExchangeForm;
+                Inventory cheats = form.Inventory01.Data;
+                UnityEngine.UI.Button ItemButton(UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
 
-                ItemButton(form.ItemsGroup01, Inventory.FindItem(food)).onClick.Invoke();
-                var split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
+                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                var split = GM.UIManager.GetForm<UIItemSplitForm>();
                 Assert.True(split.Visible);
-                split.transform.Find("AddButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(split, "AddButton");
                 split.AcceptButton.onClick.Invoke();
                 Assert.False(split.Visible);
-                Assert.Equal(start - 2, Count(food));
-                Assert.Equal(2, stash.FindItem(food).Quantity);
-                Assert.Equal(2, form.ItemsGroup02.GetView(stash.FindItem(food)).Data.Quantity);
+                Assert.Equal(start + 2, Count(herb));
+                Assert.Equal(48, cheats.FindItem(herb).Quantity);
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup02, stash.FindItem(food)).onClick.Invoke();
-                split = GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>();
-                Assert.True(split.Visible);
-                split.CancelButton.onClick.Invoke();
-                Assert.Equal(2, stash.FindItem(food).Quantity);
+                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                split = GM.UIManager.GetForm<UIItemSplitForm>();
+                Click(split, "MaxButton");
+                split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 50;
+                Assert.Equal("10", split.UiItemView.Quantity.TextMeshProUGUI.text);
+                split.AcceptButton.onClick.Invoke();
+                Assert.Equal(start + 12, Count(herb));
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup01, Inventory.FindItem(gear)).onClick.Invoke();
-                Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIItemSplitForm>());
+                ItemButton(form.ItemsGroup02, Inventory.FindItem(herb)).onClick.Invoke();
+                GM.UIManager.GetForm<UIItemSplitForm>().CancelButton.onClick.Invoke();
+                Assert.Equal(start + 12, Count(herb));
+                Player.Frame();
+
+                ItemButton(form.ItemsGroup02, Inventory.FindItem(gear)).onClick.Invoke();
+                Assert.Null(GM.UIManager.GetForm<UIItemSplitForm>());
                 Assert.Equal(0, Count(gear));
-                Assert.Equal(1, stash.FindItem(gear).Quantity);
-                Assert.NotNull(form.ItemsGroup02.GetView(stash.FindItem(gear)));
-                form.Hide();
+                Assert.Equal(51, cheats.FindItem(gear).Quantity);
+                Assert.NotNull(form.ItemsGroup01.GetView(cheats.FindItem(gear)));
+                cheat.Hide();
             }
             finally
             {
@@ -409,22 +486,50 @@ namespace GameTests
             }
         }
 
-        // D7: UISpellbookForm / UISpellTreeForm: Character.UnlockSpell pays the essence.
+        // D7: in the profile a click on the apprentice's school opens its spell tree; there the next
+        // spell's Unlock button and OK on the confirmation learn it (Character.UnlockSpell pays the
+        // essence, which the tree shows). The profile's Spellbook button opens the spellbook, whose
+        // Unlock button learns the spell after that one the same way.
         [Fact]
         public void D7_LearnASpell()
         {
-            Character ch = GameBoot.NewGame();
-            SpellType spell = GameData.SpellClasses.Select(c => c.StartSpells.FirstOrDefault())
-                .First(s => s != null && !ch.SpellSystem.KnownSpells.Contains(s) && s.EssenceCost.Count > 0);
-            EssenceValue cost = spell.GetEssenceCost(ch);
-            SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
-            Assert.True(spell.CanUnlockSpell(ch));
-            int cards = ch.SpellSystem.SpellCards.Count;
-            Assert.True(ch.UnlockSpell(spell));
-            Run();
-            Assert.Contains(spell, ch.SpellSystem.KnownSpells);
-            Assert.Equal(3, SM.Game.ScoreContainer.GetEssenceScore(cost.Essence).Value);
-            Assert.Equal(cards + spell.DeckElements.Sum(d => d.Cost), ch.SpellSystem.SpellCards.Count);
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Character ch = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                SpellType Next() => GameData.ElementSpells.First(s => !ch.SpellSystem.KnownSpells.Contains(s) && ch.SpellSystem.KnownSpells.Contains(s.RequiredSpell));
+                SpellType spell = Next();
+                EssenceValue cost = spell.GetEssenceCost(ch);
+                SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
+                int cards = ch.SpellSystem.SpellCards.Count;
+                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                profile.Show(ch);
+                Player.Frame();
+                profile.SpellClassesView.GetView(spell.SpellClass).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                var tree = GM.UIManager.GetForm<UISpellTreeForm>();
+                tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton.Click();
+                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Contains(spell, ch.SpellSystem.KnownSpells);
+                Assert.Equal("3", tree.EssenceValueView.ValueText.TextMeshProUGUI.text);
+                Assert.Equal(cards + spell.DeckElements.Sum(d => d.Cost), ch.SpellSystem.SpellCards.Count);
+                tree.Hide();
+
+                spell = Next();
+                Click(profile, "SpellbookButton");
+                var book = GM.UIManager.GetForm<UISpellbookForm>();
+                ((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton.Click();
+                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Run();
+                Assert.Contains(spell, ch.SpellSystem.KnownSpells);
+                book.Hide();
+                profile.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
         }
 
         // D8: UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
