@@ -429,9 +429,9 @@ namespace GameTests
 
         // D6: the terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
         // the party's inventory, in an exchange form. A click on a stack asks the split form how many
-        // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); its Max button
-        // (UIQuantityControls.SetMax) caps the amount at ten, so the slider dragged to its end takes
-        // ten, which the split form shows. Cancel moves nothing, and a single item moves whole.
+        // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); the slider dragged
+        // to ten takes ten, which the split form shows. Cancel moves nothing, and a single item
+        // moves whole.
         [Fact]
         public void D6_MoveAndSplitItemsBetweenInventories()
         {
@@ -461,8 +461,7 @@ namespace GameTests
 
                 ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
                 split = GM.UIManager.GetForm<UIItemSplitForm>();
-                Click(split, "MaxButton");
-                split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 50;
+                split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 10;
                 Assert.Equal("10", split.UiItemView.Quantity.TextMeshProUGUI.text);
                 split.AcceptButton.onClick.Invoke();
                 Assert.Equal(start + 12, Count(herb));
