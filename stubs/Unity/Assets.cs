@@ -131,8 +131,6 @@ namespace UnityEngine
                 for (var t = objectType; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (IsMarkedSerialized(f) && !members.Contains(f)) members.Add(f);
-                if (typeof(Object).IsAssignableFrom(objectType))
-                    members.RemoveAll(m => m.DeclaringType == typeof(Object) && m.Name == nameof(Object.hideFlags));
                 return members;
             }
 
@@ -432,7 +430,7 @@ namespace UnityEngine
     {
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentNullException(nameof(original));
             var go = original as GameObject ?? (original as Component)?.gameObject;
             if (go == null) return CloneAsset(original);
 

@@ -1,10 +1,8 @@
-// Stands in for Unity's engine services: Time, Application, Debug, coroutine yield instructions, AsyncOperation, PlayerPrefs.
+// Stands in for Unity's engine services: Time, Application, Debug, coroutine yield instructions, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.InteropServices;
-using Newtonsoft.Json;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -17,16 +15,11 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-
-        static float s_LevelLoadTime;
 
         internal static void ResetTime()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             frameCount = 0;
-            timeScale = 1f;
-            s_LevelLoadTime = 0f;
         }
 
         internal static void Advance(float dt)
@@ -34,11 +27,9 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
         }
-
-        internal static void LevelLoaded() => s_LevelLoadTime = time;
     }
 
     public class YieldInstruction { }
@@ -96,11 +87,10 @@ namespace UnityEngine
 
     public class UnityException : SystemException
     {
-        public UnityException() : base("A Unity Runtime error occurred!") { }
         public UnityException(string message) : base(message) { }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -110,9 +100,7 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogException(Exception exception) => LogException(exception, null);
-
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             if (exception == null) return;
             var condition = exception.GetType().FullName + ": " + exception.Message;
@@ -122,7 +110,7 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             var text = message == null ? "Null" : message.ToString();
-            var trace = type == LogType.Error || type == LogType.Assert ? new System.Diagnostics.StackTrace(2, false).ToString() : "";
+            var trace = type == LogType.Error ? new System.Diagnostics.StackTrace(2, false).ToString() : "";
             Emit(type, text, trace, text);
         }
 
@@ -139,20 +127,11 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-    }
+    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
-        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
-        Hungarian = 18, Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24,
-        Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31,
-        Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39,
-        ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+        Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Russian = 30
     }
 
     public static class Application
@@ -160,9 +139,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
-        public static event Func<bool> wantsToQuit;
 
         internal static bool s_IsFocused = true;
         internal static string s_Company = "DefaultCompany", s_Product = "Game", s_Version = "1.0";
@@ -181,55 +157,11 @@ namespace UnityEngine
             RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
         /// <summary>Asks the loop to end after this frame (Player.QuitRequested).</summary>
-        public static void Quit() => Quit(0);
-
-        public static void Quit(int exitCode)
-        {
-            if (wantsToQuit != null)
-                foreach (Func<bool> f in wantsToQuit.GetInvocationList())
-                    if (!f()) return;
-            Player.QuitRequested = true;
-        }
+        public static void Quit() => Player.QuitRequested = true;
 
         /// <summary>No browser here: the URL is only logged.</summary>
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-            logMessageReceived?.Invoke(condition, stackTrace, type);
-        }
-
-        internal static void RaiseQuitting() => quitting?.Invoke();
-    }
-
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, object> s_Values = new Dictionary<string, object>();
-
-        static string FilePath => string.IsNullOrEmpty(Player.s_PersistentDataPath) ? null : Path.Combine(Player.s_PersistentDataPath, "PlayerPrefs.json");
-
-        internal static void Reload()
-        {
-            s_Values = new Dictionary<string, object>();
-            var path = FilePath;
-            if (path == null || !File.Exists(path)) return;
-            try
-            {
-                var data = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
-                if (data == null) return;
-                foreach (var kv in data)
-                    s_Values[kv.Key] = kv.Value is long l ? (object)(int)l : kv.Value is double d ? (object)(float)d : kv.Value;
-            }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-
-        public static void Save()
-        {
-            var path = FilePath;
-            if (path == null) return;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, JsonConvert.SerializeObject(s_Values, Formatting.Indented));
-        }
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
 }

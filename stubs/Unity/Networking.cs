@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal static class Web
     {
-        internal const string NoNetwork = "Cannot connect to destination host";
-
         // The bytes of a file:// URL, or null with an error for anything needing the network.
         internal static byte[] Fetch(string url, out string error)
         {
@@ -19,10 +17,10 @@ namespace UnityEngine
             {
                 var path = Uri.UnescapeDataString(url.Substring("file://".Length));
                 if (File.Exists(path)) return File.ReadAllBytes(path);
-                error = "Cannot connect to destination host";
+                error = "no file at " + path;
                 return null;
             }
-            error = NoNetwork;
+            error = "no network here for " + url;
             return null;
         }
 
@@ -37,25 +35,10 @@ namespace UnityEngine
         }
     }
 
+    // Nothing is ever sent, so the fields are not kept.
     public class WWWForm
     {
-        readonly List<(string name, string value)> m_Fields = new List<(string, string)>();
-
-        public void AddField(string fieldName, string value) => m_Fields.Add((fieldName, value ?? ""));
-
-        public byte[] data
-        {
-            get
-            {
-                var sb = new StringBuilder();
-                foreach (var (n, v) in m_Fields)
-                {
-                    if (sb.Length > 0) sb.Append('&');
-                    sb.Append(Uri.EscapeDataString(n)).Append('=').Append(Uri.EscapeDataString(v));
-                }
-                return Encoding.UTF8.GetBytes(sb.ToString());
-            }
-        }
+        public void AddField(string fieldName, string value) { }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -64,12 +47,10 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             m_Bytes = Web.Fetch(url, out var e);
             error = e;
         }
 
-        public string url { get; }
         public string error { get; }
         public override bool keepWaiting => false;
 
@@ -95,80 +76,36 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
-    {
-        internal byte[] m_Data;
-        public void Dispose() { }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-
-    public class UploadHandler : IDisposable
-    {
-        internal byte[] m_Data;
-        public string contentType { get; set; }
-        public void Dispose() { }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data) { m_Data = data; }
-    }
-
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
+    /// <summary>A request that reaches no server: on the next frame it ends with the error Fetch gives (a file:// URL is read).</summary>
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        readonly string m_Url;
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
+        UnityWebRequest(string url) { m_Url = url; }
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-
-        public string url { get; set; }
-        public string method { get; set; } = kHttpVerbGET;
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
-        public UploadHandler uploadHandler { get; set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
-        public bool isDone { get; private set; }
-        public Result result { get; private set; }
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
+        public bool isNetworkError { get; private set; }
+        // No server answers, so there is never an HTTP error status.
+        public bool isHttpError => false;
 
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
+        public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri);
 
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-            => new UnityWebRequest(uri, kHttpVerbPOST) { uploadHandler = new UploadHandlerRaw(formData?.data) { contentType = "application/x-www-form-urlencoded" } };
-
-        // Completes on the next frame.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             Player.AtFrameStart(() =>
             {
-                var bytes = Web.Fetch(url, out var e);
-                if (bytes != null)
-                {
-                    if (downloadHandler != null) downloadHandler.m_Data = bytes;
-                    responseCode = 200;
-                    result = Result.Success;
-                }
-                else
-                {
-                    error = e;
-                    result = Result.ConnectionError;
-                }
-                isDone = true;
+                Web.Fetch(m_Url, out var e);
+                error = e;
+                isNetworkError = e != null;
                 op.Complete();
             });
             return op;
         }
+
         public void Dispose() { }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal bool m_Dying;
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public HideFlags hideFlags { get; set; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 
@@ -76,7 +75,7 @@ namespace UnityEngine
             if (go == null) return;
             if (go.transform.parent != null)
             {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                Debug.LogWarning("DontDestroyOnLoad(" + go.name + "): it has a parent, and only a root object is kept across scenes.");
                 return;
             }
             go.MoveToScene(SceneManager.DontDestroyOnLoadScene);
@@ -105,9 +104,6 @@ namespace UnityEngine
         internal void NewIdentity() => m_InstanceID = s_NextId++;
     }
 
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -131,7 +127,7 @@ namespace UnityEngine
         internal bool m_Asset; // a prefab template read from an asset file (Assets.cs)
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
+        public GameObject() : this("GameObject") { }
 
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
@@ -182,7 +178,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return m_Transform;
             if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
             {
-                Debug.LogWarning("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
+                Debug.LogWarning("AddComponent: " + name + " already has a " + componentType.Name + ", which allows only one.");
                 return null;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -326,10 +322,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
+            if (routine == null) throw new ArgumentNullException(nameof(routine));
             if (m_GameObject == null || !m_GameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + name + " is inactive, so the coroutine does not run.");
                 return null;
             }
             return Player.StartCoroutine(this, routine, null);
@@ -342,13 +338,13 @@ namespace UnityEngine
             var m = Player.FindMethod(GetType(), methodName);
             if (m == null)
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError("StartCoroutine: " + GetType().Name + " has no method " + methodName + ".");
                 return null;
             }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             if (m_GameObject == null || !m_GameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + name + " is inactive, so the coroutine does not run.");
                 return null;
             }
             return Player.StartCoroutine(this, routine, methodName);

@@ -93,16 +93,6 @@ namespace UnityEngine.StandIn
         /// <summary>True once Application.Quit() was called; the loop then stops.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Destroy every object, clear scenes, set time to 0, clear the quit flag.</summary>
-        public static void Reset()
-        {
-            foreach (var go in s_GameObjects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
-            foreach (var mb in s_Behaviours.ToArray())
-                if (!mb.m_Destroyed) DestroyNow(mb);
-            ResetState();
-        }
-
         static void ResetState()
         {
             s_GameObjects.Clear();
@@ -122,7 +112,6 @@ namespace UnityEngine.StandIn
             QuitRequested = false;
             s_QuitHandled = false;
             Resources.ClearCache();
-            PlayerPrefs.Reload();
             SetContext();
         }
 
@@ -135,7 +124,6 @@ namespace UnityEngine.StandIn
             s_ResourcesPath = resourcesPath;
             s_AddressablesPath = addressablesPath;
             if (!string.IsNullOrEmpty(persistentDataPath)) Directory.CreateDirectory(persistentDataPath);
-            PlayerPrefs.Reload();
         }
 
         /// <summary>Call the static [RuntimeInitializeOnLoadMethod] methods of the assemblies, in Unity's load-type order.</summary>
@@ -257,8 +245,6 @@ namespace UnityEngine.StandIn
             s_QuitHandled = true;
             foreach (var mb in Snapshot())
                 if (!mb.m_Destroyed && HasMessage(mb.GetType(), "OnApplicationQuit")) Invoke(mb, "OnApplicationQuit");
-            Application.RaiseQuitting();
-            PlayerPrefs.Save();
             foreach (var go in s_GameObjects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
         }
@@ -410,8 +396,8 @@ namespace UnityEngine.StandIn
                 case GameObject go:
                     DestroyGameObject(go);
                     break;
-                case Transform _:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                case Transform t:
+                    Debug.LogError("Destroy: a Transform goes only with its GameObject (" + t.gameObject.name + ").");
                     break;
                 case Component c:
                     DestroyComponent(c);

@@ -285,14 +285,9 @@ namespace UnityEngine
     {
     }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Bilinear, Trilinear }
 
-    public enum TextureFormat
-    {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12,
-        RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, R8 = 63
-    }
-
+    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
 
     public class Texture : Object
     {
@@ -434,7 +429,7 @@ namespace UnityEngine
 
     public static class GL
     {
-        public const int TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7, LINES = 1, LINE_STRIP = 2;
+        public const int LINES = 1;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
@@ -465,14 +460,8 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        int m_Mask;
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-        // Only Unity's built-in layers exist here; other names give -1 as an unknown layer does.
-        public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName) is int i && i >= 0 && layerName != "" ? i : -1;
+        // No project settings name any layer here, so every name is unknown (-1).
+        public static int NameToLayer(string layerName) => -1;
     }
 
     [Serializable]
@@ -492,7 +481,6 @@ namespace UnityEngine
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public Keyframe this[int index] => keys[index];
 
         // Cubic Hermite between the neighbouring keys, clamped at both ends.
         public float Evaluate(float time)
@@ -532,7 +520,7 @@ namespace UnityEngine
         public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
-    public enum GradientMode { Blend = 0, Fixed = 1 }
+    public enum GradientMode { Blend, Fixed }
 
     [Serializable]
     public class Gradient
@@ -607,20 +595,16 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        public string name { get; internal set; }
     }
 
+    // No clip is ever sampled: the component holds no states and never reports itself playing.
     public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
-        Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
-        string m_Playing;
-
         public AnimationClip clip { get; set; }
         public bool isPlaying => false;
 
-        public AnimationState this[string name] => m_States.TryGetValue(name, out var s) ? s : null;
-        public bool Play() { m_Playing = clip != null ? clip.name : null; return clip != null; }
-        public System.Collections.IEnumerator GetEnumerator() => m_States.Values.GetEnumerator();
+        public bool Play() => clip != null;
+        public System.Collections.IEnumerator GetEnumerator() => Enumerable.Empty<AnimationState>().GetEnumerator();
     }
 
     public sealed class AudioClip : Object
@@ -661,7 +645,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum ShadowCastingMode { Off }
 }
 
 namespace UnityEngine.Audio

@@ -27,8 +27,6 @@ namespace UnityEngine.SceneManagement
             return Player.AllGameObjects().Where(g => g.m_Scene == data && g.transform.parent == null).ToArray();
         }
 
-        public static bool operator ==(Scene lhs, Scene rhs) => lhs.handle == rhs.handle;
-        public static bool operator !=(Scene lhs, Scene rhs) => lhs.handle != rhs.handle;
         public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object other) => other is Scene s && Equals(s);
         public override int GetHashCode() => handle;
@@ -38,16 +36,12 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static Player.SceneData DontDestroyOnLoadScene => Player.s_DontDestroyScene;
 
         internal static void ResetEvents()
         {
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
 
         public static int sceneCount => Player.s_Scenes.Count;
@@ -56,7 +50,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index)
         {
-            if (index < 0 || index >= Player.s_Scenes.Count) throw new ArgumentException("The scene index is out of range: " + index);
+            if (index < 0 || index >= Player.s_Scenes.Count) throw new ArgumentException("GetSceneAt(" + index + "): " + Player.s_Scenes.Count + " scenes are loaded");
             return new Scene(Player.s_Scenes[index]);
         }
 
@@ -85,10 +79,7 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (var old in Player.s_Scenes.ToArray()) Unload(old);
                 Player.s_Scenes.Add(d);
-                var prev = Player.s_ActiveScene;
                 Player.s_ActiveScene = d;
-                Time.LevelLoaded();
-                Raise(() => activeSceneChanged?.Invoke(new Scene(prev), new Scene(d)));
             }
             else Player.s_Scenes.Add(d);
             Raise(() => sceneLoaded?.Invoke(new Scene(d), mode));
@@ -100,7 +91,6 @@ namespace UnityEngine.SceneManagement
                 Player.DestroyNow(go);
             d.isLoaded = false;
             Player.s_Scenes.Remove(d);
-            Raise(() => sceneUnloaded?.Invoke(new Scene(d)));
         }
 
         // A failing handler is logged and the load goes on, as in Unity.
@@ -116,7 +106,7 @@ namespace UnityEngine.SceneManagement
         {
             var d = scene.Data;
             if (d == null || !Player.s_Scenes.Contains(d))
-                throw new ArgumentException("Scene to unload is invalid");
+                throw new ArgumentException("UnloadSceneAsync: that scene is not loaded");
             var op = new AsyncOperation();
             Player.AtFrameStart(() =>
             {
@@ -131,20 +121,16 @@ namespace UnityEngine.SceneManagement
             if (!Player.s_Scenes.Contains(d)) return;
             if (Player.s_Scenes.Count == 1)
             {
-                Debug.LogWarning("Unloading the last loaded scene " + d.name + ", is not supported.");
+                Debug.LogWarning("UnloadSceneAsync(" + d.name + "): it is the only scene loaded, so it stays.");
                 return;
             }
             Unload(d);
-            if (Player.s_ActiveScene == d)
-            {
-                Player.s_ActiveScene = Player.s_Scenes[0];
-                Raise(() => activeSceneChanged?.Invoke(new Scene(d), new Scene(Player.s_ActiveScene)));
-            }
+            if (Player.s_ActiveScene == d) Player.s_ActiveScene = Player.s_Scenes[0];
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
-            if (go.transform.parent != null) throw new ArgumentException("Gameobject is not a root in a scene");
+            if (go.transform.parent != null) throw new ArgumentException("MoveGameObjectToScene: " + go.name + " has a parent; only a root object moves.");
             go.MoveToScene(scene.Data);
         }
     }

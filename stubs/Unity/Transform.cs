@@ -26,7 +26,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= m_Children.Count) throw new UnityException("GetChild(" + index + "): " + name + " has " + m_Children.Count + " children");
             return m_Children[index];
         }
 
@@ -39,7 +39,7 @@ namespace UnityEngine
             if (ReferenceEquals(p, m_Parent) && p == m_Parent) return;
             if (p != null && (p == this || p.IsChildOf(this)))
             {
-                Debug.LogError("Cannot parent a transform to itself or to one of its children.");
+                Debug.LogError("SetParent: " + name + " cannot be put under itself or under one of its own children.");
                 return;
             }
             Vector3 pos = position, scale = lossyScale;

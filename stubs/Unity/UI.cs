@@ -7,18 +7,16 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public sealed class Canvas : Behaviour
     {
-        public delegate void WillRenderCanvases();
-        public static event WillRenderCanvases willRenderCanvases;
-
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
         public bool pixelPerfect { get; set; }
 
-        public static void ForceUpdateCanvases() => willRenderCanvases?.Invoke();
+        // No layout pass runs here, so there is nothing to bring up to date.
+        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
@@ -47,20 +45,7 @@ namespace UnityEngine
     }
 
     [Flags]
-    public enum DrivenTransformProperties
-    {
-        None = 0, All = -1, AnchoredPositionX = 2, AnchoredPositionY = 4, AnchoredPositionZ = 8, Rotation = 16,
-        ScaleX = 32, ScaleY = 64, ScaleZ = 128, AnchorMinX = 256, AnchorMinY = 512, AnchorMaxX = 1024, AnchorMaxY = 2048,
-        SizeDeltaX = 4096, SizeDeltaY = 8192, PivotX = 16384, PivotY = 32768,
-        AnchoredPosition = AnchoredPositionX | AnchoredPositionY,
-        AnchoredPosition3D = AnchoredPosition | AnchoredPositionZ,
-        Scale = ScaleX | ScaleY | ScaleZ,
-        AnchorMin = AnchorMinX | AnchorMinY,
-        AnchorMax = AnchorMaxX | AnchorMaxY,
-        Anchors = AnchorMin | AnchorMax,
-        SizeDelta = SizeDeltaX | SizeDeltaY,
-        Pivot = PivotX | PivotY
-    }
+    public enum DrivenTransformProperties { AnchoredPosition = 1, Anchors = 2, Pivot = 4 }
 
     // Records which properties a layout drives; the stand-in only keeps the list.
     public struct DrivenRectTransformTracker
@@ -124,7 +109,6 @@ namespace UnityEngine.UI
         public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set => m_Material = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-        public virtual void SetNativeSize() { }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -133,7 +117,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic, ICanvasRaycastFilter
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum Type { Sliced = 1, Filled = 3 }
         public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
         public enum Origin90 { BottomLeft = 0, TopLeft = 1, TopRight = 2, BottomRight = 3 }
         public enum Origin180 { Bottom = 0, Left = 1, Top = 2, Right = 3 }
@@ -157,7 +141,7 @@ namespace UnityEngine.UI
         public float alphaHitTestMinimumThreshold { get; set; }
         public float pixelsPerUnit => overrideSprite != null ? overrideSprite.pixelsPerUnit / 100f : 1f;
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             var s = overrideSprite;
             if (s == null || rectTransform == null) return;
@@ -171,27 +155,13 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] Texture m_Texture;
-        [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture { get => m_Texture; set => m_Texture = value; }
-        public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
-
-        public override void SetNativeSize()
-        {
-            if (m_Texture == null || rectTransform == null) return;
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(m_Texture.width * uvRect.width, m_Texture.height * uvRect.height);
-        }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-
-        static readonly List<Selectable> s_Selectables = new List<Selectable>();
-
         [SerializeField] bool m_Interactable = true;
-
-        bool m_PointerInside, m_PointerDown, m_HasSelection;
 
         public bool interactable
         {
@@ -200,8 +170,9 @@ namespace UnityEngine.UI
             {
                 if (m_Interactable == value) return;
                 m_Interactable = value;
-                if (!m_Interactable && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
-                    EventSystem.current.SetSelectedGameObject(null);
+                // A control that stops taking input gives up the selection.
+                var events = EventSystem.current;
+                if (!value && events != null && events.currentSelectedGameObject == gameObject) events.SetSelectedGameObject(null);
             }
         }
 
@@ -219,35 +190,16 @@ namespace UnityEngine.UI
             return true;
         }
 
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            s_Selectables.Add(this);
-        }
-
-        protected override void OnDisable()
-        {
-            s_Selectables.Remove(this);
-            m_PointerInside = m_PointerDown = m_HasSelection = false;
-            base.OnDisable();
-        }
-
+        // A left press selects the control.
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsInteractable() && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            m_PointerDown = true;
+            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) EventSystem.current?.SetSelectedGameObject(gameObject);
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            m_PointerDown = false;
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) => m_PointerInside = true;
-        public virtual void OnPointerExit(PointerEventData eventData) => m_PointerInside = false;
+        // No highlight or pressed look is drawn, so the rest of the pointer's moves change nothing.
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -259,22 +211,15 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
 
-        void Press()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            m_OnClick.Invoke();
-        }
-
+        // A left click on an active, interactable button raises onClick.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            Press();
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -291,117 +236,81 @@ namespace UnityEngine.UI
 
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
+        // The toggle is one of its group's while it is enabled.
         protected override void OnEnable()
         {
             base.OnEnable();
-            SetToggleGroup(m_Group, false);
+            if (m_Group != null) m_Group.Join(this);
         }
 
         protected override void OnDisable()
         {
-            SetToggleGroup(null, false);
+            if (m_Group != null) m_Group.Leave(this);
             base.OnDisable();
         }
 
-        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            if (setMemberValue) m_Group = newGroup;
-            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
-            if (newGroup != null && isOn && IsActive()) newGroup.NotifyToggleOn(this);
-        }
-
-        void Set(bool value, bool sendCallback)
+        void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
+            bool grouped = m_Group != null && m_Group.isActiveAndEnabled && m_Group.Has(this);
+            // In a group that may not be left with none on, the one that is on cannot be turned off.
+            if (!value && grouped && !m_Group.m_AllowSwitchOff && !m_Group.AnyOnBesides(this)) return;
             m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
-            {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
-                }
-            }
+            if (value && grouped) m_Group.TurnOffAllBut(this, notify);
             if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f);
-            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+            if (notify) onValueChanged.Invoke(m_IsOn);
         }
 
-        void InternalToggle()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
-        }
-
+        // A left click flips an active, interactable toggle.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            InternalToggle();
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
         }
     }
 
+    /// <summary>Toggles that name this group in their m_Group: at most one of them is on, and unless m_AllowSwitchOff one is.</summary>
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
-        protected List<Toggle> m_Toggles = new List<Toggle>();
+        [SerializeField] internal bool m_AllowSwitchOff;
+        readonly List<Toggle> m_Members = new List<Toggle>();
 
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        internal bool Has(Toggle toggle) => m_Members.Contains(toggle);
+        internal bool AnyOnBesides(Toggle toggle) => m_Members.Any(t => t != toggle && t.isOn);
 
-        protected override void Start()
+        internal void Join(Toggle toggle)
         {
-            EnsureValidState();
-            base.Start();
+            if (!m_Members.Contains(toggle)) m_Members.Add(toggle);
+            if (toggle.isOn && isActiveAndEnabled) TurnOffAllBut(toggle, true);
+        }
+
+        internal void Leave(Toggle toggle) => m_Members.Remove(toggle);
+
+        internal void TurnOffAllBut(Toggle toggle, bool notify)
+        {
+            foreach (var t in m_Members.ToArray())
+                if (t != toggle)
+                {
+                    if (notify) t.isOn = false;
+                    else t.SetIsOnWithoutNotify(false);
+                }
         }
 
         protected override void OnEnable()
         {
-            EnsureValidState();
             base.OnEnable();
+            TurnOneOn();
         }
 
-        void ValidateToggleIsInGroup(Toggle toggle)
+        protected override void Start()
         {
-            if (toggle == null || !m_Toggles.Contains(toggle))
-                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", toggle, this));
+            base.Start();
+            TurnOneOn();
         }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        void TurnOneOn()
         {
-            ValidateToggleIsInGroup(toggle);
-            foreach (var t in m_Toggles.ToArray())
-            {
-                if (t == toggle) continue;
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
+            if (!m_AllowSwitchOff && m_Members.Count > 0 && !m_Members.Any(t => t.isOn)) m_Members[0].isOn = true;
         }
-
-        public void UnregisterToggle(Toggle toggle) => m_Toggles.Remove(toggle);
-
-        public void RegisterToggle(Toggle toggle)
-        {
-            if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
-        }
-
-        public void EnsureValidState()
-        {
-            if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
-            {
-                m_Toggles[0].isOn = true;
-                NotifyToggleOn(m_Toggles[0]);
-            }
-            var active = ActiveToggles().ToList();
-            if (active.Count > 1)
-            {
-                var first = GetFirstActiveToggle();
-                foreach (var t in active)
-                    if (t != first) t.isOn = false;
-            }
-        }
-
-        public bool AnyTogglesOn() => m_Toggles.Find(x => x.isOn) != null;
-        public IEnumerable<Toggle> ActiveToggles() => m_Toggles.Where(x => x.isOn);
-        public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
     }
 
     public class Slider : Selectable, IDragHandler

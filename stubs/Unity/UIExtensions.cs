@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 {
     public class ExtensionsToggle : Selectable, IPointerClickHandler
     {
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -25,43 +24,30 @@ namespace UnityEngine.UI
         public bool IsOn
         {
             get => m_IsOn;
-            set => Set(value);
+            set => Set(value, true);
         }
 
+        // The toggle is one of its group's while it is enabled.
         protected override void OnEnable()
         {
             base.OnEnable();
-            SetToggleGroup(m_Group, false);
+            if (m_Group != null) m_Group.Join(this);
         }
 
         protected override void OnDisable()
         {
-            SetToggleGroup(null, false);
+            if (m_Group != null) m_Group.Leave(this);
             base.OnDisable();
         }
-
-        void SetToggleGroup(ExtensionsToggleGroup newGroup, bool setMemberValue)
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            if (setMemberValue) m_Group = newGroup;
-            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
-            if (newGroup != null && IsOn && IsActive()) newGroup.NotifyToggleOn(this);
-        }
-
-        void Set(bool value) => Set(value, true);
 
         public void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value) return;
+            bool grouped = m_Group != null && m_Group.Has(this);
+            // In a group that may not be left with none on, the one that is on cannot be turned off.
+            if (!value && grouped && !m_Group.AllowSwitchOff && !m_Group.AnyOnBesides(this)) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive())
-            {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.AllowSwitchOff))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this);
-                }
-            }
+            if (value && grouped) m_Group.Select(this);
             if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f);
             if (sendCallback)
             {
@@ -70,59 +56,53 @@ namespace UnityEngine.UI
             }
         }
 
-        void InternalToggle()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            IsOn = !IsOn;
-        }
-
+        // A left click flips an active, interactable toggle.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            InternalToggle();
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) IsOn = !IsOn;
         }
     }
 
+    /// <summary>Toggles that name this group: the one turned on is the selected one and the others go off; every
+    /// change of a member's value is passed on in onToggleGroupToggleChanged.</summary>
     public class ExtensionsToggleGroup : UIBehaviour
     {
         [Serializable]
         public class ToggleGroupEvent : UnityEvent<bool> { }
 
         public bool AllowSwitchOff;
-        public ToggleGroupEvent onToggleGroupChanged = new ToggleGroupEvent();
         public ToggleGroupEvent onToggleGroupToggleChanged = new ToggleGroupEvent();
 
-        readonly List<ExtensionsToggle> m_Toggles = new List<ExtensionsToggle>();
+        readonly List<ExtensionsToggle> m_Members = new List<ExtensionsToggle>();
 
         public ExtensionsToggle SelectedToggle { get; private set; }
 
-        public void NotifyToggleOn(ExtensionsToggle toggle)
+        internal bool Has(ExtensionsToggle toggle) => m_Members.Contains(toggle);
+        internal bool AnyOnBesides(ExtensionsToggle toggle) => m_Members.Any(t => t != toggle && t.IsOn);
+
+        internal void Select(ExtensionsToggle toggle)
         {
-            if (!m_Toggles.Contains(toggle))
-                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", toggle, this));
-            foreach (var t in m_Toggles.ToArray())
+            foreach (var t in m_Members.ToArray())
                 if (t != toggle) t.IsOn = false;
-            onToggleGroupChanged.Invoke(AnyTogglesOn());
             SelectedToggle = toggle;
         }
 
-        public void RegisterToggle(ExtensionsToggle toggle)
+        internal void Join(ExtensionsToggle toggle)
         {
-            if (m_Toggles.Contains(toggle)) return;
-            m_Toggles.Add(toggle);
-            toggle.onValueChanged.AddListener(NotifyToggleChanged);
+            if (m_Members.Contains(toggle)) return;
+            m_Members.Add(toggle);
+            toggle.onValueChanged.AddListener(PassOn);
+            if (toggle.IsOn) Select(toggle);
         }
 
-        public void UnregisterToggle(ExtensionsToggle toggle)
+        internal void Leave(ExtensionsToggle toggle)
         {
-            if (!m_Toggles.Remove(toggle)) return;
-            toggle.onValueChanged.RemoveListener(NotifyToggleChanged);
+            if (!m_Members.Remove(toggle)) return;
+            toggle.onValueChanged.RemoveListener(PassOn);
             if (SelectedToggle == toggle) SelectedToggle = null;
         }
 
-        void NotifyToggleChanged(bool isOn) => onToggleGroupToggleChanged.Invoke(isOn);
-
-        public bool AnyTogglesOn() => m_Toggles.Find(x => x.IsOn) != null;
+        void PassOn(bool isOn) => onToggleGroupToggleChanged.Invoke(isOn);
     }
 }
 
@@ -157,8 +137,6 @@ namespace UnityEngine.UI.Extensions
         public List<DropDownListItem> Items = new List<DropDownListItem>();
         public SelectionChangedEvent OnSelectionChanged = new SelectionChangedEvent();
 
-        bool m_IsPanelActive;
-
         // A serialized item, so Unity has made it before any selection.
         public DropDownListItem SelectedItem { get; private set; } = new DropDownListItem();
 
@@ -184,7 +162,6 @@ namespace UnityEngine.UI.Extensions
             if (item.IsDisabled) return;
             SelectedItem = item;
             item.OnSelect?.Invoke();
-            m_IsPanelActive = false;
             OnSelectionChanged.Invoke(indx);
         }
     }
@@ -215,7 +192,6 @@ namespace UnityEngine.UI.Extensions
 
     public class FlowLayoutGroup : LayoutGroup
     {
-
         public override void CalculateLayoutInputVertical() { }
         public override void SetLayoutHorizontal() { }
         public override void SetLayoutVertical() { }

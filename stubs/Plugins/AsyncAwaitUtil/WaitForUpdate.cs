@@ -42,7 +42,6 @@ public sealed class AsyncCoroutineRunner : MonoBehaviour
         if (instance == null)
         {
             var go = new GameObject("AsyncCoroutineRunner");
-            go.hideFlags = HideFlags.HideAndDontSave;
             DontDestroyOnLoad(go);
             instance = go.AddComponent<AsyncCoroutineRunner>();
         }

@@ -2,39 +2,22 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
-using System.Text;
 
 namespace CommandTerminal
 {
-    /// <summary>Marks a static method taking CommandArg[] as a console command; its name is the method name unless Name is set.</summary>
+    /// <summary>Marks a static method taking CommandArg[] as a console command named after the method; a negative
+    /// MaxArgCount means no upper limit.</summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
     public class RegisterCommandAttribute : Attribute
     {
         public int MinArgCount = 0;
         public int MaxArgCount = -1;
-        public string Name { get; set; }
         public string Help { get; set; }
-        public string Hint { get; set; }
-
-        public RegisterCommandAttribute(string command_name = null)
-        {
-            Name = command_name;
-        }
     }
 
-    public enum TerminalLogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Message,
-        Exception,
-        Input,
-        ShellMessage,
-    }
-
-    /// <summary>One argument of a typed line; the typed accessors report a type error to the shell when the text does not parse.</summary>
+    /// <summary>One word of a typed line; Int reports to the shell when the word is not a whole number.</summary>
     public struct CommandArg
     {
         public string String { get; set; }
@@ -43,211 +26,119 @@ namespace CommandTerminal
         {
             get
             {
-                int value;
-                if (int.TryParse(String, NumberStyles.Integer, CultureInfo.InvariantCulture, out value)) return value;
-                TypeError("int");
+                if (int.TryParse(String, NumberStyles.Integer, CultureInfo.InvariantCulture, out var value)) return value;
+                Terminal.Shell.Fail("'" + String + "' is not a whole number");
                 return 0;
             }
         }
 
-        public override string ToString() { return String; }
-
-        void TypeError(string expected_type)
-        {
-            Terminal.Shell.IssueErrorMessage("Incorrect type for {0}, expected <{1}>", String, expected_type);
-        }
-    }
-
-    public struct CommandInfo
-    {
-        public Action<CommandArg[]> proc;
-        public int max_arg_count;
-        public int min_arg_count;
-        public string help;
-        public string hint;
+        public override string ToString() => String;
     }
 
     public class CommandShell
     {
-        readonly Dictionary<string, CommandInfo> commands = new Dictionary<string, CommandInfo>();
-        bool registered;
-
-        public string IssuedErrorMessage { get; private set; }
-
-        public Dictionary<string, CommandInfo> Commands
+        sealed class Command
         {
-            get
-            {
-                RegisterCommands();
-                return commands;
-            }
+            public Action<CommandArg[]> Run;
+            public int Min, Max;
         }
 
-        /// <summary>Finds every static method marked [RegisterCommand] in the loaded assemblies (once).</summary>
-        public void RegisterCommands()
+        Dictionary<string, Command> m_Commands;
+
+        /// <summary>What went wrong in the last line run, or null.</summary>
+        public string IssuedErrorMessage { get; private set; }
+
+        /// <summary>Runs a typed line: the first word names the command (in any case), the rest are its arguments;
+        /// a double-quoted argument may hold spaces.</summary>
+        public void RunCommand(string line)
         {
-            if (registered) return;
-            registered = true;
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+            var commands = Commands();
+            IssuedErrorMessage = null;
+            var words = Split(line ?? "");
+            if (words.Count == 0) return;
+            var name = words[0].String;
+            if (!commands.TryGetValue(name.ToUpperInvariant(), out var command))
+            {
+                Fail(name + ": the command could not be found");
+                return;
+            }
+            var args = words.Skip(1).ToArray();
+            if (args.Length < command.Min) Fail(name + " needs at least " + command.Min + " argument" + (command.Min == 1 ? "" : "s"));
+            else if (command.Max >= 0 && args.Length > command.Max) Fail(name + " takes at most " + command.Max + " argument" + (command.Max == 1 ? "" : "s"));
+            else command.Run(args);
+        }
+
+        internal void Fail(string message)
+        {
+            IssuedErrorMessage = message;
+            Console.Error.WriteLine(message);
+        }
+
+        // Every static method marked [RegisterCommand] in the loaded assemblies, looked up on first use.
+        Dictionary<string, Command> Commands()
+        {
+            if (m_Commands != null) return m_Commands;
+            m_Commands = new Dictionary<string, Command>();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
                 try { types = assembly.GetTypes(); }
                 catch (ReflectionTypeLoadException ex) { types = ex.Types; }
-                foreach (var type in types)
-                {
-                    if (type == null) continue;
-                    foreach (var method in type.GetMethods(flags))
+                foreach (var type in types.Where(t => t != null))
+                    foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
                     {
                         // A method's other attributes may name types its host cannot load (test runners); such a method is no command.
                         RegisterCommandAttribute attribute;
                         try { attribute = method.GetCustomAttribute<RegisterCommandAttribute>(false); }
                         catch (TypeLoadException) { continue; }
                         if (attribute == null) continue;
-                        Action<CommandArg[]> proc;
-                        try
-                        {
-                            proc = (Action<CommandArg[]>)Delegate.CreateDelegate(typeof(Action<CommandArg[]>), method);
-                        }
-                        catch (ArgumentException)
-                        {
-                            IssueErrorMessage("{0}.{1} is not a valid command (it must be static and take CommandArg[])", type.Name, method.Name);
-                            continue;
-                        }
-                        AddCommand(attribute.Name ?? method.Name, new CommandInfo
-                        {
-                            proc = proc,
-                            min_arg_count = attribute.MinArgCount,
-                            max_arg_count = attribute.MaxArgCount,
-                            help = attribute.Help,
-                            hint = attribute.Hint,
-                        });
+                        var run = (Action<CommandArg[]>)Delegate.CreateDelegate(typeof(Action<CommandArg[]>), method, false);
+                        if (run == null) Fail(type.Name + "." + method.Name + " is marked as a command but does not take CommandArg[]");
+                        else if (!m_Commands.TryAdd(method.Name.ToUpperInvariant(), new Command { Run = run, Min = attribute.MinArgCount, Max = attribute.MaxArgCount }))
+                            Fail("two commands are named " + method.Name);
                     }
+            }
+            return m_Commands;
+        }
+
+        static List<CommandArg> Split(string line)
+        {
+            var words = new List<CommandArg>();
+            int i = 0;
+            while (true)
+            {
+                while (i < line.Length && char.IsWhiteSpace(line[i])) i++;
+                if (i == line.Length) return words;
+                int start;
+                if (line[i] == '"')
+                {
+                    start = ++i;
+                    while (i < line.Length && line[i] != '"') i++;
+                    words.Add(new CommandArg { String = line.Substring(start, i - start) });
+                    if (i < line.Length) i++;
+                }
+                else
+                {
+                    start = i;
+                    while (i < line.Length && !char.IsWhiteSpace(line[i])) i++;
+                    words.Add(new CommandArg { String = line.Substring(start, i - start) });
                 }
             }
-        }
-
-        public void AddCommand(string name, CommandInfo info)
-        {
-            name = name.ToUpperInvariant();
-            if (commands.ContainsKey(name))
-            {
-                IssueErrorMessage("Command {0} is already defined.", name);
-                return;
-            }
-            commands.Add(name, info);
-        }
-
-        /// <summary>Parses one typed line ("name arg1 \"arg two\" ...") and runs it; errors are logged and kept in IssuedErrorMessage.</summary>
-        public void RunCommand(string line)
-        {
-            IssuedErrorMessage = null;
-            string remaining = line ?? "";
-            var arguments = new List<CommandArg>();
-            while (remaining.Trim() != "")
-            {
-                arguments.Add(EatArgument(ref remaining));
-            }
-            if (arguments.Count == 0) return;
-            string command_name = arguments[0].String.ToUpperInvariant();
-            arguments.RemoveAt(0);
-            RunCommand(command_name, arguments.ToArray());
-        }
-
-        public void RunCommand(string command_name, CommandArg[] arguments)
-        {
-            IssuedErrorMessage = null;
-            CommandInfo command;
-            if (!Commands.TryGetValue(command_name.ToUpperInvariant(), out command))
-            {
-                IssueErrorMessage("Command {0} could not be found", command_name);
-                return;
-            }
-            int count = arguments.Length;
-            if (count < command.min_arg_count)
-            {
-                IssueErrorMessage("{0} requires at least {1} argument{2}", command_name, command.min_arg_count, command.min_arg_count == 1 ? "" : "s");
-                return;
-            }
-            if (command.max_arg_count > -1 && count > command.max_arg_count)
-            {
-                IssueErrorMessage("{0} takes at most {1} argument{2}", command_name, command.max_arg_count, command.max_arg_count == 1 ? "" : "s");
-                return;
-            }
-            command.proc(arguments);
-        }
-
-        public void IssueErrorMessage(string format, params object[] message)
-        {
-            IssuedErrorMessage = message.Length > 0 ? string.Format(format, message) : format;
-            Terminal.Log(TerminalLogType.Error, IssuedErrorMessage);
-        }
-
-        static CommandArg EatArgument(ref string s)
-        {
-            s = s.TrimStart();
-            var arg = new StringBuilder();
-            int i = 0;
-            if (s.Length > 0 && s[0] == '"')
-            {
-                i = 1;
-                while (i < s.Length && s[i] != '"') arg.Append(s[i++]);
-                if (i < s.Length) i++;
-            }
-            else
-            {
-                while (i < s.Length && !char.IsWhiteSpace(s[i])) arg.Append(s[i++]);
-            }
-            s = s.Substring(i);
-            return new CommandArg { String = arg.ToString() };
         }
     }
 
     public class CommandAutocomplete
     {
-        readonly List<string> known_words = new List<string>();
-
-        public void Register(string word)
-        {
-            known_words.Add(word.ToLowerInvariant());
-        }
-    }
-
-    public struct LogItem
-    {
-        public TerminalLogType type;
-        public string message;
-    }
-
-    public class CommandLog
-    {
-        readonly List<LogItem> logs = new List<LogItem>();
-
-        /// <summary>Keeps the line and prints it to the console.</summary>
-        public void HandleLog(string message, TerminalLogType type)
-        {
-            logs.Add(new LogItem { message = message, type = type });
-            if (type == TerminalLogType.Error || type == TerminalLogType.Exception || type == TerminalLogType.Assert)
-                Console.Error.WriteLine(message);
-            else
-                Console.Out.WriteLine(message);
-        }
+        // There is no console window to complete typed words in, so the words are not kept.
+        public void Register(string word) { }
     }
 
     public class Terminal
     {
-        public static CommandShell Shell { get; private set; } = new CommandShell();
-        public static CommandAutocomplete Autocomplete { get; private set; } = new CommandAutocomplete();
-        public static CommandLog Buffer { get; private set; } = new CommandLog();
+        public static CommandShell Shell { get; } = new CommandShell();
+        public static CommandAutocomplete Autocomplete { get; } = new CommandAutocomplete();
 
-        public static void Log(string format, params object[] message)
-        {
-            Log(TerminalLogType.ShellMessage, format, message);
-        }
-
-        public static void Log(TerminalLogType type, string format, params object[] message)
-        {
-            Buffer.HandleLog(message.Length > 0 ? string.Format(format, message) : format, type);
-        }
+        /// <summary>Prints a console line to standard output.</summary>
+        public static void Log(string message) => Console.Out.WriteLine(message);
     }
 }

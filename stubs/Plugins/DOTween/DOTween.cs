@@ -8,8 +8,6 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static Ease defaultEaseType = Ease.OutQuad;
-
         public static Sequence Sequence()
         {
             var s = new Sequence();
@@ -67,7 +65,7 @@ namespace DG.Tweening
             var t = new TweenerCore<T1, T2, TPlugOptions>();
             t.target = target;
             t.duration = duration > 0 ? duration : 0;
-            t.easeType = DOTween.defaultEaseType;
+            t.easeType = Ease.OutQuad;
             t.startup = startup;
             TweenManager.Add(t);
             return t;

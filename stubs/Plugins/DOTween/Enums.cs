@@ -4,39 +4,14 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum Ease
-    {
-        Unset,
-        Linear,
-        InSine, OutSine, InOutSine,
-        InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce,
-        Flash, InFlash, OutFlash, InOutFlash,
-        INTERNAL_Zero,
-        INTERNAL_Custom,
-    }
+    // The curves the game asks for; a tween not given one eases out (OutQuad).
+    public enum Ease { Linear, OutQuad, InOutSine, InOutCubic }
 
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
-        Incremental,
-    }
+    // Restart: each loop runs start to end; Yoyo: every other loop runs back.
+    public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode
-    {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd,
-    }
+    // Fast: to the given angles the shortest way; LocalAxisAdd: by the given angles on top of the local rotation.
+    public enum RotateMode { Fast, LocalAxisAdd }
 }
 
 namespace DG.Tweening.Core

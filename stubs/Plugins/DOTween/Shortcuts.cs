@@ -38,7 +38,7 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        /// <summary>Rotates to (or, in the *AxisAdd modes, by) the given euler angles.</summary>
+        /// <summary>Rotates to (or, with LocalAxisAdd, by) the given euler angles.</summary>
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return TweenFactory.Create<Quaternion, Vector3, QuaternionOptions>(target, duration, tw =>
@@ -49,17 +49,6 @@ namespace DG.Tweening
                     {
                         Quaternion start = target.localRotation;
                         return t => target.localRotation = start * Quaternion.Euler(endValue * t);
-                    }
-                    case RotateMode.WorldAxisAdd:
-                    {
-                        Quaternion start = target.rotation;
-                        return t => target.rotation = Quaternion.Euler(endValue * t) * start;
-                    }
-                    case RotateMode.FastBeyond360:
-                    {
-                        Vector3 start = target.eulerAngles;
-                        Vector3 end = tw.isRelative ? start + endValue : endValue;
-                        return t => target.eulerAngles = start + (end - start) * t;
                     }
                     default:
                     {

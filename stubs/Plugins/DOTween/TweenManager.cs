@@ -25,7 +25,6 @@ namespace DG.Tweening
         {
             if (component != null) return;
             var go = new GameObject("[DOTween]");
-            go.hideFlags = HideFlags.HideAndDontSave;
             UnityEngine.Object.DontDestroyOnLoad(go);
             component = go.AddComponent<Core.DOTweenComponent>();
         }

@@ -37,7 +37,6 @@ namespace Dreamteck.Splines
         {
             Hermite,
             BSpline,
-            Bezier,
             Linear,
         }
 

@@ -3,21 +3,13 @@ namespace NHyphenator
 {
     public enum HyphenatePatternsLanguage
     {
-        EnUs,
         RuRu,
     }
 
     /// <summary>Hyphenates words of text by inserting the hyphenate symbol; with no patterns loaded it inserts none.</summary>
     public class Hyphenator
     {
-        readonly NHyphenator.Loaders.IHyphenatePatternsLoader loader;
-        readonly string hyphenateSymbol;
-
-        public Hyphenator(NHyphenator.Loaders.IHyphenatePatternsLoader loader, string hyphenateSymbol = "&shy;")
-        {
-            this.loader = loader;
-            this.hyphenateSymbol = hyphenateSymbol;
-        }
+        public Hyphenator(NHyphenator.Loaders.IHyphenatePatternsLoader loader, string hyphenateSymbol) { }
 
         public string HyphenateText(string text)
         {
@@ -30,19 +22,12 @@ namespace NHyphenator.Loaders
 {
     public interface IHyphenatePatternsLoader
     {
-        HyphenatePatternsLanguage Language { get; }
     }
 
-    /// <summary>Would read the language's pattern files from the library's resources (American English by default).</summary>
+    /// <summary>Would read a language's pattern files (English when none is named); none are here.</summary>
     public class ResourceHyphenatePatternsLoader : IHyphenatePatternsLoader
     {
-        public HyphenatePatternsLanguage Language { get; private set; }
-
-        public ResourceHyphenatePatternsLoader() : this(HyphenatePatternsLanguage.EnUs) { }
-
-        public ResourceHyphenatePatternsLoader(HyphenatePatternsLanguage language)
-        {
-            Language = language;
-        }
+        public ResourceHyphenatePatternsLoader() { }
+        public ResourceHyphenatePatternsLoader(HyphenatePatternsLanguage language) { }
     }
 }

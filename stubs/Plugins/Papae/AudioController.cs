@@ -9,7 +9,6 @@ namespace Papae.UnitySDK.Managers
 {
     public enum MusicTransition
     {
-        Swift,
         LinearFade,
         CrossFade,
     }

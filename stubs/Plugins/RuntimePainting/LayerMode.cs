@@ -3,6 +3,5 @@ namespace RuntimePainting
 {
     public enum LayerMode
     {
-        Normal,
     }
 }

@@ -5,13 +5,8 @@ using System.Threading.Tasks;
 
 namespace Steamworks
 {
-    public enum Result
-    {
-        None = 0,
-        OK = 1,
-        Fail = 2,
-        NoConnection = 3,
-    }
+    // The result a stats callback would carry; no stats ever arrive here, so it has no values.
+    public enum Result { }
 
     public struct AppId
     {
@@ -19,7 +14,6 @@ namespace Steamworks
 
         public static implicit operator AppId(uint value) { return new AppId { Value = value }; }
         public static implicit operator AppId(int value) { return new AppId { Value = (uint)value }; }
-        public static implicit operator uint(AppId value) { return value.Value; }
         public override string ToString() { return Value.ToString(); }
     }
 
@@ -28,7 +22,6 @@ namespace Steamworks
         public ulong Value;
 
         public static implicit operator SteamId(ulong value) { return new SteamId { Value = value }; }
-        public static implicit operator ulong(SteamId value) { return value.Value; }
         public override string ToString() { return Value.ToString(); }
     }
 
@@ -99,9 +92,9 @@ namespace Steamworks
 
 namespace Steamworks.Data
 {
+    // No avatar is ever fetched, so an image has no content.
     public struct Image
     {
-        public byte[] Data;
     }
 
     public struct Achievement

@@ -114,7 +114,6 @@ namespace TMPro
     [Serializable]
     public class FaceInfo_Legacy
     {
-        public string Name;
         public float Scale = 1;
     }
 

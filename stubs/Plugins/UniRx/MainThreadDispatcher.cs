@@ -21,7 +21,6 @@ namespace UniRx
         {
             if (instance != null) return;
             var go = new GameObject("MainThreadDispatcher");
-            go.hideFlags = HideFlags.HideAndDontSave;
             DontDestroyOnLoad(go);
             instance = go.AddComponent<MainThreadDispatcher>();
         }

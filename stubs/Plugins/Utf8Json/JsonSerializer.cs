@@ -9,7 +9,6 @@ namespace Utf8Json
 {
     public interface IJsonFormatterResolver
     {
-        IJsonFormatter<T> GetFormatter<T>();
     }
 
     public interface IJsonFormatter

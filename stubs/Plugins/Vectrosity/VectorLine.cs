@@ -6,7 +6,6 @@ namespace Vectrosity
 {
     public enum Joins
     {
-        Fill,
         Weld,
         None,
     }
