@@ -18,7 +18,6 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData Data { get; private set; }
-        public string SkinName { get; private set; }
         public float ScaleX { get; set; } = 1;
 
         public Skeleton(SkeletonData data)
@@ -26,44 +25,21 @@ namespace Spine
             Data = data;
         }
 
-        public void SetSkin(string skinName)
-        {
-            SkinName = skinName;
-        }
+        // No skin is drawn, so the choice is not kept.
+        public void SetSkin(string skinName) { }
     }
 
-    /// <summary>One animation playing (or queued) on a track.</summary>
+    /// <summary>An animation started or queued on a track; nothing is animated, so it holds only what the game sets.</summary>
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
-        public string AnimationName { get; internal set; }
-        public bool Loop { get; set; }
-        public float Delay { get; set; }
         public float MixDuration { get; set; }
     }
 
-    /// <summary>Keeps, per track, the current animation and the ones queued after it.</summary>
+    /// <summary>Nothing is animated here: starting or queueing an animation gives its entry and changes nothing else.</summary>
     public class AnimationState
     {
-        readonly Dictionary<int, List<TrackEntry>> tracks = new Dictionary<int, List<TrackEntry>>();
-
-        /// <summary>Replaces the track's current and queued animations.</summary>
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            var entry = new TrackEntry { TrackIndex = trackIndex, AnimationName = animationName, Loop = loop };
-            tracks[trackIndex] = new List<TrackEntry> { entry };
-            return entry;
-        }
-
-        /// <summary>Queues an animation after the track's current one.</summary>
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            var entry = new TrackEntry { TrackIndex = trackIndex, AnimationName = animationName, Loop = loop, Delay = delay };
-            List<TrackEntry> list;
-            if (!tracks.TryGetValue(trackIndex, out list)) tracks[trackIndex] = list = new List<TrackEntry>();
-            list.Add(entry);
-            return entry;
-        }
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => new TrackEntry();
+        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) => new TrackEntry();
     }
 }
 

@@ -6,42 +6,29 @@ namespace UniRx
 {
     public interface IReadOnlyReactiveProperty<T> : IObservable<T>
     {
-        T Value { get; }
-        bool HasValue { get; }
-    }
-
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
-    {
-        new T Value { get; set; }
     }
 
     [Serializable]
-    public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
+    public class ReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
     {
-        static readonly IEqualityComparer<T> defaultEqualityComparer = EqualityComparer<T>.Default;
+        T m_Value;
+        Subject<T> m_Subscribers; // made on the first subscription
+        bool m_Disposed;
 
-        T value;
-        Subject<T> publisher;
-        bool isDisposed;
-
-        public ReactiveProperty() : this(default(T)) { }
+        public ReactiveProperty() { }
 
         public ReactiveProperty(T initialValue)
         {
-            value = initialValue;
+            m_Value = initialValue;
         }
-
-        protected virtual IEqualityComparer<T> EqualityComparer { get { return defaultEqualityComparer; } }
-
-        public bool HasValue { get { return true; } }
 
         /// <summary>Setting an equal value does nothing; a different one is stored and sent to the subscribers.</summary>
         public T Value
         {
-            get { return value; }
+            get { return m_Value; }
             set
             {
-                if (EqualityComparer.Equals(this.value, value)) return;
+                if (EqualityComparer<T>.Default.Equals(m_Value, value)) return;
                 SetValueAndForceNotify(value);
             }
         }
@@ -49,41 +36,39 @@ namespace UniRx
         /// <summary>Stores the value and notifies even if it equals the current one.</summary>
         public void SetValueAndForceNotify(T value)
         {
-            this.value = value;
-            if (isDisposed) return;
-            publisher?.OnNext(this.value);
+            m_Value = value;
+            if (!m_Disposed) m_Subscribers?.OnNext(value);
         }
 
+        /// <summary>The new subscriber gets the current value at once; after Dispose it is only told the sequence ended.</summary>
         public IDisposable Subscribe(IObserver<T> observer)
         {
-            if (isDisposed)
+            if (m_Disposed)
             {
                 observer.OnCompleted();
                 return Disposable.Empty;
             }
-            if (publisher == null) publisher = new Subject<T>();
-            var subscription = publisher.Subscribe(observer);
-            observer.OnNext(value);
+            if (m_Subscribers == null) m_Subscribers = new Subject<T>();
+            var subscription = m_Subscribers.Subscribe(observer);
+            observer.OnNext(m_Value);
             return subscription;
         }
 
+        /// <summary>Ends the subscribers' sequence and drops them.</summary>
         public void Dispose()
         {
-            if (isDisposed) return;
-            isDisposed = true;
-            var p = publisher;
-            publisher = null;
-            if (p != null)
+            if (m_Disposed) return;
+            m_Disposed = true;
+            var subscribers = m_Subscribers;
+            m_Subscribers = null;
+            if (subscribers != null)
             {
-                p.OnCompleted();
-                p.Dispose();
+                subscribers.OnCompleted();
+                subscribers.Dispose();
             }
         }
 
-        public override string ToString()
-        {
-            return value == null ? "(null)" : value.ToString();
-        }
+        public override string ToString() => Convert.ToString(m_Value);
     }
 
     public static class ReactivePropertyExtensions
@@ -91,7 +76,7 @@ namespace UniRx
         /// <summary>Skips the current value a ReactiveProperty sends on subscribe; later changes pass.</summary>
         public static IObservable<T> SkipLatestValueOnSubscribe<T>(this IReadOnlyReactiveProperty<T> source)
         {
-            return source.HasValue ? source.Skip(1) : source;
+            return source.Skip(1);
         }
     }
 }

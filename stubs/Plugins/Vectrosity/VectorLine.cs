@@ -12,22 +12,16 @@ namespace Vectrosity
 
     public class VectorLine
     {
-        static Camera camera3D;
-
-        public string name;
         public List<Vector3> points3;
-        public Color color;
         public float lineWidth = 1;
         public Joins joins = Joins.None;
         public Material material;
         public Texture texture;
         public float textureScale;
         public RectTransform rectTransform { get; private set; }
-        public bool isAutoDrawing { get; private set; }
 
         public VectorLine(string name, List<Vector3> points, float width)
         {
-            this.name = name;
             points3 = points;
             lineWidth = width;
             var go = new GameObject(name, typeof(RectTransform));
@@ -46,17 +40,13 @@ namespace Vectrosity
             set { if (rectTransform != null) rectTransform.gameObject.layer = value; }
         }
 
-        public static void SetCamera3D(Camera camera)
-        {
-            camera3D = camera;
-        }
+        // Nothing is drawn, so no camera is needed.
+        public static void SetCamera3D(Camera camera) { }
 
         /// <summary>A new line through the points, drawn in 3D every frame until StopDrawing3DAuto.</summary>
         public static VectorLine SetLine3D(Color color, params Vector3[] points)
         {
             var line = new VectorLine("Line", new List<Vector3>(points), 1);
-            line.color = color;
-            line.isAutoDrawing = true;
             return line;
         }
 
@@ -92,9 +82,6 @@ namespace Vectrosity
         {
         }
 
-        public void StopDrawing3DAuto()
-        {
-            isAutoDrawing = false;
-        }
+        public void StopDrawing3DAuto() { }
     }
 }
