@@ -102,7 +102,7 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] Material m_Material;
 
-        public static Material defaultGraphicMaterial { get; } = new Material { name = "Default UI Material" };
+        public static Material defaultGraphicMaterial { get; } = new Material { name = "UI" };
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual Material defaultMaterial => defaultGraphicMaterial;

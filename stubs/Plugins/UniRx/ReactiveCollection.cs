@@ -5,34 +5,18 @@ using System.Collections.ObjectModel;
 
 namespace UniRx
 {
-    public struct CollectionAddEvent<T> : IEquatable<CollectionAddEvent<T>>
+    /// <summary>The item an add put in the collection.</summary>
+    public struct CollectionAddEvent<T>
     {
-        public int Index { get; private set; }
-        public T Value { get; private set; }
-
-        public CollectionAddEvent(int index, T value) : this()
-        {
-            Index = index;
-            Value = value;
-        }
-
-        public override string ToString() { return string.Format("Index:{0} Value:{1}", Index, Value); }
-        public bool Equals(CollectionAddEvent<T> other) { return Index == other.Index && EqualityComparer<T>.Default.Equals(Value, other.Value); }
+        public T Value { get; }
+        public CollectionAddEvent(T value) { Value = value; }
     }
 
-    public struct CollectionRemoveEvent<T> : IEquatable<CollectionRemoveEvent<T>>
+    /// <summary>The item a remove took out of the collection.</summary>
+    public struct CollectionRemoveEvent<T>
     {
-        public int Index { get; private set; }
-        public T Value { get; private set; }
-
-        public CollectionRemoveEvent(int index, T value) : this()
-        {
-            Index = index;
-            Value = value;
-        }
-
-        public override string ToString() { return string.Format("Index:{0} Value:{1}", Index, Value); }
-        public bool Equals(CollectionRemoveEvent<T> other) { return Index == other.Index && EqualityComparer<T>.Default.Equals(Value, other.Value); }
+        public T Value { get; }
+        public CollectionRemoveEvent(T value) { Value = value; }
     }
 
     [Serializable]
@@ -63,7 +47,7 @@ namespace UniRx
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            collectionAdd?.OnNext(new CollectionAddEvent<T>(index, item));
+            collectionAdd?.OnNext(new CollectionAddEvent<T>(item));
             countChanged?.OnNext(Count);
         }
 
@@ -71,7 +55,7 @@ namespace UniRx
         {
             T oldItem = this[index];
             base.RemoveItem(index);
-            collectionRemove?.OnNext(new CollectionRemoveEvent<T>(index, oldItem));
+            collectionRemove?.OnNext(new CollectionRemoveEvent<T>(oldItem));
             countChanged?.OnNext(Count);
         }
 
