@@ -43,7 +43,17 @@ namespace GameTests
         /// <summary>A click on the button of the form's child object at this path.</summary>
         private static void Click(UnityEngine.Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
-        // D1: the party view's details (UICharacterSlotContainer.ShowDetails) open the profile. Its
+        /// <summary>The map screen party view's first-member button: the profile of the party's first apprentice.</summary>
+        private static UICharacterProfileForm OpenProfile()
+        {
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "PartyView/FirstMemberButton");
+            var profile = GM.UIManager.GetForm<UICharacterProfileForm>();
+            Assert.Same(SM.Game.PlayerParty.Members[0], profile.CharacterView.Data);
+            Player.Frame();
+            return profile;
+        }
+
+        // D1: the map screen party view's first-member button opens the profile. Its
         // next and previous buttons (wired in Start) step through the party, its toggle makes the
         // shown apprentice the default alchemist, and its name button's text input gives a nickname,
         // which the character view shows. The portrait is drawn by the PortraitGenerator. The
@@ -56,9 +66,7 @@ namespace GameTests
             try
             {
                 List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
-                var form = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                form.Show(party[0]);
-                Player.Frame();
+                var form = OpenProfile();
                 form.NextCharacterButton.Click();
                 Assert.Same(party[1], form.CharacterView.Data);
                 form.PrevCharacterButton.Click();
@@ -97,8 +105,8 @@ namespace GameTests
             GM.EventManager.OnPortraitChanged += onPortrait;
             try
             {
-                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                profile.Show(apprentice);
+                var profile = OpenProfile();
+                profile.PrevCharacterButton.Click();
                 Assert.Equal(apprentice.Name, profile.CharacterView.Name.TextMeshProUGUI.text);
                 profile.CharacterView.ExpelButton.Click();
                 GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk.Click();
@@ -191,10 +199,10 @@ namespace GameTests
                 clItemType brew = GameData.Items_Obj.RefreshingBrew;
                 List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 Give(brew, 3 * party.Count);
-                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
+                var profile = OpenProfile();
                 foreach (Character ch in party)
                 {
-                    profile.Show(ch);
+                    Assert.Same(ch, profile.CharacterView.Data);
                     for (int i = 0; i < 3; i++)
                     {
                         ch.TokenSystem.AddToken(fatigue, 2);
@@ -204,6 +212,7 @@ namespace GameTests
                         Run();
                         Assert.Equal(before - 2, ch.TokenSystem.FindToken(fatigue)?.Power ?? 0);
                     }
+                    profile.NextCharacterButton.Click();
                 }
                 Assert.Equal(0, Count(brew));
                 profile.Hide();
@@ -502,9 +511,7 @@ namespace GameTests
                 EssenceValue cost = spell.GetEssenceCost(ch);
                 SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
                 int cards = ch.SpellSystem.SpellCards.Count;
-                var profile = GM.UIManager.CreateForm<UICharacterProfileForm>();
-                profile.Show(ch);
-                Player.Frame();
+                var profile = OpenProfile();
                 profile.SpellClassesView.GetView(spell.SpellClass).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 var tree = GM.UIManager.GetForm<UISpellTreeForm>();
                 tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton.Click();

@@ -252,12 +252,12 @@ namespace GameTests
             var errors = Record(out var callback);
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var story = SM.Game.Map.Locations.OfType<MoralStory>().First();
-            var choicesForm = GM.UIManager.CreateForm<UIMoralStoryForm>();
             var choices = ((MoralStoryType)story.Type).MoralChoices;
             Walk(party, story.Coord, errors);
             UIMoralStoryActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIMoralStoryActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
             offer.OkButton.onClick.Invoke();
+            var choicesForm = GM.UIManager.GetForm<UIMoralStoryForm>();
             Assert.True(choicesForm.Visible);
             choicesForm.MoralChoiceViews[0].Click();
             Assert.False(choicesForm.Visible);

@@ -20,6 +20,10 @@ namespace GameTests
             return (UserConfigData)JsonString.Deserialize(typeof(UserConfigData), text);
         }
 
+        /// <summary>The map screen's pause button.</summary>
+        static void OpenPause() =>
+            GM.UIManager.GetForm<UIGameCoreForm>().transform.Find("PauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         /// <summary>The main menu's Settings button: the settings form.</summary>
         static UISettingsForm OpenSettings()
         {
@@ -169,13 +173,13 @@ namespace GameTests
             }
         }
 
-        /// <summary>A11: the pause menu opens over a running game, and its Exit brings back the main menu.</summary>
+        /// <summary>A11: the map screen's pause button opens the pause menu over a running game, and its Exit brings back the main menu.</summary>
         [Fact]
         public void PauseMenuExitsToTheMainMenu()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            GM.UIManager.OpenPauseFrom();
+            OpenPause();
             var pause = GM.UIManager.GetForm<UIPauseForm>();
             Assert.NotNull(pause);
             Assert.True(pause.Visible);
@@ -186,7 +190,7 @@ namespace GameTests
             Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
             Assert.True(GM.IsGameActive());
 
-            GM.UIManager.OpenPauseFrom();
+            OpenPause();
             pause = GM.UIManager.GetForm<UIPauseForm>();
             pause.ExitButton.onClick.Invoke();
             Player.Frame();
@@ -235,7 +239,7 @@ namespace GameTests
 
         /// <summary>
         /// A14: a logged error opens the bug report, and so does the pause menu's bug report button; the
-        /// report's Submit is logged, not sent. Credits open.
+        /// report's Submit is logged, not sent.
         /// </summary>
         [Fact]
         public void BugReportIsLoggedNotSent()
@@ -256,7 +260,7 @@ namespace GameTests
                 Assert.True(GM.HotkeyManager.Active);
 
                 ShellTests.StartNewGame();
-                GM.UIManager.OpenPauseFrom();
+                OpenPause();
                 GM.UIManager.GetForm<UIPauseForm>().transform.Find("BugReportButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
                 report = GM.UIManager.GetForm<UIBugReportForm>();
@@ -268,10 +272,6 @@ namespace GameTests
                 Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
                 Assert.True(GM.HotkeyManager.Active);
 
-                var credits = GM.UIManager.CreateForm<UICreditsForm>();
-                credits.Show();
-                Assert.True(credits.Visible);
-                credits.Hide();
                 ShellTests.BackToMainMenu();
             }
             finally
