@@ -20,9 +20,11 @@ namespace GameTests
             return (UserConfigData)JsonString.Deserialize(typeof(UserConfigData), text);
         }
 
+        /// <summary>A click on the button of the form's child object at this path.</summary>
+        static void Click(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         /// <summary>The map screen's pause button.</summary>
-        static void OpenPause() =>
-            GM.UIManager.GetForm<UIGameCoreForm>().transform.Find("PauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        static void OpenPause() => Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PauseButton");
 
         /// <summary>The main menu's Settings button: the settings form.</summary>
         static UISettingsForm OpenSettings()
@@ -261,13 +263,13 @@ namespace GameTests
 
                 ShellTests.StartNewGame();
                 OpenPause();
-                GM.UIManager.GetForm<UIPauseForm>().transform.Find("BugReportButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(GM.UIManager.GetForm<UIPauseForm>(), "BugReportButton");
                 Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
                 report = GM.UIManager.GetForm<UIBugReportForm>();
                 Assert.True(report != null && report.Visible);
                 Assert.False(GM.HotkeyManager.Active);
 
-                report.transform.Find("SubmitButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(report, "SubmitButton");
                 Assert.Contains("Bug report submitted (not sent)", log);
                 Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
                 Assert.True(GM.HotkeyManager.Active);

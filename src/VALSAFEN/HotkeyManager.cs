@@ -125,7 +125,7 @@ namespace VALSAFEN
             }
         }
 
-        private static void NextTurn()
+        public static void NextTurn()
         {
             // A turn ends only when the command queue is empty, so repeated Space presses cannot
             // stack end-turn commands.

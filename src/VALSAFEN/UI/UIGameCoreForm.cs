@@ -150,11 +150,11 @@ namespace VALSAFEN.UI
         }
 
         /// <summary>
-        /// The End Day button ends the player's turn, as Space does on the map.
+        /// The End Day button ends the player's turn as Space does (HotkeyManager.NextTurn).
         /// </summary>
         public void EndDay()
         {
-            SM.GameLogic.AddCommand(new EndPlayerTurnCommand(SM.GameLogic.Player));
+            HotkeyManager.NextTurn();
         }
 
         /// <summary>
