@@ -346,7 +346,8 @@ public class UICharacterProfileForm : UIForm
 
 	private void OnNameChange(string text)
 	{
-		// Only the nickname is changed; the base name is kept.
+		// Only the nickname is changed; the base name is kept. Null is Cancel, which keeps it.
+		if (text == null) return;
 		_character.Nickname = text;
 		CharacterView?.Refresh();
 	}

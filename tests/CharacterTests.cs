@@ -56,7 +56,7 @@ namespace GameTests
         // D1: the map screen party view's first-member button opens the profile. Its
         // next and previous buttons (wired in Start) step through the party, its toggle makes the
         // shown apprentice the default alchemist, and its name button's text input gives a nickname,
-        // which the character view shows. The portrait is drawn by the PortraitGenerator. The
+        // which the character view shows (its Cancel keeps the nickname). The portrait is drawn by the PortraitGenerator. The
         // profile's party view reads the map, so the game is started in full, as the player starts it.
         [Fact]
         public void D1_ShowACharactersProfile()
@@ -81,6 +81,10 @@ namespace GameTests
                 input.OkButton.Click();
                 Assert.Equal("Wren", ch.Nickname);
                 Assert.Equal("Wren", form.CharacterView.Name.TextMeshProUGUI.text);
+                // Cancel keeps the nickname.
+                Click(form, "EditNameButton");
+                GM.UIManager.GetForm<UITextInputForm>().CancelButton.Click();
+                Assert.Equal("Wren", ch.Nickname);
                 Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(ch.ID) != null, 300));
                 form.Hide();
             }
@@ -289,7 +293,7 @@ namespace GameTests
                 Run();
                 int before = party.HungerSystem.Sustenance;
                 Give(food, 2);
-                UIOpenFormButton.Forms["Cooking"]();
+                Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/CookingButton");
                 var form = GM.UIManager.GetForm<UIFoodCauldronForm>();
                 var view = (UIItemView)form.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food));
                 Assert.Equal(Count(food).ToString(), view.Quantity.TextMeshProUGUI.text);
@@ -307,32 +311,6 @@ namespace GameTests
             }
         }
 
-        // D5: UIConcoctingController.OnCraftClick: the recipe's ingredients become its output.
-        [Fact]
-        public void D5_ConcoctWithAlchemy()
-        {
-            Character ch = GameBoot.NewGame();
-            // 63 of the 73 shipped recipes have OutputValue 0 and make nothing; one that makes one.
-            Recipe recipe = ItemLogic.GetRecipes().SelectMany(t => t.Recipes)
-                .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1]
-                            && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
-            clItemType output = ItemLogic.GetRecipes().First(t => t.Recipes.Contains(recipe));
-            Assert.Same(output, recipe.GetItem());
-            foreach (clItemType ingredient in recipe.Items)
-                Give(ingredient, 1);
-            clItem slot1 = Inventory.Items.Find(item => item.ItemType == recipe.Items[0]);
-            clItem slot2 = Inventory.Items.Find(item => item.ItemType == recipe.Items[1]);
-            // The first recipe holding both ingredients decides the output.
-            var found = ItemLogic.GetRecipe(slot1, slot2);
-            int before = Count(found.Item1);
-            int first = Count(recipe.Items[0]);
-            SM.GameLogic.AddCommands(ItemLogic.ConcoctItem(slot1, slot2, ch));
-            Run();
-            Assert.Same(recipe, found.Item2);
-            Assert.Equal(before + recipe.OutputValue, Count(output));
-            Assert.Equal(first - 1, Count(recipe.Items[0]));
-        }
-
         // D5: in the open alchemy cauldron the Recipes button lists the recipe that ingredients found
         // meanwhile make. The crafter the player picks in the cauldron's slot (its character select
         // form, where a too tired apprentice is marked, a click on a character, Confirm) crafts the
@@ -347,7 +325,7 @@ namespace GameTests
             {
                 Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
                     .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
-                UIOpenFormButton.Forms["Alchemy"]();
+                Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/ConcoctionButton");
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 var pot = form.ConcoctingController;
                 // Found on the way, as the map's deposits and loot give them.
@@ -411,7 +389,7 @@ namespace GameTests
                 Assert.Empty(stinkcap.Recipes);
                 Give(stinkcap, 2);
                 int before = Count(stinkcap);
-                UIOpenFormButton.Forms["Alchemy"]();
+                Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/ConcoctionButton");
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 UIConcoctingController pot = form.ConcoctingController;
                 // The Stinkcap is dragged from the cauldron's list onto the first slot (UIItemTypeSlotView.OnDropComplete).
