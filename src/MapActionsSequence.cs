@@ -47,11 +47,11 @@ public class MapActionsSequence
     }
 
     /// <summary>
-    /// Actions run last-recorded first, the same order Revert uses.
+    /// Actions run in the order they were recorded; Revert undoes them last-recorded first.
     /// </summary>
     public void Play()
     {
-        for (int i = Actions.Count - 1; i >= 0; i--)
+        for (int i = 0; i < Actions.Count; i++)
         {
             Actions[i].Do();
         }
