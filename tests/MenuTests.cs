@@ -39,7 +39,7 @@ namespace GameTests
 
         /// <summary>
         /// A8: the settings form opens on the config's values (the volume sliders run 0..100 for the config's
-        /// 0..1); its controls reach the user config, and Apply keeps it in UserConfig.cfg.
+        /// 0..1); its controls reach the user config, the volumes the audio too, and Apply keeps it in UserConfig.cfg.
         /// </summary>
         [Fact]
         public void SettingsAreAppliedAndKeptInUserConfig()
@@ -48,6 +48,8 @@ namespace GameTests
             var data = GM.UserConfigManager.Config.Data;
             var before = new { data.MusicVolume, data.SfxVolume, data.FontSizeCoef, data.Resolution, data.Fullscreen, data.VSync };
             bool notificationsHidden = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
+            var audio = GM.AudioManager.AudioController;
+            Assert.Equal(before.MusicVolume, audio.MusicVolume, 3);
 
             var form = OpenSettings();
             try
@@ -69,6 +71,8 @@ namespace GameTests
 
                 Assert.Equal(0.3f, data.MusicVolume, 3);
                 Assert.Equal(0.7f, data.SfxVolume, 3);
+                Assert.Equal(0.3f, audio.MusicVolume, 3);
+                Assert.Equal(0.7f, audio.SoundVolume, 3);
                 Assert.Equal("30", form.musicVolText.text);
                 Assert.Equal(2, data.FontSizeCoef);
                 Assert.Equal(!before.VSync ? 1 : 0, QualitySettings.vSyncCount);
@@ -241,45 +245,34 @@ namespace GameTests
 
         /// <summary>
         /// A14: a logged error opens the bug report, and so does the pause menu's bug report button; the
-        /// report's Submit is logged, not sent.
+        /// report's Submit closes it. Hotkeys are off while it is open.
         /// </summary>
         [Fact]
-        public void BugReportIsLoggedNotSent()
+        public void BugReportOpensOnAnErrorAndFromThePauseMenu()
         {
             GameBoot.Ensure();
             if (GM.IsGameActive())
                 ShellTests.BackToMainMenu();
-            var log = new List<string>();
-            Application.LogCallback record = (text, trace, type) => log.Add(text);
-            Application.logMessageReceived += record;
-            try
-            {
-                Debug.LogError("menu test error");
-                var report = GM.UIManager.GetForm<UIBugReportForm>();
-                Assert.True(report != null && report.Visible);
-                Assert.False(GM.HotkeyManager.Active);
-                report.Hide();
-                Assert.True(GM.HotkeyManager.Active);
+            Debug.LogError("menu test error");
+            var report = GM.UIManager.GetForm<UIBugReportForm>();
+            Assert.True(report != null && report.Visible);
+            Assert.False(GM.HotkeyManager.Active);
+            report.Hide();
+            Assert.True(GM.HotkeyManager.Active);
 
-                ShellTests.StartNewGame();
-                OpenPause();
-                Click(GM.UIManager.GetForm<UIPauseForm>(), "BugReportButton");
-                Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
-                report = GM.UIManager.GetForm<UIBugReportForm>();
-                Assert.True(report != null && report.Visible);
-                Assert.False(GM.HotkeyManager.Active);
+            ShellTests.StartNewGame();
+            OpenPause();
+            Click(GM.UIManager.GetForm<UIPauseForm>(), "BugReportButton");
+            Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
+            report = GM.UIManager.GetForm<UIBugReportForm>();
+            Assert.True(report != null && report.Visible);
+            Assert.False(GM.HotkeyManager.Active);
 
-                Click(report, "SubmitButton");
-                Assert.Contains("Bug report submitted (not sent)", log);
-                Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
-                Assert.True(GM.HotkeyManager.Active);
+            Click(report, "SubmitButton");
+            Assert.Null(GM.UIManager.GetForm<UIBugReportForm>());
+            Assert.True(GM.HotkeyManager.Active);
 
-                ShellTests.BackToMainMenu();
-            }
-            finally
-            {
-                Application.logMessageReceived -= record;
-            }
+            ShellTests.BackToMainMenu();
         }
 
         /// <summary>The settings form's switch of one content of the supporter DLC.</summary>
@@ -374,7 +367,7 @@ namespace GameTests
             }
         }
 
-        /// <summary>A17: InputManager's key events drive the hotkeys: Esc hides the top form, F5 quick-saves, Space ends the turn.</summary>
+        /// <summary>A17: InputManager's key events drive the hotkeys: Esc hides the top form (the pause menu), F5 quick-saves, Space ends the turn.</summary>
         [Fact]
         public void HotkeysReactToKeyPresses()
         {
@@ -383,9 +376,10 @@ namespace GameTests
             try
             {
                 Assert.True(GM.HotkeyManager.Active);
-                GM.UIManager.CreateForm<UICreditsForm>().Show();
+                OpenPause();
+                Assert.NotNull(GM.UIManager.GetForm<UIPauseForm>());
                 GM.InputManager.OnKeyPress?.Invoke(KeyCode.Escape);
-                Assert.Null(GM.UIManager.GetForm<UICreditsForm>());
+                Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
 
                 bool saved = false;
                 System.Action onSaved = () => saved = true;

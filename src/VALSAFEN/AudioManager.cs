@@ -82,6 +82,8 @@ namespace VALSAFEN
             Addressables.LoadAssetAsync<AudioDataSet>("Assets/Addressibles/Audio_DataSet.asset").Completed += OnCompleteAudioData;
             Addressables.LoadAssetAsync<AudioDataObjectDataSet>("Assets/Addressibles/Music_DataSet.asset").Completed += OnCompleteMusicData;
 
+            GM.UserConfigManager.OnVolumeChange += ApplyVolume;
+
             // Modifiers reference campaign maps from static game data, so they are built now if
             // that data is ready, otherwise on the loaded event.
             if (GM.GameManager.IsLoaded)
@@ -104,7 +106,8 @@ namespace VALSAFEN
             _audioDataSet = result.Result;
 
             // The main menu track plays as soon as sound data is in, before the load status check
-            // runs.
+            // runs, at the stored volumes.
+            ApplyVolume();
             PlayBGM(MusicMainMenu);
             IsLoaded = true;
             
@@ -113,6 +116,15 @@ namespace VALSAFEN
             
             // Reported after IsLoaded is set so the overall load check sees audio as finished.
             GM.CheckDataLoadStatus();
+        }
+
+        /// <summary>
+        /// Gives the user config's music and effects volumes to the controller.
+        /// </summary>
+        void ApplyVolume()
+        {
+            AudioController.MusicVolume = GM.UserConfigManager.Config.Data.MusicVolume;
+            AudioController.SoundVolume = GM.UserConfigManager.Config.Data.SfxVolume;
         }
 
         public bool HasSFX(string name)

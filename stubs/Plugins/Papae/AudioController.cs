@@ -20,6 +20,12 @@ namespace Papae.UnitySDK.Managers
         /// <summary>The mixer the controller's sources play through (its snapshots are read by name).</summary>
         public AudioMixer AudioMixer = new AudioMixer { name = "AudioMixer" };
 
+        /// <summary>Volume of the background music, 0 to 1.</summary>
+        public float MusicVolume { get; set; } = 1;
+
+        /// <summary>Volume of the sound effects, 0 to 1.</summary>
+        public float SoundVolume { get; set; } = 1;
+
         AudioSource musicSource;
         readonly List<AudioSource> sfxSources = new List<AudioSource>();
 
