@@ -176,7 +176,8 @@ namespace GameTests
 
         /// <summary>
         /// The Gain…Character bases name no character, so one is generated: the tutorial cage's OK
-        /// (GainTutorialCharacters) brings two, a story's GainOorlCharacter one.
+        /// (GainTutorialCharacters; the party walks onto the cage, which offers itself) brings two, a
+        /// story's GainOorlCharacter one.
         /// </summary>
         [Fact]
         public void GainCharacterBasesAddGeneratedCharacters()
@@ -186,9 +187,10 @@ namespace GameTests
             HexCoord coord = SM.Game.PlayerParty.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Location == null);
             var cage = (InterestPoint)MapLogic.AddLocationToCoord(GameData.InterestPointTypes_Obj.InteractiveCage, coord);
             int before = Party.Count;
-            var form = GM.UIManager.CreateForm<UIInterestPointActivationForm>();
-            form.Show(cage);
-            form.OkButton.Click();
+            GM.EventManager.OnMapCoordLeftClick(SM.Game.PlayerParty.Coord);
+            GM.EventManager.OnMapCoordLeftClick(coord);
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIInterestPointActivationForm>()?.Visible == true, 300));
+            GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton.Click();
             Run(new List<ICommand>());
             Assert.Equal(before + 2, Party.Count);
             Run(GameData.ActionLines[3].Abilities[0].GetCommands(null));
