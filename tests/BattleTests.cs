@@ -362,6 +362,7 @@ namespace GameTests
             inspiration.ChangePoints(inspiration.Trait.PowerCost);
             Assert.True(mage.CanActivateInspiration());
             ViewOf(mage).SpecialPower_Button.Click();
+            Assert.Equal(TagValues.GetValue(inspiration.Trait.Name_TagID), GM.UIManager.GetForm<UIInspirationConfirmationForm>().InspirationView.Name.TextMeshProUGUI.text);
             PressOk<UIInspirationConfirmationForm>();
             // A power can end the battle (the end form then holds the queue).
             Assert.True(Player.RunUntil(() => SM.GameLogic.IsPaused || SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
@@ -466,6 +467,7 @@ namespace GameTests
             StartBattle();
             var party = Battle.MageParty;
             Screen.RetreatButton.Click();
+            Assert.Equal("Retreat", ((UITextView)GM.UIManager.GetForm<UIRetreatConfirmationForm>().ContentText).TextMeshProUGUI.text);
             PressOk<UIRetreatConfirmationForm>();
             Assert.True(Player.RunUntil(() => Battle.CurrentPhase is LosePhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
             Assert.Empty(Battle.Friends);
@@ -563,7 +565,7 @@ namespace GameTests
             Screen.LootButton.Click();
             var loot = GM.UIManager.GetForm<UILootForm>();
             Assert.True(loot.Visible);
-            Assert.Contains(loot.ItemsGroup.DataList, i => i.ItemType == type);
+            Assert.Contains(loot.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
             loot.Hide();
 
             foreach (var enemy in Battle.Enemies.ToList())
@@ -575,6 +577,7 @@ namespace GameTests
             GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
             var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
             Assert.True(results.Visible);
+            Assert.Contains(results.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
             results.ConfirmButton.Click();
             Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
             Assert.Equal(before + 2, count());

@@ -210,6 +210,7 @@ namespace GameTests
             Assert.Null(GM.UIManager.GetForm<UISelectRoomForm>());
             var confirm = GM.UIManager.GetForm<UIRoomTypeBuildConfirmationForm>();
             Assert.True(confirm != null && confirm.Visible);
+            Assert.Equal("Build this room?", ((VALSAFEN.UI.UITextView)confirm.TitleText).TextMeshProUGUI.text);
             confirm.ButtonOk.Click();
             Assert.True(Player.RunUntil(() => portal.IsBuilt() && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
@@ -312,6 +313,7 @@ namespace GameTests
             Assert.True(slot.PlantButton.Available);
             Assert.False(slot.HarvestButton.Visible);
             slot.PlantButton.Click();
+            Assert.Equal("Plant this seed?", ((VALSAFEN.UI.UITextView)GM.UIManager.GetForm<UIPlantItemConfirmationForm>().TitleText).TextMeshProUGUI.text);
             GM.UIManager.GetForm<UIPlantItemConfirmationForm>().ButtonOk.Click();
             Assert.True(Player.RunUntil(() => room.UnlockedItems.Contains(seed) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(0, Count(seed));
@@ -417,6 +419,7 @@ namespace GameTests
             Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
             int score = SM.Game.ScoreContainer.MagicScore;
             form.HealButton.Click();
+            Assert.Equal("Heal this ailment?", ((VALSAFEN.UI.UITextView)GM.UIManager.GetForm<UIHealTraitConfirmationForm>().TitleText).TextMeshProUGUI.text);
             GM.UIManager.GetForm<UIHealTraitConfirmationForm>().ButtonOk.Click();
             Assert.True(Player.RunUntil(() => !ch.TraitSystem.Traits.Contains(ailment) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);

@@ -109,6 +109,7 @@ namespace GameTests
                 profile.PrevCharacterButton.Click();
                 Assert.Equal(apprentice.Name, profile.CharacterView.Name.TextMeshProUGUI.text);
                 profile.CharacterView.ExpelButton.Click();
+                Assert.Equal("Expel this apprentice? They will leave for good.", ((UITextView)GM.UIManager.GetForm<UIModalDialogForm>().ContentText).TextMeshProUGUI.text);
                 GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk.Click();
                 Run();
                 Assert.Equal(members - 1, SM.Game.PlayerParty.Members.Count);
@@ -515,6 +516,7 @@ namespace GameTests
                 profile.SpellClassesView.GetView(spell.SpellClass).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 var tree = GM.UIManager.GetForm<UISpellTreeForm>();
                 tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton.Click();
+                Assert.Equal(TagValues.GetValue(spell.Name_TagID), GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().SpellTypeView.Name.TextMeshProUGUI.text);
                 GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
                 Run();
                 Assert.Contains(spell, ch.SpellSystem.KnownSpells);

@@ -460,6 +460,7 @@ namespace GameTests
                 Assert.True(tags.Visible);
                 tags.TextInputView.GetComponent<TMPro.TMP_InputField>().onEndEdit.Invoke("START_COORD");
                 Assert.True(editor.MapEditorData.GetCoordEditorData(spawn).HasTag("START_COORD"));
+                Assert.Contains(tags.Tags.ViewsList, v => ((UIStringView)v).TextView.TextMeshProUGUI.text == "START_COORD");
                 tags.Hide();
 
                 Click(form, "PlayButton");

@@ -65,6 +65,7 @@ namespace GameTests
             var info = GM.UIManager.GetForm<UIPartyInfoForm>();
             Assert.True(info.Visible);
             Assert.Same(party, info.PartyView.Data);
+            Assert.Equal(party.Members.Count, info.PartyView.CharactersGroup.ViewsList.Count);
             info.Hide();
 
             var start = party.Coord;
@@ -356,6 +357,8 @@ namespace GameTests
             Assert.False(notice.Visible);
             var form = GM.UIManager.GetForm<UIQuestForm>();
             Assert.Same(quest, form.questGoalView.Data);
+            Player.Frame();
+            Assert.Contains(form.QuestListController.MainQuestsGroup.ViewsList.Concat(form.QuestListController.SideQuestsGroup.ViewsList), v => v.Data == quest);
             form.Hide();
 
             var inventory = SM.Game.PlayerParty.Inventory;

@@ -193,6 +193,7 @@ namespace GameTests
             view.GetComponent<UIDraggable>().OnEndDrag(drag);
             var confirm = GM.UIManager.GetForm<UIModalDialogForm>();
             Assert.True(confirm != null && confirm.Visible);
+            Assert.Equal("Are you sure?", ((UITextView)confirm.TitleText).TextMeshProUGUI.text);
             Assert.True(File.Exists(save.Path));
             confirm.ButtonOk.Click();
             Assert.False(File.Exists(save.Path));
