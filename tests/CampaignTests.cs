@@ -604,6 +604,7 @@ namespace GameTests
             var form = GM.UIManager.GetForm<UICampaignLoreForm>();
             Assert.True(form != null && form.Visible);
             Assert.Same(GameData.CampaignLoreObjects_Obj.Spire, form.CampaignLoreView.Data);
+            Assert.All(views, view => { Click(view); Assert.NotEmpty(form.CampaignLoreView.Description.TextMeshProUGUI.text); });
             Assert.Empty(Errors);
         }
     }

@@ -352,10 +352,12 @@ namespace GameTests
             // The new quest's notice names it; its button opens the quest form on it.
             var notice = GM.UIManager.GetForm<UINewQuestNotification>();
             Assert.Equal(TagValues.GetValue(stage.Name_TagID), notice.QuestGoalView.Name.TextMeshProUGUI.text);
+            Assert.NotEmpty(notice.QuestGoalView.Name.TextMeshProUGUI.text);
             Click(notice, "QuestButton");
             Assert.False(notice.Visible);
             var form = GM.UIManager.GetForm<UIQuestForm>();
             Assert.Same(quest, form.questGoalView.Data);
+            Assert.NotEmpty(form.questGoalView.Description.TextMeshProUGUI.text);
             form.Hide();
 
             var inventory = SM.Game.PlayerParty.Inventory;
