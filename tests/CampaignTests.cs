@@ -114,20 +114,39 @@ namespace GameTests
             Assert.Same(GameData.CampaignMaps_Obj.Chapter1, SM.Game.Map.Settings.CampaignMap);
         }
 
+        /// <summary>
+        /// B2: the chapter's end leads to the Spire with the chapter's rooms built, and autosaves it: the
+        /// main menu's Continue brings back this party in the Spire.
+        /// </summary>
         [Fact]
         public void B2_FinishAChapterAndReturnToTheSpire()
         {
             NewGameOnTheMap();
+            var names = Party.Select(c => c.Name).ToList();
+            bool saved = false;
+            Action onSaved = () => saved = true;
+            GM.EventManager.OnGameSaveComplete += onSaved;
             // CheatManager.FinishMap
             Run(new CompleteMapCommand());
-            Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter1));
-            Assert.IsType<CampaignState>(SM.GameLogic.CurrentState);
-            Assert.Null(SM.Game.Map);
-            Assert.Contains(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Campaign.GetAvailableMaps);
-            // CampaignProgressManager.OnCompleteMap builds the first chapter's rooms.
-            foreach (RoomType room in new[] { GameData.Rooms_Obj.AltarOfRestoration, GameData.Rooms_Obj.Scriptorium,
-                         GameData.Rooms_Obj.LivingQuarters, GameData.Rooms_Obj.Beacon })
-                Assert.True(room.IsBuilt(), room.EditorObjectName);
+            void InTheSpire()
+            {
+                Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter1));
+                Assert.IsType<CampaignState>(SM.GameLogic.CurrentState);
+                Assert.Null(SM.Game.Map);
+                Assert.Contains(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Campaign.GetAvailableMaps);
+                // CampaignProgressManager.OnCompleteMap builds the first chapter's rooms.
+                foreach (RoomType room in new[] { GameData.Rooms_Obj.AltarOfRestoration, GameData.Rooms_Obj.Scriptorium,
+                             GameData.Rooms_Obj.LivingQuarters, GameData.Rooms_Obj.Beacon })
+                    Assert.True(room.IsBuilt(), room.EditorObjectName);
+            }
+            InTheSpire();
+            Assert.True(Player.RunUntil(() => saved, 600));
+            GM.EventManager.OnGameSaveComplete -= onSaved;
+            BackToTheMenu();
+            GM.UIManager.GetForm<VALSAFEN.UI.UIMainMenuForm>().ContinueButton.Click();
+            Assert.True(Player.RunUntil(() => GM.IsGameActive() && SM.GameLogic?.CurrentState is CampaignState, 600));
+            Assert.Equal(names, Party.Select(c => c.Name));
+            InTheSpire();
         }
 
         /// <summary>

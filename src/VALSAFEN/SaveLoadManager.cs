@@ -55,7 +55,9 @@ namespace VALSAFEN
         {
             if (state is Cards.CampaignState)
             {
-                AutoSave();
+                // Queued behind the commands already waiting (a finished chapter's rooms), so the
+                // autosave runs after the state has unloaded the map and the rooms are built.
+                SM.GameLogic.Commands.Enqueue(new Cards.SimpleActionCommand(AutoSave));
             }
         }
 
