@@ -247,17 +247,28 @@ namespace GameTests
 
         /// <summary>
         /// B1: back in the Spire, the campaign form's next chapter clicked shows in its map view, whose Start
-        /// button starts that chapter's map: the map screen shows the party and its pointmen.
+        /// button starts that chapter's map: the map screen shows the party and its pointmen. With a member
+        /// sent to the Spire while the form was open before, the two left cannot start it until the third
+        /// joins again.
         /// </summary>
         [Fact]
         public void B1_TheNextChapterStartsFromTheCampaign()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
+            var roster = OpenCampaign().GetComponentInChildren<UIPartyManagmentController>();
+            Click(roster.PartyCharactersGroup.GetView(Party[0]));
+            roster.RemoveFromPartyButton.Click();
+            GM.UIManager.HideActiveForm();
             var campaign = OpenCampaign();
+            roster = campaign.GetComponentInChildren<UIPartyManagmentController>();
             Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
             Assert.Equal("The Weaver Forest", campaign.SharedMapView.Name.TextMeshProUGUI.text);
             Assert.False(campaign.UnavailableText.gameObject.activeSelf);
+            Assert.False(campaign.StartMapButton.Button.interactable);
+            Click(roster.SpireCharactersGroup.ViewsList.Single());
+            roster.AddToPartyButton.Click();
+            Assert.True(campaign.StartMapButton.Button.interactable);
             campaign.StartMapButton.Click();
             Assert.True(Player.RunUntil(() =>
             {

@@ -190,6 +190,7 @@ namespace VALSAFEN.UI
                 // IsPlayable.
                 if (StartMapButton != null)
                     StartMapButton.gameObject.SetActive(map.IsPlayable);
+                UpdateStartMapButtonState();
 
                 if (UnavailableText != null)
                     UnavailableText.gameObject.SetActive(!map.IsPlayable);
