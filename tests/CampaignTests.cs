@@ -354,26 +354,27 @@ namespace GameTests
             Assert.Empty(Errors);
         }
 
-        /// <summary>The room's form as UISpireForm.OpenRoom opens it.</summary>
-        private static T OpenRoom<T>(RoomType type) where T : VALSAFEN.UI.UIForm
+        /// <summary>A new game back in the Spire after its first chapter, with magic to spend.</summary>
+        private static void AfterTheFirstChapter()
         {
-            var form = (T)GM.UIManager.CreateForm(UISpireForm.RoomFormsDict[type]);
-            form.Show();
-            return form;
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            SM.Game.ScoreContainer.MagicScore = 100;
         }
 
         /// <summary>
-        /// B7: in the Scriptorium, a character's add-school button offers every school; the one clicked is
-        /// learnt with its first spell. The character clicked shows its schools; one clicked is priced, and
-        /// the room's button forgets it for that price.
+        /// B7: in the Scriptorium the first chapter builds, opened from its Spire slot, a character's
+        /// add-school button offers every school; the one clicked is learnt with its first spell. The
+        /// character clicked shows its schools; one clicked is priced, and the room's button forgets it for
+        /// that price.
         /// </summary>
         [Fact]
         public void B7_ScriptoriumLearnsAndForgetsASchool()
         {
-            NewGame();
-            var room = Build(GameData.Rooms_Obj.Scriptorium);
+            AfterTheFirstChapter();
+            BaseRoom room = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.Scriptorium);
             Character ch = Party[0];
-            var form = OpenRoom<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
+            var form = OpenRoomInTheSpire<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
             var view = (VALSAFEN.UI.UICharacterView)form.CharactersGroup.GetView(ch);
             view.AddSpellSchoolButton.Click();
             var unlock = GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>();
@@ -398,16 +399,16 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B8: the Beacon shows the characters and a recruit; its button takes the recruit, taught its
-        /// school's start spells, for the price of the call.
+        /// B8: the Beacon the first chapter builds, opened from its Spire slot, shows the characters and a
+        /// recruit; its button takes the recruit, taught its school's start spells, for the price of the call.
         /// </summary>
         [Fact]
         public void B8_BeaconRecruitsAnApprentice()
         {
-            NewGame();
-            BaseRoom beacon = Build(GameData.Rooms_Obj.Beacon);
+            AfterTheFirstChapter();
+            BaseRoom beacon = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.Beacon);
             int count = SM.Game.Characters.Count;
-            var form = OpenRoom<UIBeaconRoom>(GameData.Rooms_Obj.Beacon);
+            var form = OpenRoomInTheSpire<UIBeaconRoom>(GameData.Rooms_Obj.Beacon);
             Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
             RoomActionCost cost = beacon.GetActionCost(count < 3 ? GameData.RoomActions_Obj.AddToDefault : GameData.RoomActions_Obj.CallNew);
             Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
@@ -427,18 +428,19 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B9: the Altar lists the characters with ailments; the one clicked shows its ailments, the ailment
-        /// clicked its price; Heal, confirmed, heals it for that price and the healed character leaves the list.
+        /// B9: the Altar the first chapter builds, opened from its Spire slot, lists the characters with
+        /// ailments; the one clicked shows its ailments, the ailment clicked its price; Heal, confirmed, heals
+        /// it for that price and the healed character leaves the list.
         /// </summary>
         [Fact]
         public void B9_AltarHealsAnAilment()
         {
-            NewGame();
-            BaseRoom altar = Build(GameData.Rooms_Obj.AltarOfRestoration);
+            AfterTheFirstChapter();
+            BaseRoom altar = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.AltarOfRestoration);
             Character ch = Party[0];
             Trait ailment = GameData.Injuries.First();
             ch.TraitSystem.AddTrait(ailment);
-            var form = OpenRoom<UIAltarOfRestorationRoom>(GameData.Rooms_Obj.AltarOfRestoration);
+            var form = OpenRoomInTheSpire<UIAltarOfRestorationRoom>(GameData.Rooms_Obj.AltarOfRestoration);
             Assert.Equal(new[] { ch }, form.CharactersGroup.DataList);
             Click(form.CharactersGroup.GetView(ch));
             Assert.Equal(ch.TraitSystem.GetAilments(), form.TraitsGroup.DataList);
@@ -455,20 +457,20 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B10: the Cavern lists the dead; the one clicked and revived lives again, for the price of the
-        /// revival, and leaves the list.
+        /// B10: a Cavern built after the first chapter, opened from its Spire slot, lists the dead; the one
+        /// clicked and revived lives again, for the price of the revival, and leaves the list.
         /// </summary>
         [Fact]
         public void B10_CavernRevivesAnApprentice()
         {
-            NewGame();
-            BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection);
+            AfterTheFirstChapter();
+            BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection, 0, 1);
             Character ch = Party[0];
             ch.Death();
             Run();
             Assert.Contains(ch, SM.Game.Dead);
             Assert.DoesNotContain(ch, SM.Game.Characters);
-            var form = OpenRoom<UICavernOfResurrectionRoom>(GameData.Rooms_Obj.CavernOfResurrection);
+            var form = OpenRoomInTheSpire<UICavernOfResurrectionRoom>(GameData.Rooms_Obj.CavernOfResurrection);
             Assert.Equal(new[] { ch }, form.DeadGroup.ViewsList.Select(view => view.Data));
             RoomActionCost cost = cavern.GetActionCost(GameData.RoomActions_Obj.Revive);
             Assert.False(form.ReviveButton.Available);
