@@ -143,6 +143,7 @@ namespace GameTests
             Run(new CompleteMapCommand());
             var campaign = OpenCampaign();
             Assert.Equal(Party, campaign.PartyView.CharactersGroup.ViewsList.Select(view => view.Data));
+            Assert.Equal(Party.Select(ch => ch.Name), campaign.PartyView.CharactersGroup.ViewsList.Select(view => ((VALSAFEN.UI.UICharacterView)view).Name.TextMeshProUGUI.text));
             Assert.True(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2).Visible);
             Assert.False(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter3).Visible);
             // Chapter5 comes with Chapter2.
@@ -198,6 +199,7 @@ namespace GameTests
             Assert.Contains(portal, spire.RoomTypeGroup.DataList);
             var slot = Slot(spire, 0, 0);
             Assert.Null(slot.Data.Room);
+            Assert.Equal(SM.Game.Spire.GetFloorCost(slot.Data.Floor).ToString(), slot.Cost.ValueText.TextMeshProUGUI.text);
 
             Click(slot);
             var select = GM.UIManager.GetForm<UISelectRoomForm>();
@@ -215,6 +217,7 @@ namespace GameTests
             Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
             Assert.Equal(90, SM.Game.ScoreContainer.MagicScore);
             Assert.Same(portal, slot.RoomTypeView.Data);
+            Assert.Equal("Portal", slot.RoomTypeView.Name.TextMeshProUGUI.text);
 
             Click(slot);
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
@@ -358,7 +361,7 @@ namespace GameTests
             Assert.Equal(ch.SpellSystem.SpellClasses, form.SchoolItemGroup.DataList.Select(item => item.SpellClass));
             Click(form.SchoolItemGroup.ViewsList.First(item => item.Data.SpellClass == school));
             RoomActionCost cost = room.GetActionCost(GameData.RoomActions_Obj.RemoveMagicSchool);
-            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
+            Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
             form.RoomButton.Click();
             Run();
@@ -380,7 +383,7 @@ namespace GameTests
             var form = OpenRoom<UIBeaconRoom>(GameData.Rooms_Obj.Beacon);
             Assert.Equal(SM.Game.Characters, form.CharactersGroup.ViewsList.Select(view => view.Data));
             RoomActionCost cost = beacon.GetActionCost(count < 3 ? GameData.RoomActions_Obj.AddToDefault : GameData.RoomActions_Obj.CallNew);
-            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
+            Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             Character recruit = form.MulliganItemView.Data.Character;
             SpellClass school = form.MulliganItemView.Data.SpellClass;
             int score = SM.Game.ScoreContainer.MagicScore;
@@ -414,7 +417,7 @@ namespace GameTests
             Assert.Equal(ch.TraitSystem.GetAilments(), form.TraitsGroup.DataList);
             Click(form.TraitsGroup.GetView(ailment));
             RoomActionCost cost = altar.GetActionCost(ailment.GetAilmentTraitGroup());
-            Assert.Equal(cost.ScoreCost, form.MagicEnergyCost.Data);
+            Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
             form.HealButton.Click();
             GM.UIManager.GetForm<UIHealTraitConfirmationForm>().ButtonOk.Click();
@@ -440,10 +443,12 @@ namespace GameTests
             Assert.DoesNotContain(ch, SM.Game.Characters);
             var form = OpenRoom<UICavernOfResurrectionRoom>(GameData.Rooms_Obj.CavernOfResurrection);
             Assert.Equal(new[] { ch }, form.DeadGroup.ViewsList.Select(view => view.Data));
+            Assert.Equal(ch.Name, ((VALSAFEN.UI.UICharacterView)form.DeadGroup.GetView(ch)).Name.TextMeshProUGUI.text);
             RoomActionCost cost = cavern.GetActionCost(GameData.RoomActions_Obj.Revive);
             Assert.False(form.ReviveButton.Available);
             Click(form.DeadGroup.GetView(ch));
             Assert.True(form.ReviveButton.Available);
+            Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
             form.ReviveButton.Click();
             Assert.False(ch.GetIsDead());

@@ -115,6 +115,7 @@ namespace GameTests
                 Assert.DoesNotContain(apprentice, SM.Game.PlayerParty.Members);
                 Assert.Contains(apprentice, SM.Game.Dead);
                 var notice = GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Single();
+                Assert.Equal(apprentice.Name, notice.CharacterView.Name.TextMeshProUGUI.text);
                 Assert.True(Player.RunUntil(() => redrawn, 300));
                 Assert.NotNull(PortraitGenerator.GetPortrait(apprentice.ID));
                 notice.Hide();
@@ -525,6 +526,8 @@ namespace GameTests
                 spell = Next();
                 Click(profile, "SpellbookButton");
                 var book = GM.UIManager.GetForm<UISpellbookForm>();
+                SpellType known = ch.SpellSystem.KnownSpells.First();
+                Assert.Equal(TagValues.GetValue(known.Name_TagID), ((UISpellTypeView)book.SpellTypeGroup_Known.GetView(known)).Name.TextMeshProUGUI.text);
                 ((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton.Click();
                 GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
                 Run();

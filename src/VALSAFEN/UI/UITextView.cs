@@ -37,8 +37,8 @@ namespace VALSAFEN.UI
             }
 
             base.Init();
-            _text = GetComponentInChildren<TextMeshProUGUI>();
-            _textTag = GetComponentInChildren<UITextTag>();
+            _text = GetComponentInChildren<TextMeshProUGUI>(true);
+            _textTag = GetComponentInChildren<UITextTag>(true);
         }
 
         public override void SetID(long id)
