@@ -242,7 +242,7 @@ public static class Program
             battleController.EnviromentalConditionGroup.Prefab = Resources.Load<GameObject>("Prefabs/UIEnviromentalConditionView");
 
             // The enemy and remains views of the battle screen, three of each (SetEnemiesLayout
-            // reads three, SpawnEntity takes a free enemy view), each enemy view with its info
+            // reads three, SpawnEntity takes a free enemy view), each enemy view with its name, info
             // canvas, attack source highlight and attack view, whose preparation indicators
             // spawn from a blank prefab.
             var preparationIndicatorPrefab = Resources.Load<GameObject>("Prefabs/Battle_Preparation_Indicator");
@@ -251,6 +251,7 @@ public static class Program
                 var enemy = Child(battleController.gameObject, "Enemy" + i);
                 var view = enemy.AddComponent<UIEncounterEntityView>();
                 enemy.AddComponent<UnityEngine.UI.Button>();
+                view.Name = Text(enemy, "Name");
                 view.InfoCanvas = enemy.AddComponent<Canvas>();
                 view.AttackView = enemy.AddComponent<UIAttackView>();
                 view.AttackView.IndicatorsContent = enemy.transform;
@@ -262,10 +263,10 @@ public static class Program
 
             // The mage views and their draft slots, three of each (BattlePhase spawns the first three
             // party members; OnRetreatMage opens the slot at the retreating view's index), each view
-            // with its character, token, spell scheme and spell school views, its buttons, its deck
-            // counter, its deck info panel and deck preview, and the card views of a full hand
-            // (AddCardToHand takes a free one). A card is clicked or dragged onto the spell scheme,
-            // which is clicked or takes the drop.
+            // with its character (its name), token, spell scheme (its spell's name) and spell school
+            // views, its buttons, its deck, discard and expire counters, its deck info panel and deck
+            // preview, and the card views of a full hand (AddCardToHand takes a free one). A card is
+            // clicked or dragged onto the spell scheme, which is clicked or takes the drop.
             for (int i = 0; i < 3; i++)
             {
                 var mage = Child(battleController.gameObject, "Mage" + i);
@@ -273,6 +274,7 @@ public static class Program
                 mage.AddComponent<UnityEngine.UI.Button>();
                 view.CharacterView = Child(mage, "CharacterView").AddComponent<UICharacterView>();
                 view.CharacterView.PortraitView = view.CharacterView.gameObject.AddComponent<UIPortraitView>();
+                view.CharacterView.Name = Text(view.CharacterView.gameObject, "Name");
                 view.TokenSystemView = Child(mage, "TokenSystemView").AddComponent<UITokenSystemView>();
                 view.SpellSchoolsView = Child(mage, "SpellSchoolsView").AddComponent<UISpellClassGroupView>();
                 // Its views spawn from the spell school view's prefab; a click on one opens the
@@ -282,6 +284,7 @@ public static class Program
                 view.SpellSchemeView.gameObject.AddComponent<UnityEngine.UI.Button>();
                 view.SpellSchemeView.gameObject.AddComponent<UIDropContainer>().Data = view.SpellSchemeView;
                 view.SpellSchemeView.SpellType = Child(view.SpellSchemeView.gameObject, "SpellType").AddComponent<UISpellTypeView>();
+                view.SpellSchemeView.SpellType.Name = Text(view.SpellSchemeView.SpellType.gameObject, "Name");
                 view.SpellSchemeView.SpellType.CardSlotGroup = Child(view.SpellSchemeView.SpellType.gameObject, "CardSlotGroup").AddComponent<UICardSlotGroup>();
                 // Its card slots spawn from a blank slot view, kept inactive under the view.
                 var cardSlotPrefab = Child(view.SpellSchemeView.SpellType.CardSlotGroup.gameObject, "CardSlotPrefab");
@@ -302,8 +305,9 @@ public static class Program
                 view.SpecialPower_Button = MageButton(mage, "SpecialPower_Button");
                 view.DiscardSpell_Button = MageButton(mage, "DiscardSpell_Button");
                 view.DeckInfoButton = MageButton(mage, "DeckInfoButton");
-                view.DeckCount = Child(mage, "DeckCount").AddComponent<UITextView>();
-                view.DeckCount.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+                view.DeckCount = Text(mage, "DeckCount");
+                view.DiscardCount = Text(mage, "DiscardCount");
+                view.ExpireCount = Text(mage, "ExpireCount");
                 // The deck info panel, hidden until shown, with the preview of the deck's next cards.
                 var deckInfoPanel = Child(mage, "DeckInfoPanel");
                 deckInfoPanel.SetActive(false);
@@ -346,6 +350,14 @@ public static class Program
         var uiButton = button.AddComponent<UIButton>();
         uiButton.Button = button.AddComponent<UnityEngine.UI.Button>();
         return uiButton;
+    }
+
+    /// <summary>A text of the battle screen: a UITextView over its TextMeshProUGUI.</summary>
+    static UITextView Text(GameObject parent, string name)
+    {
+        var text = Child(parent, name).AddComponent<UITextView>();
+        text.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+        return text;
     }
 
     static GameObject Child(GameObject parent, string name)

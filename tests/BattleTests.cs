@@ -174,6 +174,9 @@ namespace GameTests
             Assert.Equal(1, battle.CurrentRound.Value);
             Assert.Same(battle, BattleController.CardBattleState);
             Assert.All(battle.PlayerMages, mage => Assert.True(ViewOf(mage).Visible));
+            Assert.All(battle.PlayerMages, mage => Assert.Equal(mage.Character.Name, ViewOf(mage).CharacterView.Name.TextMeshProUGUI.text));
+            var enemy = Screen.Enemies.First(v => v.Data is Enemy);
+            Assert.Equal(TagValues.GetValue(((Enemy)enemy.Data).Creature.Type.Name_TagID), enemy.Name.TextMeshProUGUI.text);
         }
 
         /// <summary>
@@ -307,6 +310,7 @@ namespace GameTests
             Settle();
             Assert.NotEmpty(mage.Hand);
             Assert.All(hand, c => Assert.Contains(c, mage.Discard));
+            Assert.Equal(mage.Discard.Count.ToString(), ViewOf(mage).DiscardCount.TextMeshProUGUI.text);
             Assert.All(mage.Hand, c => Assert.True(CardView(mage, c).Visible));
         }
 
