@@ -9,6 +9,7 @@ using VALSAFEN.UI;
 using Xunit;
 using Button = UnityEngine.UI.Button;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -85,14 +86,6 @@ namespace GameTests
         private static void Settle(int frames = 1200)
         {
             Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, frames), Why());
-        }
-
-        /// <summary>The player's click on a view or button: the Button on its object.</summary>
-        private static void Click(UnityEngine.Component view)
-        {
-            var button = view.GetComponent<Button>();
-            Assert.True(button != null, view.name + " has no button");
-            button.onClick.Invoke();
         }
 
         /// <summary>The OK button of a confirmation dialog.</summary>

@@ -6,6 +6,7 @@ using LogicEngine;
 using VALSAFEN;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -192,8 +193,6 @@ namespace GameTests
         /// <summary>The Spire form's slot view at a place of the Spire (UIRoomSlotView.Pos).</summary>
         private static UIRoomSlotView Slot(UISpireForm spire, int x, int y) =>
             spire.RoomSlotGroup.ViewsList.Cast<UIRoomSlotView>().Single(view => view.Pos == new UnityEngine.Vector2Int(x, y));
-
-        private static void Click(UnityEngine.Component view) => view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         /// <summary>
         /// B3, B4: back in the Spire after the first chapter, the entry chamber's Rooms button opens the

@@ -7,6 +7,7 @@ using VALSAFEN.UI;
 using VALSAFEN.Portraits;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -39,9 +40,6 @@ namespace GameTests
         }
 
         private static int Count(clItemType type) => Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
-
-        /// <summary>A click on the button of the form's child object at this path.</summary>
-        private static void Click(UnityEngine.Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         /// <summary>The map screen party view's first-member button: the profile of the party's first apprentice.</summary>
         private static UICharacterProfileForm OpenProfile()

@@ -14,6 +14,7 @@ using VALSAFEN.Portraits;
 using ValsaFen.Map.Editor;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -321,9 +322,6 @@ namespace GameTests
             Player.Frame();
             SM.GameLogic?.Clear();
         }
-
-        static void Click(Component view, string button = null) =>
-            (button == null ? view : view.transform.Find(button)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         // F1: the editor (the MapEditor command) from its prefab's inputs and buttons: the size typed and Create,
         // a biome picked in the asset picker by its shown name and painted, a recording made (one hex painted

@@ -39,6 +39,14 @@ namespace GameTests
             Application.logMessageReceived -= record;
         }
 
+        /// <summary>The player's click on a view: the Button on its object, or on its child at this path.</summary>
+        public static void Click(Component view, string path = null)
+        {
+            var button = (path == null ? view.transform : view.transform.Find(path)).GetComponent<UnityEngine.UI.Button>();
+            Assert.True(button != null, view.name + " has no button " + path);
+            button.onClick.Invoke();
+        }
+
         /// <summary>A game made as MainLogic.CreateGame makes it, without a map; returns its first apprentice.</summary>
         public static Character NewGame()
         {

@@ -4,6 +4,7 @@ using LogicEngine;
 using Player = UnityEngine.StandIn.Player;
 using VALSAFEN;
 using Xunit;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -15,10 +16,6 @@ namespace GameTests
     {
         /// <summary>The map screen (UIGameCoreForm).</summary>
         static VALSAFEN.UI.UIGameCoreForm Core => GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
-
-        /// <summary>The player's click on a button: the Button on its object (or on the named child of it).</summary>
-        static void Click(UnityEngine.Component view, string child = null) =>
-            (child == null ? view.transform : view.transform.Find(child)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
 

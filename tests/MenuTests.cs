@@ -8,6 +8,7 @@ using VALSAFEN;
 using VALSAFEN.UI;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -19,9 +20,6 @@ namespace GameTests
             var text = File.ReadAllText(Application.persistentDataPath + "/UserConfig.cfg");
             return (UserConfigData)JsonString.Deserialize(typeof(UserConfigData), text);
         }
-
-        /// <summary>A click on the button of the form's child object at this path.</summary>
-        static void Click(Component form, string path) => form.transform.Find(path).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         /// <summary>The map screen's pause button.</summary>
         static void OpenPause() => Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PauseButton");

@@ -8,13 +8,13 @@ using Player = UnityEngine.StandIn.Player;
 using VALSAFEN;
 using VALSAFEN.UI;
 using Xunit;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
     /// <summary>The application shell's jobs, through their screens: the views and buttons the forms' prefabs hold.</summary>
     public class ShellTests
     {
-        static void Click(Component view) => view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         /// <summary>
         /// The main menu's New Game up to the roster: the tutorial question (unless the player said not to

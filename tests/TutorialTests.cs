@@ -66,7 +66,7 @@ namespace GameTests
         static void Core(string button, bool partyView = false)
         {
             var core = GM.UIManager.GetForm<UIGameCoreForm>();
-            (partyView ? core.PartyView.transform : core.transform).Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameBoot.Click(partyView ? core.PartyView : core, button);
         }
 
         /// <summary>The End Day button where the tutorial focuses it (its End_Day focus object shown).</summary>
