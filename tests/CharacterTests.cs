@@ -344,6 +344,7 @@ namespace GameTests
                 select.ConfirmButton.Click();
                 Assert.Same(crafter, pot.CharacterSlotView.Data.Character);
                 Assert.Same(crafter, UIConcoctingController._alchemist);
+                Assert.Equal(crafter.Name, pot.CharacterSlotView.CharacterView.Name.TextMeshProUGUI.text);
 
                 // The crafter's modifiers take the craft from ItemLogic.OnCraftItem.
                 Character crafted = null;
