@@ -334,6 +334,55 @@ namespace GameTests
         }
 
         /// <summary>
+        /// C9: the agitated weaver story's fight choice, played through the story form's buttons, adds the creatures its
+        /// spawn list rolls (AbilityLogic.AddCreatures, SpawnRuleList.GetCreatures) and starts their battle: three on the
+        /// field, the rest in reserve. A dead enemy's view is freed after its death plays out, before the reserve takes it
+        /// (the death command's delay); with every enemy dead the battle ends back on the player's turn.
+        /// </summary>
+        [Fact]
+        public void AStoryChoiceThatAddsCreaturesStartsTheirBattle()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.AgitatedWeaver_Story));
+            UIStoryForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
+            var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+            var fight = choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.AgitatedWeaver_Add_Fight);
+            choiceView.ChoiceGroupView.GetView(fight).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+            Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            var battle = CardBattleState.instance;
+            var types = GameData.SpawnRuleLists_Obj.WeaversAgitated.SpawnRules.SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
+            Assert.All(battle.CreatureParty.Members, m => Assert.Contains(((Creature)m).Type, types));
+            Assert.Equal(3, battle.Enemies.Count);
+            Assert.NotEmpty(battle.EnemySupport);
+
+            while (battle.Enemies.Count > 0)
+            {
+                var reserve = battle.EnemySupport.FirstOrDefault();
+                SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
+                Assert.True(Player.RunUntil(() => PlayerPhase() || battle.CurrentPhase is WinPhase, 1200), string.Join("\n", errors.Distinct()));
+                if (reserve != null)
+                    Assert.Contains(Cards.BattleController.instance.Enemies, v => (v.Data as Enemy)?.Creature == reserve);
+            }
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 600));
+            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
+            GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton.Click();
+            Assert.True(Player.RunUntil(Idle, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.Empty(errors);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
         /// C10: a quest stage received (AddQuestCommand) shows its notice, whose button opens the quest form; it is
         /// tracked by its goals (ItemGoal follows the party's inventory); with both items held it completes by itself
         /// and its reward (GetLoot) is given; the map screen's quest button then shows it.
