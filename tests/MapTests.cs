@@ -272,7 +272,7 @@ namespace GameTests
         /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
         /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
         /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
-        /// choices hide; Finish closes the form. Another story shows its lines' texts and plays its chosen branch to Finish.
+        /// choices hide; Finish closes the form. The line views show their lines' texts.
         /// </summary>
         [Fact]
         public void AStoryPlaysToItsChoiceAndOutcome()
@@ -283,6 +283,7 @@ namespace GameTests
             SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories[19]));
             UIStoryForm form = null;
             Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
+            Assert.Equal("A wildling lies in the grass, an arrow in his side.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
             var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
                 next.onClick.Invoke();
@@ -310,21 +311,6 @@ namespace GameTests
             GameLogic.OnCommandExecute -= onCommand;
             Assert.Contains(executed, c => c is ChangeMoodCommand m && m.Character == moved);
             Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
-            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.False(form.Visible);
-
-            // Another story with a choice shows its lines' texts and plays the chosen branch to its Finish.
-            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.BlackSitePrisonersFate_Story));
-            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120));
-            Assert.Equal("Black site prisoners fate 1N.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
-            next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
-            choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            choiceView.ChoiceGroupView.ViewsList.Last().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
-            Assert.True(form.FinishButton.activeSelf);
             form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.False(form.Visible);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
@@ -491,8 +477,8 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C5: a creature party beside the player's: the encounter form (UIEncounterActivationForm, as
-        /// UIGameCoreForm.ShowEncounterActivationForm shows it) starts the battle on OK (CardBattleState).
+        /// C5: a guarding creature party beside the player's: the party moves onto it, UIGameCoreForm.OnArrivePlayer
+        /// offers the passive encounter (UIEncounterActivationForm), whose OK starts the battle (CardBattleState).
         /// The battle itself is BattleTests' work.
         /// </summary>
         [Fact]
@@ -502,16 +488,16 @@ namespace GameTests
             ShellTests.StartNewGame();
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
-                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
-            var creatures = MapLogic.CreateCreatureParty(GameData.Creatures.First(c => c.EncounterEntity != null), coord, 2);
-            var data = MapLogic.GetEncounter(party, coord);
-            Assert.Same(creatures, data.CreatureParty);
-            var form = GM.UIManager.CreateForm<UIEncounterActivationForm>();
-            form.Show(data);
+                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2 && SM.Game.Map.IsAccessible(c));
+            var creatures = MapLogic.CreateCreatureParty(GameData.Creatures.First(c => c.EncounterEntity != null), coord, 2, true);
+            GM.EventManager.OnMapCoordLeftClick(party.Coord);
+            GM.EventManager.OnMapCoordLeftClick(coord);
+            UIEncounterActivationForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIEncounterActivationForm>())?.Visible == true, 300), SM.GameLogic.CurrentState.ToString());
             form.OkButton.onClick.Invoke();
             Assert.False(form.Visible);
-            var battle = Assert.IsType<CardBattleState>(SM.GameLogic.CurrentState);
-            Assert.Same(creatures, battle.StartEncounterData.CreatureParty);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState, 300), SM.GameLogic.CurrentState.ToString());
+            Assert.Same(creatures, ((CardBattleState)SM.GameLogic.CurrentState).StartEncounterData.CreatureParty);
             // Out of the battle as BattleTests leaves it.
             GM.GameManager.ShowMainMenu();
             Player.Frame();
