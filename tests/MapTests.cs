@@ -320,9 +320,9 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: the agitated weaver story's fight choice, played through the story form's buttons, adds the creatures its
-        /// spawn list rolls (AbilityLogic.AddCreatures, SpawnRuleList.GetCreatures) and starts their battle: three on the
-        /// field, the rest in reserve. A dead enemy's view is freed after its death plays out, before the reserve takes it
+        /// C9: the leafclaw siege story's Engage choice, played through the story form's buttons, adds the creatures its
+        /// spawn lists roll (AbilityLogic.AddCreatures, ComplexSpawnRuleList and SpawnRuleList.GetCreatures) and starts
+        /// their battle: three on the field, the rest in reserve. A dead enemy's view is freed after its death plays out, before the reserve takes it
         /// (the death command's delay); with every enemy dead the battle ends back on the player's turn.
         /// </summary>
         [Fact]
@@ -331,14 +331,14 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             var errors = Record(out var callback);
-            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.AgitatedWeaver_Story));
+            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.LeafclawSiege_Story));
             UIStoryForm form = null;
             Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
             var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
                 next.onClick.Invoke();
             var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            var fight = choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.AgitatedWeaver_Add_Fight);
+            var fight = choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.LeafclawSiege_Engage_Substory);
             choiceView.ChoiceGroupView.GetView(fight).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
                 next.onClick.Invoke();
@@ -346,7 +346,7 @@ namespace GameTests
             bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
             var battle = CardBattleState.instance;
-            var types = GameData.SpawnRuleLists_Obj.WeaversAgitated.SpawnRules.SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
+            var types = GameData.CreatureSpawnParties_Obj.LeafclawsC3.SpawnRules.SelectMany(r => r.SpawnRules.SpawnRules).SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
             Assert.All(battle.CreatureParty.Members, m => Assert.Contains(((Creature)m).Type, types));
             Assert.Equal(3, battle.Enemies.Count);
             Assert.NotEmpty(battle.EnemySupport);
