@@ -270,7 +270,7 @@ namespace GameTests
         /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
         /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
         /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
-        /// choices hide; Finish closes the form. Another story shows its lines' texts and plays its chosen branch to Finish.
+        /// choices hide; Finish closes the form. The line views show their lines' texts.
         /// </summary>
         [Fact]
         public void AStoryPlaysToItsChoiceAndOutcome()
@@ -281,6 +281,7 @@ namespace GameTests
             SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories[19]));
             UIStoryForm form = null;
             Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
+            Assert.Equal("A wildling lies in the grass, an arrow in his side.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
             var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
                 next.onClick.Invoke();
@@ -310,22 +311,56 @@ namespace GameTests
             Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
             form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.False(form.Visible);
-
-            // Another story with a choice shows its lines' texts and plays the chosen branch to its Finish.
-            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.BlackSitePrisonersFate_Story));
-            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120));
-            Assert.Equal("Black site prisoners fate 1N.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
-            next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
-            choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            choiceView.ChoiceGroupView.ViewsList.Last().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
-            Assert.True(form.FinishButton.activeSelf);
-            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.False(form.Visible);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
+            UnityEngine.Application.logMessageReceived -= callback;
+            Assert.Empty(errors);
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// C9: the leafclaw siege story's Engage choice, played through the story form's buttons, adds the creatures its
+        /// spawn lists roll (AbilityLogic.AddCreatures, ComplexSpawnRuleList and SpawnRuleList.GetCreatures) and starts
+        /// their battle: three on the field, the rest in reserve. A dead enemy's view is freed after its death plays out, before the reserve takes it
+        /// (the death command's delay); with every enemy dead the battle ends back on the player's turn.
+        /// </summary>
+        [Fact]
+        public void AStoryChoiceThatAddsCreaturesStartsTheirBattle()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.LeafclawSiege_Story));
+            UIStoryForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
+            var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+            var fight = choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.LeafclawSiege_Engage_Substory);
+            choiceView.ChoiceGroupView.GetView(fight).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                next.onClick.Invoke();
+            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
+            Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            var battle = CardBattleState.instance;
+            var types = GameData.CreatureSpawnParties_Obj.LeafclawsC3.SpawnRules.SelectMany(r => r.SpawnRules.SpawnRules).SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
+            Assert.All(battle.CreatureParty.Members, m => Assert.Contains(((Creature)m).Type, types));
+            Assert.Equal(3, battle.Enemies.Count);
+            Assert.NotEmpty(battle.EnemySupport);
+
+            while (battle.Enemies.Count > 0)
+            {
+                var reserve = battle.EnemySupport.FirstOrDefault();
+                SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
+                Assert.True(Player.RunUntil(() => PlayerPhase() || battle.CurrentPhase is WinPhase, 1200), string.Join("\n", errors.Distinct()));
+                if (reserve != null)
+                    Assert.Contains(Cards.BattleController.instance.Enemies, v => (v.Data as Enemy)?.Creature == reserve);
+            }
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 600));
+            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
+            GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton.Click();
+            Assert.True(Player.RunUntil(Idle, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.Empty(errors);
             ShellTests.BackToMainMenu();
@@ -444,8 +479,8 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C5: a creature party beside the player's: the encounter form (UIEncounterActivationForm, as
-        /// UIGameCoreForm.ShowEncounterActivationForm shows it) starts the battle on OK (CardBattleState).
+        /// C5: a guarding creature party beside the player's: the party moves onto it, UIGameCoreForm.OnArrivePlayer
+        /// offers the passive encounter (UIEncounterActivationForm), whose OK starts the battle (CardBattleState).
         /// The battle itself is BattleTests' work.
         /// </summary>
         [Fact]
@@ -455,16 +490,16 @@ namespace GameTests
             ShellTests.StartNewGame();
             var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
-                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2);
-            var creatures = MapLogic.CreateCreatureParty(GameData.Creatures.First(c => c.EncounterEntity != null), coord, 2);
-            var data = MapLogic.GetEncounter(party, coord);
-            Assert.Same(creatures, data.CreatureParty);
-            var form = GM.UIManager.CreateForm<UIEncounterActivationForm>();
-            form.Show(data);
+                && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= 2 && SM.Game.Map.IsAccessible(c));
+            var creatures = MapLogic.CreateCreatureParty(GameData.Creatures.First(c => c.EncounterEntity != null), coord, 2, true);
+            GM.EventManager.OnMapCoordLeftClick(party.Coord);
+            GM.EventManager.OnMapCoordLeftClick(coord);
+            UIEncounterActivationForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIEncounterActivationForm>())?.Visible == true, 300), SM.GameLogic.CurrentState.ToString());
             form.OkButton.onClick.Invoke();
             Assert.False(form.Visible);
-            var battle = Assert.IsType<CardBattleState>(SM.GameLogic.CurrentState);
-            Assert.Same(creatures, battle.StartEncounterData.CreatureParty);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState, 300), SM.GameLogic.CurrentState.ToString());
+            Assert.Same(creatures, ((CardBattleState)SM.GameLogic.CurrentState).StartEncounterData.CreatureParty);
             // Out of the battle as BattleTests leaves it.
             GM.GameManager.ShowMainMenu();
             Player.Frame();
