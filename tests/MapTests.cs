@@ -289,6 +289,8 @@ namespace GameTests
             var lines = form.LineEntries.GetComponentsInChildren<VALSAFEN.UI.UIBaseDataView>().Where(v => v.transform.parent == form.LineEntries).ToList();
             Assert.True(lines.Count > 1);
             var choiceView = Assert.IsType<UIChoiceLineView>(lines.Last());
+            var speaker = form.LineEntries.GetComponentInChildren<UICharacterLineView>();
+            Assert.Equal(speaker.Data.GetCharacter().Name, speaker.CharacterView.Name.TextMeshProUGUI.text);
 
             // The choice that speaks to a member's driving force: it moves that member's mood.
             var members = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
