@@ -7,6 +7,7 @@ using LogicEngine;
 using VALSAFEN;
 using Xunit;
 using Player = UnityEngine.StandIn.Player;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -28,14 +29,10 @@ namespace GameTests
             Assert.Empty(GameBoot.BootErrors);
         }
 
-        /// <summary>The player's click on a button: the Button on its object (or on the named child of it).</summary>
-        static void Click(UnityEngine.Component view, string child = null) =>
-            (child == null ? view.transform : view.transform.Find(child)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-
         static bool Idle() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
 
         /// <summary>
-        /// Issue 34: the second chapter's quest (Broodmother) needs the player's action (RequiresAction). The first
+        /// The second chapter's quest (Broodmother) needs the player's action (RequiresAction). The first
         /// chapter ends by the terminal's FinishMap; the Spire's Map button and the campaign form start the second,
         /// whose quest can complete at once (its goal's Value is 0): its notice shows its texts, and the notice's
         /// Complete button completes it.
