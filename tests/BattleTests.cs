@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using VALSAFEN;
 using VALSAFEN.UI;
 using Xunit;
-using Button = UnityEngine.UI.Button;
 using Player = UnityEngine.StandIn.Player;
 using static GameTests.GameBoot;
 
