@@ -283,6 +283,7 @@ public class UIMageView : UIBaseDataView<Mage>
     private void OnSpellChange(SpellScheme spell)
     {
         SpellSchemeView?.SetData(spell);
+        SpellSchemeView?.SetVisible(spell != null);
     }
 
     /// <summary>

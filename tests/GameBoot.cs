@@ -39,12 +39,16 @@ namespace GameTests
             Application.logMessageReceived -= record;
         }
 
-        /// <summary>The player's click on a view: the Button on its object, or on its child at this path.</summary>
+        /// <summary>
+        /// The player's click on a view: a pointer click on the Button on its object, or on its child at this path,
+        /// which a hidden or unavailable button refuses.
+        /// </summary>
         public static void Click(Component view, string path = null)
         {
             var button = (path == null ? view.transform : view.transform.Find(path)).GetComponent<UnityEngine.UI.Button>();
             Assert.True(button != null, view.name + " has no button " + path);
-            button.onClick.Invoke();
+            Assert.True(button.IsActive() && button.IsInteractable(), view.name + " can't be clicked " + path);
+            button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
         }
 
         /// <summary>A game made as MainLogic.CreateGame makes it, without a map; returns its first apprentice.</summary>
