@@ -175,26 +175,17 @@ namespace GameTests
         }
 
         /// <summary>
-        /// The Gain…Character bases name no character, so one is generated: the tutorial cage's OK
-        /// (GainTutorialCharacters; the party walks onto the cage, which offers itself) brings two, a
-        /// story's GainOorlCharacter one.
+        /// The Gain…Character bases name no character, so one is generated: a story's GainOorlCharacter
+        /// brings one (the tutorial cage's GainTutorialCharacters is played in TutorialTests).
         /// </summary>
         [Fact]
         public void GainCharacterBasesAddGeneratedCharacters()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            HexCoord coord = SM.Game.PlayerParty.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Location == null);
-            var cage = (InterestPoint)MapLogic.AddLocationToCoord(GameData.InterestPointTypes_Obj.InteractiveCage, coord);
             int before = Party.Count;
-            GM.EventManager.OnMapCoordLeftClick(SM.Game.PlayerParty.Coord);
-            GM.EventManager.OnMapCoordLeftClick(coord);
-            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIInterestPointActivationForm>()?.Visible == true, 300));
-            GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton.Click();
-            Run(new List<ICommand>());
-            Assert.Equal(before + 2, Party.Count);
             Run(GameData.ActionLines[3].Abilities[0].GetCommands(null));
-            Assert.Equal(before + 3, Party.Count);
+            Assert.Equal(before + 1, Party.Count);
             ShellTests.BackToMainMenu();
         }
 
