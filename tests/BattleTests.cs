@@ -56,13 +56,14 @@ namespace GameTests
         /// A new game on the map, a creature party placed beside the player's (as a spawn rule
         /// places a roaming party), and the party moved onto it by two clicks on the map, run until
         /// the player's phase waits for input. By default two creatures of the first type with an
-        /// attack that EncounterEntity.ChooseAttack can roll.
+        /// attack that EncounterEntity.ChooseAttack can roll. onMap runs on the map before the move.
         /// </summary>
-        private static CardBattleState StartBattle(CreatureType creatureType = null, int count = 2)
+        private static CardBattleState StartBattle(CreatureType creatureType = null, int count = 2, Action onMap = null)
         {
             GameBoot.Ensure();
             Errors.Clear();
             ShellTests.StartNewGame();
+            onMap?.Invoke();
             var party = SM.Game.PlayerParty as MovingParty;
             var coord = party.Coord.Neighbors().First(c => MapUtils.CoordData(c) != null && MapUtils.CoordData(c).Party == null
                 && MapUtils.CoordData(c).Location == null && MapUtils.CoordData(c).CreatureSpace >= count);
@@ -92,7 +93,7 @@ namespace GameTests
         {
             var form = GM.UIManager.GetForm<T>();
             Assert.NotNull(form);
-            form.ButtonOk.Click();
+            Click(form.ButtonOk);
         }
 
         private static Mage FirstMage => Battle.PlayerMages.First(m => !m.IsDead.Value);
@@ -117,7 +118,7 @@ namespace GameTests
                         var card = mage.Hand.FirstOrDefault(c => scheme.CanAddCard(c.CardType));
                         if (card == null || !spell.ElementCosts.All(cost => mage.Hand.Sum(c => c.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost))
                             continue;
-                        ViewOf(mage).Spellbook_Button.Click();
+                        Click(ViewOf(mage).Spellbook_Button);
                         var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
                         Assert.NotNull(book);
                         Click(book.SpellTypeGroup_Known.ViewsList.Single(v => v.Data == spell));
@@ -127,7 +128,7 @@ namespace GameTests
                     }
                 if (redraw < Battle.PlayerMages.Count && Battle.PlayerMages[redraw].CanPrepareAttack())
                 {
-                    ViewOf(Battle.PlayerMages[redraw]).DrawNewHand_Button.Click();
+                    Click(ViewOf(Battle.PlayerMages[redraw]).DrawNewHand_Button);
                     Settle();
                 }
             }
@@ -285,7 +286,7 @@ namespace GameTests
             PlayByClick(mage, card);
             Assert.Contains(card, mage.SpellScheme.Value.Cards);
 
-            ViewOf(mage).DiscardSpell_Button.Click();
+            Click(ViewOf(mage).DiscardSpell_Button);
             Settle();
             Assert.Null(mage.SpellScheme.Value);
             Assert.Contains(card, mage.Discard);
@@ -298,7 +299,7 @@ namespace GameTests
             var mage = FirstMage;
             var hand = mage.Hand.ToList();
             Assert.NotEmpty(hand);
-            ViewOf(mage).DrawNewHand_Button.Click();
+            Click(ViewOf(mage).DrawNewHand_Button);
             Settle();
             Assert.NotEmpty(mage.Hand);
             Assert.All(hand, c => Assert.Contains(c, mage.Discard));
@@ -324,7 +325,7 @@ namespace GameTests
             Battle.MageParty.Inventory.AddItem(type, 1);
             int count() => Battle.MageParty.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
             var before = count();
-            ViewOf(mage).UseItem_Button.Click();
+            Click(ViewOf(mage).UseItem_Button);
             PickItem(GM.UIManager.GetForm<UIPersonalInventoryItemSelectForm>(), Battle.MageParty.Inventory.Items.First(i => i.ItemType == type));
             PressOk<UIConsumptionConfirmationForm>();
             Settle();
@@ -341,7 +342,7 @@ namespace GameTests
             var type = GameData.Items.First(t => !t.UseAbilities.IsNullOrEmpty());
             Battle.MageParty.Inventory.AddItem(type, 1);
             var item = Battle.MageParty.Inventory.Items.First(i => i.ItemType == type);
-            Screen.AlchemyButton.Click();
+            Click(Screen.AlchemyButton);
             PickItem(GM.UIManager.GetForm<UIInventoryItemSelectForm>(), item);
             PressOk<UIConsumptionConfirmationForm>();
             Settle();
@@ -352,12 +353,12 @@ namespace GameTests
         [Fact]
         public void E9_UseTheSpecialPower()
         {
-            StartBattle();
+            // The mages come into the battle with their inspiration charged (it grows on the map, day by day).
+            StartBattle(onMap: () => SM.Game.PlayerParty.Members.OfType<Character>().ToList().ForEach(c => c.Inspiration.ChangePoints(c.Inspiration.Trait.PowerCost)));
             var mage = FirstMage;
             var inspiration = mage.Character.Inspiration;
-            inspiration.ChangePoints(inspiration.Trait.PowerCost);
             Assert.True(mage.CanActivateInspiration());
-            ViewOf(mage).SpecialPower_Button.Click();
+            Click(ViewOf(mage).SpecialPower_Button);
             Assert.Equal(TagValues.GetValue(inspiration.Trait.Name_TagID), GM.UIManager.GetForm<UIInspirationConfirmationForm>().InspirationView.Name.TextMeshProUGUI.text);
             PressOk<UIInspirationConfirmationForm>();
             // A power can end the battle (the end form then holds the queue).
@@ -369,7 +370,7 @@ namespace GameTests
         /// <summary>The mage's Retreat button, then OK; the commands are queued half a second after OK.</summary>
         private static void RetreatOne(Mage mage)
         {
-            ViewOf(mage).Retreat_Button.Click();
+            Click(ViewOf(mage).Retreat_Button);
             PressOk<UIModalDialogForm>();
             Assert.True(Player.RunUntil(() => !Battle.PlayerMages.Contains(mage) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
         }
@@ -407,19 +408,19 @@ namespace GameTests
             var spare = join.Character;
             RetreatOne(FirstMage);
             var slot = Screen.MageSlots.Single(s => s.Visible);
-            slot.DraftButton.Click();
+            Click(slot.DraftButton);
             var form = GM.UIManager.GetForm<UICharacterDraftForm>();
             Assert.NotNull(form);
             Click(form.CharactersGroup.ViewsList.Single(v => v.Data == spare));
             Assert.Same(spare, slot.Character);
-            form.ConfirmButton.Click();
+            Click(form.ConfirmButton);
             Settle();
             Assert.Contains(Battle.PlayerMages, m => m.Character == spare && !m.IsDead.Value);
             Assert.Same(spare, Screen.Mages[Screen.MageSlots.IndexOf(slot)].Data.Character);
             Assert.True(sickness.IsReady, sickness.ToString());
 
             var round = Battle.CurrentRound.Value;
-            Screen.EndRoundButton.Click();
+            Click(Screen.EndRoundButton);
             Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && Battle.CurrentRound.Value == round + 1 && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
                 || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why());
             var contagion = Battle.Effects.Single(e => e.Type == GameData.EnviromentalEffects_Obj.ContagiousEnvironment);
@@ -439,7 +440,7 @@ namespace GameTests
             CardBattleState.OnPhaseExecute += record;
             try
             {
-                Screen.EndRoundButton.Click();
+                Click(Screen.EndRoundButton);
                 Assert.True(Player.RunUntil(() => Battle.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning
                     || Battle.CurrentPhase is WinPhase || Battle.CurrentPhase is LosePhase, 3000), Why() + " phases=" + string.Join(",", phases));
             }
@@ -462,7 +463,7 @@ namespace GameTests
         {
             StartBattle();
             var party = Battle.MageParty;
-            Screen.RetreatButton.Click();
+            Click(Screen.RetreatButton);
             Assert.Equal("Retreat", ((UITextView)GM.UIManager.GetForm<UIRetreatConfirmationForm>().ContentText).TextMeshProUGUI.text);
             PressOk<UIRetreatConfirmationForm>();
             Assert.True(Player.RunUntil(() => Battle.CurrentPhase is LosePhase && GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
@@ -472,10 +473,10 @@ namespace GameTests
 
             // The end form's Confirm opens the results; their Confirm resumes the queue.
             var end = GM.UIManager.GetForm<UIEncounterEndForm>();
-            end.ConfirmButton.Click();
+            Click(end.ConfirmButton);
             var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
             Assert.True(results.Visible);
-            results.ConfirmButton.Click();
+            Click(results.ConfirmButton);
             Assert.False(SM.GameLogic.IsPaused);
             Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
             Assert.True(GM.IsMapActive(), Why());
@@ -496,7 +497,7 @@ namespace GameTests
             Assert.True(SM.GameLogic.IsPaused);
             var notice = GM.UIManager.GetForm<UICharacterDeathNotification>();
             Assert.Same(mage.Character, notice.CharacterView.Data);
-            notice.GetComponentsInChildren<UIButton>().Single().Click();
+            Click(notice.GetComponentsInChildren<UIButton>().Single());
             Assert.False(SM.GameLogic.IsPaused);
             Assert.Null(GM.UIManager.GetForm<UICharacterDeathNotification>());
             WaitForPlayer();
@@ -517,7 +518,7 @@ namespace GameTests
             var (mage, spell, card) = PickSpellForHand();
             PlayByClick(mage, card);
             Assert.Equal(mage.Deck.Count.ToString(), ViewOf(mage).DeckCount.TextMeshProUGUI.text);
-            Screen.LogButton.Click();
+            Click(Screen.LogButton);
             var log = GM.UIManager.GetForm<UIEncounterLogForm>();
             Assert.True(log.Visible);
             var expected = SM.GameLogic.History.Where(c => c is AddTokenCommand || c is NextPhaseCommand n && n.Phase is PlayerPhase).ToList();
@@ -530,10 +531,10 @@ namespace GameTests
             log.Hide();
 
             var view = ViewOf(mage);
-            Screen.DeckInfoButton.Click();
+            Click(Screen.DeckInfoButton);
             Assert.All(Battle.PlayerMages, m => Assert.True(ViewOf(m).DeckInfoPanel.Visible));
             Assert.Equal(mage.Deck.Take(view.DeckPreviewForm.PreviewCount), view.DeckPreviewForm.Cards.ViewsList.Select(v => v.Data));
-            Screen.DeckInfoButton.Click();
+            Click(Screen.DeckInfoButton);
             Assert.All(Battle.PlayerMages, m => Assert.False(ViewOf(m).DeckInfoPanel.Visible));
 
             Click(view.GetComponentInChildren<DeckPreviewController>());
@@ -558,7 +559,7 @@ namespace GameTests
             int count() => party.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
             var before = count();
             Battle.Inventory.AddItem(type, 2);
-            Screen.LootButton.Click();
+            Click(Screen.LootButton);
             var loot = GM.UIManager.GetForm<UILootForm>();
             Assert.True(loot.Visible);
             Assert.Contains(loot.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
@@ -570,11 +571,11 @@ namespace GameTests
             Assert.Empty(Battle.Enemies);
             Assert.True(SM.GameLogic.IsPaused);
 
-            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
+            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
             var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
             Assert.True(results.Visible);
             Assert.Contains(results.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
-            results.ConfirmButton.Click();
+            Click(results.ConfirmButton);
             Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
             Assert.Equal(before + 2, count());
             Assert.True(GM.IsMapActive(), Why());

@@ -144,7 +144,7 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => saved, 600));
             GM.EventManager.OnGameSaveComplete -= onSaved;
             BackToTheMenu();
-            GM.UIManager.GetForm<VALSAFEN.UI.UIMainMenuForm>().ContinueButton.Click();
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIMainMenuForm>().ContinueButton);
             Assert.True(Player.RunUntil(() => GM.IsGameActive() && SM.GameLogic?.CurrentState is CampaignState, 600));
             Assert.Equal(names, Party.Select(c => c.Name));
             InTheSpire();
@@ -231,7 +231,7 @@ namespace GameTests
             var confirm = GM.UIManager.GetForm<UIRoomTypeBuildConfirmationForm>();
             Assert.True(confirm != null && confirm.Visible);
             Assert.Equal("Build this room?", ((VALSAFEN.UI.UITextView)confirm.TitleText).TextMeshProUGUI.text);
-            confirm.ButtonOk.Click();
+            Click(confirm.ButtonOk);
             Assert.True(Player.RunUntil(() => portal.IsBuilt() && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(new DoubleInt(0, 0), SM.Game.Spire.GetRoom(portal).Coordinate);
             Assert.Equal(90, SM.Game.ScoreContainer.MagicScore);
@@ -261,7 +261,7 @@ namespace GameTests
             Run(new CompleteMapCommand());
             var roster = OpenCampaign().GetComponentInChildren<UIPartyManagmentController>();
             Click(roster.PartyCharactersGroup.GetView(Party[0]));
-            roster.RemoveFromPartyButton.Click();
+            Click(roster.RemoveFromPartyButton);
             GM.UIManager.HideActiveForm();
             var campaign = OpenCampaign();
             roster = campaign.GetComponentInChildren<UIPartyManagmentController>();
@@ -270,9 +270,9 @@ namespace GameTests
             Assert.False(campaign.UnavailableText.gameObject.activeSelf);
             Assert.False(campaign.StartMapButton.Button.interactable);
             Click(roster.SpireCharactersGroup.ViewsList.Single());
-            roster.AddToPartyButton.Click();
+            Click(roster.AddToPartyButton);
             Assert.True(campaign.StartMapButton.Button.interactable);
-            campaign.StartMapButton.Click();
+            Click(campaign.StartMapButton);
             Assert.True(Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
@@ -344,14 +344,14 @@ namespace GameTests
             Assert.Equal("Moon fruit", slot.PlantItemTypeView.Name.TextMeshProUGUI.text);
             Assert.True(slot.PlantButton.Available);
             Assert.False(slot.HarvestButton.Visible);
-            slot.PlantButton.Click();
+            Click(slot.PlantButton);
             Assert.Equal("Plant this seed?", ((VALSAFEN.UI.UITextView)GM.UIManager.GetForm<UIPlantItemConfirmationForm>().TitleText).TextMeshProUGUI.text);
-            GM.UIManager.GetForm<UIPlantItemConfirmationForm>().ButtonOk.Click();
+            Click(GM.UIManager.GetForm<UIPlantItemConfirmationForm>().ButtonOk);
             Assert.True(Player.RunUntil(() => room.UnlockedItems.Contains(seed) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(0, Count(seed));
 
             Assert.True(slot.HarvestButton.Visible && slot.HarvestButton.Available);
-            slot.HarvestButton.Click();
+            Click(slot.HarvestButton);
             Run();
             Assert.Equal(3, Count(seed));
             Assert.Equal(86, SM.Game.ScoreContainer.MagicScore);
@@ -380,7 +380,7 @@ namespace GameTests
             Character ch = Party[0];
             var form = OpenRoomInTheSpire<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
             var view = (VALSAFEN.UI.UICharacterView)form.CharactersGroup.GetView(ch);
-            view.AddSpellSchoolButton.Click();
+            Click(view.AddSpellSchoolButton);
             var unlock = GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>();
             Assert.Equal(GameData.SpellClasses, unlock.GroupView.DataList.Select(item => item.SpellClass));
             SpellClass school = GameData.SpellClasses.First(c => !ch.SpellSystem.SpellClasses.Contains(c) && c.StartSpells.Count > 0);
@@ -395,7 +395,7 @@ namespace GameTests
             RoomActionCost cost = room.GetActionCost(GameData.RoomActions_Obj.RemoveMagicSchool);
             Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
-            form.RoomButton.Click();
+            Click(form.RoomButton);
             Run();
             Assert.DoesNotContain(school, ch.SpellSystem.SpellClasses);
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
@@ -419,7 +419,7 @@ namespace GameTests
             Character recruit = form.MulliganItemView.Data.Character;
             SpellClass school = form.MulliganItemView.Data.SpellClass;
             int score = SM.Game.ScoreContainer.MagicScore;
-            form.RoomButton.Click();
+            Click(form.RoomButton);
             Run();
             Assert.Equal(count + 1, SM.Game.Characters.Count);
             Assert.Same(recruit, SM.Game.Characters.Last());
@@ -452,9 +452,9 @@ namespace GameTests
             RoomActionCost cost = altar.GetActionCost(ailment.GetAilmentTraitGroup());
             Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
-            form.HealButton.Click();
+            Click(form.HealButton);
             Assert.Equal("Heal this ailment?", ((VALSAFEN.UI.UITextView)GM.UIManager.GetForm<UIHealTraitConfirmationForm>().TitleText).TextMeshProUGUI.text);
-            GM.UIManager.GetForm<UIHealTraitConfirmationForm>().ButtonOk.Click();
+            Click(GM.UIManager.GetForm<UIHealTraitConfirmationForm>().ButtonOk);
             Assert.True(Player.RunUntil(() => !ch.TraitSystem.Traits.Contains(ailment) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Assert.Equal(score - cost.ScoreCost, SM.Game.ScoreContainer.MagicScore);
             Assert.Empty(form.CharactersGroup.DataList);
@@ -484,7 +484,7 @@ namespace GameTests
             Assert.True(form.ReviveButton.Available);
             Assert.Equal(cost.ScoreCost.ToString(), form.MagicEnergyCost.ValueText.TextMeshProUGUI.text);
             int score = SM.Game.ScoreContainer.MagicScore;
-            form.ReviveButton.Click();
+            Click(form.ReviveButton);
             Assert.False(ch.GetIsDead());
             Assert.Contains(ch, SM.Game.Characters);
             Assert.DoesNotContain(ch, SM.Game.Dead);
@@ -558,7 +558,7 @@ namespace GameTests
             Click(roster.PartyCharactersGroup.GetView(a));
             Assert.True(roster.RemoveFromPartyButton.Visible);
             Assert.False(roster.AddToPartyButton.Visible);
-            roster.RemoveFromPartyButton.Click();
+            Click(roster.RemoveFromPartyButton);
             Assert.DoesNotContain(a, SM.Game.PlayerParty.Members);
             Assert.Contains(a, SM.Game.Characters);
             Assert.Equal(new[] { a }, roster.SpireCharactersGroup.DataList);
@@ -566,7 +566,7 @@ namespace GameTests
 
             Click(roster.SpireCharactersGroup.GetView(a));
             Assert.True(roster.AddToPartyButton.Visible);
-            roster.AddToPartyButton.Click();
+            Click(roster.AddToPartyButton);
             Assert.Same(a, SM.Game.PlayerParty.Members.Last());
             Assert.Empty(roster.SpireCharactersGroup.DataList);
             Assert.Empty(Errors);
@@ -583,12 +583,12 @@ namespace GameTests
             Run();
             var pointmen = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView.GetComponent<UIPointMenController>();
             Character a = Party[0], b = Party[1];
-            pointmen.SwapModeButton.Click();
+            Click(pointmen.SwapModeButton);
             var viewA = (VALSAFEN.UI.UICharacterView)pointmen.PointmenCharactersGroup.GetView(a);
             var viewB = (VALSAFEN.UI.UICharacterView)pointmen.PointmenCharactersGroup.GetView(b);
             Assert.True(viewA.SwapButton.Visible);
-            viewA.SwapButton.Click();
-            viewB.SwapButton.Click();
+            Click(viewA.SwapButton);
+            Click(viewB.SwapButton);
             Assert.Same(b, SM.Game.PlayerParty.Members[0]);
             Assert.Same(a, SM.Game.PlayerParty.Members[1]);
             Assert.Equal(Party.Take(3).ToList(), pointmen.PointmenCharactersGroup.DataList);
@@ -619,9 +619,9 @@ namespace GameTests
             Assert.True(form.ItemPanel.activeSelf);
             Assert.False(form.GroupView.Visible);
             Assert.True(first.IsShown);
-            form.ForwardButton.Click();
+            Click(form.ForwardButton);
             Assert.Same(cards[1], form.ItemView.Data);
-            form.ToListButton.Click();
+            Click(form.ToListButton);
             Assert.True(form.GroupView.Visible);
             Assert.False(form.ItemPanel.activeSelf);
             Assert.Empty(Errors);

@@ -65,10 +65,10 @@ namespace GameTests
             {
                 List<Character> party = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 var form = OpenProfile();
-                form.NextCharacterButton.Click();
+                Click(form.NextCharacterButton);
                 Assert.Same(party[1], form.CharacterView.Data);
-                form.PrevCharacterButton.Click();
-                form.PrevCharacterButton.Click();
+                Click(form.PrevCharacterButton);
+                Click(form.PrevCharacterButton);
                 Character ch = party[party.Count - 1];
                 Assert.Same(ch, form.CharacterView.Data);
                 form.DefaultAlchemistToggle.Toggle.IsOn = true;
@@ -76,12 +76,12 @@ namespace GameTests
                 Click(form, "EditNameButton");
                 var input = GM.UIManager.GetForm<UITextInputForm>();
                 input.InputView.GetComponent<TMPro.TMP_InputField>().text = "Wren";
-                input.OkButton.Click();
+                Click(input.OkButton);
                 Assert.Equal("Wren", ch.Nickname);
                 Assert.Equal("Wren", form.CharacterView.Name.TextMeshProUGUI.text);
                 // Cancel keeps the nickname.
                 Click(form, "EditNameButton");
-                GM.UIManager.GetForm<UITextInputForm>().CancelButton.Click();
+                Click(GM.UIManager.GetForm<UITextInputForm>().CancelButton);
                 Assert.Equal("Wren", ch.Nickname);
                 Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(ch.ID) != null, 300));
                 form.Hide();
@@ -108,11 +108,11 @@ namespace GameTests
             try
             {
                 var profile = OpenProfile();
-                profile.PrevCharacterButton.Click();
+                Click(profile.PrevCharacterButton);
                 Assert.Equal(apprentice.Name, profile.CharacterView.Name.TextMeshProUGUI.text);
-                profile.CharacterView.ExpelButton.Click();
+                Click(profile.CharacterView.ExpelButton);
                 Assert.Equal("Expel this apprentice? They will leave for good.", ((UITextView)GM.UIManager.GetForm<UIModalDialogForm>().ContentText).TextMeshProUGUI.text);
-                GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk.Click();
+                Click(GM.UIManager.GetForm<UIModalDialogForm>().ButtonOk);
                 Run();
                 Assert.Equal(members - 1, SM.Game.PlayerParty.Members.Count);
                 Assert.DoesNotContain(apprentice, SM.Game.PlayerParty.Members);
@@ -154,14 +154,14 @@ namespace GameTests
                 var party = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView.GetComponent<UIPointMenController>();
                 var apprentice = party.PointmenCharactersGroup.ViewsList.First();
                 Character ch = apprentice.Data;
-                apprentice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(apprentice);
                 var profile = GM.UIManager.GetForm<UICharacterProfileForm>();
                 Assert.True(profile.Visible);
                 var items = profile.InventoryView.ItemsGroup;
                 UnityEngine.UI.Button ItemButton(clItemType type) => items.GetView(Inventory.FindItem(type)).GetComponent<UnityEngine.UI.Button>();
 
-                ItemButton(gear).onClick.Invoke();
-                profile.EquipmentContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(ItemButton(gear));
+                Click(profile.EquipmentContainer);
                 Run();
                 Assert.Equal(gear, ch.Equipment.ItemType);
                 Assert.Equal(0, Count(gear));
@@ -170,15 +170,15 @@ namespace GameTests
                 Drag(items.GetView(Inventory.FindItem(cure)).gameObject, profile.ConsumptionContainer.gameObject);
                 var confirm = GM.UIManager.GetForm<UIConsumptionConfirmationForm>();
                 if (ItemLogic.CreateItem(cure).NeedConsumeConfirmation())
-                    confirm.ButtonOk.Button.onClick.Invoke();
+                    Click(confirm.ButtonOk.Button);
                 Run();
                 Assert.Equal(cures - 1, Count(cure));
 
-                ItemButton(book).onClick.Invoke();
-                profile.BookContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(ItemButton(book));
+                Click(profile.BookContainer);
                 confirm = GM.UIManager.GetForm<UIConsumptionConfirmationForm>();
                 Assert.True(confirm.Visible);
-                confirm.ButtonOk.Button.onClick.Invoke();
+                Click(confirm.ButtonOk.Button);
                 Run();
                 Assert.Equal(0, Count(book));
                 profile.Hide();
@@ -189,8 +189,8 @@ namespace GameTests
             }
         }
 
-        // D2: a RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile's character
-        // view (TryConsumeItem, then OK on the consumption confirmation) takes off two fatigue
+        // D2: a RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile (the brew clicked,
+        // then the consumption slot, then OK on the consumption confirmation) takes off two fatigue
         // every time. Each apprentice drinks three, as many as its toxicity allows.
         [Fact]
         public void D2_APotionHealsItsStatedFatigue()
@@ -211,12 +211,13 @@ namespace GameTests
                     {
                         ch.TokenSystem.AddToken(fatigue, 2);
                         int before = ch.TokenSystem.FindToken(fatigue).Power;
-                        profile.CharacterView.TryConsumeItem(Inventory.FindItem(brew));
-                        GM.UIManager.GetForm<UIConsumptionConfirmationForm>()?.ButtonOk.Button.onClick.Invoke();
+                        Click(profile.InventoryView.ItemsGroup.GetView(Inventory.FindItem(brew)));
+                        Click(profile.ConsumptionContainer);
+                        Click(GM.UIManager.GetForm<UIConsumptionConfirmationForm>().ButtonOk);
                         Run();
                         Assert.Equal(before - 2, ch.TokenSystem.FindToken(fatigue)?.Power ?? 0);
                     }
-                    profile.NextCharacterButton.Click();
+                    Click(profile.NextCharacterButton);
                 }
                 Assert.Equal(0, Count(brew));
                 profile.Hide();
@@ -297,10 +298,10 @@ namespace GameTests
                 var form = GM.UIManager.GetForm<UIFoodCauldronForm>();
                 var view = (UIItemView)form.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food));
                 Assert.Equal(Count(food).ToString(), view.Quantity.TextMeshProUGUI.text);
-                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(view);
+                Click(view);
                 Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIConsumptionConfirmationForm>() != null, 60));
-                GM.UIManager.GetForm<UIConsumptionConfirmationForm>().ButtonOk.Click();
+                Click(GM.UIManager.GetForm<UIConsumptionConfirmationForm>().ButtonOk);
                 Run();
                 Assert.Equal(before + food.Sustenance, party.HungerSystem.Sustenance);
                 form.Hide();
@@ -337,11 +338,11 @@ namespace GameTests
                 Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
                 Character tired = others.First(c => c != crafter && c != pot.CharacterSlotView.Data.Character);
                 tired.TokenSystem.AddToken(GameData.ConditionTokens_Obj.Fatigue, tired.GetStatValue(GameData.Stats_Obj.Endurance));
-                pot.CharacterSlotView.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(pot.CharacterSlotView);
                 var select = GM.UIManager.GetForm<UICharacterSelectForm>();
                 Assert.NotNull(select.CharactersGroup.GetView(tired).transform.Find("UIFatigueLimitIndicator(Clone)"));
-                select.CharactersGroup.GetView(crafter).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                select.ConfirmButton.Click();
+                Click(select.CharactersGroup.GetView(crafter));
+                Click(select.ConfirmButton);
                 Assert.Same(crafter, pot.CharacterSlotView.Data.Character);
                 Assert.Same(crafter, UIConcoctingController._alchemist);
                 Assert.Equal(crafter.Name, pot.CharacterSlotView.CharacterView.Name.TextMeshProUGUI.text);
@@ -352,8 +353,8 @@ namespace GameTests
                 ItemLogic.OnCraftItem += record;
                 clItemType output = recipe.GetItem();
                 int before = Count(output);
-                pot.RecipesGroup.GetView(recipe).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                pot.CraftButton.Click();
+                Click(pot.RecipesGroup.GetView(recipe));
+                Click(pot.CraftButton);
                 ItemLogic.OnCraftItem -= record;
                 Run();
                 Assert.Same(crafter, crafted);
@@ -401,10 +402,10 @@ namespace GameTests
                 var picker = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
                 var pick = (UIItemView)picker.InventoryItemsGroup.GetView(item);
                 Assert.Equal(before.ToString(), pick.Quantity.TextMeshProUGUI.text);
-                pick.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                picker.UseContainer.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(pick);
+                Click(picker.UseContainer);
                 Assert.All(pot.ItemTypeSlots, slot => Assert.Same(stinkcap, slot.Data.ItemType));
-                pot.CraftButton.Click();
+                Click(pot.CraftButton);
                 Run();
                 Assert.Equal(before, Count(stinkcap));
                 form.Hide();
@@ -437,30 +438,30 @@ namespace GameTests
                 Inventory cheats = form.Inventory01.Data;
                 UnityEngine.UI.Button ItemButton(UIInventoryItemsGroup group, clItem item) => group.GetView(item).GetComponent<UnityEngine.UI.Button>();
 
-                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                Click(ItemButton(form.ItemsGroup01, cheats.FindItem(herb)));
                 var split = GM.UIManager.GetForm<UIItemSplitForm>();
                 Assert.True(split.Visible);
                 Click(split, "AddButton");
-                split.AcceptButton.onClick.Invoke();
+                Click(split.AcceptButton);
                 Assert.False(split.Visible);
                 Assert.Equal(start + 2, Count(herb));
                 Assert.Equal(48, cheats.FindItem(herb).Quantity);
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();
+                Click(ItemButton(form.ItemsGroup01, cheats.FindItem(herb)));
                 split = GM.UIManager.GetForm<UIItemSplitForm>();
                 split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 10;
                 Assert.Equal("10", split.UiItemView.Quantity.TextMeshProUGUI.text);
-                split.AcceptButton.onClick.Invoke();
+                Click(split.AcceptButton);
                 Assert.Equal(start + 12, Count(herb));
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup02, Inventory.FindItem(herb)).onClick.Invoke();
-                GM.UIManager.GetForm<UIItemSplitForm>().CancelButton.onClick.Invoke();
+                Click(ItemButton(form.ItemsGroup02, Inventory.FindItem(herb)));
+                Click(GM.UIManager.GetForm<UIItemSplitForm>().CancelButton);
                 Assert.Equal(start + 12, Count(herb));
                 Player.Frame();
 
-                ItemButton(form.ItemsGroup02, Inventory.FindItem(gear)).onClick.Invoke();
+                Click(ItemButton(form.ItemsGroup02, Inventory.FindItem(gear)));
                 Assert.Null(GM.UIManager.GetForm<UIItemSplitForm>());
                 Assert.Equal(0, Count(gear));
                 Assert.Equal(51, cheats.FindItem(gear).Quantity);
@@ -491,11 +492,11 @@ namespace GameTests
                 SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value + 3);
                 int cards = ch.SpellSystem.SpellCards.Count;
                 var profile = OpenProfile();
-                profile.SpellClassesView.GetView(spell.SpellClass).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(profile.SpellClassesView.GetView(spell.SpellClass));
                 var tree = GM.UIManager.GetForm<UISpellTreeForm>();
-                tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton.Click();
+                Click(tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton);
                 Assert.Equal(TagValues.GetValue(spell.Name_TagID), GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().SpellTypeView.Name.TextMeshProUGUI.text);
-                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Click(GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk);
                 Run();
                 Assert.Contains(spell, ch.SpellSystem.KnownSpells);
                 Assert.Equal("3", tree.EssenceValueView.ValueText.TextMeshProUGUI.text);
@@ -507,8 +508,8 @@ namespace GameTests
                 var book = GM.UIManager.GetForm<UISpellbookForm>();
                 SpellType known = ch.SpellSystem.KnownSpells.First();
                 Assert.Equal(TagValues.GetValue(known.Name_TagID), ((UISpellTypeView)book.SpellTypeGroup_Known.GetView(known)).Name.TextMeshProUGUI.text);
-                ((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton.Click();
-                GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk.Click();
+                Click(((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton);
+                Click(GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk);
                 Run();
                 Assert.Contains(spell, ch.SpellSystem.KnownSpells);
                 book.Hide();

@@ -29,8 +29,6 @@ namespace GameTests
             Assert.Empty(GameBoot.BootErrors);
         }
 
-        static bool Idle() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-
         /// <summary>
         /// The second chapter's quest (Broodmother) needs the player's action (RequiresAction). The first
         /// chapter ends by the terminal's FinishMap; the Spire's Map button and the campaign form start the second,
@@ -43,19 +41,19 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             Terminal.Shell.RunCommand("FinishMap");
-            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState && Idle(), 600));
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600));
             Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>(), "MapButton");
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
             Player.Frame();
             Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-            campaign.StartMapButton.Click();
+            Click(campaign.StartMapButton);
             UIQuestCanCompleteNotification notice = null;
             Assert.True(Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
                 if (intro != null && intro.Visible)
                     intro.Hide();
-                return SM.GameLogic.CurrentState is PlayerTurnState && Idle() && (notice = GM.UIManager.GetForm<UIQuestCanCompleteNotification>())?.Visible == true;
+                return Idle() && (notice = GM.UIManager.GetForm<UIQuestCanCompleteNotification>())?.Visible == true;
             }, 600));
             var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.Broodmother);
             Assert.Same(quest, notice.QuestGoalView.Data);

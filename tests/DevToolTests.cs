@@ -103,8 +103,6 @@ namespace GameTests
             }
         }
 
-        static bool Idle() => Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 300);
-
         // F2: KillCharacter kills the first member; once its death notice is closed,
         // ReviveCharacters brings it back into the party, its tokens taken off.
         [Fact]
@@ -117,17 +115,17 @@ namespace GameTests
                 var first = (Character)SM.Game.PlayerParty.Members[0];
                 int members = SM.Game.PlayerParty.Members.Count;
                 Terminal.Shell.RunCommand("AddToken fatigue 2");
-                Assert.True(Idle());
+                Assert.True(Player.RunUntil(Idle, 300));
                 Assert.NotEmpty(first.TokenSystem.Tokens);
 
                 Terminal.Shell.RunCommand("KillCharacter");
                 Assert.True(Player.RunUntil(() => GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Any(), 300));
-                GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Single().OnConfirmClick();
-                Assert.True(Idle());
+                Click(GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().Single(), "ConfirmButton");
+                Assert.True(Player.RunUntil(Idle, 300));
                 Assert.Contains(first, SM.Game.Dead);
 
                 Terminal.Shell.RunCommand("ReviveCharacters");
-                Assert.True(Idle());
+                Assert.True(Player.RunUntil(Idle, 300));
                 Assert.Empty(SM.Game.Dead);
                 Assert.Contains(first, SM.Game.PlayerParty.Members);
                 Assert.Equal(members, SM.Game.PlayerParty.Members.Count);

@@ -117,8 +117,6 @@ namespace GameTests
             return errors;
         }
 
-        static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-
         /// <summary>
         /// Walks the party to a hex the way the player does (select it, click the target, end the
         /// day when the move points run out), until it stands there.
@@ -205,7 +203,7 @@ namespace GameTests
             var executed = new System.Collections.Generic.List<ICommand>();
             System.Action<ICommand> onCommand = executed.Add;
             GameLogic.OnCommandExecute += onCommand;
-            offer.OkButton.onClick.Invoke();
+            Click(offer.OkButton);
             Assert.False(offer.Visible);
             UIStoryForm storyForm = null;
             Assert.True(Player.RunUntil(() => (storyForm = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), string.Join("\n", errors.Distinct()));
@@ -227,12 +225,12 @@ namespace GameTests
             GM.EventManager.OnMapCoordRightClick(point.Coord);
             var info = GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>();
             Assert.True(info.LocationInvestigateButton.gameObject.activeSelf);
-            info.LocationInvestigateButton.onClick.Invoke();
+            Click(info.LocationInvestigateButton);
             Assert.False(info.Visible);
             var form = GM.UIManager.GetForm<VALSAFEN.UI.UIExplorationActivationForm>();
             Assert.NotNull(form);
             Assert.True(form.Visible);
-            form.OkButton.onClick.Invoke();
+            Click(form.OkButton);
             Assert.False(form.Visible);
             ShellTests.BackToMainMenu();
         }
@@ -254,10 +252,10 @@ namespace GameTests
             Walk(party, story.Coord, errors);
             UIMoralStoryActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIMoralStoryActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
-            offer.OkButton.onClick.Invoke();
+            Click(offer.OkButton);
             var choicesForm = GM.UIManager.GetForm<UIMoralStoryForm>();
             Assert.True(choicesForm.Visible);
-            choicesForm.MoralChoiceViews[0].Click();
+            Click(choicesForm.MoralChoiceViews[0]);
             Assert.False(choicesForm.Visible);
             Assert.True(Player.RunUntil(() => Idle() && GM.UIManager.GetForm<UIMoralStoryResultForm>()?.Visible == true, 300), string.Join("\n", errors.Distinct()));
             Assert.Same(choices[0], story.MadeChoice);
@@ -284,7 +282,7 @@ namespace GameTests
             Assert.Equal("A wildling lies in the grass, an arrow in his side.", form.LineEntries.GetComponentInChildren<UIStoryLineView>().Speech.TextMeshProUGUI.text);
             var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
+                Click(next);
             Assert.False(form.FinishButton.activeSelf);
             var lines = form.LineEntries.GetComponentsInChildren<VALSAFEN.UI.UIBaseDataView>().Where(v => v.transform.parent == form.LineEntries).ToList();
             Assert.True(lines.Count > 1);
@@ -301,17 +299,17 @@ namespace GameTests
             System.Action<ICommand> onCommand = executed.Add;
             GameLogic.OnCommandExecute += onCommand;
             Assert.Equal(choiceView.Data.Choices.Count, choiceView.ChoiceGroupView.ViewsList.Count);
-            choiceView.ChoiceGroupView.GetView(choice).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Click(choiceView.ChoiceGroupView.GetView(choice));
             Assert.All(choiceView.ChoiceGroupView.ViewsList, v => Assert.Equal(v.Data == choice, v.gameObject.activeSelf));
             Assert.False(choiceView.ChoiceGroupView.GetView(choice).GetComponent<UnityEngine.UI.Button>().interactable);
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
+                Click(next);
             Assert.True(form.FinishButton.activeSelf);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
             GameLogic.OnCommandExecute -= onCommand;
             Assert.Contains(executed, c => c is ChangeMoodCommand m && m.Character == moved);
             Assert.True(mood != moved.GetStatValue(GameData.Stats_Obj.Mood), mood + " -> " + moved.GetStatValue(GameData.Stats_Obj.Mood) + " " + CONST.DRIVING_FORCE_MOOD);
-            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Click(form.FinishButton.transform);
             Assert.False(form.Visible);
             Assert.True(Player.RunUntil(Idle, 300), string.Join("\n", errors.Distinct()));
             UnityEngine.Application.logMessageReceived -= callback;
@@ -498,7 +496,7 @@ namespace GameTests
             GM.EventManager.OnMapCoordLeftClick(coord);
             UIEncounterActivationForm form = null;
             Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIEncounterActivationForm>())?.Visible == true, 300), SM.GameLogic.CurrentState.ToString());
-            form.OkButton.onClick.Invoke();
+            Click(form.OkButton);
             Assert.False(form.Visible);
             Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState, 300), SM.GameLogic.CurrentState.ToString());
             Assert.Same(creatures, ((CardBattleState)SM.GameLogic.CurrentState).StartEncounterData.CreatureParty);

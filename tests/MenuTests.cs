@@ -29,7 +29,7 @@ namespace GameTests
         {
             if (GM.IsGameActive())
                 ShellTests.BackToMainMenu();
-            GM.UIManager.GetForm<UIMainMenuForm>().SettingsButton.onClick.Invoke();
+            Click(GM.UIManager.GetForm<UIMainMenuForm>().SettingsButton);
             var form = GM.UIManager.GetForm<UISettingsForm>();
             Assert.True(form != null && form.Visible);
             return form;
@@ -80,7 +80,7 @@ namespace GameTests
                 // The notifications flag is written at once.
                 Assert.Equal(!notificationsHidden, ReadConfigFile().CustomFlags["DO_NOT_SHOW_CONSUMTION_CONFIRMATION"]);
 
-                form.ApplyButton.onClick.Invoke();
+                Click(form.ApplyButton);
                 Assert.DoesNotContain(form, GM.UIManager.ActiveForms);
 
                 var saved = ReadConfigFile();
@@ -190,13 +190,13 @@ namespace GameTests
             Assert.Same(pause, GM.UIManager.ActiveForms.Last());
 
             // Continue closes it.
-            pause.ContinueButton.onClick.Invoke();
+            Click(pause.ContinueButton);
             Assert.Null(GM.UIManager.GetForm<UIPauseForm>());
             Assert.True(GM.IsGameActive());
 
             OpenPause();
             pause = GM.UIManager.GetForm<UIPauseForm>();
-            pause.ExitButton.onClick.Invoke();
+            Click(pause.ExitButton);
             Player.Frame();
             Assert.Null(SM.Game);
             Assert.False(GM.IsGameActive());
@@ -214,7 +214,7 @@ namespace GameTests
             GameBoot.Ensure();
             if (GM.IsGameActive())
                 ShellTests.BackToMainMenu();
-            GM.UIManager.GetForm<UIMainMenuForm>().WikiButton.onClick.Invoke();
+            Click(GM.UIManager.GetForm<UIMainMenuForm>().WikiButton);
             var form = GM.UIManager.GetForm<UIDiscoveryForm>();
             try
             {
@@ -230,7 +230,7 @@ namespace GameTests
                 var cardViews = categories.DiscoveryCategoryExpanded.ViewsList
                     .SelectMany(view => ((UIDiscoveryCategoryView)view).DiscoveryCardGroup.ViewsList).ToList();
                 Assert.Contains(cardViews, view => view.Data.Discovered);
-                cardViews.First(view => view.Data == rawMeat).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(cardViews.First(view => view.Data == rawMeat));
                 Assert.Same(rawMeat, form.DiscoveryCardView.Data);
                 Assert.False(form.ContentPanel.activeSelf);
                 Assert.Equal(LocalizationManager.GetTagValue(GameData.Items_Obj.RawMeat.Name_TagID), form.DiscoveryCardView.Name.TextMeshProUGUI.text);
@@ -307,7 +307,7 @@ namespace GameTests
                 Assert.False(ReadConfigFile().CustomFlags["DLC" + dlc + "_" + items]);
                 toggle.IsOn = true;
                 Assert.True(GM.SteamManager.GetActiveDLC_Content(dlc, items));
-                form.ApplyButton.onClick.Invoke();
+                Click(form.ApplyButton);
 
                 ShellTests.StartNewGame();
                 var inventory = SM.Game.PlayerParty.Inventory.Items.Select(item => item.ItemType).ToList();

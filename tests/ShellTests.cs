@@ -30,7 +30,7 @@ namespace GameTests
             Click(menu.NewGameButton);
             var tutorial = GM.UIManager.GetForm<UITutorialSelectForm>();
             if (tutorial != null)
-                tutorial.ButtonCancel.Click();
+                Click(tutorial.ButtonCancel);
             var difficulty = GM.UIManager.GetForm<UIDifficultySettingsForm>();
             Assert.True(difficulty != null && difficulty.Visible);
             Assert.Equal("5", difficulty.EasyAilmentValueText.TextMeshProUGUI.text);
@@ -59,7 +59,7 @@ namespace GameTests
                     errors.Add(text + " @ " + trace);
             };
             Application.logMessageReceived += record;
-            roster.NextButton.Click();
+            Click(roster.NextButton);
             bool started = Player.RunUntil(() =>
             {
                 var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
@@ -134,7 +134,7 @@ namespace GameTests
             Click(SaveView(form, "shell-test"));
             Assert.True(form.ActionButton.gameObject.activeSelf);
             Assert.Equal("Load", form.ActionButtonText.TextMeshProUGUI.text);
-            form.ActionButton.onClick.Invoke();
+            Click(form.ActionButton);
             Assert.Null(GM.UIManager.GetForm<UISaveLoadForm>());
             Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
             Assert.Equal(mapId, SM.Game.Map.ID);
@@ -154,7 +154,7 @@ namespace GameTests
             BackToMainMenu();
             var menu = GM.UIManager.GetForm<UIMainMenuForm>();
             Assert.True(menu.ContinueButton.Available);
-            menu.ContinueButton.Click();
+            Click(menu.ContinueButton);
             Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
             Assert.Equal("Latest", SM.Game.PlayerParty.Members.OfType<Character>().First().Nickname);
             BackToMainMenu();
@@ -195,7 +195,7 @@ namespace GameTests
             Assert.True(confirm != null && confirm.Visible);
             Assert.Equal("Are you sure?", ((UITextView)confirm.TitleText).TextMeshProUGUI.text);
             Assert.True(File.Exists(save.Path));
-            confirm.ButtonOk.Click();
+            Click(confirm.ButtonOk);
             Assert.False(File.Exists(save.Path));
             Assert.Null(SaveView(form, "shell-delete"));
             Assert.DoesNotContain(GM.SaveLoadManager.GetAllSaveDatas(), s => s.Name == "shell-delete");
@@ -241,7 +241,7 @@ namespace GameTests
                 var slot = (UIMulliganItemView)form.MulliganRoster.ViewsList[0];
                 var first = slot.Data.Character;
                 Assert.Same(first, slot.CharacterView.Data);
-                slot.RerollButton.Click();
+                Click(slot.RerollButton);
                 Assert.NotSame(first, slot.Data.Character);
                 Assert.Equal(first.ID, slot.Data.Character.ID);
                 Assert.Equal(first.Name_TagID, slot.Data.Character.Name_TagID);
@@ -249,10 +249,10 @@ namespace GameTests
                 Assert.Same(slot.Data.Character, slot.CharacterView.Data);
 
                 var face = slot.Data.Character.Face;
-                slot.RerollPortraitButton.Click();
+                Click(slot.RerollPortraitButton);
                 Assert.NotSame(face, slot.Data.Character.Face);
 
-                slot.SelectSpellClassButton.Click();
+                Click(slot.SelectSpellClassButton);
                 var schools = GM.UIManager.GetForm<UIMagicSchoolSelectionForm>();
                 Assert.True(schools != null && schools.Visible);
                 Click(schools.GroupView.ViewsList.First(view => view.Data.SpellClass == GameData.SpellClasses_Obj.FrostClass));
@@ -260,12 +260,12 @@ namespace GameTests
                 Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.Data.SpellClass);
                 Assert.Same(GameData.SpellClasses_Obj.FrostClass, slot.SpellClassView.Data);
 
-                slot.SelectDrivingForceButton.Click();
-                GM.UIManager.GetForm<UIDrivingForceSelectionForm>().transform.Find("RevengeButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(slot.SelectDrivingForceButton);
+                Click(GM.UIManager.GetForm<UIDrivingForceSelectionForm>().transform.Find("RevengeButton"));
                 Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.Data.Character.DrivingForce);
                 Assert.Same(GameData.DrivingForces_Obj.Revenge, slot.CharacterView.DrivingForceView.Data);
 
-                slot.SpellTreeButton.Click();
+                Click(slot.SpellTreeButton);
                 var tree = GM.UIManager.GetForm<UISpellTreeForm>();
                 Assert.True(tree != null && tree.Visible);
                 tree.Hide();
@@ -273,14 +273,14 @@ namespace GameTests
                 var edit = slot.GetComponent<UICharacterEditController>();
                 var gender = slot.Data.Character.Gender;
                 face = slot.Data.Character.Face;
-                edit.GenderSwitchButton.onClick.Invoke();
+                Click(edit.GenderSwitchButton);
                 Assert.NotSame(gender, slot.Data.Character.Gender);
                 Assert.NotSame(face, slot.Data.Character.Face);
                 Assert.Contains(GameData.CharacterNames, n => n.Name_TagID == slot.Data.Character.Name_TagID && (n.Gender == slot.Data.Character.Gender || n.Gender == Dictionary.Gender_Obj.Any));
                 face = slot.Data.Character.Face;
-                edit.FaceRollButton.onClick.Invoke();
+                Click(edit.FaceRollButton);
                 Assert.NotSame(face, slot.Data.Character.Face);
-                edit.NameRollButton.onClick.Invoke();
+                Click(edit.NameRollButton);
                 Assert.False(string.IsNullOrEmpty(slot.Data.Character.Name));
                 Assert.Equal(slot.Data.Character.Name, slot.CharacterView.Name.TextMeshProUGUI.text);
                 edited = slot.Data.Character;

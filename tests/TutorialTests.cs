@@ -8,6 +8,7 @@ using Player = UnityEngine.StandIn.Player;
 using VALSAFEN;
 using VALSAFEN.UI;
 using Xunit;
+using static GameTests.GameBoot;
 
 namespace GameTests
 {
@@ -74,10 +75,8 @@ namespace GameTests
         {
             var focus = GM.FocusManager.GetAllFocusObjects("End_Day").Single();
             Assert.True(focus.Visible, At());
-            focus.transform.parent.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameBoot.Click(focus.transform.parent);
         }
-
-        static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
 
         /// <summary>
         /// Selects the party and clicks the target hex until done (or the party stands there),
@@ -123,7 +122,7 @@ namespace GameTests
         {
             var form = GM.UIManager.GetForm<TForm>();
             Assert.True(form != null, At());
-            form.ButtonOk.Button.onClick.Invoke();
+            GameBoot.Click(form.ButtonOk.Button);
         }
 
         /// <summary>The party retreats (Retreat, then OK) unless it has won; the end form's and the results' Confirm take it back to the map.</summary>
@@ -132,12 +131,12 @@ namespace GameTests
             if (retreat)
             {
                 Play(BattleIdle);
-                BattleController.instance.Retreat();
+                GameBoot.Click(BattleController.instance.RetreatButton);
                 Ok<UIRetreatConfirmationForm>();
             }
             Play(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true);
-            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
-            GM.UIManager.GetForm<UIEncounterResultsForm>().ConfirmButton.Click();
+            GameBoot.Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
+            GameBoot.Click(GM.UIManager.GetForm<UIEncounterResultsForm>().ConfirmButton);
             Play(() => GM.IsMapActive() && Idle());
         }
 
@@ -147,10 +146,10 @@ namespace GameTests
         static void PickSpell(int n, int school)
         {
             Play(() => Waits(n, "TriggerFormScenario") && BattleIdle());
-            BattleController.instance.Mages[0].SpellSchoolsView.ViewsList[school].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameBoot.Click(BattleController.instance.Mages[0].SpellSchoolsView.ViewsList[school]);
             var book = GM.UIManager.GetForm<UISpellbookEncounterForm>();
             Play(() => book.SpellTypeGroup_Known.ViewsList.Any(v => v.AvaiableBlocksClick) && T.Current.GetType().Name.StartsWith("Trigger"));
-            book.SpellTypeGroup_Known.ViewsList.First(v => v.Available).Click();
+            GameBoot.Click(book.SpellTypeGroup_Known.ViewsList.First(v => v.Available));
             Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
         }
 
@@ -181,16 +180,16 @@ namespace GameTests
         {
             Played(n);
             var recipe = pot.RecipesGroup.ViewsList.First(v => v.Available);
-            recipe.Click();
+            GameBoot.Click(recipe);
             Play(() => Waits(n + 1, "TriggerCommandScenario"));
-            pot.CraftButton.Click();
+            GameBoot.Click(pot.CraftButton);
             return recipe.Data.GetItem();
         }
 
         /// <summary>A click on the first pointman's view opens its profile.</summary>
         static UICharacterProfileForm Profile()
         {
-            UIPointMenController.instance.PointmenCharactersGroup.ViewsList.First(v => v.Available).Click();
+            GameBoot.Click(UIPointMenController.instance.PointmenCharactersGroup.ViewsList.First(v => v.Available));
             return GM.UIManager.GetForm<UICharacterProfileForm>();
         }
 
@@ -210,7 +209,7 @@ namespace GameTests
             bool consumeFlag = GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION");
             try
             {
-                GM.UIManager.GetForm<UIMainMenuForm>().OnTutorialClick();
+                GameBoot.Click(GM.UIManager.GetForm<UIMainMenuForm>().TutorialButton);
                 Play(() => T?.Current != null && T.Current != T.Scenarios[0], 600);
                 Assert.Equal(TutorialManager.TutorialMapID, SM.Game.Map.ID);
                 // The first scenario has played: it turned the consumption confirmation back on.
@@ -252,11 +251,11 @@ namespace GameTests
                 Assert.False(FirstMage.SpellScheme.Value.IsComplete.Value);
                 PlayACard();
                 Played(27, BattleIdle);
-                BattleController.instance.Mages[0].SpellSchemeView.Click();
+                GameBoot.Click(BattleController.instance.Mages[0].SpellSchemeView);
                 Play(() => Waits(28, "TriggerCommandScenario") && BattleIdle());
                 CastASpell();
                 // 28: at the round's end its two Fire tokens burn the ScavengerEasy to death; the battle is won.
-                BattleController.instance.EndRound();
+                GameBoot.Click(BattleController.instance.EndRoundButton);
                 Play(() => Waits(29, "TriggerFormScenario"));
                 LeaveBattle(false);
 
@@ -273,27 +272,29 @@ namespace GameTests
                 Play(() => Waits(38, "TriggerFormScenario") && Idle());
                 Walk(map.AIParties.First(p => p.ID == 2).Coord, () => GM.UIManager.GetForm<UIEncounterActivationForm>()?.Visible == true);
                 Play(() => Waits(40, "TriggerCommandScenario"));
-                GM.UIManager.GetForm<UIEncounterActivationForm>().OkButton.onClick.Invoke();
+                GameBoot.Click(GM.UIManager.GetForm<UIEncounterActivationForm>().OkButton);
                 // 41: the substances button opens the alchemy select; 42: the Fetid hisser is used.
                 Play(() => Waits(41, "TriggerFormScenario") && BattleIdle(), 1800);
-                Battle("OnAlchemyClick");
+                GameBoot.Click(BattleController.instance.AlchemyButton);
                 Play(() => Waits(42, "TriggerCommandScenario"));
-                GM.UIManager.GetForm<UIInventoryItemSelectForm>().OnInventoryItemSelect(party.Inventory.Items.Where(i => i.ItemType == GameData.Items_Obj.FetidHisser).ToList());
+                var select = GM.UIManager.GetForm<UIInventoryItemSelectForm>();
+                GameBoot.Click(select.InventoryItemsGroup.ViewsList.First(v => v.Data.ItemType == GameData.Items_Obj.FetidHisser));
+                GameBoot.Click(select.UseContainer);
                 Ok<UIConsumptionConfirmationForm>();
                 // 44: Fire1 is picked and cast; as at 28 the round's end burns the first enemy to death.
                 // 50: the speech is read while the round plays on; 51: the round ends.
                 PickSpell(44, 0);
                 CastASpell();
-                BattleController.instance.EndRound();
+                GameBoot.Click(BattleController.instance.EndRoundButton);
                 Assert.True(Player.RunUntil(() => Waits(50, "SpeechScenario") && BattleIdle(), 1200), At());
                 Assert.Single(CardBattleState.instance.Enemies);
                 Play(() => Waits(51, "TriggerCommandScenario") && BattleIdle());
-                BattleController.instance.EndRound();
+                GameBoot.Click(BattleController.instance.EndRoundButton);
                 // 52: Frost1 is picked and a card played on it; 57: a new hand; 60: a spell is cast; 61: the battle ends.
                 PickSpell(52, 1);
                 PlayACard();
                 Play(() => Waits(57, "TriggerCommandScenario") && BattleIdle());
-                Battle("DrawNewHandClick", FirstMage);
+                GameBoot.Click(BattleController.instance.Mages[0].DrawNewHand_Button);
                 Play(() => Waits(60, "TriggerCommandScenario") && BattleIdle());
                 CastASpell();
                 Play(() => Waits(61, "TriggerFormScenario"));
@@ -317,7 +318,7 @@ namespace GameTests
                 var cage = map.Locations.First(l => l.Type == GameData.InterestPointTypes_Obj.InteractiveCage);
                 Walk(cage.Coord, () => GM.UIManager.GetForm<UIInterestPointActivationForm>()?.Visible == true);
                 Play(() => Waits(72, "TriggerCommandScenario"));
-                GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton.onClick.Invoke();
+                GameBoot.Click(GM.UIManager.GetForm<UIInterestPointActivationForm>().OkButton);
                 // 73 waits for a second AddNewCharacterCommand, but the cage's ability adds both companions
                 // at once, before 73 plays: the new character notice doesn't pause the logic as other notices do.
                 Play(() => Waits(73, "TriggerCommandScenario"));
@@ -337,7 +338,7 @@ namespace GameTests
                 EndDayWhereFocused();
                 Play(() => Waits(81, "TriggerCommandScenario") && BattleIdle(), 3000);
                 // The second player phase: the round ends, the creature attacks.
-                BattleController.instance.EndRound();
+                GameBoot.Click(BattleController.instance.EndRoundButton);
                 // 92: the party retreats; 94, 95: the outro, then the main menu.
                 Play(() => Waits(92, "TriggerCommandScenario"), 3000);
                 LeaveBattle();
