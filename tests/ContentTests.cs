@@ -91,7 +91,7 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             PlayHivemindStory(GameData.Stories_Obj.HivemindFight_Substory);
-            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && Idle();
+            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + "");
             var mage = CardBattleState.instance.PlayerMages.First();
             int mood = mage.Character.GetStatValue(GameData.Stats_Obj.Mood);
@@ -114,7 +114,7 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             PlayHivemindStory(GameData.ActionLines_Obj.Hivemind_KillWildlings);
-            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is PlayerTurnState && Idle(), 600));
+            Assert.True(Player.RunUntil(Idle, 600));
             var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.KillWildlings);
             Assert.False(quest.CheckCanComplete());
             Assert.NotEqual(true, GM.UIManager.GetForm<UIQuestCanCompleteNotification>()?.Visible);
@@ -122,12 +122,12 @@ namespace GameTests
             var party = (MovingParty)SM.Game.PlayerParty;
             var spot = SM.Game.Map.Locations.Single(l => l.Type == GameData.LocationTypes_Obj.Wildlings_EncounterSpot);
             // One click moves the party one hex; the last step onto the guarded spot starts the battle.
-            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && Idle();
+            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             for (int step = 0; step < 4 && party.Coord != spot.Coord; step++)
             {
                 GM.EventManager.OnMapCoordLeftClick(party.Coord);
                 GM.EventManager.OnMapCoordLeftClick(spot.Coord);
-                Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is PlayerTurnState && Idle() || PlayerPhase(), 1200));
+                Assert.True(Player.RunUntil(() => Idle() || PlayerPhase(), 1200));
             }
             Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + "");
             var battle = CardBattleState.instance;
