@@ -359,6 +359,7 @@ namespace GameTests
             Assert.True(mage.CanActivateInspiration());
             ViewOf(mage).SpecialPower_Button.Click();
             Assert.Equal(TagValues.GetValue(inspiration.Trait.Name_TagID), GM.UIManager.GetForm<UIInspirationConfirmationForm>().InspirationView.Name.TextMeshProUGUI.text);
+            Assert.Equal("When the meter is full, the mage can call on it; the meter then empties.", GM.UIManager.GetForm<UIInspirationConfirmationForm>().InspirationView.Description.TextMeshProUGUI.text);
             PressOk<UIInspirationConfirmationForm>();
             // A power can end the battle (the end form then holds the queue).
             Assert.True(Player.RunUntil(() => SM.GameLogic.IsPaused || SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
@@ -562,6 +563,7 @@ namespace GameTests
             var loot = GM.UIManager.GetForm<UILootForm>();
             Assert.True(loot.Visible);
             Assert.Contains(loot.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
+            Assert.Equal(TagValues.GetValue(type.Name_TagID), ((UIItemView)loot.ItemsGroup.ViewsList.First(v => v.Data.ItemType == type)).ItemTypeView.Name.TextMeshProUGUI.text);
             loot.Hide();
 
             foreach (var enemy in Battle.Enemies.ToList())

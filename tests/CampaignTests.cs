@@ -320,6 +320,7 @@ namespace GameTests
             Assert.Equal(3, items.Count);
             var moonFruit = (VALSAFEN.UI.UIItemView)items.Single(view => view.Data.ItemType == GameData.Items_Obj.MoonFruit);
             Assert.Equal("2", moonFruit.Quantity.TextMeshProUGUI.text);
+            Assert.Equal("Moon fruit", moonFruit.ItemTypeView.Name.TextMeshProUGUI.text);
             Assert.Empty(Errors);
         }
 

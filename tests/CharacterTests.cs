@@ -157,6 +157,7 @@ namespace GameTests
                 apprentice.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 var profile = GM.UIManager.GetForm<UICharacterProfileForm>();
                 Assert.True(profile.Visible);
+                Assert.Equal(TagValues.GetValue(gear.Name_TagID), ((UIItemView)profile.InventoryView.ItemsGroup.GetView(Inventory.FindItem(gear))).ItemTypeView.Name.TextMeshProUGUI.text);
                 var items = profile.InventoryView.ItemsGroup;
                 UnityEngine.UI.Button ItemButton(clItemType type) => items.GetView(Inventory.FindItem(type)).GetComponent<UnityEngine.UI.Button>();
 
@@ -241,6 +242,7 @@ namespace GameTests
                 Run(new AddItemToInventoryCommand(null, Inventory, book, 2));
                 var party = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>().PartyView;
                 var view = party.InventoryView.ItemsGroup.GetView(Inventory.FindItem(book));
+                Assert.Equal(TagValues.GetValue(book.Name_TagID), ((UIItemView)view).ItemTypeView.Name.TextMeshProUGUI.text);
                 var drop = party.GetComponentInChildren<VALSAFEN.UI.UIDropContainer>();
                 var executed = new System.Collections.Generic.List<ICommand>();
                 System.Action<ICommand> record = executed.Add;
@@ -296,6 +298,7 @@ namespace GameTests
                 Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/CookingButton");
                 var form = GM.UIManager.GetForm<UIFoodCauldronForm>();
                 var view = (UIItemView)form.InventoryView.ItemsGroup.GetView(Inventory.FindItem(food));
+                Assert.Equal(TagValues.GetValue(food.Name_TagID), view.ItemTypeView.Name.TextMeshProUGUI.text);
                 Assert.Equal(Count(food).ToString(), view.Quantity.TextMeshProUGUI.text);
                 view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 view.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
@@ -360,6 +363,7 @@ namespace GameTests
                 Assert.Equal(before + recipe.OutputValue, Count(output));
                 var view = (UIItemView)pot.AlchemyGroup.ItemsGroup.GetView(Inventory.FindItem(output));
                 Assert.Equal(Count(output).ToString(), view.Quantity.TextMeshProUGUI.text);
+                Assert.Equal(TagValues.GetValue(output.Name_TagID), view.ItemTypeView.Name.TextMeshProUGUI.text);
 
                 Click(form, "FoodCauldronButton");
                 Assert.False(form.Visible);
@@ -445,6 +449,7 @@ namespace GameTests
                 Assert.False(split.Visible);
                 Assert.Equal(start + 2, Count(herb));
                 Assert.Equal(48, cheats.FindItem(herb).Quantity);
+                Assert.Equal(TagValues.GetValue(herb.Name_TagID), ((UIItemView)form.ItemsGroup01.GetView(cheats.FindItem(herb))).ItemTypeView.Name.TextMeshProUGUI.text);
                 Player.Frame();
 
                 ItemButton(form.ItemsGroup01, cheats.FindItem(herb)).onClick.Invoke();

@@ -63,6 +63,8 @@ namespace GameTests
             Assert.True(info.Visible);
             Assert.Same(party, info.PartyView.Data);
             Assert.Equal(party.Members.Count, info.PartyView.CharactersGroup.ViewsList.Count);
+            var item = (VALSAFEN.UI.UIItemView)info.PartyView.InventoryView.ItemsGroup.ViewsList.First();
+            Assert.Equal(TagValues.GetValue(item.Data.ItemType.Name_TagID), item.ItemTypeView.Name.TextMeshProUGUI.text);
             info.Hide();
 
             var start = party.Coord;

@@ -29,6 +29,7 @@ namespace GameTests
             Assert.True(menu != null && menu.Visible);
             Click(menu.NewGameButton);
             var tutorial = GM.UIManager.GetForm<UITutorialSelectForm>();
+            Assert.True(tutorial == null || tutorial.transform.Find("Question").GetComponent<TMPro.TextMeshProUGUI>().text == "Play the tutorial first?");
             if (tutorial != null)
                 tutorial.ButtonCancel.Click();
             var difficulty = GM.UIManager.GetForm<UIDifficultySettingsForm>();
