@@ -307,6 +307,21 @@ namespace GameTests
             Assert.All(mage.Hand, c => Assert.True(CardView(mage, c).Visible));
         }
 
+        /// <summary>E6: a redraw that would exhaust the mage asks first (the chaos-burn question); OK draws.</summary>
+        [Fact]
+        public void E6_AnExhaustingRedrawAsksFirst()
+        {
+            StartBattle();
+            var (mage, _, card) = PickSpellForHand();
+            PlayByClick(mage, card);
+            mage.TokenSystem.AddToken(GameData.ConditionTokens_Obj.Fatigue, mage.GetStatValue(GameData.Stats_Obj.Endurance) - mage.GetExtraActionCost().Power - (mage.TokenSystem.FindToken(GameData.ConditionTokens_Obj.Fatigue)?.Power ?? 0));
+            Click(ViewOf(mage).DrawNewHand_Button);
+            var question = GM.UIManager.GetForm<UIChaosBurnConfirmationForm>();
+            Assert.Equal("This will exhaust the mage and may give a chaos burn. Go on?", question.transform.Find("Question").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Click(question.ButtonOk);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.History.Any(c => c is DrawNewHandCommand), 600), Why());
+        }
+
         /// <summary>An item of the select form's list clicked, then the form's use slot.</summary>
         private static void PickItem(UIInventoryItemSelectForm select, clItem item)
         {

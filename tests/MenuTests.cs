@@ -234,8 +234,9 @@ namespace GameTests
                 Assert.Same(rawMeat, form.DiscoveryCardView.Data);
                 Assert.False(form.ContentPanel.activeSelf);
                 Assert.Equal(LocalizationManager.GetTagValue(GameData.Items_Obj.RawMeat.Name_TagID), form.DiscoveryCardView.Name.TextMeshProUGUI.text);
-                // A conversation card, opened in the book as other screens open one, shows the Spire's answer.
-                GM.DiscoveryManager.ShowDiscoveryCard(GameData.SpireConversations[0]);
+                // Back to the book's contents by the Wiki button: a conversation card clicked shows the Spire's answer.
+                Click(GM.UIManager.GetForm<UIMainMenuForm>().WikiButton);
+                Click(cardViews.First(view => view.Data is SpireConversationDiscoveryCard));
                 var answer = form.DiscoveryCardView.SpireConversationDiscoveryCardView.Description;
                 Assert.True(answer.gameObject.activeInHierarchy);
                 Assert.Equal("The voice of the Spire, and its memory.", answer.TextMeshProUGUI.text);
