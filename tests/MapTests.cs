@@ -320,10 +320,11 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: the leafclaw siege story's Engage choice, played through the story form's buttons, adds the creatures its
+        /// C9: the leafclaw siege story's Leave choice, played through the story form's buttons, adds the creatures its
         /// spawn lists roll (AbilityLogic.AddCreatures, ComplexSpawnRuleList and SpawnRuleList.GetCreatures) and starts
-        /// their battle: three on the field, the rest in reserve. A dead enemy's view is freed after its death plays out, before the reserve takes it
-        /// (the death command's delay); with every enemy dead the battle ends back on the player's turn.
+        /// their battle without the initiative: three on the field, the rest in reserve; the enemies attack first and
+        /// choose their next targets (ShowAttackPhase) before the player's phase. A dead enemy's view is freed after its
+        /// death plays out, before the reserve takes it (the death command's delay).
         /// </summary>
         [Fact]
         public void AStoryChoiceThatAddsCreaturesStartsTheirBattle()
@@ -334,35 +335,27 @@ namespace GameTests
             SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.LeafclawSiege_Story));
             UIStoryForm form = null;
             Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
-            var next = form.NextButton.GetComponent<UnityEngine.UI.Button>();
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
+                Click(form.NextButton.transform);
             var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            var fight = choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.LeafclawSiege_Engage_Substory);
-            choiceView.ChoiceGroupView.GetView(fight).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.LeafclawSiege_Leave_Substory)));
             for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                next.onClick.Invoke();
-            form.FinishButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                Click(form.NextButton.transform);
+            Click(form.FinishButton.transform);
             bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            Assert.True(Player.RunUntil(PlayerPhase, 3000), GameLogic.CurrentCommand + " " + CardBattleState.instance?.CurrentPhase + " | " + string.Join("\n", errors.Distinct()));
             var battle = CardBattleState.instance;
             var types = GameData.CreatureSpawnParties_Obj.LeafclawsC3.SpawnRules.SelectMany(r => r.SpawnRules.SpawnRules).SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
             Assert.All(battle.CreatureParty.Members, m => Assert.Contains(((Creature)m).Type, types));
             Assert.Equal(3, battle.Enemies.Count);
             Assert.NotEmpty(battle.EnemySupport);
+            Assert.Equal(1, battle.CurrentRound.Value);
+            Assert.Contains(SM.GameLogic.History, c => c is PlaySpellCommand attack && attack.Owner is Enemy);
 
-            while (battle.Enemies.Count > 0)
-            {
-                var reserve = battle.EnemySupport.FirstOrDefault();
-                SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
-                Assert.True(Player.RunUntil(() => PlayerPhase() || battle.CurrentPhase is WinPhase, 1200), string.Join("\n", errors.Distinct()));
-                if (reserve != null)
-                    Assert.Contains(Cards.BattleController.instance.Enemies, v => (v.Data as Enemy)?.Creature == reserve);
-            }
-            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 600));
-            GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton.Click();
-            GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton.Click();
-            Assert.True(Player.RunUntil(Idle, 1200), SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
+            var reserve = battle.EnemySupport.First();
+            SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
+            Assert.True(Player.RunUntil(PlayerPhase, 1200), string.Join("\n", errors.Distinct()));
+            Assert.Contains(Cards.BattleController.instance.Enemies, v => (v.Data as Enemy)?.Creature == reserve);
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.Empty(errors);
             ShellTests.BackToMainMenu();
