@@ -17,10 +17,12 @@ public class UIImmuneTokenCommandView : UIBaseDataView<ImmuneTokenCommand>
         DelayController.instance.AddDelay(Data, this);
     }
 
-    public override void Destroy()
+    public override void OnDestroy()
     {
-        // Releases the delay taken in InitData, or the command's delay would stay held.
+        // Releases the delay taken in InitData when the object goes, also with the battle log
+        // form that holds it (its Destroy doesn't reach its views' Destroy), or the command's
+        // delay would stay held and hold every command after it.
         DelayController.instance.RemoveDelay(Data, this);
-        base.Destroy();
+        base.OnDestroy();
     }
 }

@@ -525,7 +525,8 @@ namespace GameTests
         /// The Log button shows the battle's token commands from the history, through the
         /// AllowedCommands set of the form's prefab; the Deck info button shows each mage's deck
         /// info panel with the deck's next cards, and a mage's deck (its count shown) opens the deck
-        /// preview form, which its close button hides.
+        /// preview form, which its close button hides. A token the enemy is immune to is logged, and
+        /// its entry's view lets the commands go on once the log is closed.
         /// </summary>
         [Fact]
         public void E15_TheBattleLogAndTheDeckInfo()
@@ -533,6 +534,8 @@ namespace GameTests
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
             PlayByClick(mage, card);
+            SM.GameLogic.AddCommand(new AddTokenCommand(Battle.Enemies[0], Battle.Enemies[0].GetImmuneTokens[0], 1, null));
+            Settle();
             Assert.Equal(mage.Deck.Count.ToString(), ViewOf(mage).DeckCount.TextMeshProUGUI.text);
             Click(Screen.LogButton);
             var log = GM.UIManager.GetForm<UIEncounterLogForm>();
@@ -542,9 +545,13 @@ namespace GameTests
             Assert.All(expected, c => Assert.Contains(log.LogEntryGroup.DataList, e => e.Command == c));
             Assert.DoesNotContain(log.LogEntryGroup.DataList, e => e.Command is SpawnEnemyCommand);
             Assert.Contains(SM.GameLogic.History, c => c is SpawnEnemyCommand);
+            Assert.Contains(log.LogEntryGroup.DataList, e => e.Command is ImmuneTokenCommand);
             GM.GameLogManager.SaveToFile();
             Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
             log.Hide();
+            Click(ViewOf(mage).DiscardSpell_Button);
+            Settle();
+            Assert.Null(mage.SpellScheme.Value);
 
             var view = ViewOf(mage);
             Click(Screen.DeckInfoButton);
