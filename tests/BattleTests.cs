@@ -79,7 +79,7 @@ namespace GameTests
         /// <summary>Runs frames until the player's phase holds and the queue is idle.</summary>
         private static void WaitForPlayer(int frames = 1200)
         {
-            Assert.True(Player.RunUntil(() => Battle?.CurrentPhase is PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning, frames), Why());
+            Assert.True(Player.RunUntil(BattleIdle, frames), Why());
         }
 
         /// <summary>Runs frames until the queue is idle again.</summary>

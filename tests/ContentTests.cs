@@ -66,21 +66,6 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
-        /// <summary>Hivemind_Story played through the story form's buttons, taking the choice that leads to next, to its Finish.</summary>
-        static void PlayHivemindStory(BaseStoryLine next)
-        {
-            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.Hivemind_Story));
-            UIStoryForm form = null;
-            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 120));
-            while (form.NextButton.activeSelf)
-                Click(form.NextButton.transform);
-            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == next)));
-            while (form.NextButton.activeSelf)
-                Click(form.NextButton.transform);
-            Click(form.FinishButton.transform);
-        }
-
         /// <summary>
         /// C9: Hivemind's Fight substory starts a battle with the Spreaders; a mage whose Fear reaches their Courage
         /// (AddFear) loses that Fear, takes the Fear token's mood (its Params[1]) and retreats, and the battle goes on.
@@ -90,13 +75,12 @@ namespace GameTests
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            PlayHivemindStory(GameData.Stories_Obj.HivemindFight_Substory);
-            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + "");
+            PlayStory(GameData.Stories_Obj.Hivemind_Story, GameData.Stories_Obj.HivemindFight_Substory);
+            Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + "");
             var mage = CardBattleState.instance.PlayerMages.First();
             int mood = mage.Character.GetStatValue(GameData.Stats_Obj.Mood);
             SM.GameLogic.AddCommand(new AddTokenCommand(mage, GameData.ConditionTokens_Obj.Fear, mage.Character.GetStatValue(GameData.Stats_Obj.Courage), null));
-            Assert.True(Player.RunUntil(PlayerPhase, 1200), GameLogic.CurrentCommand + "");
+            Assert.True(Player.RunUntil(BattleIdle, 1200), GameLogic.CurrentCommand + "");
             Assert.NotEqual(true, GM.UIManager.GetForm<UIBugReportForm>()?.Visible);
             Assert.Equal(mood + GameData.ConditionTokens_Obj.Fear.Params[1], mage.Character.GetStatValue(GameData.Stats_Obj.Mood));
             Assert.DoesNotContain(mage, CardBattleState.instance.PlayerMages);
@@ -113,7 +97,7 @@ namespace GameTests
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
-            PlayHivemindStory(GameData.ActionLines_Obj.Hivemind_KillWildlings);
+            PlayStory(GameData.Stories_Obj.Hivemind_Story, GameData.ActionLines_Obj.Hivemind_KillWildlings);
             Assert.True(Player.RunUntil(Idle, 600));
             var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.KillWildlings);
             Assert.False(quest.CheckCanComplete());
@@ -122,21 +106,20 @@ namespace GameTests
             var party = (MovingParty)SM.Game.PlayerParty;
             var spot = SM.Game.Map.Locations.Single(l => l.Type == GameData.LocationTypes_Obj.Wildlings_EncounterSpot);
             // One click moves the party one hex; the last step onto the guarded spot starts the battle.
-            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
             for (int step = 0; step < 4 && party.Coord != spot.Coord; step++)
             {
                 GM.EventManager.OnMapCoordLeftClick(party.Coord);
                 GM.EventManager.OnMapCoordLeftClick(spot.Coord);
-                Assert.True(Player.RunUntil(() => Idle() || PlayerPhase(), 1200));
+                Assert.True(Player.RunUntil(() => Idle() || BattleIdle(), 1200));
             }
-            Assert.True(Player.RunUntil(PlayerPhase, 1200), SM.GameLogic.CurrentState + "");
+            Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + "");
             var battle = CardBattleState.instance;
             Assert.NotEmpty(battle.Enemies);
             while (battle.Enemies.Count > 0)
             {
                 Assert.False(quest.CheckCanComplete());
                 SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
-                Assert.True(Player.RunUntil(() => PlayerPhase() || battle.CurrentPhase is WinPhase, 1200));
+                Assert.True(Player.RunUntil(() => BattleIdle() || battle.CurrentPhase is WinPhase, 1200));
             }
             Assert.True(Player.RunUntil(() => SM.Game.CompletedQuests.Contains(quest), 600));
             ShellTests.BackToMainMenu();

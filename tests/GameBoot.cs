@@ -54,6 +54,27 @@ namespace GameTests
         /// <summary>The player's turn on the map, with no command queued or running.</summary>
         public static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
 
+        /// <summary>The battle's player phase, with no command queued or running.</summary>
+        public static bool BattleIdle() => Cards.CardBattleState.instance?.CurrentPhase is Cards.PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning;
+
+        /// <summary>
+        /// A story started as the StartStory ability starts it, played through the story form's buttons: Next up to its
+        /// choice line, the choice that leads to next, Next again, then Finish.
+        /// </summary>
+        public static void PlayStory(Story story, BaseStoryLine next)
+        {
+            SM.GameLogic.AddCommand(new StartStoryCommand(story));
+            UIStoryForm form = null;
+            Assert.True(UnityEngine.StandIn.Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 120));
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                Click(form.NextButton.transform);
+            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+            Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == next)));
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                Click(form.NextButton.transform);
+            Click(form.FinishButton.transform);
+        }
+
         /// <summary>A game made as MainLogic.CreateGame makes it, without a map; returns its first apprentice.</summary>
         public static Character NewGame()
         {

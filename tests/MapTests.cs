@@ -332,18 +332,8 @@ namespace GameTests
             GameBoot.Ensure();
             ShellTests.StartNewGame();
             var errors = Record(out var callback);
-            SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.LeafclawSiege_Story));
-            UIStoryForm form = null;
-            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>()) != null && form.Visible, 120), string.Join("\n", errors.Distinct()));
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                Click(form.NextButton.transform);
-            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == GameData.Stories_Obj.LeafclawSiege_Leave_Substory)));
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                Click(form.NextButton.transform);
-            Click(form.FinishButton.transform);
-            bool PlayerPhase() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            Assert.True(Player.RunUntil(PlayerPhase, 3000), GameLogic.CurrentCommand + " " + CardBattleState.instance?.CurrentPhase + " | " + string.Join("\n", errors.Distinct()));
+            PlayStory(GameData.Stories_Obj.LeafclawSiege_Story, GameData.Stories_Obj.LeafclawSiege_Leave_Substory);
+            Assert.True(Player.RunUntil(BattleIdle, 3000), GameLogic.CurrentCommand + " " + CardBattleState.instance?.CurrentPhase + " | " + string.Join("\n", errors.Distinct()));
             var battle = CardBattleState.instance;
             var types = GameData.CreatureSpawnParties_Obj.LeafclawsC3.SpawnRules.SelectMany(r => r.SpawnRules.SpawnRules).SelectMany(r => r.Creatures).Select(c => c.Creature).ToList();
             Assert.All(battle.CreatureParty.Members, m => Assert.Contains(((Creature)m).Type, types));
@@ -354,7 +344,7 @@ namespace GameTests
 
             var reserve = battle.EnemySupport.First();
             SM.GameLogic.AddCommand(new EncounterDeathCommand(battle.Enemies[0], GameData.DeathTypes_Obj.Destroyed, null));
-            Assert.True(Player.RunUntil(PlayerPhase, 1200), string.Join("\n", errors.Distinct()));
+            Assert.True(Player.RunUntil(BattleIdle, 1200), string.Join("\n", errors.Distinct()));
             Assert.Contains(Cards.BattleController.instance.Enemies, v => (v.Data as Enemy)?.Creature == reserve);
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.Empty(errors);

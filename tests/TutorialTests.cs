@@ -107,8 +107,6 @@ namespace GameTests
         /// <summary>The cheat terminal's "Tutorial n".</summary>
         static void Jump(int n) => CommandTerminal.Terminal.Shell.RunCommand("Tutorial " + n);
 
-        static bool BattleIdle() => CardBattleState.instance?.CurrentPhase is PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning;
-
         /// <summary>A handler of the battle screen, called as its button does.</summary>
         static void Battle(string name, params object[] args)
         {
