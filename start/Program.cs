@@ -109,7 +109,10 @@ public static class Program
 
         // The discovery notices over every screen; a card opened in the book hides them (UIDiscoveryForm.ShowCard).
         var discovery = Child(canvasObject, "DiscoveryController").AddComponent<UIDiscoveryController>();
-        discovery.NotificationButton = Child(discovery.gameObject, "NotificationButton").AddComponent<UnityEngine.UI.Button>();
+        // The unseen-entries notice: its panel shows while entries are unseen, with their count and the button to the book.
+        discovery.DiscoveryNotificationPanel = Child(discovery.gameObject, "DiscoveryNotificationPanel").AddComponent<UIBaseElement>();
+        discovery.NotificationButton = Child(discovery.DiscoveryNotificationPanel.gameObject, "NotificationButton").AddComponent<UnityEngine.UI.Button>();
+        discovery.NotificationCount = Text(discovery.DiscoveryNotificationPanel.gameObject, "NotificationCount");
 
         // The portrait rig: the parts are posed in front of a camera that draws into the render
         // texture (blank here), with the dead look's colour effect and overlay.

@@ -526,7 +526,7 @@ namespace GameTests
         /// AllowedCommands set of the form's prefab; the Deck info button shows each mage's deck
         /// info panel with the deck's next cards, and a mage's deck (its count shown) opens the deck
         /// preview form, which its close button hides. A token the enemy is immune to is logged, and
-        /// its entry's view lets the commands go on once the log is closed.
+        /// its entry's view lets the commands go on once Escape closes the log.
         /// </summary>
         [Fact]
         public void E15_TheBattleLogAndTheDeckInfo()
@@ -548,7 +548,9 @@ namespace GameTests
             Assert.Contains(log.LogEntryGroup.DataList, e => e.Command is ImmuneTokenCommand);
             GM.GameLogManager.SaveToFile();
             Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
-            log.Hide();
+            // Escape closes it, as InputManager reports the key.
+            GM.InputManager.OnKeyPress?.Invoke(UnityEngine.KeyCode.Escape);
+            Assert.False(log.Visible);
             Click(ViewOf(mage).DiscardSpell_Button);
             Settle();
             Assert.Null(mage.SpellScheme.Value);

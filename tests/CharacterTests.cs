@@ -337,6 +337,10 @@ namespace GameTests
                     Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
                 Assert.Null(pot.RecipesGroup.GetView(recipe));
                 Click(pot, "RecipesButton");
+                // Its button names the ingredients and the output.
+                var recipeView = (UIRecipeView)pot.RecipesGroup.GetView(recipe);
+                Assert.Equal(recipe.Items.Select(t => TagValues.GetValue(t.Name_TagID)), recipeView.ItemTypesGroup.ViewsList.Select(v => ((UIItemTypeView)v).Name.TextMeshProUGUI.text));
+                Assert.Equal(TagValues.GetValue(recipe.GetItem().Name_TagID), recipeView.ItemTypeView.Name.TextMeshProUGUI.text);
                 var others = SM.Game.PlayerParty.Members.OfType<Character>().ToList();
                 Character crafter = others.Last(c => c != pot.CharacterSlotView.Data.Character);
                 Character tired = others.First(c => c != crafter && c != pot.CharacterSlotView.Data.Character);
@@ -457,6 +461,7 @@ namespace GameTests
                 split = GM.UIManager.GetForm<UIItemSplitForm>();
                 split.QuantityControls.Slider.GetComponent<SliderExtended>().value = 10;
                 Assert.Equal("10", split.UiItemView.Quantity.TextMeshProUGUI.text);
+                Assert.Equal(TagValues.GetValue(herb.Name_TagID), split.UiItemView.ItemTypeView.Name.TextMeshProUGUI.text);
                 Click(split.AcceptButton);
                 Assert.Equal(start + 12, Count(herb));
                 Player.Frame();
@@ -555,8 +560,9 @@ namespace GameTests
             Assert.Equal(0, ch.Inspiration.CurrentPoints);
         }
 
-        // D11: GameLogicEventsManager shows the hunger notice when the party passes from
-        // nourishment to hunger (HungerSystem.CheckHunger queues ChangeHungerStateCommand).
+        // D11: GameLogicEventsManager shows the hunger notice, with its sentence, when the party passes
+        // from nourishment to hunger (HungerSystem.CheckHunger queues ChangeHungerStateCommand), and
+        // the starvation notice when it starves.
         [Fact]
         public void D11_HungerNoticeIsRaised()
         {
@@ -571,13 +577,21 @@ namespace GameTests
             SM.Game.PlayerParty.ChangeHunger(hungry.Max - hunger.Sustenance);
             Run();
             Assert.Same(hungry, hunger.CurrentState);
-            Assert.Single(GM.UIManager.ActiveForms.OfType<UIHungerNotification>());
+            Assert.Equal("The party has no food left and is hungry.", NoticeText<UIHungerNotification>());
+            // Starving, the party gets the starvation notice.
+            SM.Game.PlayerParty.ChangeHunger(Dictionary.HungerStates_Obj.Starvation.Max - hunger.Sustenance);
+            Run();
+            Assert.Equal("The party is starving.", NoticeText<UIStarvationNotification>());
             HideHungerNotices();
         }
 
+        /// <summary>The sentence of the single open notice of this kind.</summary>
+        private static string NoticeText<T>() where T : UIForm =>
+            GM.UIManager.ActiveForms.OfType<T>().Single().transform.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text;
+
         private static void HideHungerNotices()
         {
-            foreach (UIHungerNotification notice in GM.UIManager.ActiveForms.OfType<UIHungerNotification>().ToList())
+            foreach (UIForm notice in GM.UIManager.ActiveForms.Where(form => form is UIHungerNotification || form is UIStarvationNotification).ToList())
                 notice.Hide();
         }
     }

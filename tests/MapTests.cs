@@ -418,6 +418,7 @@ namespace GameTests
                 SM.GameLogic.CurrentState + " | " + string.Join("\n", errors.Distinct()));
             UnityEngine.Application.logMessageReceived -= callback;
             Assert.IsType<GameEndState>(SM.GameLogic.CurrentState);
+            Assert.Equal("The game is over.", end.transform.Find("Text").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Equal("-", Core.PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
             Click(end, "ConfirmButton");
             Player.Frame();

@@ -205,8 +205,10 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A13: the main menu's Wiki opens the discovery book, with the default cards discovered; it lists
-        /// the categories and their cards, and a card view clicked opens that card in the book's card view.
+        /// A13: on the map of a new game the discovery notices play the cards found (an effect on each found
+        /// place's hex) and show the count of unseen entries; their button, as the main menu's Wiki, opens the
+        /// discovery book, with the default cards discovered. A card view clicked opens that card with its name and description; a category
+        /// of the book's list leads back to the contents, where a conversation card shows the Spire's answer.
         /// </summary>
         [Fact]
         public void EncyclopediaOpensWithItsCards()
@@ -214,14 +216,36 @@ namespace GameTests
             GameBoot.Ensure();
             if (GM.IsGameActive())
                 ShellTests.BackToMainMenu();
-            Click(GM.UIManager.GetForm<UIMainMenuForm>().WikiButton);
-            var form = GM.UIManager.GetForm<UIDiscoveryForm>();
+            // The terminal's ClearDiscovery leaves the default cards only, so the new map's finds are new.
+            CommandTerminal.Terminal.Shell.RunCommand("ClearDiscovery");
+            ShellTests.StartNewGame();
+            UIDiscoveryForm form = null;
             try
             {
+                var notices = UIDiscoveryController.instance;
+                Assert.True(notices.NotificationButton.gameObject.activeInHierarchy);
+                // Two steps towards the nearest creatures, whose hex the party then sees: their card plays on the map.
+                var map = SM.Game.Map;
+                var party = map.PlayerParties.Single();
+                var creatures = map.AIParties.OfType<CreatureParty>().OrderBy(p => HexCoord.Distance(p.Coord, party.Coord)).First();
+                for (int step = 0; step < 2; step++)
+                {
+                    var next = party.Coord.Neighbors().Where(c => map.IsAccessible(c) && map.GetCoordData(c).Party == null && map.GetCoordData(c).Location == null)
+                        .OrderBy(c => HexCoord.Distance(c, creatures.Coord)).First();
+                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                    GM.EventManager.OnMapCoordLeftClick(next);
+                    Assert.True(Player.RunUntil(() => party.Coord == next && Idle(), 300));
+                }
+                Assert.True(Player.RunUntil(() => Object.FindObjectsOfType<Transform>().Any(t => t.name.StartsWith("Map_Discovery_FX")), 300));
+                Assert.NotNull(GM.DiscoveryManager.GetDiscoveryCard(creatures.Members.OfType<Creature>().First().Type));
+                int unseen = GM.DiscoveryManager.GetUnseenEntriesCount();
+                Assert.True(unseen > 0);
+                Assert.Equal(unseen.ToString(), notices.NotificationCount.TextMeshProUGUI.text);
+                Click(notices.NotificationButton);
+                form = GM.UIManager.GetForm<UIDiscoveryForm>();
                 Assert.True(form != null && form.Visible);
                 Assert.Contains(form, GM.UIManager.ActiveForms);
-                var rawMeat = GM.DiscoveryManager.GetDiscoveryCard(GameData.Items_Obj.RawMeat);
-                Assert.True(rawMeat.Discovered);
+                Assert.True(GM.DiscoveryManager.GetDiscoveryCard(GameData.Items_Obj.RawMeat).Discovered);
                 Assert.True(File.Exists(Application.persistentDataPath + "/Discovery/Discovery.data"));
 
                 Player.Frame();
@@ -229,21 +253,31 @@ namespace GameTests
                 Assert.NotEmpty(categories.DiscoveryCategoryContent.ViewsList);
                 var cardViews = categories.DiscoveryCategoryExpanded.ViewsList
                     .SelectMany(view => ((UIDiscoveryCategoryView)view).DiscoveryCardGroup.ViewsList).ToList();
-                Assert.Contains(cardViews, view => view.Data.Discovered);
-                Click(cardViews.First(view => view.Data == rawMeat));
-                Assert.Same(rawMeat, form.DiscoveryCardView.Data);
+                var mushroom = GM.DiscoveryManager.GetDiscoveryCard(GameData.Items_Obj.DemonMushroom);
+                Click(cardViews.First(view => view.Data == mushroom));
+                Assert.Same(mushroom, form.DiscoveryCardView.Data);
                 Assert.False(form.ContentPanel.activeSelf);
-                Assert.Equal(LocalizationManager.GetTagValue(GameData.Items_Obj.RawMeat.Name_TagID), form.DiscoveryCardView.Name.TextMeshProUGUI.text);
-                // Back to the book's contents by the Wiki button: a conversation card clicked shows the Spire's answer.
-                Click(GM.UIManager.GetForm<UIMainMenuForm>().WikiButton);
+                Assert.Equal("Demon mushroom", form.DiscoveryCardView.Name.TextMeshProUGUI.text);
+                Assert.Equal("A mushroom of the dark places, prized by alchemists.", form.DiscoveryCardView.Description.TextMeshProUGUI.text);
+                // Back to the book's contents by its category list: a conversation card clicked shows the Spire's answer.
+                Click(categories.DiscoveryCategoryContent.ViewsList.First());
+                Assert.True(form.ContentPanel.activeSelf);
                 Click(cardViews.First(view => view.Data is SpireConversationDiscoveryCard));
                 var answer = form.DiscoveryCardView.SpireConversationDiscoveryCardView.Description;
                 Assert.True(answer.gameObject.activeInHierarchy);
                 Assert.Equal("The voice of the Spire, and its memory.", answer.TextMeshProUGUI.text);
+                form.Hide();
+                // The main menu's Wiki opens the book too.
+                ShellTests.BackToMainMenu();
+                Click(GM.UIManager.GetForm<UIMainMenuForm>().WikiButton);
+                form = GM.UIManager.GetForm<UIDiscoveryForm>();
+                Assert.True(form.Visible);
             }
             finally
             {
                 form?.Hide();
+                if (GM.IsGameActive())
+                    ShellTests.BackToMainMenu();
             }
         }
 

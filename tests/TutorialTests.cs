@@ -107,14 +107,6 @@ namespace GameTests
         /// <summary>The cheat terminal's "Tutorial n".</summary>
         static void Jump(int n) => CommandTerminal.Terminal.Shell.RunCommand("Tutorial " + n);
 
-        /// <summary>A handler of the battle screen, called as its button does.</summary>
-        static void Battle(string name, params object[] args)
-        {
-            typeof(BattleController).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(BattleController.instance, args);
-            Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
-        }
-
         /// <summary>The OK button of a confirmation dialog.</summary>
         static void Ok<TForm>() where TForm : UIModalDialogForm
         {
@@ -151,26 +143,29 @@ namespace GameTests
             Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
         }
 
-        /// <summary>The first mage plays a card of its hand onto its spell scheme.</summary>
+        /// <summary>The first mage plays a card of its hand onto its spell scheme: the card's view clicked, then the scheme.</summary>
         static void PlayACard()
         {
             var card = FirstMage.Hand.First(c => FirstMage.SpellScheme.Value.CanAddCard(c.CardType));
-            Battle("PlayCard", new PlayCardData { Card = card, Owner = FirstMage, Target = FirstMage.SpellScheme.Value });
+            GameBoot.Click(BattleController.instance.Mages[0].Cards.Single(v => v.Data == card));
+            GameBoot.Click(BattleController.instance.Mages[0].SpellSchemeView);
+            Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
         }
 
-        /// <summary>
-        /// The first mage, with no spell scheme, picks a known spell a card in hand fits (OnSpellSelected),
-        /// plays cards onto it until complete, then casts it at the first enemy (PlaySpell).
-        /// </summary>
+        /// <summary>The first enemy's click casts the selected complete scheme at it.</summary>
+        static void CastAtTheEnemy()
+        {
+            GameBoot.Click(BattleController.instance.Enemies.First(v => v.Data != null));
+            Play(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning);
+        }
+
+        /// <summary>The first mage plays cards onto its picked spell until complete, then clicks the scheme and casts it at the first enemy.</summary>
         static void CastASpell()
         {
-            if (FirstMage.SpellScheme.Value == null)
-                Battle("OnSpellSelected", FirstMage, new List<SpellType> { FirstMage.Character.SpellSystem.KnownSpells.First(s => FirstMage.Hand.Any(c => new SpellScheme(FirstMage, s).CanAddCard(c.CardType))) });
             while (!FirstMage.SpellScheme.Value.IsComplete.Value)
                 PlayACard();
-            var data = new PlaySpellData { Owner = FirstMage, Target = CardBattleState.instance.Enemies.First(), Spell = FirstMage.SpellScheme.Value.SpellType };
-            TargetManager.GetTargets(data);
-            Battle("PlaySpell", data);
+            GameBoot.Click(BattleController.instance.Mages[0].SpellSchemeView);
+            CastAtTheEnemy();
         }
 
         /// <summary>Once IndexScenario n leaves one recipe available, it is clicked, then (n + 1) Craft.</summary>
@@ -251,7 +246,7 @@ namespace GameTests
                 Played(27, BattleIdle);
                 GameBoot.Click(BattleController.instance.Mages[0].SpellSchemeView);
                 Play(() => Waits(28, "TriggerCommandScenario") && BattleIdle());
-                CastASpell();
+                CastAtTheEnemy();
                 // 28: at the round's end its two Fire tokens burn the ScavengerEasy to death; the battle is won.
                 GameBoot.Click(BattleController.instance.EndRoundButton);
                 Play(() => Waits(29, "TriggerFormScenario"));

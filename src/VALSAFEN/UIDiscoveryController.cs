@@ -106,7 +106,8 @@ namespace VALSAFEN
             {
                 Show();
             }
-            else
+            // The encounter scene is loaded after the map (GameManager.LoadGameScenes) and leaves it shown.
+            else if (scene.name != GM.GameManager.EncounterScene)
             {
                 Hide();
             }

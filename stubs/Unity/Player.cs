@@ -347,7 +347,8 @@ namespace UnityEngine.StandIn
 
         internal static void HierarchyDeactivated(GameObject go)
         {
-            foreach (var g in ActiveHierarchy(go).ToList())
+            // The object itself may already be inactive (SetActive(false)); its active children go with it.
+            foreach (var g in go.m_Transform.m_Children.SelectMany(child => ActiveHierarchy(child.gameObject)).Prepend(go).ToList())
                 foreach (var c in g.m_Components.ToArray())
                     if (c is MonoBehaviour mb)
                     {
