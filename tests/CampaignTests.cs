@@ -647,5 +647,117 @@ namespace GameTests
             Assert.All(views, view => { Click(view); Assert.NotEmpty(form.CampaignLoreView.Description.TextMeshProUGUI.text); });
             Assert.Empty(Errors);
         }
+
+        /// <summary>
+        /// Issue 44, chapter 3: the first two chapters end by the FinishMap cheat and the campaign form starts the
+        /// third by clicks. On its map the party walks to the wildlings' leader, whose story completes CaptiveWind
+        /// and places the spreaders' hive; SpreadersThreat counts only there. The hive's "Blackzone." places the
+        /// weeper, Curse's place: it counts only once the weeper's battle is won (its enemy dies as E14's do). The
+        /// curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter in the Spire.
+        /// </summary>
+        [Fact]
+        public void Chapter3_IsPlayedToItsCairnByWalkingAndClicking()
+        {
+            NewGameOnTheMap();
+            foreach (var chapter in new[] { GameData.CampaignMaps_Obj.Chapter2, GameData.CampaignMaps_Obj.Chapter3 })
+            {
+                Run(new CompleteMapCommand());
+                var campaign = OpenCampaign();
+                Click(campaign.CampaignMapGroup.GetView(chapter));
+                Click(campaign.StartMapButton);
+                Assert.True(Player.RunUntil(() =>
+                {
+                    var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
+                    if (intro != null && intro.Visible)
+                        intro.Hide();
+                    return GM.IsMapActive() && Idle();
+                }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            }
+            Assert.Same(GameData.CampaignMaps_Obj.Chapter3, SM.Game.Map.Settings.CampaignMap);
+            string Why() => SM.GameLogic.CurrentState + " | " + string.Join("\n", Errors.Distinct().Take(5));
+            var party = (MovingParty)SM.Game.PlayerParty;
+            QuestGoal Quest(QuestStage stage) => SM.Game.Quests.Concat(SM.Game.CompletedQuests).Single(q => q.Stage == stage);
+            Location Place(clLocationType type) => SM.Game.Map.Locations.Single(l => l.Type == type);
+            // The notices the days and quests queue, closed as the player closes them (Escape): the story form waits for them.
+            bool Dismissed()
+            {
+                while (GM.UIManager.ActiveForms.LastOrDefault() is VALSAFEN.UI.UIForm top && top.GetType().Name.EndsWith("Notification"))
+                    GM.UIManager.HideActiveForm();
+                return true;
+            }
+            // Walks as MapTests.Walk does: the party, then the target; a new day when the move points run out.
+            void Walk(Location place)
+            {
+                for (int day = 0; day < 6 && party.Coord != place.Coord; day++)
+                {
+                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                    GM.EventManager.OnMapCoordLeftClick(place.Coord);
+                    if (Player.RunUntil(() => party.Coord == place.Coord, 300))
+                        break;
+                    Assert.True(Player.RunUntil(Idle, 300), Why());
+                    Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "EndDayButton");
+                    Assert.True(Player.RunUntil(Idle, 600), Why());
+                }
+                Assert.Equal(place.Coord, party.Coord);
+            }
+            // The place's offer accepted.
+            void Accept()
+            {
+                UIInterestPointActivationForm offer = null;
+                Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 300), Why());
+                Click(offer.OkButton);
+            }
+            // A story played through the story form: Next, the choice, Finish.
+            void Read(string choice = null)
+            {
+                UIStoryForm form = null;
+                Assert.True(Player.RunUntil(() => Dismissed() && (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), Why());
+                for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
+                {
+                    if (form.NextButton.activeSelf)
+                        Click(form.NextButton.transform);
+                    else
+                    {
+                        var line = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+                        Click(line.ChoiceGroupView.GetView(line.Data.Choices.Single(c => TagValues.GetValue(c.Description_TagID) == choice)));
+                    }
+                }
+                Click(form.FinishButton.transform);
+                Assert.True(Player.RunUntil(() => Idle() || BattleIdle(), 600), Why());
+            }
+
+            var captiveWind = Quest(GameData.QuestStages_Obj.CaptiveWind);
+            Walk(Place(GameData.InterestPointTypes_Obj.C3_WildlingVillage_Leader));
+            Assert.DoesNotContain(captiveWind, SM.Game.CompletedQuests);
+            Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
+            Accept();
+            Read();
+            Assert.Contains(captiveWind, SM.Game.CompletedQuests);
+            var threat = Quest(GameData.QuestStages_Obj.SpreadersThreat);
+            Assert.False(threat.CheckCanComplete());
+            Walk(Place(GameData.InterestPointTypes_Obj.C3_Spreader_Hive));
+            Assert.False(threat.CheckCanComplete());
+            Accept();
+            Read("Blackzone.");
+            Assert.Contains(threat, SM.Game.CompletedQuests);
+            var curse = Quest(GameData.QuestStages_Obj.Curse);
+            Assert.False(curse.CheckCanComplete());
+            Walk(Place(GameData.LocationTypes_Obj.Weeper));
+            Assert.True(Player.RunUntil(BattleIdle, 1200), Why());
+            Assert.False(curse.CheckCanComplete());
+            var battle = CardBattleState.instance;
+            foreach (var enemy in battle.Enemies.ToList())
+                SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
+            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+            Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.ExitCairn);
+            Read();
+            Assert.Contains(curse, SM.Game.CompletedQuests);
+            Walk(Place(GameData.InterestPointTypes_Obj.ExitCairn));
+            Accept();
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), Why());
+            Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter3));
+        }
     }
 }
