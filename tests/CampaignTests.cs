@@ -647,5 +647,110 @@ namespace GameTests
             Assert.All(views, view => { Click(view); Assert.NotEmpty(form.CampaignLoreView.Description.TextMeshProUGUI.text); });
             Assert.Empty(Errors);
         }
+
+        /// <summary>
+        /// Chapter 2 played to its end: after the first chapter (the terminal's FinishMap) the campaign form starts it with
+        /// the Broodmother quest, which cannot complete before the maze's shrine is reached. The party walks hex by hex to
+        /// each story's place and plays it through the story form: the alchemist gives his quest; the wounded scavenger; the
+        /// agitated weaver's Help places the scavengers' cages; the scavenger's Help places the agitated weavers' spot; the
+        /// shrine's artefact finishes the alchemist's quest, whose maze burner the Potion spends to burn the weaver forest,
+        /// and places the Broodmother's entrance and the cairn. The quest then completes from its notice, and the party
+        /// walks onto the cairn, which ends the chapter.
+        /// </summary>
+        [Fact]
+        public void C2_TheSecondChapterIsPlayedToItsEnd()
+        {
+            NewGameOnTheMap();
+            CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
+            Run();
+            var campaign = OpenCampaign();
+            Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
+            Click(campaign.StartMapButton);
+            Assert.True(Player.RunUntil(() =>
+            {
+                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
+                if (intro != null && intro.Visible)
+                    intro.Hide();
+                return GM.IsMapActive() && Idle();
+            }, 600), string.Join("\n", Errors.Distinct().Take(5)));
+            var map = SM.Game.Map;
+            var party = (MovingParty)SM.Game.PlayerParty;
+            var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.Broodmother);
+            Assert.Same(quest, GM.UIManager.GetForm<UINewQuestNotification>().QuestGoalView.Data);
+            Assert.False(quest.CheckCanComplete());
+            HexCoord Place(clLocationType type) => map.Locations.Single(l => l.Type == type).Coord;
+
+            // One click moves the party one hex: the player clicks the free neighbour nearest the place, and ends the day
+            // when the move points run out. On the place, its interest point is offered; OK starts its ability.
+            void Arrive(clLocationType type)
+            {
+                // The notices closed (Escape): a new quest's notice holds the queued story form.
+                for (int i = 0; i < 5 && GM.UIManager.ActiveForms.Count > 1; i++)
+                    GM.UIManager.HideActiveForm();
+                HexCoord place = Place(type);
+                for (int step = 0; step < 12 && party.Coord != place; step++)
+                {
+                    var next = party.Coord.Neighbors().Where(c => c == place || map.GetCoordData(c)?.Location == null && map.GetCoordData(c)?.Party == null
+                        && map.IsAccessible(c)).OrderBy(c => HexCoord.Distance(c, place)).First();
+                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                    GM.EventManager.OnMapCoordLeftClick(next);
+                    if (Player.RunUntil(() => party.Coord == next && Idle(), 300))
+                        continue;
+                    int round = SM.Game.Round;
+                    Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "EndDayButton");
+                    Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600), string.Join("\n", Errors.Distinct().Take(5)));
+                }
+                UIInterestPointActivationForm offer = null;
+                Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 120), party.Coord + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                Click(offer.OkButton);
+            }
+            // The story form played line by line, as the player reads it, so each action line's commands run before the
+            // next line shows; the choice leading to next, then Finish.
+            void Meet(clLocationType type, BaseStoryLine next)
+            {
+                Arrive(type);
+                UIStoryForm form = null;
+                Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), string.Join("\n", Errors.Distinct().Take(5)));
+                for (int i = 0; i < 50 && !form.FinishButton.activeSelf; i++)
+                {
+                    var choiceView = form.LineEntries.GetComponentsInChildren<UIChoiceLineView>().SingleOrDefault();
+                    if (!form.NextButton.activeSelf && choiceView != null)
+                        Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == next)));
+                    else
+                        Click(form.NextButton.transform);
+                    Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120));
+                }
+                Click(form.FinishButton.transform);
+                Assert.True(Player.RunUntil(Idle, 600), SM.GameLogic.CurrentState + " | " + string.Join("\n", Errors.Distinct().Take(5)));
+            }
+
+            Meet(GameData.InterestPointTypes_Obj.C2_AlchemistHut, null);
+            var alchemist = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.AlchemistMazeburner_Quest);
+            Meet(GameData.InterestPointTypes_Obj.C2_ScavengerTrail_WoundedScavenger, GameData.ActionLines_Obj.WoundedScavenger_Kill);
+            Meet(GameData.InterestPointTypes_Obj.C2_WeaverCamp_AgitatedWeaver, GameData.ActionLines_Obj.AgitatedWeaver_Help);
+            Place(GameData.InterestPointTypes_Obj.C2_ScavengerCamp_Cages);
+            Meet(GameData.InterestPointTypes_Obj.C2_ScavengerCamp_Scavenger, GameData.ActionLines_Obj.ScavengerKidnapper_Help);
+            Place(GameData.LocationTypes_Obj.C2_AgitatedWeaversSpot);
+            Assert.False(quest.CheckCanComplete());
+            Meet(GameData.InterestPointTypes_Obj.C2_Maze_Shrine, GameData.ActionLines_Obj.MazeArtefactPicked_Potion);
+            Assert.Contains(alchemist, SM.Game.CompletedQuests);
+            Assert.Equal(0, Count(GameData.Items_Obj.MazeBurner));
+            Assert.Equal(1, Count(GameData.Items_Obj.ArachnidOfResurrection));
+            Assert.Same(GameData.Biomes_Obj.VillageBurned, map.GetCoordData(Place(GameData.InterestPointTypes_Obj.C2_WeaverCamp_AgitatedWeaver_NoInteraction)).BiomeType);
+            Place(GameData.InterestPointTypes_Obj.C2_Maze_BroodmotherEntrance);
+            UIQuestCanCompleteNotification notice = null;
+            Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UIQuestCanCompleteNotification>())?.Visible == true, 120));
+            Assert.Same(quest, notice.QuestGoalView.Data);
+            Assert.NotEmpty(notice.QuestGoalView.Name.TextMeshProUGUI.text);
+            Assert.NotEmpty(notice.QuestGoalView.Description.TextMeshProUGUI.text);
+            Click(notice.CompleteButton);
+            Assert.False(notice.Visible);
+            Assert.Contains(quest, SM.Game.CompletedQuests);
+
+            Arrive(GameData.InterestPointTypes_Obj.ExitCairn);
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
+            Assert.Empty(Errors);
+        }
     }
 }
