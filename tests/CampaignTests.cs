@@ -115,20 +115,180 @@ namespace GameTests
             Assert.Same(GameData.CampaignMaps_Obj.Chapter1, SM.Game.Map.Settings.CampaignMap);
         }
 
+        static VALSAFEN.UI.UIGameCoreForm Core => GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
+
         /// <summary>
-        /// B2: the chapter's end leads to the Spire with the chapter's rooms built, and autosaves it: the
-        /// main menu's Continue brings back this party in the Spire.
+        /// The party walked hex by hex as the player clicks it (party, then the next hex), the day ended
+        /// when its move points run out; stops on the last hex, where the place's form or battle opens.
+        /// </summary>
+        private static void Go(params (int q, int r)[] steps)
+        {
+            var party = (MovingParty)SM.Game.PlayerParty;
+            foreach (var (q, r) in steps)
+            {
+                var hex = new HexCoord(q, r);
+                for (int tries = 0; party.Coord != hex; tries++)
+                {
+                    Assert.True(tries < 3 && Player.RunUntil(Idle, 600), "stuck before " + hex + ": " + SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                    if (party.MovePointsLeft >= MapUtils.CoordData(hex).BiomeType.MoveCost)
+                    {
+                        GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                        GM.EventManager.OnMapCoordLeftClick(hex);
+                        Player.RunUntil(() => party.Coord == hex, 120);
+                        continue;
+                    }
+                    int round = SM.Game.Round;
+                    Click(Core, "EndDayButton");
+                    Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600));
+                }
+            }
+        }
+
+        /// <summary>The place's offer (UIInterestPointActivationForm) accepted.</summary>
+        private static void Accept()
+        {
+            UIInterestPointActivationForm offer = null;
+            Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 300), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            Click(offer.OkButton);
+        }
+
+        /// <summary>A new quest's notice read: its button opens the quest form on it, which Escape closes.</summary>
+        private static QuestGoal ReadNewQuest(QuestStage stage)
+        {
+            UINewQuestNotification notice = null;
+            Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UINewQuestNotification>())?.Visible == true, 600));
+            Click(notice, "QuestButton");
+            var quest = SM.Game.Quests.Single(q => q.Stage == stage);
+            Assert.Same(quest, GM.UIManager.GetForm<UIQuestForm>().questGoalView.Data);
+            GM.UIManager.HideActiveForm();
+            Assert.False(quest.CheckCanComplete());
+            return quest;
+        }
+
+        /// <summary>The story the form shows, played by its buttons: Next, the choice with this text (if it has choices), Finish.</summary>
+        private static Story Play(string choice = null)
+        {
+            UIStoryForm form = null;
+            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            var story = ((StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).CurrentStory as Story;
+            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                Click(form.NextButton.transform);
+            if (choice != null)
+            {
+                var view = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+                Click(view.ChoiceGroupView.GetView(view.Data.Choices.Single(c => TagValues.GetValue(c.Description_TagID) == choice)));
+                for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                    Click(form.NextButton.transform);
+            }
+            Click(form.FinishButton.transform);
+            return story;
+        }
+
+        /// <summary>
+        /// The battle won by clicks: a mage whose hand pays for a known spell giving one of these tokens picks it in the
+        /// spellbook, fills its scheme card by card and casts it at the enemy; else such a mage draws a new hand, once a
+        /// round, and the round ends. The end form and the results are confirmed.
+        /// </summary>
+        private static void WinByTokens(params ConditionTokenType[] tokens)
+        {
+            bool redrawn = false;
+            for (int round = 0; round < 10 && Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState battle
+                && (BattleIdle() || battle.CurrentPhase is WinPhase), 3000) && !(CardBattleState.instance.CurrentPhase is WinPhase);)
+            {
+                var screen = BattleController.instance;
+                var casts = CardBattleState.instance.PlayerMages.Where(m => m.CanPrepareAttack()).SelectMany(m => m.Character.SpellSystem.KnownSpells
+                    .Where(spell => spell.Abilities.Any(a => tokens.Contains(a.Object))).Select(spell => (m, spell))).ToList();
+                var (mage, spell) = casts.FirstOrDefault(c => c.spell.ElementCosts.All(cost => c.m.Hand.Sum(card => card.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost));
+                var view = screen.Mages.SingleOrDefault(v => v.Data == (mage ?? casts.FirstOrDefault().m));
+                if (mage == null)
+                {
+                    Click(redrawn || view == null ? screen.EndRoundButton : view.DrawNewHand_Button);
+                    round += redrawn || view == null ? 1 : 0;
+                    redrawn = !redrawn && view != null;
+                    continue;
+                }
+                Click(view.Spellbook_Button);
+                Click(GM.UIManager.GetForm<UISpellbookEncounterForm>().SpellTypeGroup_Known.ViewsList.Single(v => v.Data == spell));
+                for (int i = 0; i < 6 && Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600) && !mage.SpellScheme.Value.IsComplete.Value; i++)
+                {
+                    Click(view.Cards.Single(v => v.Data == mage.Hand.First(c => mage.SpellScheme.Value.CanAddCard(c.CardType))));
+                    Click(view.SpellSchemeView);
+                }
+                Click(view.SpellSchemeView);
+                Click(screen.Enemies.First(v => v.Data != null));
+            }
+            Assert.True(CardBattleState.instance.CurrentPhase is WinPhase, CardBattleState.instance.CurrentPhase + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200));
+            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+        }
+
+        /// <summary>
+        /// The first chapter played by walking and clicking: over the bridge, whose trigger destroys it and tells the
+        /// story that gives WildLands; the burned village's two stories and the scavengers' camp; the Spire chest
+        /// completes WildLands, whose story gives MagicNode; the black site's deal leaves the prisoners' remains; the
+        /// magic source's battle completes MagicNode, whose story places the cairn; the cairn ends the chapter. The
+        /// haunted palace (its guards' battle tells the demon master's story, whose choices change the camp) is left.
+        /// </summary>
+        private static void PlayTheFirstChapter()
+        {
+            Go((-1, 3), (-1, 4), (-1, 5), (-1, 6), (-1, 7));
+            Assert.Same(GameData.Stories_Obj.ChaseBridgeCrossed_Story, Play());
+            // The story gave WildLands; the bridge is gone behind the party (BridgeDestroyed_MapModifier).
+            var wildLands = ReadNewQuest(GameData.QuestStages_Obj.WildLands);
+            Assert.False(SM.Game.Map.IsAccessible(new HexCoord(-1, 6)));
+
+            Go((0, 7), (1, 7));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.DistressedVillage_Story, Play());
+            Go((2, 7), (3, 7));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.WildMage_Story, Play("Feed outcome."));
+            Go((2, 8));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.ScavengersCamp_Story, Play());
+            // The Spire chest completes WildLands only when the party reaches it; its story gives MagicNode.
+            Go((1, 8), (0, 8), (-1, 8), (-2, 8));
+            Assert.False(wildLands.CheckCanComplete());
+            Go((-3, 8));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.SuppliesComplete_Story, Play());
+            Assert.Contains(wildLands, SM.Game.CompletedQuests);
+            var magicNode = ReadNewQuest(GameData.QuestStages_Obj.MagicNode);
+            Go((-4, 9));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, Play("Deal."));
+            Assert.True(Player.RunUntil(Idle, 600));
+            Assert.Same(GameData.InterestPointTypes_Obj.C1_Prison_Remains4, MapUtils.CoordData(new HexCoord(-3, 9)).Location?.Type);
+            Go((-3, 8), (-2, 8), (-2, 9), (-1, 9));
+            Assert.False(magicNode.CheckCanComplete());
+            Go((0, 9));
+            WinByTokens(GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Dispel);
+            // The source's win completes MagicNode, whose story places the cairn (CairnC1_MapModifier); the cairn ends the chapter.
+            Assert.Same(GameData.Stories_Obj.AlmostHome_Story, Play());
+            Assert.Contains(magicNode, SM.Game.CompletedQuests);
+            Assert.True(Player.RunUntil(Idle, 600));
+            Assert.Same(GameData.InterestPointTypes_Obj.ExitCairn, MapUtils.CoordData(new HexCoord(1, 9)).Location?.Type);
+            Go((1, 9));
+            Accept();
+            Run();
+        }
+
+        /// <summary>
+        /// B2: the first chapter played to its end leads to the Spire with the chapter's rooms built, and
+        /// autosaves it: the main menu's Continue brings back this party in the Spire.
         /// </summary>
         [Fact]
         public void B2_FinishAChapterAndReturnToTheSpire()
         {
-            NewGameOnTheMap();
+            BackToTheMenu();
+            // The roster gives the schools in turn: fire, frost, damage.
+            ShellTests.StartNewGame();
             var names = Party.Select(c => c.Name).ToList();
             bool saved = false;
             Action onSaved = () => saved = true;
             GM.EventManager.OnGameSaveComplete += onSaved;
-            // CheatManager.FinishMap
-            Run(new CompleteMapCommand());
+            PlayTheFirstChapter();
             void InTheSpire()
             {
                 Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter1));
