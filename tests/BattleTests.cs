@@ -264,6 +264,100 @@ namespace GameTests
             Assert.Null(mage.SpellScheme.Value);
         }
 
+        /// <summary>
+        /// Issue 46: on the first chapter's map the first apprentice's spell tree (its profile's school)
+        /// unlocks the school's level-2 spell, then its level-3 single spell; after the chapter the
+        /// Scriptorium's add-school form teaches the second apprentice Protection, whose deck brings Miasm.
+        /// In a battle on the second chapter's map both schemes take cards from the mages' hands by clicks
+        /// and cast: the level-3 spell's tokens go on the enemy clicked, Protection's on the mages.
+        /// </summary>
+        [Fact]
+        public void E4_CastALearnedSpellAndANewSchoolsSpell()
+        {
+            GameBoot.Ensure();
+            Character first = null, second = null;
+            SpellType higher = null, ward = GameData.ElementSpells_Obj.Protection1;
+            // Enemies that neither start with a ward nor resist the four starting schools' tokens.
+            var tokens = GameData.SpellClasses.Take(4).Select(c => c.Token).ToList();
+            StartBattle(GameData.Creatures.First(c => c.EncounterEntity != null && c.EncounterEntity.Attacks.Any(a => a.Chance > 0)
+                && c.EncounterEntity.StartAbilities.Count == 0 && !c.EncounterEntity.Immune.Intersect(tokens).Any()), onMap: () =>
+            {
+                first = SM.Game.PlayerParty.Members.OfType<Character>().First();
+                second = SM.Game.PlayerParty.Members.OfType<Character>().ElementAt(1);
+                SpellClass school = first.SpellSystem.SpellClasses[0];
+                higher = GameData.ElementSpells.Single(s => s.EditorObjectName == school.StartSpells[0].EditorObjectName.Replace("1", "3Single"));
+                SM.Game.ScoreContainer.ChangeEssenceScore(higher.EssenceCost[0].Essence, higher.EssenceCost[0].Value + higher.RequiredSpell.EssenceCost[0].Value);
+                Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/FirstMemberButton");
+                var profile = GM.UIManager.GetForm<UICharacterProfileForm>();
+                Player.Frame();
+                Click(profile.SpellClassesView.GetView(school));
+                var tree = GM.UIManager.GetForm<UISpellTreeForm>();
+                foreach (var spell in new[] { higher.RequiredSpell, higher })
+                {
+                    Click(tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton);
+                    Click(GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk);
+                    Settle();
+                }
+                Assert.Contains(higher, first.SpellSystem.KnownSpells);
+                tree.Hide();
+                profile.Hide();
+
+                CampaignTests.Run(new CompleteMapCommand());
+                var room = CampaignTests.OpenRoomInTheSpire<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
+                Click(((UICharacterView)room.CharactersGroup.GetView(second)).AddSpellSchoolButton);
+                Click(GM.UIManager.GetForm<UIMagicSchoolUnlockForm>().GroupView.ViewsList.Single(item => item.Data.SpellClass == ward.SpellClass));
+                Assert.Contains(ward, second.SpellSystem.KnownSpells);
+                room.Hide();
+                Click(GM.UIManager.GetForm<UISpireForm>(), "SpireButton");
+                var campaign = CampaignTests.OpenCampaign();
+                Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
+                Click(campaign.StartMapButton);
+                Assert.True(Player.RunUntil(() =>
+                {
+                    GM.UIManager.GetForm<UIChapterIntroForm>()?.Hide();
+                    return GM.IsMapActive() && Idle();
+                }, 600), Why());
+            });
+            Mage caster = Battle.PlayerMages.Single(m => m.Character == first), warder = Battle.PlayerMages.Single(m => m.Character == second);
+            Assert.Contains(warder.Deck.Concat(warder.Hand), c => c.CardType == GameData.Cards_Obj.Miasm1);
+            foreach (var (mage, spell) in new[] { (warder, ward), (caster, higher) })
+            {
+                Click(ViewOf(mage).Spellbook_Button);
+                Click(GM.UIManager.GetForm<UISpellbookEncounterForm>().SpellTypeGroup_Known.ViewsList.Single(v => v.Data == spell));
+                Settle();
+                while (!mage.SpellScheme.Value.IsComplete.Value)
+                {
+                    // A card of any mage's hand that the scheme takes, the other mages' first; when no hand
+                    // holds one, the scheme's mage draws a new hand.
+                    var (owner, card) = Battle.PlayerMages.Where(m => m.CanPrepareAttack()).OrderBy(m => m == mage).ThenBy(m => m.ActionsPerformed.Value)
+                        .SelectMany(m => m.Hand.Select(c => (m, c))).FirstOrDefault(p => mage.SpellScheme.Value.CanAddCard(p.c.CardType));
+                    Click(card == null ? ViewOf(mage).DrawNewHand_Button : CardView(owner, card));
+                    if (card == null)
+                    {
+                        Settle();
+                        continue;
+                    }
+                    Click(ViewOf(mage).SpellSchemeView);
+                    Settle();
+                    Assert.Contains(card, mage.SpellScheme.Value.Cards);
+                }
+            }
+            foreach (var (mage, spell, side) in new[] { (caster, higher, eTargetSide.Enemy), (warder, ward, eTargetSide.Friend) })
+            {
+                Assert.Equal(side, spell.TargetSide);
+                var token = (ConditionTokenType)spell.Abilities[0].Object;
+                var enemies = Battle.Enemies.Concat(Battle.DeadEnemies).ToList();
+                var (onSide, offSide) = side == eTargetSide.Enemy ? (enemies, Battle.Friends.ToList()) : (Battle.Friends.ToList(), enemies);
+                int Tokens(List<BaseEntity> entities) => entities.Sum(e => e.GetTokenSystem.FindToken(token)?.Power ?? 0);
+                int before = Tokens(onSide), off = Tokens(offSide);
+                Click(ViewOf(mage).SpellSchemeView);
+                Click(side == eTargetSide.Enemy ? Screen.Enemies.First(v => v.Data != null) : ViewOf(mage));
+                Assert.True(Player.RunUntil(() => mage.SpellScheme.Value == null && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
+                Assert.True(Tokens(onSide) > before, spell + " " + Why());
+                Assert.Equal(off, Tokens(offSide));
+            }
+        }
+
         /// <summary>Every entity's tokens, for seeing that a spell changed them.</summary>
         private static string Snapshot() => string.Join(";", Battle.Enemies.Concat(Battle.Friends).Concat(Battle.DeadEnemies)
             .Select(e => e + ":" + string.Join(",", e.GetTokenSystem.Tokens.Select(t => t.Type + "=" + t.Power))));

@@ -69,7 +69,7 @@ namespace GameTests
             Errors.Clear();
         }
 
-        private static void Run(params ICommand[] commands)
+        internal static void Run(params ICommand[] commands)
         {
             SM.GameLogic.IsPaused = false;
             SM.GameLogic.AddCommands(commands.ToList());
@@ -292,7 +292,7 @@ namespace GameTests
         /// The room's form as the player opens it after the first chapter: the entry chamber's Rooms button,
         /// then the room's slot in the Spire form.
         /// </summary>
-        private static T OpenRoomInTheSpire<T>(RoomType type) where T : VALSAFEN.UI.UIForm
+        internal static T OpenRoomInTheSpire<T>(RoomType type) where T : VALSAFEN.UI.UIForm
         {
             Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("RoomsButton"));
             var spire = GM.UIManager.GetForm<UISpireForm>();
@@ -532,7 +532,7 @@ namespace GameTests
         }
 
         /// <summary>The campaign form opened by the Spire's entry chamber Map button, after its first frame.</summary>
-        private static VALSAFEN.UI.UICampaignForm OpenCampaign()
+        internal static VALSAFEN.UI.UICampaignForm OpenCampaign()
         {
             Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("MapButton"));
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();

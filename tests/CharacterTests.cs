@@ -509,6 +509,8 @@ namespace GameTests
                 tree.Hide();
 
                 spell = Next();
+                cost = spell.GetEssenceCost(ch);
+                SM.Game.ScoreContainer.ChangeEssenceScore(cost.Essence, cost.Value);
                 Click(profile, "SpellbookButton");
                 var book = GM.UIManager.GetForm<UISpellbookForm>();
                 SpellType known = ch.SpellSystem.KnownSpells.First();
