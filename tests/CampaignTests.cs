@@ -224,6 +224,26 @@ namespace GameTests
         }
 
         /// <summary>
+        /// A story's fight on the place its Fight line creates on the party's hex: its guards die as E14's enemies do,
+        /// wave by wave, and the end form and the results are confirmed; the place's win tells the next story.
+        /// </summary>
+        private static Story WinTheStoryFight(clLocationType place, string choice = null)
+        {
+            Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.Same(place, CardBattleState.instance.Location?.Type);
+            for (int wave = 0; wave < 4 && !(CardBattleState.instance.CurrentPhase is WinPhase); wave++)
+            {
+                foreach (var enemy in CardBattleState.instance.Enemies.ToList())
+                    SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
+                Player.RunUntil(() => BattleIdle() || CardBattleState.instance.CurrentPhase is WinPhase, 1200);
+            }
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200));
+            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+            return Play(choice);
+        }
+
+        /// <summary>
         /// The first chapter played by walking and clicking: over the bridge, whose trigger destroys it and tells the
         /// story that gives WildLands; the burned village's two stories and the scavengers' camp; the Spire chest
         /// completes WildLands, whose story gives MagicNode; the black site's deal leaves the prisoners' remains; the
@@ -241,6 +261,7 @@ namespace GameTests
             Go((0, 7), (1, 7));
             Accept();
             Assert.Same(GameData.Stories_Obj.DistressedVillage_Story, Play());
+            Assert.Null(MapUtils.CoordData(new HexCoord(1, 7)).Location);
             Go((2, 7), (3, 7));
             Accept();
             Assert.Same(GameData.Stories_Obj.WildMage_Story, Play("Feed outcome."));
@@ -308,6 +329,24 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => GM.IsGameActive() && SM.GameLogic?.CurrentState is CampaignState, 600));
             Assert.Equal(names, Party.Select(c => c.Name));
             InTheSpire();
+        }
+
+        /// <summary>
+        /// The black site's inquisitor attacked: his place becomes his encounter on the party's hex, where his guards
+        /// are fought; the win tells the prisoners' fate.
+        /// </summary>
+        [Fact]
+        public void B2_TheInquisitorAttackedIsFoughtAndTellsThePrisonersFate()
+        {
+            BackToTheMenu();
+            ShellTests.StartNewGame();
+            Go((-1, 3), (-1, 4), (-1, 5), (-1, 6), (-1, 7));
+            Play();
+            ReadNewQuest(GameData.QuestStages_Obj.WildLands);
+            Go((-2, 7), (-3, 7), (-4, 8), (-4, 9));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, Play("Attack outcome."));
+            Assert.Same(GameData.Stories_Obj.BlackSitePrisonersFate_Story, WinTheStoryFight(GameData.LocationTypes_Obj.EnlightenerEncounter, "Use."));
         }
 
         /// <summary>
@@ -932,19 +971,7 @@ namespace GameTests
         [Fact]
         public void C2_TheSecondChapterIsPlayedToItsEnd()
         {
-            NewGameOnTheMap();
-            CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
-            Run();
-            var campaign = OpenCampaign();
-            Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-            Click(campaign.StartMapButton);
-            Assert.True(Player.RunUntil(() =>
-            {
-                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
-                if (intro != null && intro.Visible)
-                    intro.Hide();
-                return GM.IsMapActive() && Idle();
-            }, 600), string.Join("\n", Errors.Distinct().Take(5)));
+            StartTheSecondChapter();
             var map = SM.Game.Map;
             var party = (MovingParty)SM.Game.PlayerParty;
             var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.Broodmother);
@@ -1023,6 +1050,40 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), string.Join("\n", Errors.Distinct().Take(5)));
             Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
             Assert.Empty(Errors);
+        }
+
+        /// <summary>After the first chapter (the terminal's FinishMap) the campaign form starts the second.</summary>
+        private static void StartTheSecondChapter()
+        {
+            NewGameOnTheMap();
+            CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
+            Run();
+            var campaign = OpenCampaign();
+            Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
+            Click(campaign.StartMapButton);
+            Assert.True(Player.RunUntil(() =>
+            {
+                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
+                if (intro != null && intro.Visible)
+                    intro.Hide();
+                return GM.IsMapActive() && Idle();
+            }, 600), string.Join("\n", Errors.Distinct().Take(5)));
+        }
+
+        /// <summary>
+        /// The kidnapping scavenger fought: his place becomes the kidnappers' spot on the party's hex, where they are
+        /// fought; the win tells the weavers saved.
+        /// </summary>
+        [Fact]
+        public void C2_TheKidnappersFoughtTellTheWeaversSaved()
+        {
+            StartTheSecondChapter();
+            // The Broodmother quest's notice closed (Escape).
+            GM.UIManager.HideActiveForm();
+            Go((1, 2), (2, 2), (3, 1), (4, 1), (5, 1));
+            Accept();
+            Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, Play("Add fight."));
+            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot));
         }
     }
 }

@@ -1241,8 +1241,8 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// A location of the Object type on the free hex nearest to the party (from Power hexes
-        /// away), shown on the map.
+        /// A location of the Object type on the free hex nearest to the party from Power hexes
+        /// away; Power 0 is the party's own hex, whose place it replaces. Shown on the map.
         /// </summary>
         private static List<ICommand> CreateLocation(AbilityData data)
         {
@@ -1256,7 +1256,7 @@ namespace LogicEngine
                 new SimpleActionCommand(() =>
                 {
                     if (FindCoordNear(center, Math.Max(0, data.Ability.Power), Math.Max(0, data.Ability.Power) + CONST.FIELD_OF_VIEW,
-                            coordData => coordData.Location == null && coordData.Party == null, out HexCoord coord))
+                            coordData => coordData.Coord == center || coordData.Location == null && coordData.Party == null, out HexCoord coord))
                     {
                         Location location = MapLogic.AddLocationToCoord(locationType, coord);
                         SM.GameLogic.AddCommand(new FocusOnCoordCommand(location));
