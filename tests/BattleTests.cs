@@ -643,7 +643,7 @@ namespace GameTests
             GM.GameLogManager.SaveToFile();
             Assert.Contains("=== ROUND 1 ===", System.IO.File.ReadAllText(GM.GameLogManager.GameLogFilePath));
             // Escape closes it, as InputManager reports the key.
-            GM.InputManager.OnKeyPress?.Invoke(UnityEngine.KeyCode.Escape);
+            GameBoot.Escape();
             Assert.False(log.Visible);
             Click(ViewOf(mage).DiscardSpell_Button);
             Settle();

@@ -123,25 +123,47 @@ namespace GameTests
         /// </summary>
         private static void Go(params (int q, int r)[] steps)
         {
-            var party = (MovingParty)SM.Game.PlayerParty;
             foreach (var (q, r) in steps)
+                Step(new HexCoord(q, r));
+        }
+
+        private static void Step(HexCoord hex)
+        {
+            var party = (MovingParty)SM.Game.PlayerParty;
+            for (int tries = 0; party.Coord != hex; tries++)
             {
-                var hex = new HexCoord(q, r);
-                for (int tries = 0; party.Coord != hex; tries++)
+                CloseNotices();
+                Assert.True(tries < 3 && Player.RunUntil(Idle, 600), "stuck before " + hex + ": " + SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                if (party.MovePointsLeft >= MapUtils.CoordData(hex).BiomeType.MoveCost)
                 {
-                    Assert.True(tries < 3 && Player.RunUntil(Idle, 600), "stuck before " + hex + ": " + SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
-                    if (party.MovePointsLeft >= MapUtils.CoordData(hex).BiomeType.MoveCost)
-                    {
-                        GM.EventManager.OnMapCoordLeftClick(party.Coord);
-                        GM.EventManager.OnMapCoordLeftClick(hex);
-                        Player.RunUntil(() => party.Coord == hex, 120);
-                        continue;
-                    }
-                    int round = SM.Game.Round;
-                    Click(Core, "EndDayButton");
-                    Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600));
+                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                    GM.EventManager.OnMapCoordLeftClick(hex);
+                    Player.RunUntil(() => party.Coord == hex, 120);
+                    continue;
                 }
+                int round = SM.Game.Round;
+                Click(Core, "EndDayButton");
+                Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600));
             }
+        }
+
+        /// <summary>The party walked to the place of this type, each step to the free neighbour nearest it.</summary>
+        private static void GoTo(clLocationType type)
+        {
+            var map = SM.Game.Map;
+            var party = SM.Game.PlayerParty;
+            HexCoord place = map.Locations.Single(l => l.Type == type).Coord;
+            for (int step = 0; step < 20 && party.Coord != place; step++)
+                Step(party.Coord.Neighbors().Where(c => c == place || map.GetCoordData(c)?.Location == null && map.GetCoordData(c)?.Party == null
+                    && map.IsAccessible(c)).OrderBy(c => HexCoord.Distance(c, place)).First());
+            Assert.Equal(place, party.Coord);
+        }
+
+        /// <summary>The notices the days and quests queue, closed as the player closes them (Escape).</summary>
+        private static void CloseNotices()
+        {
+            for (int i = 0; i < 5 && GM.UIManager.ActiveForms.LastOrDefault() is VALSAFEN.UI.UIForm top && top.GetType().Name.EndsWith("Notification"); i++)
+                Escape();
         }
 
         /// <summary>The place's offer (UIInterestPointActivationForm) accepted.</summary>
@@ -160,27 +182,36 @@ namespace GameTests
             Click(notice, "QuestButton");
             var quest = SM.Game.Quests.Single(q => q.Stage == stage);
             Assert.Same(quest, GM.UIManager.GetForm<UIQuestForm>().questGoalView.Data);
-            GM.UIManager.HideActiveForm();
+            Escape();
             Assert.False(quest.CheckCanComplete());
             return quest;
         }
 
-        /// <summary>The story the form shows, played by its buttons: Next, the choice with this text (if it has choices), Finish.</summary>
-        private static Story Play(string choice = null)
+        /// <summary>
+        /// The story the form shows, played by its buttons once the notices that hold it are closed (Escape): Next, line by
+        /// line as the player reads it so each line's commands run, the choice with this text or leading to this line,
+        /// Finish.
+        /// </summary>
+        private static Story Play(string choice = null, BaseStoryLine next = null)
         {
             UIStoryForm form = null;
-            Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
-            var story = ((StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).CurrentStory as Story;
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                Click(form.NextButton.transform);
-            if (choice != null)
+            Assert.True(Player.RunUntil(() =>
             {
-                var view = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-                Click(view.ChoiceGroupView.GetView(view.Data.Choices.Single(c => TagValues.GetValue(c.Description_TagID) == choice)));
-                for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
+                CloseNotices();
+                return (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true;
+            }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            var story = ((StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).CurrentStory as Story;
+            for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
+            {
+                var view = form.LineEntries.GetComponentsInChildren<UIChoiceLineView>().SingleOrDefault();
+                if (!form.NextButton.activeSelf && view != null)
+                    Click(view.ChoiceGroupView.GetView(view.Data.Choices.Single(c => choice != null ? TagValues.GetValue(c.Description_TagID) == choice : c.NextLine == next)));
+                else
                     Click(form.NextButton.transform);
+                Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120);
             }
             Click(form.FinishButton.transform);
+            Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
             return story;
         }
 
@@ -192,7 +223,7 @@ namespace GameTests
         private static void WinByTokens(params ConditionTokenType[] tokens)
         {
             bool redrawn = false;
-            for (int round = 0; round < 10 && Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState battle
+            for (int round = 0, turn = 0; round < 10 && turn++ < 40 && Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState battle
                 && (BattleIdle() || battle.CurrentPhase is WinPhase), 3000) && !(CardBattleState.instance.CurrentPhase is WinPhase);)
             {
                 var screen = BattleController.instance;
@@ -224,22 +255,21 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A story's fight on the place its Fight line creates on the party's hex: its guards die as E14's enemies do,
-        /// wave by wave, and the end form and the results are confirmed; the place's win tells the next story.
+        /// A story's fight on the place its Fight line creates on the party's hex, won by clicks with spells giving these
+        /// tokens, or, where the party is no match for its guards, as E14 wins (they die, wave by wave); the place's win
+        /// tells the next story.
         /// </summary>
-        private static Story WinTheStoryFight(clLocationType place, string choice = null)
+        private static Story WinTheStoryFight(clLocationType place, string choice, params ConditionTokenType[] tokens)
         {
             Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
             Assert.Same(place, CardBattleState.instance.Location?.Type);
-            for (int wave = 0; wave < 4 && !(CardBattleState.instance.CurrentPhase is WinPhase); wave++)
+            for (int wave = 0; tokens.Length == 0 && wave < 4 && !(CardBattleState.instance.CurrentPhase is WinPhase); wave++)
             {
                 foreach (var enemy in CardBattleState.instance.Enemies.ToList())
                     SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
                 Player.RunUntil(() => BattleIdle() || CardBattleState.instance.CurrentPhase is WinPhase, 1200);
             }
-            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200));
-            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
-            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+            WinByTokens(tokens);
             return Play(choice);
         }
 
@@ -370,14 +400,14 @@ namespace GameTests
             Click(campaign.transform.Find("UpcomingChapters/Chapter6"));
             var upcoming = GM.UIManager.GetForm<UIUpcomingChapterForm>();
             Assert.Equal("The Rusted Forest", upcoming.CampaignMapView.Name.TextMeshProUGUI.text);
-            GM.UIManager.HideActiveForm();
+            Escape();
             Assert.Null(GM.UIManager.GetForm<UIUpcomingChapterForm>());
             Click(campaign.transform.Find("InventoryButton"));
             Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UIInventoryItemSelectForm>().Visible);
-            GM.UIManager.HideActiveForm();
+            Escape();
             Click(campaign.transform.Find("ConcoctionButton"));
             Assert.True(GM.UIManager.GetForm<UIAlchemyCauldronForm>().Visible);
-            GM.UIManager.HideActiveForm();
+            Escape();
             Assert.True(campaign.Visible);
 
             CommandTerminal.Terminal.Shell.RunCommand("AddInjury injury6permanent");
@@ -440,7 +470,7 @@ namespace GameTests
             Click(slot);
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
             Assert.True(campaign != null && campaign.Visible, string.Join("\n", Errors.Distinct().Take(5)));
-            GM.UIManager.HideActiveForm();
+            Escape();
             Click(spire.transform.Find("SpireButton"));
             Assert.Null(GM.UIManager.GetForm<UISpireForm>());
             Assert.True(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().Visible);
@@ -461,7 +491,7 @@ namespace GameTests
             var roster = OpenCampaign().GetComponentInChildren<UIPartyManagmentController>();
             Click(roster.PartyCharactersGroup.GetView(Party[0]));
             Click(roster.RemoveFromPartyButton);
-            GM.UIManager.HideActiveForm();
+            Escape();
             var campaign = OpenCampaign();
             roster = campaign.GetComponentInChildren<UIPartyManagmentController>();
             Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
@@ -848,179 +878,94 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 44, chapter 3: the first two chapters end by the FinishMap cheat and the campaign form starts the
-        /// third by clicks. On its map the party walks to the wildlings' leader, whose story completes CaptiveWind
-        /// and places the spreaders' hive; SpreadersThreat counts only there. The hive's "Blackzone." places the
-        /// weeper, Curse's place: it counts only once the weeper's battle is won (its enemy dies as E14's do). The
-        /// curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter in the Spire.
+        /// A new game from the roster (its fire, frost and damage apprentices) whose earlier chapters end by the terminal's
+        /// FinishMap; the campaign form then starts this chapter by clicks, and its intro is closed (Escape).
+        /// </summary>
+        internal static void StartChapter(int number)
+        {
+            BackToTheMenu();
+            ShellTests.StartNewGame();
+            var chapters = new[] { GameData.CampaignMaps_Obj.Chapter1, GameData.CampaignMaps_Obj.Chapter2, GameData.CampaignMaps_Obj.Chapter3, GameData.CampaignMaps_Obj.Chapter4 };
+            foreach (var next in chapters.Skip(1).Take(number - 1))
+            {
+                CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
+                Run();
+                var campaign = OpenCampaign();
+                Click(campaign.CampaignMapGroup.GetView(next));
+                Click(campaign.StartMapButton);
+                Assert.True(Player.RunUntil(() =>
+                {
+                    if (GM.UIManager.GetForm<UIChapterIntroForm>()?.Visible == true)
+                        Escape();
+                    return GM.IsMapActive() && Idle();
+                }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            }
+            Assert.Same(chapters[number - 1], SM.Game.Map.Settings.CampaignMap);
+        }
+
+        /// <summary>
+        /// Issue 44, chapter 3, started from the campaign form. On its map the party walks to the wildlings' leader, whose
+        /// story completes CaptiveWind and places the spreaders' hive; SpreadersThreat counts only there. The hive's
+        /// "Blackzone." places the weeper, Curse's place: it counts only once the weeper's battle is won by clicks (it
+        /// reacts to Frost). The curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter.
         /// </summary>
         [Fact]
         public void Chapter3_IsPlayedToItsCairnByWalkingAndClicking()
         {
-            NewGameOnTheMap();
-            foreach (var chapter in new[] { GameData.CampaignMaps_Obj.Chapter2, GameData.CampaignMaps_Obj.Chapter3 })
-            {
-                Run(new CompleteMapCommand());
-                var campaign = OpenCampaign();
-                Click(campaign.CampaignMapGroup.GetView(chapter));
-                Click(campaign.StartMapButton);
-                Assert.True(Player.RunUntil(() =>
-                {
-                    var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
-                    if (intro != null && intro.Visible)
-                        intro.Hide();
-                    return GM.IsMapActive() && Idle();
-                }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
-            }
-            Assert.Same(GameData.CampaignMaps_Obj.Chapter3, SM.Game.Map.Settings.CampaignMap);
-            string Why() => SM.GameLogic.CurrentState + " | " + string.Join("\n", Errors.Distinct().Take(5));
-            var party = (MovingParty)SM.Game.PlayerParty;
+            StartChapter(3);
             QuestGoal Quest(QuestStage stage) => SM.Game.Quests.Concat(SM.Game.CompletedQuests).Single(q => q.Stage == stage);
-            Location Place(clLocationType type) => SM.Game.Map.Locations.Single(l => l.Type == type);
-            // The notices the days and quests queue, closed as the player closes them (Escape): the story form waits for them.
-            bool Dismissed()
-            {
-                while (GM.UIManager.ActiveForms.LastOrDefault() is VALSAFEN.UI.UIForm top && top.GetType().Name.EndsWith("Notification"))
-                    GM.UIManager.HideActiveForm();
-                return true;
-            }
-            // Walks as MapTests.Walk does: the party, then the target; a new day when the move points run out.
-            void Walk(Location place)
-            {
-                for (int day = 0; day < 6 && party.Coord != place.Coord; day++)
-                {
-                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
-                    GM.EventManager.OnMapCoordLeftClick(place.Coord);
-                    if (Player.RunUntil(() => party.Coord == place.Coord, 300))
-                        break;
-                    Assert.True(Player.RunUntil(Idle, 300), Why());
-                    Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "EndDayButton");
-                    Assert.True(Player.RunUntil(Idle, 600), Why());
-                }
-                Assert.Equal(place.Coord, party.Coord);
-            }
-            // The place's offer accepted.
-            void Accept()
-            {
-                UIInterestPointActivationForm offer = null;
-                Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 300), Why());
-                Click(offer.OkButton);
-            }
-            // A story played through the story form: Next, the choice, Finish.
-            void Read(string choice = null)
-            {
-                UIStoryForm form = null;
-                Assert.True(Player.RunUntil(() => Dismissed() && (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), Why());
-                for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
-                {
-                    if (form.NextButton.activeSelf)
-                        Click(form.NextButton.transform);
-                    else
-                    {
-                        var line = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-                        Click(line.ChoiceGroupView.GetView(line.Data.Choices.Single(c => TagValues.GetValue(c.Description_TagID) == choice)));
-                    }
-                }
-                Click(form.FinishButton.transform);
-                Assert.True(Player.RunUntil(() => Idle() || BattleIdle(), 600), Why());
-            }
-
             var captiveWind = Quest(GameData.QuestStages_Obj.CaptiveWind);
-            Walk(Place(GameData.InterestPointTypes_Obj.C3_WildlingVillage_Leader));
+            GoTo(GameData.InterestPointTypes_Obj.C3_WildlingVillage_Leader);
             Assert.DoesNotContain(captiveWind, SM.Game.CompletedQuests);
             Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
             Accept();
-            Read();
+            Play();
             Assert.Contains(captiveWind, SM.Game.CompletedQuests);
             var threat = Quest(GameData.QuestStages_Obj.SpreadersThreat);
             Assert.False(threat.CheckCanComplete());
-            Walk(Place(GameData.InterestPointTypes_Obj.C3_Spreader_Hive));
+            GoTo(GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
             Assert.False(threat.CheckCanComplete());
             Accept();
-            Read("Blackzone.");
+            Play("Blackzone.");
             Assert.Contains(threat, SM.Game.CompletedQuests);
             var curse = Quest(GameData.QuestStages_Obj.Curse);
             Assert.False(curse.CheckCanComplete());
-            Walk(Place(GameData.LocationTypes_Obj.Weeper));
-            Assert.True(Player.RunUntil(BattleIdle, 1200), Why());
+            GoTo(GameData.LocationTypes_Obj.Weeper);
+            Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
             Assert.False(curse.CheckCanComplete());
-            var battle = CardBattleState.instance;
-            foreach (var enemy in battle.Enemies.ToList())
-                SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
-            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), Why());
-            Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
-            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
             Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.ExitCairn);
-            Read();
+            Play();
             Assert.Contains(curse, SM.Game.CompletedQuests);
-            Walk(Place(GameData.InterestPointTypes_Obj.ExitCairn));
+            GoTo(GameData.InterestPointTypes_Obj.ExitCairn);
             Accept();
-            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), Why());
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), string.Join("\n", Errors.Distinct().Take(5)));
             Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter3));
         }
 
         /// <summary>
-        /// Chapter 2 played to its end: after the first chapter (the terminal's FinishMap) the campaign form starts it with
-        /// the Broodmother quest, which cannot complete before the maze's shrine is reached. The party walks hex by hex to
-        /// each story's place and plays it through the story form: the alchemist gives his quest; the wounded scavenger; the
-        /// agitated weaver's Help places the scavengers' cages; the scavenger's Help places the agitated weavers' spot; the
-        /// shrine's artefact finishes the alchemist's quest, whose maze burner the Potion spends to burn the weaver forest,
-        /// and places the Broodmother's entrance and the cairn. The quest then completes from its notice, and the party
-        /// walks onto the cairn, which ends the chapter.
+        /// Chapter 2 played to its end: the campaign form starts it with the Broodmother quest, which cannot complete
+        /// before the maze's shrine is reached. The party walks hex by hex to each story's place and plays it through the
+        /// story form: the alchemist gives his quest; the wounded scavenger; the agitated weaver's Help places the
+        /// scavengers' cages; the scavenger's Help places the agitated weavers' spot; the shrine's artefact finishes the
+        /// alchemist's quest, whose maze burner the Potion spends to burn the weaver forest, and places the Broodmother's
+        /// entrance and the cairn. The quest then completes from its notice, and the party walks onto the cairn, which
+        /// ends the chapter.
         /// </summary>
         [Fact]
         public void C2_TheSecondChapterIsPlayedToItsEnd()
         {
-            StartTheSecondChapter();
+            StartChapter(2);
             var map = SM.Game.Map;
-            var party = (MovingParty)SM.Game.PlayerParty;
             var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.Broodmother);
             Assert.Same(quest, GM.UIManager.GetForm<UINewQuestNotification>().QuestGoalView.Data);
             Assert.False(quest.CheckCanComplete());
             HexCoord Place(clLocationType type) => map.Locations.Single(l => l.Type == type).Coord;
-
-            // One click moves the party one hex: the player clicks the free neighbour nearest the place, and ends the day
-            // when the move points run out. On the place, its interest point is offered; OK starts its ability.
-            void Arrive(clLocationType type)
-            {
-                // The notices closed (Escape): a new quest's notice holds the queued story form.
-                for (int i = 0; i < 5 && GM.UIManager.ActiveForms.Count > 1; i++)
-                    GM.UIManager.HideActiveForm();
-                HexCoord place = Place(type);
-                for (int step = 0; step < 12 && party.Coord != place; step++)
-                {
-                    var next = party.Coord.Neighbors().Where(c => c == place || map.GetCoordData(c)?.Location == null && map.GetCoordData(c)?.Party == null
-                        && map.IsAccessible(c)).OrderBy(c => HexCoord.Distance(c, place)).First();
-                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
-                    GM.EventManager.OnMapCoordLeftClick(next);
-                    if (Player.RunUntil(() => party.Coord == next && Idle(), 300))
-                        continue;
-                    int round = SM.Game.Round;
-                    Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "EndDayButton");
-                    Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600), string.Join("\n", Errors.Distinct().Take(5)));
-                }
-                UIInterestPointActivationForm offer = null;
-                Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 120), party.Coord + " " + string.Join("\n", Errors.Distinct().Take(5)));
-                Click(offer.OkButton);
-            }
-            // The story form played line by line, as the player reads it, so each action line's commands run before the
-            // next line shows; the choice leading to next, then Finish.
             void Meet(clLocationType type, BaseStoryLine next)
             {
-                Arrive(type);
-                UIStoryForm form = null;
-                Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 300), string.Join("\n", Errors.Distinct().Take(5)));
-                for (int i = 0; i < 50 && !form.FinishButton.activeSelf; i++)
-                {
-                    var choiceView = form.LineEntries.GetComponentsInChildren<UIChoiceLineView>().SingleOrDefault();
-                    if (!form.NextButton.activeSelf && choiceView != null)
-                        Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == next)));
-                    else
-                        Click(form.NextButton.transform);
-                    Assert.True(Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120));
-                }
-                Click(form.FinishButton.transform);
-                Assert.True(Player.RunUntil(Idle, 600), SM.GameLogic.CurrentState + " | " + string.Join("\n", Errors.Distinct().Take(5)));
+                GoTo(type);
+                Accept();
+                Play(next: next);
             }
 
             Meet(GameData.InterestPointTypes_Obj.C2_AlchemistHut, null);
@@ -1046,28 +991,11 @@ namespace GameTests
             Assert.False(notice.Visible);
             Assert.Contains(quest, SM.Game.CompletedQuests);
 
-            Arrive(GameData.InterestPointTypes_Obj.ExitCairn);
+            GoTo(GameData.InterestPointTypes_Obj.ExitCairn);
+            Accept();
             Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 600), string.Join("\n", Errors.Distinct().Take(5)));
             Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter2));
             Assert.Empty(Errors);
-        }
-
-        /// <summary>After the first chapter (the terminal's FinishMap) the campaign form starts the second.</summary>
-        private static void StartTheSecondChapter()
-        {
-            NewGameOnTheMap();
-            CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
-            Run();
-            var campaign = OpenCampaign();
-            Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-            Click(campaign.StartMapButton);
-            Assert.True(Player.RunUntil(() =>
-            {
-                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
-                if (intro != null && intro.Visible)
-                    intro.Hide();
-                return GM.IsMapActive() && Idle();
-            }, 600), string.Join("\n", Errors.Distinct().Take(5)));
         }
 
         /// <summary>
@@ -1077,13 +1005,12 @@ namespace GameTests
         [Fact]
         public void C2_TheKidnappersFoughtTellTheWeaversSaved()
         {
-            StartTheSecondChapter();
-            // The Broodmother quest's notice closed (Escape).
-            GM.UIManager.HideActiveForm();
+            StartChapter(2);
             Go((1, 2), (2, 2), (3, 1), (4, 1), (5, 1));
             Accept();
             Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, Play("Add fight."));
-            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot));
+            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot, null,
+                GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Damage));
         }
     }
 }

@@ -51,6 +51,9 @@ namespace GameTests
             button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
         }
 
+        /// <summary>The player's Escape key, as InputManager reports it: HotkeyManager closes the active form.</summary>
+        public static void Escape() => GM.InputManager.OnKeyPress?.Invoke(KeyCode.Escape);
+
         /// <summary>The player's turn on the map, with no command queued or running.</summary>
         public static bool Idle() => SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
 
