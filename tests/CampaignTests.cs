@@ -647,5 +647,172 @@ namespace GameTests
             Assert.All(views, view => { Click(view); Assert.NotEmpty(form.CampaignLoreView.Description.TextMeshProUGUI.text); });
             Assert.Empty(Errors);
         }
+
+        /// <summary>
+        /// Issue 44, chapter 4 played to its end: the first three chapters end by FinishMap's command and the
+        /// campaign form starts each next one (before the fourth, the Scriptorium teaches an apprentice Frost). On the
+        /// fourth map the party walks onto the barrier's examine hex (BarrierDebate), the Monolith (its prompt's OK),
+        /// the caged mage's, the monolith root's and the swamp beast's guarded places, each battle won by clicked
+        /// spells: the cage plays SwampCage, whose Oorl then gives SecondMonolith (MonolithDestroyed); each quest
+        /// counts only once its place is completed. WeightlessStone's reward places the cairn (CairnC4) and plays
+        /// SwampBeastDestroyed and BarrierOff; the cairn's prompt ends the chapter.
+        /// </summary>
+        [Fact]
+        public void Chapter4_IsPlayedToItsEndByWalkingAndClicking()
+        {
+            NewGameOnTheMap();
+            foreach (var map in new[] { GameData.CampaignMaps_Obj.Chapter2, GameData.CampaignMaps_Obj.Chapter3, GameData.CampaignMaps_Obj.Chapter4 })
+            {
+                Run(new CompleteMapCommand());
+                if (map == GameData.CampaignMaps_Obj.Chapter4)
+                {
+                    // In the Scriptorium an apprentice learns Frost, which the swamp's drowners die of.
+                    var learner = Party.FirstOrDefault(ch => !ch.SpellSystem.SpellClasses.Contains(GameData.SpellClasses_Obj.FrostClass));
+                    var room = OpenRoomInTheSpire<UIScriptoriumRoom>(GameData.Rooms_Obj.Scriptorium);
+                    if (learner != null)
+                    {
+                        Click(((VALSAFEN.UI.UICharacterView)room.CharactersGroup.GetView(learner)).AddSpellSchoolButton);
+                        Click(GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>().GroupView.ViewsList.First(item => item.Data.SpellClass == GameData.SpellClasses_Obj.FrostClass));
+                    }
+                    room.Hide();
+                    Click(GM.UIManager.GetForm<UISpireForm>().transform.Find("SpireButton"));
+                }
+                var campaign = OpenCampaign();
+                Click(campaign.CampaignMapGroup.GetView(map));
+                Click(campaign.StartMapButton);
+                Run();
+                Assert.Same(map, SM.Game.Map.Settings.CampaignMap);
+            }
+            var party = (MovingParty)SM.Game.PlayerParty;
+            // A new quest's notice: its button opens the quest log, which the player closes.
+            void Notice()
+            {
+                UINewQuestNotification notice = null;
+                Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UINewQuestNotification>())?.Visible == true, 600));
+                Click(notice, "QuestButton");
+                GM.UIManager.HideActiveForm();
+            }
+            Notice();
+            var stone = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.WeightlessStone);
+            void Walk(int q, int r)
+            {
+                var target = new HexCoord(q, r);
+                for (int day = 0; day < 4 && party.Coord != target; day++)
+                {
+                    GM.EventManager.OnMapCoordLeftClick(party.Coord);
+                    GM.EventManager.OnMapCoordLeftClick(target);
+                    if (Player.RunUntil(() => party.Coord == target, 300))
+                        break;
+                    Assert.True(Player.RunUntil(Idle, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                    Click(GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>(), "EndDayButton");
+                    Assert.True(Player.RunUntil(Idle, 600));
+                }
+                Assert.Equal(target, party.Coord);
+            }
+            // The story form's lines played by Next, the first choice and Finish; the story started first.
+            List<object> Play(Story story)
+            {
+                UIStoryForm form = null;
+                Assert.True(Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 1200), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                Assert.Same(story, SM.GameLogic.History.OfType<StartStoryCommand>().Last().Story);
+                for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
+                {
+                    var choice = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
+                    if (form.NextButton.activeSelf)
+                        Click(form.NextButton.transform);
+                    else
+                        Click(choice.ChoiceGroupView.GetView(choice.Data.Choices[0]));
+                }
+                var lines = form.LineEntries.GetComponentsInChildren<VALSAFEN.UI.UIBaseDataView>().Select(v => v.GetData()).ToList();
+                Click(form.FinishButton.transform);
+                Assert.True(Player.RunUntil(Idle, 600));
+                return lines;
+            }
+            void Prompt()
+            {
+                UIInterestPointActivationForm offer = null;
+                Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 300));
+                Click(offer.OkButton);
+            }
+            void Fight()
+            {
+                Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + "");
+                var battle = CardBattleState.instance;
+                var screen = BattleController.instance;
+                for (int round = 0; round < 10 && !(battle.CurrentPhase is WinPhase); round++)
+                {
+                    foreach (var mage in battle.PlayerMages.Where(m => !m.IsDead.Value).ToList())
+                    {
+                        var spell = mage.Character.SpellSystem.KnownSpells.LastOrDefault(s => s.TargetSide != eTargetSide.Friend);
+                        var view = screen.Mages.Single(v => v.Data == mage);
+                        bool Fits() => mage.Hand.Any(c => new SpellScheme(mage, spell).CanAddCard(c.CardType));
+                        if (battle.Enemies.Count == 0 || spell == null)
+                            continue;
+                        // A hand that fits no slot is drawn anew (an exhausting draw asks first).
+                        if (!Fits() && mage.CanPrepareAttack())
+                        {
+                            Click(view.DrawNewHand_Button);
+                            if (GM.UIManager.GetForm<UIChaosBurnConfirmationForm>()?.Visible == true)
+                                Click(GM.UIManager.GetForm<UIChaosBurnConfirmationForm>().ButtonOk);
+                            Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
+                        }
+                        if (!Fits() || !mage.CanUseSpellbook())
+                            continue;
+                        // The spellbook's button toggles the book last opened for this mage.
+                        Click(view.Spellbook_Button);
+                        if (GM.UIManager.GetForm<UISpellbookEncounterForm>()?.Visible != true)
+                            Click(view.Spellbook_Button);
+                        Click(GM.UIManager.GetForm<UISpellbookEncounterForm>().SpellTypeGroup_Known.ViewsList.Single(v => v.Data == spell));
+                        Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
+                        for (int i = 0; i < 6 && !mage.SpellScheme.Value.IsComplete.Value && mage.CanPrepareAttack(); i++)
+                        {
+                            var card = mage.Hand.FirstOrDefault(c => mage.SpellScheme.Value.CanAddCard(c.CardType));
+                            if (card == null)
+                                break;
+                            Click(view.Cards.Single(v => v.Data == card));
+                            Click(view.SpellSchemeView);
+                            Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
+                        }
+                        Click(mage.SpellScheme.Value.IsComplete.Value ? (UnityEngine.Component)view.SpellSchemeView : view.DiscardSpell_Button);
+                        if (mage.SpellScheme.Value?.IsComplete.Value == true)
+                            Click(screen.Enemies.First(v => v.Data != null));
+                        Player.RunUntil(() => battle.CurrentPhase is WinPhase || SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200);
+                    }
+                    if (!(battle.CurrentPhase is WinPhase))
+                    {
+                        Click(screen.EndRoundButton);
+                        Assert.True(Player.RunUntil(() => BattleIdle() || battle.CurrentPhase is WinPhase, 3000));
+                    }
+                }
+                Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIEncounterEndForm>()?.Visible == true, 1200), battle.CurrentPhase + "");
+                Click(GM.UIManager.GetForm<UIEncounterEndForm>().ConfirmButton);
+                Click(GM.UIManager.GetForm<VALSAFEN.UI.UIEncounterResultsForm>().ConfirmButton);
+            }
+
+            Walk(1, 1);
+            Play(GameData.Stories_Obj.BarrierDebate_Story);
+            Walk(2, 1);
+            Prompt();
+            Assert.True(Player.RunUntil(() => Idle() && SM.Game.Map.GetCoordData(party.Coord).Location.Type == GameData.InterestPointTypes_Obj.Monolith_Deactivated, 600));
+            Walk(4, 1);
+            Fight();
+            Assert.Contains(GameData.Stories_Obj.MonolithDestroyed_Story.StoryLines[11], Play(GameData.Stories_Obj.SwampCage_Story));
+            Notice();
+            var monolith = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.SecondMonolith);
+            Assert.False(monolith.CheckCanComplete());
+            Walk(3, 3);
+            Fight();
+            Assert.True(Player.RunUntil(() => Idle() && SM.Game.CompletedQuests.Contains(monolith), 1200));
+            Assert.False(stone.CheckCanComplete());
+            Walk(0, 4);
+            Fight();
+            Assert.Contains(GameData.Stories_Obj.BarrierOff_Story.StoryLines[2], Play(GameData.Stories_Obj.SwampBeastDestroyed_Story));
+            Assert.Contains(stone, SM.Game.CompletedQuests);
+            Walk(-2, 4);
+            Prompt();
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 1200));
+            Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter4));
+            Assert.Empty(Errors);
+        }
     }
 }
