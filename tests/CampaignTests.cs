@@ -1012,5 +1012,41 @@ namespace GameTests
             Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot, null,
                 GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Damage));
         }
+    
+
+        /// <summary>
+        /// Issue 44, chapter 4 played to its end, started from the campaign form: the barrier's examine hex tells
+        /// BarrierDebate; the Monolith's offer deactivates it; the caged mage's guarded place, won by clicked Frost spells
+        /// (its drowner dies of them), plays SwampCage, whose Oorl gives SecondMonolith (MonolithDestroyed). Each quest
+        /// counts only once its place is won: the monolith root for SecondMonolith, the swamp beast for WeightlessStone,
+        /// whose reward places the cairn (CairnC4) and plays SwampBeastDestroyed; the cairn's offer ends the chapter.
+        /// </summary>
+        [Fact]
+        public void Chapter4_IsPlayedToItsEndByWalkingAndClicking()
+        {
+            StartChapter(4);
+            var stone = ReadNewQuest(GameData.QuestStages_Obj.WeightlessStone);
+            Go((1, 1));
+            Assert.Same(GameData.Stories_Obj.BarrierDebate_Story, Play());
+            Go((2, 1));
+            Accept();
+            Assert.True(Player.RunUntil(() => Idle() && MapUtils.CoordData(new HexCoord(2, 1)).Location.Type == GameData.InterestPointTypes_Obj.Monolith_Deactivated, 600));
+            GoTo(GameData.LocationTypes_Obj.Swamp_CaptiveMage_EncounterLocation);
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
+            Assert.Same(GameData.Stories_Obj.SwampCage_Story, Play("Revenge."));
+            var monolith = ReadNewQuest(GameData.QuestStages_Obj.SecondMonolith);
+            GoTo(GameData.LocationTypes_Obj.Swamp_MonolithRoot_EncounterLocation);
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
+            Assert.True(Player.RunUntil(() => Idle() && SM.Game.CompletedQuests.Contains(monolith), 1200));
+            Assert.False(stone.CheckCanComplete());
+            GoTo(GameData.LocationTypes_Obj.SwampBeast_EncounterLocation);
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
+            Assert.Same(GameData.Stories_Obj.SwampBeastDestroyed_Story, Play());
+            Assert.Contains(stone, SM.Game.CompletedQuests);
+            GoTo(GameData.InterestPointTypes_Obj.ExitCairn);
+            Accept();
+            Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CampaignState, 1200), string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.True(SM.Game.Campaign.IsComplete(GameData.CampaignMaps_Obj.Chapter4));
+        }
     }
 }
