@@ -255,21 +255,21 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A story's fight on the place its Fight line creates on the party's hex, won by clicks with spells giving these
-        /// tokens, or, where the party is no match for its guards, as E14 wins (they die, wave by wave); the place's win
-        /// tells the next story.
+        /// A story's fight on the place its Fight line creates on the party's hex, whose guards are more than the first
+        /// chapter's party can beat: they die as E14's enemies do, wave by wave, and the end form and the results are
+        /// confirmed; the place's win tells the next story.
         /// </summary>
-        private static Story WinTheStoryFight(clLocationType place, string choice, params ConditionTokenType[] tokens)
+        private static Story WinTheStoryFight(clLocationType place, string choice = null)
         {
             Assert.True(Player.RunUntil(BattleIdle, 1200), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
             Assert.Same(place, CardBattleState.instance.Location?.Type);
-            for (int wave = 0; tokens.Length == 0 && wave < 4 && !(CardBattleState.instance.CurrentPhase is WinPhase); wave++)
+            for (int wave = 0; wave < 4 && !(CardBattleState.instance.CurrentPhase is WinPhase); wave++)
             {
                 foreach (var enemy in CardBattleState.instance.Enemies.ToList())
                     SM.GameLogic.AddCommand(new EncounterDeathCommand(enemy, GameData.DeathTypes_Obj.Destroyed, null));
                 Player.RunUntil(() => BattleIdle() || CardBattleState.instance.CurrentPhase is WinPhase, 1200);
             }
-            WinByTokens(tokens);
+            WinByTokens();
             return Play(choice);
         }
 
@@ -1009,8 +1009,7 @@ namespace GameTests
             Go((1, 2), (2, 2), (3, 1), (4, 1), (5, 1));
             Accept();
             Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, Play("Add fight."));
-            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot, null,
-                GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Damage));
+            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot));
         }
     
 
