@@ -309,14 +309,7 @@ namespace GameTests
                 Assert.Contains(ward, second.SpellSystem.KnownSpells);
                 room.Hide();
                 Click(GM.UIManager.GetForm<UISpireForm>(), "SpireButton");
-                var campaign = CampaignTests.OpenCampaign();
-                Click(campaign.CampaignMapGroup.GetView(GameData.CampaignMaps_Obj.Chapter2));
-                Click(campaign.StartMapButton);
-                Assert.True(Player.RunUntil(() =>
-                {
-                    GM.UIManager.GetForm<UIChapterIntroForm>()?.Hide();
-                    return GM.IsMapActive() && Idle();
-                }, 600), Why());
+                CampaignTests.StartFromTheCampaign(GameData.CampaignMaps_Obj.Chapter2);
             });
             Mage caster = Battle.PlayerMages.Single(m => m.Character == first), warder = Battle.PlayerMages.Single(m => m.Character == second);
             Assert.Contains(warder.Deck.Concat(warder.Hand), c => c.CardType == GameData.Cards_Obj.Miasm1);

@@ -761,7 +761,7 @@ namespace GameTests
         }
 
         /// <summary>The campaign form opened by the Spire's entry chamber Map button, after its first frame.</summary>
-        internal static VALSAFEN.UI.UICampaignForm OpenCampaign()
+        private static VALSAFEN.UI.UICampaignForm OpenCampaign()
         {
             Click(GM.UIManager.GetForm<VALSAFEN.UI.UISpireMasterChamberForm>().transform.Find("MapButton"));
             var campaign = GM.UIManager.GetForm<VALSAFEN.UI.UICampaignForm>();
@@ -890,17 +890,23 @@ namespace GameTests
             {
                 CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
                 Run();
-                var campaign = OpenCampaign();
-                Click(campaign.CampaignMapGroup.GetView(next));
-                Click(campaign.StartMapButton);
-                Assert.True(Player.RunUntil(() =>
-                {
-                    if (GM.UIManager.GetForm<UIChapterIntroForm>()?.Visible == true)
-                        Escape();
-                    return GM.IsMapActive() && Idle();
-                }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+                StartFromTheCampaign(next);
             }
             Assert.Same(chapters[number - 1], SM.Game.Map.Settings.CampaignMap);
+        }
+
+        /// <summary>In the Spire, the campaign form starts this chapter by clicks, and its intro is closed (Escape).</summary>
+        internal static void StartFromTheCampaign(CampaignMap chapter)
+        {
+            var campaign = OpenCampaign();
+            Click(campaign.CampaignMapGroup.GetView(chapter));
+            Click(campaign.StartMapButton);
+            Assert.True(Player.RunUntil(() =>
+            {
+                if (GM.UIManager.GetForm<UIChapterIntroForm>()?.Visible == true)
+                    Escape();
+                return GM.IsMapActive() && Idle();
+            }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
         }
 
         /// <summary>
