@@ -159,13 +159,6 @@ namespace GameTests
             Assert.Equal(place, party.Coord);
         }
 
-        /// <summary>The notices the days and quests queue, closed as the player closes them (Escape).</summary>
-        private static void CloseNotices()
-        {
-            for (int i = 0; i < 5 && GM.UIManager.ActiveForms.LastOrDefault() is VALSAFEN.UI.UIForm top && top.GetType().Name.EndsWith("Notification"); i++)
-                Escape();
-        }
-
         /// <summary>The place's offer (UIInterestPointActivationForm) accepted.</summary>
         private static void Accept()
         {
@@ -185,34 +178,6 @@ namespace GameTests
             Escape();
             Assert.False(quest.CheckCanComplete());
             return quest;
-        }
-
-        /// <summary>
-        /// The story the form shows, played by its buttons once the notices that hold it are closed (Escape): Next, line by
-        /// line as the player reads it so each line's commands run, the choice with this text or leading to this line,
-        /// Finish.
-        /// </summary>
-        private static Story Play(string choice = null, BaseStoryLine next = null)
-        {
-            UIStoryForm form = null;
-            Assert.True(Player.RunUntil(() =>
-            {
-                CloseNotices();
-                return (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true;
-            }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
-            var story = ((StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).CurrentStory as Story;
-            for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
-            {
-                var view = form.LineEntries.GetComponentsInChildren<UIChoiceLineView>().SingleOrDefault();
-                if (!form.NextButton.activeSelf && view != null)
-                    Click(view.ChoiceGroupView.GetView(view.Data.Choices.Single(c => choice != null ? TagValues.GetValue(c.Description_TagID) == choice : c.NextLine == next)));
-                else
-                    Click(form.NextButton.transform);
-                Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120);
-            }
-            Click(form.FinishButton.transform);
-            Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
-            return story;
         }
 
         /// <summary>
@@ -270,7 +235,7 @@ namespace GameTests
                 Player.RunUntil(() => BattleIdle() || CardBattleState.instance.CurrentPhase is WinPhase, 1200);
             }
             WinByTokens();
-            return Play(choice);
+            return PlayStoryForm(choice);
         }
 
         /// <summary>
@@ -283,32 +248,32 @@ namespace GameTests
         private static void PlayTheFirstChapter()
         {
             Go((-1, 3), (-1, 4), (-1, 5), (-1, 6), (-1, 7));
-            Assert.Same(GameData.Stories_Obj.ChaseBridgeCrossed_Story, Play());
+            Assert.Same(GameData.Stories_Obj.ChaseBridgeCrossed_Story, PlayStoryForm());
             // The story gave WildLands; the bridge is gone behind the party (BridgeDestroyed_MapModifier).
             var wildLands = ReadNewQuest(GameData.QuestStages_Obj.WildLands);
             Assert.False(SM.Game.Map.IsAccessible(new HexCoord(-1, 6)));
 
             Go((0, 7), (1, 7));
             Accept();
-            Assert.Same(GameData.Stories_Obj.DistressedVillage_Story, Play());
+            Assert.Same(GameData.Stories_Obj.DistressedVillage_Story, PlayStoryForm());
             Assert.Null(MapUtils.CoordData(new HexCoord(1, 7)).Location);
             Go((2, 7), (3, 7));
             Accept();
-            Assert.Same(GameData.Stories_Obj.WildMage_Story, Play("Feed outcome."));
+            Assert.Same(GameData.Stories_Obj.WildMage_Story, PlayStoryForm("Feed outcome."));
             Go((2, 8));
             Accept();
-            Assert.Same(GameData.Stories_Obj.ScavengersCamp_Story, Play());
+            Assert.Same(GameData.Stories_Obj.ScavengersCamp_Story, PlayStoryForm());
             // The Spire chest completes WildLands only when the party reaches it; its story gives MagicNode.
             Go((1, 8), (0, 8), (-1, 8), (-2, 8));
             Assert.False(wildLands.CheckCanComplete());
             Go((-3, 8));
             Accept();
-            Assert.Same(GameData.Stories_Obj.SuppliesComplete_Story, Play());
+            Assert.Same(GameData.Stories_Obj.SuppliesComplete_Story, PlayStoryForm());
             Assert.Contains(wildLands, SM.Game.CompletedQuests);
             var magicNode = ReadNewQuest(GameData.QuestStages_Obj.MagicNode);
             Go((-4, 9));
             Accept();
-            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, Play("Deal."));
+            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, PlayStoryForm("Deal."));
             Assert.True(Player.RunUntil(Idle, 600));
             Assert.Same(GameData.InterestPointTypes_Obj.C1_Prison_Remains4, MapUtils.CoordData(new HexCoord(-3, 9)).Location?.Type);
             Go((-3, 8), (-2, 8), (-2, 9), (-1, 9));
@@ -316,7 +281,7 @@ namespace GameTests
             Go((0, 9));
             WinByTokens(GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Dispel);
             // The source's win completes MagicNode, whose story places the cairn (CairnC1_MapModifier); the cairn ends the chapter.
-            Assert.Same(GameData.Stories_Obj.AlmostHome_Story, Play());
+            Assert.Same(GameData.Stories_Obj.AlmostHome_Story, PlayStoryForm());
             Assert.Contains(magicNode, SM.Game.CompletedQuests);
             Assert.True(Player.RunUntil(Idle, 600));
             Assert.Same(GameData.InterestPointTypes_Obj.ExitCairn, MapUtils.CoordData(new HexCoord(1, 9)).Location?.Type);
@@ -371,11 +336,11 @@ namespace GameTests
             BackToTheMenu();
             ShellTests.StartNewGame();
             Go((-1, 3), (-1, 4), (-1, 5), (-1, 6), (-1, 7));
-            Play();
+            PlayStoryForm();
             ReadNewQuest(GameData.QuestStages_Obj.WildLands);
             Go((-2, 7), (-3, 7), (-4, 8), (-4, 9));
             Accept();
-            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, Play("Attack outcome."));
+            Assert.Same(GameData.Stories_Obj.BlackSiteEnlightenerTalk_Story, PlayStoryForm("Attack outcome."));
             Assert.Same(GameData.Stories_Obj.BlackSitePrisonersFate_Story, WinTheStoryFight(GameData.LocationTypes_Obj.EnlightenerEncounter, "Use."));
         }
 
@@ -502,13 +467,7 @@ namespace GameTests
             Click(roster.AddToPartyButton);
             Assert.True(campaign.StartMapButton.Button.interactable);
             Click(campaign.StartMapButton);
-            Assert.True(Player.RunUntil(() =>
-            {
-                var intro = GM.UIManager.GetForm<UIChapterIntroForm>();
-                if (intro != null && intro.Visible)
-                    intro.Hide();
-                return GM.IsMapActive() && SM.GameLogic.CurrentState is PlayerTurnState && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning;
-            }, 600), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            OnTheNewMap();
             Assert.Same(GameData.CampaignMaps_Obj.Chapter2, SM.Game.Map.Settings.CampaignMap);
             var core = GM.UIManager.GetForm<VALSAFEN.UI.UIGameCoreForm>();
             Assert.True(core != null && core.Visible);
@@ -901,6 +860,12 @@ namespace GameTests
             var campaign = OpenCampaign();
             Click(campaign.CampaignMapGroup.GetView(chapter));
             Click(campaign.StartMapButton);
+            OnTheNewMap();
+        }
+
+        /// <summary>The chapter the campaign form started, on its map in the player's turn once its intro is closed (Escape).</summary>
+        private static void OnTheNewMap()
+        {
             Assert.True(Player.RunUntil(() =>
             {
                 if (GM.UIManager.GetForm<UIChapterIntroForm>()?.Visible == true)
@@ -925,14 +890,14 @@ namespace GameTests
             Assert.DoesNotContain(captiveWind, SM.Game.CompletedQuests);
             Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
             Accept();
-            Play();
+            PlayStoryForm();
             Assert.Contains(captiveWind, SM.Game.CompletedQuests);
             var threat = Quest(GameData.QuestStages_Obj.SpreadersThreat);
             Assert.False(threat.CheckCanComplete());
             GoTo(GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
             Assert.False(threat.CheckCanComplete());
             Accept();
-            Play("Blackzone.");
+            PlayStoryForm("Blackzone.");
             Assert.Contains(threat, SM.Game.CompletedQuests);
             var curse = Quest(GameData.QuestStages_Obj.Curse);
             Assert.False(curse.CheckCanComplete());
@@ -941,7 +906,7 @@ namespace GameTests
             Assert.False(curse.CheckCanComplete());
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
             Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.ExitCairn);
-            Play();
+            PlayStoryForm();
             Assert.Contains(curse, SM.Game.CompletedQuests);
             GoTo(GameData.InterestPointTypes_Obj.ExitCairn);
             Accept();
@@ -971,7 +936,7 @@ namespace GameTests
             {
                 GoTo(type);
                 Accept();
-                Play(next: next);
+                PlayStoryForm(next: next);
             }
 
             Meet(GameData.InterestPointTypes_Obj.C2_AlchemistHut, null);
@@ -1014,7 +979,7 @@ namespace GameTests
             StartChapter(2);
             Go((1, 2), (2, 2), (3, 1), (4, 1), (5, 1));
             Accept();
-            Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, Play("Add fight."));
+            Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, PlayStoryForm("Add fight."));
             Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot));
         }
     
@@ -1032,13 +997,13 @@ namespace GameTests
             StartChapter(4);
             var stone = ReadNewQuest(GameData.QuestStages_Obj.WeightlessStone);
             Go((1, 1));
-            Assert.Same(GameData.Stories_Obj.BarrierDebate_Story, Play());
+            Assert.Same(GameData.Stories_Obj.BarrierDebate_Story, PlayStoryForm());
             Go((2, 1));
             Accept();
             Assert.True(Player.RunUntil(() => Idle() && MapUtils.CoordData(new HexCoord(2, 1)).Location.Type == GameData.InterestPointTypes_Obj.Monolith_Deactivated, 600));
             GoTo(GameData.LocationTypes_Obj.Swamp_CaptiveMage_EncounterLocation);
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
-            Assert.Same(GameData.Stories_Obj.SwampCage_Story, Play("Revenge."));
+            Assert.Same(GameData.Stories_Obj.SwampCage_Story, PlayStoryForm("Revenge."));
             var monolith = ReadNewQuest(GameData.QuestStages_Obj.SecondMonolith);
             GoTo(GameData.LocationTypes_Obj.Swamp_MonolithRoot_EncounterLocation);
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
@@ -1046,7 +1011,7 @@ namespace GameTests
             Assert.False(stone.CheckCanComplete());
             GoTo(GameData.LocationTypes_Obj.SwampBeast_EncounterLocation);
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
-            Assert.Same(GameData.Stories_Obj.SwampBeastDestroyed_Story, Play());
+            Assert.Same(GameData.Stories_Obj.SwampBeastDestroyed_Story, PlayStoryForm());
             Assert.Contains(stone, SM.Game.CompletedQuests);
             GoTo(GameData.InterestPointTypes_Obj.ExitCairn);
             Accept();

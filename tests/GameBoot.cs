@@ -60,22 +60,50 @@ namespace GameTests
         /// <summary>The battle's player phase, with no command queued or running.</summary>
         public static bool BattleIdle() => Cards.CardBattleState.instance?.CurrentPhase is Cards.PlayerPhase && SM.GameLogic.CanAddUserCommand() && !SM.GameLogic.IsRunning;
 
-        /// <summary>
-        /// A story started as the StartStory ability starts it, played through the story form's buttons: Next up to its
-        /// choice line, the choice that leads to next, Next again, then Finish.
-        /// </summary>
+        /// <summary>A story started as the StartStory ability starts it, played through the story form to the choice leading to next.</summary>
         public static void PlayStory(Story story, BaseStoryLine next)
         {
             SM.GameLogic.AddCommand(new StartStoryCommand(story));
+            PlayStoryForm(next: next);
+        }
+
+        /// <summary>
+        /// The story the form shows, played by its buttons once the notices that hold it are closed (Escape): Next, line by
+        /// line as the player reads it so each line's commands run, the choice with this text or leading to this line,
+        /// Finish. Returns the story the form showed.
+        /// </summary>
+        public static Story PlayStoryForm(string choice = null, BaseStoryLine next = null)
+        {
             UIStoryForm form = null;
-            Assert.True(UnityEngine.StandIn.Player.RunUntil(() => (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true, 120));
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                Click(form.NextButton.transform);
-            var choiceView = form.LineEntries.GetComponentInChildren<UIChoiceLineView>();
-            Click(choiceView.ChoiceGroupView.GetView(choiceView.Data.Choices.Single(c => c.NextLine == next)));
-            for (int i = 0; i < 50 && form.NextButton.activeSelf; i++)
-                Click(form.NextButton.transform);
+            Assert.True(UnityEngine.StandIn.Player.RunUntil(() =>
+            {
+                CloseNotices();
+                return (form = GM.UIManager.GetForm<UIStoryForm>())?.Visible == true;
+            }, 600), SM.GameLogic.CurrentState + " " + GameLogic.CurrentCommand);
+            var story = StoryPlayerOf(form).CurrentStory as Story;
+            for (int i = 0; i < 60 && !form.FinishButton.activeSelf; i++)
+            {
+                var view = form.LineEntries.GetComponentsInChildren<UIChoiceLineView>().SingleOrDefault();
+                if (!form.NextButton.activeSelf && view != null)
+                    Click(view.ChoiceGroupView.GetView(view.Data.Choices.Single(c => choice != null ? TagValues.GetValue(c.Description_TagID) == choice : c.NextLine == next)));
+                else
+                    Click(form.NextButton.transform);
+                UnityEngine.StandIn.Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 120);
+            }
             Click(form.FinishButton.transform);
+            UnityEngine.StandIn.Player.RunUntil(() => SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 600);
+            return story;
+        }
+
+        /// <summary>The story form's player, which knows the story it plays.</summary>
+        public static StoryPlayer StoryPlayerOf(UIStoryForm form) =>
+            (StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+
+        /// <summary>The notices the days and quests queue, closed as the player closes them (Escape).</summary>
+        public static void CloseNotices()
+        {
+            for (int i = 0; i < 5 && GM.UIManager.ActiveForms.LastOrDefault() is VALSAFEN.UI.UIForm top && top.GetType().Name.EndsWith("Notification"); i++)
+                Escape();
         }
 
         /// <summary>A game made as MainLogic.CreateGame makes it, without a map; returns its first apprentice.</summary>

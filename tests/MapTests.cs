@@ -139,9 +139,6 @@ namespace GameTests
             Assert.Equal(target, party.Coord);
         }
 
-        static StoryPlayer StoryPlayerOf(UIStoryForm form) =>
-            (StoryPlayer)typeof(UIStoryForm).GetField("_storyPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
-
         /// <summary>C4: a right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) or the party view's hex info button opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
         [Fact]
         public void RightClickingAHexShowsItsInfo()
