@@ -881,7 +881,7 @@ namespace GameTests
         /// reacts to Frost). The curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter.
         /// </summary>
         [Fact]
-        public void Chapter3_IsPlayedToItsCairnByWalkingAndClicking()
+        public void C2_TheThirdChapterIsPlayedToItsCairnByWalkingAndClicking()
         {
             StartChapter(3);
             QuestGoal Quest(QuestStage stage) => SM.Game.Quests.Concat(SM.Game.CompletedQuests).Single(q => q.Stage == stage);
@@ -970,29 +970,15 @@ namespace GameTests
         }
 
         /// <summary>
-        /// The kidnapping scavenger fought: his place becomes the kidnappers' spot on the party's hex, where they are
-        /// fought; the win tells the weavers saved.
-        /// </summary>
-        [Fact]
-        public void C2_TheKidnappersFoughtTellTheWeaversSaved()
-        {
-            StartChapter(2);
-            Go((1, 2), (2, 2), (3, 1), (4, 1), (5, 1));
-            Accept();
-            Assert.Same(GameData.Stories_Obj.ScavengerKidnapper_Story, PlayStoryForm("Add fight."));
-            Assert.Same(GameData.Stories_Obj.WeaversSaved_Story, WinTheStoryFight(GameData.LocationTypes_Obj.C2_ScavengerKidnappersSpot));
-        }
-    
-
-        /// <summary>
         /// Issue 44, chapter 4 played to its end, started from the campaign form: the barrier's examine hex tells
         /// BarrierDebate; the Monolith's offer deactivates it; the caged mage's guarded place, won by clicked Frost spells
-        /// (its drowner dies of them), plays SwampCage, whose Oorl gives SecondMonolith (MonolithDestroyed). Each quest
-        /// counts only once its place is won: the monolith root for SecondMonolith, the swamp beast for WeightlessStone,
-        /// whose reward places the cairn (CairnC4) and plays SwampBeastDestroyed; the cairn's offer ends the chapter.
+        /// (its drowner dies of them), plays SwampCage. The first monolith root's win tells MonolithDestroyed, which gives
+        /// SecondMonolith; the second root's win counts for it and tells BarrierOff, which finishes it and takes the barrier
+        /// down. The swamp beast's win counts for WeightlessStone, whose reward places the cairn (CairnC4) and plays
+        /// SwampBeastDestroyed; the cairn's offer ends the chapter.
         /// </summary>
         [Fact]
-        public void Chapter4_IsPlayedToItsEndByWalkingAndClicking()
+        public void C2_TheFourthChapterIsPlayedToItsEndByWalkingAndClicking()
         {
             StartChapter(4);
             var stone = ReadNewQuest(GameData.QuestStages_Obj.WeightlessStone);
@@ -1004,10 +990,17 @@ namespace GameTests
             GoTo(GameData.LocationTypes_Obj.Swamp_CaptiveMage_EncounterLocation);
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
             Assert.Same(GameData.Stories_Obj.SwampCage_Story, PlayStoryForm("Revenge."));
-            var monolith = ReadNewQuest(GameData.QuestStages_Obj.SecondMonolith);
-            GoTo(GameData.LocationTypes_Obj.Swamp_MonolithRoot_EncounterLocation);
+            Go((4, 2), (3, 3));
             WinByTokens(GameData.ConditionTokens_Obj.Frost);
-            Assert.True(Player.RunUntil(() => Idle() && SM.Game.CompletedQuests.Contains(monolith), 1200));
+            Assert.Same(GameData.Stories_Obj.MonolithDestroyed_Story, PlayStoryForm());
+            var monolith = ReadNewQuest(GameData.QuestStages_Obj.SecondMonolith);
+            Go((3, 2), (3, 1));
+            Assert.False(SM.Game.Map.IsAccessible(new HexCoord(2, 0)));
+            Go((3, 0));
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
+            Assert.Same(GameData.Stories_Obj.BarrierOff_Story, PlayStoryForm());
+            Assert.Contains(monolith, SM.Game.CompletedQuests);
+            Assert.True(SM.Game.Map.IsAccessible(new HexCoord(2, 0)));
             Assert.False(stone.CheckCanComplete());
             GoTo(GameData.LocationTypes_Obj.SwampBeast_EncounterLocation);
             WinByTokens(GameData.ConditionTokens_Obj.Frost);

@@ -78,11 +78,14 @@ namespace LogicEngine
     /// HealConcentration                 Fatigue removed from every party character
     /// ChangeAudio                       the music of the trigger's (or the party's) hexes
     /// FinishQuest                       QuestGoal.CompleteGoal of the quests at that stage
+    /// MonolithSwampDestroyed            a monolith root's win: the first (FirstMonolithDestroyed) tells MonolithDestroyed_Story,
+    ///                                   the second (SecondMonolithDestroyed, AllMonolithsDestroyed) BarrierOff_Story and
+    ///                                   ModifyMapCommand(RemoveBarrier_MapModifier)
     /// RemoveTrigger                     MapTrigger.DeleteTrigger
     /// ChangeMoodEveryday                none: the daily mood change is dealt by DealHungerMoodCommand
     /// ChangeMoodFromTaste               none: ItemLogic.ConsumeItem / ConsumeFood give the taste as mood
     /// Unmapped, the code gives no hint: SpellBoost, HexDeath, GetElements, PreviewElements,
-    /// TriggerConditionOnHex, CreateExitSignpost, TravelImmunity, MonolithSwampDestroyed; and
+    /// TriggerConditionOnHex, CreateExitSignpost, TravelImmunity; and
     /// ChangeTokenExceptWildMage, as nothing tells which character is the wild mage.
     ///
     /// Reverts (GetRevertCommands, used when a trait is removed): AddTrait(Everyone) -> RemoveTraitCommand,
@@ -214,6 +217,7 @@ namespace LogicEngine
                 { GameData.AbilityBases_Obj.ChangeAudio.ID, ChangeAudio },
                 { GameData.AbilityBases_Obj.FinishQuest.ID, FinishQuest },
                 { GameData.AbilityBases_Obj.RemoveTrigger.ID, RemoveTrigger },
+                { GameData.AbilityBases_Obj.MonolithSwampDestroyed.ID, MonolithSwampDestroyed },
                 { GameData.AbilityBases_Obj.GainTutorialCharacters.ID, data => AddCharacter(data, 2) },
                 { GameData.AbilityBases_Obj.GainWildMageCharacter.ID, data => AddCharacter(data, 1) },
                 { GameData.AbilityBases_Obj.GainWeeperCharacter.ID, data => AddCharacter(data, 1) },
@@ -1340,6 +1344,31 @@ namespace LogicEngine
                     {
                         quest.CompleteGoal();
                     }
+                })
+            };
+        }
+
+        /// <summary>
+        /// The swamp's monoliths fall one root at a time: the first tells MonolithDestroyed (which gives SecondMonolith),
+        /// the second BarrierOff (which finishes it) and takes the barrier down.
+        /// </summary>
+        private static List<ICommand> MonolithSwampDestroyed(AbilityData data)
+        {
+            return new List<ICommand>()
+            {
+                new SimpleActionCommand(() =>
+                {
+                    MarkerSystem markers = SM.Game.MarkerSystem;
+                    if (!markers.HasStoryMarker(GameData.StoryMarkers_Obj.FirstMonolithDestroyed))
+                    {
+                        markers.AddStoryMarker(GameData.StoryMarkers_Obj.FirstMonolithDestroyed);
+                        SM.GameLogic.AddCommand(new StartStoryCommand(GameData.Stories_Obj.MonolithDestroyed_Story));
+                        return;
+                    }
+                    markers.AddStoryMarker(GameData.StoryMarkers_Obj.SecondMonolithDestroyed);
+                    markers.AddStoryMarker(GameData.StoryMarkers_Obj.AllMonolithsDestroyed);
+                    SM.GameLogic.AddCommands(new List<ICommand>() { new StartStoryCommand(GameData.Stories_Obj.BarrierOff_Story),
+                        new ModifyMapCommand(GameData.MapModifications_Obj.RemoveBarrier_MapModifier) });
                 })
             };
         }
