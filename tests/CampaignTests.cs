@@ -167,11 +167,12 @@ namespace GameTests
             Click(offer.OkButton);
         }
 
-        /// <summary>A new quest's notice read: its button opens the quest form on it, which Escape closes.</summary>
+        /// <summary>A new quest's notice read (its name): its button opens the quest form on it, which Escape closes.</summary>
         private static QuestGoal ReadNewQuest(QuestStage stage)
         {
             UINewQuestNotification notice = null;
             Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UINewQuestNotification>())?.Visible == true, 600));
+            Assert.NotEmpty(notice.QuestGoalView.Name.TextMeshProUGUI.text);
             Click(notice, "QuestButton");
             var quest = SM.Game.Quests.Single(q => q.Stage == stage);
             Assert.Same(quest, GM.UIManager.GetForm<UIQuestForm>().questGoalView.Data);
@@ -885,7 +886,7 @@ namespace GameTests
         {
             StartChapter(3);
             QuestGoal Quest(QuestStage stage) => SM.Game.Quests.Concat(SM.Game.CompletedQuests).Single(q => q.Stage == stage);
-            var captiveWind = Quest(GameData.QuestStages_Obj.CaptiveWind);
+            var captiveWind = ReadNewQuest(GameData.QuestStages_Obj.CaptiveWind);
             GoTo(GameData.InterestPointTypes_Obj.C3_WildlingVillage_Leader);
             Assert.DoesNotContain(captiveWind, SM.Game.CompletedQuests);
             Assert.DoesNotContain(SM.Game.Map.Locations, l => l.Type == GameData.InterestPointTypes_Obj.C3_Spreader_Hive);
@@ -940,7 +941,7 @@ namespace GameTests
             }
 
             Meet(GameData.InterestPointTypes_Obj.C2_AlchemistHut, null);
-            var alchemist = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.AlchemistMazeburner_Quest);
+            var alchemist = ReadNewQuest(GameData.QuestStages_Obj.AlchemistMazeburner_Quest);
             Meet(GameData.InterestPointTypes_Obj.C2_ScavengerTrail_WoundedScavenger, GameData.ActionLines_Obj.WoundedScavenger_Kill);
             Meet(GameData.InterestPointTypes_Obj.C2_WeaverCamp_AgitatedWeaver, GameData.ActionLines_Obj.AgitatedWeaver_Help);
             Place(GameData.InterestPointTypes_Obj.C2_ScavengerCamp_Cages);

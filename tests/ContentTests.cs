@@ -86,5 +86,24 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => SM.Game.CompletedQuests.Contains(quest), 600));
             ShellTests.BackToMainMenu();
         }
+
+        /// <summary>
+        /// The GiveCursedQuest timer's commands, as its last day queues them, give CurseSide and then open the dead zone,
+        /// which places the weeper: the goal finds the weeper placed after the quest, which completes with its place.
+        /// </summary>
+        [Fact]
+        public void CurseSideCountsTheWeeperPlacedAfterItIsGiven()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            SM.GameLogic.AddCommands(GameData.TimerMarkers_Obj.GiveCursedQuest.GetCommands());
+            Assert.True(Player.RunUntil(Idle, 600), SM.GameLogic.CurrentState + "");
+            var quest = SM.Game.Quests.Single(q => q.Stage == GameData.QuestStages_Obj.CurseSide);
+            Assert.False(quest.CheckCanComplete());
+            var weeper = SM.Game.Map.Locations.Single(l => l.Type == GameData.LocationTypes_Obj.Weeper);
+            SM.GameLogic.AddCommands(new Ability { Type = GameData.AbilityBases_Obj.DestroyLocation }.GetCommands(weeper));
+            Assert.True(Player.RunUntil(() => SM.Game.CompletedQuests.Contains(quest), 600));
+            ShellTests.BackToMainMenu();
+        }
     }
 }

@@ -1,18 +1,21 @@
 using System;
 using System.Collections.Generic;
+using TinyMessenger;
 
 namespace LogicEngine
 {
     /// <summary>
     /// Quest goal of eGoalType.CompleteLocation: complete the map location of the goal's location
     /// type (the first goal asset). Each completion of that location counts once towards
-    /// Type.Value. The location is looked up again on every Subscribe, so only the base goal
-    /// fields are packed.
+    /// Type.Value. The location is looked up again on every Subscribe, and after each command while
+    /// it is not on the map (a place a map modifier puts there after the quest is given), so only
+    /// the base goal fields are packed.
     /// </summary>
     public class LocationGoal : Goal, IPackable, IClonable
     {
         public clLocationType LocationType;
         public Location Location;
+        private TinyMessageSubscriptionToken placeToken;
 
         public LocationGoal()
         {
@@ -27,8 +30,8 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// Takes the first map location of LocationType (none leaves Location null) and listens
-        /// for its completion.
+        /// Takes the first map location of LocationType and listens for its completion; with none,
+        /// looks again after each command that runs.
         /// </summary>
         public override void Subscribe()
         {
@@ -47,12 +50,17 @@ namespace LogicEngine
 
             if (Location != null)
                 Location.OnIsCompletedChanged += LocationCompleted;
+            else if (placeToken == null)
+                placeToken = MessageHub.Subscribe<LogicCommandMessage>(m => { if (m.Executed && Location == null) Subscribe(); });
         }
 
         public override void Unsubscribe()
         {
             if (Location != null)
                 Location.OnIsCompletedChanged -= LocationCompleted;
+            if (placeToken != null)
+                MessageHub.Unsubscribe<LogicCommandMessage>(placeToken);
+            placeToken = null;
         }
 
         private void LocationCompleted(Location sender, bool oldvalue, bool newvalue)
