@@ -159,11 +159,12 @@ namespace GameTests
             Assert.Equal(place, party.Coord);
         }
 
-        /// <summary>The place's offer (UIInterestPointActivationForm) accepted.</summary>
+        /// <summary>The place's offer (UIInterestPointActivationForm) read (its text shown) and accepted.</summary>
         private static void Accept()
         {
             UIInterestPointActivationForm offer = null;
             Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>())?.Visible == true, 300), SM.GameLogic.CurrentState + " " + string.Join("\n", Errors.Distinct().Take(5)));
+            Assert.NotEmpty(offer.Description.TextMeshProUGUI.text);
             Click(offer.OkButton);
         }
 

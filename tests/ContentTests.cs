@@ -1,6 +1,9 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Cards;
 using LogicEngine;
 using VALSAFEN;
@@ -26,6 +29,26 @@ namespace GameTests
             Assert.False(string.IsNullOrEmpty(GameData.Seasons_Obj.MaidenMoon.EditorObjectName));
             Assert.All(GameData.Food, f => Assert.Single(f.Groups, GameData.ItemGroups_Obj.Food));
             Assert.Empty(GameBoot.BootErrors);
+        }
+
+        /// <summary>
+        /// Each place the four chapter maps and the map modifiers set, and the one each leaves when spent, has an English
+        /// description (its exploration form's) and, when it is offered (an encounter or a usable interest point), an
+        /// engage message (its offer's).
+        /// </summary>
+        [Fact]
+        public void EveryPlaceOfTheChapterMapsHasItsTexts()
+        {
+            GameBoot.Ensure();
+            var places = new[] { "EditorMaps", "MapModifiers" }
+                .SelectMany(folder => Directory.GetFiles(Path.Combine(UnityEngine.Application.streamingAssetsPath, "../Addressables", folder)))
+                .SelectMany(file => Regex.Matches(File.ReadAllText(file), "\"(?:ID|LocationID)\":(\\d+)"))
+                .Select(match => ClassCreator.StaticObjects.GetValueOrDefault(long.Parse(match.Groups[1].Value)) as clLocationType)
+                .SelectMany(type => new[] { type, type?.DestroyedLocation }).Where(type => type?.Name_TagID > 0).Distinct().ToList();
+            Assert.Contains(GameData.InterestPointTypes_Obj.ExitCairn, places);
+            Assert.All(places, type => Assert.False(string.IsNullOrEmpty(TagValues.GetValue(type.Description_TagID)), type.EditorObjectName));
+            Assert.All(places.Where(type => type.EncounterEntity != null || type is InterestPointType { Abilities.Count: > 0 }),
+                type => Assert.False(string.IsNullOrEmpty(TagValues.GetValue(type.EngageMessage_TagID)), type.EditorObjectName));
         }
 
         /// <summary>

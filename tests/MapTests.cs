@@ -214,7 +214,7 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
-        /// <summary>C7: the hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm); OK closes it.</summary>
+        /// <summary>C7: the hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm), its description shown; OK closes it.</summary>
         [Fact]
         public void InvestigatingALocationShowsItsExplorationForm()
         {
@@ -229,6 +229,7 @@ namespace GameTests
             var form = GM.UIManager.GetForm<VALSAFEN.UI.UIExplorationActivationForm>();
             Assert.NotNull(form);
             Assert.True(form.Visible);
+            Assert.Equal(TagValues.GetValue(point.Type.Description_TagID), form.Description.TextMeshProUGUI.text);
             Click(form.OkButton);
             Assert.False(form.Visible);
             ShellTests.BackToMainMenu();
