@@ -394,7 +394,7 @@ namespace GameTests
             Assert.All(mage.Hand, c => Assert.True(CardView(mage, c).Visible));
         }
 
-        /// <summary>E6: a redraw that would exhaust the mage asks first (the chaos-burn question); OK draws.</summary>
+        /// <summary>E6: a redraw that would exhaust the mage asks first (the chaos-burn question); OK draws, and the burn's notice shows.</summary>
         [Fact]
         public void E6_AnExhaustingRedrawAsksFirst()
         {
@@ -407,6 +407,9 @@ namespace GameTests
             Assert.Equal("This will exhaust the mage and may give a chaos burn. Go on?", question.transform.Find("Question").GetComponent<TMPro.TextMeshProUGUI>().text);
             Click(question.ButtonOk);
             Assert.True(Player.RunUntil(() => SM.GameLogic.History.Any(c => c is DrawNewHandCommand), 600), Why());
+            UINewChaosBurnNotification burn = null;
+            Assert.True(Player.RunUntil(() => (burn = GM.UIManager.GetForm<UINewChaosBurnNotification>()) != null, 600), Why());
+            Assert.Equal("Chaos burn", burn.Header.TextMeshProUGUI.text);
         }
 
         /// <summary>An item of the select form's list clicked, then the form's use slot.</summary>

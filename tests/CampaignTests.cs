@@ -348,7 +348,7 @@ namespace GameTests
         /// Back in the Spire, the entry chamber's Map button opens the campaign form with the party and the
         /// chapters the first one unlocks: the next one, and one to come, whose view opens its upcoming chapter
         /// form. The form's buttons open the inventory and the cauldron. An ailment added there (terminal
-        /// AddInjury) shows its notice, and the queue goes on.
+        /// AddInjury, AddPoisoning) shows its notice, and the queue goes on.
         /// </summary>
         [Fact]
         public void B1_TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
@@ -381,6 +381,9 @@ namespace GameTests
             var notice = GM.UIManager.GetForm<UINewInjuryNotification>();
             Assert.True(notice != null && notice.Visible, string.Join("\n", Errors.Distinct().Take(5)));
             Assert.Contains(notice.CharacterView.Data, Party);
+            CommandTerminal.Terminal.Shell.RunCommand("AddPoisoning redstranglers");
+            Run();
+            Assert.Equal("Poisoned", GM.UIManager.GetForm<UINewPoisonNotification>().Header.TextMeshProUGUI.text);
             Assert.Empty(Errors);
         }
 
@@ -557,9 +560,9 @@ namespace GameTests
 
         /// <summary>
         /// B7: in the Scriptorium the first chapter builds, opened from its Spire slot, a character's
-        /// add-school button offers every school; the one clicked is learnt with its first spell. The
-        /// character clicked shows its schools; one clicked is priced, and the room's button forgets it for
-        /// that price.
+        /// add-school button offers every school, each with its name and unlock cost; the one clicked is
+        /// learnt with its first spell. The character clicked shows its schools; one clicked is priced, and
+        /// the room's button forgets it for that price.
         /// </summary>
         [Fact]
         public void B7_ScriptoriumLearnsAndForgetsASchool()
@@ -573,7 +576,10 @@ namespace GameTests
             var unlock = GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>();
             Assert.Equal(GameData.SpellClasses, unlock.GroupView.DataList.Select(item => item.SpellClass));
             SpellClass school = GameData.SpellClasses.First(c => !ch.SpellSystem.SpellClasses.Contains(c) && c.StartSpells.Count > 0);
-            Click(unlock.GroupView.ViewsList.First(item => item.Data.SpellClass == school));
+            var schoolItem = (VALSAFEN.UI.UISpellSchoolItemView)unlock.GroupView.ViewsList.First(item => item.Data.SpellClass == school);
+            Assert.Equal(TagValues.GetValue(school.Name_TagID), schoolItem.SpellClassView.Name.TextMeshProUGUI.text);
+            Assert.Equal(school.StartSpells[0].GetEssenceCost(null).Value.ToString(), schoolItem.SpellClassView.UnlockCostView.ValueText.TextMeshProUGUI.text);
+            Click(schoolItem);
             Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIMagicSchoolUnlockForm>());
             Assert.Contains(school, ch.SpellSystem.SpellClasses);
             Assert.Contains(school.StartSpells.First(), ch.SpellSystem.KnownSpells);

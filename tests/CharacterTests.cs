@@ -487,7 +487,7 @@ namespace GameTests
         // D7: in the profile a click on the apprentice's school opens its spell tree; there the next
         // spell's Unlock button and OK on the confirmation learn it (Character.UnlockSpell pays the
         // essence, which the tree shows). The profile's Spellbook button opens the spellbook, whose
-        // Unlock button learns the spell after that one the same way.
+        // Unlock button learns the spell after that one the same way. Both show the spell's unlock cost.
         [Fact]
         public void D7_LearnASpell()
         {
@@ -504,7 +504,9 @@ namespace GameTests
                 var profile = OpenProfile();
                 Click(profile.SpellClassesView.GetView(spell.SpellClass));
                 var tree = GM.UIManager.GetForm<UISpellTreeForm>();
-                Click(tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell).UnlockSpellButton);
+                var view = tree.GetComponentsInChildren<UISpellTypeView>().Single(v => v.Data == spell);
+                Assert.Equal(cost.Value.ToString(), view.UnlockCostView.ValueText.TextMeshProUGUI.text);
+                Click(view.UnlockSpellButton);
                 Assert.Equal(TagValues.GetValue(spell.Name_TagID), GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().SpellTypeView.Name.TextMeshProUGUI.text);
                 Click(GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk);
                 Run();
@@ -520,7 +522,9 @@ namespace GameTests
                 var book = GM.UIManager.GetForm<UISpellbookForm>();
                 SpellType known = ch.SpellSystem.KnownSpells.First();
                 Assert.Equal(TagValues.GetValue(known.Name_TagID), ((UISpellTypeView)book.SpellTypeGroup_Known.GetView(known)).Name.TextMeshProUGUI.text);
-                Click(((UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell)).UnlockSpellButton);
+                view = (UISpellTypeView)book.SpellTypeGroup_Unlock.GetView(spell);
+                Assert.Equal(cost.Value.ToString(), view.UnlockCostView.ValueText.TextMeshProUGUI.text);
+                Click(view.UnlockSpellButton);
                 Click(GM.UIManager.GetForm<UISpellUnlockConfirmationForm>().ButtonOk);
                 Run();
                 Assert.Contains(spell, ch.SpellSystem.KnownSpells);

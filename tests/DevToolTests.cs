@@ -103,6 +103,32 @@ namespace GameTests
             }
         }
 
+        // NextSeason queues the game's ChangeSeasonCommand: the season notice shows the new moon's name and
+        // pauses the game until its Close button is clicked.
+        [Fact]
+        public void CheatCommand_NextSeasonShowsTheSeasonNotice()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Season season = SM.Game.CurrentSeason.Season.NextSeason;
+                Terminal.Shell.RunCommand("NextSeason");
+                UINewSeasonNotification notice = null;
+                Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UINewSeasonNotification>()) != null, 300));
+                var moon = notice.transform.Find(season.EditorObjectName);
+                Assert.True(moon.gameObject.activeSelf && SM.GameLogic.IsPaused);
+                Assert.Equal(TagValues.GetValue(season.Name_TagID), moon.GetComponent<TMPro.TextMeshProUGUI>().text);
+                Click(notice, "CloseButton");
+                Assert.False(SM.GameLogic.IsPaused);
+                Assert.Null(GM.UIManager.GetForm<UINewSeasonNotification>());
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // F2: KillCharacter kills the first member; once its death notice is closed,
         // ReviveCharacters brings it back into the party, its tokens taken off.
         [Fact]
