@@ -395,6 +395,43 @@ namespace GameTests
             }
         }
 
+        // F1: a recording made in the editor, its hex undone, plays after MapEditor is typed again (a line typed
+        // between frames, as the start program runs it): the new form is the editor's.
+        [Fact]
+        public void MapEditor_TypedAgainPlaysTheRecording()
+        {
+            GameBoot.Ensure();
+            try
+            {
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "3";
+                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "3";
+                Click(form, "CreateMapButton");
+                var map = GM.MapEditorManager.Map;
+                HexCoord hex = map.Coords.First();
+                var biome = GameData.Biomes.First(x => x != map.GetCoordData(hex).BiomeType);
+                Click(form, "BiomeButton");
+                Click(GM.UIManager.GetForm<UISelectAssetForm>().AssetGroup.GetView(biome));
+                Click(form, "ClearRecordingButton");
+                Click(form, "StartRecordingButton");
+                GM.EventManager.OnEditorCoordLeftClick(hex);
+                Click(form, "StopRecordingButton");
+                GM.InputManager.OnKeyPress(KeyCode.Z);
+                Assert.NotEqual(biome, map.GetCoordData(hex).BiomeType);
+
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                Click(GM.UIManager.GetForm<UIMapEditorForm>(), "PlayRecordingButton");
+                Assert.Equal(biome, map.GetCoordData(hex).BiomeType);
+            }
+            finally
+            {
+                BackToMenu();
+            }
+        }
+
         // F1: in the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
         // and, the brush slider at 2, another biome painted by a click on a hex; the tag tool tags a hex as the
         // start and Play starts a game on the map, its party on the tagged hex and the hexes as painted.

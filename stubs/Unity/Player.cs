@@ -167,6 +167,8 @@ namespace UnityEngine.StandIn
         {
             if (QuitRequested && s_QuitHandled) return;
             SetContext();
+            // Destroys made between frames (a typed line) end with the frame before, ahead of this frame's Starts.
+            ProcessDestroys();
             Time.Advance(dt);
 
             foreach (var a in TakeFrameStartActions()) Guard(a);
