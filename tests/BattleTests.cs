@@ -309,6 +309,7 @@ namespace GameTests
                 Assert.Contains(ward, second.SpellSystem.KnownSpells);
                 room.Hide();
                 Click(GM.UIManager.GetForm<UISpireForm>(), "SpireButton");
+                Assert.False(UIDiscoveryController.instance.gameObject.activeInHierarchy);
                 CampaignTests.StartFromTheCampaign(GameData.CampaignMaps_Obj.Chapter2);
             });
             Mage caster = Battle.PlayerMages.Single(m => m.Character == first), warder = Battle.PlayerMages.Single(m => m.Character == second);

@@ -223,7 +223,6 @@ namespace GameTests
             try
             {
                 var notices = UIDiscoveryController.instance;
-                Assert.True(notices.NotificationButton.gameObject.activeInHierarchy);
                 // Two steps towards the nearest creatures, whose hex the party then sees: their card plays on the map.
                 var map = SM.Game.Map;
                 var party = map.PlayerParties.Single();
@@ -237,6 +236,7 @@ namespace GameTests
                     Assert.True(Player.RunUntil(() => party.Coord == next && Idle(), 300));
                 }
                 Assert.True(Player.RunUntil(() => Object.FindObjectsOfType<Transform>().Any(t => t.name.StartsWith("Map_Discovery_FX")), 300));
+                Assert.True(notices.NotificationButton.gameObject.activeInHierarchy);
                 Assert.NotNull(GM.DiscoveryManager.GetDiscoveryCard(creatures.Members.OfType<Creature>().First().Type));
                 int unseen = GM.DiscoveryManager.GetUnseenEntriesCount();
                 Assert.True(unseen > 0);

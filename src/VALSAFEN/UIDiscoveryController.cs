@@ -106,8 +106,7 @@ namespace VALSAFEN
             {
                 Show();
             }
-            // The encounter scene is loaded after the map (GameManager.LoadGameScenes) and leaves it shown.
-            else if (scene.name != GM.GameManager.EncounterScene)
+            else
             {
                 Hide();
             }
