@@ -411,6 +411,7 @@ namespace GameTests
             UINewChaosBurnNotification burn = null;
             Assert.True(Player.RunUntil(() => (burn = GM.UIManager.GetForm<UINewChaosBurnNotification>()) != null, 600), Why());
             Assert.Equal("Chaos burn", burn.Header.TextMeshProUGUI.text);
+            Assert.NotEmpty(burn.TraitView.Name.TextMeshProUGUI.text);
         }
 
         /// <summary>An item of the select form's list clicked, then the form's use slot.</summary>

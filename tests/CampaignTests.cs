@@ -385,7 +385,9 @@ namespace GameTests
             Assert.Contains(notice.CharacterView.Data, Party);
             CommandTerminal.Terminal.Shell.RunCommand("AddPoisoning redstranglers");
             Run();
-            Assert.Equal("Poisoned", GM.UIManager.GetForm<UINewPoisonNotification>().Header.TextMeshProUGUI.text);
+            UINewPoisonNotification poison = GM.UIManager.GetForm<UINewPoisonNotification>();
+            Assert.Equal("Poisoned", poison.Header.TextMeshProUGUI.text);
+            Assert.NotEmpty(poison.poisonTraitView.TraitView.Name.TextMeshProUGUI.text);
             Assert.Empty(Errors);
         }
 
