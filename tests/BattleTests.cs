@@ -558,6 +558,29 @@ namespace GameTests
         }
 
         /// <summary>
+        /// Issue 49: an enemy reacts to a token only once its power reaches the effect's Cost (EntityReactCommand).
+        /// A Flame's Fire tokens, added by the battle's token commands, leave a watchman guardian standing; the
+        /// Fire that reaches its burn's Cost kills it and is spent.
+        /// </summary>
+        [Fact]
+        public void E4_AnEnemyReactsOnceItsTokenReachesTheEffectsCost()
+        {
+            GameBoot.Ensure();
+            StartBattle(GameData.Creatures_Obj.WatchmanGuardian);
+            var guardian = (EncounterEntity)Battle.Enemies[0];
+            var fire = GameData.ConditionTokens_Obj.Fire;
+            int flame = GameData.ElementSpells_Obj.Fire1.Abilities[0].Power, cost = guardian.Type.Effects.Single(e => e.Token == fire).Cost;
+            SM.GameLogic.AddCommands(TokenLogic.ChangeToken(guardian, fire, flame, FirstMage));
+            Settle();
+            Assert.False(guardian.IsDead.Value);
+            Assert.Equal(flame, guardian.TokenSystem.FindToken(fire).Power);
+            SM.GameLogic.AddCommands(TokenLogic.ChangeToken(guardian, fire, cost - flame, FirstMage));
+            Settle();
+            Assert.True(guardian.IsDead.Value, Why());
+            Assert.Null(guardian.TokenSystem.FindToken(fire));
+        }
+
+        /// <summary>
         /// Nothing queues RetreatPhase: with every mage gone CheckBattleStateCommand sets LosePhase,
         /// and UIEncounterEndForm shows its Retreat banner for it.
         /// </summary>

@@ -183,21 +183,32 @@ namespace GameTests
         /// <summary>
         /// The battle won by clicks: a mage whose hand pays for a known spell giving one of these tokens picks it in the
         /// spellbook, fills its scheme card by card and casts it at the enemy; else such a mage draws a new hand, once a
-        /// round, and the round ends. The end form and the results are confirmed.
+        /// round, and the round ends. A play or redraw that would exhaust its mage asks first (the chaos burn): it is
+        /// declined and that mage rests for the round. The end form and the results are confirmed.
         /// </summary>
         private static void WinByTokens(params ConditionTokenType[] tokens)
         {
             bool redrawn = false;
+            UIMageView view = null;
+            var tired = new List<Mage>();
             for (int round = 0, turn = 0; round < 10 && turn++ < 40 && Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState battle
                 && (BattleIdle() || battle.CurrentPhase is WinPhase), 3000) && !(CardBattleState.instance.CurrentPhase is WinPhase);)
             {
                 var screen = BattleController.instance;
-                var casts = CardBattleState.instance.PlayerMages.Where(m => m.CanPrepareAttack()).SelectMany(m => m.Character.SpellSystem.KnownSpells
+                var question = GM.UIManager.GetForm<UIChaosBurnConfirmationForm>();
+                if (question?.Visible == true)
+                {
+                    Click(question.ButtonCancel);
+                    tired.Add(view.Data);
+                }
+                var casts = CardBattleState.instance.PlayerMages.Where(m => m.CanPrepareAttack() && !tired.Contains(m)).SelectMany(m => m.Character.SpellSystem.KnownSpells
                     .Where(spell => spell.Abilities.Any(a => tokens.Contains(a.Object))).Select(spell => (m, spell))).ToList();
                 var (mage, spell) = casts.FirstOrDefault(c => c.spell.ElementCosts.All(cost => c.m.Hand.Sum(card => card.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost));
-                var view = screen.Mages.SingleOrDefault(v => v.Data == (mage ?? casts.FirstOrDefault().m));
+                view = screen.Mages.SingleOrDefault(v => v.Data == (mage ?? casts.FirstOrDefault().m));
                 if (mage == null)
                 {
+                    if (redrawn || view == null)
+                        tired.Clear();
                     Click(redrawn || view == null ? screen.EndRoundButton : view.DrawNewHand_Button);
                     round += redrawn || view == null ? 1 : 0;
                     redrawn = !redrawn && view != null;
@@ -279,7 +290,7 @@ namespace GameTests
             Go((-3, 8), (-2, 8), (-2, 9), (-1, 9));
             Assert.False(magicNode.CheckCanComplete());
             Go((0, 9));
-            WinByTokens(GameData.ConditionTokens_Obj.Fire, GameData.ConditionTokens_Obj.Frost, GameData.ConditionTokens_Obj.Dispel);
+            WinByTokens(GameData.ConditionTokens_Obj.Frost);
             // The source's win completes MagicNode, whose story places the cairn (CairnC1_MapModifier); the cairn ends the chapter.
             Assert.Same(GameData.Stories_Obj.AlmostHome_Story, PlayStoryForm());
             Assert.Contains(magicNode, SM.Game.CompletedQuests);
