@@ -421,6 +421,18 @@ namespace GameTests
             }
         }
 
+        /// <summary>The editor opened by its typed line and a new map made in it of the typed size.</summary>
+        private static UIMapEditorForm EditorWithANewMap(string width, string height)
+        {
+            Terminal.Shell.RunCommand("MapEditor");
+            Player.Frame();
+            var form = GM.UIManager.GetForm<UIMapEditorForm>();
+            form.InputX.GetComponent<TMPro.TMP_InputField>().text = width;
+            form.InputY.GetComponent<TMPro.TMP_InputField>().text = height;
+            Click(form, "CreateMapButton");
+            return form;
+        }
+
         // F1: a recording made in the editor, its hex undone, plays after MapEditor is typed again (a line typed
         // between frames, as the start program runs it): the new form is the editor's.
         [Fact]
@@ -429,12 +441,7 @@ namespace GameTests
             GameBoot.Ensure();
             try
             {
-                Terminal.Shell.RunCommand("MapEditor");
-                Player.Frame();
-                var form = GM.UIManager.GetForm<UIMapEditorForm>();
-                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "3";
-                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "3";
-                Click(form, "CreateMapButton");
+                var form = EditorWithANewMap("3", "3");
                 var map = GM.MapEditorManager.Map;
                 HexCoord hex = map.Coords.First();
                 var biome = GameData.Biomes.First(x => x != map.GetCoordData(hex).BiomeType);
@@ -474,12 +481,7 @@ namespace GameTests
             Application.logMessageReceived += record;
             try
             {
-                Terminal.Shell.RunCommand("MapEditor");
-                Player.Frame();
-                var form = GM.UIManager.GetForm<UIMapEditorForm>();
-                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "9";
-                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "7";
-                Click(form, "CreateMapButton");
+                var form = EditorWithANewMap("9", "7");
                 var editor = GM.MapEditorManager;
                 Assert.Equal(63, editor.Map.Coords.Count);
 
