@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
-using TinyMessenger;
+using UniRx;
 
 namespace LogicEngine
 {
     /// <summary>
     /// Quest goal of eGoalType.CompleteLocation: complete the map location of the goal's location
     /// type (the first goal asset). Each completion of that location counts once towards
-    /// Type.Value. The location is looked up again on every Subscribe, and after each command while
-    /// it is not on the map (a place a map modifier puts there after the quest is given), so only
-    /// the base goal fields are packed.
+    /// Type.Value. The location is looked up again on every Subscribe, and when one of its type is
+    /// added to the map while it is not there (a place a map modifier puts there after the quest is
+    /// given), so only the base goal fields are packed.
     /// </summary>
     public class LocationGoal : Goal, IPackable, IClonable
     {
         public clLocationType LocationType;
         public Location Location;
-        private TinyMessageSubscriptionToken placeToken;
+        private IDisposable placeAdded;
 
         public LocationGoal()
         {
@@ -31,7 +31,7 @@ namespace LogicEngine
 
         /// <summary>
         /// Takes the first map location of LocationType and listens for its completion; with none,
-        /// looks again after each command that runs.
+        /// looks again when a location of that type is added to the map.
         /// </summary>
         public override void Subscribe()
         {
@@ -50,17 +50,16 @@ namespace LogicEngine
 
             if (Location != null)
                 Location.OnIsCompletedChanged += LocationCompleted;
-            else if (placeToken == null)
-                placeToken = MessageHub.Subscribe<LogicCommandMessage>(m => { if (m.Executed && Location == null) Subscribe(); });
+            else if (placeAdded == null)
+                placeAdded = SM.Game.Map.Locations.ObserveAdd().Subscribe(e => { if (Location == null && e.Value.Type == LocationType) Subscribe(); });
         }
 
         public override void Unsubscribe()
         {
             if (Location != null)
                 Location.OnIsCompletedChanged -= LocationCompleted;
-            if (placeToken != null)
-                MessageHub.Unsubscribe<LogicCommandMessage>(placeToken);
-            placeToken = null;
+            placeAdded?.Dispose();
+            placeAdded = null;
         }
 
         private void LocationCompleted(Location sender, bool oldvalue, bool newvalue)
