@@ -168,12 +168,13 @@ namespace GameTests
             Click(offer.OkButton);
         }
 
-        /// <summary>A new quest's notice read (its name): its button opens the quest form on it, which Escape closes.</summary>
+        /// <summary>A new quest's notice read (its name and description): its button opens the quest form on it, which Escape closes.</summary>
         private static QuestGoal ReadNewQuest(QuestStage stage)
         {
             UINewQuestNotification notice = null;
             Assert.True(Player.RunUntil(() => (notice = GM.UIManager.GetForm<UINewQuestNotification>())?.Visible == true, 600));
             Assert.NotEmpty(notice.QuestGoalView.Name.TextMeshProUGUI.text);
+            Assert.NotEmpty(notice.QuestGoalView.Description.TextMeshProUGUI.text);
             Click(notice, "QuestButton");
             var quest = SM.Game.Quests.Single(q => q.Stage == stage);
             Assert.Same(quest, GM.UIManager.GetForm<UIQuestForm>().questGoalView.Data);
