@@ -349,8 +349,9 @@ namespace GameTests
 
         // F1: the editor (the MapEditor command) from its prefab's inputs and buttons: the size typed and Create,
         // a biome picked in the asset picker by its shown name and painted, a recording made (one hex painted
-        // twice), reverted, saved, loaded and played in its order, the map saved as .edat (the file dialog
-        // answered), a fresh map, then Load.
+        // twice), reverted, saved, loaded and, MapEditor typed again (a line typed between frames, as the start
+        // program runs it), played in its order by the new form; the map saved as .edat (the file dialog answered),
+        // a fresh map, then Load.
         [Fact]
         public void MapEditor_CreatesEditsSavesAndLoadsAnEdatMap()
         {
@@ -396,7 +397,9 @@ namespace GameTests
                 Click(form, "SaveRecordingButton");
                 Click(form, "ClearRecordingButton");
                 Click(form, "LoadRecordingButton");
-                Click(form, "PlayRecordingButton");
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                Click(form = GM.UIManager.GetForm<UIMapEditorForm>(), "PlayRecordingButton");
                 Assert.Equal(biome, BiomeOf(b));
                 GM.InputManager.OnKeyPress(KeyCode.Z);
                 Assert.Equal(GameData.Biomes_Obj.Elderwood, BiomeOf(a));
@@ -431,38 +434,6 @@ namespace GameTests
             form.InputY.GetComponent<TMPro.TMP_InputField>().text = height;
             Click(form, "CreateMapButton");
             return form;
-        }
-
-        // F1: a recording made in the editor, its hex undone, plays after MapEditor is typed again (a line typed
-        // between frames, as the start program runs it): the new form is the editor's.
-        [Fact]
-        public void MapEditor_TypedAgainPlaysTheRecording()
-        {
-            GameBoot.Ensure();
-            try
-            {
-                var form = EditorWithANewMap("3", "3");
-                var map = GM.MapEditorManager.Map;
-                HexCoord hex = map.Coords.First();
-                var biome = GameData.Biomes.First(x => x != map.GetCoordData(hex).BiomeType);
-                Click(form, "BiomeButton");
-                Click(GM.UIManager.GetForm<UISelectAssetForm>().AssetGroup.GetView(biome));
-                Click(form, "ClearRecordingButton");
-                Click(form, "StartRecordingButton");
-                GM.EventManager.OnEditorCoordLeftClick(hex);
-                Click(form, "StopRecordingButton");
-                GM.InputManager.OnKeyPress(KeyCode.Z);
-                Assert.NotEqual(biome, map.GetCoordData(hex).BiomeType);
-
-                Terminal.Shell.RunCommand("MapEditor");
-                Player.Frame();
-                Click(GM.UIManager.GetForm<UIMapEditorForm>(), "PlayRecordingButton");
-                Assert.Equal(biome, map.GetCoordData(hex).BiomeType);
-            }
-            finally
-            {
-                BackToMenu();
-            }
         }
 
         // F1: in the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
