@@ -565,7 +565,8 @@ namespace GameTests
         /// <summary>
         /// Issue 49: an enemy reacts to a token only once its power reaches the effect's Cost (EntityReactCommand).
         /// A Flame's Fire tokens, added by the battle's token commands, leave a watchman guardian standing; the
-        /// Fire that reaches its burn's Cost kills it and is spent.
+        /// Fire that reaches its burn's Cost kills it and is spent, and its ashes go to the battle's loot, which the
+        /// Loot button lists.
         /// </summary>
         [Fact]
         public void E4_AnEnemyReactsOnceItsTokenReachesTheEffectsCost()
@@ -583,6 +584,8 @@ namespace GameTests
             Settle();
             Assert.True(guardian.IsDead.Value, Why());
             Assert.Null(guardian.TokenSystem.FindToken(fire));
+            Click(Screen.LootButton);
+            Assert.Contains(GM.UIManager.GetForm<UILootForm>().ItemsGroup.ViewsList, v => v.Data.ItemType == GameData.Items_Obj.AshesDead);
         }
 
         /// <summary>

@@ -148,8 +148,7 @@ namespace GameTests
             {
                 Assert.True(byBase.ContainsKey(entry.Key), entry.Key + " is not used by the shipped content");
                 List<Ability> uses = byBase[entry.Key];
-                // A loot table that rolls nothing (by chance) would change nothing.
-                Ability shipped = uses.FirstOrDefault(a => a.Object != null && !(a.Object is LootTable table && table.RollItems().Count == 0)) ?? uses[0];
+                Ability shipped = uses.FirstOrDefault(a => a.Object != null) ?? uses[0];
                 // HealTokens, HealConcentration and RemoveItem ship with Power 0 (all tokens / one item);
                 // an amount of 2 makes their change checkable against the power.
                 var ability = new Ability { Type = shipped.Type, Object = shipped.Object, Power = shipped.Power > 0 ? shipped.Power : 2 };
