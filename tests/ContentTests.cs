@@ -28,6 +28,8 @@ namespace GameTests
             // InitValues named the objects by index; AfterInitValues put each food in its group, once.
             Assert.False(string.IsNullOrEmpty(GameData.Seasons_Obj.MaidenMoon.EditorObjectName));
             Assert.All(GameData.Food, f => Assert.Single(f.Groups, GameData.ItemGroups_Obj.Food));
+            // A creature's reaction to a token it is immune to could never fire.
+            Assert.All(GameData.EncounterEntities, e => Assert.DoesNotContain(e.Effects, effect => e.Immune.Contains(effect.Token)));
             Assert.Empty(GameBoot.BootErrors);
         }
 

@@ -859,7 +859,6 @@ namespace LogicEngine
                 EncounterEntities[26].Immune[0] = ConditionTokens[5];
                 EncounterEntities[26].Immune[1] = ConditionTokens[6];
                 EncounterEntities[26].Immune[2] = ConditionTokens[20];
-                EncounterEntities[26].Immune[3] = ConditionTokens[2];
                 // Entity 26 starts with two base-4 abilities, giving it tokens 7 and 8 at once.
                 EncounterEntities[26].StartAbilities[0].Type = AbilityBases[4];
                 EncounterEntities[26].StartAbilities[0].Object = ConditionTokens[7];
