@@ -207,7 +207,7 @@ namespace GameTests
                 var casts = CardBattleState.instance.PlayerMages.Where(m => m.CanPrepareAttack() && !tired.Contains(m)).SelectMany(m => m.Character.SpellSystem.KnownSpells
                     .Where(spell => spell.Abilities.Any(a => tokens.Contains(a.Object))).Select(spell => (m, spell))).ToList();
                 var (mage, spell) = casts.FirstOrDefault(c => c.spell.ElementCosts.All(cost => c.m.Hand.Sum(card => card.CardType.ElementCosts.Where(e => e.Element == cost.Element).Sum(e => e.Cost)) >= cost.Cost));
-                view = screen.Mages.SingleOrDefault(v => v.Data == (mage ?? casts.FirstOrDefault().m));
+                view = casts.Count == 0 ? null : screen.Mages.SingleOrDefault(v => v.Data == (mage ?? casts[0].m));
                 if (mage == null)
                 {
                     if (redrawn || view == null)
