@@ -322,13 +322,13 @@ namespace GameTests
                 while (!mage.SpellScheme.Value.IsComplete.Value)
                 {
                     // A card of any mage's hand that the scheme takes, the other mages' first; when no hand
-                    // holds one, the scheme's mage draws a new hand.
+                    // holds one, the scheme's mage draws a new hand, or, its actions spent, the round ends.
                     var (owner, card) = Battle.PlayerMages.Where(m => m.CanPrepareAttack()).OrderBy(m => m == mage).ThenBy(m => m.ActionsPerformed.Value)
                         .SelectMany(m => m.Hand.Select(c => (m, c))).FirstOrDefault(p => mage.SpellScheme.Value.CanAddCard(p.c.CardType));
-                    Click(card == null ? ViewOf(mage).DrawNewHand_Button : CardView(owner, card));
+                    Click(card != null ? CardView(owner, card) : mage.HasAction.Value ? ViewOf(mage).DrawNewHand_Button : Screen.EndRoundButton);
                     if (card == null)
                     {
-                        Settle();
+                        WaitForPlayer();
                         continue;
                     }
                     Click(ViewOf(mage).SpellSchemeView);
