@@ -424,18 +424,6 @@ namespace GameTests
             }
         }
 
-        /// <summary>The editor opened by its typed line and a new map made in it of the typed size.</summary>
-        private static UIMapEditorForm EditorWithANewMap(string width, string height)
-        {
-            Terminal.Shell.RunCommand("MapEditor");
-            Player.Frame();
-            var form = GM.UIManager.GetForm<UIMapEditorForm>();
-            form.InputX.GetComponent<TMPro.TMP_InputField>().text = width;
-            form.InputY.GetComponent<TMPro.TMP_InputField>().text = height;
-            Click(form, "CreateMapButton");
-            return form;
-        }
-
         // F1: in the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
         // and, the brush slider at 2, another biome painted by a click on a hex; the tag tool tags a hex as the
         // start and Play starts a game on the map, its party on the tagged hex and the hexes as painted.
@@ -452,7 +440,12 @@ namespace GameTests
             Application.logMessageReceived += record;
             try
             {
-                var form = EditorWithANewMap("9", "7");
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "9";
+                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "7";
+                Click(form, "CreateMapButton");
                 var editor = GM.MapEditorManager;
                 Assert.Equal(63, editor.Map.Coords.Count);
 
