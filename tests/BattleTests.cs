@@ -691,16 +691,23 @@ namespace GameTests
         /// <summary>
         /// E14: the Loot button lists the battle's pooled loot; every enemy dies by the command a
         /// kill ability makes (AbilityLogic.KillEntity); CheckBattleStateCommand sets WinPhase, the
-        /// party gets the loot (PartyGetsBonusLoot), and the results resume the queue.
+        /// party gets the loot and, for two gigglers killed, their family's GigglerBonus2 egg
+        /// (PartyGetsBonusLoot); the results resume the queue, and the mages keep their lasting
+        /// Damage but not the battle-only Fire.
         /// </summary>
         [Fact]
         public void E14_WinWithTheLoot()
         {
-            StartBattle();
+            GameBoot.Ensure();
+            StartBattle(GameData.Creatures_Obj.GigglerAdult);
             var party = Battle.MageParty;
+            var mage = FirstMage;
+            SM.GameLogic.AddCommands(TokenLogic.ChangeToken(mage, GameData.ConditionTokens_Obj.Fire, 1, null));
+            SM.GameLogic.AddCommands(TokenLogic.ChangeToken(mage, GameData.ConditionTokens_Obj.Damage, 1, null));
+            Settle();
             var type = GameData.Items.First(t => t.Groups.Contains(GameData.ItemGroups_Obj.Curative));
-            int count() => party.Inventory.Items.Where(i => i.ItemType == type).Sum(i => i.Quantity);
-            var before = count();
+            int count(clItemType t) => party.Inventory.Items.Where(i => i.ItemType == t).Sum(i => i.Quantity);
+            int egg = count(GameData.Items_Obj.GigglerEgg), before = count(type);
             Battle.Inventory.AddItem(type, 2);
             Click(Screen.LootButton);
             var loot = GM.UIManager.GetForm<UILootForm>();
@@ -719,9 +726,13 @@ namespace GameTests
             var results = GM.UIManager.GetForm<UIEncounterResultsForm>();
             Assert.True(results.Visible);
             Assert.Contains(results.ItemsGroup.ViewsList, v => v.Data.ItemType == type);
+            egg += results.ItemsGroup.ViewsList.Where(v => v.Data.ItemType == GameData.Items_Obj.GigglerEgg).Sum(v => v.Data.Quantity) + 1;
             Click(results.ConfirmButton);
             Assert.True(Player.RunUntil(() => !(SM.GameLogic.CurrentState is CardBattleState) && SM.GameLogic.Commands.Count == 0 && !SM.GameLogic.IsRunning, 1200), Why());
-            Assert.Equal(before + 2, count());
+            Assert.Equal(before + 2, count(type));
+            Assert.Equal(egg, count(GameData.Items_Obj.GigglerEgg));
+            Assert.Null(mage.Character.TokenSystem.FindToken(GameData.ConditionTokens_Obj.Fire));
+            Assert.Equal(1, mage.Character.TokenSystem.FindToken(GameData.ConditionTokens_Obj.Damage)?.Power);
             Assert.True(GM.IsMapActive(), Why());
         }
     }
