@@ -316,10 +316,11 @@ namespace GameTests
         }
 
         // D5: in the open alchemy cauldron the Recipes button lists the recipe that ingredients found
-        // meanwhile make. The crafter the player picks in the cauldron's slot (its character select
-        // form, where a too tired apprentice is marked, a click on a character, Confirm) crafts the
-        // recipe clicked in the cauldron, whose list shows the output. The cauldrons' buttons switch
-        // to the food cauldron and back.
+        // meanwhile make (ingredients no earlier game found, as discoveries last). The crafter the
+        // player picks in the cauldron's slot (its character select form, where a too tired
+        // apprentice is marked, a click on a character, Confirm) crafts the recipe clicked in the
+        // cauldron, whose list shows the output. The cauldrons' buttons switch to the food cauldron
+        // and back.
         [Fact]
         public void D5_TheCrafterPickedInTheCauldronsSlotCrafts()
         {
@@ -328,7 +329,8 @@ namespace GameTests
             try
             {
                 Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
-                    .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
+                    .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r
+                        && r.Items.Any(t => GM.DiscoveryManager.GetDiscoveryCard(t)?.Discovered != true));
                 Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/ConcoctionButton");
                 var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 var pot = form.ConcoctingController;
