@@ -256,7 +256,9 @@ namespace GameTests
             }
             finally
             {
-                client.Close();
+                // The client stays open, as the server does: Close aborts its pending receive, and
+                // on .NET that abort can end in a SocketException that UDPClient.onRead does not
+                // catch, which ends the test process (seen once in ten full runs).
                 ComDsp.RemoveCom(id);
                 TextCommand.OnExecute = null;
             }
