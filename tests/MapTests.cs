@@ -98,11 +98,27 @@ namespace GameTests
             Assert.True(Player.RunUntil(() => party.Coord == target && SM.GameLogic.CurrentState is PlayerTurnState && !SM.GameLogic.IsRunning, 300));
             int spent = party.MovePointsLeft;
             int round = SM.Game.Round;
+            var idle = map.AIParties.OfType<CreatureParty>().Single(p => p.BehaviourController.GetMoveBehaviourType() == eMoveBehaviour.None);
+            var spawn = idle.Coord;
 
             Click(Core, "EndDayButton");
             Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && SM.GameLogic.CurrentState is PlayerTurnState, 600));
             Assert.True(party.MovePointsLeft > spent);
             Assert.Equal(party.MovePointsLeft.ToString(), Core.PartyView.ActionPointsView.CurrentValueText.TextMeshProUGUI.text);
+
+            // The idle creature party (the scavengers' camp) patrols its area (AreaPatrolBehavior): on a day's
+            // roll against its MoveChance it steps towards a random hex within two of its base. Ending days
+            // until it has left its hex, before the season turns (about 1 in 2,000 that it stays that long).
+            for (int day = 0; day < 14 && idle.Coord == spawn; day++)
+            {
+                CloseNotices();
+                Assert.True(Player.RunUntil(Idle, 300));
+                round = SM.Game.Round;
+                Click(Core, "EndDayButton");
+                Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600));
+            }
+            Assert.NotEqual(spawn, idle.Coord);
+            Assert.True(HexCoord.Distance(idle.Coord, idle.BaseCoordinate) <= 2);
             ShellTests.BackToMainMenu();
         }
     
