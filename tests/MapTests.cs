@@ -507,5 +507,48 @@ namespace GameTests
             SM.GameLogic.IsPaused = false;
             Player.RunFrames(60);
         }
+
+        /// <summary>
+        /// Issue 62: two inquisitor scouts (aggressive, as the map editor's third encounter) two hexes from the party
+        /// see it (VisionRange). The End Day's round end turns them alert, they attack, step onto the party's hex, and
+        /// the battle starts at a round's end. The party's alert state keeps a round's strongest alert, so it reaches
+        /// Attack though the neutral scavengers' camp asks for its default each round.
+        /// </summary>
+        [Fact]
+        public void ACreaturePartyThatSeesThePartyTurnsAlertAttacksAndStartsTheBattle()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var map = SM.Game.Map;
+            var party = (MovingParty)map.PlayerParties.Single();
+            Assert.Contains(map.AIParties.OfType<CreatureParty>(), p => p.Members.OfType<Creature>().Any(c => c.Type.Behaviour == eBehaviourPattern.Neutral));
+            var scout = GameData.Creatures_Obj.InquisitorScout;
+            var coord = map.Coords.First(c => HexCoord.Distance(c, party.Coord) == 2 && MapUtils.CoordData(c).Party == null
+                && MapUtils.CoordData(c).Location == null && scout.Biomes.Contains(MapUtils.CoordData(c).BiomeType)
+                && c.Neighbors().Any(n => HexCoord.Distance(n, party.Coord) == 1 && scout.Biomes.Contains(MapUtils.CoordData(n)?.BiomeType)));
+            var scouts = MapLogic.CreateCreatureParty(scout, coord, 2);
+            var behaviours = new System.Collections.Generic.List<eMoveBehaviour>();
+            var alerts = new System.Collections.Generic.List<eMoveBehaviour>();
+            for (int day = 0; day < 4 && !(SM.GameLogic.CurrentState is CardBattleState); day++)
+            {
+                CloseNotices();
+                Assert.True(Player.RunUntil(Idle, 300));
+                int round = SM.Game.Round;
+                Click(Core, "EndDayButton");
+                Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState || SM.Game.Round == round + 1 && Idle(), 600));
+                behaviours.Add(scouts.BehaviourController.MoveBehaviourType);
+                alerts.Add(party.AlertState);
+            }
+            Assert.True(SM.GameLogic.CurrentState is CardBattleState, string.Join(",", behaviours) + " / " + string.Join(",", alerts));
+            Assert.Same(scouts, ((CardBattleState)SM.GameLogic.CurrentState).StartEncounterData.CreatureParty);
+            Assert.Equal(eMoveBehaviour.Target, behaviours[0]);
+            Assert.Equal(eMoveBehaviour.Target, alerts[0]);
+            Assert.Contains(eMoveBehaviour.Attack, alerts);
+            GM.GameManager.ShowMainMenu();
+            Player.Frame();
+            SM.GameLogic.Clear();
+            SM.GameLogic.IsPaused = false;
+            Player.RunFrames(60);
+        }
     }
 }

@@ -2,15 +2,16 @@ namespace LogicEngine
 {
     /// <summary>
     /// Movement mode of a map party; None (the zero value) means no override.
+    /// RandomWandering, Fear, Target and Attack rise in that order: MovingParty.OnCommandExecute ranks alerts by it.
     /// </summary>
     public enum eMoveBehaviour
     {
         None,
-        Attack,
         Protection,
-        Target,
-        Fear,
         RandomWandering,
+        Fear,
+        Target,
+        Attack,
         Return,
         RandomVector
     }
