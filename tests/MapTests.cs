@@ -110,16 +110,23 @@ namespace GameTests
             // roll against its MoveChance it steps towards a random hex within two of its base. Ending days
             // until it has left its hex, before the season turns (about 1 in 2,000 that it stays that long).
             for (int day = 0; day < 14 && idle.Coord == spawn; day++)
-            {
-                CloseNotices();
-                Assert.True(Player.RunUntil(Idle, 300));
-                round = SM.Game.Round;
-                Click(Core, "EndDayButton");
-                Assert.True(Player.RunUntil(() => SM.Game.Round == round + 1 && Idle(), 600));
-            }
+                EndTheDay();
             Assert.NotEqual(spawn, idle.Coord);
             Assert.True(HexCoord.Distance(idle.Coord, idle.BaseCoordinate) <= 2);
             ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
+        /// Closes the notices, then clicks End Day once the turn is idle and runs until the next day's turn is
+        /// idle (or until orUntil holds).
+        /// </summary>
+        static void EndTheDay(System.Func<bool> orUntil = null)
+        {
+            CloseNotices();
+            Assert.True(Player.RunUntil(Idle, 300));
+            int round = SM.Game.Round;
+            Click(Core, "EndDayButton");
+            Assert.True(Player.RunUntil(() => orUntil?.Invoke() == true || SM.Game.Round == round + 1 && Idle(), 600));
         }
     
         /// <summary>Errors and exceptions logged while a test runs, for its failure messages.</summary>
@@ -500,7 +507,12 @@ namespace GameTests
             Assert.False(form.Visible);
             Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState, 300), SM.GameLogic.CurrentState.ToString());
             Assert.Same(creatures, ((CardBattleState)SM.GameLogic.CurrentState).StartEncounterData.CreatureParty);
-            // Out of the battle as BattleTests leaves it.
+            LeaveTheBattle();
+        }
+
+        /// <summary>Out of the battle as BattleTests leaves it.</summary>
+        static void LeaveTheBattle()
+        {
             GM.GameManager.ShowMainMenu();
             Player.Frame();
             SM.GameLogic.Clear();
@@ -531,11 +543,7 @@ namespace GameTests
             var alerts = new System.Collections.Generic.List<eMoveBehaviour>();
             for (int day = 0; day < 4 && !(SM.GameLogic.CurrentState is CardBattleState); day++)
             {
-                CloseNotices();
-                Assert.True(Player.RunUntil(Idle, 300));
-                int round = SM.Game.Round;
-                Click(Core, "EndDayButton");
-                Assert.True(Player.RunUntil(() => SM.GameLogic.CurrentState is CardBattleState || SM.Game.Round == round + 1 && Idle(), 600));
+                EndTheDay(() => SM.GameLogic.CurrentState is CardBattleState);
                 behaviours.Add(scouts.BehaviourController.MoveBehaviourType);
                 alerts.Add(party.AlertState);
             }
@@ -544,11 +552,7 @@ namespace GameTests
             Assert.Equal(eMoveBehaviour.Target, behaviours[0]);
             Assert.Equal(eMoveBehaviour.Target, alerts[0]);
             Assert.Contains(eMoveBehaviour.Attack, alerts);
-            GM.GameManager.ShowMainMenu();
-            Player.Frame();
-            SM.GameLogic.Clear();
-            SM.GameLogic.IsPaused = false;
-            Player.RunFrames(60);
+            LeaveTheBattle();
         }
     }
 }
