@@ -44,6 +44,7 @@ public class AnimationController : MonoBehaviour
         this.Animation?.Play();
 
         _onComplete = onComplete;
+        _disposable?.Dispose();
         // Polls isPlaying each frame. Completion runs whenever false is seen, including right away
         // if the animation is not playing.
         _disposable = this.Animation.ObserveEveryValueChanged( a => a.isPlaying)
