@@ -840,6 +840,9 @@ namespace Cards
             // Events subscribed in Awake are unsubscribed here. This stops the static events from
             // calling into a destroyed controller.
             UIManager.OnFormHide -= OnFormHide;
+            GM.DragNDropManager.OnDropComplete -= OnDropComplete;
+            InputManager.OnMouseClick       -= OnPointerClick;
+            InputManager.OnPointerClick     -= OnPointerClick;
 
             Cards.CardBattleState.OnPhaseExecute         -= OnPhaseExecute;
             EnvironmentPhase.OnModifierTrigger -= OnModifierTrigger;
