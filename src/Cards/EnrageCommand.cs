@@ -21,10 +21,35 @@ public class EnrageCommand : ICommand
     {
         OnEnrage?.Invoke();
 
-        // ChooseAttack runs each time, so the two casts may use different attacks.
+        // Each attack is chosen and cast in its own step, so the second is chosen after the
+        // first has fired (a cast clears the owner's attack), and attacks keep their order.
+        ICommand anchor = this;
         for (int i = 0; i < 2; i++)
         {
+            ICommand attack = new EnrageAttackCommand(Owner);
+            SM.GameLogic.AddAfterCommand(attack, anchor);
+            anchor = attack;
+        }
+    }
+
+    /// <summary>
+    /// Picks an attack and queues its target choice, then its cast, right after itself.
+    /// </summary>
+    class EnrageAttackCommand : ICommand
+    {
+        Enemy Owner;
+
+        public EnrageAttackCommand(Enemy owner)
+        {
+            Owner = owner;
+        }
+
+        public override void Execute()
+        {
+            // ChooseAttack runs each time, so the two casts may use different attacks.
             Owner.ChooseAttack();
+            if (Owner.Attack.Value == null)
+                return;
 
             PlaySpellData data = new()
             {
@@ -35,10 +60,12 @@ public class EnrageCommand : ICommand
 
             // The attack is forced to complete so it fires at once.
             Owner.Attack.Value.IsComplete.Value = true;
-            // Each pair is inserted right after this command, so the second attack is queued ahead
-            // of the first and the cast is placed ahead of its target choice.
-            SM.GameLogic.AddAfterCommand(new ChooseTargetCommand(data), this);
-            SM.GameLogic.AddAfterCommand(new PlaySpellCommand(data), this);
+            this.Append(new ChooseTargetCommand(data)).Append(new PlaySpellCommand(data));
+        }
+
+        public override bool CanExecute()
+        {
+            return true;
         }
     }
 
