@@ -50,11 +50,12 @@ namespace Cards
             if (CardBattleState.instance.Enemies.Count >= 3)
             {
                 // The reserve stores the Creature, which is null for commands built from an entity
-                // type or a location.
-                CardBattleState.instance.EnemySupport.Add(Creature);
+                // type or a location; those are not kept in it.
+                if (Creature != null)
+                    CardBattleState.instance.EnemySupport.Add(Creature);
                 Reserve = true;
             }
-            else
+            else if (EncounterEntity != null)
             {
                 CardBattleState.instance.Enemies.Add(EncounterEntity);
                 CardBattleState.instance.TotalEnemyCount++;
