@@ -30,6 +30,8 @@ namespace Cards
 
         public override void Execute()
         {
+            if (Mage == null)
+                return;
             Mage.Reset();
             CardBattleState.instance.ChosenMages.Add(Character);
             CardBattleState.instance.Friends.Add(Mage);
