@@ -10,6 +10,7 @@ public class CloudsController : MonoBehaviour
 
     private void Update()
     {
+        gameTime += Time.deltaTime * BaseSpeed;
         // Reading material clones the shared material for this renderer on first access.
         MeshRenderer.material.SetFloat("_GameTime", gameTime);
     }
