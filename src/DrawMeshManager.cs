@@ -91,6 +91,14 @@ public class DrawMeshManager : MonoBehaviour
         MeshDataByMeshDict = DrawMeshDatas
             .GroupBy(data => data.Mesh)
             .ToDictionary(d => d.Key, d => d.ToList());
+
+        MatrixByMeshDict = MeshDataByMeshDict.ToDictionary(
+            d => d.Key,
+            d => d.Value
+                .Select((data, i) => new { data, i })
+                .GroupBy(x => x.i / 1023)
+                .Select(g => g.Select(x => x.data.PosMatrix).ToList())
+                .ToList());
     }
 
     public void Add(MapObject mapObject)
@@ -115,6 +123,10 @@ public class DrawMeshManager : MonoBehaviour
             {
                 material = GetMaterial(spriteRenderer);
                 mesh = GetMesh(spriteRenderer);
+            }
+            else
+            {
+                continue;
             }
 
             var meshData = new DrawMeshData(mesh, material);
