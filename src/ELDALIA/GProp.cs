@@ -50,11 +50,14 @@ namespace ELDALIA
         /// <summary>
         /// Maps the stored value to a kind by its exact runtime type name. Subclasses and unlisted
         /// types report ptUnknown. A List is reported as ptListObj only when its element type's
-        /// short name is GObject; any other list falls through to ptUnknown. A null value also
-        /// gives ptUnknown.
+        /// short name is GObject; any other list falls through to ptUnknown. A null value
+        /// gives ptNull.
         /// </summary>
         public EPropType PropType {
             get {
+                if (data == null) {
+                    return EPropType.ptNull;
+                }
                 if (data != null) {
                     
                     // Type.Name drops the namespace. For example, System.Int32 gives "Int32" and
@@ -700,8 +703,12 @@ namespace ELDALIA
 public void Minus(DateTime val) {
             switch (PropType) {            
                 case EPropType.ptDate: {
-                        this.data = new DateTime(((DateTime)this.data - val).Ticks );
-                        return;
+                        long ticks = ((DateTime)this.data - val).Ticks;
+                        if (ticks >= 0) {
+                            this.data = new DateTime(ticks);
+                            return;
+                        }
+                        break;
                     }
                 }
             Error.AddError("GProp " + PropType + " Minus " + val.GetType().Name + " not valid ");
