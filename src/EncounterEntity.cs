@@ -97,7 +97,8 @@ public class EncounterEntity : BaseEntity
 
     public void TargetUnsubscribe()
     {
-        AttackData.Target.IsInEncounter.OnChanged -= UpdateTarget;
+        if (AttackData.Target != null)
+            AttackData.Target.IsInEncounter.OnChanged -= UpdateTarget;
         AttackData = null;
     }
 
