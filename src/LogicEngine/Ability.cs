@@ -183,14 +183,14 @@ namespace LogicEngine {
 
 		// Сброс данных
 		public void Clear() {
-            // Clears the referenced Type and Object in place rather than detaching them. Any other
-            // Ability sharing them through a shallow copy sees the change too.
-            Type?.Clear();
+            // Detaches the referenced Type and Object rather than clearing them in place, so any
+            // other Ability sharing them is not affected.
+            Type = null;
 
 			Power = 0;
 			MaxPower = 0;
 			Chance = 0;
-            Object?.Clear();
+            Object = null;
         }
 		#region Cloning
 		public Ability Clone() {
@@ -345,20 +345,20 @@ namespace LogicEngine {
 		}
 
 		/// <summary>
-		/// Despite its name, this returns compressed data, and SerializeBinZip returns raw data.
+		/// This returns raw data, and SerializeBinZip returns compressed data.
 		/// DeserializeBin expects raw bytes, so pair each writer with the matching reader.
 		/// </summary>
 		public byte[] SerializeBin() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
 		public byte[] SerializeBinZip() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -384,7 +384,7 @@ namespace LogicEngine {
 				// same object writes only the hash.
 				if (!bw.ContainSavedObject(hash)) {
 					bw.AddToSaveObject(hash);
-					Type.SerializeBin(bw);
+					Type.SerializeBinVersionSafe(bw);
 				}
 			}
 			bw.Write(Power);
@@ -400,7 +400,7 @@ namespace LogicEngine {
 				bw.Write(hash);
 				if (!bw.ContainSavedObject(hash)) {
 					bw.AddToSaveObject(hash);
-					Object.SerializeBin(bw);
+					Object.SerializeBinVersionSafe(bw);
 				}
 			}
 		}
@@ -583,8 +583,8 @@ namespace LogicEngine {
 					Type = ClassCreator.Create(className) as AbilityBase;
 					if (Type != null) {
 						br.AddToReadObject(hash, Type);
-						// Nested objects are read with the version-safe reader here, although this
-						// record uses plain binary.
+						// Nested objects are read with the version-safe reader, as SerializeBin
+						// writes them.
 						Type.DeserializeBinVersionSafe(br);
 					}
 				}
@@ -1058,9 +1058,9 @@ namespace LogicEngine {
 							Type = (AbilityBase)ClassCreator.AllStaticObjects[items_ValueID];
 						}
 					} else {
-						// When no ValueID is given, this edits the existing Type in place and
-						// passes the parent item sr, not item. A null Type throws here.
-						Type.LoadMod(sr);
+						// When no ValueID is given, this edits the existing Type in place with its
+						// own item. A null Type is left as it is.
+						Type?.LoadMod(item);
 					}
 				}
 			}
@@ -1082,7 +1082,7 @@ namespace LogicEngine {
 							Object = (Asset)ClassCreator.AllStaticObjects[items_ValueID];
 						}
 					} else {
-						Object.LoadMod(sr);
+						Object?.LoadMod(item);
 					}
 				}
 			}
