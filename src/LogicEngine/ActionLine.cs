@@ -468,17 +468,16 @@ namespace LogicEngine
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
         /// <summary>
-        /// Despite the name, this returns compressed bytes, and SerializeBinZip returns them
-        /// uncompressed; SerializeToBinFileZip compresses the compressed output a second time.
+        /// Returns uncompressed bytes, and SerializeBinZip returns them compressed.
         /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // DeserializeBin reads data as-is, so bytes from this method must go through
-                // DeserializeBinZip, which decompresses, to be read back.
-                return Utils.CompressData(bw.ToArray());
+                // DeserializeBin reads data as-is, so bytes from this method are read back by it
+                // directly.
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -486,7 +485,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -526,9 +525,9 @@ namespace LogicEngine
                         if (!bw.ContainSavedObject(hcnt))
                         {
                             bw.AddToSaveObject(hcnt);
-                            // Nested elements are written in the plain layout, but the readers
-                            // call DeserializeBinVersionSafe on them.
-                            Markers[i].SerializeBin(bw);
+                            // Nested elements are written in the version-safe layout, as the
+                            // readers call DeserializeBinVersionSafe on them.
+                            Markers[i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -561,7 +560,7 @@ namespace LogicEngine
                         if (!bw.ContainSavedObject(hcnt))
                         {
                             bw.AddToSaveObject(hcnt);
-                            Abilities[i].SerializeBin(bw);
+                            Abilities[i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
