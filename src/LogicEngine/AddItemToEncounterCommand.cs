@@ -34,7 +34,7 @@ namespace LogicEngine
             // Delayed items wait in ItemsToUse; immediate ones are queued as a UseItemCommand.
             if (!Item.ItemType.UseImmediately)
             {
-                Cards.CardBattleState.instance.ItemsToUse.Add(Item);
+                Cards.CardBattleState.instance?.ItemsToUse.Add(Item);
             }
             else
             {
@@ -42,7 +42,10 @@ namespace LogicEngine
             }
 
             // After one item, alchemy is locked for the battle state, so a second item is refused.
-            Cards.CardBattleState.instance.CanUseAlchemy.Value = false;
+            if (Cards.CardBattleState.instance != null)
+            {
+                Cards.CardBattleState.instance.CanUseAlchemy.Value = false;
+            }
         }
 
         public override bool CanExecute()
