@@ -16,6 +16,7 @@ namespace LogicEngine
 		public long AreaGenerator_ObjectID = 0;
 		private static Dictionary<string, DReadAreaGeneratorField> ReadField = new Dictionary<string, DReadAreaGeneratorField>();
 		int hashID = 0;
+		private static long lastPackID = 0;
 		public virtual void Subscribe() {}
 		public virtual void Unsubscribe() {}
 		public virtual void Destroy() { Unsubscribe(); for(int i = Areas.Count - 1; i >= 0; --i) { Areas[i].DestroyArea();} }
@@ -144,6 +145,8 @@ namespace LogicEngine
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			long packID = DateTime.Now.Ticks;
+			if(packID <= lastPackID) { packID = lastPackID + 1; }
+			lastPackID = packID;
 			
 			Pack(packList, packID);
 			return packList;
@@ -169,9 +172,8 @@ namespace LogicEngine
 				var list = new List<object>();
 				foreach(var v in Areas)
 				{
-					// A null entry in Areas throws here, because v.Pack is called without a null
-					// check.
-					list.Add(v.Pack(packList, packID));
+					// A null entry in Areas is packed as null.
+					list.Add(v == null ? null : v.Pack(packList, packID));
 				}
 				temp["Areas"] = list;
 			}
@@ -213,7 +215,7 @@ namespace LogicEngine
 					res.Areas = new List<Area>(list.Count);
 					foreach(var v in list)
 					{
-						res.Areas.Add((Area)ClassCreator.UnPack(v, packList, objList));
+						res.Areas.Add(v == null ? null : (Area)ClassCreator.UnPack(v, packList, objList));
 					}
 				}
 				return res;
@@ -259,7 +261,7 @@ namespace LogicEngine
 			        var hash = v.HashID; bw.Write(hash);
 			        // An area's body is written only the first time its hash appears; later
 			        // entries carry only the hash.
-			        if(!bw.ContainSavedObject(hash)) {bw.AddToSaveObject(hash); v.SerializeBin(bw); }
+			        if(!bw.ContainSavedObject(hash)) {bw.AddToSaveObject(hash); v.SerializeBinVersionSafe(bw); }
 			    }
 			}
 		}
@@ -321,7 +323,7 @@ namespace LogicEngine
 		}
 		public virtual void DeserializeFromBinFile(string fileName)
 		{
-			if(System.IO.File.Exists(fileName)) { DeserializeBin(System.IO.File.ReadAllBytes(fileName)); }
+			if(System.IO.File.Exists(fileName)) { using(GBufferReader br = new GBufferReader(System.IO.File.ReadAllBytes(fileName))) { br.ReadString(); DeserializeBin(br); } }
 		}
 		public virtual void DeserializeFromBinFileZip(string fileName)
 		{
@@ -365,8 +367,7 @@ namespace LogicEngine
 			    if(br.ContainReadObject(hash)) { Areas.Add((Area)br.GetReadObject(hash)); } else
 			    {
 			        Area temp = ClassCreator.Create(br.ReadString()) as Area;
-			        // Nested areas are always read in the version-safe format, even inside this
-			        // plain reader.
+			        // Nested areas are read in the version-safe format, as SerializeBin writes them.
 			        if(temp != null) { br.AddToReadObject(hash, temp); temp.DeserializeBinVersionSafe(br); }
 			        Areas.Add(temp);
 			    }
@@ -432,7 +433,7 @@ namespace LogicEngine
 		}
 		public virtual void DeserializeFromBinFileVersionSafe(string fileName)
 		{
-			if(System.IO.File.Exists(fileName)) { DeserializeBinVersionSafe(System.IO.File.ReadAllBytes(fileName)); }
+			if(System.IO.File.Exists(fileName)) { using(GBufferReader br = new GBufferReader(System.IO.File.ReadAllBytes(fileName))) { br.ReadString(); DeserializeBinVersionSafe(br); } }
 		}
 		public virtual void DeserializeBinVersionSafe(byte[] data)
 		{
@@ -645,11 +646,10 @@ namespace LogicEngine
 					if(objID != 0)
 					{
 					Area temp = null;
-					// A null entry in Areas throws here, because o.Static_ObjectID is read without
-					// a null check.
-					foreach(Area o in Areas){ if(o.Static_ObjectID == objID) {temp = o; break; }}
+					// Null entries in Areas are skipped when matching by static id.
+					if(Areas != null) { foreach(Area o in Areas){ if(o != null && o.Static_ObjectID == objID) {temp = o; break; }} }
 					if(temp != null) { temp.LoadMod(v.Value); }
-					else if(sr.Exists("Areas")) { temp = new Area(); temp.LoadMod(v.Value); Areas.Add(temp); if(v.Value.Exists("StaticObjectID")) { temp.Area_ObjectID = v.Value.ReadInt64("StaticObjectID"); ClassCreator.StaticObjects[temp.Area_ObjectID] = temp; ClassCreator.AllStaticObjects[temp.Area_ObjectID] = temp; } }
+					else if(sr.Exists("Areas")) { temp = new Area(); temp.LoadMod(v.Value); if(Areas == null) { Areas = new List<Area>(); } Areas.Add(temp); if(v.Value.Exists("StaticObjectID")) { temp.Area_ObjectID = v.Value.ReadInt64("StaticObjectID"); ClassCreator.StaticObjects[temp.Area_ObjectID] = temp; ClassCreator.AllStaticObjects[temp.Area_ObjectID] = temp; } }
 					}
 				}
 			}
@@ -682,7 +682,7 @@ namespace LogicEngine
 					if(objID != 0)
 					{
 					Area temp = null;
-					foreach(Area o in Areas){ if(o.Static_ObjectID == objID) {temp = o; break; }}
+					foreach(Area o in Areas){ if(o != null && o.Static_ObjectID == objID) {temp = o; break; }}
 					// Unlike LoadMod, entries with no matching area are ignored; InitMod never
 					// adds areas.
 					if(temp != null) { temp.InitMod(v.Value); }
