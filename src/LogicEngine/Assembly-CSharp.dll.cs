@@ -15,6 +15,8 @@ namespace LogicEngine {
         public static System.Action<ModifierCheck> OnObjectCreated;
         public int Pack_Num;
         public long Pack_ID;
+        private static long lastPackID;
+        private static readonly object packIDLock = new object();
         public long ModifierCheck_ObjectID;
         public override long Static_ObjectID {
             get {
@@ -92,9 +94,15 @@ namespace LogicEngine {
         }
         public override System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject() {
             System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> result = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-            // Ticks give each PackObject call a fresh pass id, so Pack_ID values left over from an
-            // earlier pass do not count as already packed.
+            // Ticks, kept strictly increasing, give each PackObject call a fresh pass id, so Pack_ID
+            // values left over from an earlier pass do not count as already packed.
             long packID = DateTime.Now.Ticks;
+            lock (packIDLock) {
+                if (packID <= lastPackID) {
+                    packID = lastPackID + 1;
+                }
+                lastPackID = packID;
+            }
             this.Pack(result, packID);
             return result;
         }
