@@ -37,6 +37,9 @@ namespace LogicEngine
     public long AssetList_ObjectID = 0;
     public long Static_ObjectID => AssetList_ObjectID;
 
+    private static long lastPackID = 0;
+    private static readonly object packIDLock = new object();
+
     #region Поля
 
     public List<Asset> Assets = new List<Asset>();
@@ -171,9 +174,14 @@ namespace LogicEngine
       // UnPackObject relies on that to find the root.
       List<Dictionary<string, object>> packList = new List<Dictionary<string , object>>();
 
-      // The current tick count serves as the ID for this pass. Any object whose Pack_ID differs is
-      // treated as not yet written in this pass.
-      long packID = DateTime.Now.Ticks;
+      // The current tick count, raised above the previous pass's ID when needed, serves as the ID
+      // for this pass. Any object whose Pack_ID differs is treated as not yet written in this pass.
+      long packID;
+      lock (packIDLock)
+      {
+        packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
+        lastPackID = packID;
+      }
       Pack(packList, packID);
       return packList;
     }
@@ -211,9 +219,8 @@ namespace LogicEngine
         List<object> objAssets = new List<object>();
         foreach (var item in this.Assets)
         {
-          // Each item must be non-null here, because a null entry would throw when Pack is called
-          // on it.
-          objAssets.Add(item.Pack(packList, packID));
+          // A null entry is kept as null in its position.
+          objAssets.Add(item == null ? null : item.Pack(packList, packID));
         }
         dictObj["Assets"] = objAssets;
       }
@@ -292,7 +299,7 @@ namespace LogicEngine
         newObj.Assets = new List<Asset>(objs.Count);
         foreach (object item in objs)
         {
-          newObj.Assets.Add((Asset)ClassCreator.UnPack(item, packList, objList));
+          newObj.Assets.Add(item == null ? null : (Asset)ClassCreator.UnPack(item, packList, objList));
         }
       }
       return newObj;
@@ -386,7 +393,7 @@ namespace LogicEngine
           {
             //данного объекта НЕТ в буффере сохранения. Записываем объект
             bw.AddToSaveObject(propertyHashID);
-            this.Assets[i1rp].SerializeBin(bw);
+            this.Assets[i1rp].SerializeBinVersionSafe(bw);
           }
         }
       }
@@ -609,8 +616,8 @@ namespace LogicEngine
               // The item is registered before its body is read, so that references back to it
               // inside the body resolve to this instance.
               br.AddToReadObject(nLen_0, dataItem_0);
-              // Item bodies are read with the version-tolerant reader, even inside this compact
-              // format.
+              // Item bodies are read with the version-tolerant reader, as the compact writer writes
+              // them.
               dataItem_0.DeserializeBinVersionSafe(br);
             }
             this.Assets.Add(dataItem_0);
