@@ -60,8 +60,8 @@ namespace LogicEngine
 		public virtual void SerializeBin(GBufferWriter bw)
 		{
             // Writes the class name, then three longs in a fixed order; DeserializeBin reads only
-            // the three longs, so a reader must skip the name string first, and any change of
-            // order breaks older files.
+            // the three longs, so a reader must skip the name string first (the byte[] overloads
+            // do), and any change of order breaks older files.
             bw.Write("Asset");
 			bw.Write(ID);
 			bw.Write(Name_TagID);
@@ -194,6 +194,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
             }
         }
@@ -206,6 +207,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
             }
         }
@@ -231,6 +233,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
             }
         }
@@ -281,6 +284,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
             }
         }
@@ -293,6 +297,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
             }
         }
@@ -305,6 +310,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
             }
         }
