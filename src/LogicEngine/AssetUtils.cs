@@ -33,7 +33,7 @@ namespace LogicEngine
         /// Конструктор, копирующий свойства данного объекта из переданного
         /// </summary>
         /// <param name="obj">Объект источник</param>
-        public Asset(Asset obj) : base()
+        public Asset(Asset obj) : this()
         {
             // With a null source the new object keeps its fresh ID and zero tag IDs.
             if (obj == null) return;
