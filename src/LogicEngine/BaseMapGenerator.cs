@@ -199,8 +199,7 @@ namespace LogicEngine
 
             while (_map.GetEmptyBiomeCoords().Count > 0)
             {
-                // The loop counts only hexes where settings were found, so a coord that never gets
-                // settings keeps the loop going without reaching this cap.
+                // Every pass counts toward this cap, including passes where no settings were found.
                 if (currentCount > maxCount) // To fix freezing game on endless task test !
                 {
                     break;
@@ -210,10 +209,10 @@ namespace LogicEngine
                 // an empty hex next to an existing biome.
                 var coord = GetEmptyEdgeBiomeCoord();
                 var settings = GetAllowedGenerationSettingsByCoord(coord);
+                currentCount++;
                 if (settings != null)
                 {
                     GenerateBiome(settings, coord);
-                    currentCount++;
                 }
             }
         }
@@ -331,9 +330,9 @@ namespace LogicEngine
                 {
                     // The count is the share of matching biomes set by Density, in percent; 12
                     // biomes at density 25 give 3.
-                    spawnCount = GetRandomBiomes(settings.Density, settings.MinValue, null, settings.MinDifficulty, settings.MaxDifficulty).Count * settings.Density / 100;
+                    spawnCount = GetRandomBiomes(settings.Density, settings.MinValue, null, settings.MinDifficulty, settings.MaxDifficulty).Count;
 
-                    spawnCount = DM.GetMin(spawnCount, settings.MinValue);
+                    spawnCount = DM.GetMax(spawnCount, settings.MinValue);
                 }
                 for (int i = 0; i < spawnCount; i++)
                 {
@@ -1465,8 +1464,9 @@ namespace LogicEngine
             Debug.Log($"{notPass.Count} coords replaced with {biomeType}");
 
             // The carved hexes become an extra biome whose only tracked hex is the first one on
-            // the path.
+            // the path. GenerateBiome retypes that lone hex as too small, so it is set back.
             GenerateBiome(biomeType, notPass[0], notPass);
+            _map.SetBiome(notPass[0], biomeType);
         }
                 
         internal void AddCoordValidation(HexCoord coord)
