@@ -94,12 +94,14 @@ namespace LogicEngine {
 			return new BaseObject(this);
 		}
 
+		private static long lastPackID = DateTime.Now.Ticks;
+
 		public virtual List<Dictionary<string, object>> PackObject()
 		{
 			var list = new List<Dictionary<string, object>>();
-			// The current ticks act as the pass id. Pack_ID left over from an earlier pass will
-			// not match, so every call packs the object again.
-			var pkID = DateTime.Now.Ticks;
+			// A counter seeded from the ticks gives each pass its own id. Pack_ID left over from an
+			// earlier pass will not match, so every call packs the object again.
+			var pkID = System.Threading.Interlocked.Increment(ref lastPackID);
 			Pack(list, pkID);
 			return list;
 		}
@@ -228,7 +230,7 @@ namespace LogicEngine {
 		public virtual void SerializeBinVersionSafe(GBufferWriter bw)
 		{
 			bw.Write("BaseObject");
-			bw.Write(1); // version
+			bw.Write(1); // field count
 			bw.Write(Utils.GetHash(3567536618255688389, 8)); bw.Write(Utils.GetHash("ID", "long")); //ID
 			// Writes a placeholder for the position where the field ends. After the value is
 			// written, the code goes back, overwrites the placeholder with that end position, and
@@ -260,6 +262,7 @@ namespace LogicEngine {
 		public virtual void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -267,6 +270,7 @@ namespace LogicEngine {
 		public virtual void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -290,6 +294,7 @@ namespace LogicEngine {
 		public static BaseObject DeserializeObject(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -354,6 +359,7 @@ namespace LogicEngine {
 		public virtual void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -361,6 +367,7 @@ namespace LogicEngine {
 		public virtual void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -368,6 +375,7 @@ namespace LogicEngine {
 		public static BaseObject DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
