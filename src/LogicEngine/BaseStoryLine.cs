@@ -94,11 +94,15 @@ public BaseStoryLine Clone() { return new BaseStoryLine(this); }
 public  object CloneObject() { return new BaseStoryLine(this); }
 public  Asset CloneParent() { return new BaseStoryLine(this); }
 
+private static long lastPackID;
+
 public override List<Dictionary<string, object>> PackObject() {
    var packList = new List<Dictionary<string, object>>();
-   // The current tick count serves as the run id. Two runs inside the same tick would share an id,
-   // and the second run would treat objects from the first as already packed.
+   // The current tick count serves as the run id. A run inside the same tick as the previous one
+   // takes the next higher value, so each run gets its own id.
    long packID=DateTime.Now.Ticks;
+   if(packID<=lastPackID) packID=lastPackID+1;
+   lastPackID=packID;
    Pack(packList,packID);
    return packList;
 }
@@ -129,7 +133,7 @@ public override object Pack(List<Dictionary<string, object>> packList, long pack
      var list=new List<object>();
      // Each marker is packed into the same packList and run, and its returned "ClassName#num"
      // reference is stored in place of the marker.
-     foreach(StoryMarker v in Markers)  list.Add(v.Pack(packList, packID));
+     foreach(StoryMarker v in Markers)  list.Add(v!=null ? v.Pack(packList, packID) : null);
      item["Markers"]=list;
    }
    return className+"#"+num;
@@ -168,7 +172,7 @@ public static object UnPack(List<Dictionary<string, object>> packList, long id, 
     if(item.TryGetValue("Markers", out res)) {
           var list=(List<object>)res; 
          obj.Markers = new List<StoryMarker>(list.Count);
-        foreach(var o in list)  obj.Markers.Add((StoryMarker)ClassCreator.UnPack(o, packList, objList));
+        foreach(var o in list)  obj.Markers.Add(o==null ? null : (StoryMarker)ClassCreator.UnPack(o, packList, objList));
     }
   return obj;
 }
@@ -189,7 +193,7 @@ public override byte[] SerializeBin() {
    SerializeBin(bw);
    var data=bw.ToArray();
    bw.Close();
-   return Utils.CompressData(data);
+   return data;
 }
 
 public override byte[] SerializeBinZip() {
@@ -197,7 +201,7 @@ public override byte[] SerializeBinZip() {
    SerializeBin(bw);
    var data=bw.ToArray();
    bw.Close();
-  return data;
+  return Utils.CompressData(data);
 }
 
 public override void SerializeBin(GBufferWriter bw) {
@@ -384,9 +388,9 @@ public override void DeserializeBin(GBufferReader br) {
              var val=ClassCreator.Create(br.ReadString()) as StoryMarker;
              if(val!=null) {
                 br.AddToReadObject(oid, val);
-                // Nested marker bodies are read with the version-safe reader even in this plain
-                // binary reader.
-                val.DeserializeBinVersionSafe(br);
+                // Nested marker bodies are read with the plain binary reader, matching how
+                // SerializeBin writes them.
+                val.DeserializeBin(br);
               }  
              // If the type name does not create a StoryMarker, a null is still added, which keeps
              // the list length equal to the stored count.
