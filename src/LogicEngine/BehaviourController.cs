@@ -254,7 +254,7 @@ namespace LogicEngine
 				{
 					if (MoveBehaviourType == eMoveBehaviour.Attack)
 					{
-						if (_owner.Coordinate != _attackBehaviour.TargetParty.Coord)
+						if (_attackBehaviour.TargetParty != null && _owner.Coordinate != _attackBehaviour.TargetParty.Coord)
 						{
 							// Attack target vanished from sight this turn: if the party has not
 							// reached the target's cell, it keeps following that party in alert
@@ -290,8 +290,8 @@ namespace LogicEngine
 				{
 					if (MoveBehaviourType == eMoveBehaviour.Attack)
 					{
-						// TargetParty is null-checked here but not in the new-turn branch above,
-						// so a controller left in Attack with no target party throws there.
+						// TargetParty is null-checked here as in the new-turn branch above, since
+						// a controller can be left in Attack with no target party.
 						if (_attackBehaviour.TargetParty!=null && _owner.Coordinate != _attackBehaviour.TargetParty.Coord)
 						{
 							SM.GameLogic.AddCommand(new SetAlertBehaviourCommand(this, _attackBehaviour.TargetParty));
@@ -1503,11 +1503,11 @@ namespace LogicEngine
 				item = sr.ReadObject("OverrideBehaviour");
 				if (item != null)
 				{
-					// Without a ValueID the existing member is modified in place and is handed the
-					// parent item sr, not the nested item; a null member throws here.
+					// Without a ValueID the existing member is modified in place and is handed its
+					// nested item; a null member throws here.
 					if (!item.Exists("ValueID"))
 					{
-						OverrideBehaviour.LoadMod(sr);
+						OverrideBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1532,7 +1532,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_attackBehaviour.LoadMod(sr);
+						_attackBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1547,7 +1547,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_fearBehaviour.LoadMod(sr);
+						_fearBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1562,7 +1562,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_alertBehaviour.LoadMod(sr);
+						_alertBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1577,7 +1577,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_returnBehaviour.LoadMod(sr);
+						_returnBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
