@@ -165,12 +165,26 @@ namespace LogicEngine
 		{
 			return new BiomeData( this );
 		}
+		private static long lastPackID = 0;
+		private static long NextPackID(  )
+		{
+			long now = DateTime.Now.Ticks;
+			while( true )
+			{
+				long last = Interlocked.Read( ref lastPackID );
+				long next = now > last ? now : last + 1;
+				if( Interlocked.CompareExchange( ref lastPackID, next, last ) == last )
+				{
+					return next;
+				}
+			}
+		}
 		public List <Dictionary <string, object> > PackObject(  )
 		{
 			List <Dictionary <string, object> > PackList = new List <Dictionary <string, object> >(  );
-			// The tick count serves as the id of this pack run, so Pack_ID marks from earlier runs
-			// never match the new one.
-			long PackID = DateTime.Now.Ticks;
+			// The tick count, raised past the last id when needed, serves as the id of this pack
+			// run, so Pack_ID marks from earlier runs never match the new one.
+			long PackID = NextPackID(  );
 			Pack( PackList, PackID );
 			return PackList;
 		}
@@ -394,6 +408,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( data, 0 ) )
 			{
+				br.ReadString(  );
 				DeserializeBin( br );
 			}
 		}
@@ -401,6 +416,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( Utils.DecompressData( data ), 0 ) )
 			{
+				br.ReadString(  );
 				DeserializeBin( br );
 			}
 		}
@@ -443,8 +459,8 @@ namespace LogicEngine
 					if( Biome != null )
 					{
 						br.AddToReadObject( NextFieldPos, Biome );
-						// The nested body is read with the version-safe reader.
-						Biome.DeserializeBinVersionSafe( br );
+						// The nested body is read with the plain reader.
+						Biome.DeserializeBin( br );
 					}
 				}
 				return;
@@ -454,6 +470,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( data, 0 ) )
 			{
+				br.ReadString(  );
 				return DeserializeObject( br );
 			}
 		}
@@ -527,6 +544,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( data, 0 ) )
 			{
+				br.ReadString(  );
 				DeserializeBinVersionSafe( br );
 			}
 		}
@@ -534,6 +552,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( Utils.DecompressData( data ), 0 ) )
 			{
+				br.ReadString(  );
 				DeserializeBinVersionSafe( br );
 			}
 		}
@@ -541,6 +560,7 @@ namespace LogicEngine
 		{
 			using( GBufferReader br = new GBufferReader( data, 0 ) )
 			{
+				br.ReadString(  );
 				return DeserializeObjectVersionSafe( br );
 			}
 		}
@@ -782,7 +802,7 @@ namespace LogicEngine
 					{
 						// The mod data is applied to the current Biome in place. This throws when
 						// Biome is null.
-						this.Biome.LoadMod( sr );
+						this.Biome.LoadMod( s );
 					}
 				}
 			}
