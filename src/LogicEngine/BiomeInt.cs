@@ -152,20 +152,23 @@ namespace LogicEngine
         
         public void Clear()
         {
-            if (this.Biome != null)
-                this.Biome.Clear();
+            this.Biome = null;
             this.Value = 0;
         }
         public BiomeInt Clone() { return new BiomeInt(this); }
         
         public object CloneObject() { return new BiomeInt(this); }
         
+		private static long lastPackID = 0;
+		private static readonly object packIDLock = new object();
 		public System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject()
 		{
 			System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> packList = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-			// The current tick count serves as the pack run ID. Any Pack_ID left from an earlier
-			// run differs, so every object is packed afresh.
-			long packID = System.DateTime.Now.Ticks;
+			// The current tick count serves as the pack run ID, raised past the previous run's ID
+			// when the clock has not moved. Any Pack_ID left from an earlier run differs, so every
+			// object is packed afresh.
+			long packID;
+			lock (packIDLock) { packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1); lastPackID = packID; }
 			Pack(packList, packID);
 			return packList;
 		}
@@ -432,21 +435,23 @@ namespace LogicEngine
 		public void DeserializeBin(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data,0)) {
+				br.ReadString(); // type name
 				DeserializeBin(br);
 			}
 		}
 		public void DeserializeBinZip(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data),0)) {
+				br.ReadString(); // type name
 				DeserializeBin(br);
 			}
 		}
 		
 		public void DeserializeBin(GBufferReader br)
 		{
-						// Must mirror SerializeBin exactly. The nested Biome body is read with the
-						// version-safe reader, so a non-static Biome is only read back correctly
-						// if its body was written in that form.
+						// Must mirror SerializeBin exactly after its type name, which the caller
+						// reads. The nested Biome body is read with the plain reader, as
+						// SerializeBin writes it.
 						int objType = br.ReadInt32();
 						if (objType == -1) {
 							this.Biome = null;
@@ -470,7 +475,7 @@ namespace LogicEngine
 							this.Biome = ClassCreator.Create(br.ReadString()) as clBiomeType;
 							if(this.Biome != null) {
 								br.AddToReadObject(objType, (object)this.Biome);
-								this.Biome.DeserializeBinVersionSafe(br);
+								this.Biome.DeserializeBin(br);
 							}
 						}
 						this.Value = br.ReadInt32();
@@ -479,7 +484,10 @@ namespace LogicEngine
 		public static BiomeInt DeserializeObject(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString(); // type name
 				return DeserializeObject(br);
+			}
 		}
 
 		public static BiomeInt DeserializeObject(GBufferReader br)
@@ -563,6 +571,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString(); // type name
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -570,6 +579,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString(); // type name
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -577,7 +587,10 @@ namespace LogicEngine
 		public static BiomeInt DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString(); // type name
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 
 		public static BiomeInt DeserializeObjectVersionSafe(GBufferReader br)
@@ -795,7 +808,7 @@ namespace LogicEngine
 						if ((ID = ri.ReadInt64("ValueID")) != 0)
 							if (ClassCreator.AllStaticObjects.ContainsKey(ID))
 								Biome = (LogicEngine.clBiomeType)ClassCreator.AllStaticObjects[ID];
-					} else Biome.LoadMod(sr);
+					} else if (Biome != null) Biome.LoadMod(ri);
 				}
 			}
 			//---
