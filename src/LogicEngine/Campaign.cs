@@ -128,11 +128,26 @@ namespace LogicEngine
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pass id. Any object whose Pack_ID is left over
-			// from an earlier pass gets packed again.
-			var packID = DateTime.Now.Ticks;
+			// A tick-based id, distinct for every pass, serves as the pass id. Any object whose
+			// Pack_ID is left over from an earlier pass gets packed again.
+			var packID = NextPackID();
 			Pack(packList, packID);
 			return packList;        
+		}
+
+		private static long lastPackID;
+
+		private static long NextPackID()
+		{
+			long now = DateTime.Now.Ticks;
+			long last, next;
+			do
+			{
+				last = System.Threading.Interlocked.Read(ref lastPackID);
+				next = now > last ? now : last + 1;
+			}
+			while(System.Threading.Interlocked.CompareExchange(ref lastPackID, next, last) != last);
+			return next;
 		}
 
 		/// <summary>
@@ -257,10 +272,8 @@ namespace LogicEngine
 			using(var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				// This method compresses its output and SerializeBinZip does not, which is the
-				// reverse of what the names suggest. SerializeToBinFileZip compresses the result
-				// of this method a second time.
-				return Utils.CompressData(bw.ToArray());
+				// This method returns raw bytes; SerializeBinZip returns them compressed.
+				return bw.ToArray();
 			}
 		}
 		
@@ -272,7 +285,7 @@ namespace LogicEngine
 			using(var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		
