@@ -262,9 +262,13 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // Without ValueID the whole mod node, not the "Card" sub-node, is passed
-                        // on to the current card, which must not be null here.
-                        Card.LoadMod(sr);
+                        // Without ValueID the "Card" sub-node is passed on to the current card,
+                        // which is created first when there is none.
+                        if (Card == null)
+                        {
+                            Card = new CardType();
+                        }
+                        Card.LoadMod(card);
                     }
                 }
             }
