@@ -283,6 +283,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(data))
          {
+            br.ReadString();
             DeserializeBin(br);
          }
       }
@@ -290,6 +291,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
          {
+            br.ReadString();
             DeserializeBin(br);
          }
       }
@@ -308,6 +310,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(data))
          {
+            br.ReadString();
             return DeserializeObject(br);
          }
       }
@@ -388,6 +391,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(data))
          {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
          }
       }
@@ -395,6 +399,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
          {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
          }
       }
@@ -404,6 +409,7 @@ namespace LogicEngine
       {
          using (GBufferReader br = new GBufferReader(data))
          {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
          }
       }
