@@ -158,9 +158,9 @@ namespace LogicEngine
 			if (Abilities != null) {
 				List<object> ls = new List<object>();
 				foreach(Ability item in Abilities) {
-					// Each element is dereferenced, so a null entry in Abilities throws here,
-					// unlike the binary and text savers which encode nulls.
-					ls.Add(item.Pack(packList, packID));
+					// A null entry in Abilities is kept as a null element, like the binary and
+					// text savers which encode nulls.
+					ls.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				pack["Abilities"] = ls;
 			}
@@ -212,7 +212,7 @@ namespace LogicEngine
 				List<object> lsFields = (List<object>)obj;
 				item.Abilities = new List<Ability>(lsFields.Count);
 				foreach(object dat in lsFields) {
-					item.Abilities.Add((Ability)ClassCreator.UnPack(dat, packList, objList));
+					item.Abilities.Add(dat != null ? (Ability)ClassCreator.UnPack(dat, packList, objList) : null);
 				}
 			}			
 			return item;
@@ -265,8 +265,8 @@ namespace LogicEngine
 							// in the same order.
 							if (!bw.ContainSavedObject(hash)) {
 								bw.AddToSaveObject(hash);
-								// The body is written with SerializeBin but the reader restores it
-								// with DeserializeBinVersionSafe after reading a type name string.
+								// The body is written with SerializeBin and the reader restores it
+								// with DeserializeBin after reading a type name string.
 								Abilities[i].SerializeBin(bw);
 							}
 						}
@@ -334,7 +334,7 @@ namespace LogicEngine
 						Ability item = ClassCreator.Create(br.ReadString()) as Ability;
 						if (item != null) {
 							br.AddToReadObject(hash, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						Abilities.Add(item);
 					}
