@@ -32,7 +32,8 @@ namespace LogicEngine
                 return;
             }
 
-            var commands = GameData.ChaosMagic.PickRandom()?.ChaosCommands();
+            ChaosMagic = GameData.ChaosMagic.PickRandom();
+            var commands = ChaosMagic?.ChaosCommands();
             // Covers both an empty pick and a pick that yields no commands; nothing is appended
             // then.
             if (commands.IsNullOrEmpty())
