@@ -678,6 +678,7 @@ namespace LogicEngine
 				return;
 
 			ID = obj.ID;
+			Name_TagID = obj.Name_TagID;
 			Nickname = obj.Nickname;
 			s_Party = obj.s_Party;
 			StatSystem = obj.StatSystem;
