@@ -187,7 +187,9 @@ namespace LogicEngine
             if (item.Quantity == 0)
                 return;
 
+            var inventory = item.Inventory;
             item.Inventory?.RemoveItem(item);
+            UnequipItem(inventory);
             // The character wears a fresh item created from the type, not the passed instance. The
             // passed instance is only taken out of its inventory.
             Equipment = ItemLogic.CreateItem(item.ItemType);
