@@ -17,6 +17,7 @@ namespace LogicEngine
 		public long SpawnBehaviour_ObjectID;
 		private static Dictionary<string, DReadSpawnBehaviourField> ReadField;
 		private int hashID;
+		private static long packRunCounter = DateTime.Now.Ticks;
 
 		private delegate void DReadSpawnBehaviourField(GBufferReader br, SpawnBehaviour obj);
 
@@ -110,9 +111,10 @@ namespace LogicEngine
 		public virtual List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// The current tick count serves as the run id, so marks left from earlier PackObject
-			// calls do not match the new run.
-			var packID = DateTime.Now.Ticks;
+			// A counter that starts at the tick count and grows with every call serves as the run
+			// id, so marks left from earlier PackObject calls, or from small counters elsewhere, do
+			// not match the new run.
+			var packID = Interlocked.Increment(ref packRunCounter);
 			Pack(packList, packID);
 			return packList;
 		}
@@ -663,7 +665,7 @@ namespace LogicEngine
 		
 		public override SpawnBehaviour GetBehaviour()
 		{
-			return new RandomAreaSpawnBehaviour();
+			return new CircleAreaSpawnBehaviour();
 		}
 	}
 
