@@ -1118,7 +1118,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.ElementCosts [i].SerializeBin(bw);
+                            this.ElementCosts [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1149,7 +1149,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.Abilities [i].SerializeBin(bw);
+                            this.Abilities [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1180,7 +1180,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.SplashAbilities [i].SerializeBin(bw);
+                            this.SplashAbilities [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1211,7 +1211,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.SelfAbilities [i].SerializeBin(bw);
+                            this.SelfAbilities [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1234,7 +1234,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                 if (!bw.ContainSavedObject (objType))
                 {
                     bw.AddToSaveObject (objType);
-                    this.Rarity.SerializeBin(bw);
+                    this.Rarity.SerializeBinVersionSafe(bw);
                 }
             }
         }
@@ -1264,7 +1264,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.EssenceCost [i].SerializeBin(bw);
+                            this.EssenceCost [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1295,7 +1295,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.DeckElements [i].SerializeBin(bw);
+                            this.DeckElements [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -1317,7 +1317,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                 if (!bw.ContainSavedObject (objType))
                 {
                     bw.AddToSaveObject (objType);
-                    this.RequiredSpell.SerializeBin(bw);
+                    this.RequiredSpell.SerializeBinVersionSafe(bw);
                 }
             }
         }
@@ -1337,7 +1337,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                 if (!bw.ContainSavedObject (objType))
                 {
                     bw.AddToSaveObject (objType);
-                    this.SpellClass.SerializeBin(bw);
+                    this.SpellClass.SerializeBinVersionSafe(bw);
                 }
             }
         }
@@ -1371,7 +1371,7 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         if (!bw.ContainSavedObject (objType))
                         {
                             bw.AddToSaveObject (objType);
-                            this.Combo [i].SerializeBin(bw);
+                            this.Combo [i].SerializeBinVersionSafe(bw);
                         }
                     }
                 }
@@ -4005,7 +4005,8 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         this.Rarity = (clRarity)ClassCreator.AllStaticObjects [val];
                 } else
                 {
-                    this.Rarity.LoadMod (sr);
+                    if (this.Rarity != null)
+                        this.Rarity.LoadMod (realObj);
                 }
             }
         }
@@ -4095,7 +4096,8 @@ public class ComboSpellType : SpellType, IPackable, IClonable
                         this.RequiredSpell = (SpellType)ClassCreator.AllStaticObjects [val];
                 } else
                 {
-                    this.RequiredSpell.LoadMod (sr);
+                    if (this.RequiredSpell != null)
+                        this.RequiredSpell.LoadMod (realObj);
                 }
             }
         }
