@@ -245,6 +245,8 @@ public class ComplexSpawnRule : IPackable, IClonable
 
 
     #region PackObject
+    private static long lastPackID;
+    private static readonly object packIDLock = new object();
     /// <summary>
     /// Packs the object.
     /// </summary>
@@ -253,9 +255,14 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         List<Dictionary<string,object>> packList = new List<Dictionary<string,object>>();
         // Any value that differs between pack calls works as the pack id. Objects whose Pack_ID
-        // equals it are treated as already in this pack. Two packs started in the same tick would
-        // see each other's marks.
-        long packID = System.DateTime.Now.Ticks;
+        // equals it are treated as already in this pack. Each call takes a value above the last
+        // one, so packs started in the same tick get different ids.
+        long packID;
+        lock(packIDLock)
+        {
+            packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1);
+            lastPackID = packID;
+        }
         Pack(packList, packID);
         return packList;
     }
@@ -392,9 +399,8 @@ public class ComplexSpawnRule : IPackable, IClonable
         using(GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            // Note the naming: SerializeBin compresses its output, while SerializeBinZip returns
-            // raw bytes.
-            return Utils.CompressData(bw.ToArray());
+            // SerializeBin returns raw bytes, while SerializeBinZip compresses its output.
+            return (bw.ToArray());
         }
     }
     /// <summary>
@@ -406,7 +412,7 @@ public class ComplexSpawnRule : IPackable, IClonable
         using(GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            return (bw.ToArray());
+            return Utils.CompressData(bw.ToArray());
         }
     }
     /// <summary>
@@ -435,9 +441,9 @@ public class ComplexSpawnRule : IPackable, IClonable
             if(!bw.ContainSavedObject(hash_link))
             {
                 bw.AddToSaveObject(hash_link);
-                // The plain writer nests the list with SerializeBin, but both binary readers read
-                // the nested body with DeserializeBinVersionSafe.
-                this.SpawnRules.SerializeBin(bw);
+                // The nested list is written with SerializeBinVersionSafe, because both binary
+                // readers read the nested body with DeserializeBinVersionSafe.
+                this.SpawnRules.SerializeBinVersionSafe(bw);
             }
         }
     }
@@ -571,6 +577,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(data,0))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -582,6 +589,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(Utils.DecompressData(data),0))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -635,6 +643,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(data,0))
         {
+            br.ReadString();
             return DeserializeObject(br);
         }
     }
@@ -736,6 +745,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(data,0))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -747,6 +757,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(Utils.DecompressData(data),0))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -759,6 +770,7 @@ public class ComplexSpawnRule : IPackable, IClonable
     {
         using(GBufferReader br = new GBufferReader(data,0))
         {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
         }
     }
@@ -1050,9 +1062,10 @@ public class ComplexSpawnRule : IPackable, IClonable
                 }
                 else
                 {
-                        // This passes the parent item, not obj_sr. It also assumes SpawnRules is
-                        // already non-null and throws if it is not.
-                        this.SpawnRules.LoadMod(sr);
+                        // A missing list is created before the nested item is applied to it.
+                        if (this.SpawnRules == null)
+                            this.SpawnRules = new SpawnRuleList();
+                        this.SpawnRules.LoadMod(obj_sr);
                 }
             }
         }
