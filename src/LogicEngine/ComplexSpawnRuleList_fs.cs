@@ -344,11 +344,10 @@ namespace LogicEngine {
                 if(individID != 0)
                 {
                     ComplexSpawnRule find = null;
-                    // Assumes SpawnRules is not null and contains no null entries; a null entry
-                    // throws here.
+                    // Assumes SpawnRules is not null; null entries are skipped.
                     foreach(var finditem in SpawnRules)
                     {
-                        if(finditem.Static_ObjectID == individID)
+                        if(finditem != null && finditem.Static_ObjectID == individID)
                         {
                             find = finditem;
                             break;
@@ -428,7 +427,7 @@ namespace LogicEngine {
                     ComplexSpawnRule find = null;
                     foreach (var finditem in SpawnRules)
                     {
-                        if (finditem.Static_ObjectID == individID)
+                        if (finditem != null && finditem.Static_ObjectID == individID)
                         {
                             find = finditem;
                             break;
