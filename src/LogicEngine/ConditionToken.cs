@@ -35,6 +35,8 @@ namespace LogicEngine {
 		public ConditionTokenType Type;
 		public int Power;
 		private int hashID;
+		private static long lastPackID;
+		private static readonly object packIDLock = new object();
 
 		public ConditionToken() {
 			hashID = ClassCreator.NewHash;
@@ -88,9 +90,15 @@ namespace LogicEngine {
 
 		public List<Dictionary<string, object>> PackObject() {
 			List<Dictionary<string, object>> plist = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pass ID; it only has to differ from any Pack_ID
-			// left on objects by an earlier pass.
-			long pid = System.DateTime.Now.Ticks;
+			// The current tick count, raised past the last pass ID when the clock has not moved,
+			// serves as the pass ID; it only has to differ from any Pack_ID left on objects by an
+			// earlier pass.
+			long pid;
+			lock (packIDLock) {
+				pid = System.DateTime.Now.Ticks;
+				if (pid <= lastPackID) pid = lastPackID + 1;
+				lastPackID = pid;
+			}
 			Pack(plist, pid);
 			return plist;
 		}
@@ -617,9 +625,10 @@ static  Dictionary<string, DReadConditionTokenField>  ReadField = new Dictionary
 							this.Type = ClassCreator.AllStaticObjects[val] as ConditionTokenType;
 						}
 					} else {
-						// Applies the mod fields to the existing Type, which throws if Type is
-						// null; it passes this token's item sr, not obj.
-						this.Type.LoadMod(sr);
+						// Applies the mod fields from the Type's own item obj to the existing
+						// Type, creating one first if Type is null.
+						if (this.Type == null) this.Type = new ConditionTokenType();
+						this.Type.LoadMod(obj);
 					}
 				}
 			}
@@ -676,16 +685,15 @@ static  Dictionary<string, DReadConditionTokenField>  ReadField = new Dictionary
 			sw.WriteObject(tag_name);
 			sw.WriteField("ClassID", long.Parse("757FCF3FAF060D8A", System.Globalization.NumberStyles.HexNumber));
 				// The Type.Hash field is written before the nested body and the hash is marked
-				// only after it, so a Type that refers back to itself is written again inside its
-				// own body.
+				// before it too, so a Type that refers back to itself is written only once.
 				if (this.Type != null) {
 					if (this.Type.ConditionTokenType_ObjectID != 0) {
 						sw.WriteField("Type.ObjectID", this.Type.ConditionTokenType_ObjectID);
 					} else {
 						sw.WriteField("Type.Hash", this.Type.GetHashCode());
 						if (!sw.ObjSet.Contains(this.Type.GetHashCode())) {
-							this.Type.Serialize(sw, "Type");
 							sw.ObjSet.Add(this.Type.GetHashCode());
+							this.Type.Serialize(sw, "Type");
 						}
 					}
 				}
