@@ -1491,7 +1491,8 @@ namespace LogicEngine
           }
           else
           {
-            this.Item.LoadMod(sr);
+            if(this.Item == null) this.Item = new clItemType();
+            this.Item.LoadMod(ri);
           }
         }
       }
