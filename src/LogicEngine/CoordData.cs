@@ -318,8 +318,8 @@ namespace LogicEngine
         {
             Visibility = eVisibility.Hidden;
             Coord.Clear();
-            Location.Clear();
-            BiomeType.Clear();
+            Location?.Clear();
+            BiomeType?.Clear();
             Music = 0L;
         }
         public CoordData Clone()
