@@ -704,7 +704,11 @@ namespace LogicEngine
 						staticObjectID = RDI.ReadInt64("ValueID");
 						if (staticObjectID != 0 && ClassCreator.AllStaticObjects.ContainsKey(staticObjectID)) { this.Creature = (CreatureType)ClassCreator.AllStaticObjects[staticObjectID]; }
 					}
-					else { Creature.LoadMod(sr); }
+					else
+					{
+						if (Creature == null) { Creature = new CreatureType(); }
+						Creature.LoadMod(RDI);
+					}
 				}
 			}
 		}
