@@ -115,14 +115,13 @@ namespace LogicEngine
                 _cachedCreatures = new List<CreatureType>();
 
                 // The intersection starts from the main creature, which may be picked at random,
-                // and then folds in Members from index 1 onward. Index 0 is therefore never
-                // intersected unless it happens to be the main creature. A member that is also the
-                // main creature is intersected twice, which does not change the result.
+                // and then folds in every member. The main creature is intersected twice, which
+                // does not change the result.
                 _biomes = GetMainCreature()?.Type.Biomes;
 
                 _cachedCreatures.Add(GetMainCreature()?.Type);
 
-                for (int i = 1; i < Members.Count; i++)
+                for (int i = 0; i < Members.Count; i++)
                 {
                     if (Members[i] is Creature creature)
                     {
@@ -259,7 +258,7 @@ namespace LogicEngine
 
             // Any card battle still pointing at this party is detached so it does not keep a
             // destroyed party.
-            if (CardBattleState.instance != null)
+            if (CardBattleState.instance != null && CardBattleState.instance.CreatureParty == this)
                 CardBattleState.instance.CreatureParty = null;
 
             hexesLeft = 0;
@@ -1068,7 +1067,7 @@ namespace LogicEngine
 
             SerializeBin(bw);
 
-            return Utils.CompressData(bw.ToArray());
+            return bw.ToArray();
         }
         public override byte[] SerializeBinZip()
         {
@@ -1076,7 +1075,7 @@ namespace LogicEngine
 
             SerializeBin(bw);
 
-            return bw.ToArray();
+            return Utils.CompressData(bw.ToArray());
         }
         /// <summary>
         /// Fixed-order binary layout. Each field's position is its only identifier, so adding,
