@@ -2445,7 +2445,7 @@ namespace LogicEngine
 							Rarity = (clRarity)ClassCreator.AllStaticObjects[static_id];
 					}
 					else
-						Rarity.LoadMod(sr);
+						Rarity.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("MoveChance"))
@@ -2462,7 +2462,7 @@ namespace LogicEngine
 							EncounterEntity = (EncounterEntityType)ClassCreator.AllStaticObjects[static_id];
 					}
 					else
-						EncounterEntity.LoadMod(sr);
+						EncounterEntity.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("Realm"))
@@ -2477,7 +2477,7 @@ namespace LogicEngine
 							Realm = (CreatureRealm)ClassCreator.AllStaticObjects[static_id];
 					}
 					else
-						Realm.LoadMod(sr);
+						Realm.LoadMod(obj);
 				}
 			}
 			// Matches list items by StaticObjectID. An item with no id, or id 0, is ignored. An
@@ -2594,7 +2594,7 @@ namespace LogicEngine
 							Family = (CreatureFamily)ClassCreator.AllStaticObjects[static_id];
 					}
 					else
-						Family.LoadMod(sr);
+						Family.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("FearValue"))
