@@ -134,12 +134,12 @@ namespace LogicEngine
 
         /// <summary>
         /// Packs x into the high 16 bits and y into the low 16 bits, so each axis must fit a short;
-        /// a negative y sign-extends over the x bits when cast back to int.
+        /// y is zero-extended, so a negative y leaves the x bits intact.
         /// </summary>
         public static int GetKeyByXY(int x, int y)
         {
             return (short)x << 16 |
-                   (short)y;
+                   (ushort)y;
         }
 
         public static short GetXByKey(int key)
