@@ -364,9 +364,9 @@ namespace LogicEngine
                 foreach (var HexEffectsItem in HexEffects)
                 {
                     // Each entry becomes either a reference string or the result of packing the
-                    // child into packList. Both lists share the same packList and packID, so one
-                    // object referenced from both lists is stored once.
-                    HexEffectsList.Add(HexEffectsItem.Pack(packList, packID));
+                    // child into packList, and a null entry stays null. Both lists share the same
+                    // packList and packID, so one object referenced from both lists is stored once.
+                    HexEffectsList.Add(HexEffectsItem != null ? HexEffectsItem.Pack(packList, packID) : null);
                 }
                 dict["HexEffects"] = HexEffectsList;
             }
@@ -440,7 +440,7 @@ namespace LogicEngine
                     obj.HexEffects = new List<HexEffectType>(listItems.Count);
                     foreach (object listItem in listItems)
                     {
-                        obj.HexEffects.Add((HexEffectType)ClassCreator.UnPack(listItem, packList, objList));
+                        obj.HexEffects.Add(listItem == null ? null : (HexEffectType)ClassCreator.UnPack(listItem, packList, objList));
                     }
                 }
                 if (dict.TryGetValue("EnvironmentalEffects", out o))
@@ -698,9 +698,9 @@ namespace LogicEngine
                         HexEffectType DeserializedObj = ClassCreator.Create(br.ReadString()) as HexEffectType;
                         if(DeserializedObj!=null) {
                             br.AddToReadObject(TYPE, DeserializedObj);
-                            // Nested items are filled through DeserializeBinVersionSafe, so their
-                            // data must be in the keyed format that method expects.
-                            DeserializedObj.DeserializeBinVersionSafe(br);
+                            // Nested items are filled through DeserializeBin, matching the plain
+                            // layout that SerializeBin writes for them.
+                            DeserializedObj.DeserializeBin(br);
                         }
                         HexEffects.Add(DeserializedObj);
                     }
@@ -725,7 +725,7 @@ namespace LogicEngine
                         EnviromentalEffectTrigger DeserializedObj = ClassCreator.Create(br.ReadString()) as EnviromentalEffectTrigger;
                         if(DeserializedObj!=null) {
                             br.AddToReadObject(TYPE, DeserializedObj);
-                            DeserializedObj.DeserializeBinVersionSafe(br);
+                            DeserializedObj.DeserializeBin(br);
                         }
                         EnvironmentalEffects.Add(DeserializedObj);
                     }
@@ -864,7 +864,7 @@ namespace LogicEngine
             // Start Расчет размера для сериализации простых типов
             if (/*559:*/this.MoveBehaviour != 0) pc.IncMax();
             if (Speed != 0) pc.IncMax();
-            if (MoveChance != 0) pc.IncMax();
+            pc.IncMax();
              
             // End Расчет размера для сериализации простых типов
             // Start Расчет размера для сериализации строковых типов
@@ -965,9 +965,9 @@ namespace LogicEngine
             // files, while reordering members does not.
             if (/*3167034990158215329:*/this.MoveBehaviour != 0) fs.Write(new FSItem(/*1196:*/'P'){Name="MoveBehaviour", FieldID="536878FF5F0575CB"/*5886187*/, FieldType="Enum", ClassID="4BA00CCDDC06E593"/*2231871*/, Value=this.MoveBehaviour.ToString()/*3F86F244195*/});
             if (/*16203512326043131816:*/Speed != 0) fs.Write(new FSItem(/*1196:*/'P'){Name="Speed", FieldType="Int", FieldID="2B68791134057AE7"/*54289*/, Value=Speed.ToString()/*195*/});
-            // MoveChance is written only when nonzero. A value of 0 is therefore not stored, and
-            // loading into a new object gives 100.
-            if (MoveChance != 0) fs.Write(new FSItem(/*1196:*/'P'){Name="MoveChance", FieldType="Int", FieldID="6B6A1767760578E1", Value=MoveChance.ToString()});
+            // MoveChance is always written, so a value of 0 is stored and does not load back as
+            // the constructor default of 100.
+            fs.Write(new FSItem(/*1196:*/'P'){Name="MoveChance", FieldType="Int", FieldID="6B6A1767760578E1", Value=MoveChance.ToString()});
              
             // End Сохранение простых полей
             // Start Сохранение строковых полей
