@@ -70,7 +70,7 @@ namespace LogicEngine
 		{
 		}
 	
-		public DataTag(DataTag obj)
+		public DataTag(DataTag obj) : this()
 		{
 			// A null source leaves a default object with a zero tag id.
 			if (obj == null) {
@@ -92,12 +92,14 @@ namespace LogicEngine
 			return new DataTag(this);
 		}
 
+		private static long lastPackID = DateTime.Now.Ticks;
+
 		public List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// Uses the current tick count as the pack id, so each pack call gets its own id and
+			// Uses a counter seeded from the tick count as the pack id, so each pack call gets its own id and
 			// objects already written in this pack are seen as references.
-			long packID = DateTime.Now.Ticks;
+			long packID = Interlocked.Increment(ref lastPackID);
 			Pack(packList, packID);
 			return packList;
 		}
@@ -277,6 +279,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(data))
 			{
+				bw.ReadString();
 				DeserializeBin(bw);
 			}
 		}
@@ -285,6 +288,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(Utils.DecompressData(data)))
 			{
+				bw.ReadString();
 				DeserializeBin(bw);
 			}
 		}
@@ -298,6 +302,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(data))
 			{
+				bw.ReadString();
 				return DeserializeObject(bw);
 			}
 		}
@@ -370,6 +375,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(data))
 			{
+				bw.ReadString();
 				DeserializeBinVersionSafe(bw);
 			}
 		}
@@ -378,6 +384,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(Utils.DecompressData(data)))
 			{
+				bw.ReadString();
 				DeserializeBinVersionSafe(bw);
 			}
 		}
@@ -386,6 +393,7 @@ namespace LogicEngine
 		{
 			using (var bw = new GBufferReader(data))
 			{
+				bw.ReadString();
 				return DeserializeObjectVersionSafe(bw);
 			}
 		}
