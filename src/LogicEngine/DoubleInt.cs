@@ -54,15 +54,17 @@ namespace LogicEngine
 		//static no_cpp
 		public static bool operator ==(DoubleInt c1, DoubleInt c2)
 		{
-			// Calls Equals on c1, so a null left operand throws NullReferenceException. A null
-			// right operand gives false.
+			// A null left operand equals only a null right operand. Otherwise calls Equals on c1,
+			// so a null right operand gives false.
+			if (ReferenceEquals(c1, null))
+				return ReferenceEquals(c2, null);
 			return c1.Equals(c2); //<<<not_destroy
 		}
 
 		//static no_cpp
 		public static bool operator !=(DoubleInt c1, DoubleInt c2)
 		{
-			return !c1.Equals(c2); //<<<not_destroy
+			return !(c1 == c2); //<<<not_destroy
 		}
 
 		//static no_cpp
@@ -182,6 +184,8 @@ namespace LogicEngine
 			// Ticks serves as the pass ID. Every object reached in this pass compares its Pack_ID
 			// against it to detect repeats, so a new call always writes fresh entries.
 			long Pack_ID = DateTime.Now.Ticks; //<<<not_destroy
+			if (Pack_ID == this.Pack_ID)
+				Pack_ID++;
 			Pack(packList, Pack_ID); //<<<not_destroy
 			return packList; //<<<not_destroy
 		} //<<<not_destroy
@@ -401,6 +405,7 @@ namespace LogicEngine
 		{ //<<<not_destroy
 			using (GBufferReader br = new GBufferReader(data, 0)) //<<<not_destroy
 			{ //<<<not_destroy
+				br.ReadString();
 				DeserializeBin(br); //<<<not_destroy
 			} //<<<not_destroy
 		} //<<<not_destroy
@@ -410,6 +415,7 @@ namespace LogicEngine
 		{ //<<<not_destroy
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) //<<<not_destroy
 			{ //<<<not_destroy
+				br.ReadString();
 				DeserializeBin(br); //<<<not_destroy
 			} //<<<not_destroy
 		} //<<<not_destroy
@@ -431,6 +437,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -515,6 +522,7 @@ namespace LogicEngine
 		{ //<<<not_destroy
 			using (GBufferReader br = new GBufferReader(data, 0)) //<<<not_destroy
 			{ //<<<not_destroy
+				br.ReadString();
 				DeserializeBinVersionSafe(br); //<<<not_destroy
 			} //<<<not_destroy
 		} //<<<not_destroy
@@ -524,6 +532,7 @@ namespace LogicEngine
 		{ //<<<not_destroy
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) //<<<not_destroy
 			{ //<<<not_destroy
+				br.ReadString();
 				DeserializeBinVersionSafe(br); //<<<not_destroy
 			} //<<<not_destroy
 		} //<<<not_destroy
@@ -533,6 +542,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
