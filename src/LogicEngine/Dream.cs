@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace LogicEngine
 {
@@ -10,6 +11,8 @@ namespace LogicEngine
         /// modified afterwards.
         /// </summary>
         private static Dictionary<string, DReadDreamField> ReadField = new Dictionary<string, DReadDreamField>();
+
+        private static long lastPackID = 0;
 
         #region Fields
 
@@ -102,9 +105,15 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> res = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pass ID, so Pack_ID values left over from
-			// earlier passes do not match.
-			long packID = DateTime.Now.Ticks;
+			// The current tick count, kept strictly increasing, serves as the pass ID, so Pack_ID
+			// values left over from earlier passes do not match.
+			long packID;
+			long prevID;
+			do
+			{
+				prevID = Interlocked.Read(ref lastPackID);
+				packID = Math.Max(DateTime.Now.Ticks, prevID + 1);
+			} while (Interlocked.CompareExchange(ref lastPackID, packID, prevID) != prevID);
 			Pack(res, packID);
 			return res;
 		}
@@ -194,9 +203,9 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // In this pair the Zip-named method returns raw bytes and the plain one returns
-                // compressed bytes. SerializeToBinFileZip compresses SerializeBin's output again.
-                return Utils.CompressData(bw.ToArray());
+                // In this pair the plain method returns raw bytes and the Zip-named one returns
+                // compressed bytes. SerializeToBinFileZip compresses SerializeBin's output once.
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -204,7 +213,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -309,6 +318,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -316,6 +326,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -334,6 +345,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
