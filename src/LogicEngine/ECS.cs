@@ -16,13 +16,26 @@ namespace LogicEngine
 
         public void UpdateEntity(Entity e)
         {
-            if (CheckEntity(e))
+            lock (entityList)
             {
-                entityList.Add(e.EntityNum);
+                if (CheckEntity(e))
+                {
+                    entityList.Add(e.EntityNum);
+                }
+                else
+                {
+                    entityList.Remove(e.EntityNum);
+                }
             }
-            else
+        }
+
+        private int[] snapshot()
+        {
+            lock (entityList)
             {
-                entityList.Remove(e.EntityNum);
+                int[] nums = new int[entityList.Count];
+                entityList.CopyTo(nums);
+                return nums;
             }
         }
 
@@ -31,7 +44,7 @@ namespace LogicEngine
 
         public void Execute(object obj)
         {
-            foreach(int num in entityList)
+            foreach(int num in snapshot())
             {
                 try { Run(Context[num]); }
                 catch (Exception e)
@@ -43,7 +56,7 @@ namespace LogicEngine
 
         public void Execute()
         {
-            foreach (int num in entityList)
+            foreach (int num in snapshot())
             {
                 try { Run(Context[num]); }
                 catch (Exception e)
@@ -125,7 +138,7 @@ namespace LogicEngine
         }
         
         public static IEntityPool[] Pools = new IEntityPool[0];
-        private static EntityContext[] Contexts = null;
+        private static EntityContext[] Contexts = new EntityContext[0];
     }
 
     public class EntityContext
@@ -177,7 +190,7 @@ namespace LogicEngine
                         {
                             key = "Entity" + e.EntityNum;
                         }
-                        e.ContextKey = key;
+                        e.ContextKey = entityPool[num].ContextKey = key;
                         if (entityNameList.ContainsKey(key))
                         {
                             Error.AddError("Entity name " + key + " already exists");
@@ -195,6 +208,7 @@ namespace LogicEngine
                     entityPool[num] = new Entity(num, "FreeEntity" + num, this);
                 }
 
+                entityPool[addNum].Use = 2;
                 Entity ee = entityPool[addNum];
 
                 if (key == "")
@@ -202,7 +216,7 @@ namespace LogicEngine
                     key = "Entity" + ee.EntityNum;
                 }
 
-                ee.ContextKey = key;
+                ee.ContextKey = entityPool[addNum].ContextKey = key;
                 if (entityNameList.ContainsKey(key))
                 {
                     Error.AddError("Entity name " + key + " already exists");
@@ -219,6 +233,8 @@ namespace LogicEngine
             lock (entityLocker)
             {
                 entityNameList.Remove(e.ContextKey);
+                entityPool[e.EntityNum].ContextKey = "FreeEntity" + e.EntityNum;
+                Interlocked.Exchange(ref entityPool[e.EntityNum].Use, 0);
             }
         }
 
@@ -290,10 +306,20 @@ namespace LogicEngine
                 int num = br.ReadInt32();
                 while (entityPool.Length <= num)
                 {
+                    int addNum = entityPool.Length;
                     Array.Resize(ref entityPool, entityPool.Length + 10);
+                    for (int i = addNum; i < entityPool.Length; i++)
+                    {
+                        entityPool[i] = new Entity(i, "FreeEntity" + i, this);
+                    }
                 }
 
                 entityPool[num].Deserialize(br);
+                if (Interlocked.Exchange(ref entityPool[num].Use, 2) != 2)
+                {
+                    entityPool[num].ContextKey = "Entity" + num;
+                }
+                entityNameList[entityPool[num].ContextKey] = num;
             }
         }
 
@@ -451,9 +477,6 @@ namespace LogicEngine
 
         public void Free()
         {
-            Context.FreeEntity(this);
-            ContextKey = "FreeEntity" + EntityNum;
-
             for (int num = 0; num < Components.Length; num++)
             {
                 if (Components[num].PoolNum > -1)
@@ -461,6 +484,9 @@ namespace LogicEngine
                     remove(num);
                 }
             }
+
+            Context.FreeEntity(this);
+            ContextKey = "FreeEntity" + EntityNum;
 
             Interlocked.Exchange(ref Use, 0);
         }
