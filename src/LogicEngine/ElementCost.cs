@@ -8,6 +8,8 @@ public class ElementCost : IPackable, IClonable
     public static Action<ElementCost> OnObjectCreated = null;
     public int Pack_Num = 0;
     public long Pack_ID = 0;
+    static readonly object packLock = new object();
+    static long lastPackID = 0;
 
     public override string ToString() {
       return String.Format("{0} {1}",Element , Cost);
@@ -147,6 +149,10 @@ public class ElementCost : IPackable, IClonable
       // The tick count serves as a per-run pack stamp. Each call to PackObject therefore starts a
       // fresh pass, and Pack_ID values left over from earlier passes don't match it.
       long packID = DateTime.Now.Ticks;
+      lock (packLock) {
+        if (packID <= lastPackID) packID = lastPackID + 1;
+        lastPackID = packID;
+      }
       Pack(list, packID);
       return list;
     }
@@ -245,7 +251,7 @@ public class ElementCost : IPackable, IClonable
         bw.Write(hashId);
         if (!bw.ContainSavedObject(hashId)) {
           bw.AddToSaveObject(hashId);
-          Element.SerializeBin(bw);
+          Element.SerializeBinVersionSafe(bw);
         }
       }
       bw.Write((int)Cost);
@@ -322,8 +328,6 @@ public class ElementCost : IPackable, IClonable
     //----------------------------------------------
     public void DeserializeFromBinFile(string fileName) {
       if (System.IO.File.Exists(fileName)) {
-        // Reads the plain binary body directly, so the "ElementCost" type name that SerializeBin
-        // writes first is not consumed here; the caller has to read it beforehand.
         DeserializeBin(System.IO.File.ReadAllBytes(fileName));
       }
     }
@@ -336,12 +340,15 @@ public class ElementCost : IPackable, IClonable
      
     public void DeserializeBin(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        // Consumes the "ElementCost" type name that SerializeBin writes first, then reads the body.
+        br.ReadString();
         DeserializeBin(br);
       }
     }
      
     public void DeserializeBinZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -384,6 +391,7 @@ public class ElementCost : IPackable, IClonable
 
     public static ElementCost DeserializeObject(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -450,18 +458,21 @@ public class ElementCost : IPackable, IClonable
      
     public void DeserializeBinVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
      
     public void DeserializeBinVersionSafeZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
      
     public static ElementCost DeserializeObjectVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
@@ -476,7 +487,7 @@ public class ElementCost : IPackable, IClonable
     #region ProgressSave
     /// <summary>
     /// The total counts one step at the start and one at the end, one per static or repeated
-    /// Element reference, and one when Cost is nonzero. These match the items Save writes.
+    /// Element reference, and one for Cost. These match the items Save writes.
     /// </summary>
     public void CalcMaxSize(ProgressCalc pc) {
       pc.MaxValue = pc.MaxValue + 1;
@@ -496,9 +507,7 @@ public class ElementCost : IPackable, IClonable
         }
       }
       //-------- Field Cost - int
-      if (Cost != 0) {
-        pc.IncMax(1);
-      }
+      pc.IncMax(1);
       pc.MaxValue = pc.MaxValue+1;
     }
     //----------
@@ -556,9 +565,7 @@ public class ElementCost : IPackable, IClonable
         }
       }
       //-------- Field Cost - int
-      if (Cost != 0) {
-        fs.Write(new FSItem('P') { Name = "Cost", FieldType = "Int", FieldID = "277FAF8DE006D2BA", Value = Cost.ToString() });
-      }
+      fs.Write(new FSItem('P') { Name = "Cost", FieldType = "Int", FieldID = "277FAF8DE006D2BA", Value = Cost.ToString() });
       fs.Write(new FSItem('E') { Name = objName, FieldID = objID });
     }
     #endregion ProgressSave
@@ -689,9 +696,10 @@ public class ElementCost : IPackable, IClonable
               Element  = (Element)ClassCreator.AllStaticObjects[valueID];
             }
           } else {
-            // Without a ValueID the override is applied to the existing Element. This throws if
-            // Element is null, and it passes sr, not sri.
-            Element.LoadMod(sr);
+            // Without a ValueID the override is applied to the existing Element, which is created
+            // first if it is null.
+            if (Element == null) Element = new Element();
+            Element.LoadMod(sri);
           }
         }
       }
