@@ -478,11 +478,9 @@ namespace LogicEngine
 			using(GBufferWriter str = new GBufferWriter())
 			{
 				SerializeBin(str);
-				// The plain binary output is compressed here, while SerializeBinZip returns it
-				// uncompressed, which is the reverse of what the names say. DeserializeBin and
-				// DeserializeBinZip decompress the other way round, so callers must pair them to
-				// match.
-				result = Utils.CompressData(str.ToArray());
+				// The plain binary output is returned uncompressed here, matching DeserializeBin;
+				// SerializeBinZip compresses it, matching DeserializeBinZip.
+				result = str.ToArray();
 			}
 			return result;
 		}
@@ -492,7 +490,7 @@ namespace LogicEngine
 			using(GBufferWriter str = new GBufferWriter())
 			{
 				SerializeBin(str);
-				result = str.ToArray();
+				result = Utils.CompressData(str.ToArray());
 			}
 			return result;
 		}
@@ -760,6 +758,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader str = new GBufferReader(data, 0))
 			{
+				str.ReadString();
 				DeserializeBin(str);
 			}
 		}
@@ -768,6 +767,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader str = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				str.ReadString();
 				DeserializeBin(str);
 			}
 		}
@@ -792,7 +792,7 @@ namespace LogicEngine
 				if (Object != null)
 				{
 					br.AddToReadObject(hash, Object);
-					Object.DeserializeBinVersionSafe(br);
+					Object.DeserializeBin(br);
 				}
 			}
 			Value = br.ReadInt32();
@@ -811,7 +811,7 @@ namespace LogicEngine
 				if (Season != null)
 				{
 					br.AddToReadObject(hash, Season);
-					Season.DeserializeBinVersionSafe(br);
+					Season.DeserializeBin(br);
 				}
 			}
 			counter = br.ReadInt32();
@@ -836,7 +836,7 @@ namespace LogicEngine
 						if (val != null)
 						{
 							br.AddToReadObject(hash, val);
-							val.DeserializeBinVersionSafe(br);
+							val.DeserializeBin(br);
 						}
 						Abilities.Add(val);
 					}
@@ -850,6 +850,7 @@ namespace LogicEngine
 			EncounterModifier item;
 			using(GBufferReader str = new GBufferReader(data, 0))
 			{
+				str.ReadString();
 				item = DeserializeObject(str);
 			}
 			return item;
@@ -1397,7 +1398,7 @@ namespace LogicEngine
 					// null.
 					if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id)) Object = (Asset)ClassCreator.AllStaticObjects[id];
 				}
-				else Object.LoadMod(sr);
+				else Object.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("Value")) Value = sr.ReadInt32("Value" );
@@ -1411,7 +1412,7 @@ namespace LogicEngine
 					id = obj.ReadInt64("ValueID");
 					if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id)) Season = (Season)ClassCreator.AllStaticObjects[id];
 				}
-				else Season.LoadMod(sr);
+				else Season.LoadMod(obj);
 				}
 			}
 			arr = sr.ReadObject("Abilities");
