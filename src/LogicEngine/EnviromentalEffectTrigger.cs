@@ -5,6 +5,7 @@ namespace LogicEngine
 		public static System.Action<EnviromentalEffectTrigger> OnObjectCreated;
 		public int Pack_Num;
 		public long Pack_ID;
+		private static long lastPackID;
 		public long EnviromentalEffectTrigger_ObjectID;
 		private delegate void DReadEnviromentalEffectTriggerField(GBufferReader br, EnviromentalEffectTrigger obj);
 		private static System.Collections.Generic.Dictionary<string, DReadEnviromentalEffectTriggerField> ReadField;
@@ -54,8 +55,8 @@ namespace LogicEngine
 			    }
 			    else
 			    {
-			    	// An unknown type name gives null and nothing more is read for this field, so
-			    	// the bytes of its body stay in the stream.
+			    	// An unknown type name gives null and nothing more is read for this field; the
+			    	// caller then moves to the end offset stored for the field.
 			    	obj.EnviromentalEffect = ClassCreator.Create(br.ReadString()) as EnviromentalEffectType;
 			    	if(obj.EnviromentalEffect != null)
 			    	{
@@ -157,9 +158,13 @@ namespace LogicEngine
 		public override System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject()
 		{
 			var res = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-			// Current ticks serve as a pass stamp: objects already packed in this pass have a
-			// matching Pack_ID and are written as a reference, not packed again.
+			// Current ticks, raised above the last stamp when needed, serve as a pass stamp:
+			// objects already packed in this pass have a matching Pack_ID and are written as a
+			// reference, not packed again.
 			long packID = System.DateTime.Now.Ticks;
+			if(packID <= lastPackID)
+				packID = lastPackID + 1;
+			lastPackID = packID;
 			Pack(res, packID);
 			return res;
 		}
@@ -302,8 +307,7 @@ namespace LogicEngine
 				if(!bw.ContainSavedObject(hash))
 				{
 					bw.AddToSaveObject(hash);
-					// The body is written with SerializeBin, while the readers shown read an
-					// inline body with DeserializeBinVersionSafe.
+					// The body is written with SerializeBin and read back with DeserializeBin.
 					this.EnviromentalEffect.SerializeBin(bw);
 				}    // field: EnviromentalEffect, type:EnviromentalEffectType
 			}
@@ -466,7 +470,7 @@ namespace LogicEngine
 				if(this.EnviromentalEffect != null)
 				{
 					br.AddToReadObject(id, this.EnviromentalEffect);
-					this.EnviromentalEffect.DeserializeBinVersionSafe(br);
+					this.EnviromentalEffect.DeserializeBin(br);
 				}
 			}
 						this.Count = br.ReadInt32();
@@ -515,12 +519,14 @@ namespace LogicEngine
 			if(ReadField.ContainsKey(hash))
 			{
 				ReadField[hash](br, this);
+				br.Position = position;
 				return;
 			}
 			Error.AddError("DeserializeBinVersionSafe: HashID EnviromentalEffectTrigger." + hashName + " not found. Try load by hashName...");
 			if(ReadField.ContainsKey(hashName))
 			{
 				ReadField[hashName](br, this);
+				br.Position = position;
 				return;
 			}
 			Error.AddError("DeserializeBinVersionSafe: HashName EnviromentalEffectTrigger." + hashName + " not found. Goto next field.");
@@ -877,9 +883,10 @@ namespace LogicEngine
 				}
 				else
 				{
-					// With no ValueID the existing effect is edited in place, which needs
-					// EnviromentalEffect to be non-null.
-					this.EnviromentalEffect.LoadMod(readItem);
+					// With no ValueID an existing effect is edited in place; a null effect is
+					// left null.
+					if(this.EnviromentalEffect != null)
+						this.EnviromentalEffect.LoadMod(readItem);
 				}
 			}
 		}
