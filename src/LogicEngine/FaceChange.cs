@@ -17,6 +17,8 @@ namespace LogicEngine
 
 		public int Pack_Num;
 		public long Pack_ID;
+		static readonly object packIDLock = new object();
+		static long lastPackID;
 
 		public long FaceChange_ObjectID;
 
@@ -355,16 +357,16 @@ namespace LogicEngine
 		}
 
 		/// <summary>
-		/// Clear is called on each sub-object in place, and those objects may be shared with other
-		/// owners. Every object field must be non-null here.
+		/// Object fields are reset to null. The sub-objects themselves are left untouched, since
+		/// they may be shared with other owners.
 		/// </summary>
 		public override void Clear()
 		{
-			Group.Clear();
-			ColorType.Clear();
-			Color.Clear();
+			Group = null;
+			ColorType = null;
+			Color = null;
 			OffsetColor = 0;
-			FacePart.Clear();
+			FacePart = null;
 			ClearFacePart = false;
 			base.Clear();
 		}
@@ -385,13 +387,21 @@ namespace LogicEngine
 
 		#region " Pack\UnPack "
 		/// <summary>
-		/// The current time in ticks serves as a per-call pack id, so pack markers left from an
-		/// earlier call are not mistaken for this one.
+		/// The current time in ticks, raised past the last id given out when needed, serves as a
+		/// per-call pack id, so pack markers left from an earlier call are not mistaken for this one.
 		/// </summary>
 		public override List<Dictionary<string,object>> PackObject()
 		{
             var res = new List<Dictionary<string,object>>();
             long packID = System.DateTime.Now.Ticks;
+            lock (packIDLock)
+            {
+                if (packID <= lastPackID)
+                {
+                    packID = lastPackID + 1;
+                }
+                lastPackID = packID;
+            }
             this.Pack(res, packID);
             return res;
 		}
@@ -1999,8 +2009,7 @@ namespace LogicEngine
 
 		/// <summary>
 		/// A "ValueID" that is zero or unknown leaves the field unchanged. Without a ValueID, the
-		/// whole item sr is passed to the existing sub-object, not rv, so that sub-object must
-		/// already be non-null.
+		/// inline item rv is applied to the sub-object, which is created first if it is null.
 		/// </summary>
 		public override void LoadMod(ReadItem sr)
 		{
@@ -2035,7 +2044,8 @@ namespace LogicEngine
 					}
 					else
 					{
-						Group.LoadMod(sr);
+						if (Group == null) Group = new clFaceGroup();
+						Group.LoadMod(rv);
 					}
 				}
 			}
@@ -2054,7 +2064,8 @@ namespace LogicEngine
 					}
 					else
 					{
-						ColorType.LoadMod(sr);
+						if (ColorType == null) ColorType = new clColorType();
+						ColorType.LoadMod(rv);
 					}
 				}
 			}
@@ -2073,7 +2084,8 @@ namespace LogicEngine
 					}
 					else
 					{
-						Color.LoadMod(sr);
+						if (Color == null) Color = new clColor();
+						Color.LoadMod(rv);
 					}
 				}
 			}
@@ -2096,7 +2108,8 @@ namespace LogicEngine
 					}
 					else
 					{
-						FacePart.LoadMod(sr);
+						if (FacePart == null) FacePart = new clFacePart();
+						FacePart.LoadMod(rv);
 					}
 				}
 			}
