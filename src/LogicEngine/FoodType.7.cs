@@ -33,9 +33,9 @@ public partial class FoodType : clItemType, IPackable, IClonable {
 					};
 				} else {
 					// With no ValueID, the data is merged into the current Rarity object in place.
-					// The whole food record (sr) is passed, not the Rarity sub-object. If Rarity
+					// The Rarity sub-object is passed, not the whole food record. If Rarity
 					// is null, this call throws.
-					Rarity.LoadMod(sr);
+					Rarity.LoadMod(_item_ref);
 				}
 			}
 		}
@@ -361,9 +361,9 @@ public partial class FoodType : clItemType, IPackable, IClonable {
 						Realm = (CreatureRealm)ClassCreator.AllStaticObjects[_temp_ref];
 					};
 				} else {
-					// As with Rarity, the whole record is merged into the current Realm, and a
+					// As with Rarity, the Realm sub-object is merged into the current Realm, and a
 					// null Realm throws here.
-					Realm.LoadMod(sr);
+					Realm.LoadMod(_item_ref);
 				}
 			}
 		}
