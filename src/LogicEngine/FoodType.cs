@@ -850,6 +850,7 @@ public FoodType( FoodType obj )
 			// A copy never keeps the source ID. It gets a fresh one from Uin.NewUIN, so the source
 			// and its clone can be told apart. CopyFrom, by contrast, keeps the source ID.
 			this.ID = Uin.NewUIN;
+this.Image = obj.Image;
 this.Name_TagID = obj.Name_TagID;
 this.Description_TagID = obj.Description_TagID;
 this.Sustenance = obj.Sustenance;
