@@ -152,7 +152,7 @@ namespace LogicEngine
         {
             // Splitting on both newline characters with empty entries removed yields one entry per
             // line, whether lines end in CR, LF or both.
-            return buffer.ToString().Split(new char[] { Environment.NewLine[0], Environment.NewLine[1] }, StringSplitOptions.RemoveEmptyEntries);
+            return buffer.ToString().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
 
