@@ -42,11 +42,20 @@ namespace LogicEngine {
       }
     }
     private void startAccept() {
-      if (listenSocket != null) {
-        listenArg.AcceptSocket = null;
-        // AcceptAsync returns false when it completed synchronously, and then Completed is not
-        // raised, so the handler is called directly.
-        if (!listenSocket.AcceptAsync(listenArg)) acceptEventArgCompleted(null, listenArg);
+      Socket sock = listenSocket;
+      SocketAsyncEventArgs arg = listenArg;
+      try {
+        while (sock != null && arg != null) {
+          arg.AcceptSocket = null;
+          // AcceptAsync returns false when it completed synchronously, and then Completed is not
+          // raised, so the handler is called directly.
+          if (sock.AcceptAsync(arg)) break;
+          acceptEventArgCompleted(null, arg);
+          sock = listenSocket;
+          if (listenArg != arg) break;
+        }
+      } catch (ObjectDisposedException) {
+        // Stop closed the socket or released the args while the next accept was being started.
       }
     }
 
@@ -60,7 +69,7 @@ namespace LogicEngine {
       } finally {
         // The next accept is always queued, even after a failed accept or a throwing callback, so
         // listening goes on until Stop.
-        startAccept();
+        if (info != null && e == listenArg) startAccept();
       }
     }
   }
