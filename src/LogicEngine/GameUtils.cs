@@ -66,9 +66,8 @@ public static class GameUtils
         if (specialist == null) return res;
         foreach (var i in specialist.GetModifiers)
         {
-            // A modifier tied to another season ends the scan at once, so matching modifiers after
-            // it are dropped, not just the mismatched one.
-            if (i.Modifier.Season != null && SM.Game.CurrentSeason.Season != i.Modifier.Season) return res;
+            // A modifier tied to another season is skipped, and the scan goes on with the rest.
+            if (i.Modifier.Season != null && SM.Game.CurrentSeason.Season != i.Modifier.Season) continue;
             if (i.Modifier.Condition == condition && i.Modifier.Object == check)
                 res.Add(i);
         }
@@ -93,8 +92,10 @@ public static class GameUtils
     public static List<clBiomeType> GetBiomes(this List<CreatureType> creatures)
     {
         if (creatures.Count == 0) return new List<clBiomeType>();
-        var res = creatures[0].Biomes;
-        for (var cIdx = 1; cIdx < creatures.Count; cIdx++)
+        var first = creatures.FindIndex(c => !c.Biomes.IsNullOrEmpty());
+        if (first < 0) return creatures[0].Biomes;
+        var res = creatures[first].Biomes;
+        for (var cIdx = first + 1; cIdx < creatures.Count; cIdx++)
         {
             if (!creatures[cIdx].Biomes.IsNullOrEmpty())
                 res = res.Intersect(creatures[cIdx].Biomes).ToList();
