@@ -218,7 +218,7 @@ namespace LogicEngine
 
         public virtual void Clear()
         {
-            Type.Clear();
+            Type?.Clear();
             // Resets to the same defaults that Pack and Save leave out.
             State = eGoalState.Started;
             CurrentValue = 0;
@@ -376,8 +376,8 @@ namespace LogicEngine
                 if (!bw.ContainSavedObject(hash))
                 {
                     bw.AddToSaveObject(hash);
-                    // The nested Type is written in its plain form here, while DeserializeBin
-                    // reads it back through DeserializeBinVersionSafe.
+                    // The nested Type is written in its plain form here, and DeserializeBin
+                    // reads it back through DeserializeBin.
                     Type.SerializeBin(bw);
                 }
             }
@@ -533,7 +533,7 @@ namespace LogicEngine
                 if (Type != null)
                 {
                     br.AddToReadObject(hash, Type);
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
             // Read order must follow SerializeBin: Type, then State, then CurrentValue. Note that
@@ -909,7 +909,7 @@ namespace LogicEngine
                             Type = (GoalType)ClassCreator.AllStaticObjects[valueID];
                     }
                     else
-                        Type.LoadMod(sr);
+                        Type?.LoadMod(item);
                 }
             }
             if (sr.Exists("State"))
