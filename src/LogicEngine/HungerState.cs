@@ -212,6 +212,7 @@ namespace LogicEngine
             // The current tick count serves as the pack session id. Objects with the same Pack_ID
             // were already packed in this session and return their existing entry number.
             long packID = DateTime.Now.Ticks;
+            if (packID == Pack_ID) packID++;
             Pack(packList, packID);
             return packList;
         }
@@ -295,8 +296,8 @@ namespace LogicEngine
         }
         public void SerializeToBinFileZip(string fileName)			// Сериализует объекты в файл
         {
-            // This compresses the output of SerializeBin, which is already compressed, so the file
-            // holds data compressed twice.
+            // This compresses the output of SerializeBin, which is raw, so the file holds data
+            // compressed once.
             System.IO.File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
         public byte[] SerializeBin()
@@ -304,10 +305,9 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // SerializeBin returns compressed bytes and SerializeBinZip returns raw bytes,
-                // which is the reverse of their names. DeserializeBin does not decompress, so it
-                // expects the raw form.
-                return Utils.CompressData(bw.ToArray());
+                // SerializeBin returns raw bytes and SerializeBinZip returns compressed bytes.
+                // DeserializeBin does not decompress, so it expects the raw form.
+                return bw.ToArray();
             }
         }
         public byte[] SerializeBinZip()
@@ -315,7 +315,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -499,6 +499,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -506,6 +507,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -541,10 +543,10 @@ namespace LogicEngine
                     if (Trait != null)
                     {
                         br.AddToReadObject(hash, Trait);
-                        // The Trait body is read version-safe here, but SerializeBin writes it
-                        // with Trait.SerializeBin. The two formats must stay matched for this to
+                        // The Trait body is read with Trait.DeserializeBin, as SerializeBin writes
+                        // it with Trait.SerializeBin. The two formats must stay matched for this to
                         // load.
-                        Trait.DeserializeBinVersionSafe(br);
+                        Trait.DeserializeBin(br);
                     }
                 }
             }
@@ -647,9 +649,8 @@ namespace LogicEngine
         /// <param name="fileName">Name of the file.</param>
         public void DeserializeFromBinFileVersionSafeZip(string fileName)		// DeSerializes the object from Binary file.
         {
-            // DeserializeBinVersionSafe(byte[]) does not read the leading "HungerState" class
-            // string that the writer emits. The field count read next therefore lands on that
-            // string's bytes.
+            // DeserializeBinVersionSafe(byte[]) reads the leading "HungerState" class string that
+            // the writer emits before the field count.
             if (System.IO.File.Exists(fileName)) DeserializeBinVersionSafe(Utils.DecompressData(System.IO.File.ReadAllBytes(fileName)));
         }
         /// <summary>
@@ -668,6 +669,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -679,6 +681,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1055,9 +1058,8 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // sr here is the HungerState item, not the nested Trait item. This also
-                        // throws if Trait is null.
-                        Trait.LoadMod(sr);
+                        // The nested Trait item is loaded into the current Trait, when set.
+                        Trait?.LoadMod(item);
                     }
                 }
             }
