@@ -81,7 +81,8 @@ namespace LogicEngine
         public void Clear()
         {
             Sustenance = 0;
-            CurrentState.Clear();
+            if (CurrentState != null)
+                CurrentState.Clear();
             MinValue = 0;
             MaxValue = 0;
         }
