@@ -445,7 +445,7 @@ namespace LogicEngine
                         Trait = ClassCreator.Create(br.ReadString()) as MoodTrait;
                         if (Trait != null) {
                             br.AddToReadObject(gClassHash, Trait);
-                            Trait.DeserializeBinVersionSafe(br);
+                            Trait.DeserializeBin(br);
                         }
                     }
                 }
@@ -816,8 +816,8 @@ namespace LogicEngine
                         if ((val_id != 0) && ClassCreator.AllStaticObjects.ContainsKey(val_id))
                             Trait = (MoodTrait)ClassCreator.AllStaticObjects[val_id];
                     }
-                    else
-                        Trait.LoadMod(sr);
+                    else if (Trait != null)
+                        Trait.LoadMod(gTemp);
                 }
             }
             if (sr.Exists("CurrentPoints"))
@@ -1043,7 +1043,8 @@ namespace LogicEngine
         }
 
         public void Clear() {
-            Trait.Clear();
+            if (Trait != null)
+                Trait.Clear();
             CurrentPoints = 0;
         }
 
