@@ -275,9 +275,9 @@ namespace LogicEngine
                 return result;
 
             var tuple = GetRecipe(item1, item2);
-            // The result is not used, so whether the inventory holds enough does not stop
-            // crafting.
-            CanConcoct(tuple.Item2, item1.Inventory);
+            // Two equal items with a recipe need enough of that item in the inventory to craft.
+            if (tuple.Item2 != null && item1.ItemType == item2.ItemType && !CanConcoct(tuple.Item2, item1.Inventory))
+                return result;
             if (tuple.Item2 == null)
             {
                 // Two equal items with no recipe are added back as two while two are removed, so
@@ -301,7 +301,13 @@ namespace LogicEngine
                     // The add is returned as a command, but the ingredients are taken out right
                     // away.
                     result.Add(new AddItemToInventoryCommand(tuple, item1.Inventory, tuple.Item1, outputValue));
-                    item1.Inventory?.RemoveItem(item1, 2);
+                    if (item1 == item2)
+                        item1.Inventory?.RemoveItem(item1, 2);
+                    else
+                    {
+                        item1.Inventory?.RemoveItem(item1, 1);
+                        item2.Inventory?.RemoveItem(item2, 1);
+                    }
                     return result;
                 }
                 else
