@@ -283,8 +283,8 @@ namespace LogicEngine
 
         public override void Clear()
         {
-            // Throws if Entity is null, which happens when the goal asset list was empty.
-            Entity.Clear();
+            // Entity is null when the goal asset list was empty, so it is cleared only when set.
+            Entity?.Clear();
             base.Clear();
         }
         // IClonable
@@ -448,8 +448,8 @@ namespace LogicEngine
                     // The object is marked as saved before its body is written, so recursive
                     // references become cache numbers instead of looping.
                     bw.AddToSaveObject(i);
-                    // The nested body is written in the plain format here, but DeserializeBin
-                    // reads nested bodies with DeserializeBinVersionSafe.
+                    // The nested body is written in the plain format, which DeserializeBin reads
+                    // back with DeserializeBin.
                     Type.SerializeBin(bw);
                 }
             }
@@ -638,7 +638,7 @@ namespace LogicEngine
                 if (Type != null)
                 {
                     br.AddToReadObject(i,Type);
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
 			// Fields are read in the same positional order SerializeBin writes them.
@@ -659,7 +659,7 @@ namespace LogicEngine
                 if (Entity != null)
                 {
                     br.AddToReadObject(i,Entity);
-                    Entity.DeserializeBinVersionSafe(br);
+                    Entity.DeserializeBin(br);
                 }
             }
         }
@@ -1085,8 +1085,7 @@ namespace LogicEngine
 			string tmpstring = "";
         
 			// Type is replaced only when ValueID names a known static object. Without a ValueID,
-			// the existing Type is updated in place from the same sr, not from tmpSR, and this
-			// throws if Type is null.
+			// the existing Type, when set, is updated in place from tmpSR.
 			if (sr.Exists("Type"))
 			{
 				tmpSR = sr.ReadObject("Type");
@@ -1099,7 +1098,7 @@ namespace LogicEngine
                         // there are found too.
                         if (staticID != 0 && LogicEngine.ClassCreator.AllStaticObjects.ContainsKey(staticID)) Type = (GoalType)LogicEngine.ClassCreator.AllStaticObjects[staticID];
 				    }
-				    else Type.LoadMod(sr);
+				    else Type?.LoadMod(tmpSR);
 				}
 			}
 			if (sr.Exists("State"))
@@ -1121,7 +1120,7 @@ namespace LogicEngine
                         staticID = tmpSR.ReadInt64("ValueID");
                         if (staticID != 0 && LogicEngine.ClassCreator.AllStaticObjects.ContainsKey(staticID)) Entity = (EncounterEntityType)LogicEngine.ClassCreator.AllStaticObjects[staticID];
 				    }
-				    else Entity.LoadMod(sr);
+				    else Entity?.LoadMod(tmpSR);
 				}
 			}
 		}
