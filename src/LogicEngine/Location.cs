@@ -78,7 +78,8 @@ namespace LogicEngine
 
         public void SetInventoryOwner()
         {
-            Inventory.Owner = this;
+            if (Inventory != null)
+                Inventory.Owner = this;
         }
 
         #region IHasCoord: implicit methods
@@ -116,8 +117,8 @@ namespace LogicEngine
 
 
         /// <summary>
-        /// Both creation and every load path end here, so the inventory always points back to this
-        /// location after either.
+        /// Both creation and every load path end here, so the inventory, when present, always points
+        /// back to this location after either.
         /// </summary>
         private void InitCreate()
         {
