@@ -12,6 +12,8 @@ namespace LogicEngine
 
 		public long	Pack_ID;
 
+		private static long _LastPackID;
+
 		public static System.Action<LocationEntityType> OnObjectCreated;
 		public long	LocationEntityType_ObjectID;
 
@@ -629,6 +631,9 @@ namespace LogicEngine
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			long packID = DateTime.Now.Ticks;
+			if (packID <= _LastPackID)
+				packID = _LastPackID + 1;
+			_LastPackID = packID;
 			Pack(packList, packID);
 			return packList;
 		}
@@ -874,7 +879,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				this.SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -883,7 +888,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -1609,7 +1614,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.Effects.Add(item);
 					}
@@ -1645,7 +1650,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.Attacks.Add(item);
 					}
@@ -1681,7 +1686,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.Immune.Add(item);
 					}
@@ -1721,7 +1726,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.StartAbilities.Add(item);
 					}
@@ -1757,7 +1762,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.Tags.Add(item);
 					}
@@ -1797,7 +1802,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.RetreatPenalty.Add(item);
 					}
@@ -1845,7 +1850,7 @@ namespace LogicEngine
 						if (item != null)
 						{
 							br.AddToReadObject(_HashID, item);
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						this.WinAbilities.Add(item);
 					}
