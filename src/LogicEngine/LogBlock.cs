@@ -134,7 +134,7 @@ static LogBlock()
 
     public virtual void Clear()
     {
-    Character.Clear();
+    if(Character != null) Character.Clear();
     }
     public LogBlock Clone()
     {
@@ -427,7 +427,7 @@ static LogBlock()
 			if(this.Character != null)
 			{
 				br.AddToReadObject(hash, this.Character);
-				this.Character.DeserializeBinVersionSafe(br);
+				this.Character.DeserializeBin(br);
 			}
 		}
         ResultText_TagID = br.ReadInt64();
@@ -773,8 +773,8 @@ static LogBlock()
         ReadItem itemRW = null;
 
 	     // If ValueID is present, the Character is replaced only when the ID is found among the
-	     // static objects. If ValueID is absent, the existing Character is updated in place and
-	     // must be non-null.
+	     // static objects. If ValueID is absent, the Character, when set, is updated in place from
+	     // its own entry.
 	     if(sr.Exists("Character"))
 	        {
 		        itemRW = sr.ReadObject("Character");
@@ -788,7 +788,7 @@ static LogBlock()
 			        }
 			        else
 			        {
-				        this.Character.LoadMod(sr);
+				        if(this.Character != null) this.Character.LoadMod(itemRW);
 			        }
 		        }
 	        }
