@@ -13,6 +13,7 @@ namespace LogicEngine
         public int Pack_Num;
         public long Pack_ID;
         public long LogItems_ObjectID;
+        private static long lastPackID;
 
         public override string EditorObjectName { get; set; }
 
@@ -223,9 +224,13 @@ namespace LogicEngine
         public override List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> lstPack = new List<Dictionary<string, object>>();
-            // The current tick count serves as a pass id. Objects stamped by an earlier pass
-            // compare unequal and are packed again instead of being taken as already present.
+            // The current tick count, raised past the last one used, serves as a pass id. Objects
+            // stamped by an earlier pass compare unequal and are packed again instead of being
+            // taken as already present.
             long packID = DateTime.Now.Ticks;
+            if (packID <= lastPackID)
+                packID = lastPackID + 1;
+            lastPackID = packID;
             this.Pack(lstPack, packID);
             return lstPack;
         }
@@ -258,7 +263,7 @@ namespace LogicEngine
                 List<object> packingItems = new List<object>();
                 foreach (var item in Items)
                 {
-                    packingItems.Add(item.Pack(packList, packID));
+                    packingItems.Add(item?.Pack(packList, packID));
                 }
                 objPack["Items"] = packingItems;
             }
@@ -319,7 +324,7 @@ namespace LogicEngine
                 resultObj.Items = new List<clItem>(lstObj.Count);
                 foreach (var item in lstObj)
                 {
-                    resultObj.Items.Add((clItem)ClassCreator.UnPack(item, packList, objList));
+                    resultObj.Items.Add(item == null ? null : (clItem)ClassCreator.UnPack(item, packList, objList));
                 }
             }
             return resultObj;
@@ -343,7 +348,7 @@ namespace LogicEngine
                 SerializeBin(bw);
                 data = bw.ToArray();
             }
-            return Utils.CompressData(data);
+            return data;
         }
 
         public override byte[] SerializeBinZip()
@@ -351,7 +356,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -612,7 +617,7 @@ namespace LogicEngine
                 if (this.Character != null)
                 {
                     br.AddToReadObject(intType, this.Character);
-                    this.Character.DeserializeBinVersionSafe(br);
+                    this.Character.DeserializeBin(br);
                 }
             }
             this.ResultText_TagID = br.ReadInt64();
@@ -644,7 +649,7 @@ namespace LogicEngine
                     if (item != null)
                     {
                         br.AddToReadObject(intType, item);
-                        item.DeserializeBinVersionSafe(br);
+                        item.DeserializeBin(br);
                     }
                     Items.Add(item);
                 }
@@ -760,6 +765,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -767,6 +773,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1187,7 +1194,7 @@ namespace LogicEngine
                             this.Character = (Character)ClassCreator.AllStaticObjects[longValue];
                     }
                     else
-                        this.Character.LoadMod(sr);
+                        this.Character?.LoadMod(sri);
                 }
             }
 
@@ -1207,9 +1214,11 @@ namespace LogicEngine
                     if (longValue != 0)
                     {
                         clItem obj = null;
+                        if (this.Items == null)
+                            this.Items = new List<clItem>();
                         foreach (var o in this.Items)
                         {
-                            if (o.Static_ObjectID == longValue)
+                            if (o != null && o.Static_ObjectID == longValue)
                             {
                                 obj = o;
                                 break;
