@@ -1699,9 +1699,9 @@ namespace LogicEngine
 							Item = (clItemType)ClassCreator.AllStaticObjects [ValueID];
 						}
                     }
-                    else
+                    else if (Item != null)
                     {
-                        Item.LoadMod(sr);
+                        Item.LoadMod(oi);
                     }
                 }
 			}
