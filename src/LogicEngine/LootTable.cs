@@ -287,11 +287,9 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				// SerializeBin returns compressed bytes and SerializeBinZip returns raw bytes,
-				// which is the reverse of their names. DeserializeBin reads raw bytes and
-				// DeserializeBinZip decompresses, so callers must pair each output with the
-				// matching reader.
-				return  bw.ToArray().CompressData();
+				// SerializeBin returns raw bytes and SerializeBinZip returns compressed bytes.
+				// DeserializeBin reads raw bytes and DeserializeBinZip decompresses.
+				return  bw.ToArray();
 
 			}
 
@@ -301,7 +299,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return  bw.ToArray();
+				return  bw.ToArray().CompressData();
 
 			}
 
@@ -529,10 +527,9 @@ namespace LogicEngine
 					// with the same index resolve to this instance. The index is not registered
 					// when ClassCreator.Create fails, and a null is added instead.
 					br.AddToReadObject(index,readObj);
-					// Nested Loot entries are read in the version-safe format even inside this
-					// plain binary reader, so the bytes they came from must have been written that
-					// way.
-					readObj.DeserializeBinVersionSafe(br);
+					// Nested Loot entries are read in the plain binary format, matching the way
+					// SerializeBin writes them.
+					readObj.DeserializeBin(br);
 					}	
 					Loot.Add(readObj);
 				}
