@@ -49,6 +49,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	/// </summary>
 	public int Pack_Num;
 	public long Pack_ID;
+	static long _lastPackID;
 	public List<ComboSpellType>	UnlockedComboSpells=new List<ComboSpellType>();
 	public override long Static_ObjectID {
 		get { return MagicStudyRoom_ObjectID; }
@@ -178,13 +179,19 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 		return newObject;
 	}
 	/// <summary>
-	/// Uses the current tick count as the pack pass ID, so objects marked by an earlier pass are
+	/// Uses the current tick count, raised above the previous pass ID when needed, as the pack pass
+	/// ID, so objects marked by an earlier pass are
 	/// packed again rather than treated as already seen.
 	/// </summary>
 	public override List<Dictionary<string, System.Object>> PackObject()
 	{
 		var packList = new List<Dictionary<string, System.Object>>();
 		long packID = DateTime.Now.Ticks;
+		if (packID <= _lastPackID)
+		{
+			packID = _lastPackID + 1;
+		}
+		_lastPackID = packID;
 		Pack(packList, packID);
 		return packList;
 	}
@@ -361,8 +368,8 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 			if (!bw.ContainSavedObject(_hash_value))
 			{
 				bw.AddToSaveObject(_hash_value);
-				// Nested objects are written with SerializeBin here, but DeserializeBin reads them
-				// back with DeserializeBinVersionSafe. Keep the two formats in step or nested
+				// Nested objects are written with SerializeBin here, and DeserializeBin reads them
+				// back with DeserializeBin. Keep the two formats in step or nested
 				// objects will not round-trip.
 				Type.SerializeBin(bw);
 			}
@@ -565,14 +572,14 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	{
 		if (File.Exists(fileName))
 		{
-			DeserializeBin(File.ReadAllBytes(fileName));
+			DeserializeBinZip(File.ReadAllBytes(fileName));
 		}
 	}
 	public override void DeserializeFromBinFileZip(string fileName)
 	{
 		if (File.Exists(fileName))
 		{
-			DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName)));
+			DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
 		}
 	}
 	public override void DeserializeBin(byte[] data)
@@ -629,7 +636,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 			if (Type != null)
 			{
 				br.AddToReadObject(type, Type);
-				Type.DeserializeBinVersionSafe(br);
+				Type.DeserializeBin(br);
 			}
 		}
 		UpgradeLevel = br.ReadInt32();
@@ -660,7 +667,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 			if (Coordinate != null)
 			{
 				br.AddToReadObject(type, Coordinate);
-				Coordinate.DeserializeBinVersionSafe(br);
+				Coordinate.DeserializeBin(br);
 			}
 		}
 		type = br.ReadInt32();
@@ -706,7 +713,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 					if (obj != null)
 					{
 						br.AddToReadObject(type, obj);
-						obj.DeserializeBinVersionSafe(br);
+						obj.DeserializeBin(br);
 					}
 					UnlockedComboSpells.Add(obj);
 				}
@@ -1424,7 +1431,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 				}
 				else
 				{
-					Type.LoadMod(sr);
+					Type.LoadMod(_item);
 				}
 			}
 		}
@@ -1445,7 +1452,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 				}
 				else
 				{
-					Coordinate.LoadMod(sr);
+					Coordinate.LoadMod(_item);
 				}
 			}
 		}
