@@ -91,10 +91,8 @@ namespace LogicEngine
             };
         }
 
-        public static void CreateMap(BaseMapGenerator mapGenerator)
+        private static void GenerateMap(BaseMapGenerator mapGenerator)
         {
-            // On failure it simply generates again, with no limit on retries. Quests and the state
-            // set below run at once, before a deferred callback fires.
             mapGenerator.Generate((success) =>
                 {
                     if (success)
@@ -104,9 +102,16 @@ namespace LogicEngine
                         OnMapLoaded(SM.Game.Map);
                     }
                     else
-                        CreateMap(mapGenerator);
+                        GenerateMap(mapGenerator);
                 }
             );
+        }
+
+        public static void CreateMap(BaseMapGenerator mapGenerator)
+        {
+            // On failure it simply generates again, with no limit on retries. Quests and the state
+            // set below run at once, before a deferred callback fires.
+            GenerateMap(mapGenerator);
 
             SM.Game.Quests.ForEach(goal => {
                 goal.Subscribe();
