@@ -95,6 +95,8 @@ namespace LogicEngine
             for (int j=0; j<ItemCount; j++){
                 var item = new clItem();
                 item.ItemType = DM.Roll(RollObjs, true) as clItemType;
+                if (item.ItemType == null)
+                    continue;
                 item.Quantity = 1;
                 // Extra quantity grows with rarity and level, e.g. possibility 20, level 4, random
                 // part 10: (10 + 12 + 10) / 20 = 1, so quantity 2; integer division drops the
@@ -303,7 +305,7 @@ namespace LogicEngine
                 currentDistance = count[current];
 
                 foreach (HexCoord coord in current.Neighbors()){
-                    if (!visited.Contains(coord) && !count.ContainsKey(coord)){
+                    if (!count.ContainsKey(coord) || useMovePoints && count[coord] > currentDistance + Map.GetCoordData(coord).BiomeType.MoveCost){
                         if (count.ContainsKey(coord))
                             count.Remove(coord);
                         curCoordData = Map.GetCoordData(coord);
