@@ -210,14 +210,14 @@ namespace LogicEngine {
 			if(Markers != null) {
 				var ls = new List<object>();
 				foreach(var item in Markers) {
-					ls.Add(item.Pack(packList, packID));
+					ls.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				packObject["Markers"] = ls;
 			}
 			if(TimerMarkers != null) {
 				var ls = new List<object>();
 				foreach(var item in TimerMarkers) {
-					ls.Add(item.Pack(packList, packID));
+					ls.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				packObject["TimerMarkers"] = ls;
 			}
@@ -256,14 +256,14 @@ namespace LogicEngine {
 						var ls = (List<object>)item;
 						obj.Markers = new List<StoryMarker>(ls.Count);
 						foreach(var i0 in ls) {
-							obj.Markers.Add((StoryMarker)ClassCreator.UnPack(i0, packList, objList));
+							obj.Markers.Add(i0 == null ? null : (StoryMarker)ClassCreator.UnPack(i0, packList, objList));
 						}
 					}
 					if(packObject.TryGetValue("TimerMarkers", out item)) {
 						var ls = (List<object>)item;
 						obj.TimerMarkers = new List<TimerMarker>(ls.Count);
 						foreach(var i0 in ls) {
-							obj.TimerMarkers.Add((TimerMarker)ClassCreator.UnPack(i0, packList, objList));
+							obj.TimerMarkers.Add(i0 == null ? null : (TimerMarker)ClassCreator.UnPack(i0, packList, objList));
 						}
 					}
 					return obj;
@@ -308,9 +308,8 @@ namespace LogicEngine {
 						bw.Write(hash);
 						if(!bw.ContainSavedObject(hash)) {
 							bw.AddToSaveObject(hash);
-							// The body is written in the plain binary form. DeserializeBin reads
-							// nested bodies with DeserializeBinVersionSafe, so the two forms have
-							// to line up for lists with entries.
+							// The body is written in the plain binary form, which DeserializeBin
+							// reads back with DeserializeBin.
 							Markers[i0].SerializeBin(bw);
 						}
 					}
@@ -426,11 +425,13 @@ namespace LogicEngine {
 		public void DeserializeFromBinFileZip(string fileName) { if(File.Exists(fileName)) DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName))); }
 		public void DeserializeBin(byte[] data) {
 			using(var br= new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		public void DeserializeBinZip(byte[] data) {
 			using(var br= new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -463,7 +464,7 @@ namespace LogicEngine {
 						StoryMarker item_0 = ClassCreator.Create(br.ReadString()) as StoryMarker;
 					if(item_0 != null) {
 						br.AddToReadObject(readHash_0, item_0);
-						item_0.DeserializeBinVersionSafe(br);
+						item_0.DeserializeBin(br);
 					}
 						Markers.Add(item_0);
 					}
@@ -491,7 +492,7 @@ namespace LogicEngine {
 						TimerMarker item_0 = ClassCreator.Create(br.ReadString()) as TimerMarker;
 					if(item_0 != null) {
 						br.AddToReadObject(readHash_0, item_0);
-						item_0.DeserializeBinVersionSafe(br);
+						item_0.DeserializeBin(br);
 					}
 						TimerMarkers.Add(item_0);
 					}
@@ -501,6 +502,7 @@ namespace LogicEngine {
 		
 		public static MarkerSystem DeserializeObject(byte[] data) {
 			using(GBufferReader br= new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -548,17 +550,20 @@ namespace LogicEngine {
 		public void DeserializeFromBinFileVersionSafe(string fileName) { if(File.Exists(fileName)) DeserializeBinVersionSafe(File.ReadAllBytes(fileName)); }
 		public void DeserializeBinVersionSafe(byte[] data) {
 			using(var br= new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 		public void DeserializeBinVersionSafeZip(byte[] data) {
 			using(var br= new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 
 		public static MarkerSystem DeserializeObjectVersionSafe(byte[] data) {
 			using(GBufferReader br= new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -813,7 +818,7 @@ namespace LogicEngine {
 					if(staticObjectId != 0) {
 						StoryMarker obj = null;
 						foreach(var obj_item in Markers) {
-							if(obj_item.Static_ObjectID == staticObjectId) {
+							if(obj_item != null && obj_item.Static_ObjectID == staticObjectId) {
 								obj = obj_item;
 								break;
 							}
