@@ -131,11 +131,11 @@ namespace LogicEngine
                 return false;
             var assetType=(Modifier.Object as Asset);
             if (assetType == null) return false;
-            // A biome target never blocks, because the biome read here is not compared.
+            // A biome target blocks when the party stands in a different biome.
             if(assetType is clBiomeType)
             {
                 var playerBiome = MapUtils.CoordData(SM.Game.PlayerParty.Coord).BiomeType;
-                return false;
+                return !Equals(playerBiome, assetType);
             }
             else if( assetType is DangerType danger)
             {
