@@ -256,10 +256,9 @@ public class MoodRange : IPackable, IClonable
 		using(var bw = new GBufferWriter())
 		{
 			SerializeBin(bw);
-			// The bytes from SerializeBin(bw) are passed through Utils.CompressData before being
-			// returned. DeserializeBin(byte[]) does not decompress its input, so it does not read
-			// this output back; DeserializeBinZip does.
-			return Utils.CompressData(bw.ToArray());
+			// The bytes from SerializeBin(bw) are returned exactly as written, with no
+			// Utils.CompressData step, so DeserializeBin(byte[]) is the reader that takes this output.
+			return bw.ToArray();
 		}
 	}
 	//Сохранить в массив байт
@@ -268,9 +267,9 @@ public class MoodRange : IPackable, IClonable
 		using(var bw = new GBufferWriter())
 		{
 			SerializeBin(bw);
-			// The bytes are returned exactly as written, with no Utils.CompressData step, so
-			// DeserializeBin(byte[]) is the reader that takes this output.
-			return bw.ToArray();
+			// The bytes are passed through Utils.CompressData before being returned, so
+			// DeserializeBinZip is the reader that takes this output.
+			return Utils.CompressData(bw.ToArray());
 		}
 	}
 	//Сохранить в поток байт, в упакованном формате
@@ -325,7 +324,7 @@ public class MoodRange : IPackable, IClonable
 		bw.Write("MoodRange");
 		// This is the field count that DeserializeBinVersionSafe reads back. It has to equal the
 		// number of field blocks written below, which is 6 right now. Like the plain format, this
-		// "MoodRange" name string is never read back by the loader.
+		// "MoodRange" name string is skipped by the byte array loaders before the count is read.
 		bw.Write(6);
 
 		//сохранить поле public Int32 Min
@@ -416,6 +415,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -424,6 +424,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(Utils.DecompressData(data)))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -445,6 +446,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	}
@@ -524,6 +526,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -532,6 +535,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(Utils.DecompressData(data)))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -540,6 +544,7 @@ public class MoodRange : IPackable, IClonable
 	{
 		using(var br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 	}
