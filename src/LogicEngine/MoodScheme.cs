@@ -194,13 +194,13 @@ namespace LogicEngine
             {
                 return;
             }
-            // Unlike the copy constructor, the ID is taken over and Name_TagID and
-            // Description_TagID are not copied.
-            ID = obj.ID;
+            // The ID is kept; Name_TagID and Description_TagID are taken over.
+            Name_TagID = obj.Name_TagID;
+            Description_TagID = obj.Description_TagID;
 
-            // The list reference is shared, not copied, so later edits to either object's
-            // MoodStates affect both.
-            MoodStates = obj.MoodStates;
+            // The list is copied like in the copy constructor: static entries are shared, others
+            // get their own TraitValue copy.
+            MoodStates = obj.MoodStates == null ? null : obj.MoodStates.Select(s => (s == null || ClassCreator.StaticObjects.ContainsKey(s.Static_ObjectID)) ? s : new TraitValue(s)).ToList();
 
         }
 
@@ -527,9 +527,9 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hash))
                             {
                                 bw.AddToSaveObject(hash);
-                                // Element bodies use the plain binary layout here, but
-                                // DeserializeBin reads them back with DeserializeBinVersionSafe
-                                // after reading a type-name string.
+                                // Element bodies use the plain binary layout here, and
+                                // DeserializeBin reads them back with DeserializeBin after
+                                // reading a type-name string.
                                 MoodStates[i].SerializeBin(bw);
                             }
                         }
@@ -813,7 +813,7 @@ namespace LogicEngine
                                 // Registered before its body is read, so self-references inside
                                 // the element resolve to this same instance.
                                 br.AddToReadObject(cid, loadItem);
-                                loadItem.DeserializeBinVersionSafe(br);
+                                loadItem.DeserializeBin(br);
                             }
                             MoodStates.Add(loadItem);
                         }
