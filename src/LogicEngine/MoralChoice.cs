@@ -297,9 +297,8 @@ namespace LogicEngine
                 List<object> tempAbilities = new List<object>();
                 foreach (Ability item2 in Abilities)
                 {
-                    // A null entry in Abilities throws here; the list must hold no nulls when
-                    // packed.
-                    tempAbilities.Add(item2.Pack(packList, packID));
+                    // A null entry in Abilities is packed as null.
+                    tempAbilities.Add(item2 != null ? item2.Pack(packList, packID) : null);
                 }
                 item["Abilities"] = tempAbilities;
             }
@@ -352,7 +351,7 @@ namespace LogicEngine
                         // A missing "Abilities" key leaves the default empty list, not null.
                         obj.Abilities = new List<Ability>(tempAbilities.Count);
                         foreach (object item2 in tempAbilities) {
-                            obj.Abilities.Add((Ability)ClassCreator.UnPack(item2, packList, objList));
+                            obj.Abilities.Add(item2 == null ? null : (Ability)ClassCreator.UnPack(item2, packList, objList));
                         }
                     }
                     return obj;
@@ -366,12 +365,12 @@ namespace LogicEngine
 
         public void SerializeToBinFile(string fileName)
         {
-		File.WriteAllBytes(fileName, SerializeBin());
+		File.WriteAllBytes(fileName, SerializeBinZip());
         }
 
         public void SerializeToBinFileZip(string fileName)
         {
-            File.WriteAllBytes(fileName, SerializeBin().CompressData());
+            File.WriteAllBytes(fileName, SerializeBin());
         }
 
         public byte[] SerializeBin()
@@ -1150,8 +1149,8 @@ namespace LogicEngine
                         Ability staticObj = null;
                         foreach(Ability obj in Abilities)
                         {
-                            // A null entry in Abilities throws here.
-                            if (obj.Static_ObjectID == objectID)
+                            // Null entries in Abilities are skipped.
+                            if (obj != null && obj.Static_ObjectID == objectID)
                             {
                                 staticObj = obj;
                                 break;
