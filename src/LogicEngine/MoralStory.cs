@@ -110,6 +110,7 @@ public class MoralStory : Location, IPackable, IClonable
         Visibility = obj.Visibility;
         Area = obj.Area;
         s_Inventory = obj.s_Inventory;
+        Name_TagID = obj.Name_TagID;
         IsCompleted = obj.IsCompleted;
         ID = obj.ID;
         MadeChoice = obj.MadeChoice;
@@ -230,6 +231,8 @@ public class MoralStory : Location, IPackable, IClonable
         // The current tick count serves as the pass id that marks which objects have been packed
         // in this call.
         long packID = DateTime.Now.Ticks;
+        if (packID == Pack_ID)
+            packID = Pack_ID + 1;
         Pack(result, packID);
 
         return result;
@@ -809,7 +812,7 @@ public class MoralStory : Location, IPackable, IClonable
                 if (Type != null)
                 {
                     br.AddToReadObject(tmp_hashcode, Type);
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
         }
@@ -845,7 +848,7 @@ public class MoralStory : Location, IPackable, IClonable
                 if (Area != null)
                 {
                     br.AddToReadObject(tmp_hashcode, Area);
-                    Area.DeserializeBinVersionSafe(br);
+                    Area.DeserializeBin(br);
                 }
             }
         }
@@ -878,7 +881,7 @@ public class MoralStory : Location, IPackable, IClonable
                 if (s_Inventory != null)
                 {
                     br.AddToReadObject(tmp_hashcode, s_Inventory);
-                    s_Inventory.DeserializeBinVersionSafe(br);
+                    s_Inventory.DeserializeBin(br);
                 }
             }
         }
@@ -914,7 +917,7 @@ public class MoralStory : Location, IPackable, IClonable
                 if (MadeChoice != null)
                 {
                     br.AddToReadObject(tmp_hashcode, MadeChoice);
-                    MadeChoice.DeserializeBinVersionSafe(br);
+                    MadeChoice.DeserializeBin(br);
                 }
             }
         }
