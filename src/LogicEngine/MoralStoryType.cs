@@ -1004,11 +1004,11 @@ namespace LogicEngine
         /// </summary>
         public override void SerializeToBinFile(string fileName)
         {
-            File.WriteAllBytes(fileName, SerializeBin());
+            File.WriteAllBytes(fileName, SerializeBinZip());
         }
         public override void SerializeToBinFileZip(string fileName)
         {
-            File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
+            File.WriteAllBytes(fileName, SerializeBin());
         }
         public override byte[] SerializeBin()
         {
