@@ -173,11 +173,11 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// The extra condition reads the party stored at this party's own Coord.
+        /// The extra condition reads the party stored at the target coord.
         /// </summary>
         public override bool CanMoveTo(HexCoord coord)
         {
-            return base.CanMoveTo(coord) && MapUtils.CoordData(Coord).Party == null;
+            return base.CanMoveTo(coord) && MapUtils.CoordData(coord).Party == null;
         }
 
         /// <summary>
