@@ -61,6 +61,7 @@ namespace LogicEngine
             HungerSystem.SetOwner(this);
             HungerSystem.CheckHunger(true);
 
+            GameLogic.OnCommandExecute -= OnCommandExecute;
             GameLogic.OnCommandExecute += OnCommandExecute;
         }
         
