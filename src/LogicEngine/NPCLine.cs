@@ -188,10 +188,12 @@ namespace LogicEngine {
 		}
 
 		/// <summary>
-		/// Throws when NPC is null.
+		/// Clears the speaker, when set, and then the base state.
 		/// </summary>
 		public override void Clear() {
-			NPC.Clear();
+			if (NPC != null) {
+				NPC.Clear();
+			}
 			base.Clear();
 		}
 		public new NPCLine Clone() {
@@ -212,6 +214,9 @@ namespace LogicEngine {
 			// The current tick count is the pack session id; objects already stamped with it in
 			// this session are written as back-references.
 			long curTick = DateTime.Now.Ticks;
+			if (curTick <= Pack_ID) {
+				curTick = Pack_ID + 1;
+			}
 			Pack(packList, curTick);
 			return packList;
 		}
@@ -243,8 +248,8 @@ namespace LogicEngine {
 			if (Markers != null) {
 				List<object> Markers_object = new List<object>();
 				foreach (StoryMarker v in Markers) {
-					// A null marker would throw here; the list must hold no nulls to be packed.
-					Markers_object.Add(v.Pack(packList, packID));
+					// A null marker is kept as a null entry.
+					Markers_object.Add(v != null ? v.Pack(packList, packID) : null);
 				}
 				packObj["Markers"] = Markers_object;
 			}
@@ -321,7 +326,7 @@ namespace LogicEngine {
 						List<object> newObj_Markers_List = (List<object>) outObj;
 						newObj.Markers =  new List<StoryMarker>(newObj_Markers_List.Count);
 						foreach (object v in newObj_Markers_List) {
-							newObj.Markers.Add((StoryMarker) ClassCreator.UnPack(v, packList, objList));
+							newObj.Markers.Add(v == null ? null : (StoryMarker) ClassCreator.UnPack(v, packList, objList));
 						}
 					}
 					#endregion
@@ -368,20 +373,20 @@ namespace LogicEngine {
 		}
 
 		/// <summary>
-		/// This overload returns compressed bytes while SerializeBinZip returns raw bytes; callers
+		/// This overload returns raw bytes while SerializeBinZip returns compressed bytes; callers
 		/// and the matching readers must use the pair that agrees.
 		/// </summary>
 		public override byte[] SerializeBin() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
 		public override byte[] SerializeBinZip() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
 		}
 
@@ -410,8 +415,8 @@ namespace LogicEngine {
 						// write only the hash.
 						if (!bw.ContainSavedObject(hash)) {
 							bw.AddToSaveObject(hash);
-							// The nested body is written in the compact form, but the reader reads
-							// nested bodies with DeserializeBinVersionSafe.
+							// The nested body is written in the compact form, and the reader reads
+							// nested bodies with DeserializeBin.
 							Markers[i].SerializeBin(bw);
 						}
 					}
@@ -634,7 +639,7 @@ namespace LogicEngine {
 						StoryMarker newObj = ClassCreator.Create(br.ReadString()) as StoryMarker;
 						if (newObj != null) {
 							br.AddToReadObject(objHash, newObj);
-							newObj.DeserializeBinVersionSafe(br);
+							newObj.DeserializeBin(br);
 						}
 						Markers.Add(newObj);
 					}
@@ -671,7 +676,7 @@ namespace LogicEngine {
 				NPC = ClassCreator.Create(br.ReadString()) as QuestOriginator;
 				if (NPC != null) {
 					br.AddToReadObject(objHash, NPC);
-					NPC.DeserializeBinVersionSafe(br);
+					NPC.DeserializeBin(br);
 				}
 			}
 			}
@@ -1186,9 +1191,10 @@ namespace LogicEngine {
 							NPC = (QuestOriginator) ClassCreator.AllStaticObjects[objectID];
 						}
 					} else {
-						// Throws when NPC is null; the whole mod item is passed, not the NPC
-						// sub-item.
-						NPC.LoadMod(sr);
+						// The NPC sub-item is applied to the current speaker, when set.
+						if (NPC != null) {
+							NPC.LoadMod(readClass_NPC);
+						}
 					}
 				}
 			}			
