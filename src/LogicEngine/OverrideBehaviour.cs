@@ -129,9 +129,12 @@ namespace LogicEngine {
     
     public List<Dictionary<string, object>> PackObject() {
       List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-      // The current tick count serves as the pass id, so Pack_ID values left from earlier passes
-      // do not match and the object is packed again.
+      // The current tick count, moved on by one when it equals this object's Pack_ID, serves as the
+      // pass id, so Pack_ID values left from earlier passes do not match and the object is packed again.
       long packID = DateTime.Now.Ticks;
+      if ((packID == Pack_ID)) {
+        packID = (packID + 1);
+      }
       this.Pack(packList, packID);
       return packList;
     }
@@ -246,27 +249,27 @@ namespace LogicEngine {
     }
     
     /// <summary>
-    /// This variant returns compressed bytes although SerializeBinZip does not, and
-    /// SerializeToBinFileZip compresses its result a second time.
+    /// This variant returns the raw bytes; SerializeBinZip returns them compressed, and
+    /// SerializeToBinFileZip compresses this result once.
     /// </summary>
     public byte[] SerializeBin() {
-      using (GBufferWriter bw = new GBufferWriter()) {
-        this.SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
-      }
-    }
-    
-    public byte[] SerializeBinZip() {
       using (GBufferWriter bw = new GBufferWriter()) {
         this.SerializeBin(bw);
         return bw.ToArray();
       }
     }
     
+    public byte[] SerializeBinZip() {
+      using (GBufferWriter bw = new GBufferWriter()) {
+        this.SerializeBin(bw);
+        return Utils.CompressData(bw.ToArray());
+      }
+    }
+    
     /// <summary>
     /// The layout is a type-name string, then Behaviour as Int32, Duration as Int32 and NewlyAdded
-    /// as a bool; DeserializeBin reads the three values in the same order but never reads the name
-    /// string.
+    /// as a bool; DeserializeBin(byte[]) reads the name string, and DeserializeBin(GBufferReader)
+    /// the three values in the same order.
     /// </summary>
     public void SerializeBin(GBufferWriter bw) {
       bw.Write("OverrideBehaviour");
@@ -352,12 +355,14 @@ namespace LogicEngine {
     
     public void DeserializeBin(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         this.DeserializeBin(br);
       }
     }
     
     public void DeserializeBinZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+        br.ReadString();
         this.DeserializeBin(br);
       }
     }
@@ -370,6 +375,7 @@ namespace LogicEngine {
     
     public static OverrideBehaviour DeserializeObject(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         return OverrideBehaviour.DeserializeObject(br);
       }
     }
@@ -383,8 +389,8 @@ namespace LogicEngine {
     public bool DeserializeBinVersionSafe(GBufferReader br) {
       bool ret = true;
       try {
-        // The count read here is the field count; the type-name string written ahead of it is not
-        // read first.
+        // The count read here is the field count; the type-name string written ahead of it is
+        // read by the caller.
         int countValue = br.ReadInt32();
         for (int i = 0; (i < countValue); i = (i + 1)) {
           this.DeserializeFieldVersionSafe(br);
@@ -436,18 +442,21 @@ namespace LogicEngine {
     
     public void DeserializeBinVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         this.DeserializeBinVersionSafe(br);
       }
     }
     
     public void DeserializeBinVersionSafeZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+        br.ReadString();
         this.DeserializeBinVersionSafe(br);
       }
     }
     
     public static OverrideBehaviour DeserializeObjectVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data, 0)) {
+        br.ReadString();
         return OverrideBehaviour.DeserializeObjectVersionSafe(br);
       }
     }
@@ -472,7 +481,7 @@ namespace LogicEngine {
         pc.IncMax(1);
       }
       
-      if (this.NewlyAdded) {
+      {
         pc.IncMax(1);
       }
       pc.MaxValue = (pc.MaxValue + 1);
@@ -523,8 +532,8 @@ namespace LogicEngine {
         fs.Write(open_tag);
       }
 
-      // Fields at None, 0 or false are not written, so Load leaves those fields at their current
-      // values.
+      // Fields at None or 0 are not written, so Load leaves those fields at their current
+      // values; NewlyAdded is always written.
       if ((this.Behaviour != eMoveBehaviour.None)) {
         FSItem field = new FSItem('P');
         field.Name = "Behaviour";
@@ -544,7 +553,7 @@ namespace LogicEngine {
         fs.Write(field);
       }
 
-      if (this.NewlyAdded) {
+      {
         FSItem field = new FSItem('P');
         field.Name = "NewlyAdded";
         field.FieldType = "Bool";
