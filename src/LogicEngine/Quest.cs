@@ -200,6 +200,7 @@ namespace LogicEngine
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             long packID = System.DateTime.Now.Ticks;
+            if (packID <= Pack_ID) packID = Pack_ID + 1;
             Pack(packList, packID);
             return packList;
         }
@@ -331,16 +332,16 @@ namespace LogicEngine
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
         /// <summary>
-        /// This method compresses its output while SerializeBinZip does not, which is the reverse
-        /// of what the names suggest. SerializeToBinFile therefore writes compressed bytes, and
-        /// SerializeToBinFileZip compresses them a second time.
+        /// This method returns the raw bytes and SerializeBinZip compresses them, as the names
+        /// suggest. SerializeToBinFile writes the raw bytes, and SerializeToBinFileZip compresses
+        /// them once.
         /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return (bw.ToArray());
             }
         }
         public override byte[] SerializeBinZip()
@@ -348,7 +349,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return (bw.ToArray());
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -389,9 +390,8 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(ci))
                             {
                                 bw.AddToSaveObject(ci);
-                                // The goal body is written in the plain binary format, while both
-                                // binary readers read inline goals with DeserializeBinVersionSafe.
-                                // The two formats are not byte-compatible.
+                                // The goal body is written in the plain binary format, which
+                                // DeserializeBin reads back with the plain reader.
                                 Goals[i].SerializeBin(bw);
                             }
                         }
@@ -541,9 +541,7 @@ namespace LogicEngine
         {
             if (File.Exists(fileName))
             {
-                // The bytes come from the uncompressed path but SerializeToBinFile writes
-                // compressed output, and the leading class name is not consumed here, so these two
-                // paths only meet if the data was produced elsewhere.
+                // The bytes are read uncompressed, matching what SerializeToBinFile writes.
                 DeserializeBin(File.ReadAllBytes(fileName));
             }
         }
@@ -558,6 +556,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -565,6 +564,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -619,7 +619,7 @@ namespace LogicEngine
                             if (it != null)
                             {
                                 br.AddToReadObject(cid, it);
-                                it.DeserializeBinVersionSafe(br);
+                                it.DeserializeBin(br);
                             }
                             Goals.Add(it);
                         }
@@ -631,6 +631,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -698,7 +699,7 @@ namespace LogicEngine
             if (File.Exists(fileName))
             {
                 // These byte[] overloads return void, unlike the GBufferReader overload, so the
-                // success flag is lost here. The leading class name is not consumed either.
+                // success flag is lost here.
                 DeserializeBinVersionSafe(Utils.DecompressData(File.ReadAllBytes(fileName)));
             }
         }
@@ -713,6 +714,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -720,6 +722,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -727,6 +730,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1090,11 +1094,11 @@ namespace LogicEngine
                     if (StaticObjectID != 0)
                     {
                         GoalType tmp_Goals = null;
-                        // Throws if Goals is null, and a null entry in Goals also throws because
-                        // of the member access.
+                        // A null Goals list is not searched, and null entries are passed over.
+                        if (Goals != null)
                         foreach (var item in Goals)
                         {
-                            if (item.Static_ObjectID == StaticObjectID)
+                            if (item != null && item.Static_ObjectID == StaticObjectID)
                             {
                                 tmp_Goals = item;
                                 break;
@@ -1112,6 +1116,7 @@ namespace LogicEngine
                             // there.
                             tmp_Goals = new GoalType();
                             tmp_Goals.LoadMod(item0.Value);
+                            if (Goals == null) Goals = new List<GoalType>();
                             Goals.Add(tmp_Goals);
                             if (item0.Value.Exists("StaticObjectID"))
                             {
@@ -1170,9 +1175,10 @@ namespace LogicEngine
                     if (StaticObjectID != 0)
                     {
                         GoalType tmp_Goals = null;
+                        if (Goals != null)
                         foreach (var item in Goals)
                         {
-                            if (item.Static_ObjectID == StaticObjectID)
+                            if (item != null && item.Static_ObjectID == StaticObjectID)
                             {
                                 tmp_Goals = item;
                                 break;
