@@ -31,6 +31,7 @@ namespace LogicEngine
         {
             foreach (Goal goal in Goals)
             {
+                goal.OnStateChanged -= OnGoalChangeState;
                 goal.OnStateChanged += OnGoalChangeState;
                 goal.Subscribe();
             }
