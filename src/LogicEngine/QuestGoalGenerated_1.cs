@@ -11,7 +11,7 @@ namespace LogicEngine
     {
         public override void GetFieldList (List<object> list, bool goInDeep = false)
         {
-            base.GetFieldList (list, false);
+            base.GetFieldList (list, goInDeep);
         }
 
         public override void GetAbilityFieldList (List<System.Object> list, bool goInDeep = false)
