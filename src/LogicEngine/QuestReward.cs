@@ -82,9 +82,10 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pack run id. Each call is expected to produce a
-			// new value, so Pack_Num values left over from an earlier pack are not reused.
+			// The current tick count serves as the pack run id. It is raised above this reward's
+			// Pack_ID, so Pack_Num values left over from an earlier pack are not reused.
 			long packID = DateTime.Now.Ticks;
+			if (packID <= Pack_ID) packID = Pack_ID + 1;
 			Pack(packList, packID);
 			return packList;
 		}
@@ -160,11 +161,10 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				// Despite the names, SerializeBin returns compressed bytes and SerializeBinZip
-				// returns the raw buffer. The two file writers rely on this as written:
-				// SerializeToBinFile writes the compressed bytes, and SerializeToBinFileZip
-				// compresses them a second time.
-				return Utils.CompressData(bw.ToArray());
+				// SerializeBin returns the raw buffer and SerializeBinZip returns compressed
+				// bytes. SerializeToBinFile writes the raw bytes, and SerializeToBinFileZip
+				// compresses them once.
+				return bw.ToArray();
 			}
 		}
 		public override Byte[] SerializeBinZip()
@@ -172,7 +172,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public override void SerializeBin(GBufferWriter bw)
@@ -313,8 +313,8 @@ namespace LogicEngine
 					Ability obj = ClassCreator.Create(br.ReadString()) as Ability;
 					// The object is registered under its hash before its fields are read, so later
 					// entries and cyclic references resolve to this same instance. Nested
-					// abilities are read with the version-safe reader.
-					if (obj != null) { br.AddToReadObject(hash, obj); obj.DeserializeBinVersionSafe(br); }
+					// abilities are read with the plain reader.
+					if (obj != null) { br.AddToReadObject(hash, obj); obj.DeserializeBin(br); }
 					Abilities.Add(obj);
 				}
 			}
