@@ -104,6 +104,7 @@ namespace LogicEngine
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			long packID = System.DateTime.Now.Ticks;
+			if (packID == Pack_ID) packID++;
 
 			Pack(packList, packID);
 
