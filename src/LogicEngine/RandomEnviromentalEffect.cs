@@ -410,7 +410,7 @@ namespace LogicEngine
 				List<object> listAbilities = new List<object>();
 				foreach (Ability item in Abilities)
 				{
-					listAbilities.Add(item.Pack(packList, packID));
+					listAbilities.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				sd["Abilities"] = listAbilities;
 			}
@@ -449,7 +449,7 @@ namespace LogicEngine
 				List<object> listEffects = new List<object>();
 				foreach (ChanceAsset item in Effects)
 				{
-					listEffects.Add(item.Pack(packList, packID));
+					listEffects.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				sd["Effects"] = listEffects;
 			}
@@ -511,7 +511,7 @@ namespace LogicEngine
 						ra.Abilities = new List<Ability>(list.Count);
 						foreach (object item in list)
 						{
-							ra.Abilities.Add((ClassCreator.UnPack(item, packList, objList)) as Ability);
+							ra.Abilities.Add(item == null ? null : (ClassCreator.UnPack(item, packList, objList)) as Ability);
 						}
 					}
 
@@ -563,7 +563,7 @@ namespace LogicEngine
 						ra.Effects = new List<ChanceAsset>(list.Count);
 						foreach (object item in list)
 						{
-							ra.Effects.Add((ClassCreator.UnPack(item, packList, objList)) as ChanceAsset);
+							ra.Effects.Add(item == null ? null : (ClassCreator.UnPack(item, packList, objList)) as ChanceAsset);
 						}
 					}
 
@@ -595,9 +595,9 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				// This overload returns the compressed form of the buffer, while SerializeBinZip
-				// below returns it uncompressed.
-				ar = Utils.CompressData(bw.ToArray());
+				// This overload returns the buffer uncompressed, while SerializeBinZip
+				// below returns it compressed.
+				ar = bw.ToArray();
 			}
 			return ar;
 		}
@@ -608,7 +608,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				ar = bw.ToArray();
+				ar = Utils.CompressData(bw.ToArray());
 			}
 			return ar;
 		}
@@ -1035,7 +1035,7 @@ namespace LogicEngine
 						if (tmp != null)
 						{
 							br.AddToReadObject(objHashID, tmp);
-							tmp.DeserializeBinVersionSafe(br);
+							tmp.DeserializeBin(br);
 						}
 						Abilities.Add(tmp);
 					}
@@ -1074,7 +1074,7 @@ namespace LogicEngine
 				if (TokenType != null)
 				{
 					br.AddToReadObject(objHashID, TokenType);
-					TokenType.DeserializeBinVersionSafe(br);
+					TokenType.DeserializeBin(br);
 				}
 			}
 			//------</TokenType>------
@@ -1120,7 +1120,7 @@ namespace LogicEngine
 						if (tmp != null)
 						{
 							br.AddToReadObject(objHashID, tmp);
-							tmp.DeserializeBinVersionSafe(br);
+							tmp.DeserializeBin(br);
 						}
 						Effects.Add(tmp);
 					}
@@ -1866,7 +1866,8 @@ namespace LogicEngine
 						}
 						else
 						{
-							TokenType.LoadMod(sr);
+							if (TokenType == null) TokenType = new ConditionTokenType();
+							TokenType.LoadMod(item);
 						}
 					}
 				}
