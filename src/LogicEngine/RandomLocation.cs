@@ -142,7 +142,7 @@ namespace LogicEngine
             if(Description!=null)
             {pobj["Description"]=Description_TagID.ToString();}
             if(Options!=null)
-            { List<object> OptionsItemList = new List<object>(); foreach(var _item in Options){ OptionsItemList.Add( _item .Pack(packList,packID)); } pobj["Options"]=OptionsItemList;}
+            { List<object> OptionsItemList = new List<object>(); foreach(var _item in Options){ OptionsItemList.Add(_item==null?null: _item .Pack(packList,packID)); } pobj["Options"]=OptionsItemList;}
             return objName+"#"+itm;
         }
         public static RandomLocation UnPackObject(List<Dictionary<string,object>> packList)
@@ -174,7 +174,7 @@ namespace LogicEngine
             if(v.TryGetValue("ID",out xItem)){ pobj.ID = Convert.ToInt64(xItem); }
             if(v.TryGetValue("Name",out xItem)){ pobj.Name_TagID = Convert.ToInt64(xItem); }
             if(v.TryGetValue("Description",out xItem)){ pobj.Description_TagID = Convert.ToInt64(xItem); }
-            if(v.TryGetValue("Options",out xItem)){ List<object> ItemList0=(List<object>)xItem; pobj.Options = new List<ChanceAsset>(ItemList0.Count); foreach(var _item in ItemList0){ pobj.Options.Add((ChanceAsset)ClassCreator.UnPack(_item,packList,objList)); }}
+            if(v.TryGetValue("Options",out xItem)){ List<object> ItemList0=(List<object>)xItem; pobj.Options = new List<ChanceAsset>(ItemList0.Count); foreach(var _item in ItemList0){ pobj.Options.Add(_item==null?null:(ChanceAsset)ClassCreator.UnPack(_item,packList,objList)); }}
             return pobj;
              }
           }
@@ -190,11 +190,11 @@ namespace LogicEngine
         }
         public override byte[] SerializeBin()
         {
-            using(GBufferWriter bw=new GBufferWriter()){SerializeBin(bw);return Utils.CompressData(bw.ToArray());}
+            using(GBufferWriter bw=new GBufferWriter()){SerializeBin(bw);return bw.ToArray();}
         }
         public override byte[] SerializeBinZip()
         {
-            using(GBufferWriter bw=new GBufferWriter()) {SerializeBin(bw);return bw.ToArray();}
+            using(GBufferWriter bw=new GBufferWriter()) {SerializeBin(bw);return Utils.CompressData(bw.ToArray());}
         }
         public override void SerializeBin(GBufferWriter bw)
         {
@@ -317,7 +317,7 @@ namespace LogicEngine
                }
               else if(br.ContainReadObject(_i))
                { Options.Add((ChanceAsset)br.GetReadObject(_i));}
-              else { ChanceAsset newObject = ClassCreator.Create(br.ReadString()) as ChanceAsset;if(newObject!=null) { br.AddToReadObject(_i, newObject); newObject.DeserializeBinVersionSafe(br); } Options.Add(newObject); } } }
+              else { ChanceAsset newObject = ClassCreator.Create(br.ReadString()) as ChanceAsset;if(newObject!=null) { br.AddToReadObject(_i, newObject); newObject.DeserializeBin(br); } Options.Add(newObject); } } }
         }
         public static RandomLocation DeserializeObject(byte[] data)
         {
@@ -576,11 +576,11 @@ namespace LogicEngine
                 if(_id!=0)
                 {
                     ChanceAsset val=null;
-                    // Iterating Options assumes the list and its entries are non-null; a null
-                    // entry throws.
+                    // A null list or null entries are skipped while searching.
+                    if(Options!=null)
                     foreach(ChanceAsset v1  in Options)
                     {
-                        if(v1.Static_ObjectID==_id){ val=v1;break;}
+                        if(v1!=null && v1.Static_ObjectID==_id){ val=v1;break;}
                     }
                     if(val!=null)
                         {
@@ -592,6 +592,7 @@ namespace LogicEngine
                         // that ID, so later lookups find it.
                         val = new ChanceAsset();
                         val.LoadMod(v.Value);
+                        if(Options==null){Options=new List<ChanceAsset>();}
                         Options.Add(val);
                         if(v.Value.Exists("StaticObjectID"))
                         {
@@ -632,9 +633,10 @@ namespace LogicEngine
                 if(_id!=0)
                 {
                     ChanceAsset val=null;
+                    if(Options!=null)
                     foreach(ChanceAsset v1  in Options)
                     {
-                        if(v1.Static_ObjectID==_id){ val=v1;break;}
+                        if(v1!=null && v1.Static_ObjectID==_id){ val=v1;break;}
                     }
                     if(val!=null)
                         {
