@@ -328,11 +328,13 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using GBufferReader br = new(data);
+			br.ReadString();
 			DeserializeBin(br);
 		}
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using GBufferReader br = new(Utils.DecompressData(data));
+			br.ReadString();
 			DeserializeBin(br);
 		}
 		public override void DeserializeBin(GBufferReader br)
@@ -343,6 +345,7 @@ namespace LogicEngine
 		public static RandomVectorBehaviour DeserializeObject(byte[] data)
 		{
 			using GBufferReader br = new(data);
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 		public static RandomVectorBehaviour DeserializeObject(GBufferReader br)
@@ -418,16 +421,19 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using GBufferReader br = new(data);
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using GBufferReader br = new(Utils.DecompressData(data));
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 		public static RandomVectorBehaviour DeserializeObjectVersionSafe(byte[] data)
 		{
 			using GBufferReader br = new(data);
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 		public static RandomVectorBehaviour DeserializeObjectVersionSafe(GBufferReader br)
