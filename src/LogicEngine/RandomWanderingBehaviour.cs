@@ -7,7 +7,7 @@ namespace LogicEngine
     public partial class RandomWanderingBehaviour : MoveBehaviour
     {
         /// <summary>
-        /// Last tile this creature stepped onto, skipped as a target on the next roll. It is only
+        /// Last tile this creature stepped off, skipped as a target on the next roll. It is only
         /// set after a move is issued and is never saved, packed or copied, so a fresh or cloned
         /// behaviour starts without one.
         /// </summary>
@@ -41,7 +41,7 @@ namespace LogicEngine
 
         /// <summary>
         /// Rules, in order: the owner must be able to move, at most one attempt per round, a chance
-        /// roll against MoveChance, then a random free neighbour other than the tile stepped onto
+        /// roll against MoveChance, then a random free neighbour other than the tile stepped off
         /// last time. Returns null when no move is made.
         /// </summary>
         public override IPlayerCommand GetCommand(ICanMove owner)
@@ -85,8 +85,8 @@ namespace LogicEngine
             // candidate, both bounds are 0.
             HexCoord neighbor = targets[DM.Random(0, targets.Count-1)];
 
-            // The target is recorded as soon as the command is built, before it is carried out.
-            _prevCoord = neighbor;
+            // The tile being left is recorded as soon as the command is built, before it is carried out.
+            _prevCoord = owner.Coordinate;
             return new MoveCommand(SM.GameLogic.AIPlayer, owner, neighbor);
         }
 
