@@ -35,8 +35,8 @@ namespace LogicEngine
         {
             if (Pool.Count > 0)
             {
-                // A pooled item keeps its Name and StringReader from its last use. Only Value is
-                // reset.
+                // Free already cleared Name and StringReader on a pooled item. Only Value is
+                // set here.
                 ReadItem _r = Pool.Dequeue();
                 _r.Value = dat;
                 return _r;
@@ -58,6 +58,8 @@ namespace LogicEngine
                 oc.FieldList.Clear();
 
             oc.Value = "";
+            oc.Name = null;
+            oc.StringReader = null;
             Pool.Enqueue(oc);
         }
 
