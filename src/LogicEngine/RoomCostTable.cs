@@ -73,7 +73,7 @@ namespace LogicEngine
         {
             if (obj == null) return;
             
-            Cost = obj.Cost;
+            Cost = obj.Cost == null ? null : new List<DoubleInt>(obj.Cost);
         }
         
 
@@ -169,7 +169,7 @@ namespace LogicEngine
                 var lst = new List<object>();
                 foreach (var i in Cost)
                 {
-                    lst.Add(i.Pack(packList, packID));
+                    lst.Add(i == null ? null : i.Pack(packList, packID));
                 }
                 obj["Cost"] = lst;
             }
@@ -222,7 +222,7 @@ namespace LogicEngine
                         newObj.Cost = new List<DoubleInt>(lst.Count);
                         foreach (var i in lst)
                         {
-                            newObj.Cost.Add((DoubleInt) ClassCreator.UnPack(i, packList, objList));
+                            newObj.Cost.Add(i == null ? null : (DoubleInt) ClassCreator.UnPack(i, packList, objList));
                         }
                     }
                     return newObj;
@@ -417,6 +417,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -424,6 +425,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -462,7 +464,7 @@ namespace LogicEngine
                     if (obj2 != null)
                     {
                         br.AddToReadObject(i1, obj2);
-                        obj2.DeserializeBinVersionSafe(br);
+                        obj2.DeserializeBin(br);
                     }
                     Cost.Add(obj2);
                 }
@@ -475,6 +477,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -605,6 +608,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -612,6 +616,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -620,6 +625,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
