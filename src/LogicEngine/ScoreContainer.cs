@@ -571,7 +571,7 @@ namespace LogicEngine
 		{	
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				byte [] bytes = Utils.CompressData(bw.ToArray());
+				byte [] bytes = bw.ToArray();
 				return  bytes ;
 			}
 		}
@@ -580,7 +580,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				byte[] bytes = bw.ToArray();
+				byte[] bytes = Utils.CompressData(bw.ToArray());
 				return bytes;
 			}
 		}
@@ -896,7 +896,7 @@ namespace LogicEngine
 						// Registered before reading the body, so back-references inside it resolve
 						// to this instance.
 						br.AddToReadObject (typeHashCode, createObject);
-						createObject.DeserializeBinVersionSafe (br);
+						createObject.DeserializeBin (br);
 					}
 					this.EssenceScore.Add(createObject);
 				}
@@ -935,7 +935,7 @@ namespace LogicEngine
 					LogicEngine.DrivingForceValue createObject = ClassCreator.Create (typeName) as LogicEngine.DrivingForceValue;
 					if (createObject != null) {
 						br.AddToReadObject (typeHashCode, createObject);
-						createObject.DeserializeBinVersionSafe (br);
+						createObject.DeserializeBin (br);
 					}
 					this.DrivingForceScore.Add(createObject);
 				}
