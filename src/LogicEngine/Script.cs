@@ -117,11 +117,16 @@ namespace LogicEngine
 			return new Script (this);
 		}
 
+		private static long lastPackID;
+
 		public override List<Dictionary<string,object>> PackObject() {
 			List<Dictionary<string,object>> list = new List<Dictionary<string,object>> ();
-			// The current tick count gives each PackObject call a fresh packID, so
-			// Pack_ID/Pack_Num left over from an earlier pack are not treated as already packed.
+			// The current tick count, raised above the last one used, gives each PackObject call
+			// a fresh packID, so Pack_ID/Pack_Num left over from an earlier pack are not treated
+			// as already packed.
 			long packID = DateTime.Now.Ticks;
+			if (packID <= lastPackID) packID = lastPackID + 1;
+			lastPackID = packID;
 			Pack(list,packID);
 			return list;
 		}
@@ -281,7 +286,7 @@ namespace LogicEngine
 								// Line bodies go out in the version-safe format inside this
 								// compact stream, because DeserializeBin reads them back with
 								// DeserializeBinVersionSafe.
-								Lines[i].SerializeBin(bw);
+								Lines[i].SerializeBinVersionSafe(bw);
 							}
 						}
 					}
