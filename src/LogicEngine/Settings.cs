@@ -215,12 +215,21 @@ namespace LogicEngine
 		#region Packable_BODY
 
 		#region PackObject
+		private static long lastPackID;
+		private static readonly object packIDLock = new object();
+
 		public List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current time in ticks serves as a per-call pack id, so objects stamped by an
-			// earlier pack are written again rather than treated as already packed.
+			// The current time in ticks, raised past the last id used, serves as a per-call pack
+			// id, so objects stamped by an earlier pack are written again rather than treated as
+			// already packed.
 			long packID = System.DateTime.Now.Ticks;
+			lock (packIDLock)
+			{
+				if (packID <= lastPackID) packID = lastPackID + 1;
+				lastPackID = packID;
+			}
 			Pack(packList, packID);
 			return packList;
 		}
@@ -393,8 +402,8 @@ namespace LogicEngine
 						if (!bw.ContainSavedObject(objHash))
 						{
 							bw.AddToSaveObject(objHash);
-							// A nested item is written with SerializeBin, while both readers shown
-							// read a nested body with DeserializeBinVersionSafe.
+							// A nested item is written with SerializeBin, and DeserializeBin reads
+							// a nested body back with DeserializeBin.
 							DifficultyModifiers[i].SerializeBin(bw);
 						}
 					}
@@ -583,7 +592,7 @@ namespace LogicEngine
 					if (objDifficultyModifiers != null)
 					{
 						br.AddToReadObject(typeTag,objDifficultyModifiers);
-						objDifficultyModifiers.DeserializeBinVersionSafe(br);
+						objDifficultyModifiers.DeserializeBin(br);
 					}
 					DifficultyModifiers.Add(objDifficultyModifiers);
 				}
