@@ -123,12 +123,14 @@ namespace LogicEngine
 			return new SpeechLine(this);
 		}
 
+		private static long lastPackID = DateTime.Now.Ticks;
+
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// Ticks serve as a per-call pack token; a packID left from an earlier pack in the
-			// object will not match a new one.
-			long packID = DateTime.Now.Ticks; 
+			// A counter seeded from ticks gives a distinct per-call pack token; a packID left from
+			// an earlier pack in the object will not match a new one.
+			long packID = Interlocked.Increment(ref lastPackID); 
 			Pack(packList, packID);
 			return packList;
 		}
