@@ -53,7 +53,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return  bw.ToArray().CompressData();
+                return  bw.ToArray();
             }
         }
 
@@ -63,7 +63,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return bw.ToArray().CompressData();
             }
         }
 
@@ -99,8 +99,8 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hash))
                             {
                                 bw.AddToSaveObject(hash);
-                                // The nested Stat body uses plain SerializeBin, but both readers
-                                // decode it with DeserializeBinVersionSafe.
+                                // The nested Stat body uses plain SerializeBin, and the plain
+                                // reader decodes it with DeserializeBin.
                                 Stats[i].SerializeBin(bw);
                             }
                         }
@@ -282,7 +282,7 @@ namespace LogicEngine
                             if (Stats[i] != null)
                             {
                                 br.AddToReadObject(id, Stats[i]);
-                                Stats[i].DeserializeBinVersionSafe(br);
+                                Stats[i].DeserializeBin(br);
                             }
                         }
                     }
