@@ -43,6 +43,8 @@ namespace LogicEngine
         /// </summary>
         public long Pack_ID = 0;//PackID
 
+        private static long lastPackID = 0;
+
         /// <summary>
         /// Not read or written anywhere in the code shown here.
         /// </summary>
@@ -439,9 +441,10 @@ namespace LogicEngine
         {
             List<Dictionary<string, System.Object>> packList = new List<Dictionary<string, System.Object>>();
             long packID;
-            // Uses the current tick count as a pass id. Objects already stamped with it in this
-            // pass are written as references instead of being packed again.
-            packID = DateTime.Now.Ticks;
+            // Uses the current tick count, raised above the previous pass id, as a pass id. Objects
+            // already stamped with it in this pass are written as references instead of being packed again.
+            packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
+            lastPackID = packID;
             Pack(packList, packID);
             return packList;
         }
