@@ -281,7 +281,7 @@ namespace LogicEngine
                         // under Stat_ObjectID.
                         foreach(var it in Stats)
                         {
-                            if (it.Static_ObjectID == objid)
+                            if (it != null && it.Static_ObjectID == objid)
                             {
                                 st = it;
                                 break;
@@ -369,7 +369,7 @@ namespace LogicEngine
                         Stat st = null;
                         foreach (var it in Stats)
                         {
-                            if (it.Static_ObjectID == objid)
+                            if (it != null && it.Static_ObjectID == objid)
                             {
                                 st = it;
                                 break;
