@@ -687,9 +687,9 @@ namespace LogicEngine
                 if (NextLine != null)
                 {
                     br.AddToReadObject(tmpVarStartReadPosition, NextLine);
-                    // Nested objects are read in the version-safe format, as the shared-object
-                    // path of the plain writer is paired with it.
-                    NextLine.DeserializeBinVersionSafe(br);
+                    // Nested objects are read in the plain format, matching how the plain writer
+                    // saves them.
+                    NextLine.DeserializeBin(br);
                 }
             }
             /*DrivingForce*/
@@ -712,7 +712,7 @@ namespace LogicEngine
                 if (DrivingForce != null)
                 {
                     br.AddToReadObject(tmpVarStartReadPosition, DrivingForce);
-                    DrivingForce.DeserializeBinVersionSafe(br);
+                    DrivingForce.DeserializeBin(br);
                 }
             }
             /*RequiredItemType*/
@@ -735,7 +735,7 @@ namespace LogicEngine
                 if (RequiredItemType != null)
                 {
                     br.AddToReadObject(tmpVarStartReadPosition, RequiredItemType);
-                    RequiredItemType.DeserializeBinVersionSafe(br);
+                    RequiredItemType.DeserializeBin(br);
                 }
             }
         }
@@ -1212,8 +1212,8 @@ namespace LogicEngine
                         if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id))
                             NextLine = (LogicEngine.BaseStoryLine)ClassCreator.AllStaticObjects[id];
                     }
-                    else
-                        NextLine.LoadMod(sr);
+                    else if (NextLine != null)
+                        NextLine.LoadMod(tmp);
                 }
             }
             if (sr.Exists("DrivingForce"))
@@ -1227,8 +1227,8 @@ namespace LogicEngine
                         if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id))
                             DrivingForce = (LogicEngine.DrivingForce)ClassCreator.AllStaticObjects[id];
                     }
-                    else
-                        DrivingForce.LoadMod(sr);
+                    else if (DrivingForce != null)
+                        DrivingForce.LoadMod(tmp);
                 }
             }
             if (sr.Exists("RequiredItemType"))
@@ -1242,8 +1242,8 @@ namespace LogicEngine
                         if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id))
                             RequiredItemType = (LogicEngine.clItemType)ClassCreator.AllStaticObjects[id];
                     }
-                    else
-                        RequiredItemType.LoadMod(sr);
+                    else if (RequiredItemType != null)
+                        RequiredItemType.LoadMod(tmp);
                 }
             }
         }
@@ -1349,10 +1349,10 @@ namespace LogicEngine
 						sw.WriteField("NextLine.Hash", NextLine.GetHashCode());
 				        if (!sw.ObjSet.Contains(NextLine.GetHashCode()))
 				        {
-							NextLine.Serialize(sw, "NextLine");
-				            // Added to the set after serializing, so a child that reaches back to
-				            // this same object before then is written again in full.
+				            // Added to the set before serializing, so a child that reaches back to
+				            // this same object writes only its hash.
 				            sw.ObjSet.Add(NextLine.GetHashCode());
+							NextLine.Serialize(sw, "NextLine");
 				        }
 				    }
 				}
@@ -1363,8 +1363,8 @@ namespace LogicEngine
 						sw.WriteField("DrivingForce.Hash", DrivingForce.GetHashCode());
 				        if (!sw.ObjSet.Contains(DrivingForce.GetHashCode()))
 				        {
-							DrivingForce.Serialize(sw, "DrivingForce");
 				            sw.ObjSet.Add(DrivingForce.GetHashCode());
+							DrivingForce.Serialize(sw, "DrivingForce");
 				        }
 				    }
 				}
@@ -1375,8 +1375,8 @@ namespace LogicEngine
 						sw.WriteField("RequiredItemType.Hash", RequiredItemType.GetHashCode());
 				        if (!sw.ObjSet.Contains(RequiredItemType.GetHashCode()))
 				        {
-							RequiredItemType.Serialize(sw, "RequiredItemType");
 				            sw.ObjSet.Add(RequiredItemType.GetHashCode());
+							RequiredItemType.Serialize(sw, "RequiredItemType");
 				        }
 				    }
 				}
