@@ -264,9 +264,8 @@ namespace LogicEngine
 				List<object> list2 = new List<object>();
 				foreach (StoryMarker item in Markers)
 				{
-					// A null marker in the list would throw here, because Pack is called on every
-					// item.
-					list2.Add(item.Pack(packList, packID));
+					// A null marker is kept as a null entry in the packed list.
+					list2.Add(item != null ? item.Pack(packList, packID) : null);
 				}
 				dictionary["Markers"] = list2;
 			}
@@ -333,7 +332,7 @@ namespace LogicEngine
 						storyLine.Markers = new List<StoryMarker>(list.Count);
 						foreach (object item in list)
 						{
-							storyLine.Markers.Add((StoryMarker)ClassCreator.UnPack(item, packList, objList));
+							storyLine.Markers.Add(item != null ? (StoryMarker)ClassCreator.UnPack(item, packList, objList) : null);
 						}
 					}
 					if (dictionary.TryGetValue("ID", out value))
@@ -598,8 +597,7 @@ namespace LogicEngine
 
         /// <summary>
         /// Reads no class-name header, so the caller must already have consumed it. Nested markers
-        /// are read with the version-safe format, even though SerializeBin writes them with the
-        /// plain format.
+        /// are read with the plain format, as SerializeBin writes them.
         /// </summary>
         public override void DeserializeBin(GBufferReader br)
         {
@@ -648,7 +646,7 @@ namespace LogicEngine
                                 if (newObj != null)
                                 {
                                     br.AddToReadObject(typeHash, newObj);
-                                    newObj.DeserializeBinVersionSafe(br);
+                                    newObj.DeserializeBin(br);
                                 }
                                 Markers.Add(newObj);
                             }
