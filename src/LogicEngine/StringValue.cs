@@ -298,6 +298,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString(); // ClassName
 				this.DeserializeBin(br);
 			}
 		}
@@ -306,6 +307,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString(); // ClassName
 				this.DeserializeBin(br);
 			}
 		}
@@ -320,6 +322,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString(); // ClassName
 				return StringValue.DeserializeObject(br);
 			}
 		}
