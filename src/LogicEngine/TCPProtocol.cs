@@ -65,9 +65,8 @@ namespace LogicEngine {
         byte[] res = new byte[24];
         fixed (byte* p = &res[0]) *(long*)p = ComHeader;
 
-        // Size field is 24 here while only 24 bytes exist in total, so GetCommand would wait for
-        // 16 more bytes before accepting this frame.
-        fixed (byte* p = &res[12]) *(int*)p = 24;
+        // Size field counts only the 8-byte id that follows the 16-byte header.
+        fixed (byte* p = &res[12]) *(int*)p = 8;
 
         fixed (byte* p = &res[16]) *(long*)p = id;
 
@@ -139,12 +138,12 @@ namespace LogicEngine {
     private static unsafe int indexHeader(byte[] data) {
       if (data.Length > 8) {
         int index = 0;
-        // Scans every offset at which a full 8-byte marker still fits; because the marker is
-        // compared unmasked, a frame with a nonzero flag is not found by this scan.
+        // Scans every offset at which a full 8-byte marker still fits; the flag byte is masked
+        // off so frames of any series are found.
         while (index < data.Length - 8) {
           long t;
           fixed (byte* p = &data[index]) t = *(long*)p;
-          if (t == ComHeader) return index;
+          if ((t & 0x00FFFFFFFFFFFFFF) == ComHeader) return index;
 
           index++;
         }
@@ -199,9 +198,9 @@ namespace LogicEngine {
 
         fixed (byte* p = &data[12]) copy = *(int*)p;
 
-        // An oversized size field is treated as corruption and empties the buffer, so a bad length
-        // cannot force a huge allocation.
-        if (copy > MaxCommandSize) {
+        // An oversized or negative size field is treated as corruption and empties the buffer, so a
+        // bad length cannot force a huge or invalid allocation.
+        if (copy < 0 || copy > MaxCommandSize) {
           data = new byte[0];
           err  = " size is more Max " + sz;
           return false;
