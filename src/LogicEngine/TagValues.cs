@@ -93,9 +93,10 @@ public static class TagValues {
     
     public static void Load(string fName, bool isMod = false)
     {
-        // FileName is set even when the file is missing, so a later Save still writes to this
-        // path.
-        TagValues.FileName = fName;
+        // For a main language file, FileName is set even when the file is missing, so a later
+        // Save still writes to this path.
+        if (!isMod)
+            TagValues.FileName = fName;
         if (File.Exists(fName))
         {
             if (!isMod)
