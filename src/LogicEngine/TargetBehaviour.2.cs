@@ -97,6 +97,8 @@ namespace LogicEngine
 			var packList = new List<Dictionary<string, object>>();
 
 			long packID = DateTime.Now.Ticks;
+			if (packID <= Pack_ID)
+				packID = Pack_ID + 1;
 			Pack(packList, packID);
 
 			return packList;
