@@ -179,6 +179,8 @@ namespace LogicEngine
             // The current tick count serves as a pass stamp. A Pack_ID left over from an earlier
             // pass will not match it, so the marker is packed afresh.
             long packID = System.DateTime.Now.Ticks;
+            if (packID <= lastPackID) packID = lastPackID + 1;
+            lastPackID = packID;
             Pack(result, packID);
             return result;
         }
@@ -232,6 +234,8 @@ namespace LogicEngine
 
             return cn + "#" + num;
         }
+
+        private static long lastPackID;
 
         public static TimerMarker UnPackObject(System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> packList)
         {
@@ -321,9 +325,9 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // This overload returns CompressData's output, while SerializeBinZip below returns
-                // the raw buffer.
-                return Utils.CompressData(bw.ToArray());
+                // This overload returns the raw buffer, while SerializeBinZip below returns
+                // CompressData's output.
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -331,7 +335,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -600,7 +604,7 @@ namespace LogicEngine
                             if (bufObj != null)
                             {
                                 br.AddToReadObject(len, bufObj);
-                                bufObj.DeserializeBinVersionSafe(br);
+                                bufObj.DeserializeBin(br);
                             }
                             this.Abilities.Add(bufObj);
                         }
