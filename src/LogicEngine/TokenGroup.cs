@@ -524,10 +524,10 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // This method returns compressed bytes and SerializeBinZip returns raw ones;
+                // This method returns raw bytes and SerializeBinZip returns compressed ones;
                 // DeserializeBin(byte[]) does not decompress, so its input must come from
-                // SerializeBinZip.
-                return Utils.CompressData(bw.ToArray());
+                // SerializeBin.
+                return bw.ToArray();
             }
         }
 
@@ -539,7 +539,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -599,9 +599,9 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hashID_Rules))
                             {
                                 bw.AddToSaveObject(hashID_Rules);
-                                // Nested items are written in the compact form here, while the
-                                // readers of this form read them with DeserializeBinVersionSafe.
-                                Rules[i_Rules].SerializeBin(bw);
+                                // Nested items are written in the version-tolerant form here, as
+                                // the readers of this form read them with DeserializeBinVersionSafe.
+                                Rules[i_Rules].SerializeBinVersionSafe(bw);
                             }
                         }
                     }
@@ -632,7 +632,7 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hashID_States))
                             {
                                 bw.AddToSaveObject(hashID_States);
-                                States[i_States].SerializeBin(bw);
+                                States[i_States].SerializeBinVersionSafe(bw);
                             }
                         }
                     }
@@ -667,7 +667,7 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hashID_Tokens))
                             {
                                 bw.AddToSaveObject(hashID_Tokens);
-                                Tokens[i_Tokens].SerializeBin(bw);
+                                Tokens[i_Tokens].SerializeBinVersionSafe(bw);
                             }
                         }
                     }
