@@ -327,7 +327,7 @@ namespace LogicEngine
 		}
 		public virtual void DeserializeFromBinFileZip(string fileName)
 		{
-			if(System.IO.File.Exists(fileName)) { DeserializeBin(Utils.DecompressData(System.IO.File.ReadAllBytes(fileName))); }
+			if(System.IO.File.Exists(fileName)) { using(GBufferReader br = new GBufferReader(Utils.DecompressData(System.IO.File.ReadAllBytes(fileName)))) { br.ReadString(); DeserializeBin(br); } }
 		}
 		public virtual void DeserializeBin(byte[] data)
 		{
@@ -429,7 +429,7 @@ namespace LogicEngine
 		}
 		public virtual void DeserializeFromBinFileVersionSafeZip(string fileName)
 		{
-			if(System.IO.File.Exists(fileName)) { DeserializeBinVersionSafe(Utils.DecompressData(System.IO.File.ReadAllBytes(fileName))); }
+			if(System.IO.File.Exists(fileName)) { using(GBufferReader br = new GBufferReader(Utils.DecompressData(System.IO.File.ReadAllBytes(fileName)))) { br.ReadString(); DeserializeBinVersionSafe(br); } }
 		}
 		public virtual void DeserializeFromBinFileVersionSafe(string fileName)
 		{
