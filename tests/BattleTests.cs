@@ -563,6 +563,24 @@ namespace GameTests
         }
 
         /// <summary>
+        /// An enraged enemy (EnrageCommand) chooses a target for each of its two attacks before casting it, and casts both.
+        /// </summary>
+        [Fact]
+        public void E12_AnEnragedEnemyCastsTwoAttacks()
+        {
+            StartBattle();
+            var enemy = (Enemy)Battle.Enemies[0];
+            int seen = SM.GameLogic.History.Count;
+            SM.GameLogic.AddCommand(new EnrageCommand(enemy));
+            Settle();
+            var steps = SM.GameLogic.History.Skip(seen).OfType<ICommand>().ToList();
+            var casts = steps.OfType<PlaySpellCommand>().Where(c => c.Owner == enemy).ToList();
+            Assert.Equal(2, casts.Count);
+            Assert.All(casts, c => Assert.NotEmpty(c.PlaySpellData.SpellTargetDatas));
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
         /// Issue 49: an enemy reacts to a token only once its power reaches the effect's Cost (EntityReactCommand).
         /// A Flame's Fire tokens, added by the battle's token commands, leave a watchman guardian standing; the
         /// Fire that reaches its burn's Cost kills it and is spent, and its ashes go to the battle's loot, which the
