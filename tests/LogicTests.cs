@@ -50,6 +50,28 @@ namespace GameTests
             Assert.Equal(12, ring.Count);
         }
 
+        /// <summary>
+        /// A creature party goes only where every member can, its first member too (here the main
+        /// creature is the second).
+        /// </summary>
+        [Fact]
+        public void ACreaturePartysBiomesAreThoseEachMemberCanEnter()
+        {
+            GameBoot.NewGame();
+            clBiomeType forest = new clBiomeType(), swamp = new clBiomeType();
+            var main = new EncounterEntityType();
+            main.Tags.Add(Dictionary.Tags_Obj.MAIN_CREATURE);
+            Creature Member(EncounterEntityType entity, params clBiomeType[] biomes)
+            {
+                var type = new CreatureType { EncounterEntity = entity };
+                foreach (clBiomeType biome in biomes)
+                    type.Speed.Add(new BiomeInt { Biome = biome, Value = 1 });
+                return new Creature { Type = type };
+            }
+            var party = new CreatureParty(new List<Creature> { Member(new EncounterEntityType(), swamp), Member(main, forest, swamp) });
+            Assert.Equal(new[] { swamp }, party.Biomes);
+        }
+
         private static List<Ability> ShippedAbilities()
         {
             var seen = new HashSet<object>(ReferenceEqualityComparer.Instance);
