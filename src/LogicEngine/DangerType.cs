@@ -375,7 +375,7 @@ namespace LogicEngine
                 List<object> EnvironmentalEffectsList = new List<object>();
                 foreach (var EnvironmentalEffectsItem in EnvironmentalEffects)
                 {
-                    EnvironmentalEffectsList.Add(EnvironmentalEffectsItem.Pack(packList, packID));
+                    EnvironmentalEffectsList.Add(EnvironmentalEffectsItem != null ? EnvironmentalEffectsItem.Pack(packList, packID) : null);
                 }
                 dict["EnvironmentalEffects"] = EnvironmentalEffectsList;
             }
@@ -449,7 +449,7 @@ namespace LogicEngine
                     obj.EnvironmentalEffects = new List<EnviromentalEffectTrigger>(listItems.Count);
                     foreach (object listItem in listItems)
                     {
-                        obj.EnvironmentalEffects.Add((EnviromentalEffectTrigger)ClassCreator.UnPack(listItem, packList, objList));
+                        obj.EnvironmentalEffects.Add(listItem == null ? null : (EnviromentalEffectTrigger)ClassCreator.UnPack(listItem, packList, objList));
                     }
                 }
                  
