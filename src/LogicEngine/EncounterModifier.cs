@@ -1394,11 +1394,11 @@ namespace LogicEngine
 				{
 					id = obj.ReadInt64("ValueID");
 					// In mod data, a ValueID replaces the reference with a static object. Without
-					// a ValueID, the current Object is updated in place, which throws when it is
+					// a ValueID, the current Object is updated in place; a null Object is left
 					// null.
 					if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id)) Object = (Asset)ClassCreator.AllStaticObjects[id];
 				}
-				else Object.LoadMod(obj);
+				else if (Object != null) Object.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("Value")) Value = sr.ReadInt32("Value" );
@@ -1412,7 +1412,7 @@ namespace LogicEngine
 					id = obj.ReadInt64("ValueID");
 					if (id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id)) Season = (Season)ClassCreator.AllStaticObjects[id];
 				}
-				else Season.LoadMod(obj);
+				else if (Season != null) Season.LoadMod(obj);
 				}
 			}
 			arr = sr.ReadObject("Abilities");
