@@ -33,9 +33,9 @@ public partial class FoodType : clItemType, IPackable, IClonable {
 					};
 				} else {
 					// With no ValueID, the data is merged into the current Rarity object in place.
-					// The Rarity sub-object is passed, not the whole food record. If Rarity
-					// is null, this call throws.
-					Rarity.LoadMod(_item_ref);
+					// The Rarity sub-object is passed, not the whole food record. A null
+					// Rarity is left null.
+					if (Rarity!=null) Rarity.LoadMod(_item_ref);
 				}
 			}
 		}
@@ -362,8 +362,8 @@ public partial class FoodType : clItemType, IPackable, IClonable {
 					};
 				} else {
 					// As with Rarity, the Realm sub-object is merged into the current Realm, and a
-					// null Realm throws here.
-					Realm.LoadMod(_item_ref);
+					// null Realm is left null.
+					if (Realm!=null) Realm.LoadMod(_item_ref);
 				}
 			}
 		}
