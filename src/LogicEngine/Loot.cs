@@ -894,7 +894,7 @@ namespace LogicEngine
 				Item = ClassCreator.Create(br.ReadString()) as clItemType;
 				if (Item != null) {
 					br.AddToReadObject(indexID,Item);
-					Item.DeserializeBinVersionSafe(br);
+					Item.DeserializeBin(br);
 				}
 			}
 			countID = br.ReadInt32();
@@ -920,7 +920,7 @@ namespace LogicEngine
 						var readObj = ClassCreator.Create(br.ReadString()) as clItemType;
 						if (readObj != null) {
 							br.AddToReadObject(indexID,readObj);
-							readObj.DeserializeBinVersionSafe(br);
+							readObj.DeserializeBin(br);
 						}
 						Items.Add(readObj);
 					}
@@ -949,7 +949,7 @@ namespace LogicEngine
 						var readObj = ClassCreator.Create(br.ReadString()) as clItemGroup;
 						if (readObj != null) {
 							br.AddToReadObject(indexID,readObj);
-							readObj.DeserializeBinVersionSafe(br);
+							readObj.DeserializeBin(br);
 						}
 						ItemGroup.Add(readObj);
 					}
