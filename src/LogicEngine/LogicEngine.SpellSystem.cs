@@ -1184,7 +1184,7 @@ int c=0;
             if(newobj!=null) 
                 {
                 br.AddToReadObject(len,newobj);
-                newobj.DeserializeBinVersionSafe(br);
+                newobj.DeserializeBin(br);
                 }
 
             SpellClasses.Add(newobj);
@@ -1232,7 +1232,7 @@ int c=0;
             if(newobj!=null) 
                 {
                 br.AddToReadObject(len,newobj);
-                newobj.DeserializeBinVersionSafe(br);
+                newobj.DeserializeBin(br);
                 }
 
             KnownSpells.Add(newobj);
@@ -1280,7 +1280,7 @@ int c=0;
             if(newobj!=null) 
                 {
                 br.AddToReadObject(len,newobj);
-                newobj.DeserializeBinVersionSafe(br);
+                newobj.DeserializeBin(br);
                 }
 
             SpellCards.Add(newobj);
