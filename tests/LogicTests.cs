@@ -72,6 +72,24 @@ namespace GameTests
             Assert.Equal(new[] { swamp }, party.Biomes);
         }
 
+        private class ModifierHolder : IHasModifiers
+        {
+            public List<ModifierContainer> GetModifiers { get; } = new List<ModifierContainer>();
+        }
+
+        // A modifier of another season is passed over; the matching ones after it still count.
+        [Fact]
+        public void FilterModifiersSkipsOnlyAnotherSeasonsModifier()
+        {
+            GameBoot.NewGame();
+            Season other = GameData.Seasons.First(s => s != SM.Game.CurrentSeason.Season);
+            Asset mood = GameData.Stats_Obj.Mood;
+            var holder = new ModifierHolder();
+            holder.GetModifiers.Add(new ModifierContainer(new EncounterModifier { Condition = eModifierCondition.StartCooking, Object = mood, Season = other, Value = 1 }, null));
+            holder.GetModifiers.Add(new ModifierContainer(new EncounterModifier { Condition = eModifierCondition.StartCooking, Object = mood, Value = 2 }, null));
+            Assert.Equal(2, holder.FilterModifiers(eModifierCondition.StartCooking, mood).GetValueFromModifierChecks());
+        }
+
         private static List<Ability> ShippedAbilities()
         {
             var seen = new HashSet<object>(ReferenceEqualityComparer.Instance);
