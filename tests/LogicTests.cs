@@ -228,6 +228,20 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
+        // A recipe of two of one item is not made from a single one.
+        [Fact]
+        public void ConcoctingTwoOfAnItemNeedsTwo()
+        {
+            GameBoot.NewGame();
+            Recipe recipe = ItemLogic.GetRecipes().SelectMany(t => t.Recipes).First(r => r.Items.Count == 2 && r.Items[0] == r.Items[1]);
+            Inventory inventory = SM.Game.PlayerParty.Inventory;
+            inventory.RemoveItem(inventory.FindItem(recipe.Items[0]), 0);
+            inventory.AddItem(recipe.Items[0], 1);
+            clItem one = inventory.FindItem(recipe.Items[0]);
+            Assert.Empty(ItemLogic.ConcoctItem(one, one));
+            Assert.Equal(1, one.Quantity);
+        }
+
         [Fact]
         public void RemovingATraitRevertsItsAbility()
         {
