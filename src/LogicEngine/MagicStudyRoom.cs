@@ -586,6 +586,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -594,6 +595,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 		byte[] sourceList = Utils.DecompressData(data);
 		using (GBufferReader br = new GBufferReader(sourceList))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -724,6 +726,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	}
@@ -938,6 +941,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -946,6 +950,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 		byte[] sourceList = Utils.DecompressData(data);
 		using (GBufferReader br = new GBufferReader(sourceList))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -953,6 +958,7 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 	}
