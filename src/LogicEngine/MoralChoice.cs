@@ -573,6 +573,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -581,6 +582,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data.DecompressData()))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -642,6 +644,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -726,6 +729,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -734,6 +738,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data.DecompressData()))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -745,6 +750,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
