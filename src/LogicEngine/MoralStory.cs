@@ -766,6 +766,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -774,6 +775,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -927,6 +929,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObject(br);
         }
     }
@@ -1014,6 +1017,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -1023,6 +1027,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -1032,6 +1037,7 @@ public class MoralStory : Location, IPackable, IClonable
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
         }
     }
