@@ -597,17 +597,19 @@ namespace LogicEngine {
 		}
 
 		/// <summary>
-		/// Reads the compact form that SerializeBin(GBufferWriter) writes; the type name string it
-		/// writes first is not read here and must have been consumed by the caller.
+		/// Reads the compact form that SerializeBin(GBufferWriter) writes, skipping the type name
+		/// string it writes first.
 		/// </summary>
 		public override void DeserializeBin(byte[] data) {
 			using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 DeserializeBin(br);
             }
 		}
 
 		public override void DeserializeBinZip(byte[] data) {
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+                br.ReadString();
                 DeserializeBin(br);
             }
 		}
@@ -684,6 +686,7 @@ namespace LogicEngine {
 
 		public static NPCLine DeserializeObject(byte[] data) {
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -750,18 +753,21 @@ namespace LogicEngine {
 
 		public override void DeserializeBinVersionSafe(byte[] data) {
 			using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
 		}
 
 		public override void DeserializeBinVersionSafeZip(byte[] data) {
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
 		}
 
 		public static NPCLine DeserializeObjectVersionSafe(byte[] data) {
 			using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
 		}
