@@ -261,6 +261,7 @@ namespace LogicEngine
             // The tick count marks one packing pass. Objects stamped with this value have already
             // been packed in the pass.
             long packID = DateTime.Now.Ticks;
+            if (packID <= Pack_ID) packID = Pack_ID + 1;
             Pack(packList, packID);
             return packList;
         }

@@ -233,6 +233,7 @@ namespace LogicEngine
             // The current tick count marks one packing pass. Objects compare their stored Pack_ID
             // with it to tell whether they were already packed during this pass.
             long packID = System.DateTime.Now.Ticks;
+            if (packID <= Pack_ID) packID = Pack_ID + 1;
             Pack(packList, packID);
             return packList;
         }
