@@ -588,7 +588,7 @@ namespace LogicEngine
         {
             if (File.Exists(fileName))
             {
-                this.DeserializeBin(File.ReadAllBytes(fileName));
+                this.DeserializeBinZip(File.ReadAllBytes(fileName));
             }
         }
 
@@ -602,7 +602,7 @@ namespace LogicEngine
         {
             if (File.Exists(fileName))
             {
-                this.DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName)));
+                this.DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
             }
         }
         /// <summary>

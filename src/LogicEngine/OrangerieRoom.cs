@@ -544,12 +544,12 @@ namespace LogicEngine
         public override void DeserializeFromBinFile(string fileName)
         {
             if (File.Exists(fileName))
-                this.DeserializeBin(File.ReadAllBytes(fileName));
+                this.DeserializeBinZip(File.ReadAllBytes(fileName));
         }
         public override void DeserializeFromBinFileZip(string fileName)
         {
             if (File.Exists(fileName))
-                this.DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName)));
+                this.DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
         }
         public override void DeserializeBin(byte[] data)
         {

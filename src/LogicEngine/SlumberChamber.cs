@@ -862,12 +862,12 @@ namespace LogicEngine
         public override void DeserializeFromBinFile(string fileName)
         {
             // A missing file is ignored and the object is left unchanged.
-            if (File.Exists(fileName)) DeserializeBin(File.ReadAllBytes(fileName));
+            if (File.Exists(fileName)) DeserializeBinZip(File.ReadAllBytes(fileName));
         }
 
         public override void DeserializeFromBinFileZip(string fileName)
         {
-            if (File.Exists(fileName)) DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName)));
+            if (File.Exists(fileName)) DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
         }
 
         public override void DeserializeBin(byte[] data)
