@@ -1264,7 +1264,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Type.LoadMod(sr);
+						Type.LoadMod(rsr);
 					}
 				}
 			}
@@ -1287,7 +1287,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Coordinate.LoadMod(sr);
+						Coordinate.LoadMod(rsr);
 					}
 				}
 			}

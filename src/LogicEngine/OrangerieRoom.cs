@@ -1095,7 +1095,7 @@ namespace LogicEngine
                                 refValue = oLoad.ReadInt64("ValueID");
                                 if (refValue != 0 && ClassCreator.AllStaticObjects.ContainsKey(refValue))
                                     Type = (RoomType)ClassCreator.AllStaticObjects[refValue];
-                            } else Type.LoadMod(sr);
+                            } else Type.LoadMod(oLoad);
                         }
                     }
                     if (sr.Exists("UpgradeLevel")) {
@@ -1108,7 +1108,7 @@ namespace LogicEngine
                                 refValue = oLoad.ReadInt64("ValueID");
                                 if (refValue != 0 && ClassCreator.AllStaticObjects.ContainsKey(refValue))
                                     Coordinate = (DoubleInt)ClassCreator.AllStaticObjects[refValue];
-                            } else Coordinate.LoadMod(sr);
+                            } else Coordinate.LoadMod(oLoad);
                         }
                     }
                     // Mod entries are matched to existing items by StaticObjectID, and a matching

@@ -1733,7 +1733,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        Type.LoadMod(sr);
+                        Type.LoadMod(query);
                     }
                 }
             }
@@ -1756,7 +1756,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        Coordinate.LoadMod(sr);
+                        Coordinate.LoadMod(query);
                     }
                 }
             }
