@@ -661,7 +661,7 @@ namespace LogicEngine
 				if (Type != null)
 				{
 					br.AddToReadObject(hash_type, Type);
-					Type.DeserializeBinVersionSafe(br);
+					Type.DeserializeBin(br);
 				}
 			}
             UpgradeLevel = br.ReadInt32();
@@ -688,7 +688,7 @@ namespace LogicEngine
 				if (Coordinate != null)
 				{
 					br.AddToReadObject(hash_type, Coordinate);
-					Coordinate.DeserializeBinVersionSafe(br);
+					Coordinate.DeserializeBin(br);
 				}
 			}
 		}

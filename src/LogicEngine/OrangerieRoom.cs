@@ -590,7 +590,7 @@ namespace LogicEngine
                     Type = ClassCreator.Create(br.ReadString()) as RoomType;
                     if (Type != null) {
                         br.AddToReadObject(dictVal, Type);
-                        Type.DeserializeBinVersionSafe(br);
+                        Type.DeserializeBin(br);
                     }
                 }
                 UpgradeLevel = br.ReadInt32();
@@ -610,7 +610,7 @@ namespace LogicEngine
                     Coordinate = ClassCreator.Create(br.ReadString()) as DoubleInt;
                     if (Coordinate != null) {
                         br.AddToReadObject(dictVal, Coordinate);
-                        Coordinate.DeserializeBinVersionSafe(br);
+                        Coordinate.DeserializeBin(br);
                     }
                 }
                 // A count of -1 restores a null list. Any other count creates a new list and reads
@@ -639,7 +639,7 @@ namespace LogicEngine
                             clItemType _arrayItem = ClassCreator.Create(br.ReadString()) as clItemType;
                             if (_arrayItem != null) {
                                 br.AddToReadObject(dictVal, _arrayItem);
-                                _arrayItem.DeserializeBinVersionSafe(br);
+                                _arrayItem.DeserializeBin(br);
                             }
                             UnlockedItems.Add(_arrayItem);
                         }

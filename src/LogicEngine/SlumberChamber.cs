@@ -929,9 +929,9 @@ namespace LogicEngine
                         if (Type != null)
                         {
                             br.AddToReadObject(type, Type);
-                            // In the non-versioned reader, nested objects are still read with the
-                            // version-safe format, so both must be written by the matching writer.
-                            Type.DeserializeBinVersionSafe(br);
+                            // Nested objects are written and read in the same non-versioned format,
+                            // so both sides must stay in step.
+                            Type.DeserializeBin(br);
                         }
                     }
                 }
@@ -978,7 +978,7 @@ namespace LogicEngine
                         if (Coordinate != null)
                         {
                             br.AddToReadObject(type, Coordinate);
-                            Coordinate.DeserializeBinVersionSafe(br);
+                            Coordinate.DeserializeBin(br);
                         }
                     }
                 }
@@ -1035,7 +1035,7 @@ namespace LogicEngine
                                 if (newitem_SleepingMages != null)
                                 {
                                     br.AddToReadObject(type, newitem_SleepingMages);
-                                    newitem_SleepingMages.DeserializeBinVersionSafe(br);
+                                    newitem_SleepingMages.DeserializeBin(br);
                                 }
                                 SleepingMages.Add(newitem_SleepingMages);
                             }
