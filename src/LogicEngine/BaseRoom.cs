@@ -613,6 +613,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -625,6 +626,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -700,6 +702,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return BaseRoom.DeserializeObject(br);
             }
         }
@@ -796,6 +799,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -808,6 +812,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -816,6 +821,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return BaseRoom.DeserializeObjectVersionSafe(br);
             }
         }

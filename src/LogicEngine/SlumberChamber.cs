@@ -874,6 +874,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -882,6 +883,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -1051,6 +1053,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1123,8 +1126,7 @@ namespace LogicEngine
 
         public override void DeserializeFromBinFileVersionSafe(string fileName)
         {
-            // A missing file is ignored. The data must begin at the field count, without the
-            // class-name string that SerializeBinVersionSafe writes first.
+            // A missing file is ignored.
             if (File.Exists(fileName)) DeserializeBinVersionSafe(File.ReadAllBytes(fileName));
         }
 
@@ -1132,6 +1134,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1140,6 +1143,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1148,6 +1152,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
