@@ -4,7 +4,8 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks.
+    /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
+    /// and a party loaded from its pack data.
     /// </summary>
     public class SerializationTests
     {
@@ -43,6 +44,27 @@ namespace GameTests
             bw.Dispose();
             Assert.Equal(25, rule.RollChance);
             Assert.Null(rule.Creatures);
+        }
+
+        /// <summary>
+        /// A party unpacked from a save handles each executed command once, like a new party.
+        /// </summary>
+        [Fact]
+        public void UnpackedPartySubscribesOnce()
+        {
+            GameBoot.Ensure();
+            var party = new MovingParty();
+            var loaded = MovingParty.UnPackObject(party.PackObject());
+            try
+            {
+                Assert.Single(GameLogic.OnCommandExecute.GetInvocationList(), d => d.Target == loaded);
+            }
+            finally
+            {
+                foreach (var d in GameLogic.OnCommandExecute.GetInvocationList())
+                    if (d.Target == party || d.Target == loaded)
+                        GameLogic.OnCommandExecute -= (System.Action<ICommand>)d;
+            }
         }
 
         [Fact]
