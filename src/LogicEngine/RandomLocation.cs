@@ -290,11 +290,11 @@ namespace LogicEngine
         }
         public override void DeserializeBin(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(data,0)) {DeserializeBin(br);};
+            using(GBufferReader br=new GBufferReader(data,0)) {br.ReadString();DeserializeBin(br);};
         }
         public override void DeserializeBinZip(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(Utils.DecompressData(data),0)) {DeserializeBin(br);};
+            using(GBufferReader br=new GBufferReader(Utils.DecompressData(data),0)) {br.ReadString();DeserializeBin(br);};
         }
         public override void DeserializeBin(GBufferReader br)
         {
@@ -321,7 +321,7 @@ namespace LogicEngine
         }
         public static RandomLocation DeserializeObject(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(data,0)) {return DeserializeObject(br);};
+            using(GBufferReader br=new GBufferReader(data,0)) {br.ReadString();return DeserializeObject(br);};
         }
         public static RandomLocation DeserializeObject(GBufferReader br)
         {
@@ -364,15 +364,15 @@ namespace LogicEngine
         }
         public override void DeserializeBinVersionSafe(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(data,0)) {DeserializeBinVersionSafe(br);};
+            using(GBufferReader br=new GBufferReader(data,0)) {br.ReadString();DeserializeBinVersionSafe(br);};
         }
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(Utils.DecompressData(data),0)) {DeserializeBinVersionSafe(br);};
+            using(GBufferReader br=new GBufferReader(Utils.DecompressData(data),0)) {br.ReadString();DeserializeBinVersionSafe(br);};
         }
         public static RandomLocation DeserializeObjectVersionSafe(byte[] data)
         {
-            using(GBufferReader br=new GBufferReader(data,0)) {return DeserializeObjectVersionSafe(br);};
+            using(GBufferReader br=new GBufferReader(data,0)) {br.ReadString();return DeserializeObjectVersionSafe(br);};
         }
         public static RandomLocation DeserializeObjectVersionSafe(GBufferReader br)
         {
