@@ -844,6 +844,7 @@ namespace LogicEngine
 		public void DeserializeBin (byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -851,6 +852,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data) ,0)) 
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -947,6 +949,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data ,0)) 
 			{
+			  br.ReadString();
 			  return ScoreContainer.DeserializeObject (br);
 			}
         }
@@ -978,6 +981,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data ,0)) 
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -985,6 +989,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data) ,0)) 
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -993,6 +998,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data ,0)) 
 			{
+			  br.ReadString();
 			  return ScoreContainer.DeserializeObjectVersionSafe (br);
 			}
 		}
