@@ -1715,8 +1715,8 @@ namespace LogicEngine
 		                }
 		                else
 		                {
-		                    // The whole sr item is passed on here, not dataItem.
-		                    TokenType.LoadMod(sr);
+		                    if (TokenType == null) TokenType = new ConditionTokenType();
+		                    TokenType.LoadMod(dataItem);
 		                }
 		            }
 		        }
