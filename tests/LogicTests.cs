@@ -90,6 +90,40 @@ namespace GameTests
             Assert.Equal(2, holder.FilterModifiers(eModifierCondition.StartCooking, mood).GetValueFromModifierChecks());
         }
 
+        /// <summary>An ICanMove that stands on a tile and can step only onto one open tile.</summary>
+        private class Walker : ICanMove
+        {
+            public HexCoord Coordinate { get; set; }
+            public HexCoord Open;
+            public List<clBiomeType> Biomes => null;
+            public int MoveChance => 100;
+            public bool CanMove() => true;
+            public MoveBehaviour GetMoveBehaviour() => null;
+            public bool CanMoveTo(HexCoord coord) => coord == Open;
+            public void MoveTo(HexCoord target, Action OnArrive) { }
+        }
+
+        /// <summary>A wandering creature does not step straight back onto the tile it has just left.</summary>
+        [Fact]
+        public void WanderingCreatureDoesNotStepStraightBack()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var wander = new RandomWanderingBehaviour();
+            FieldInfo allowed = typeof(RandomWanderingBehaviour).GetField("MoveAllowed", BindingFlags.NonPublic | BindingFlags.Instance);
+            var home = new HexCoord(2, 3);
+            var walker = new Walker { Coordinate = home, Open = home.Neighbor(0) };
+            allowed.SetValue(wander, true);
+            var step = Assert.IsType<MoveCommand>(wander.GetCommand(walker));
+            Assert.Equal(home.Neighbor(0), step.Coord);
+            // Next round it stands there, and the only open tile is the one it came from.
+            walker.Coordinate = step.Coord;
+            walker.Open = home;
+            allowed.SetValue(wander, true);
+            Assert.Null(wander.GetCommand(walker));
+            ShellTests.BackToMainMenu();
+        }
+
         private static List<Ability> ShippedAbilities()
         {
             var seen = new HashSet<object>(ReferenceEqualityComparer.Instance);
