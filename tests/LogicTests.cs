@@ -276,6 +276,23 @@ namespace GameTests
             Assert.Equal(1, one.Quantity);
         }
 
+        /// <summary>A quest reports each change of its goal's state once, also after it subscribes.</summary>
+        [Fact]
+        public void QuestReportsEachGoalChangeOnce()
+        {
+            GameBoot.Ensure();
+            var stage = new QuestStage();
+            stage.Goals.Add(new GoalType { Type = eGoalType.ConsumeItem });
+            var quest = new QuestGoal(stage);
+            quest.Subscribe();
+            int heard = 0;
+            var token = MessageHub.Subscribe<QuestStateMessage>(m => { if (m.Sender == quest) heard++; });
+            quest.Goals[0].State = eGoalState.InProgress;
+            MessageHub.Unsubscribe<QuestStateMessage>(token);
+            quest.Unsubscribe();
+            Assert.Equal(1, heard);
+        }
+
         [Fact]
         public void RemovingATraitRevertsItsAbility()
         {
