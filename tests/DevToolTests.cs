@@ -224,6 +224,23 @@ namespace GameTests
             }
         }
 
+        // A ping that comes after a command in the same read is cut out as its own frame (its
+        // 8-byte id), and the command after it stays whole.
+        [Fact]
+        public void Tcp_APingBetweenTwoCommandsIsCutOutOnItsOwn()
+        {
+            byte[] data = TcpProtocol.BuildCommand(5, new byte[] { 1, 2, 3 })
+                .Concat(TcpProtocol.BuildComID(6))
+                .Concat(TcpProtocol.BuildCommand(7, new byte[] { 4, 5 })).ToArray();
+            var got = new List<byte[]>();
+            while (TcpProtocol.GetCommand(ref data, out byte[] com, out _, out _, out _))
+                got.Add(com);
+            Assert.Equal(3, got.Count);
+            Assert.Equal(6L, BitConverter.ToInt64(got[1], 0));
+            Assert.Equal(new byte[] { 4, 5 }, got[2].Skip(8));
+            Assert.Empty(data);
+        }
+
         // F5: the same over UDP: the server runs the command and answers the user it came from.
         [Fact]
         public void Udp_ClientAndServerExchangeACommand()
