@@ -400,6 +400,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString(); // ClassName
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -408,6 +409,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString(); // ClassName
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -417,6 +419,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString(); // ClassName
 				return StringValue.DeserializeObjectVersionSafe(br);
 			}
 		}
