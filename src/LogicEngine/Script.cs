@@ -235,19 +235,14 @@ namespace LogicEngine
 		public override byte[] SerializeBin() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin (bw);
-				// Returns the compressed writer output, so this variant and SerializeBinZip
-				// produce opposite results to what their names suggest; SerializeToBinFileZip
-				// compresses this already-compressed output a second time.
-				return Utils.CompressData (bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
 		public override byte[] SerializeBinZip() {
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin (bw);
-				// Returns the uncompressed writer output, the reverse of what the name implies;
-				// readers must pair this with DeserializeBin, not DeserializeBinZip.
-				return bw.ToArray();
+				return Utils.CompressData (bw.ToArray());
 			}
 		}
 
