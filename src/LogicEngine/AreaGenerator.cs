@@ -215,7 +215,7 @@ namespace LogicEngine
 					res.Areas = new List<Area>(list.Count);
 					foreach(var v in list)
 					{
-						res.Areas.Add(v == null ? null : (Area)ClassCreator.UnPack(v, packList, objList));
+						res.Areas.Add((Area)ClassCreator.UnPack(v, packList, objList));
 					}
 				}
 				return res;

@@ -299,7 +299,7 @@ namespace LogicEngine
         newObj.Assets = new List<Asset>(objs.Count);
         foreach (object item in objs)
         {
-          newObj.Assets.Add(item == null ? null : (Asset)ClassCreator.UnPack(item, packList, objList));
+          newObj.Assets.Add((Asset)ClassCreator.UnPack(item, packList, objList));
         }
       }
       return newObj;

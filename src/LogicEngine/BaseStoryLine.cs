@@ -172,7 +172,7 @@ public static object UnPack(List<Dictionary<string, object>> packList, long id, 
     if(item.TryGetValue("Markers", out res)) {
           var list=(List<object>)res; 
          obj.Markers = new List<StoryMarker>(list.Count);
-        foreach(var o in list)  obj.Markers.Add(o==null ? null : (StoryMarker)ClassCreator.UnPack(o, packList, objList));
+        foreach(var o in list)  obj.Markers.Add((StoryMarker)ClassCreator.UnPack(o, packList, objList));
     }
   return obj;
 }

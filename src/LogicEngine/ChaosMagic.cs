@@ -212,7 +212,7 @@ namespace LogicEngine
 				List<object> lsFields = (List<object>)obj;
 				item.Abilities = new List<Ability>(lsFields.Count);
 				foreach(object dat in lsFields) {
-					item.Abilities.Add(dat != null ? (Ability)ClassCreator.UnPack(dat, packList, objList) : null);
+					item.Abilities.Add((Ability)ClassCreator.UnPack(dat, packList, objList));
 				}
 			}			
 			return item;

@@ -19,6 +19,9 @@ namespace LogicEngine
 
         public static object UnPack(object val,List<Dictionary<string,object>> packList,Dictionary<int, object> objList)
         {
+            // A null list entry, as Pack writes for a null item, unpacks to null.
+            if (val == null)
+                return null;
             string type = Convert.ToString(val);
             // A tag with no '#' makes IndexOf return -1 and Substring throw; "Unit#42" gives type
             // "Unit" and id 42.

@@ -440,7 +440,7 @@ namespace LogicEngine
                     obj.HexEffects = new List<HexEffectType>(listItems.Count);
                     foreach (object listItem in listItems)
                     {
-                        obj.HexEffects.Add(listItem == null ? null : (HexEffectType)ClassCreator.UnPack(listItem, packList, objList));
+                        obj.HexEffects.Add((HexEffectType)ClassCreator.UnPack(listItem, packList, objList));
                     }
                 }
                 if (dict.TryGetValue("EnvironmentalEffects", out o))
@@ -449,7 +449,7 @@ namespace LogicEngine
                     obj.EnvironmentalEffects = new List<EnviromentalEffectTrigger>(listItems.Count);
                     foreach (object listItem in listItems)
                     {
-                        obj.EnvironmentalEffects.Add(listItem == null ? null : (EnviromentalEffectTrigger)ClassCreator.UnPack(listItem, packList, objList));
+                        obj.EnvironmentalEffects.Add((EnviromentalEffectTrigger)ClassCreator.UnPack(listItem, packList, objList));
                     }
                 }
                  

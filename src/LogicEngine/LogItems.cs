@@ -324,7 +324,7 @@ namespace LogicEngine
                 resultObj.Items = new List<clItem>(lstObj.Count);
                 foreach (var item in lstObj)
                 {
-                    resultObj.Items.Add(item == null ? null : (clItem)ClassCreator.UnPack(item, packList, objList));
+                    resultObj.Items.Add((clItem)ClassCreator.UnPack(item, packList, objList));
                 }
             }
             return resultObj;

@@ -256,14 +256,14 @@ namespace LogicEngine {
 						var ls = (List<object>)item;
 						obj.Markers = new List<StoryMarker>(ls.Count);
 						foreach(var i0 in ls) {
-							obj.Markers.Add(i0 == null ? null : (StoryMarker)ClassCreator.UnPack(i0, packList, objList));
+							obj.Markers.Add((StoryMarker)ClassCreator.UnPack(i0, packList, objList));
 						}
 					}
 					if(packObject.TryGetValue("TimerMarkers", out item)) {
 						var ls = (List<object>)item;
 						obj.TimerMarkers = new List<TimerMarker>(ls.Count);
 						foreach(var i0 in ls) {
-							obj.TimerMarkers.Add(i0 == null ? null : (TimerMarker)ClassCreator.UnPack(i0, packList, objList));
+							obj.TimerMarkers.Add((TimerMarker)ClassCreator.UnPack(i0, packList, objList));
 						}
 					}
 					return obj;

@@ -351,7 +351,7 @@ namespace LogicEngine
                         // A missing "Abilities" key leaves the default empty list, not null.
                         obj.Abilities = new List<Ability>(tempAbilities.Count);
                         foreach (object item2 in tempAbilities) {
-                            obj.Abilities.Add(item2 == null ? null : (Ability)ClassCreator.UnPack(item2, packList, objList));
+                            obj.Abilities.Add((Ability)ClassCreator.UnPack(item2, packList, objList));
                         }
                     }
                     return obj;

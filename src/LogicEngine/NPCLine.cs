@@ -326,7 +326,7 @@ namespace LogicEngine {
 						List<object> newObj_Markers_List = (List<object>) outObj;
 						newObj.Markers =  new List<StoryMarker>(newObj_Markers_List.Count);
 						foreach (object v in newObj_Markers_List) {
-							newObj.Markers.Add(v == null ? null : (StoryMarker) ClassCreator.UnPack(v, packList, objList));
+							newObj.Markers.Add((StoryMarker) ClassCreator.UnPack(v, packList, objList));
 						}
 					}
 					#endregion

@@ -511,7 +511,7 @@ namespace LogicEngine
 						ra.Abilities = new List<Ability>(list.Count);
 						foreach (object item in list)
 						{
-							ra.Abilities.Add(item == null ? null : (ClassCreator.UnPack(item, packList, objList)) as Ability);
+							ra.Abilities.Add((ClassCreator.UnPack(item, packList, objList)) as Ability);
 						}
 					}
 
@@ -563,7 +563,7 @@ namespace LogicEngine
 						ra.Effects = new List<ChanceAsset>(list.Count);
 						foreach (object item in list)
 						{
-							ra.Effects.Add(item == null ? null : (ClassCreator.UnPack(item, packList, objList)) as ChanceAsset);
+							ra.Effects.Add((ClassCreator.UnPack(item, packList, objList)) as ChanceAsset);
 						}
 					}
 

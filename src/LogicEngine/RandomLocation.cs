@@ -174,7 +174,7 @@ namespace LogicEngine
             if(v.TryGetValue("ID",out xItem)){ pobj.ID = Convert.ToInt64(xItem); }
             if(v.TryGetValue("Name",out xItem)){ pobj.Name_TagID = Convert.ToInt64(xItem); }
             if(v.TryGetValue("Description",out xItem)){ pobj.Description_TagID = Convert.ToInt64(xItem); }
-            if(v.TryGetValue("Options",out xItem)){ List<object> ItemList0=(List<object>)xItem; pobj.Options = new List<ChanceAsset>(ItemList0.Count); foreach(var _item in ItemList0){ pobj.Options.Add(_item==null?null:(ChanceAsset)ClassCreator.UnPack(_item,packList,objList)); }}
+            if(v.TryGetValue("Options",out xItem)){ List<object> ItemList0=(List<object>)xItem; pobj.Options = new List<ChanceAsset>(ItemList0.Count); foreach(var _item in ItemList0){ pobj.Options.Add((ChanceAsset)ClassCreator.UnPack(_item,packList,objList)); }}
             return pobj;
              }
           }

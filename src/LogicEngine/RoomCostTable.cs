@@ -222,7 +222,7 @@ namespace LogicEngine
                         newObj.Cost = new List<DoubleInt>(lst.Count);
                         foreach (var i in lst)
                         {
-                            newObj.Cost.Add(i == null ? null : (DoubleInt) ClassCreator.UnPack(i, packList, objList));
+                            newObj.Cost.Add((DoubleInt) ClassCreator.UnPack(i, packList, objList));
                         }
                     }
                     return newObj;

@@ -332,7 +332,7 @@ namespace LogicEngine
 						storyLine.Markers = new List<StoryMarker>(list.Count);
 						foreach (object item in list)
 						{
-							storyLine.Markers.Add(item != null ? (StoryMarker)ClassCreator.UnPack(item, packList, objList) : null);
+							storyLine.Markers.Add((StoryMarker)ClassCreator.UnPack(item, packList, objList));
 						}
 					}
 					if (dictionary.TryGetValue("ID", out value))
