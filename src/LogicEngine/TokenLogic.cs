@@ -212,8 +212,8 @@ namespace LogicEngine
         private static List<ICommand> AddInfection(IHasTokenSystem obj, ConditionToken condition, int addedPower, object source)
         {
             var commands = new List<ICommand>();
-            // A zero ImmuneSystem value would make the division below divide by zero.
-            if (obj is IDisciple disciple && condition.Power >= disciple.GetCharacter.GetStatValue(Stats_Obj.ImmuneSystem))
+            // A zero ImmuneSystem value fires nothing, since the division below needs a positive stat.
+            if (obj is IDisciple disciple && disciple.GetCharacter.GetStatValue(Stats_Obj.ImmuneSystem) > 0 && condition.Power >= disciple.GetCharacter.GetStatValue(Stats_Obj.ImmuneSystem))
             {
                 ActivatingToken?.Invoke(condition.Type);
                 // Each full multiple of the stat gives one roll, and each roll removes one stat's
@@ -237,10 +237,10 @@ namespace LogicEngine
         {
             var commands = new List<ICommand>();
             // Reaching Endurance fires once per full multiple. The remainder stays as fatigue.
-            if (obj is IHasStats stats && condition.Power >= stats.GetStatValue(Stats_Obj.Endurance))
+            if (obj is IHasStats stats && stats.GetStatValue(Stats_Obj.Endurance) > 0 && condition.Power >= stats.GetStatValue(Stats_Obj.Endurance))
             {
                 int statValue = stats.GetStatValue(Stats_Obj.Endurance);
-                // An Endurance of zero would throw here.
+                // An Endurance of zero never reaches here.
                 int rolls = condition.Power / statValue;
                 if (obj is IDisciple disciple)
                 {
@@ -262,7 +262,7 @@ namespace LogicEngine
         private static List<ICommand> AddPoison(IHasTokenSystem obj, ConditionToken condition, int addedPower, object source)
         {
             var commands = new List<ICommand>();
-            if (obj is IDisciple disciple && condition.Power >= disciple.GetCharacter.GetStatValue(Stats_Obj.PoisonResistance))
+            if (obj is IDisciple disciple && disciple.GetCharacter.GetStatValue(Stats_Obj.PoisonResistance) > 0 && condition.Power >= disciple.GetCharacter.GetStatValue(Stats_Obj.PoisonResistance))
             {
                 ActivatingToken?.Invoke(condition.Type);
                 // Same rule as infection: power 9 with resistance 4 gives 2 poison rolls, removes
