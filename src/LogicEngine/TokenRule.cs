@@ -103,12 +103,12 @@
 
 		public override void Clear()
 		{
-			// Clear is called on the referenced objects themselves, and those may be shared with
+			// The references are only dropped, since the referenced objects may be shared with
 			// other rules or be registered static objects.
-			Type?.Clear();
-			TokenTypeA?.Clear();
+			Type = null;
+			TokenTypeA = null;
 			ValueA = 0;
-			TokenTypeB?.Clear();
+			TokenTypeB = null;
 			ValueB = 0;
 			base.Clear();
 		}
@@ -130,13 +130,17 @@
 
 		public long Pack_ID = 0;
 		public int Pack_Num = 0;
+		private static long lastPackID = 0;
 
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pass id, so marks left on objects by an earlier
-			// PackObject call do not match this one.
+			// The current tick count, raised past the previous pass id when needed, serves as the
+			// pass id, so marks left on objects by an earlier PackObject call do not match this one.
 			var packID = DateTime.Now.Ticks;
+			if (packID <= lastPackID)
+				packID = lastPackID + 1;
+			lastPackID = packID;
 			Pack(packList, packID);
 			return packList;
 		}
@@ -606,9 +610,9 @@
 						// The new object is registered under its flag before its fields are read,
 						// so nested references back to it resolve to the same instance.
 						br.AddToReadObject(readFlag, Type);
-						// Nested objects are read with the version-safe reader here, while
-						// SerializeBin writes them with the plain SerializeBin.
-						Type.DeserializeBinVersionSafe (br);
+						// Nested objects are read with the plain reader, matching the plain
+						// SerializeBin that writes them.
+						Type.DeserializeBin (br);
 					}
 				}
 			}
@@ -644,7 +648,7 @@
 					if(TokenTypeA != null)
 					{
 						br.AddToReadObject(readFlag, TokenTypeA);
-						TokenTypeA.DeserializeBinVersionSafe (br);
+						TokenTypeA.DeserializeBin (br);
 					}
 				}
 			}
@@ -681,7 +685,7 @@
 					if(TokenTypeB != null)
 					{
 						br.AddToReadObject(readFlag, TokenTypeB);
-						TokenTypeB.DeserializeBinVersionSafe (br);
+						TokenTypeB.DeserializeBin (br);
 					}
 				}
 			}
@@ -1471,8 +1475,8 @@
 			}
 			
 			// A ValueID replaces the reference with the matching registered static object. Without
-			// one, the existing object is loaded in place from this same item, so the field must
-			// already hold an object here.
+			// one, the object is loaded in place from its own sub-item, and is created first when
+			// the field is empty.
 			if (sr.Exists("Type")) {
 				rio = sr.ReadObject("Type");
 				if (rio != null) {
@@ -1481,7 +1485,7 @@
 						if (staticId != 0 && ClassCreator.AllStaticObjects.ContainsKey(staticId))
 							Type = ClassCreator.AllStaticObjects[staticId] as TokenRuleType;
 					} else {
-						Type.LoadMod(sr);
+						(Type ?? (Type = new TokenRuleType())).LoadMod(rio);
 					}
 				}
 			}
@@ -1494,7 +1498,7 @@
 						if (staticId != 0 && ClassCreator.AllStaticObjects.ContainsKey(staticId))
 							TokenTypeA = ClassCreator.AllStaticObjects[staticId] as ConditionTokenType;
 					} else {
-						TokenTypeA.LoadMod(sr);
+						(TokenTypeA ?? (TokenTypeA = new ConditionTokenType())).LoadMod(rio);
 					}
 				}
 			}
@@ -1511,7 +1515,7 @@
 						if (staticId != 0 && ClassCreator.AllStaticObjects.ContainsKey(staticId))
 							TokenTypeB = ClassCreator.AllStaticObjects[staticId] as ConditionTokenType;
 					} else {
-						TokenTypeB.LoadMod(sr);
+						(TokenTypeB ?? (TokenTypeB = new ConditionTokenType())).LoadMod(rio);
 					}
 				}
 			}

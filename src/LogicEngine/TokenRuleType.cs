@@ -10,6 +10,7 @@ namespace LogicEngine {
 
         public int Pack_Num = 0;
         public long Pack_ID = 0;
+        private static long lastPackID = 0;
 
         public override string EditorObjectName { get; set; }
 
@@ -184,6 +185,9 @@ namespace LogicEngine {
             // earlier passes, so they are packed again instead of being treated as already
             // visited.
             long packID = System.DateTime.Now.Ticks;
+            if (packID <= lastPackID)
+                packID = lastPackID + 1;
+            lastPackID = packID;
             Pack(packList, packID);
 
             return packList;

@@ -137,6 +137,7 @@ namespace LogicEngine
 		public List<TraitChoice> Rolls = new List<TraitChoice>();
 		public int Pack_Num;
 		public long Pack_ID;
+		private static long lastPackID = 0;
 		public TraitRoll PrototypeObject;
 		public TraitGroup TraitGroup;
 		public TraitRoll()
@@ -220,6 +221,9 @@ namespace LogicEngine
 			// Ticks act as a pass ID. Pack_ID equal to packID marks an object already written in
 			// this pass, so shared or cyclic references are emitted once.
 			long packID = DateTime.Now.Ticks;
+			if (packID <= lastPackID)
+				packID = lastPackID + 1;
+			lastPackID = packID;
 			Pack(packList, packID);
 			return packList;
 		}

@@ -28,6 +28,7 @@ namespace LogicEngine
 
         public int Pack_Num;
         public long Pack_ID;
+        private static long lastPackID = 0;
         public TraitSystem PrototypeObject;
         public long TraitSystem_ObjectID;
 
@@ -744,6 +745,9 @@ namespace LogicEngine
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             long packID = DateTime.Now.Ticks;
+            if (packID <= lastPackID)
+                packID = lastPackID + 1;
+            lastPackID = packID;
             Pack(packList, packID);
             return packList;
         }

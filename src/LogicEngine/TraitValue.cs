@@ -19,6 +19,7 @@ namespace LogicEngine
     //object pack
     public int  Pack_Num = 0;
     public long Pack_ID = 0;
+    private static long lastPackID = 0;
 
     public TraitValue PrototypeObject = null;
     // variables
@@ -244,6 +245,9 @@ namespace LogicEngine
       // The current tick count acts as the pack session ID. Objects stamped with it during this
       // pass are written once and referenced by index afterwards.
       long ticks = System.DateTime.Now.Ticks;
+      if (ticks <= lastPackID)
+        ticks = lastPackID + 1;
+      lastPackID = ticks;
       Pack(list, ticks);
       return list;
     }
