@@ -100,7 +100,7 @@ namespace LogicEngine {
         /// </summary>
         /// <param name="list">List of objects</param>
         public override void GetFieldList(System.Collections.Generic.List<object> list, bool goInDeep = false) {
-            base.GetFieldList(list, goInDeep: false);
+            base.GetFieldList(list, goInDeep);
         }
 
         /// <summary>
@@ -126,6 +126,9 @@ namespace LogicEngine {
             // With a null source nothing changes.
             if (obj == null) return;
             this.ID = obj.ID;
+            this.Name_TagID = obj.Name_TagID;
+            this.Description_TagID = obj.Description_TagID;
+            this.Effect_TagID = obj.Effect_TagID;
         }
 
 
