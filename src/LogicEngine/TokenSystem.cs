@@ -27,6 +27,7 @@ namespace LogicEngine
 
         private static Dictionary<string, DReadTokenSystemField> ReadField;
         private int hashID;
+        private static long lastPackID;
 
         public clList<ConditionToken> Tokens = new clList<ConditionToken>();
 
@@ -318,13 +319,14 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// The current tick count serves as the pack session id. An object already packed in this
+        /// The current tick count, raised past the last id handed out, serves as the pack session id. An object already packed in this
         /// session is written only as a reference, so shared objects and cycles are packed once.
         /// </summary>
         public List<Dictionary<string, object>> PackObject()
         {
             var packList = new List<Dictionary<string, object>>();
-            long packID = DateTime.Now.Ticks;
+            long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
+            lastPackID = packID;
             Pack(packList, packID);
             return packList;
         }
@@ -608,7 +610,7 @@ namespace LogicEngine
 
         /// <summary>
         /// Reads only the list data, with no type-name header. The header written by SerializeBin
-        /// has to be consumed by the caller beforehand. Nested tokens are read in the version-safe
+        /// has to be consumed by the caller beforehand. Nested tokens are read in the plain binary
         /// layout.
         /// </summary>
         public void DeserializeBin(GBufferReader br)
@@ -650,7 +652,7 @@ namespace LogicEngine
                     if (token != null)
                     {
                         br.AddToReadObject(objectKey, token);
-                        token.DeserializeBinVersionSafe(br);
+                        token.DeserializeBin(br);
                     }
                     Tokens.Add(token);
                 }
