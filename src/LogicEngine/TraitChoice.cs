@@ -182,12 +182,14 @@ namespace LogicEngine
         //IPackable
         //---------------
         #region IPackable, Pack, UnPack
+        private static long lastPackID = 0;
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count serves as a per-call pack id, marking which objects were
-            // already packed in this call.
-            long packID = DateTime.Now.Ticks;
+            // The current tick count, raised past the last id handed out, serves as a per-call
+            // pack id, marking which objects were already packed in this call.
+            long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
+            lastPackID = packID;
             Pack(packList, packID);
             return packList;
         }
@@ -473,7 +475,7 @@ namespace LogicEngine
                 if (Trait != null)
                 {
                     br.AddToReadObject(num, Trait);
-                    Trait.DeserializeBinVersionSafe(br);
+                    Trait.DeserializeBin(br);
                 }
             }
 
@@ -612,9 +614,8 @@ namespace LogicEngine
                 }
             }
 
-            // Chance is counted only when nonzero because Save omits a zero Chance.
-            if (Chance != 0)
-                pc.IncMax();
+            // Chance is always counted because Save always writes it.
+            pc.IncMax();
 
             pc.MaxValue += 1;
         }
@@ -703,9 +704,7 @@ namespace LogicEngine
                 }
             }
 
-            // A zero Chance is not written, so loading such a file keeps whatever Chance the
-            // target had, 100 for a new object.
-            if (Chance != 0)
+            // Chance is always written, so a zero Chance loads as zero.
             {
                 fs.Write(new FSItem('P')
                 {
@@ -905,7 +904,11 @@ namespace LogicEngine
                             Trait = ClassCreator.AllStaticObjects[lid] as Trait;
                     }
                     else
-                        Trait.LoadMod(sr);
+                    {
+                        if (Trait == null)
+                            Trait = new Trait();
+                        Trait.LoadMod(ri);
+                    }
                 }
             }
             if (sr.Exists("Chance"))
