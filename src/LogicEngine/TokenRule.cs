@@ -292,21 +292,14 @@
 		}
 		public override void SerializeToBinFileZip (string fileName)
 		{
-			// This applies compression on top of SerializeBin, which already compresses its
-			// result.
 			File.WriteAllBytes (fileName, Utils.CompressData(SerializeBin()));
 		}
-		/// <summary>
-		/// SerializeBin returns compressed data while SerializeBinZip returns raw data, the
-		/// opposite of the names; DeserializeBin does not decompress, so the two cannot simply be
-		/// paired by name.
-		/// </summary>
 		public override byte[] SerializeBin ()
 		{
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin (bw);
-				return Utils.CompressData (bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip ()
@@ -314,7 +307,7 @@
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin (bw);
-				return bw.ToArray();
+				return Utils.CompressData (bw.ToArray());
 			}
 		}
 		public override void SerializeBin (GBufferWriter bw)
@@ -554,6 +547,7 @@
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -562,6 +556,7 @@
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}

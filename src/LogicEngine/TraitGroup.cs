@@ -17,6 +17,7 @@ namespace LogicEngine
 		public override long Static_ObjectID { get { return TraitGroup_ObjectID; } }
 		private static Dictionary<string, DReadTraitGroupField> ReadField = new Dictionary<string, DReadTraitGroupField>();
 		public bool IsAilment;
+		private static long lastPackID = 0;
 
 		private delegate void DReadTraitGroupField(GBufferReader br, TraitGroup obj);
 
@@ -97,6 +98,8 @@ namespace LogicEngine
 			// The clock ticks serve as a fresh pass ID. An object whose Pack_ID matches a pass
 			// from an earlier call is therefore packed again rather than referenced.
 			long packID = DateTime.Now.Ticks;
+			if (packID <= lastPackID) packID = lastPackID + 1;
+			lastPackID = packID;
 			Pack(new_list, packID);
 			return new_list;
 		}
@@ -181,14 +184,14 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
 		public override byte[] SerializeBinZip()
 		{
 			using (GBufferWriter bw = new GBufferWriter()) {
-				SerializeBin(bw); return bw.ToArray(); }
+				SerializeBin(bw); return Utils.CompressData(bw.ToArray()); }
 		}
 
 		public override void SerializeBin(GBufferWriter bw)
@@ -272,6 +275,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -280,6 +284,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
