@@ -202,7 +202,7 @@ namespace LogicEngine
 		public void Clear()
 		{
 			if(Rolls!=null) Rolls.Clear();
-			this.TraitGroup.Clear();
+			if (this.TraitGroup != null) this.TraitGroup.Clear();
 		}
 		public TraitRoll Clone()
 		{
@@ -331,9 +331,9 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				// This variant compresses its output, while SerializeBinZip returns the raw bytes.
+				// This variant returns the raw bytes, while SerializeBinZip compresses its output.
 				// Readers must use the matching DeserializeBin or DeserializeBinZip.
-				return bw.ToArray().CompressData();
+				return bw.ToArray();
 			}
 		}
 		public byte[] SerializeBinZip()
@@ -341,7 +341,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{			
 				SerializeBin(bw);
-				return bw.ToArray();
+				return bw.ToArray().CompressData();
 			}
 		}
 		public void SerializeBin(GBufferWriter bw)
@@ -373,8 +373,8 @@ namespace LogicEngine
 					if (!bw.ContainSavedObject(h))
 					{
 						bw.AddToSaveObject(h);
-						// Nested objects are written in the version-safe layout even here, because
-						// the binary readers call DeserializeBinVersionSafe for new objects.
+						// Nested objects are written in the plain layout here, which DeserializeBin
+						// reads back with DeserializeBin for new objects.
 						this.Rolls[i].SerializeBin(bw);
 					}
 				}
@@ -507,12 +507,18 @@ namespace LogicEngine
 		public void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		public void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data.DecompressData()))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		/// <summary>
 		/// The field order must match SerializeBin: the Rolls list first, then TraitGroup.
@@ -548,7 +554,7 @@ namespace LogicEngine
 						if (newObj != null)
 						{
 							br.AddToReadObject(objType, newObj);
-							newObj.DeserializeBinVersionSafe(br);
+							newObj.DeserializeBin(br);
 						}
 						this.Rolls.Add(newObj);
 					}
@@ -573,7 +579,7 @@ namespace LogicEngine
 				if (this.TraitGroup != null)
 				{
 					br.AddToReadObject(objType, this.TraitGroup);
-					this.TraitGroup.DeserializeBinVersionSafe(br);
+					this.TraitGroup.DeserializeBin(br);
 				}
 			}
 		}
@@ -975,14 +981,14 @@ namespace LogicEngine
 					if (r != null)
 					{
 						// ValueID swaps in a different registered group. Without it, the mod data
-						// is applied to the current group.
+						// is applied to the current group, created first when there is none.
 						if (r.Exists("ValueID"))
 						{
 							objectId = r.ReadInt64("ValueID");
 							if (objectId != 0 && ClassCreator.AllStaticObjects.ContainsKey(objectId))
 								this.TraitGroup = (TraitGroup)ClassCreator.AllStaticObjects[objectId];
 						}
-						else this.TraitGroup.LoadMod(r);
+						else (this.TraitGroup ?? (this.TraitGroup = new TraitGroup())).LoadMod(r);
 					}
 				}
 			}
