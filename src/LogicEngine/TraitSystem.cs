@@ -1263,7 +1263,7 @@ namespace LogicEngine
                         if (trait != null)
                         {
                             br.AddToReadObject(id, trait);
-                            trait.DeserializeBinVersionSafe(br);
+                            trait.DeserializeBin(br);
                         }
                         Traits.Add(trait);
                     }
@@ -1307,7 +1307,7 @@ namespace LogicEngine
                         if (timer != null)
                         {
                             br.AddToReadObject(id, timer);
-                            timer.DeserializeBinVersionSafe(br);
+                            timer.DeserializeBin(br);
                         }
                         TraitTimers.Add(timer);
                     }
@@ -1350,7 +1350,7 @@ namespace LogicEngine
                     if (immunity != null)
                     {
                         br.AddToReadObject(id, immunity);
-                        immunity.DeserializeBinVersionSafe(br);
+                        immunity.DeserializeBin(br);
                     }
                     Immunities.Add(immunity);
                 }
