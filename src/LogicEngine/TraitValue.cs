@@ -207,7 +207,7 @@ namespace LogicEngine
     {
       // очистка полей
       // Clear object fields
-      Trait.Clear();
+      Trait?.Clear();
       /// <summary>
       /// Value
       /// </summary>
@@ -424,8 +424,8 @@ namespace LogicEngine
         if (!bw.ContainSavedObject(id))
         {
           bw.AddToSaveObject(id);
-          // The nested Trait is written with the plain format here, yet the matching reader path
-          // calls Trait.DeserializeBinVersionSafe.
+          // The nested Trait is written with the plain format here, and the matching reader path
+          // calls Trait.DeserializeBin.
           Trait.SerializeBin(bw);
         }
       }
@@ -631,9 +631,8 @@ namespace LogicEngine
             if (Trait != null)
             {
               br.AddToReadObject(HashID, Trait);
-              // The nested object is read in the version-safe format, regardless of which writer
-              // produced it.
-              Trait.DeserializeBinVersionSafe(br);
+              // The nested object is read in the plain format, matching SerializeBin.
+              Trait.DeserializeBin(br);
             }
           }
         }
@@ -1111,7 +1110,8 @@ namespace LogicEngine
           } else
           {
             // заполнение класса
-            this.Trait.LoadMod(sr);
+            if (this.Trait == null) this.Trait = new Trait();
+            this.Trait.LoadMod(fsItem);
           }
         }
       }
