@@ -11,6 +11,7 @@ namespace LogicEngine
 
         public int Pack_Num;
         public long Pack_ID;
+        private static long lastPackID = 0;
         public long TravelMagicType_ObjectID = 0;
         private delegate void DReadTravelMagicTypeField(GBufferReader br, TravelMagicType obj);
         /// <summary>
@@ -244,10 +245,12 @@ namespace LogicEngine
         public override List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-            // The current tick count serves as a per-call pack stamp. Objects already stamped with
-            // this packID during this pass are written as back-references instead of being packed
-            // again.
+            // The current tick count, raised past the previous stamp when needed, serves as a
+            // per-call pack stamp. Objects already stamped with this packID during this pass are
+            // written as back-references instead of being packed again.
             long packID = DateTime.Now.Ticks;
+            if (packID <= lastPackID) packID = lastPackID + 1;
+            lastPackID = packID;
             this.Pack(list, packID);
             return list;
         }
@@ -370,10 +373,9 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                // Despite the name, this method returns compressed data and SerializeBinZip
-                // returns raw data. DeserializeBin expects raw bytes, so the two pairs are not
-                // symmetric.
-                return Utils.CompressData(bw.ToArray());
+                // This method returns raw data and SerializeBinZip returns compressed data,
+                // matching DeserializeBin and DeserializeBinZip.
+                return bw.ToArray();
             }
         }
 
@@ -382,7 +384,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -421,10 +423,9 @@ namespace LogicEngine
                             if (!bw.ContainSavedObject(hash))
                             {
                                 bw.AddToSaveObject(hash);
-                                // The nested body is written in the version-unsafe layout, while
-                                // every reader in this class parses nested elements with
-                                // DeserializeBinVersionSafe. The layouts match only if
-                                // ElementCost's two writers agree.
+                                // The nested body is written in the version-unsafe layout, and
+                                // DeserializeBin parses nested elements with the matching
+                                // version-unsafe reader.
                                 ElementCosts[i].SerializeBin(bw);
                             }
                         }
@@ -591,6 +592,7 @@ namespace LogicEngine
         {
             using (GBufferReader bw = new GBufferReader(data, 0))
             {
+                bw.ReadString(); // Class Name
                 DeserializeBin(bw);
             }
         }
@@ -598,6 +600,7 @@ namespace LogicEngine
         {
             using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                bw.ReadString(); // Class Name
                 DeserializeBin(bw);
             }
         }
@@ -648,7 +651,7 @@ namespace LogicEngine
                         if (objItem_ != null)
                         {
                             br.AddToReadObject(hash, objItem_);
-                            objItem_.DeserializeBinVersionSafe(br);
+                            objItem_.DeserializeBin(br);
                         }
                         ElementCosts.Add(objItem_);
                     }
@@ -660,6 +663,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 return DeserializeObject(br);
             }
         }
@@ -739,6 +743,7 @@ namespace LogicEngine
         {
             using (GBufferReader bw = new GBufferReader(data, 0))
             {
+                bw.ReadString(); // Class Name
                 DeserializeBinVersionSafe(bw);
             }
         }
@@ -746,6 +751,7 @@ namespace LogicEngine
         {
             using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                bw.ReadString(); // Class Name
                 DeserializeBinVersionSafe(bw);
             }
         }
@@ -754,6 +760,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 return DeserializeObjectVersionSafe(br);
             }
         }
