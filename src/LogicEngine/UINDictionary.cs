@@ -170,13 +170,14 @@ namespace LogicEngine
 
         public IEnumerator GetEnumerator()
         {
+            this.Reset();
             return (IEnumerator)this;
         }
 
         public bool MoveNext()
         {
             ++this.position;
-            return this.position < this.values.Length;
+            return this.values != null && this.position < this.values.Length;
         }
 
         public void Reset()
@@ -282,15 +283,38 @@ namespace LogicEngine
                 GHashItem[] newlist = new GHashItem[size];
                 int mask1 = newlist.Length - 1;
 
+                List<long> keys = new List<long>();
+                List<T> vals = new List<T>();
                 for (int index = 0; index < hashList.Length; ++index)
                 {
                     if ((long)this.hashList[index].Data != 0L)
                     {
-                        int indexDel = UINDictionary<T>.GetUinHash(
-                            hashList[index].Data, mask1);
-                        newlist[indexDel].Data = hashList[index].Data;
-                        newlist[indexDel].Next = hashList[index].Next;
-                        newlist[indexDel].Num = hashList[index].Num;
+                        keys.Add(hashList[index].Data);
+                        vals.Add(values[hashList[index].Num]);
+                        for (int dataNext = hashList[index].Next; dataNext > 0; dataNext = nextList[dataNext].Next)
+                        {
+                            keys.Add(nextList[dataNext].Data);
+                            vals.Add(values[nextList[dataNext].Num]);
+                        }
+                    }
+                }
+                this.values = null;
+                this.nextList = null;
+                this.currAddNext = 0;
+                for (int index = 0; index < keys.Count; ++index)
+                {
+                    int indexDel = UINDictionary<T>.GetUinHash(
+                        keys[index], mask1);
+                    if (newlist[indexDel].Data == 0L)
+                    {
+                        newlist[indexDel].Data = keys[index];
+                        newlist[indexDel].Num = this.addValue(vals[index], 0);
+                    }
+                    else
+                    {
+                        int newNext = this.addNext(keys[index], vals[index]);
+                        nextList[newNext].Next = newlist[indexDel].Next;
+                        newlist[indexDel].Next = newNext;
                     }
                 }
                 Interlocked.Exchange(ref hashList, newlist);
