@@ -36,7 +36,7 @@ namespace LogicEngine
         /// <summary>
         /// Последняя полученная команда
         /// </summary>
-        private static int lastSequence = 0;
+        private int lastSequence = 0;
 
         /// <summary>
         /// Новый номер последовательности для команды atomic
@@ -95,7 +95,8 @@ namespace LogicEngine
             {
                 int lastPart = int.MaxValue - lastSeq;
                 int currPart = Math.Abs(int.MinValue - comSeq);
-                lastSeq = comSeq + lastPart + currPart;
+                // The wrapped value lies lastPart + currPart + 1 steps after lastSeq, so it is newer.
+                return true;
             }
             return comSeq > lastSeq;
         }
