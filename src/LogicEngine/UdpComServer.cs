@@ -57,7 +57,7 @@ namespace LogicEngine
             {
                 var dd = int.MaxValue - lastSeq;
                 var cc = Math.Abs(int.MinValue - comSeq);
-                lastSeq = comSeq + dd + cc;
+                return unchecked(comSeq - lastSeq) > 0;
             }
             return (comSeq > lastSeq);
         }
@@ -274,12 +274,19 @@ namespace LogicEngine
 
                             if (info.IsSendAll == true)
                             {
-                                int newsec = user.GetNewSequence;
-                                fixed (byte* p = &data[1])
+                                for (int i = 0; i < users.Length; ++i)
                                 {
-                                    *(int*)p = newsec;
+                                    if (users[i].Use == 1 && users[i].Server != null && (users[i].Addr.Address.ToString() != addr.Address.ToString() || users[i].Addr.Port != addr.Port))
+                                    {
+                                        byte[] userData = (byte[])data.Clone();
+                                        int newsec = users[i].GetNewSequence;
+                                        fixed (byte* p = &userData[1])
+                                        {
+                                            *(int*)p = newsec;
+                                        }
+                                        users[i].Server.Send(users[i].Addr, userData);
+                                    }
                                 }
-                                SendData(data, addr);
                                 if (OnLog != null)
                                     OnLog("Server: Command Sended to All Users in group.");
                             }
