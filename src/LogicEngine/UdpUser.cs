@@ -8,8 +8,8 @@ namespace LogicEngine
     public class UdpUser : ITPConnection
     {
         public IPEndPoint Addr = new IPEndPoint(IPAddress.Any, 0);
-        private static int currNewSequence = 0;
-        private static int lastSequence = 0;
+        private int currNewSequence = 0;
+        private int lastSequence = 0;
         public int GetNewSequence { get { return Interlocked.Increment(ref currNewSequence); } }
         public int LastSequence { get { return lastSequence; } set { Interlocked.Exchange(ref lastSequence, value); } }
 
@@ -52,6 +52,8 @@ namespace LogicEngine
                 if (com.SendAll)
                     flags |= EComFlag.SendAll;
                 byte[] b = UdpProtocol.BuildData(flags, sequence, com);
+                if (com.NeedConfirm)
+                    UdpComServer.Confirm.AddConfirmList(com.CommandID, sequence, b, Addr, null, sendData);
                 Server.Send(Addr, b);
             }
         }
