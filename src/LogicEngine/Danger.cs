@@ -334,6 +334,7 @@ namespace LogicEngine
         // ------------------------------------------------------------
         public int Pack_Num;
         public Int64 Pack_ID;
+        private static Int64 lastPackID;
         /// <summary>
         /// Non-zero marks a registered static instance. Pack uses Static_ObjectID, which returns
         /// this value, to decide whether to write only a reference.
@@ -463,9 +464,11 @@ namespace LogicEngine
         public override List<Dictionary<string, System.Object>> PackObject()
         {
             List<Dictionary<string, System.Object>> packList = new List<Dictionary<string, System.Object>>();
-            // The current clock ticks serve as the pass id, so Pack_ID values stamped by an
-            // earlier pass do not match and objects are packed afresh.
-            Int64 packID = System.DateTime.Now.Ticks;
+            // The current clock ticks, raised past the previous pass id when needed, serve as the
+            // pass id, so Pack_ID values stamped by an earlier pass do not match and objects are
+            // packed afresh.
+            Int64 packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1);
+            lastPackID = packID;
             Pack(packList, packID);
             return packList;
         }
@@ -864,6 +867,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 DeserializeBin(br);
             }
         }
@@ -871,12 +875,13 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString(); // Class Name
                 DeserializeBin(br);
             }
         }
         /// <summary>
         /// Reads fields in the fixed order written by SerializeBin. Nested objects created here are
-        /// filled through DeserializeBinVersionSafe.
+        /// filled through DeserializeBin, matching the SerializeBin that wrote them.
         /// </summary>
         public override void DeserializeBin(GBufferReader br)
         {
@@ -914,7 +919,7 @@ namespace LogicEngine
                     if (Type!=null)
                     {
                         br.AddToReadObject(t, Type);
-                        Type.DeserializeBinVersionSafe(br);
+                        Type.DeserializeBin(br);
                     }
                 }
             }
@@ -950,7 +955,7 @@ namespace LogicEngine
                     if (MoveBehaviour!=null)
                     {
                         br.AddToReadObject(t, MoveBehaviour);
-                        MoveBehaviour.DeserializeBinVersionSafe(br);
+                        MoveBehaviour.DeserializeBin(br);
                     }
                 }
             }
@@ -988,7 +993,7 @@ namespace LogicEngine
                     if (ParentArea!=null)
                     {
                         br.AddToReadObject(t, ParentArea);
-                        ParentArea.DeserializeBinVersionSafe(br);
+                        ParentArea.DeserializeBin(br);
                     }
                 }
             }
@@ -1001,6 +1006,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 return DeserializeObject(br);
             }
         }
@@ -1084,6 +1090,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1091,6 +1098,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString(); // Class Name
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1098,6 +1106,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString(); // Class Name
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1606,7 +1615,7 @@ namespace LogicEngine
     	        {
     	            // A ValueID replaces the reference with a registered static object, and an
     	            // unknown ValueID leaves the field unchanged. Without ValueID, the existing
-    	            // object is modified in place and receives the whole Danger item.
+    	            // object is modified in place and receives its own item.
     	            if (_item.Exists("ValueID"))
     	            {
     					_ValueID = _item.ReadInt64("ValueID");
@@ -1617,7 +1626,7 @@ namespace LogicEngine
     	            }
     	            else
     	            {
-    	                Type.LoadMod(sr);
+    	                Type?.LoadMod(_item);
     	            }
     	        }
     	    }
@@ -1636,7 +1645,7 @@ namespace LogicEngine
     	            }
     	            else
     	            {
-    	                MoveBehaviour.LoadMod(sr);
+    	                MoveBehaviour.LoadMod(_item);
     	            }
     	        }
     	    }
@@ -1659,7 +1668,7 @@ namespace LogicEngine
     	            }
     	            else
     	            {
-    	                ParentArea.LoadMod(sr);
+    	                ParentArea.LoadMod(_item);
     	            }
     	        }
     	    }

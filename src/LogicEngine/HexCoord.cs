@@ -276,19 +276,17 @@ public struct HexCoord : IEquatable<HexCoord>
 	}
 
 	/// <summary>
-	/// Plain layout: class name, q, r. DeserializeBin reads the fields after the name.
+	/// The same layout as SerializeBinVersionSafe: the owning classes' DeserializeBin read a
+	/// HexCoord field with DeserializeObjectVersionSafe. DeserializeBin reads the fields after the name.
 	/// </summary>
 	public void SerializeBin(GBufferWriter bw)
 	{
-		bw.Write(nameof(HexCoord));
-		bw.Write(q);
-		bw.Write(r);
+		SerializeBinVersionSafe(bw);
 	}
 
 	public void DeserializeBin(GBufferReader br)
 	{
-		q = br.ReadInt32();
-		r = br.ReadInt32();
+		DeserializeBinVersionSafe(br);
 	}
 
 	/// <summary>

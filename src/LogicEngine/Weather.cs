@@ -62,6 +62,7 @@ namespace LogicEngine
 		public override string EditorObjectName { get; set; }
 		public int Pack_Num;
 		public long Pack_ID;
+		private static long lastPackID;
 		public long Weather_ObjectID;
 		public override long Static_ObjectID { get { return Weather_ObjectID; } }
 		/// <summary>
@@ -419,9 +420,11 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-			// The pack pass id is the current tick count, so each call starts a new pass. Objects
+			// The pack pass id is the current tick count, kept above the previous pass id, so each
+			// call starts a new pass. Objects
 			// packed in an earlier call are packed again instead of being treated as already done.
-			long packID = DateTime.Now.Ticks;
+			long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
+			lastPackID = packID;
 			Pack(list, packID);
 			return list;
 		}
@@ -805,6 +808,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bw = new GBufferReader(data, 0))
 			{
+				bw.ReadString(); // Class Name
 				DeserializeBin(bw);
 			}
 		}
@@ -813,6 +817,7 @@ namespace LogicEngine
 
 			using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				bw.ReadString(); // Class Name
 				DeserializeBin(bw);
 			}
 		}
@@ -846,7 +851,7 @@ namespace LogicEngine
 			if (Type != null)
 			{
 				br.AddToReadObject(readObject_Type, Type);
-				Type.DeserializeBinVersionSafe(br);
+				Type.DeserializeBin(br);
 			}
 					}
 				}
@@ -879,13 +884,12 @@ namespace LogicEngine
 			if (MoveBehaviour != null)
 			{
 				br.AddToReadObject(readObject_MoveBehaviour, MoveBehaviour);
-				MoveBehaviour.DeserializeBinVersionSafe(br);
+				MoveBehaviour.DeserializeBin(br);
 			}
 					}
 				}
 			}
-			// Coord is read with the version-safe reader here, unlike the other inline fields of
-			// this format.
+			// Coord is read with the reader that matches HexCoord.SerializeBin.
 			Coord = HexCoord.DeserializeObjectVersionSafe(br);
 			int readObject_ParentArea = 0;
 			readObject_ParentArea = br.ReadInt32();
@@ -915,7 +919,7 @@ namespace LogicEngine
 			if (ParentArea != null)
 			{
 				br.AddToReadObject(readObject_ParentArea, ParentArea);
-				ParentArea.DeserializeBinVersionSafe(br);
+				ParentArea.DeserializeBin(br);
 			}
 					}
 				}
@@ -926,6 +930,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bw = new GBufferReader(data, 0))
 			{
+				bw.ReadString(); // Class Name
 				return DeserializeObject(bw);
 			}
 		}
@@ -1003,6 +1008,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bw = new GBufferReader(data, 0))
 			{
+				bw.ReadString(); // Class Name
 				DeserializeBinVersionSafe(bw);
 			}
 		}
@@ -1011,6 +1017,7 @@ namespace LogicEngine
 
 			using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				bw.ReadString(); // Class Name
 				DeserializeBinVersionSafe(bw);
 			}
 		}
@@ -1018,6 +1025,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bw = new GBufferReader(data, 0))
 			{
+				bw.ReadString(); // Class Name
 				return DeserializeObjectVersionSafe(bw);
 			}
 		}
@@ -1474,7 +1482,7 @@ namespace LogicEngine
 			{
 				// With a ValueID, the field is replaced by the static object registered under it.
 				// An unknown id or 0 leaves the field unchanged. Without a ValueID, the existing
-				// object is modified in place and is passed the whole Weather item, not mi.
+				// object is modified in place and is passed its own sub-item mi.
 				if (mi.Exists("ValueID"))
 				{
 					valueID = mi.ReadInt64("ValueID");
@@ -1482,7 +1490,7 @@ namespace LogicEngine
 						Type = (DangerType)ClassCreator.AllStaticObjects[valueID];
 				}
 				else
-					Type.LoadMod(sr);
+					Type?.LoadMod(mi);
 			}
 			}
 			if (sr.Exists("MoveBehaviour"))
@@ -1497,7 +1505,7 @@ namespace LogicEngine
 						MoveBehaviour = (MoveBehaviour)ClassCreator.AllStaticObjects[valueID];
 				}
 				else
-					MoveBehaviour.LoadMod(sr);
+					MoveBehaviour.LoadMod(mi);
 			}
 			}
 			if (sr.Exists("Coord"))
@@ -1516,7 +1524,7 @@ namespace LogicEngine
 						ParentArea = (Area)ClassCreator.AllStaticObjects[valueID];
 				}
 				else
-					ParentArea.LoadMod(sr);
+					ParentArea.LoadMod(mi);
 			}
 			}
 			if (sr.Exists("ID"))
