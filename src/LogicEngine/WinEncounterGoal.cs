@@ -7,8 +7,8 @@ namespace LogicEngine
     public partial class WinEncounterGoal : IHasCoord
     {
         /// <summary>
-        /// Parties on the map that contain at least one creature whose encounter entity equals
-        /// Entity; Coordinate reports the first of them.
+        /// Parties on the map that contain at least one target creature (see IsTarget);
+        /// Coordinate reports the first of them.
         /// </summary>
         List<Party> _creatures = new List<Party>();
 
@@ -55,13 +55,12 @@ namespace LogicEngine
         {
             Cards.EncounterDeathCommand.OnEntityDeath += EntityKilled;
             Cards.RetreatFromEncounterCommand.OnEntityRetreat += EntityRetreated;
-            // Parties are matched by Entity only. A family-based goal has a null Entity, so only
-            // members whose encounter entity is also null would match.
+            // Parties are matched by Entity, or by Family when no single entity is set.
             foreach (var party in SM.Game.Map.AIParties)
             {
                 foreach (var member in party.Members)
                 {
-                    if (member is Creature creature && creature.Type.EncounterEntity == Entity)
+                    if (member is Creature creature && IsTarget(creature))
                     {
                         _creatures.Add(party);
                         party.Destroyed += PartyDestroyed;
@@ -71,6 +70,17 @@ namespace LogicEngine
                     }
                 }
             }
+        }
+
+        bool IsTarget(Creature creature)
+        {
+            if (Entity != null) return creature.Type.EncounterEntity == Entity;
+            if (Family == null || creature.Type.EncounterEntity == null) return false;
+            foreach (var type in Family.Creatures)
+            {
+                if (type.EncounterEntity == creature.Type.EncounterEntity) return true;
+            }
+            return false;
         }
 
         public override void Unsubscribe()
@@ -131,13 +141,13 @@ namespace LogicEngine
             }
             else if (Family != null)
             {
-                // Every family member whose encounter entity matches adds one. If two members
-                // share an entity, one defeat adds two.
+                // A defeat adds one if any family member's encounter entity matches.
                 foreach (var type in Family.Creatures)
                 {
                     if (obj == type.EncounterEntity)
                     {
                         CurrentValue++;
+                        break;
                     }
                 }
             }
