@@ -86,7 +86,7 @@ namespace LogicEngine
                             s_Party = (Party)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        s_Party.LoadMod(sr);
+                        s_Party.LoadMod(val);
                 }
             }
 
@@ -102,7 +102,7 @@ namespace LogicEngine
                             StatSystem = (StatSystem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        StatSystem.LoadMod(sr);
+                        StatSystem.LoadMod(val);
                 }
             }
 
@@ -118,7 +118,7 @@ namespace LogicEngine
                             TraitSystem = (TraitSystem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        TraitSystem.LoadMod(sr);
+                        TraitSystem.LoadMod(val);
                 }
             }
 
@@ -134,7 +134,7 @@ namespace LogicEngine
                             SpellSystem = (SpellSystem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        SpellSystem.LoadMod(sr);
+                        SpellSystem.LoadMod(val);
                 }
             }
 
@@ -150,7 +150,7 @@ namespace LogicEngine
                             Dress = (clItem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Dress.LoadMod(sr);
+                        Dress.LoadMod(val);
                 }
             }
 
@@ -166,7 +166,7 @@ namespace LogicEngine
                             Face = (clFace)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Face.LoadMod(sr);
+                        Face.LoadMod(val);
                 }
             }
 
@@ -182,7 +182,7 @@ namespace LogicEngine
                             Gender = (clGender)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Gender.LoadMod(sr);
+                        Gender.LoadMod(val);
                 }
             }
 
@@ -198,7 +198,7 @@ namespace LogicEngine
                             HomeLocation = (Location)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        HomeLocation.LoadMod(sr);
+                        HomeLocation.LoadMod(val);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace LogicEngine
                             TokenSystem = (TokenSystem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        TokenSystem.LoadMod(sr);
+                        TokenSystem.LoadMod(val);
                 }
             }
 
@@ -230,7 +230,7 @@ namespace LogicEngine
                             Equipment = (clItem)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Equipment.LoadMod(sr);
+                        Equipment.LoadMod(val);
                 }
             }
 
@@ -249,7 +249,7 @@ namespace LogicEngine
                             Inspiration = (Inspiration)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Inspiration.LoadMod(sr);
+                        Inspiration.LoadMod(val);
                 }
             }
 
@@ -265,7 +265,7 @@ namespace LogicEngine
                             NegativeMood = (MoodTrait)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        NegativeMood.LoadMod(sr);
+                        NegativeMood.LoadMod(val);
                 }
             }
 
@@ -281,7 +281,7 @@ namespace LogicEngine
                             DrivingForce = (DrivingForce)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        DrivingForce.LoadMod(sr);
+                        DrivingForce.LoadMod(val);
                 }
             }
 
@@ -297,7 +297,7 @@ namespace LogicEngine
                             Dream = (Dream)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        Dream.LoadMod(sr);
+                        Dream.LoadMod(val);
                 }
             }
 
@@ -313,7 +313,7 @@ namespace LogicEngine
                             HappyMoodScheme = (MoodScheme)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        HappyMoodScheme.LoadMod(sr);
+                        HappyMoodScheme.LoadMod(val);
                 }
             }
 
@@ -329,7 +329,7 @@ namespace LogicEngine
                             SadMoodScheme = (MoodScheme)ClassCreator.AllStaticObjects[obj_id];
                     }
                     else
-                        SadMoodScheme.LoadMod(sr);
+                        SadMoodScheme.LoadMod(val);
                 }
             }
 
