@@ -88,12 +88,12 @@ namespace LogicEngine
 		}
 		
 		/// <summary>
-		/// Clear also clears the referenced ColorType object itself. Any other colour that shares
-		/// that instance sees it emptied too.
+		/// Clear also clears the referenced ColorType object itself unless it is a registered
+		/// static object. Any other colour that shares a non-static instance sees it emptied too.
 		/// </summary>
 		public override void Clear()
         {
-			if (ColorType != null) ColorType.Clear();
+			if (ColorType != null && !ClassCreator.StaticObjects.ContainsKey(ColorType.Static_ObjectID)) ColorType.Clear();
 			RGB = "";
 			AdditionalRGB = "";
 			Possibility = 0;
@@ -398,7 +398,7 @@ namespace LogicEngine
                 if (br.ContainReadObject(dataType)) {
                     ColorType = (clColorType)br.GetReadObject(dataType);
                 }   else {
-                    // A nested object read here is expected in the version-safe layout with its
+                    // A nested object read here is expected in the plain layout with its
                     // type name first. A static id that is not registered gives a null ColorType
                     // rather than an error.
                     ColorType = ClassCreator.Create(br.ReadString()) as clColorType;
@@ -406,7 +406,7 @@ namespace LogicEngine
                         // The object is registered before its fields are read, so later references
                         // to the same hash, including cyclic ones, resolve to this instance.
                         br.AddToReadObject(dataType, ColorType);
-				        ColorType.DeserializeBinVersionSafe(br);
+				        ColorType.DeserializeBin(br);
                     }
                 }
             }
@@ -579,7 +579,7 @@ namespace LogicEngine
 			if (AdditionalRGB != "")	{
 				pc.IncMax(1);
 			}
-			if (Possibility != 0)	{
+			{
 				pc.IncMax(1);
 			}
 			if (FemalePossChange != 0)	{
@@ -634,7 +634,7 @@ namespace LogicEngine
 			if (!String.IsNullOrEmpty(AdditionalRGB))	{
 				fs.Write(new FSItem('P'){Name=@"AdditionalRGB", FieldType=@"String", FieldID=@"0B833B281FE86FBE", Value=AdditionalRGB.ToString()});
 			}
-			if (Possibility != 0)	{
+			{
 				fs.Write(new FSItem('P'){Name=@"Possibility", FieldType=@"Int", FieldID=@"3E433B214E5FA5B0", Value=Possibility.ToString()});
 			}
 			if (FemalePossChange != 0)	{
@@ -818,9 +818,9 @@ namespace LogicEngine
 						    this.ColorType = (LogicEngine.clColorType)ClassCreator.AllStaticObjects[objectID];
 						}
 					}	else	{// Load from current object data
-						// Without a ValueID, the current ColorType is loaded from the same reader
-						// item sr, not from read1, and it must already be set.
-						this.ColorType.LoadMod(sr);
+						// Without a ValueID, the current ColorType is loaded from the nested
+						// reader item read1; a null ColorType is left null.
+						if (this.ColorType != null) this.ColorType.LoadMod(read1);
 					}
                 }
 			}

@@ -525,13 +525,11 @@ namespace LogicEngine {
 			} else if (br.ContainReadObject(indx)) {
 				Biome = (clBiomeType)br.GetReadObject(indx);
 			} else {
-				// Nested objects are written by SerializeBin but read back here with
-				// DeserializeBinVersionSafe, so the two formats only agree when the nested body is
-				// in the version-safe layout.
+				// Nested objects are written by SerializeBin and read back here with DeserializeBin.
 				Biome = ClassCreator.Create(br.ReadString()) as clBiomeType;
 				if (Biome != null) {
 					br.AddToReadObject(indx, Biome);
-					Biome.DeserializeBinVersionSafe(br);
+					Biome.DeserializeBin(br);
 				}
 			}
 			indx = br.ReadInt32();
@@ -549,7 +547,7 @@ namespace LogicEngine {
 				Location = ClassCreator.Create(br.ReadString()) as clLocationType;
 				if (Location != null) {
 					br.AddToReadObject(indx, Location);
-					Location.DeserializeBinVersionSafe(br);
+					Location.DeserializeBin(br);
 				}
 			}
 			Possibility = br.ReadInt32();
