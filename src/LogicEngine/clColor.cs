@@ -372,11 +372,13 @@ namespace LogicEngine
 		}
 		public override void DeserializeBin(byte[] data){
 			using (GBufferReader br = new GBufferReader(data, 0))	{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		public override void DeserializeBinZip(byte[] data){
 			using (GBufferReader br = new GBufferReader(data.DecompressData()))	{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -418,6 +420,7 @@ namespace LogicEngine
 		
 		public static clColor DeserializeObject(byte[] data){
 			using (GBufferReader br = new GBufferReader(data, 0))	{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -533,16 +536,19 @@ namespace LogicEngine
 		}
 		public override void DeserializeBinVersionSafe(byte[] data){
 			using (GBufferReader br = new GBufferReader(data, 0))	{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 		public override void DeserializeBinVersionSafeZip(byte[] data){
 			using (GBufferReader br = new GBufferReader(data.DecompressData()))	{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 		public static clColor DeserializeObjectVersionSafe(byte[] data){
 			using (GBufferReader br = new GBufferReader(data, 0))	{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}

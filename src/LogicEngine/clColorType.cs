@@ -273,6 +273,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}			
@@ -280,6 +281,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}			
@@ -293,6 +295,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}	
@@ -369,6 +372,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}			
@@ -376,6 +380,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}		
@@ -384,6 +389,7 @@ namespace  LogicEngine
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}	

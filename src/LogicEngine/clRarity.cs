@@ -480,6 +480,7 @@ namespace LogicEngine {
         public override void DeserializeBin(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -488,6 +489,7 @@ namespace LogicEngine {
         public override void DeserializeBinZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -517,6 +519,7 @@ namespace LogicEngine {
             clRarity obj;
             using (GBufferReader dataStream = new GBufferReader(data, 0))
             {
+                dataStream.ReadString();
                 obj = clRarity.DeserializeObject(dataStream);
             }
             return obj;
@@ -622,6 +625,7 @@ namespace LogicEngine {
         public override void DeserializeBinVersionSafe(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -630,6 +634,7 @@ namespace LogicEngine {
         public override void DeserializeBinVersionSafeZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -639,6 +644,7 @@ namespace LogicEngine {
             clRarity obj;
             using (GBufferReader dataStream = new GBufferReader(data, 0))
             {
+                dataStream.ReadString();
                 obj = clRarity.DeserializeObjectVersionSafe(dataStream);
             }
             return obj;
