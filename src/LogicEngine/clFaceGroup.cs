@@ -104,6 +104,7 @@ namespace LogicEngine {
 			// The current ticks value serves as a per-pass ID. Objects stamped by an earlier pass
 			// get packed again rather than treated as seen.
 			long packID = System.DateTime.Now.Ticks;
+			if (packID == Pack_ID) packID++;
 			Pack(packList, packID);
 			return packList;
 		}
@@ -266,11 +267,13 @@ namespace LogicEngine {
 		}
 		public void DeserializeBin(byte[] data) {
 			using (var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		public void DeserializeBinZip(byte[] data) {
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -287,6 +290,7 @@ namespace LogicEngine {
 
 		public static clFaceGroup DeserializeObject(byte[] data) {
 			using (var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -350,17 +354,20 @@ namespace LogicEngine {
 
 		public void DeserializeBinVersionSafe(byte[] data) {
 			using (var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 		public void DeserializeBinVersionSafeZip(byte[] data) {
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
 	
 		public static clFaceGroup DeserializeObjectVersionSafe(byte[] data) {
 			using (var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
