@@ -464,11 +464,14 @@ namespace LogicEngine
             if (this.Pictures != null)
                 this.Pictures.Clear();
 
-            this.Group.Clear();
+            if (this.Group != null)
+                this.Group.Clear();
 
-            this.Subgroup.Clear();
+            if (this.Subgroup != null)
+                this.Subgroup.Clear();
 
-            this.Gender.Clear();
+            if (this.Gender != null)
+                this.Gender.Clear();
 
             this.Possibility = 0;
 
@@ -564,7 +567,7 @@ namespace LogicEngine
             {
                 List<object> RestrictedPartsList = new List<object>();
                 foreach(var RestrictedParts_Item in RestrictedParts)
-                    RestrictedPartsList.Add(RestrictedParts_Item.Pack(packList, packID));
+                    RestrictedPartsList.Add(RestrictedParts_Item != null ? RestrictedParts_Item.Pack(packList, packID) : null);
 
                 newEl["RestrictedParts"] = RestrictedPartsList;
             }
@@ -686,7 +689,7 @@ namespace LogicEngine
             using (GBufferWriter writer = new GBufferWriter())
             {
 				this.SerializeBin(writer);
-				return Utils.CompressData(writer.ToArray());			
+				return writer.ToArray();
             }
         }
 
@@ -695,7 +698,7 @@ namespace LogicEngine
             using (GBufferWriter writer = new GBufferWriter())
             {
                 this.SerializeBin(writer);
-                return writer.ToArray();
+                return Utils.CompressData(writer.ToArray());
             }
         }
 
@@ -711,9 +714,8 @@ namespace LogicEngine
 
             bw.Write(Name); 
 
-            // PreviewImage is written with its plain SerializeBin, but DeserializeBin reads it
-            // with stImage.DeserializeObjectVersionSafe. Both sides of any change here must be
-            // kept matched.
+            // PreviewImage is written with its plain SerializeBin, and DeserializeBin reads it
+            // with stImage.DeserializeObject. Both sides of any change here must be kept matched.
             PreviewImage.SerializeBin(bw);
 
             if (Pictures == null)
@@ -1096,6 +1098,7 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(data))
             {
+                reader.ReadString();
                 DeserializeBin(reader);
             }
         }
@@ -1104,13 +1107,14 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(Utils.DecompressData(data)))
             {
+                reader.ReadString();
                 DeserializeBin(reader);
             }
         }
 
         /// <summary>
         /// Reads the untagged layout written by SerializeBin, in the same field order. Linked
-        /// objects that are not shared are read with DeserializeBinVersionSafe, matching what the
+        /// objects that are not shared are read with DeserializeBin, matching what the
         /// writer emitted for them.
         /// </summary>
         public void DeserializeBin(GBufferReader br)
@@ -1123,7 +1127,7 @@ namespace LogicEngine
 
             Name = br.ReadString(); 
 
-            PreviewImage = stImage.DeserializeObjectVersionSafe(br); 
+            PreviewImage = stImage.DeserializeObject(br); 
 
             size = br.ReadInt32();  
             if (size == -1)
@@ -1133,7 +1137,7 @@ namespace LogicEngine
                 Pictures = new List<stImage>();
                 for (int i = 0; i < size; i++)
                 {
-                    Pictures.Add(stImage.DeserializeObjectVersionSafe(br)); 
+                    Pictures.Add(stImage.DeserializeObject(br)); 
                 }
             }
 
@@ -1163,7 +1167,7 @@ namespace LogicEngine
                         if (Group != null)
                         {
                             br.AddToReadObject(id, Group);
-                            Group.DeserializeBinVersionSafe(br);
+                            Group.DeserializeBin(br);
                         }
                     }
                 }
@@ -1192,7 +1196,7 @@ namespace LogicEngine
                         if (Subgroup != null)
                         {
                             br.AddToReadObject(id, Subgroup);
-                            Subgroup.DeserializeBinVersionSafe(br);
+                            Subgroup.DeserializeBin(br);
                         }
                     }
                 }
@@ -1221,7 +1225,7 @@ namespace LogicEngine
                         if (Gender != null)
                         {
                             br.AddToReadObject(id, Gender);
-                            Gender.DeserializeBinVersionSafe(br);
+                            Gender.DeserializeBin(br);
                         }
                     }
                 }
@@ -1261,7 +1265,7 @@ namespace LogicEngine
                             if (RestrictedParts_val != null)
                             {
                                 br.AddToReadObject(id, RestrictedParts_val);
-                                RestrictedParts_val.DeserializeBinVersionSafe(br);
+                                RestrictedParts_val.DeserializeBin(br);
                             }
                             // Added even when ClassCreator.Create returns null, so the list keeps
                             // the stored length.
@@ -1277,6 +1281,7 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(data))
             {
+                reader.ReadString();
                 return DeserializeObject(reader);
             }
         }
@@ -1328,6 +1333,7 @@ namespace LogicEngine
             if (ReadField.ContainsKey(ClassID))
             {
                 ReadField[ClassID].Invoke(br, this);
+                br.Position = next;
             }
             else
             {
@@ -1335,6 +1341,7 @@ namespace LogicEngine
                 if (ReadField.ContainsKey(hashName))
                 {
                     ReadField[hashName].Invoke(br, this);
+                    br.Position = next;
                 }
                 else
                 {
@@ -1364,6 +1371,7 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(data))
             {
+                reader.ReadString();
                 DeserializeBinVersionSafe(reader);
             }
         }
@@ -1372,6 +1380,7 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(Utils.DecompressData(data)))
             {
+                reader.ReadString();
                 DeserializeBinVersionSafe(reader);
             }
         }
@@ -1380,6 +1389,7 @@ namespace LogicEngine
         {
             using (GBufferReader reader = new GBufferReader(data))
             {
+                reader.ReadString();
                 return DeserializeObjectVersionSafe(reader);
             }
         }
@@ -2172,7 +2182,7 @@ namespace LogicEngine
                 this.Name = sr.ReadString("Name");
 
             if (sr.Exists("PreviewImage"))
-                this.PreviewImage.LoadMod(sr);
+                this.PreviewImage.LoadMod(sr.ReadObject("PreviewImage"));
 
             // A ValueID replaces the link with an object from ClassCreator.AllStaticObjects; an
             // unknown ID or 0 leaves the link unchanged. Without a ValueID, the existing linked
@@ -2189,7 +2199,7 @@ namespace LogicEngine
                             this.Group = (clFaceGroup)ClassCreator.AllStaticObjects[objID];
                     }
                     else
-                        this.Group.LoadMod(sr);
+                        this.Group.LoadMod(riChild);
                 }
             }
 
@@ -2205,7 +2215,7 @@ namespace LogicEngine
                             this.Subgroup = (clFaceSubgroup)ClassCreator.AllStaticObjects[objID];
                     }
                     else
-                        this.Subgroup.LoadMod(sr);
+                        this.Subgroup.LoadMod(riChild);
                 }
             }
 
@@ -2221,7 +2231,7 @@ namespace LogicEngine
                             this.Gender = (clGender)ClassCreator.AllStaticObjects[objID];
                     }
                     else
-                        this.Gender.LoadMod(sr);
+                        this.Gender.LoadMod(riChild);
                 }
             }
 
@@ -2247,10 +2257,10 @@ namespace LogicEngine
                     if (listStaticObjectID != 0)
                     {
                         clFacePart tmpItem = null;
-                        // The loop reads Static_ObjectID of every element, so a null element in
-                        // RestrictedParts would throw here.
+                        // Null elements in RestrictedParts are skipped.
+                        if (this.RestrictedParts != null)
                         foreach (clFacePart RestrictedParts_Item in this.RestrictedParts)
-                            if (RestrictedParts_Item.Static_ObjectID == listStaticObjectID)
+                            if (RestrictedParts_Item != null && RestrictedParts_Item.Static_ObjectID == listStaticObjectID)
                             {
                                 tmpItem = RestrictedParts_Item;
                                 break;
@@ -2263,6 +2273,8 @@ namespace LogicEngine
                             {
                                 tmpItem = new clFacePart();
                                 tmpItem.LoadMod(riChildRestrictedParts_Item.Value);
+                                if (this.RestrictedParts == null)
+                                    this.RestrictedParts = new List<clFacePart>();
                                 this.RestrictedParts.Add(tmpItem);
 
                                 if (riChildRestrictedParts_Item.Value.Exists("StaticObjectID"))
@@ -2528,8 +2540,8 @@ namespace LogicEngine
                             sw.WriteField("RestrictedParts["+i+"].Hash", this.RestrictedParts[i].GetHashCode());
                             if (!sw.ObjSet.Contains(RestrictedParts[i].GetHashCode()))
                             {
-                                this.RestrictedParts[i].Serialize(sw, "RestrictedParts["+i+"]");
                                 sw.ObjSet.Add(RestrictedParts[i].GetHashCode());
+                                this.RestrictedParts[i].Serialize(sw, "RestrictedParts["+i+"]");
                             }
                         }
                     }
