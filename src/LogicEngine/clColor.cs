@@ -122,6 +122,7 @@ namespace LogicEngine
 			// The current tick count is used as a fresh pack id, so Pack_ID values left over from
 			// an earlier pack never match and every object is packed again.
 			long packID = System.DateTime.Now.Ticks;
+			if (packID == Pack_ID) packID++;
 			Pack(packList, packID);
 			return packList;
 		}

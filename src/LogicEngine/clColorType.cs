@@ -103,6 +103,7 @@ namespace  LogicEngine
 		{
 			var res = new List<Dictionary<string, object>>();
 			var ID = DateTime.Now.Ticks;
+			if (ID == Pack_ID) ID++;
 			this.Pack(res, ID);
 			return res;  
 		}

@@ -493,8 +493,10 @@ namespace LogicEngine
         {
             List<Dictionary<string, object>> packObj = new List<Dictionary<string, object>>();
             // Ticks serve as a per-pass stamp, so objects left with an older Pack_ID are packed
-            // again. Two passes within the same tick would share a stamp.
+            // again. A second pass within the same tick takes the next stamp.
             long packID = DateTime.Now.Ticks;
+            if (packID == Pack_ID)
+                packID++;
             this.Pack(packObj, packID);
             return packObj;
             

@@ -120,6 +120,8 @@ namespace LogicEngine
 			// The current tick count serves as the pass id, so a Pack_ID left over from an earlier
 			// pass does not match.
 			var packID = System.DateTime.Now.Ticks;
+			if(packID == Pack_ID)
+				packID++;
 			Pack(packList, packID);
 			return packList;
 		}
@@ -211,8 +213,8 @@ namespace LogicEngine
 		}
 		public void SerializeBin(GBufferWriter bw)
 		{
-			// The plain binary writes the type name before the value, yet DeserializeBin reads
-			// only the Int64, so this output and that reader do not share a layout.
+			// The plain binary writes the type name before the value; the byte[] readers skip
+			// that name before DeserializeBin reads the Int64.
 			bw.Write("clFaceSubgroup");
 			bw.Write(Name_TagID);
 		}
@@ -279,6 +281,7 @@ namespace LogicEngine
 		{
 			using(var buffer = new GBufferReader(data))
 			{
+				buffer.ReadString();
 				DeserializeBin(buffer);
 			}
 		}
@@ -286,6 +289,7 @@ namespace LogicEngine
 		{
 			using(var buffer = new GBufferReader(Utils.DecompressData(data)))
 			{
+				buffer.ReadString();
 				DeserializeBin(buffer);
 			}
 		}
@@ -299,6 +303,7 @@ namespace LogicEngine
 		{
 			using(var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -366,6 +371,7 @@ namespace LogicEngine
 		{
 			using(var buffer = new GBufferReader(data))
 			{
+				buffer.ReadString();
 				DeserializeBinVersionSafe(buffer);
 			}
 		}
@@ -373,6 +379,7 @@ namespace LogicEngine
 		{
 			using(var buffer = new GBufferReader(Utils.DecompressData(data)))
 			{
+				buffer.ReadString();
 				DeserializeBinVersionSafe(buffer);
 			}
 		}
@@ -380,6 +387,7 @@ namespace LogicEngine
 		{
 			using(var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}

@@ -126,6 +126,7 @@ public class clLocationGroup : IPackable, IClonable
     // The pass id comes from the current tick count, so each PackObject call differs from earlier
     // passes and objects are packed again.
     long packID = System.DateTime.Now.Ticks;
+    if (packID == Pack_ID) packID++;
     Pack(packList, packID);
     return packList;
   }
