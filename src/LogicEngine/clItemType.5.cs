@@ -30,7 +30,7 @@ namespace LogicEngine {
             if(id_value != 0 && ClassCreator.AllStaticObjects.ContainsKey(id_value)) {
               Rarity = (clRarity)ClassCreator.AllStaticObjects[id_value];
             }
-          } else Rarity.LoadMod(sr);
+          } else Rarity.LoadMod(lst_obj);
         }
       }
       // Each list section follows the same rule. An entry is matched to an existing element by its
@@ -288,7 +288,7 @@ namespace LogicEngine {
             if(id_value != 0 && ClassCreator.AllStaticObjects.ContainsKey(id_value)) {
               Realm = (CreatureRealm)ClassCreator.AllStaticObjects[id_value];
             }
-          } else Realm.LoadMod(sr);
+          } else Realm.LoadMod(lst_obj);
         }
       }
       arr = sr.ReadObject("ConsumeLines");
