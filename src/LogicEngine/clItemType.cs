@@ -124,7 +124,7 @@ namespace LogicEngine
         /// speech lines and modifiers that are not static objects are copied with their own copy
         /// constructors.
         /// </summary>
-        public clItemType(clItemType obj)
+        public clItemType(clItemType obj) : this()
         {
 			// With a null source this returns before setting anything, so the object keeps its
 			// field defaults and ID is never assigned.

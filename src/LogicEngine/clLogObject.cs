@@ -193,7 +193,7 @@ namespace LogicEngine
 		/// Copy constructor used by all clone methods. Unlike CopyFrom it assigns a fresh ID, and
 		/// references stay shared. A null source still fires OnObjectCreated and leaves defaults.
 		/// </summary>
-		public clLogObject(clLogObject obj)
+		public clLogObject(clLogObject obj) : this()
 		{
 			if (obj == null)
 			{
