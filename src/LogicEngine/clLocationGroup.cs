@@ -320,6 +320,7 @@ public class clLocationGroup : IPackable, IClonable
   {
     using (GBufferReader br = new GBufferReader(data, 0))
     {
+      br.ReadString();
       DeserializeBin(br);
     }
   }
@@ -327,6 +328,7 @@ public class clLocationGroup : IPackable, IClonable
   {
     using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
     {
+      br.ReadString();
       DeserializeBin(br);
     }
   }
@@ -342,7 +344,10 @@ public class clLocationGroup : IPackable, IClonable
   public static clLocationGroup DeserializeObject(byte[] data)
   {
     using (GBufferReader br = new GBufferReader(data, 0))
+    {
+      br.ReadString();
       return DeserializeObject(br);
+    }
   }
   public static clLocationGroup DeserializeObject(GBufferReader br)
   {
@@ -405,17 +410,26 @@ public class clLocationGroup : IPackable, IClonable
   public void DeserializeBinVersionSafe(byte[] data)
   {
     using (GBufferReader br = new GBufferReader(data, 0))
+    {
+      br.ReadString();
       DeserializeBinVersionSafe(br);
+    }
   }
   public void DeserializeBinVersionSafeZip(byte[] data)
   {
     using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+    {
+      br.ReadString();
       DeserializeBinVersionSafe(br);
+    }
   }
   public static clLocationGroup DeserializeObjectVersionSafe(byte[] data)
   {
     using (GBufferReader br = new GBufferReader(data, 0))
+    {
+      br.ReadString();
       return DeserializeObjectVersionSafe(br);
+    }
   }
   public static clLocationGroup DeserializeObjectVersionSafe(GBufferReader br)
   {
