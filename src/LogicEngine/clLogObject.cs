@@ -15,6 +15,7 @@ namespace LogicEngine
 		public static Action<clLogObject> OnObjectCreated;
 		public int Pack_Num;
 		public long Pack_ID;
+		private static long lastPackID;
 		public long clLogObject_ObjectID;
 		private delegate void DReadclLogObjectField(GBufferReader br, clLogObject obj);
 		/// <summary>
@@ -85,9 +86,8 @@ namespace LogicEngine
 						// The object is registered before its body is read so that back-references
 						// inside the body resolve to this same instance instead of recursing.
 						br.AddToReadObject(num, obj.Obj);
-						// The nested body is read with the version-tolerant reader even when the
-						// outer stream is plain binary. Writers must therefore emit nested bodies
-						// in the matching format.
+						// The nested body is read with the version-tolerant reader, matching the
+						// version-safe writer.
 						obj.Obj.DeserializeBinVersionSafe(br);
 					}
 				}
@@ -228,10 +228,10 @@ namespace LogicEngine
 		/// </summary>
 		public override void Clear()
 		{
-			this.Obj.Clear();
+			if(this.Obj != null) this.Obj.Clear();
 			this.Value = 0;
 			this.LogID = 0;
-			this.Gender.Clear();
+			if(this.Gender != null) this.Gender.Clear();
 			this.NotStackable = false;
 			base.Clear();
 		}
@@ -254,9 +254,12 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current tick count marks one pack pass. Objects whose Pack_ID equals it have
+			// The current tick count, raised above the previous pass when needed, marks one pack
+			// pass. Objects whose Pack_ID equals it have
 			// already been written in this pass and are emitted as a reference.
 			long packID = System.DateTime.Now.Ticks;
+			if(packID <= lastPackID) packID = lastPackID + 1;
+			lastPackID = packID;
 			this.Pack(packList, packID);
 			return packList;
 		}
@@ -622,6 +625,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
@@ -630,6 +634,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
@@ -667,7 +672,7 @@ namespace LogicEngine
 				if(this.Obj != null)
 				{
 					br.AddToReadObject(num, this.Obj);
-					this.Obj.DeserializeBinVersionSafe(br);
+					this.Obj.DeserializeBin(br);
 				}
 			}
 			this.Value = br.ReadInt32();
@@ -701,7 +706,7 @@ namespace LogicEngine
 				if(this.Gender != null)
 				{
 					br.AddToReadObject(num, this.Gender);
-					this.Gender.DeserializeBinVersionSafe(br);
+					this.Gender.DeserializeBin(br);
 				}
 			}
 			this.NotStackable = br.ReadBool();
@@ -711,6 +716,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -788,6 +794,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -796,6 +803,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -804,6 +812,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return clLogObject.DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -1162,7 +1171,7 @@ namespace LogicEngine
 
 		/// <summary>
 		/// Applies only the keys present. A non-ValueID block calls LoadMod on the current
-		/// reference with the parent item, so Obj or Gender must already be set or this throws.
+		/// reference with that block; a null Obj or Gender is left null.
 		/// </summary>
 		public override void LoadMod(ReadItem sr)
 		{
@@ -1184,8 +1193,8 @@ namespace LogicEngine
 						{
 							this.Obj = (BaseObject)ClassCreator.AllStaticObjects[refID];
 						}
-					}else{
-						this.Obj.LoadMod(sr);
+					}else if(this.Obj != null){
+						this.Obj.LoadMod(refItem);
 					}
 				}
 			}
@@ -1208,8 +1217,8 @@ namespace LogicEngine
 						{
 							this.Gender = (clGender)ClassCreator.AllStaticObjects[refID];
 						}
-					}else{
-						this.Gender.LoadMod(sr);
+					}else if(this.Gender != null){
+						this.Gender.LoadMod(refItem);
 					}
 				}
 			}
@@ -1311,8 +1320,8 @@ namespace LogicEngine
 
 					if(!sw.ObjSet.Contains(this.Obj.GetHashCode()))
 					{
-						this.Obj.Serialize(sw, "Obj");
 						sw.ObjSet.Add(this.Obj.GetHashCode());
+						this.Obj.Serialize(sw, "Obj");
 					}
 				}
 			}
@@ -1331,8 +1340,8 @@ namespace LogicEngine
 
 					if(!sw.ObjSet.Contains(this.Gender.GetHashCode()))
 					{
-						this.Gender.Serialize(sw, "Gender");
 						sw.ObjSet.Add(this.Gender.GetHashCode());
+						this.Gender.Serialize(sw, "Gender");
 					}
 				}
 			}
