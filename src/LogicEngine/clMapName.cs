@@ -201,8 +201,8 @@ namespace LogicEngine {
 		/// </summary>
 		public void Clear()
 		{
-			this.Biome.Clear();;
-			this.Location.Clear();;
+			this.Biome?.Clear();
+			this.Location?.Clear();
 			Possibility = 0;
 		}
 
@@ -219,11 +219,24 @@ namespace LogicEngine {
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count serves as the pack-session ID, so Pack_ID values left over
-            // from an earlier packing do not match this one.
-            long packID = System.DateTime.Now.Ticks;
+            // The current tick count, raised past the last ID handed out, serves as the pack-session
+            // ID, so Pack_ID values left over from an earlier packing do not match this one.
+            long packID = NextPackID();
             this.Pack(packList, packID);
             return packList;
+        }
+
+        private static long lastPackID = 0;
+
+        private static long NextPackID()
+        {
+            long now = System.DateTime.Now.Ticks;
+            long last, next;
+            do {
+                last = Interlocked.Read(ref lastPackID);
+                next = now > last ? now : last + 1;
+            } while (Interlocked.CompareExchange(ref lastPackID, next, last) != last);
+            return next;
         }
 
         /// <summary>
@@ -321,10 +334,7 @@ namespace LogicEngine {
 		{
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				// SerializeBin compresses its output while SerializeBinZip does not, so the names
-				// are swapped relative to what they return. DeserializeBin reads uncompressed
-				// data, so the output of SerializeBin must go through DeserializeBinZip.
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -332,7 +342,7 @@ namespace LogicEngine {
 		{
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -494,6 +504,7 @@ namespace LogicEngine {
 		public void DeserializeBin(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -501,6 +512,7 @@ namespace LogicEngine {
 		public void DeserializeBinZip(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -557,6 +569,7 @@ namespace LogicEngine {
 		public static clMapName DeserializeObject(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return clMapName.DeserializeObject(br);
 			}
 		}
@@ -640,6 +653,7 @@ namespace LogicEngine {
 		public void DeserializeBinVersionSafe(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -647,6 +661,7 @@ namespace LogicEngine {
 		public void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -654,6 +669,7 @@ namespace LogicEngine {
 		public static clMapName DeserializeObjectVersionSafe(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return clMapName.DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -935,8 +951,8 @@ namespace LogicEngine {
 							Biome = (clBiomeType)ClassCreator.AllStaticObjects[id];
 					} else {
 						// With no ValueID, the mod block is applied to the existing Biome
-						// instance, and it is passed sr, the parent item, rather than si.
-						Biome.LoadMod(sr);
+						// instance; a null Biome is left null.
+						if (Biome != null) Biome.LoadMod(si);
 					}
 				}
 			}
@@ -948,7 +964,7 @@ namespace LogicEngine {
 						if(id != 0 && ClassCreator.AllStaticObjects.ContainsKey(id))
 							Location = (clLocationType)ClassCreator.AllStaticObjects[id];
 					} else {
-						Location.LoadMod(sr);
+						if (Location != null) Location.LoadMod(si);
 					}
 				}
 			}
