@@ -88,7 +88,7 @@ namespace LogicEngine
         /// <summary>
         /// Shallow copy. The lists and objects are shared with obj, so changing an entry in one
         /// item's list changes the other item's too. Unlike the copy constructor, this keeps obj's
-        /// ID. It does not copy Name_TagID or Description_TagID. A null obj leaves this item
+        /// ID. Name_TagID and Description_TagID are copied too. A null obj leaves this item
         /// unchanged.
         /// </summary>
         public void CopyFrom(clItemType obj)
@@ -96,6 +96,8 @@ namespace LogicEngine
 			if(obj==null) {return;}
 			
 			ID=obj.ID;
+			Name_TagID=obj.Name_TagID;
+			Description_TagID=obj.Description_TagID;
 			Rarity=obj.Rarity;
 			Groups=obj.Groups;
 			Biomes=obj.Biomes;

@@ -71,9 +71,8 @@ namespace LogicEngine {
         }
         
         public override void GetFieldList(List<object> list, bool goInDeep = false) {
-            // The base call gets false instead of goInDeep, so a deep listing request is not
-            // passed on from here.
-            base.GetFieldList(list, false);
+            // The base call gets goInDeep, so a deep listing request is passed on from here.
+            base.GetFieldList(list, goInDeep);
         }
         
         public override void GetAbilityFieldList(List<object> list, bool goInDeep = false) {
@@ -85,7 +84,7 @@ namespace LogicEngine {
 
         /// <summary>
         /// Copies ID as well, so both objects end up with the same identity. Name_TagID and
-        /// Description_TagID are not copied here, unlike in the copy constructor. A null source
+        /// Description_TagID are copied too, as in the copy constructor. A null source
         /// leaves this object unchanged.
         /// </summary>
         public void CopyFrom(clRarity obj) {
@@ -93,6 +92,8 @@ namespace LogicEngine {
                 return;
             }
             this.ID = obj.ID;
+            this.Name_TagID = obj.Name_TagID;
+            this.Description_TagID = obj.Description_TagID;
             this.ResourceCount = obj.ResourceCount;
             this.ResourceBonus = obj.ResourceBonus;
             this.Possibility = obj.Possibility;
