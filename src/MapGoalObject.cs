@@ -26,6 +26,12 @@ public class MapGoalObject : MonoBehaviour
     private void OnDataSet(UIBaseDataView<Goal> view)
     {
         var quest = SM.Game.Quests.Find((goal)=>goal.Goals.Find((g)=>g==GoalView.Data)!=null);
+        if (quest == null)
+        {
+            MainQuestGoalView?.Hide();
+            SideQuestGoalView?.Hide();
+            return;
+        }
         if (quest.Stage.QuestType==GameData.QuestType_Obj.Main)
         {
             SideQuestGoalView?.Hide();
