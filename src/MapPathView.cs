@@ -62,6 +62,7 @@ public class MapPathView : MonoBehaviour
         }
 
         _vectorLine.points3 = points.ToList();
+        Show();
         // Width is scaled against orthographic size so on-screen thickness follows zoom: Width 20
         // at size 4 gives 500.
         _vectorLine.lineWidth = Width*100/_linesCamera.orthographicSize;
