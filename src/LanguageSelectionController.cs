@@ -19,6 +19,11 @@ public class LanguageSelectionController : MonoBehaviour
         LanguageButtons.ForEach(button => { button.Toggle.onToggleChanged.AddListener(toggle => { OnLanguageClick(button); }); });
     }
 
+    void OnDestroy()
+    {
+        GM.LocalizationManager.OnLangChanged -= OnLangChanged;
+    }
+
     void OnLangChanged(SystemLanguage language)
     {
         UILanguageButton found = LanguageButtons.Find(button => button.Language == language);

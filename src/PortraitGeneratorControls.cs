@@ -159,6 +159,12 @@ public class PortraitGeneratorControls : SerializedMonoBehaviour
         SaveColorsButton?.Button.onClick.AddListener(OnSaveColorsClick);
     }
 
+    private void OnDestroy()
+    {
+        PortraitsLoader.OnAllPartsLoaded -= CreateControls;
+        GM.LocalizationManager.OnLangChanged -= OnLangChanged;
+    }
+
     /// <summary>
     /// Builds per-group part lists from GameData, then puts one shared part with ID 0 at index 0 of
     /// every group, so dropdown index 0 is always this entry and index n in a dropdown matches
@@ -260,7 +266,12 @@ public class PortraitGeneratorControls : SerializedMonoBehaviour
         if (_clothingControls != null)
         {
             // The clothing list is always reset to ID 0, whatever dress the character wears.
-            _clothingControls.SelectedItem.ID = 0;
+            DropDownListItem clothingItem = _clothingControls.Items.Find(item => item.ID == 0);
+            if (clothingItem != null)
+            {
+                _clothingControls.UpdateSelected(clothingItem);
+                _clothingControls.RebuildSelected();
+            }
         }
     }
 

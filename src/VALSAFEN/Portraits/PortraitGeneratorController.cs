@@ -86,6 +86,11 @@ namespace VALSAFEN.Portraits
 			SetEdit();
 		}
 
+		private void OnDestroy()
+		{
+			GM.LocalizationManager.OnLangChanged -= OnLangChanged;
+		}
+
 		/// <summary>
 		/// Runs at most once a second; clicks in between are ignored.
 		/// </summary>

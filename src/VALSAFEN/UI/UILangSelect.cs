@@ -24,14 +24,18 @@ namespace VALSAFEN.UI
             if (Dropdown != null)
                 Dropdown.onValueChanged.AddListener(OnItemSelect);
                 
-            // Subscribed but never removed here, so the manager keeps this component reachable
-            // after it is destroyed.
+            // Unsubscribed in OnDestroy.
             GM.LocalizationManager.OnLangChanged += OnLangChanged;
             
             LanguageGroup?.CreateGroup(GM.LocalizationManager.LangDB.Languages);
             LanguageGroup?.Select(GM.LocalizationManager.LangDB.GetData(GM.LocalizationManager.CurrentLanguage));
             if (LanguageGroup != null)
                 LanguageGroup.OnClickItem += OnSelectLanguage;
+        }
+
+        void OnDestroy()
+        {
+            GM.LocalizationManager.OnLangChanged -= OnLangChanged;
         }
 
         private void OnSelectLanguage(LanguageData languageData)
