@@ -33,7 +33,8 @@ public class SetLocationAction : MapAction
     public override void Do()
     {
         // An empty hex records 0, so Undo leaves it empty again.
-        PrevLocationID = Map.GetCoordData(Coord)?.Location?.Type.ID ?? 0;
+        var prevLocation = Map.GetCoordData(Coord)?.Location;
+        PrevLocationID = (prevLocation as Deposit)?.ResourceItem?.ID ?? prevLocation?.Type.ID ?? 0;
         // Any existing location is removed first so a hex never ends with two.
         RemoveLocation(Coord);
         AddLocation(Coord, LocationID);
