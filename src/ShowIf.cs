@@ -47,7 +47,7 @@ public class ShowIf : MonoBehaviour
         else
         {
             // With only ObjectToShowOtherwise set, ObjectToShow is null here.
-            ObjectToShow.SetVisible(Target.activeSelf);
+            if (ObjectToShow != null) ObjectToShow.SetVisible(Target.activeSelf);
             ObjectToShowOtherwise?.SetVisible(!Target.activeSelf);
         }
     }
