@@ -99,6 +99,8 @@ public class SpellHandsController : MonoBehaviour
     private void OnDestroy ()
     {
         _disposable?.Dispose ();
+        if (token != null)
+            MessageHub.Unsubscribe<LogicCommandMessage> (token);
 
         if (MageView != null)
             MageView.OnDataSet -= OnDataSet;
@@ -111,6 +113,7 @@ public class SpellHandsController : MonoBehaviour
     private void OnDataSet (object data)
     {
         if (_mage != null) {
+            _disposable.Clear ();
             _mage.Character.StatSystem.OnStatChanged -= StatChanged;
         }
 

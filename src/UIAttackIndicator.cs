@@ -25,6 +25,8 @@ public class UIAttackIndicator : UIBaseElement
 
     List<ICommand> _commands;
 
+    TinyMessenger.TinyMessageSubscriptionToken token;
+
     public override void Awake()
     {
         base.Awake();
@@ -33,7 +35,14 @@ public class UIAttackIndicator : UIBaseElement
         LongIndicator?.Hide(true);
 
 
-        MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
+        token = MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (token != null)
+            MessageHub.Unsubscribe<LogicCommandMessage>(token);
     }
 
     void OnCommandMessage(LogicCommandMessage message)

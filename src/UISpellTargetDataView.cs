@@ -32,11 +32,20 @@ public class UISpellTargetDataView : UIBaseDataView<SpellTargetData>
     [AutoReference]
     public UIConditionTokenTypeGroup TokenTypeGroup;
 
+    private TinyMessenger.TinyMessageSubscriptionToken token;
+
     public override void Init()
     {
         base.Init();
         // The handler checks Data, so messages arriving before Data is set would fail.
-        MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+        token = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (token != null)
+            MessageHub.Unsubscribe<LogicCommandMessage>(token);
     }
 
     public override void Show()

@@ -26,11 +26,19 @@ namespace VALSAFEN
         public UIConditionTokenTypeGroup TokenTypeGroup;
 
         private bool _isActive;
+        private TinyMessenger.TinyMessageSubscriptionToken token;
         
         public override void Init()
         {
             base.Init();
-            MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+            token = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (token != null)
+                MessageHub.Unsubscribe<LogicCommandMessage>(token);
         }
         
         public override void Show()
