@@ -14,7 +14,7 @@ public class TestSerializer : MonoBehaviour
     {
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/game.dat");
-        bf.Serialize(file, LogicEngine.SM.Game.Map);
+        bf.Serialize(file, LogicEngine.SM.Game);
         file.Close();
     }
 
