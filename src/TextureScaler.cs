@@ -9,6 +9,7 @@ public class TextureScaler
     public static Texture2D Scaled(Texture2D src, int width, int height, FilterMode mode = FilterMode.Trilinear)
     {
         Rect texR = new Rect(0, 0, width, height);
+        RenderTexture prev = RenderTexture.active;
         _gpu_scale(src, width, height, mode);
 
         //Get rendered data back to a new texture
@@ -17,6 +18,11 @@ public class TextureScaler
         // ReadPixels reads from the active render target, which _gpu_scale leaves set to the
         // scaled result. Nothing may change that target in between.
         result.ReadPixels(texR, 0, 0, true);
+        RenderTexture rtt = RenderTexture.active;
+        RenderTexture.active = prev;
+        rtt.Release();
+        Object.DestroyImmediate(rtt);
+        result.Apply(true);
         return result;
     }
 
@@ -27,11 +33,16 @@ public class TextureScaler
     public static void Scale(Texture2D tex, int width, int height, FilterMode mode = FilterMode.Trilinear)
     {
         Rect texR = new Rect(0, 0, width, height);
+        RenderTexture prev = RenderTexture.active;
         _gpu_scale(tex, width, height, mode);
 
         // Update new texture
         tex.Resize(width, height);
         tex.ReadPixels(texR, 0, 0, true);
+        RenderTexture rtt = RenderTexture.active;
+        RenderTexture.active = prev;
+        rtt.Release();
+        Object.DestroyImmediate(rtt);
         tex.Apply(true);
     }
 

@@ -425,6 +425,7 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
         public bool useMipMap { get; set; }
+        public void Release() { }
     }
 
     public static class GL
