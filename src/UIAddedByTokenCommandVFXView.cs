@@ -107,13 +107,6 @@ public class UIAddedByTokenCommandVFXView : UIBaseDataView<AddedByTokenCommand>
 
             TokenTypeView?.SetData(Data.TokenType);
 
-            _positions = new Dictionary<GameObject, Vector3>();
-
-            // Each token's target is this view's own local position, not the token's layout slot;
-            // a view appearing in both groups would throw on the duplicate key.
-            TokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, this.gameObject.transform.localPosition); });
-            ResultTokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, this.gameObject.transform.localPosition); });
-
             // The short delay comes before the layout is switched off in ShowSeq, so the groups
             // can first lay out the new views.
             DOVirtual.DelayedCall(0.05f, ShowSeq);
@@ -124,6 +117,13 @@ public class UIAddedByTokenCommandVFXView : UIBaseDataView<AddedByTokenCommand>
     {
         FlowLayoutGroup tokenLayout = TokenTypeGroup?.GetComponent<FlowLayoutGroup>();
         FlowLayoutGroup resultLayout = ResultTokenTypeGroup?.GetComponent<FlowLayoutGroup>();
+
+        _positions = new Dictionary<GameObject, Vector3>();
+
+        // Each token's target is its own local position, read once the layout has placed it;
+        // a view appearing in both groups would throw on the duplicate key.
+        TokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, view.gameObject.transform.localPosition); });
+        ResultTokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, view.gameObject.transform.localPosition); });
 
         // Layout is disabled so it does not override the tween positions.
         tokenLayout.enabled = false;
