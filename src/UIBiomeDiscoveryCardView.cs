@@ -106,8 +106,8 @@ public class UIBiomeDiscoveryCardView : UIBaseDataView<BiomeDiscoveryCard>
     
     public override void Hide() {
         base.Hide();
-        // Unlike the other members, Icon is not null-checked here.
-        Icon.Hide();
+        // Like the other members, Icon is null-checked here.
+        Icon?.Hide();
         
         Description?.Hide();
         
