@@ -77,7 +77,7 @@ public class UICavernOfResurrectionRoom : UISpireRoomForm
         // anything is chosen.
         var cost = _cavern.GetActionCost(GameData.RoomActions_Obj.Revive);
         _selectedCost = cost;
-        MagicEnergyCost.SetValue(_selectedCost.ScoreCost);
+        if (_selectedCost != null) MagicEnergyCost.SetValue(_selectedCost.ScoreCost);
         // The button needs both a selected character and an affordable cost on a built cavern.
         ReviveButton?.SetAvailable(character != null && CanRevive(cost));
     }
