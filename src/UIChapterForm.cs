@@ -15,8 +15,9 @@ public class UIChapterForm : UIForm
     {
         _campaignMap = campaignMap;
         CampaignMapView?.SetData(_campaignMap);
-        // A listener is added on every Show call, so showing the form twice runs the start handler
-        // twice per click.
+        // The listener is removed before it is added, so showing the form again keeps a single
+        // start handler per click.
+        StartButton?.onClick.RemoveListener(OnStartClick);
         StartButton?.onClick.AddListener(OnStartClick);
     }
 

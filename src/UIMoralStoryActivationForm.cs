@@ -21,7 +21,9 @@ public class UIMoralStoryActivationForm : UIForm
         Show();
 
         _data = data;
-        // A listener is added on every Show, so reusing one form instance stacks handlers.
+        // The listener is removed before it is added, so reusing one form instance keeps a single
+        // handler.
+        OkButton.onClick.RemoveListener(OnOkClick);
         OkButton.onClick.AddListener(OnOkClick);
         Header?.SetID(_data.GetNameTagID());
         Illustration?.SetID(_data.Type.ID );
