@@ -149,6 +149,7 @@ public class UIConcoctingController : UIBaseElement
         CharacterSlotView?.SetCharacter(character);
         // Output quantity depends on the crafter, so it is recalculated on every character change.
         SetQuantity(_selectedRecipe);
+        CheckCraftButton();
         if (UseFoodRecipes)
         {
             // The choice is remembered per mode, so cooking and alchemy keep separate crafters.
@@ -524,6 +525,8 @@ public class UIConcoctingController : UIBaseElement
         if (command is AddItemToInventoryCommand addItemCommand)
         {
             clItemType item = addItemCommand.Item;
+            if (_recipes == null)
+                return;
 
             ResultItemType.SetData(item);
             SelectedRecipe?.SetData(item);
@@ -546,7 +549,7 @@ public class UIConcoctingController : UIBaseElement
 
     private void CheckCraftButton()
     {
-        CraftButton?.SetVisible(CanCraft());
+        CraftButton?.SetVisible(CanCraft() && _selectedCharacter != null);
     }
 
     /// <summary>
@@ -650,7 +653,7 @@ public class UIConcoctingController : UIBaseElement
 
     private void OnCraftClick()
     {
-        if (CanCraft())
+        if (CanCraft() && _selectedCharacter != null)
         {
             // Crafting uses only the first two slots, so two ingredients are assumed.
             clItem slot1 = _party.Inventory.Items.Find(item => item.ItemType == ItemTypeSlots[0].Data.ItemType);
