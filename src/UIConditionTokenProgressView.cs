@@ -111,9 +111,9 @@ public class UIConditionTokenProgressView : UIConditionTokenView
         ProgressFill?.Show();
         MaxPowerText?.Show();
 
-        // The slider range is fixed at 0 to 10 whatever the max power; the fill uses the real
+        // The slider range runs from 0 to the max power; the fill uses the real
         // ratio, e.g. power 3 of max 6 fills 0.5.
-        ProgressBar?.SetRange(0, 10);
+        ProgressBar?.SetRange(0, _maxPower);
         ProgressBar?.SetValue(_currPower);
         // A max power of 0 makes this float division give NaN or infinity.
         ProgressFill?.SetValue((float)_currPower / (float)_maxPower);
