@@ -56,13 +56,6 @@ public class UIConvertTokenCommandVFXView : UIBaseDataView<ConvertTokenCommand>
         TokenGroupCanvas.alpha = 0f;
         ResultTokenGroupCanvas.alpha = 0f;
 
-        _positions = new Dictionary<GameObject, Vector3>();
-
-        // Each view's target is this view's own local position; a shared view would throw on the
-        // duplicate key.
-        TokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, this.gameObject.transform.localPosition); });
-        ResultTokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, this.gameObject.transform.localPosition); });
-
         // The short wait comes before layout is switched off in ShowSeq, so the new views are laid
         // out first.
         DOVirtual.DelayedCall(0.05f, ShowSeq);
@@ -72,6 +65,13 @@ public class UIConvertTokenCommandVFXView : UIBaseDataView<ConvertTokenCommand>
     {
         FlowLayoutGroup tokenLayout = TokenTypeGroup?.GetComponent<FlowLayoutGroup>();
         FlowLayoutGroup resultLayout = ResultTokenTypeGroup?.GetComponent<FlowLayoutGroup>();
+
+        _positions = new Dictionary<GameObject, Vector3>();
+
+        // Each view's target is its own local position, read once the layout has placed it; a
+        // shared view would throw on the duplicate key.
+        TokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, view.gameObject.transform.localPosition); });
+        ResultTokenTypeGroup?.ViewsList.ForEach(view => { _positions.Add(view.gameObject, view.gameObject.transform.localPosition); });
 
         // Layout is turned off so it does not fight the position tweens.
         tokenLayout.enabled = false;
