@@ -51,14 +51,14 @@ public class UICoordDataView : UIBaseDataView<CoordData>
 	
 		
 	/// <summary>
-	/// Shows the state line only when a party stands on the tile; the returned ID is always 0.
+	/// Shows the state line only when a party stands on the tile; the returned ID is the party's behaviour name tag, else 0.
 	/// </summary>
 	long GetMainObjectState()
 	{
 		if (Data.Party != null)
 		{
 			MainObjectState?.Show();
-			UIBehaviorTypeView.GetNameTag((int)(Data.Party as CreatureParty).BehaviourController.MoveBehaviourType);
+			return UIBehaviorTypeView.GetNameTag((int)(Data.Party as CreatureParty).BehaviourController.MoveBehaviourType);
 		}
 		else
 		{
