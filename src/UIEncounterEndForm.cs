@@ -1,3 +1,4 @@
+using System.Linq;
 using Cards;
 using DG.Tweening;
 using LogicEngine;
@@ -31,8 +32,15 @@ public class UIEncounterEndForm : UIForm
         if (_phase is WinPhase)        
             Win?.Show();
         
-        if (_phase is LosePhase)        
-            Retreat?.Show();
+        // Nothing queues RetreatPhase: a loss with any chosen mage still alive is a retreat, and
+        // only a party whose mages all died gets the Lose banner.
+        if (_phase is LosePhase)
+        {
+            if (CardBattleState.instance.ChosenMages.Any(x => !(x as Character).IsDead))
+                Retreat?.Show();
+            else
+                Lose?.Show();
+        }
         
         if (_phase is RetreatPhase)        
             Retreat?.Show();
