@@ -17,6 +17,7 @@ public class UIInspirationIndicator : UIBaseElement
 	public Slider Progress;
 
     bool _isInspired;
+    CardBattleState _roundState;
 
     /// <summary>
     /// Static hooks for morale bar effects; any listener hears every indicator.
@@ -40,8 +41,10 @@ public class UIInspirationIndicator : UIBaseElement
         if (SM.GameLogic.CurrentState is CardBattleState cardBattleState)
             Init(cardBattleState);
         
-        // Each data load subscribes again without unsubscribing, so repeated loads add duplicate
-        // handlers.
+        // Each data load removes any earlier handlers before subscribing, so repeated loads add no
+        // duplicates.
+        SM.GameLogic.OnStateStart -= OnStateStart;
+        GameLogic.OnCommandExecute -= OnCommandExecute;
         SM.GameLogic.OnStateStart += OnStateStart;
         GameLogic.OnCommandExecute += OnCommandExecute;
     }
@@ -75,9 +78,17 @@ public class UIInspirationIndicator : UIBaseElement
 	    ActiveIcon.SetVisible(false);
 	    SetSpellCounter();
 	    SetRoundCounter();
-        // Init and OnStateStart both hook the round event; if both run for the same battle, round
-        // changes are handled twice.
-        cardBattleState.CurrentRound.OnChanged += OnRoundChanged;
+        // Init and OnStateStart both hook the round event; the earlier hook is removed first, so
+        // round changes are handled once.
+        WatchRounds(cardBattleState);
+    }
+
+    void WatchRounds(CardBattleState state)
+    {
+	    if (_roundState != null)
+		    _roundState.CurrentRound.OnChanged -= OnRoundChanged;
+	    _roundState = state;
+	    _roundState.CurrentRound.OnChanged += OnRoundChanged;
     }
 
     void OnStateStart(State state)
@@ -88,7 +99,7 @@ public class UIInspirationIndicator : UIBaseElement
             ActiveIcon.SetVisible(false);
 	        SetSpellCounter();
 	        SetRoundCounter();
-            cardBattleState.CurrentRound.OnChanged += OnRoundChanged;
+            WatchRounds(cardBattleState);
         }
     }
 
@@ -113,6 +124,8 @@ public class UIInspirationIndicator : UIBaseElement
     void OnDestroy()
     {
 	    EventManager.OnGameDataLoaded -= OnGameDataLoaded;
+	    if (_roundState != null)
+		    _roundState.CurrentRound.OnChanged -= OnRoundChanged;
 	    SM.GameLogic.OnStateStart -= OnStateStart;
 	    GameLogic.OnCommandExecute -= OnCommandExecute;
     }
