@@ -17,12 +17,13 @@ public class UIInterestPointActivationForm : UIForm
     InterestPoint _data;
 
     /// <summary>
-    /// Each Show adds another OK listener, so after two shows one click adds the command twice.
+    /// Each Show keeps a single OK listener, so one click adds the command once.
     /// </summary>
     public void Show(InterestPoint data)
     {
         Show();
         _data = data;
+        OkButton.onClick.RemoveListener(OnOkClick);
         OkButton.onClick.AddListener(OnOkClick);
         Header?.SetID(_data.GetNameTagID());
         Illustration?.SetID(_data.Type.ID);
