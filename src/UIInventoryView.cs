@@ -34,8 +34,8 @@ public class UIInventoryView: UIBaseDataView<Inventory>
 			this.Data.Items.OnAddItem += OnItemsChange;
 			this.Data.Items.OnRemoveItem += OnItemsChange;
 
-			// Subscribes only when the refresh event already has a handler.
-			if (ItemsGroup?.OnRefresh != null)
+			// Subscribes whenever an items group is assigned.
+			if (ItemsGroup != null)
 			{
 				ItemsGroup.OnRefresh += OnItemsRefresh;
 			}
