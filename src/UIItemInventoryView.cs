@@ -23,9 +23,8 @@ public class UIItemInventoryView : UIBaseDataView<Inventory>
 		base.DataEventsSubscribe();
 		if (Data != null)
 		{
-			// Subscribes only when the refresh event already has a handler, as the unsubscribe
-			// checks too.
-			if (ItemsGroup?.OnRefresh != null)
+			// Subscribes whenever an items group is assigned.
+			if (ItemsGroup != null)
 			{
 				ItemsGroup.OnRefresh += OnItemsRefresh;
 			}
