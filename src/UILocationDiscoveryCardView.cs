@@ -155,6 +155,8 @@ public class UILocationDiscoveryCardView : UIBaseDataView<LocationDiscoveryCard>
         
 
         // Only dwellings have a creature family section.
+        CreatureFamilyGroup?.Hide();
+        CreatureFamilyGroup?.DestroyGroup();
         if (Data.Source is DwellingType dwelling)
         {
             SetDwellingData(dwelling);
@@ -169,7 +171,7 @@ public class UILocationDiscoveryCardView : UIBaseDataView<LocationDiscoveryCard>
         if (CreatureFamilyGroup != null)
         {
             var family = dwelling.CreatureFamily;
-            // With no family the group keeps its state from before.
+            // With no family the group stays hidden and empty.
             if (family == null)
             {
                 return;
