@@ -56,10 +56,10 @@ public class UILogEntryView : UIBaseDataView<LogEntry>
        
         CreateCommandObject(command);
 
-        // Every other command is taken to be an ITokenCommand; anything else fails here.
+        // Every other command is taken to be an ITokenCommand; anything else shows no source or target.
         var tokenCommand = command as ITokenCommand;
-        var source = tokenCommand.GetSource();
-        var target = tokenCommand.GetTarget();
+        var source = tokenCommand?.GetSource();
+        var target = tokenCommand?.GetTarget();
         
         SetSource(source);
         SetTarget(target);
@@ -70,6 +70,7 @@ public class UILogEntryView : UIBaseDataView<LogEntry>
     {
         if (command == null)
         {
+            ParentCommandViews?.ForEach(view => view.SetVisible(false));
             return;
         }
         
