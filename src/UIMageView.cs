@@ -70,6 +70,7 @@ public class UIMageView : UIBaseDataView<Mage>
 
     private List<ElementCost> _deckElements;
     private IDisposable spellChangeDisposable;
+    private CompositeDisposable activeTokensDisposables;
 
     public override void Init()
     {
@@ -215,11 +216,12 @@ public class UIMageView : UIBaseDataView<Mage>
         spellChangeDisposable = Data.SpellScheme.Subscribe(OnSpellChange);
         Data.ActionBaseCost.OnChanged += OnBaseCostChange;
 
-        // These collection subscriptions keep no handle and are not disposed in
+        // These collection subscriptions are kept together and disposed in
         // DataEventsUnsubscribe.
-        Data.ActiveTokens.ObserveAdd().Subscribe(OnActiveTokenAdded);
-        Data.ActiveTokens.ObserveRemove().Subscribe(OnActiveTokenRemoved);
-        Data.ActiveTokens.ObserveReset().Subscribe(OnActiveTokenClear);
+        activeTokensDisposables = new CompositeDisposable();
+        activeTokensDisposables.Add(Data.ActiveTokens.ObserveAdd().Subscribe(OnActiveTokenAdded));
+        activeTokensDisposables.Add(Data.ActiveTokens.ObserveRemove().Subscribe(OnActiveTokenRemoved));
+        activeTokensDisposables.Add(Data.ActiveTokens.ObserveReset().Subscribe(OnActiveTokenClear));
     }
 
     private void OnActiveTokenClear(Unit obj)
@@ -301,6 +303,7 @@ public class UIMageView : UIBaseDataView<Mage>
         Data.TokenSystem.OnTokenPowerAdded -= OnTokenPowerChange;
         Data.TokenSystem.OnTokenPowerRemoved -= OnTokenPowerChange;
         spellChangeDisposable?.Dispose();
+        activeTokensDisposables?.Dispose();
         Data.ActionBaseCost.OnChanged -= OnBaseCostChange;
     }
 
