@@ -17,19 +17,19 @@ public class UINewQuestNotification : UIForm
 
     public void Show(QuestGoal quest)
     {
-        // The quest is queued first; if a quest is already on screen it waits until the next Hide.
-        _questsQueue.Enqueue(quest);
-
+        // If a quest is already on screen, the quest is queued and waits until the next Hide.
         if (_quest != null)
+        {
+            _questsQueue.Enqueue(quest);
             return;
+        }
 
         _quest = quest;
 
         base.Show();
         GM.AudioManager.PlaySFX("Quest_New_Available");
-        // The item dequeued here is the quest just enqueued only when the queue was empty before
-        // this call.
-        QuestGoalView?.SetData(_questsQueue.Dequeue());
+        // The view shows the same quest that is held as the one on screen.
+        QuestGoalView?.SetData(_quest);
     }
 
     public override void Hide()
