@@ -28,9 +28,11 @@ using VALSAFEN.UI;
             Party_Left?.SetData(_party_Left);
             Party_Right?.SetData(_party_Right);
 
-            // Handlers are added on every Show and removed only in Destroy, so showing again adds
-            // duplicate handlers.
+            // Handlers are removed before being added on every Show, so showing again keeps a
+            // single handler on each side.
+            Party_Left.CharactersGroup.OnClickItem -= OnPartyMemberClickLeft;
             Party_Left.CharactersGroup.OnClickItem += OnPartyMemberClickLeft;
+            Party_Right.CharactersGroup.OnClickItem -= OnPartyMemberClickRight;
             Party_Right.CharactersGroup.OnClickItem += OnPartyMemberClickRight;
 
             ItemsExchangeController?.SetInventories(_party_Left.Inventory, _party_Right.Inventory);
