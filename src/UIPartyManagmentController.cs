@@ -185,10 +185,13 @@ public class UIPartyManagmentController : MonoBehaviour
     void TransferCharacter(Character character)
     {
         // A double click moves the character to the other side. Joining the party through a double
-        // click skips the 5-member limit.
+        // click respects the 5-member limit.
         if (GetSpireCharacters().Contains(character))
         {
-            TransferToParty(character);
+            if (SM.Game.PlayerParty.Members.Count < 5)
+            {
+                TransferToParty(character);
+            }
         }
         else
         {
