@@ -15,13 +15,15 @@ public class UIPlayableCardGroup : UIBaseGroupView<PlayableCard>
     private IDisposable _removeOBserver;
 
     /// <summary>
-    /// Builds the group from the enumerator's Current before MoveNext is called, then follows adds
+    /// Builds the group from the collection's first item, then follows adds
     /// and removes on the collection.
     /// </summary>
     public void CreateObservableGroup(ReactiveCollection<List<PlayableCard>> observableDataList)
     {
         _observableDataList = observableDataList;
-        CreateGroup(_observableDataList.GetEnumerator().Current);
+        var enumerator = _observableDataList.GetEnumerator();
+        enumerator.MoveNext();
+        CreateGroup(enumerator.Current);
     }
     
     internal override void DataEventsSubscribe()
