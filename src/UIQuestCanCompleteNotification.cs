@@ -22,7 +22,8 @@ public class UIQuestCanCompleteNotification : UIForm
         GM.AudioManager.PlaySFX("Quest_Can_Complete");
         QuestGoalView?.SetData(quest);
 
-        // Each Show adds another listener; none is removed here.
+        // Each Show replaces any listener added by an earlier Show.
+        CompleteButton?.onClick.RemoveListener(OnCompleteClick);
         CompleteButton?.onClick.AddListener(OnCompleteClick);
     }
 
