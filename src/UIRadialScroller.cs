@@ -68,7 +68,7 @@ public class UIRadialScroller : MonoBehaviour, IScrollHandler, IBeginDragHandler
 
         if (RotationObject)
         {
-            var rotation = Quaternion.Euler(0, 0, _finalRotationAngle);
+            var rotation = Quaternion.Euler(0, 0, StartAngle + _finalRotationAngle);
             RotationObject.transform.rotation =
                 Quaternion.SlerpUnclamped(RotationObject.transform.rotation, rotation, Time.deltaTime * ScrollSensivity);
         }
