@@ -19,9 +19,9 @@ public class UIRecipeView : UIBaseDataView<Recipe>
 
         if (ItemTypesGroup != null)
         {
-            // Existing views are reused by index, so there must be at least as many views as
-            // ingredients.
-            if (!ItemTypesGroup.ViewsList.IsNullOrEmpty())
+            // Existing views are reused by index only when there is one view per ingredient;
+            // otherwise the group is rebuilt.
+            if (!ItemTypesGroup.ViewsList.IsNullOrEmpty() && ItemTypesGroup.ViewsList.Count == this.Data.Items.Count)
             {
                 for (var i = 0; i < this.Data.Items.Count; i++)
                 {
