@@ -25,7 +25,7 @@ public class UIAttackIndicator : UIBaseElement
 
     List<ICommand> _commands;
 
-    TinyMessenger.TinyMessageSubscriptionToken token;
+    private TinyMessenger.TinyMessageSubscriptionToken commandToken;
 
     public override void Awake()
     {
@@ -35,14 +35,14 @@ public class UIAttackIndicator : UIBaseElement
         LongIndicator?.Hide(true);
 
 
-        token = MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
+        commandToken = MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
     }
 
-    public override void OnDestroy()
+    public override void Unsubscribe()
     {
-        base.OnDestroy();
-        if (token != null)
-            MessageHub.Unsubscribe<LogicCommandMessage>(token);
+        base.Unsubscribe();
+        if (commandToken != null)
+            MessageHub.Unsubscribe<LogicCommandMessage>(commandToken);
     }
 
     void OnCommandMessage(LogicCommandMessage message)

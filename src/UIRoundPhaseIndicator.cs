@@ -44,12 +44,14 @@ public class UIRoundPhaseIndicator : MonoBehaviour
 
     private Dictionary<Animation, AnimationClip> phaseState = new Dictionary<Animation, AnimationClip>();
 
+    private TinyMessenger.TinyMessageSubscriptionToken commandToken;
+
     public void Awake()
     {
         // Static event, so OnDestroy must unsubscribe or a destroyed indicator would keep getting
         // phase callbacks.
         CardBattleState.OnPhaseExecute += OnPhaseExecute;
-        MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
+        commandToken = MessageHub.Subscribe<LogicCommandMessage>(OnCommandMessage);
 
         // Maps phase types to their indicator objects so SetPhaseOrder can reorder them to match
         // the encounter's phase order.
@@ -85,6 +87,7 @@ public class UIRoundPhaseIndicator : MonoBehaviour
     private void OnDestroy()
     {
         CardBattleState.OnPhaseExecute -= OnPhaseExecute;
+        MessageHub.Unsubscribe<LogicCommandMessage>(commandToken);
     }
 
     private void OnPhaseExecute(BattlePhase phase)

@@ -32,20 +32,20 @@ public class UISpellTargetDataView : UIBaseDataView<SpellTargetData>
     [AutoReference]
     public UIConditionTokenTypeGroup TokenTypeGroup;
 
-    private TinyMessenger.TinyMessageSubscriptionToken token;
+    private TinyMessenger.TinyMessageSubscriptionToken commandToken;
 
     public override void Init()
     {
         base.Init();
         // The handler checks Data, so messages arriving before Data is set would fail.
-        token = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+        commandToken = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
     }
 
-    public override void OnDestroy()
+    public override void Unsubscribe()
     {
-        base.OnDestroy();
-        if (token != null)
-            MessageHub.Unsubscribe<LogicCommandMessage>(token);
+        base.Unsubscribe();
+        if (commandToken != null)
+            MessageHub.Unsubscribe<LogicCommandMessage>(commandToken);
     }
 
     public override void Show()

@@ -26,19 +26,19 @@ namespace VALSAFEN
         public UIConditionTokenTypeGroup TokenTypeGroup;
 
         private bool _isActive;
-        private TinyMessenger.TinyMessageSubscriptionToken token;
+        private TinyMessenger.TinyMessageSubscriptionToken commandToken;
         
         public override void Init()
         {
             base.Init();
-            token = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+            commandToken = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
         }
 
-        public override void OnDestroy()
+        public override void Unsubscribe()
         {
-            base.OnDestroy();
-            if (token != null)
-                MessageHub.Unsubscribe<LogicCommandMessage>(token);
+            base.Unsubscribe();
+            if (commandToken != null)
+                MessageHub.Unsubscribe<LogicCommandMessage>(commandToken);
         }
         
         public override void Show()
