@@ -78,7 +78,7 @@ namespace VALSAFEN
         {
             _timer.Start();
             // Only the sound data completion sets IsLoaded; the music data set may still be null
-            // afterwards, so PlayMapMusic and GetMusicAudioData can run before it arrives.
+            // afterwards, so PlayMapMusic and GetMusicAudioData find no entry until it arrives.
             Addressables.LoadAssetAsync<AudioDataSet>("Assets/Addressibles/Audio_DataSet.asset").Completed += OnCompleteAudioData;
             Addressables.LoadAssetAsync<AudioDataObjectDataSet>("Assets/Addressibles/Music_DataSet.asset").Completed += OnCompleteMusicData;
 
@@ -390,7 +390,7 @@ namespace VALSAFEN
 
             // A missing music entry passes null to PlayBGM, which stops tracking the current track
             // and clears _mapMusic.
-            var audioData = _musicDataSet.GetData(asset.ID);
+            var audioData = _musicDataSet?.GetData(asset.ID);
             var list = audioData?.Audio;
             
             PlayBGM(list);
@@ -400,7 +400,7 @@ namespace VALSAFEN
 
         public AudioDataObject GetMusicAudioData(long id)
         {
-            return _musicDataSet.GetData(id)?.Audio;
+            return _musicDataSet?.GetData(id)?.Audio;
         }
     }
 }
