@@ -165,11 +165,11 @@ namespace VALSAFEN
             }
             else if (command.CampaignMap == GameData.CampaignMaps_Obj.Chapter3)
             {
-                // The Orangerie from BuildingsAfterC3 is not added here, and nothing is queued, so
-                // the notice queue stays empty.
+                // Nothing is queued here, so the notice queue stays empty.
                 SM.Game.Spire.Rooms.Clear();
                 BuildingsAfterC1();
                 BuildingsAfterC2();
+                BuildingsAfterC3();
                 SM.Game.PlayerParty.Inventory.RemoveItem(GameData.Items_Obj.CaptiveWindArtefact, 1);
             }
         }
