@@ -107,16 +107,16 @@ namespace VALSAFEN
 		}
 
 		/// <summary>
-		/// True whenever a Placeholder is set, because the placeholder is allowed here.
+		/// True only when this table or a fallback holds the entry; the placeholder is not used here.
 		/// </summary>
 		public bool HasData(string name)
 		{
-			return (GetData(name) != null);
+			return (GetData(name, false) != null);
 		}
 
 		public bool HasData(long id)
 		{
-			return (GetData(id) != null);
+			return (GetData(id, false) != null);
 		}
 
 		/// <summary>
