@@ -79,20 +79,21 @@ namespace VALSAFEN
                 Directory.CreateDirectory(directory);
             }
 
-            // The file is created and its handle closed before writing, so an existing file is
-            // replaced and the catch below can delete a file that is known to be there.
-            File.Create(path).Dispose();
+            string json = null;
 
             try
             {
-                string json = JsonString.Serialize(data, true);
+                json = JsonString.Serialize(data, true);
+                // The file is created and its handle closed before writing, so an existing file is
+                // replaced and the catch below can delete a file that is known to be there.
+                File.Create(path).Dispose();
                 File.WriteAllText(path, json);
                 return true;
             }
             catch (Exception e)
             {
-                // A failed serialise or write leaves no partial file behind.
-                if (File.Exists(path))
+                // A failed write leaves no partial file behind; a failed serialise leaves the file as it was.
+                if (json != null && File.Exists(path))
                 {
                     File.Delete(path);
                 }
