@@ -122,6 +122,9 @@ namespace VALSAFEN
                 case KeyCode.Space:
                     NextTurn();
                     break;
+                case KeyCode.C:
+                    ShowAllDangers();
+                    break;
             }
         }
 
