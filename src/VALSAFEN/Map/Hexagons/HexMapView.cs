@@ -237,7 +237,7 @@ namespace ValsaFen.Map.Hexagons
             mesh.GetColors(colors);
             // UV0 holds each vertex's position offset into world space. Colour alpha and UV3 .w/.x
             // carry the splat weights that ApplyBiome rewrites.
-            mesh.GetUVs(0, vertices);
+            MeshAsset.GetUVs(0, vertices);
             mesh.GetUVs(3, verticesData);
 
             for (int i = 0; i < vertices.Count; i++)
@@ -368,6 +368,10 @@ namespace ValsaFen.Map.Hexagons
                 return null;
             }
             clBiomeType biome = locationData.BiomeType;
+            if (biome == null)
+            {
+                return null;
+            }
             CircleObject prefab = null;
 
             var dataSet = BiomeMapObjectsDataSet.GetData(biome.ID);
