@@ -105,9 +105,14 @@ namespace VALSAFEN.Portraits
             SM.Game.Characters.OnAddItem += CreatePortrait;
             SM.Game.Characters.OnRemoveItem += CreatePortrait;
 
-            // Only living characters are rendered on load; dead ones get a portrait when they are
-            // added to the dead list.
+            // Both living and dead characters are rendered on load; later changes re-render
+            // through the list events above.
             foreach (Character character in SM.Game.Characters)
+            {
+                CreatePortrait(character);
+            }
+
+            foreach (Character character in SM.Game.Dead)
             {
                 CreatePortrait(character);
             }
