@@ -134,6 +134,7 @@ namespace VALSAFEN.Portraits
 			if (CurrentCharacter == null)
 				return;
 			CurrentCharacter.CustomName = val;
+			NameInputFieldExport.text = val;
 		}
 
         /// <summary>
@@ -160,6 +161,7 @@ namespace VALSAFEN.Portraits
             var name = GameData.CharacterNames.PickRandom().Name;
 
             NameInputField.text = name;
+            NameInputFieldExport.text = name;
             // Throws if no character is current; the other edit handlers return early in that
             // case.
             CurrentCharacter.CustomName = name;
