@@ -17,7 +17,7 @@ namespace VALSAFEN.Portraits
         public static Action OnAllPartsLoaded;
 
         /// <summary>
-        /// Static, so the count persists across loads and Reload adds new files on top of it.
+        /// Static, so Reload adds new files on top of it; it starts from zero when a new loader wakes.
         /// </summary>
         public static int FilesToLoadCount;
         private int FilesLoadedCount;
@@ -25,6 +25,7 @@ namespace VALSAFEN.Portraits
         void Awake()
         {
             instance = this;
+            FilesToLoadCount = 0;
         }
 
         private void Start()
@@ -116,9 +117,9 @@ namespace VALSAFEN.Portraits
 
         private IEnumerator LoadSpriteCoroutine(string path, Action<Sprite> onLoad)
         {
-            // Any path containing "meta" is skipped without calling onLoad, so it is never counted
+            // Any path ending in ".meta" is skipped without calling onLoad, so it is never counted
             // as loaded.
-            if (path.Contains("meta")) yield break;
+            if (path.EndsWith(".meta")) yield break;
             var splitedPath = System.IO.Path.GetFileNameWithoutExtension(path).Split(' ');
             string searchIdName = "";
             int num = 0;
