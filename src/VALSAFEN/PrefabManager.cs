@@ -31,7 +31,7 @@ namespace VALSAFEN
         /// <summary>
         /// Runs on load by itself, so the data set is ready before any Create call.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         public static void Init()
         {
             var sw = new Stopwatch();
