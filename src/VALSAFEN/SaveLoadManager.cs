@@ -206,8 +206,8 @@ namespace VALSAFEN
             Debug.Log("Started saving...");
 
             // The serialize-and-write work runs on a thread-pool thread; SavingStatusReactive
-            // stays true until it finishes, so a second save or a load started meanwhile returns
-            // early.
+            // stays true until it finishes, so a second save started meanwhile returns early and
+            // a load waits for it.
             await Task.Run(() => SaveTask(path, filename, fullPath));            
 
             SavingStatusReactive.Value = false;
@@ -417,7 +417,12 @@ namespace VALSAFEN
         /// </summary>
         async void LoadAsyncData(string data)
         {
-            if (isLoading || GetSavingStatus)
+            while (GetSavingStatus)
+            {
+                await new WaitForUpdate();
+            }
+
+            if (isLoading)
             {
                 return;
             }
