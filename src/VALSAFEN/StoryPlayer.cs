@@ -60,7 +60,10 @@ namespace VALSAFEN
                 {
                     // A nested story's lines are pushed above the remaining ones and its first
                     // line is returned.
-                    return AddStory(nestedStory);
+                    IStoryLine rootStory = _currentStory;
+                    BaseStoryLine firstLine = AddStory(nestedStory);
+                    _currentStory = rootStory ?? _currentStory;
+                    return firstLine;
                 }
 
                 if (_currentLine is IChoiceLine choiceLine)
