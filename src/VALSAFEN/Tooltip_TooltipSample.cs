@@ -717,14 +717,17 @@ namespace VALSAFEN
         }
 
         /// <summary>
-        /// Init captures the current alpha as the shown alpha. Calling it after a fade to 0 stores
-        /// 0, and a later Show then stays invisible.
+        /// Init captures the alpha on its first call as the shown alpha. Later calls keep that
+        /// value, so a fade to 0 does not change it.
         /// </summary>
         public override void Init()
         {
             base.Init();
-            _sprite = GetComponent<SpriteRenderer>();
-            _alpha = _sprite.color.a;
+            if (_sprite == null)
+            {
+                _sprite = GetComponent<SpriteRenderer>();
+                _alpha = _sprite.color.a;
+            }
         }
 
         private SpriteRenderer _sprite;
