@@ -130,6 +130,7 @@ namespace VALSAFEN.UI
             OnDropComplete?.Invoke(_data, dropContainer);
             
             ApplyDrop(_data, dropContainer);
+            _parentDataList?.DataIsDropped(_data, dropContainer.DataList);
 
             MonoBehaviour.Destroy(_ghost);
             _ghost = null;
