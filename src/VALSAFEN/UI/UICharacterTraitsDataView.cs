@@ -46,7 +46,7 @@ namespace VALSAFEN.UI
             Description?.SetVisible(Data.HeaderID != 0);
             
             EmptyTraitsText?.SetID(Data.EmptyTraitsID);
-            EmptyTraitsText?.SetVisible(Data.HeaderID != 0);
+            EmptyTraitsText?.SetVisible(Data.Traits == null || Data.Traits.Count == 0);
             
             CharacterView?.SetData(Data.Character);
             
