@@ -12,7 +12,7 @@ namespace VALSAFEN.UI {
 		public bool		RemoveDataIfAssigned;
 		public bool		RemoveDataIfDropped;
 
-		bool					_canBeModified	=> DataList.CanBeModified();
+		bool					_canBeModified	=> DataList != null && DataList.CanBeModified();
 
 		public void RemoveData(object data)
 		{
