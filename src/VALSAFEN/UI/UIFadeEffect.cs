@@ -35,6 +35,7 @@ namespace VALSAFEN.UI {
                 _canvasGroup.DOFade(0, Duration).SetEase(EaseType);
             }
             else {
+                _canvasGroup.DOKill();
                 _canvasGroup.alpha = 0;
             }
         }
@@ -49,6 +50,7 @@ namespace VALSAFEN.UI {
                 _canvasGroup.DOFade(MaxValue, Duration).SetEase(EaseType);
             }
             else {
+                _canvasGroup.DOKill();
                 _canvasGroup.alpha = MaxValue;
             }
         }
