@@ -45,15 +45,16 @@ namespace VALSAFEN.UI
 				MaleToggle.SetValue(false);
 			}
 
-			// Raises the stored Gender, which the toggle handlers set; Any only clears toggles and
-			// leaves Gender unchanged.
+			// Raises the stored Gender, which the toggle handlers set; for Any, clearing the toggles
+			// sets it to Any.
 			OnGenderSelect?.Invoke(Gender);
 		}
 
 		void OnGenderChangeClick(bool val)
 		{
-			// Checked after male, so female wins when both are on. With neither on, Gender keeps
-			// its prior value.
+			// Checked after male, so female wins when both are on. With neither on, Gender becomes
+			// Any.
+			Gender = Dictionary.Gender_Obj.Any;
 			if (MaleToggle.isOn)
 				Gender = Dictionary.Gender_Obj.Male;
 			if (FemaleToggle.isOn)
