@@ -27,9 +27,13 @@ namespace VALSAFEN.UI
 
         private ReactiveProperty<clItem> _selectedItem = new ReactiveProperty<clItem>();
 
+        private bool _doubleClickSetupDone;
+
         public override void Show(RectTransform parent = default)
         {
             base.Show(parent);
+
+            _selectedItem.Value = null;
 
             if (InventoryItemsGroup != null)
             {
@@ -46,10 +50,18 @@ namespace VALSAFEN.UI
 
             if (UseContainer != null)
             {
-                UseContainer.OnClick += () => OnSlotClick();
+                UseContainer.OnClick -= OnSlotClick;
+                UseContainer.OnClick += OnSlotClick;
             }
 
+            GM.DragNDropManager.OnDropComplete -= OnDropComplete;
             GM.DragNDropManager.OnDropComplete += OnDropComplete;
+        }
+
+        public override void Unsubscribe()
+        {
+            base.Unsubscribe();
+            GM.DragNDropManager.OnDropComplete -= OnDropComplete;
         }
 
         private void OnDropComplete(object o, UIDropContainer dropContainer)
@@ -71,6 +83,11 @@ namespace VALSAFEN.UI
 
         private void DoubleClickSetup()
         {
+            if (_doubleClickSetupDone || InventoryItemsGroup == null)
+            {
+                return;
+            }
+            _doubleClickSetupDone = true;
             // SetValueAndForceNotify makes a second click on the same item emit again, since a
             // ReactiveProperty otherwise ignores equal values.
             var itemClicked = new ReactiveProperty<clItem>();
