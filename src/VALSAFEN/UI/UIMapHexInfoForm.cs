@@ -52,9 +52,9 @@ namespace VALSAFEN.UI
                 Debug.Log($"Location: {MapUtils.CoordData(coord).Location.Type}");
             }
 
-            // Unknown coordinates have null data, so this check passes, and the lookup at the next
-            // step must then return data.
-            if (MapUtils.CoordData(coord)?.Visibility == eVisibility.Hidden)
+            // Unknown coordinates have null data, and close the panel the same way as hidden ones.
+            if (MapUtils.CoordData(coord) == null ||
+                MapUtils.CoordData(coord).Visibility == eVisibility.Hidden)
             {
                 Hide();
                 return;
