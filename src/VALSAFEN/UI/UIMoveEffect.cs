@@ -30,9 +30,9 @@ namespace VALSAFEN.UI
         protected override void HideEffect(bool immediate)
         {
             base.HideEffect(immediate);
-            // A tween still running makes a new Hide or Show call a no-op, so reversing direction
-            // mid-animation is ignored.
-            if (_tween != null && _tween.IsPlaying()) return;
+            // A tween still running is stopped, so a new Hide or Show call can reverse direction
+            // mid-animation.
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
                 // OnChange fires every frame and once more at the end, so listeners can follow the
@@ -58,7 +58,7 @@ namespace VALSAFEN.UI
         protected override void ShowEffect(bool immediate)
         {
             base.ShowEffect(immediate);
-            if (_tween != null && _tween.IsPlaying()) return;
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
                 _tween = rectTransform.DOAnchorPos(ShowPos, Duration)

@@ -119,6 +119,11 @@ namespace DG.Tweening
             t.Complete(withCallbacks);
         }
 
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && t.active;
+        }
+
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying && !t.isComplete;
