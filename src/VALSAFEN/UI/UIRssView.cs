@@ -35,6 +35,7 @@ namespace VALSAFEN.UI
             // Header and Description are optional; a missing one is skipped.
             Header?.SetValue(this.Data.Title);
             Description?.SetValue(this.Data.Description);
+            StartCoroutine(LoadImage());
         }
 
         IEnumerator LoadImage()
