@@ -217,6 +217,9 @@ namespace VALSAFEN.UI
                     // Rebuilds the list so the deleted save disappears and nothing can still
                     // select it.
                     CreateSaves();
+                    if (_selectedSaveData?.Path == saveData.Path)
+                        _selectedSaveData = null;
+                    UpdateActionState();
                 },
                 OnCancel = modalDialog.Hide
             });
