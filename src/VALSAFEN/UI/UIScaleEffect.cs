@@ -12,13 +12,15 @@ namespace VALSAFEN.UI
         /// </summary>
         public Vector2 ScalePower = Vector2.one;
 
+        private Tween _tween;
         protected override void HideEffect(bool immediate)
         {
             base.HideEffect(immediate);
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
-                // Scale tweens run without tracking, so overlapping calls run against each other.
-                transform.DOScale(Vector2.one - ScalePower, Duration);
+                // The running scale tween is killed first, so calls do not overlap.
+                _tween = transform.DOScale(Vector2.one - ScalePower, Duration);
             }
             else
             {
@@ -30,9 +32,10 @@ namespace VALSAFEN.UI
         protected override void ShowEffect(bool immediate)
         {
             base.ShowEffect(immediate);
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
-                transform.DOScale(Vector3.one, Duration);
+                _tween = transform.DOScale(Vector3.one, Duration);
             }
             else
             {

@@ -20,13 +20,15 @@ namespace VALSAFEN.UI
             base.Init();
         }
 
+        private Tween _tween;
         protected override void HideEffect(bool immediate)
         {
             base.HideEffect(immediate);
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
                 // Power scales each axis; for example 0.5 on a 200 by 100 rect gives 100 by 50.
-                _rectTransform.DOSizeDelta(_originalSizeDelta * (Vector2.one - SizeDeltaPower), Duration);
+                _tween = _rectTransform.DOSizeDelta(_originalSizeDelta * (Vector2.one - SizeDeltaPower), Duration);
             }
             else
             {
@@ -37,9 +39,10 @@ namespace VALSAFEN.UI
         protected override void ShowEffect(bool immediate)
         {
             base.ShowEffect(immediate);
+            if (_tween != null && _tween.IsActive()) _tween.Kill();
             if (immediate == false)
             {
-                _rectTransform.DOSizeDelta(_originalSizeDelta, Duration);
+                _tween = _rectTransform.DOSizeDelta(_originalSizeDelta, Duration);
             }
             else
             {
