@@ -400,8 +400,8 @@ namespace VALSAFEN.UI
         /// <summary>
         /// Level 0 holds the spells with no prerequisite. Each later level holds the spells whose
         /// prerequisite is in the level just built. Spells whose prerequisite never appears are
-        /// never placed. The loop only ends when every spell of the school is placed, so it needs
-        /// every spell's chain to reach a root.
+        /// never placed. The loop ends when every spell of the school is placed or when a level
+        /// comes out empty.
         /// </summary>
         private List<List<SpellType>> PopulateTreeOfSpellsByLevels()
         {
@@ -430,6 +430,11 @@ namespace VALSAFEN.UI
                     {
                         restSpells.Add(spell);
                     }
+                }
+
+                if (currentLevelSpells.Count == 0)
+                {
+                    break;
                 }
 
                 if (lastLevelSpells != null)
