@@ -11,9 +11,10 @@ namespace VALSAFEN.UI {
 
 		void Awake()
 		{
-			// Requires Toggle and TabsController to be assigned. Only the start tab begins
+			// Requires TabsController to be assigned. Only the start tab begins
 			// switched on.
-			Toggle.isOn = TabsController.StartTab == Tab;
+			if(Toggle != null)
+				Toggle.isOn = TabsController.StartTab == Tab;
 
 			if(Toggle != null)
 			{
