@@ -44,6 +44,8 @@ namespace VALSAFEN.UI
         public void ClearTag()
         {
             SetTagID(0);
+            if (string.IsNullOrEmpty(text))
+                _textTMP?.SetText(string.Empty);
         }
 
         private void OnValidate()
@@ -55,9 +57,14 @@ namespace VALSAFEN.UI
 
         private void Awake()
         {
-            // Never unsubscribed, so the manager keeps a reference after destroy.
+            // Unsubscribed in OnDestroy.
             GM.LocalizationManager.OnLangChanged += OnLangChanged;
             ApplyTag();
+        }
+
+        private void OnDestroy()
+        {
+            GM.LocalizationManager.OnLangChanged -= OnLangChanged;
         }
 
         private void OnLangChanged(SystemLanguage systemLanguage)
