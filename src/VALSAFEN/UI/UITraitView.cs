@@ -79,6 +79,11 @@ namespace VALSAFEN.UI
 				return;
 			}
 			
+			if (Name != null)
+			{
+				Name.AfterValue = string.Empty;
+			}
+
 			if (Data.GetNameTagID() != 0)
 			{
 				Name?.SetID(Data.GetNameTagID());
