@@ -158,6 +158,10 @@ namespace VALSAFEN.UI
 					LocationTypeView.SetData(locationType, true);
 					LocationTypeView.Show();
 					break;
+				case StatType statType:
+					StatTypeView.SetData(statType, true);
+					StatTypeView.Show();
+					break;
 				default:
 					Hide();
 					break;
@@ -417,7 +421,7 @@ namespace VALSAFEN.UI
 						count = GameData.Stats.Count;
 
 						StatType selectedStat = StatTypeGroup.SelectedData;
-						if (index != -1)
+						if (index != -1 && GameData.Stats.Count > itemIndex)
 							selectedStat = GameData.Stats[itemIndex];
 						else
 							itemIndex = GameData.Stats.IndexOf(selectedStat);
@@ -474,7 +478,7 @@ namespace VALSAFEN.UI
 					{
 						count = GameData.Biomes.Count;
 						clBiomeType selectedItem = BiomeTypesGroup.SelectedData;
-						if (index != -1)
+						if (index != -1 && GameData.Biomes.Count > itemIndex)
 							selectedItem = GameData.Biomes[itemIndex];
 						else
 							itemIndex = GameData.Biomes.IndexOf(selectedItem);
@@ -484,10 +488,14 @@ namespace VALSAFEN.UI
 						break;
 					}
 				case ECategory.Locations:
+				case ECategory.Habitats:
+				case ECategory.Dwellings:
+				case ECategory.Deposits:
+				case ECategory.PointsOfInterest:
 					{
 						count = GameData.LocationTypes.Count;
 						clLocationType selectedItem = LocationTypeGroup.SelectedData;
-						if (index != -1)
+						if (index != -1 && GameData.LocationTypes.Count > itemIndex)
 							selectedItem = GameData.LocationTypes[itemIndex];
 						else
 							itemIndex = GameData.LocationTypes.IndexOf(selectedItem);
