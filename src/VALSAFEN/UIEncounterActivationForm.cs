@@ -34,8 +34,9 @@ namespace VALSAFEN
         {
             Show();
             _data = data;
-            // Added on every Show, so showing the form again adds another listener and one click
-            // runs OnOkClick more than once.
+            // Added on every Show; the earlier listener is removed first so one click runs
+            // OnOkClick only once.
+            OkButton.onClick.RemoveListener(OnOkClick);
             OkButton.onClick.AddListener(OnOkClick);
             long header_id = 0;
             long illustration_id = 0;
