@@ -21,6 +21,7 @@ namespace VALSAFEN
         private MovingParty _party;
         private Character _selectedCharacter;
         private UICharacterSlotView _selectedSlot;
+        private bool _slotClicksSubscribed;
         
         public void Show(MovingParty party)
         {
@@ -29,8 +30,8 @@ namespace VALSAFEN
             var allCharacters = party.Members.Cast<Character>().ToList();
             
             CharactersGroup.CreateGroup(allCharacters);
-            // Subscribed on every Show, as are the slot clicks and button listener, so showing the
-            // form again stacks handlers.
+            // Handlers are attached only once, so showing the form again does not stack them.
+            CharactersGroup.OnClickItem -= OnCharacterSelect;
             CharactersGroup.OnClickItem += OnCharacterSelect;
             
             CharacterSlots.ForEach(slot => {
@@ -40,9 +41,12 @@ namespace VALSAFEN
                     OnSetCharacter = OnSetCharacter,
                     CanAddDataFilter = CanAddCharacterToSlot
                 }, true);
-                slot.OnClick += () => OnSlotSelect(slot);
+                if (!_slotClicksSubscribed)
+                    slot.OnClick += () => OnSlotSelect(slot);
             });
+            _slotClicksSubscribed = true;
 
+            BeginEncounterButton.onClick.RemoveListener(OnStartEncounterClick);
             BeginEncounterButton.onClick.AddListener(OnStartEncounterClick);
             BeginEncounterButton.SetAvailable(CanStartEncounter());
         }
