@@ -411,7 +411,9 @@ namespace VALSAFEN
         /// </summary>
         void CopyTags(HexCoord coord)
         {
-            copyTags = GetEditorData(coord).Tags;
+            var data = GetEditorData(coord);
+            if (data == null) { return; }
+            copyTags = data.Tags;
         }
 
         void PasteTags(HexCoord coord)
