@@ -48,7 +48,8 @@ namespace VALSAFEN
 
         private void OnCanPerformActionChanged(bool obj)
         {
-            ActionButton.Button.interactable = Data.CanComplete;
+            if (ActionButton != null)
+                ActionButton.Button.interactable = Data.CanComplete;
         }
 
         internal override void DataEventsUnsubscribe()
@@ -61,7 +62,8 @@ namespace VALSAFEN
 
         private void OnStateChanged(Goal sender, eGoalState oldvalue, eGoalState newvalue)
         {
-            ActionButton.Button.interactable = Data.CanComplete;
+            if (ActionButton != null)
+                ActionButton.Button.interactable = Data.CanComplete;
         }
 
         private void OnActionClick()
