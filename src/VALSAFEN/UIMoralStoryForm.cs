@@ -12,6 +12,7 @@ namespace VALSAFEN
     {
         [AutoReference] public UIMoralStoryView MoralStoryView;
         public List<UIMoralChoiceView> MoralChoiceViews= new List<UIMoralChoiceView>();
+        readonly HashSet<UIMoralChoiceView> subscribedViews = new HashSet<UIMoralChoiceView>();
 
 
         public void Show(MoralStory moralStory)
@@ -31,7 +32,9 @@ namespace VALSAFEN
                 choiceView.SetData(moralChoice);
                 // Each lambda keeps its own choiceView, because the variable is declared inside
                 // the loop.
-                choiceView.OnClick += () => OnClick(choiceView);
+                // Views are reused, so each one is subscribed only once.
+                if (subscribedViews.Add(choiceView))
+                    choiceView.OnClick += () => OnClick(choiceView);
             }
         }
 
