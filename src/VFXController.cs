@@ -797,7 +797,7 @@ public class VFXController : MonoBehaviour {
     /// The factors are 1 only at 1920x1080. Every GetPosition result passes through them, so
     /// anchors are read in that reference layout and scaled to the current screen.
     /// </summary>
-    private Vector2 UICoef => new Vector2(Screen.height / 1080f, Screen.width / 1920f);
+    private Vector2 UICoef => new Vector2(Screen.width / 1920f, Screen.height / 1080f);
 
     private void ShowMissed(MissSpellCommand command)
     {
@@ -904,7 +904,7 @@ public class VFXController : MonoBehaviour {
             // exists.
             if (SM.GameLogic.IsEncounter())
             {
-                pos = GetPosition(character);
+                pos = (Vector3)((Vector2)GetPosition(character) / UICoef);
             }
 
 
