@@ -18,6 +18,7 @@ public class VisibleIfCharacterTraitNotEmpty : UIBaseElement
     public bool Equipment;
 
     private Character _character;
+    private TinyMessenger.TinyMessageSubscriptionToken commandToken;
 
     public override void Init()
     {
@@ -25,7 +26,7 @@ public class VisibleIfCharacterTraitNotEmpty : UIBaseElement
         
         CharacterView.OnSet += OnSet;
 
-        MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
+        commandToken = MessageHub.Subscribe<LogicCommandMessage>(OnCommand);
     }
 
     private void OnCommand(LogicCommandMessage message)
@@ -73,9 +74,12 @@ public class VisibleIfCharacterTraitNotEmpty : UIBaseElement
         Check();
     }
 
-    public override void Destroy()
+    public override void Unsubscribe()
     {
-        base.Destroy();
+        base.Unsubscribe();
+        
+        if (commandToken != null)
+            MessageHub.Unsubscribe<LogicCommandMessage>(commandToken);
         
         if (_character != null)
         {
