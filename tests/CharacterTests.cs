@@ -426,6 +426,37 @@ namespace GameTests
             }
         }
 
+        // D5: with every apprentice too tired to craft, the open alchemy cauldron's crafter slot
+        // stays empty; a recipe clicked fills the ingredient slots, but the Craft button stays
+        // hidden, so nobody crafts.
+        [Fact]
+        public void D5_NoCraftWhenEveryApprenticeIsTooTired()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            try
+            {
+                Recipe recipe = ItemLogic.GetRecipes().Where(t => !(t is FoodType)).SelectMany(t => t.Recipes)
+                    .First(r => r.OutputValue > 0 && r.Items.Count == 2 && r.Items[0] != r.Items[1] && ItemLogic.GetRecipe(r.Items[0], r.Items[1]).Item2 == r);
+                foreach (clItemType ingredient in recipe.Items)
+                    Run(new AddItemToInventoryCommand(null, Inventory, ingredient, 1));
+                foreach (Character member in SM.Game.PlayerParty.Members.OfType<Character>())
+                    member.TokenSystem.AddToken(GameData.ConditionTokens_Obj.Fatigue, member.GetStatValue(GameData.Stats_Obj.Endurance));
+                Click(GM.UIManager.GetForm<UIGameCoreForm>(), "PartyView/ConcoctionButton");
+                var form = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
+                var pot = form.ConcoctingController;
+                Assert.Null(pot.CharacterSlotView.Data.Character);
+                Click(pot.RecipesGroup.GetView(recipe));
+                Assert.All(pot.ItemTypeSlots, slot => Assert.NotNull(slot.Data.ItemType));
+                Assert.False(pot.CraftButton.gameObject.activeSelf);
+                form.Hide();
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+            }
+        }
+
         // D6: the terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
         // the party's inventory, in an exchange form. A click on a stack asks the split form how many
         // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); the slider dragged
