@@ -517,6 +517,41 @@ namespace GameTests
             }
         }
 
+        // F1: in the editor a resource picked in the asset picker is placed on a hex as a deposit, the remove
+        // tool clears the hex, and Z (undo) gives the deposit of that resource back.
+        [Fact]
+        public void MapEditor_UndoGivesARemovedDepositBack()
+        {
+            GameBoot.Ensure();
+            try
+            {
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "5";
+                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "5";
+                Click(form, "CreateMapButton");
+                form.BrushSizeSlider.GetComponent<SliderExtended>().value = 1;
+                var editor = GM.MapEditorManager;
+                HexCoord hex = editor.Map.Coords.ElementAt(12);
+                clItemType resource = GameData.Items.First(item => item.Groups.Contains(GameData.ItemGroups_Obj.NaturalResources));
+                clItemType ResourceOn(HexCoord c) => (editor.Map.GetCoordData(c).Location as Deposit)?.ResourceItem;
+                Click(form, "ResourceButton");
+                Click(GM.UIManager.GetForm<UISelectAssetForm>().AssetGroup.GetView(resource));
+                GM.EventManager.OnEditorCoordLeftClick(hex);
+                Assert.Same(resource, ResourceOn(hex));
+                Click(form, "RemoveToolButton");
+                GM.EventManager.OnEditorCoordLeftClick(hex);
+                Assert.Null(editor.Map.GetCoordData(hex).Location);
+                GM.InputManager.OnKeyPress(KeyCode.Z);
+                Assert.Same(resource, ResourceOn(hex));
+            }
+            finally
+            {
+                BackToMenu();
+            }
+        }
+
         // F2: on the map the R hotkey (CheatManager.RevealMapArea) uncovers the hexes within three of the
         // one under the cursor (MapManager.CursorMapPos, through the map scene's UI map camera), and
         // RevealFullMap uncovers the whole map.
