@@ -237,6 +237,36 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
+        /// <summary>
+        /// C6: while the party's offer is open, the hex info's Story button on the same point shows it again; one OK
+        /// click then runs the point's StartInterestPointCommand once.
+        /// </summary>
+        [Fact]
+        public void AnInterestPointOfferShownTwiceStartsItOnce()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            var point = SM.Game.Map.Locations.OfType<InterestPoint>().First(ip => ip.IsInteractive());
+            Walk(party, point.Coord, errors);
+            UIInterestPointActivationForm offer = null;
+            Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIInterestPointActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
+            GM.EventManager.OnMapCoordRightClick(point.Coord);
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>().LocationStoryButton);
+            Assert.Same(offer, GM.UIManager.GetForm<UIInterestPointActivationForm>());
+
+            var executed = new System.Collections.Generic.List<ICommand>();
+            System.Action<ICommand> onCommand = executed.Add;
+            GameLogic.OnCommandExecute += onCommand;
+            Click(offer.OkButton);
+            Assert.True(Player.RunUntil(() => GM.UIManager.GetForm<UIStoryForm>()?.Visible == true, 300), string.Join("\n", errors.Distinct()));
+            GameLogic.OnCommandExecute -= onCommand;
+            Assert.Single(executed, c => c is StartInterestPointCommand);
+            UnityEngine.Application.logMessageReceived -= callback;
+            ShellTests.BackToMainMenu();
+        }
+
         /// <summary>C7: the hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm), its description shown; OK closes it.</summary>
         [Fact]
         public void InvestigatingALocationShowsItsExplorationForm()
