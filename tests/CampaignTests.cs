@@ -784,6 +784,37 @@ namespace GameTests
         }
 
         /// <summary>
+        /// B13: with five in the party, an apprentice double-clicked in the Spire's roster stays in the Spire, as the
+        /// disabled Add button keeps it: the party holds at most five.
+        /// </summary>
+        [Fact]
+        public void B13_ADoubleClickedApprenticeDoesNotJoinAFullParty()
+        {
+            NewGameOnTheMap();
+            Run(new CompleteMapCommand());
+            // Apprentices recruited meanwhile: the party filled to five, one more left in the Spire.
+            while (Party.Count < 5)
+            {
+                var member = CharacterGenerator.GenerateCharacter();
+                SM.Game.Characters.Add(member);
+                SM.Game.PlayerParty.AddMember(member);
+            }
+            var spare = CharacterGenerator.GenerateCharacter();
+            SM.Game.Characters.Add(spare);
+            var roster = OpenCampaign().GetComponentInChildren<UIPartyManagmentController>();
+            Assert.Equal(new[] { spare }, roster.SpireCharactersGroup.DataList);
+
+            Click(roster.SpireCharactersGroup.GetView(spare));
+            Click(roster.SpireCharactersGroup.GetView(spare));
+            // The clicks' batch ends 300 ms after the last one.
+            Player.Frame(0.5f);
+            Player.Frame();
+            Assert.Equal(5, SM.Game.PlayerParty.Members.Count);
+            Assert.DoesNotContain(spare, SM.Game.PlayerParty.Members);
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
         /// B13: on the map, the party view's swap mode shows each pointman's swap button; the first two
         /// clicked swap their places in the party, and the pointmen follow the new order.
         /// </summary>
