@@ -928,6 +928,23 @@ namespace GameTests
         }
 
         /// <summary>
+        /// The third chapter ended (the terminal's FinishMap) leads to the Spire rebuilt with the earlier chapters' rooms
+        /// and the Orangerie this chapter adds (CampaignProgressManager.BuildingsAfterC3).
+        /// </summary>
+        [Fact]
+        public void B2_TheThirdChapterEndedAddsTheOrangerie()
+        {
+            StartChapter(3);
+            CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
+            Run();
+            Assert.IsType<CampaignState>(SM.GameLogic.CurrentState);
+            Assert.True(GameData.Rooms_Obj.CavernOfResurrection.IsBuilt());
+            Assert.True(GameData.Rooms_Obj.Orangerie.IsBuilt());
+            Assert.Equal(new DoubleInt(-1, 1), SM.Game.Spire.GetRoom(GameData.Rooms_Obj.Orangerie).Coordinate);
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>
         /// Issue 44, chapter 3, started from the campaign form. On its map the party walks to the wildlings' leader, whose
         /// story completes CaptiveWind and places the spreaders' hive; SpreadersThreat counts only there. The hive's
         /// "Blackzone." places the weeper, Curse's place: it counts only once the weeper's battle is won by clicks (it
