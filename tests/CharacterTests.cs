@@ -131,6 +131,40 @@ namespace GameTests
             }
         }
 
+        // D10: a game saved with a dead apprentice and loaded again: the PortraitGenerator draws the
+        // portraits of the dead on load as well as those of the living.
+        [Fact]
+        public void D10_ADeadApprenticesPortraitIsDrawnWhenTheSaveLoads()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            long id = SM.Game.PlayerParty.Members.OfType<Character>().Last().ID;
+            try
+            {
+                Run(new CharacterDeathCommand(SM.Game.PlayerParty.Members.OfType<Character>().Last()));
+                foreach (var notice in GM.UIManager.ActiveForms.OfType<UICharacterDeathNotification>().ToList())
+                    notice.Hide();
+                bool saved = false;
+                System.Action onSaved = () => saved = true;
+                GM.EventManager.OnGameSaveComplete += onSaved;
+                GM.SaveLoadManager.Save("dead-portrait");
+                Assert.True(Player.RunUntil(() => saved, 600));
+                GM.EventManager.OnGameSaveComplete -= onSaved;
+                ShellTests.BackToMainMenu();
+                Assert.Null(PortraitGenerator.GetPortrait(id));
+
+                GM.SaveLoadManager.LoadByFileName("dead-portrait");
+                Assert.True(Player.RunUntil(() => SM.Game != null && GM.IsGameActive() && SM.Game.Map != null, 600));
+                Assert.Contains(SM.Game.Dead, ch => ch.ID == id);
+                Assert.True(Player.RunUntil(() => PortraitGenerator.GetPortrait(id) != null, 300));
+            }
+            finally
+            {
+                ShellTests.BackToMainMenu();
+                System.IO.File.Delete(GM.SaveLoadManager.savePath + "dead-portrait" + SaveLoadManager.SaveFileExtension);
+            }
+        }
+
         // D2: on the map screen a click on an apprentice in the party view opens its profile; there an
         // equipment item clicked in the inventory and then the equipment slot is equipped
         // (ChangeEquipmentCommand), a curative dragged onto the consumption slot is consumed and a book
