@@ -552,6 +552,31 @@ namespace GameTests
             }
         }
 
+        // F1: a right click in the editor on a cell beside the map (the editor gets clicks on cells without
+        // data) opens no hex info.
+        [Fact]
+        public void MapEditor_RightClickBesideTheMapOpensNoHexInfo()
+        {
+            GameBoot.Ensure();
+            try
+            {
+                Terminal.Shell.RunCommand("MapEditor");
+                Player.Frame();
+                var form = GM.UIManager.GetForm<UIMapEditorForm>();
+                form.InputX.GetComponent<TMPro.TMP_InputField>().text = "3";
+                form.InputY.GetComponent<TMPro.TMP_InputField>().text = "3";
+                Click(form, "CreateMapButton");
+                var beside = new HexCoord(20, 20);
+                Assert.Null(GM.MapEditorManager.Map.GetCoordData(beside));
+                GM.EventManager.OnEditorCoordRightClick(beside);
+                Assert.Null(GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>());
+            }
+            finally
+            {
+                BackToMenu();
+            }
+        }
+
         // F2: on the map the R hotkey (CheatManager.RevealMapArea) uncovers the hexes within three of the
         // one under the cursor (MapManager.CursorMapPos, through the map scene's UI map camera), and
         // RevealFullMap uncovers the whole map.
