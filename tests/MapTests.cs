@@ -318,6 +318,39 @@ namespace GameTests
         }
 
         /// <summary>
+        /// C8 again: while the choices are open, the hex info's Engage on the story's hex shows the same open form
+        /// again (CreateForm hands back the open one); one click on a choice still makes the choice once.
+        /// </summary>
+        [Fact]
+        public void AMoralStoryShownAgainMakesItsChoiceOnce()
+        {
+            GameBoot.Ensure();
+            ShellTests.StartNewGame();
+            var errors = Record(out var callback);
+            var party = (MovingParty)SM.Game.Map.PlayerParties.Single();
+            var story = SM.Game.Map.Locations.OfType<MoralStory>().First();
+            Walk(party, story.Coord, errors);
+            UIMoralStoryActivationForm offer = null;
+            Assert.True(Player.RunUntil(() => (offer = GM.UIManager.GetForm<UIMoralStoryActivationForm>()) != null && offer.Visible, 120), string.Join("\n", errors.Distinct()));
+            Click(offer.OkButton);
+            var choicesForm = GM.UIManager.GetForm<UIMoralStoryForm>();
+            GM.EventManager.OnMapCoordRightClick(story.Coord);
+            Click(GM.UIManager.GetForm<VALSAFEN.UI.UIMapHexInfoForm>().LocationEngageButton);
+            Assert.Same(choicesForm, GM.UIManager.GetForm<UIMoralStoryForm>());
+
+            var executed = new System.Collections.Generic.List<ICommand>();
+            System.Action<ICommand> onCommand = executed.Add;
+            GameLogic.OnCommandExecute += onCommand;
+            Click(choicesForm.MoralChoiceViews[0]);
+            Assert.True(Player.RunUntil(() => Idle() && GM.UIManager.GetForm<UIMoralStoryResultForm>()?.Visible == true, 300), string.Join("\n", errors.Distinct()));
+            GameLogic.OnCommandExecute -= onCommand;
+            Assert.Single(executed.OfType<StartMoralStoryCommand>());
+            Assert.Single(executed.OfType<MoralStoryResultCommand>());
+            UnityEngine.Application.logMessageReceived -= callback;
+            ShellTests.BackToMainMenu();
+        }
+
+        /// <summary>
         /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
         /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
         /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
