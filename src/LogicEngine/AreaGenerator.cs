@@ -16,7 +16,6 @@ namespace LogicEngine
 		public long AreaGenerator_ObjectID = 0;
 		private static Dictionary<string, DReadAreaGeneratorField> ReadField = new Dictionary<string, DReadAreaGeneratorField>();
 		int hashID = 0;
-		private static long lastPackID = 0;
 		public virtual void Subscribe() {}
 		public virtual void Unsubscribe() {}
 		public virtual void Destroy() { Unsubscribe(); for(int i = Areas.Count - 1; i >= 0; --i) { Areas[i].DestroyArea();} }
@@ -144,9 +143,7 @@ namespace LogicEngine
 		public virtual List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			long packID = DateTime.Now.Ticks;
-			if(packID <= lastPackID) { packID = lastPackID + 1; }
-			lastPackID = packID;
+			long packID = ClassCreator.NewPackID();
 			
 			Pack(packList, packID);
 			return packList;

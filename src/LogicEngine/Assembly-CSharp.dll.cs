@@ -15,8 +15,6 @@ namespace LogicEngine {
         public static System.Action<ModifierCheck> OnObjectCreated;
         public int Pack_Num;
         public long Pack_ID;
-        private static long lastPackID;
-        private static readonly object packIDLock = new object();
         public long ModifierCheck_ObjectID;
         public override long Static_ObjectID {
             get {
@@ -94,15 +92,9 @@ namespace LogicEngine {
         }
         public override System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject() {
             System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> result = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-            // Ticks, kept strictly increasing, give each PackObject call a fresh pass id, so Pack_ID
-            // values left over from an earlier pass do not count as already packed.
-            long packID = DateTime.Now.Ticks;
-            lock (packIDLock) {
-                if (packID <= lastPackID) {
-                    packID = lastPackID + 1;
-                }
-                lastPackID = packID;
-            }
+            // ClassCreator.NewPackID gives each PackObject call a new pass id, so Pack_ID values
+            // left over from an earlier pass do not count as already packed.
+            long packID = ClassCreator.NewPackID();
             this.Pack(result, packID);
             return result;
         }

@@ -37,9 +37,6 @@ namespace LogicEngine
     public long AssetList_ObjectID = 0;
     public long Static_ObjectID => AssetList_ObjectID;
 
-    private static long lastPackID = 0;
-    private static readonly object packIDLock = new object();
-
     #region Поля
 
     public List<Asset> Assets = new List<Asset>();
@@ -174,14 +171,9 @@ namespace LogicEngine
       // UnPackObject relies on that to find the root.
       List<Dictionary<string, object>> packList = new List<Dictionary<string , object>>();
 
-      // The current tick count, raised above the previous pass's ID when needed, serves as the ID
-      // for this pass. Any object whose Pack_ID differs is treated as not yet written in this pass.
-      long packID;
-      lock (packIDLock)
-      {
-        packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
-        lastPackID = packID;
-      }
+      // ClassCreator.NewPackID gives each call a new pass ID. Any object whose Pack_ID differs is
+      // treated as not yet written in this pass.
+      long packID = ClassCreator.NewPackID();
       Pack(packList, packID);
       return packList;
     }

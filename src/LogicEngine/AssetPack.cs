@@ -15,24 +15,11 @@ namespace LogicEngine
         public virtual List<Dictionary<string, object>> PackObject()
         {
             var packList = new List<Dictionary<string, object>>();
-            // A tick-based number, unique per call, marks this pack pass, so objects already packed
-            // in it are referred to by number and never written twice.
-            var packID = NextPackPassID();
+            // Tick count marks this pack pass, so objects already packed in it are referred to by
+            // number and never written twice.
+            var packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
-        }
-
-        private static long _lastPackPassID;
-        private static readonly object _packPassIDLock = new object();
-
-        private static long NextPackPassID()
-        {
-            lock (_packPassIDLock)
-            {
-                var ticks = DateTime.Now.Ticks;
-                _lastPackPassID = ticks > _lastPackPassID ? ticks : _lastPackPassID + 1;
-                return _lastPackPassID;
-            }
         }
 
         /// <summary>

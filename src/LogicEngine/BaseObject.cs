@@ -94,14 +94,12 @@ namespace LogicEngine {
 			return new BaseObject(this);
 		}
 
-		private static long lastPackID = DateTime.Now.Ticks;
-
 		public virtual List<Dictionary<string, object>> PackObject()
 		{
 			var list = new List<Dictionary<string, object>>();
-			// A counter seeded from the ticks gives each pass its own id. Pack_ID left over from an
+			// ClassCreator.NewPackID gives each call a new pass id. Pack_ID left over from an
 			// earlier pass will not match, so every call packs the object again.
-			var pkID = System.Threading.Interlocked.Increment(ref lastPackID);
+			var pkID = ClassCreator.NewPackID();
 			Pack(list, pkID);
 			return list;
 		}

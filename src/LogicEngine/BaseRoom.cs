@@ -260,8 +260,7 @@ namespace LogicEngine
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             // The tick count marks one packing pass. Objects stamped with this value have already
             // been packed in the pass.
-            long packID = DateTime.Now.Ticks;
-            if (packID <= Pack_ID) packID = Pack_ID + 1;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

@@ -94,15 +94,11 @@ public BaseStoryLine Clone() { return new BaseStoryLine(this); }
 public  object CloneObject() { return new BaseStoryLine(this); }
 public  Asset CloneParent() { return new BaseStoryLine(this); }
 
-private static long lastPackID;
-
 public override List<Dictionary<string, object>> PackObject() {
    var packList = new List<Dictionary<string, object>>();
-   // The current tick count serves as the run id. A run inside the same tick as the previous one
-   // takes the next higher value, so each run gets its own id.
-   long packID=DateTime.Now.Ticks;
-   if(packID<=lastPackID) packID=lastPackID+1;
-   lastPackID=packID;
+   // ClassCreator.NewPackID gives each run a new id, so a second run never treats objects from
+   // the first as already packed.
+   long packID=ClassCreator.NewPackID();
    Pack(packList,packID);
    return packList;
 }

@@ -165,26 +165,12 @@ namespace LogicEngine
 		{
 			return new BiomeData( this );
 		}
-		private static long lastPackID = 0;
-		private static long NextPackID(  )
-		{
-			long now = DateTime.Now.Ticks;
-			while( true )
-			{
-				long last = Interlocked.Read( ref lastPackID );
-				long next = now > last ? now : last + 1;
-				if( Interlocked.CompareExchange( ref lastPackID, next, last ) == last )
-				{
-					return next;
-				}
-			}
-		}
 		public List <Dictionary <string, object> > PackObject(  )
 		{
 			List <Dictionary <string, object> > PackList = new List <Dictionary <string, object> >(  );
-			// The tick count, raised past the last id when needed, serves as the id of this pack
-			// run, so Pack_ID marks from earlier runs never match the new one.
-			long PackID = NextPackID(  );
+			// ClassCreator.NewPackID gives each pack run a new id, so Pack_ID marks from earlier
+			// runs never match the new one.
+			long PackID = ClassCreator.NewPackID(  );
 			Pack( PackList, PackID );
 			return PackList;
 		}

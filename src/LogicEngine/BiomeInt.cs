@@ -159,16 +159,12 @@ namespace LogicEngine
         
         public object CloneObject() { return new BiomeInt(this); }
         
-		private static long lastPackID = 0;
-		private static readonly object packIDLock = new object();
 		public System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject()
 		{
 			System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> packList = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-			// The current tick count serves as the pack run ID, raised past the previous run's ID
-			// when the clock has not moved. Any Pack_ID left from an earlier run differs, so every
-			// object is packed afresh.
-			long packID;
-			lock (packIDLock) { packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1); lastPackID = packID; }
+			// ClassCreator.NewPackID gives each pack run a new ID. Any Pack_ID left from an earlier
+			// run differs, so every object is packed afresh.
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -128,26 +128,11 @@ namespace LogicEngine
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// A tick-based id, distinct for every pass, serves as the pass id. Any object whose
-			// Pack_ID is left over from an earlier pass gets packed again.
-			var packID = NextPackID();
+			// ClassCreator.NewPackID gives each pass a new id. Any object whose Pack_ID is left
+			// over from an earlier pass gets packed again.
+			var packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;        
-		}
-
-		private static long lastPackID;
-
-		private static long NextPackID()
-		{
-			long now = DateTime.Now.Ticks;
-			long last, next;
-			do
-			{
-				last = System.Threading.Interlocked.Read(ref lastPackID);
-				next = now > last ? now : last + 1;
-			}
-			while(System.Threading.Interlocked.CompareExchange(ref lastPackID, next, last) != last);
-			return next;
 		}
 
 		/// <summary>

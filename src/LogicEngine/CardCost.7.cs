@@ -8,22 +8,14 @@ namespace LogicEngine
     {
         #region Packable
 
-        private static readonly object cardCostPackIDLock = new object();
-        private static long cardCostLastPackID;
-
         /// <summary>
-        /// The current time's ticks, kept strictly increasing between runs, serve as pack id,
-        /// marking which objects were already packed in this run.
+        /// ClassCreator.NewPackID gives each run a new pack id, marking which objects were already
+        /// packed in this run.
         /// </summary>
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> res = new List<Dictionary<string, object>>();
-            long packID;
-            lock (cardCostPackIDLock)
-            {
-                packID = Math.Max(System.DateTime.Now.Ticks, cardCostLastPackID + 1);
-                cardCostLastPackID = packID;
-            }
+            long packID = ClassCreator.NewPackID();
             Pack(res, packID);
             return res;
         }

@@ -17,7 +17,6 @@ namespace LogicEngine
 		public long SpawnBehaviour_ObjectID;
 		private static Dictionary<string, DReadSpawnBehaviourField> ReadField;
 		private int hashID;
-		private static long packRunCounter = DateTime.Now.Ticks;
 
 		private delegate void DReadSpawnBehaviourField(GBufferReader br, SpawnBehaviour obj);
 
@@ -111,10 +110,9 @@ namespace LogicEngine
 		public virtual List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// A counter that starts at the tick count and grows with every call serves as the run
-			// id, so marks left from earlier PackObject calls, or from small counters elsewhere, do
-			// not match the new run.
-			var packID = Interlocked.Increment(ref packRunCounter);
+			// ClassCreator.NewPackID gives each call a new run id, so marks left from earlier
+			// PackObject calls do not match the new run.
+			var packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -121,19 +121,12 @@ public long ID;
 		#region Packed BinSerializer
 
 				#region Pack to
-		private static long lastPackID;
-
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// The current tick count, raised above the previous pass's value when needed, tags this
-			// pass, so Pack_ID values left over from an earlier pass do not match and the object is
-			// packed afresh.
-			long packID, prevPackID;
-			do {
-				prevPackID = Interlocked.Read(ref lastPackID);
-				packID = Math.Max(DateTime.Now.Ticks, prevPackID + 1);
-			} while (Interlocked.CompareExchange(ref lastPackID, packID, prevPackID) != prevPackID);
+			// ClassCreator.NewPackID gives each call a new pass id, so Pack_ID values left over from
+			// an earlier pass do not match and the object is packed afresh.
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -17,6 +17,24 @@ namespace LogicEngine
             }
         }
 
+        private static long lastPackID;
+
+        /// <summary>
+        /// The ID of a new pack pass (PackObject): the current tick count, raised past the last ID
+        /// handed out, so two passes within one clock tick, of any class and on any thread, never
+        /// share an ID and marks left by an earlier pass are not taken for this one's.
+        /// </summary>
+        public static long NewPackID()
+        {
+            long last, next;
+            do
+            {
+                last = Interlocked.Read(ref lastPackID);
+                next = Math.Max(DateTime.Now.Ticks, last + 1);
+            } while (Interlocked.CompareExchange(ref lastPackID, next, last) != last);
+            return next;
+        }
+
         public static object UnPack(object val,List<Dictionary<string,object>> packList,Dictionary<int, object> objList)
         {
             // A null list entry, as Pack writes for a null item, unpacks to null.

@@ -245,8 +245,6 @@ public class ComplexSpawnRule : IPackable, IClonable
 
 
     #region PackObject
-    private static long lastPackID;
-    private static readonly object packIDLock = new object();
     /// <summary>
     /// Packs the object.
     /// </summary>
@@ -254,15 +252,10 @@ public class ComplexSpawnRule : IPackable, IClonable
     public List<Dictionary<string,object>> PackObject()
     {
         List<Dictionary<string,object>> packList = new List<Dictionary<string,object>>();
-        // Any value that differs between pack calls works as the pack id. Objects whose Pack_ID
-        // equals it are treated as already in this pack. Each call takes a value above the last
-        // one, so packs started in the same tick get different ids.
-        long packID;
-        lock(packIDLock)
-        {
-            packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1);
-            lastPackID = packID;
-        }
+        // Any value that differs between pack calls works as the pack id; ClassCreator.NewPackID
+        // gives each call a new one. Objects whose Pack_ID equals it are treated as already in
+        // this pack.
+        long packID = ClassCreator.NewPackID();
         Pack(packList, packID);
         return packList;
     }

@@ -124,21 +124,18 @@ namespace LogicEngine {
 
     public int Pack_Num = 0;
     public long Pack_ID = 0;
-    private static long lastPackID = 0;
 
     // ComplexSpawnRuleList_ObjectID
     public long ComplexSpawnRuleList_ObjectID = 0;
     public override long Static_ObjectID { get { return ComplexSpawnRuleList_ObjectID; } }
 
     /// <summary>
-    /// Uses the current tick count, raised above the last packID used, as packID, so marks left on objects by an earlier PackObject
+    /// Uses ClassCreator.NewPackID for packID, so marks left on objects by an earlier PackObject
     /// call never match this run.
     /// </summary>
     public override List<Dictionary<string,object>> PackObject() {
       var list = new List<Dictionary<string, object>>();
-      long packID = System.DateTime.Now.Ticks;
-      if (packID <= lastPackID) packID = lastPackID + 1;
-      lastPackID = packID;
+      long packID = ClassCreator.NewPackID();
       Pack(list, packID);
       
       return list;

@@ -35,8 +35,6 @@ namespace LogicEngine {
 		public ConditionTokenType Type;
 		public int Power;
 		private int hashID;
-		private static long lastPackID;
-		private static readonly object packIDLock = new object();
 
 		public ConditionToken() {
 			hashID = ClassCreator.NewHash;
@@ -90,15 +88,9 @@ namespace LogicEngine {
 
 		public List<Dictionary<string, object>> PackObject() {
 			List<Dictionary<string, object>> plist = new List<Dictionary<string, object>>();
-			// The current tick count, raised past the last pass ID when the clock has not moved,
-			// serves as the pass ID; it only has to differ from any Pack_ID left on objects by an
-			// earlier pass.
-			long pid;
-			lock (packIDLock) {
-				pid = System.DateTime.Now.Ticks;
-				if (pid <= lastPackID) pid = lastPackID + 1;
-				lastPackID = pid;
-			}
+			// ClassCreator.NewPackID gives each call a new pass ID; it only has to differ from any
+			// Pack_ID left on objects by an earlier pass.
+			long pid = ClassCreator.NewPackID();
 			Pack(plist, pid);
 			return plist;
 		}

@@ -334,7 +334,6 @@ namespace LogicEngine
         // ------------------------------------------------------------
         public int Pack_Num;
         public Int64 Pack_ID;
-        private static Int64 lastPackID;
         /// <summary>
         /// Non-zero marks a registered static instance. Pack uses Static_ObjectID, which returns
         /// this value, to decide whether to write only a reference.
@@ -464,11 +463,9 @@ namespace LogicEngine
         public override List<Dictionary<string, System.Object>> PackObject()
         {
             List<Dictionary<string, System.Object>> packList = new List<Dictionary<string, System.Object>>();
-            // The current clock ticks, raised past the previous pass id when needed, serve as the
-            // pass id, so Pack_ID values stamped by an earlier pass do not match and objects are
-            // packed afresh.
-            Int64 packID = Math.Max(System.DateTime.Now.Ticks, lastPackID + 1);
-            lastPackID = packID;
+            // ClassCreator.NewPackID gives each call a new pass id, so Pack_ID values stamped by an
+            // earlier pass do not match and objects are packed afresh.
+            Int64 packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

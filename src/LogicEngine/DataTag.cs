@@ -92,14 +92,12 @@ namespace LogicEngine
 			return new DataTag(this);
 		}
 
-		private static long lastPackID = DateTime.Now.Ticks;
-
 		public List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// Uses a counter seeded from the tick count as the pack id, so each pack call gets its own id and
-			// objects already written in this pack are seen as references.
-			long packID = Interlocked.Increment(ref lastPackID);
+			// ClassCreator.NewPackID gives each pack call its own id, so objects already written in
+			// this pack are seen as references.
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -183,9 +183,7 @@ namespace LogicEngine
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>(); //<<<not_destroy
 			// Ticks serves as the pass ID. Every object reached in this pass compares its Pack_ID
 			// against it to detect repeats, so a new call always writes fresh entries.
-			long Pack_ID = DateTime.Now.Ticks; //<<<not_destroy
-			if (Pack_ID == this.Pack_ID)
-				Pack_ID++;
+			long Pack_ID = ClassCreator.NewPackID(); //<<<not_destroy
 			Pack(packList, Pack_ID); //<<<not_destroy
 			return packList; //<<<not_destroy
 		} //<<<not_destroy

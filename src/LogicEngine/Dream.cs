@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 
 namespace LogicEngine
 {
@@ -11,8 +10,6 @@ namespace LogicEngine
         /// modified afterwards.
         /// </summary>
         private static Dictionary<string, DReadDreamField> ReadField = new Dictionary<string, DReadDreamField>();
-
-        private static long lastPackID = 0;
 
         #region Fields
 
@@ -105,15 +102,9 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> res = new List<Dictionary<string, object>>();
-			// The current tick count, kept strictly increasing, serves as the pass ID, so Pack_ID
-			// values left over from earlier passes do not match.
-			long packID;
-			long prevID;
-			do
-			{
-				prevID = Interlocked.Read(ref lastPackID);
-				packID = Math.Max(DateTime.Now.Ticks, prevID + 1);
-			} while (Interlocked.CompareExchange(ref lastPackID, packID, prevID) != prevID);
+			// ClassCreator.NewPackID gives each call a new pass ID, so Pack_ID values left over
+			// from earlier passes do not match.
+			long packID = ClassCreator.NewPackID();
 			Pack(res, packID);
 			return res;
 		}

@@ -8,8 +8,6 @@ public class ElementCost : IPackable, IClonable
     public static Action<ElementCost> OnObjectCreated = null;
     public int Pack_Num = 0;
     public long Pack_ID = 0;
-    static readonly object packLock = new object();
-    static long lastPackID = 0;
 
     public override string ToString() {
       return String.Format("{0} {1}",Element , Cost);
@@ -146,13 +144,9 @@ public class ElementCost : IPackable, IClonable
 
     public List<Dictionary<string, object>> PackObject() {
       List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-      // The tick count serves as a per-run pack stamp. Each call to PackObject therefore starts a
-      // fresh pass, and Pack_ID values left over from earlier passes don't match it.
-      long packID = DateTime.Now.Ticks;
-      lock (packLock) {
-        if (packID <= lastPackID) packID = lastPackID + 1;
-        lastPackID = packID;
-      }
+      // ClassCreator.NewPackID gives each call a new pass ID. Each call to PackObject therefore
+      // starts a fresh pass, and Pack_ID values left over from earlier passes don't match it.
+      long packID = ClassCreator.NewPackID();
       Pack(list, packID);
       return list;
     }

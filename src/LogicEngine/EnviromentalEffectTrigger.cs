@@ -5,7 +5,6 @@ namespace LogicEngine
 		public static System.Action<EnviromentalEffectTrigger> OnObjectCreated;
 		public int Pack_Num;
 		public long Pack_ID;
-		private static long lastPackID;
 		public long EnviromentalEffectTrigger_ObjectID;
 		private delegate void DReadEnviromentalEffectTriggerField(GBufferReader br, EnviromentalEffectTrigger obj);
 		private static System.Collections.Generic.Dictionary<string, DReadEnviromentalEffectTriggerField> ReadField;
@@ -158,13 +157,9 @@ namespace LogicEngine
 		public override System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> PackObject()
 		{
 			var res = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
-			// Current ticks, raised above the last stamp when needed, serve as a pass stamp:
-			// objects already packed in this pass have a matching Pack_ID and are written as a
-			// reference, not packed again.
-			long packID = System.DateTime.Now.Ticks;
-			if(packID <= lastPackID)
-				packID = lastPackID + 1;
-			lastPackID = packID;
+			// ClassCreator.NewPackID gives each call a new pass stamp: objects already packed in
+			// this pass have a matching Pack_ID and are written as a reference, not packed again.
+			long packID = ClassCreator.NewPackID();
 			Pack(res, packID);
 			return res;
 		}

@@ -17,8 +17,6 @@ namespace LogicEngine
 
 		public int Pack_Num;
 		public long Pack_ID;
-		static readonly object packIDLock = new object();
-		static long lastPackID;
 
 		public long FaceChange_ObjectID;
 
@@ -387,21 +385,13 @@ namespace LogicEngine
 
 		#region " Pack\UnPack "
 		/// <summary>
-		/// The current time in ticks, raised past the last id given out when needed, serves as a
-		/// per-call pack id, so pack markers left from an earlier call are not mistaken for this one.
+		/// ClassCreator.NewPackID gives each call a new pack id, so pack markers left from an
+		/// earlier call are not mistaken for this one.
 		/// </summary>
 		public override List<Dictionary<string,object>> PackObject()
 		{
             var res = new List<Dictionary<string,object>>();
-            long packID = System.DateTime.Now.Ticks;
-            lock (packIDLock)
-            {
-                if (packID <= lastPackID)
-                {
-                    packID = lastPackID + 1;
-                }
-                lastPackID = packID;
-            }
+            long packID = ClassCreator.NewPackID();
             this.Pack(res, packID);
             return res;
 		}

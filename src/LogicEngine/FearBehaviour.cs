@@ -16,8 +16,6 @@ namespace LogicEngine
 		public long FearBehaviour_ObjectID;
 		private delegate void DReadFearBehaviourField(GBufferReader br, FearBehaviour obj);
 		private static Dictionary<string,DReadFearBehaviourField> ReadField=new Dictionary<string,DReadFearBehaviourField>();
-		private static long lastPackID=0;
-		private static readonly object packIDLock=new object();
 
 		public override IPlayerCommand GetCommand(ICanMove owner) {
             if (!owner.CanMove())
@@ -146,12 +144,7 @@ namespace LogicEngine
 			List<Dictionary<string,object>> packList=new List<Dictionary<string,object>>();
 			// The tick count tags this pack pass. Objects whose Pack_ID equals it have already
 			// been written in this pass.
-			long packID;
-			lock (packIDLock)
-			{
-				packID=Math.Max(System.DateTime.Now.Ticks,lastPackID+1);
-				lastPackID=packID;
-			}
+			long packID=ClassCreator.NewPackID();
 			Pack(packList,packID);
 			return packList;
 		}

@@ -1036,17 +1036,14 @@ namespace LogicEngine
 			return new Game(this);
 		}
 
-		private static long lastPackID = DateTime.Now.Ticks;
-
 		/// <summary>
-		/// Starts a pack pass. A counter seeded from the ticks gives each pass a new ID, even two
-		/// passes within one clock tick, so objects marked by an earlier pass are packed again
-		/// instead of being referenced.
+		/// Starts a pack pass. ClassCreator.NewPackID gives each pass a new ID, so objects marked
+		/// by an earlier pass are packed again instead of being referenced.
 		/// </summary>
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			var packID = System.Threading.Interlocked.Increment(ref lastPackID);
+			var packID = ClassCreator.NewPackID();
 			
 			Pack(packList, packID);
 			

@@ -209,10 +209,9 @@ namespace LogicEngine
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count serves as the pack session id. Objects with the same Pack_ID
-            // were already packed in this session and return their existing entry number.
-            long packID = DateTime.Now.Ticks;
-            if (packID == Pack_ID) packID++;
+            // ClassCreator.NewPackID gives each call a new pack session id. Objects with the same
+            // Pack_ID were already packed in this session and return their existing entry number.
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

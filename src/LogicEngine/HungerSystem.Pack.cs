@@ -17,20 +17,17 @@ namespace LogicEngine
         public long Pack_ID = 0L;
         public HungerSystem PrototypeObject = null;
         public long HungerSystem_ObjectID;
-        private static long LastPackID = 0L;
 
         public string EditorObjectName { get; set; }
 
         /// <summary>
-        /// Uses the current clock ticks, raised above the previous session ID when needed, as the
-        /// session ID. Objects already stamped with this ID
-        /// during the pass are written once and only referenced afterwards.
+        /// ClassCreator.NewPackID gives each call a new session ID. Objects already stamped with
+        /// this ID during the pass are written once and only referenced afterwards.
         /// </summary>
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            long packID = Math.Max(System.DateTime.Now.Ticks, LastPackID + 1);
-            LastPackID = packID;
+            long packID = ClassCreator.NewPackID();
             this.Pack(packList, packID);
             return packList;
         }

@@ -12,8 +12,6 @@ namespace LogicEngine
 
 		public long	Pack_ID;
 
-		private static long _LastPackID;
-
 		public static System.Action<LocationEntityType> OnObjectCreated;
 		public long	LocationEntityType_ObjectID;
 
@@ -630,10 +628,7 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			long packID = DateTime.Now.Ticks;
-			if (packID <= _LastPackID)
-				packID = _LastPackID + 1;
-			_LastPackID = packID;
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -13,7 +13,6 @@ namespace LogicEngine
         public int Pack_Num;
         public long Pack_ID;
         public long LogItems_ObjectID;
-        private static long lastPackID;
 
         public override string EditorObjectName { get; set; }
 
@@ -224,13 +223,9 @@ namespace LogicEngine
         public override List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> lstPack = new List<Dictionary<string, object>>();
-            // The current tick count, raised past the last one used, serves as a pass id. Objects
-            // stamped by an earlier pass compare unequal and are packed again instead of being
-            // taken as already present.
-            long packID = DateTime.Now.Ticks;
-            if (packID <= lastPackID)
-                packID = lastPackID + 1;
-            lastPackID = packID;
+            // ClassCreator.NewPackID gives each call a new pass id. Objects stamped by an earlier
+            // pass compare unequal and are packed again instead of being taken as already present.
+            long packID = ClassCreator.NewPackID();
             this.Pack(lstPack, packID);
             return lstPack;
         }

@@ -557,25 +557,12 @@ public object CloneObject()
 
 
 
-private static long lastPackID;
-
-private static long NextPackID()
-    {
-    long now=System.DateTime.Now.Ticks;
-    while(true)
-        {
-        long last=Interlocked.Read(ref lastPackID);
-        long next=now>last ? now : last+1;
-        if(Interlocked.CompareExchange(ref lastPackID, next, last)==last) return next;
-        }
-    }
-
 public List<Dictionary<string, object>> PackObject()
     {
     List<Dictionary<string, object>> packList=new List<Dictionary<string, object>>();
-    // The current tick count, raised past the previous pass id when needed, serves as the pass id.
-    // It only has to differ from the Pack_ID left by earlier passes.
-    long packID=NextPackID();
+    // ClassCreator.NewPackID gives each call a new pass id. It only has to differ from the Pack_ID
+    // left by earlier passes.
+    long packID=ClassCreator.NewPackID();
 
     Pack(packList, packID);
 

@@ -49,7 +49,6 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 	/// </summary>
 	public int Pack_Num;
 	public long Pack_ID;
-	static long _lastPackID;
 	public List<ComboSpellType>	UnlockedComboSpells=new List<ComboSpellType>();
 	public override long Static_ObjectID {
 		get { return MagicStudyRoom_ObjectID; }
@@ -179,19 +178,13 @@ public class MagicStudyRoom : BaseRoom, IPackable, IClonable
 		return newObject;
 	}
 	/// <summary>
-	/// Uses the current tick count, raised above the previous pass ID when needed, as the pack pass
-	/// ID, so objects marked by an earlier pass are
+	/// ClassCreator.NewPackID gives each call a new pack pass ID, so objects marked by an earlier pass are
 	/// packed again rather than treated as already seen.
 	/// </summary>
 	public override List<Dictionary<string, System.Object>> PackObject()
 	{
 		var packList = new List<Dictionary<string, System.Object>>();
-		long packID = DateTime.Now.Ticks;
-		if (packID <= _lastPackID)
-		{
-			packID = _lastPackID + 1;
-		}
-		_lastPackID = packID;
+		long packID = ClassCreator.NewPackID();
 		Pack(packList, packID);
 		return packList;
 	}

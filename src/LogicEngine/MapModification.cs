@@ -124,8 +124,7 @@ namespace LogicEngine
         public override List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            long packID = System.DateTime.Now.Ticks;
-            if (packID <= Pack_ID) packID = Pack_ID + 1;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

@@ -230,9 +230,7 @@ public class MoralStory : Location, IPackable, IClonable
         List<Dictionary<string, object>> result = new List<Dictionary<string, object>>();
         // The current tick count serves as the pass id that marks which objects have been packed
         // in this call.
-        long packID = DateTime.Now.Ticks;
-        if (packID == Pack_ID)
-            packID = Pack_ID + 1;
+        long packID = ClassCreator.NewPackID();
         Pack(result, packID);
 
         return result;

@@ -213,10 +213,7 @@ namespace LogicEngine {
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			// The current tick count is the pack session id; objects already stamped with it in
 			// this session are written as back-references.
-			long curTick = DateTime.Now.Ticks;
-			if (curTick <= Pack_ID) {
-				curTick = Pack_ID + 1;
-			}
+			long curTick = ClassCreator.NewPackID();
 			Pack(packList, curTick);
 			return packList;
 		}

@@ -232,8 +232,7 @@ namespace LogicEngine
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             // The current tick count marks one packing pass. Objects compare their stored Pack_ID
             // with it to tell whether they were already packed during this pass.
-            long packID = System.DateTime.Now.Ticks;
-            if (packID <= Pack_ID) packID = Pack_ID + 1;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

@@ -129,12 +129,9 @@ namespace LogicEngine {
     
     public List<Dictionary<string, object>> PackObject() {
       List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-      // The current tick count, moved on by one when it equals this object's Pack_ID, serves as the
-      // pass id, so Pack_ID values left from earlier passes do not match and the object is packed again.
-      long packID = DateTime.Now.Ticks;
-      if ((packID == Pack_ID)) {
-        packID = (packID + 1);
-      }
+      // ClassCreator.NewPackID gives each call a new pass id, so Pack_ID values left from earlier passes
+      // do not match and the object is packed again.
+      long packID = ClassCreator.NewPackID();
       this.Pack(packList, packID);
       return packList;
     }

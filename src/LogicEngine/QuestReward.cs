@@ -82,10 +82,9 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current tick count serves as the pack run id. It is raised above this reward's
-			// Pack_ID, so Pack_Num values left over from an earlier pack are not reused.
-			long packID = DateTime.Now.Ticks;
-			if (packID <= Pack_ID) packID = Pack_ID + 1;
+			// The current tick count serves as the pack run id. Each call is expected to produce a
+			// new value, so Pack_Num values left over from an earlier pack are not reused.
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

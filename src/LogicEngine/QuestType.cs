@@ -103,8 +103,7 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			long packID = System.DateTime.Now.Ticks;
-			if (packID == Pack_ID) packID++;
+			long packID = ClassCreator.NewPackID();
 
 			Pack(packList, packID);
 

@@ -117,16 +117,11 @@ namespace LogicEngine
 			return new Script (this);
 		}
 
-		private static long lastPackID;
-
 		public override List<Dictionary<string,object>> PackObject() {
 			List<Dictionary<string,object>> list = new List<Dictionary<string,object>> ();
-			// The current tick count, raised above the last one used, gives each PackObject call
-			// a fresh packID, so Pack_ID/Pack_Num left over from an earlier pack are not treated
-			// as already packed.
-			long packID = DateTime.Now.Ticks;
-			if (packID <= lastPackID) packID = lastPackID + 1;
-			lastPackID = packID;
+			// ClassCreator.NewPackID gives each PackObject call a fresh packID, so
+			// Pack_ID/Pack_Num left over from an earlier pack are not treated as already packed.
+			long packID = ClassCreator.NewPackID();
 			Pack(list,packID);
 			return list;
 		}

@@ -215,21 +215,12 @@ namespace LogicEngine
 		#region Packable_BODY
 
 		#region PackObject
-		private static long lastPackID;
-		private static readonly object packIDLock = new object();
-
 		public List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current time in ticks, raised past the last id used, serves as a per-call pack
-			// id, so objects stamped by an earlier pack are written again rather than treated as
-			// already packed.
-			long packID = System.DateTime.Now.Ticks;
-			lock (packIDLock)
-			{
-				if (packID <= lastPackID) packID = lastPackID + 1;
-				lastPackID = packID;
-			}
+			// ClassCreator.NewPackID gives each call a new pack id, so objects stamped by an
+			// earlier pack are written again rather than treated as already packed.
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -388,8 +388,7 @@ namespace LogicEngine
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             // The current tick count serves as a pass id. Each PackObject call gets a new one, so
             // marks left by earlier passes do not count as already packed.
-            long packID = DateTime.Now.Ticks;
-            if (packID <= Pack_ID) packID = Pack_ID + 1;
+            long packID = ClassCreator.NewPackID();
 
             Pack(packList, packID);
 

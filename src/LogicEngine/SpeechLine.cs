@@ -123,14 +123,12 @@ namespace LogicEngine
 			return new SpeechLine(this);
 		}
 
-		private static long lastPackID = DateTime.Now.Ticks;
-
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// A counter seeded from ticks gives a distinct per-call pack token; a packID left from
-			// an earlier pack in the object will not match a new one.
-			long packID = Interlocked.Increment(ref lastPackID); 
+			// ClassCreator.NewPackID gives each call a new pack token; a packID left from an
+			// earlier pack in the object will not match a new one.
+			long packID = ClassCreator.NewPackID(); 
 			Pack(packList, packID);
 			return packList;
 		}

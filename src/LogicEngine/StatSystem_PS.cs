@@ -43,8 +43,6 @@ namespace LogicEngine
         /// </summary>
         public long Pack_ID = 0;//PackID
 
-        private static long lastPackID = 0;
-
         /// <summary>
         /// Not read or written anywhere in the code shown here.
         /// </summary>
@@ -441,10 +439,9 @@ namespace LogicEngine
         {
             List<Dictionary<string, System.Object>> packList = new List<Dictionary<string, System.Object>>();
             long packID;
-            // Uses the current tick count, raised above the previous pass id, as a pass id. Objects
-            // already stamped with it in this pass are written as references instead of being packed again.
-            packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
-            lastPackID = packID;
+            // ClassCreator.NewPackID gives each call a new pass id. Objects already stamped with it
+            // in this pass are written as references instead of being packed again.
+            packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

@@ -18,8 +18,6 @@ namespace LogicEngine
         public DOnGetTagValue<StatTag> OnGetTag_TagF;
         public long TagF_TagID;
         private int hashID;
-        private static long lastPackID;
-        private static readonly object packIDLock = new object();
 
         public string EditorObjectName { get; set; }
 
@@ -150,23 +148,11 @@ namespace LogicEngine
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count, moved past the last ID issued, serves as a fresh pass ID,
-            // so marks left on objects by earlier passes do not match this one.
-            long packID = NextPackID();
+            // ClassCreator.NewPackID gives each call a new pass ID, so marks left on objects by
+            // earlier passes do not match this one.
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
-        }
-
-        private static long NextPackID()
-        {
-            lock (packIDLock)
-            {
-                long ticks = DateTime.Now.Ticks;
-                if (ticks <= lastPackID)
-                    ticks = lastPackID + 1;
-                lastPackID = ticks;
-                return ticks;
-            }
         }
 
         public object Pack(List<Dictionary<string, object>> packList, long packID)

@@ -96,9 +96,7 @@ namespace LogicEngine
 		{
 			var packList = new List<Dictionary<string, object>>();
 
-			long packID = DateTime.Now.Ticks;
-			if (packID <= Pack_ID)
-				packID = Pack_ID + 1;
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 
 			return packList;

@@ -178,9 +178,7 @@ namespace LogicEngine
             System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> result = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
             // The current tick count serves as a pass stamp. A Pack_ID left over from an earlier
             // pass will not match it, so the marker is packed afresh.
-            long packID = System.DateTime.Now.Ticks;
-            if (packID <= lastPackID) packID = lastPackID + 1;
-            lastPackID = packID;
+            long packID = ClassCreator.NewPackID();
             Pack(result, packID);
             return result;
         }
@@ -234,8 +232,6 @@ namespace LogicEngine
 
             return cn + "#" + num;
         }
-
-        private static long lastPackID;
 
         public static TimerMarker UnPackObject(System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> packList)
         {

@@ -130,17 +130,13 @@
 
 		public long Pack_ID = 0;
 		public int Pack_Num = 0;
-		private static long lastPackID = 0;
 
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			var packList = new List<Dictionary<string, object>>();
-			// The current tick count, raised past the previous pass id when needed, serves as the
-			// pass id, so marks left on objects by an earlier PackObject call do not match this one.
-			var packID = DateTime.Now.Ticks;
-			if (packID <= lastPackID)
-				packID = lastPackID + 1;
-			lastPackID = packID;
+			// ClassCreator.NewPackID gives each call a new pass id, so marks left on objects by an
+			// earlier PackObject call do not match this one.
+			var packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -10,7 +10,6 @@ namespace LogicEngine {
 
         public int Pack_Num = 0;
         public long Pack_ID = 0;
-        private static long lastPackID = 0;
 
         public override string EditorObjectName { get; set; }
 
@@ -187,10 +186,7 @@ namespace LogicEngine {
             // The tick count serves as a pass id. It differs from the Pack_ID left on objects by
             // earlier passes, so they are packed again instead of being treated as already
             // visited.
-            long packID = System.DateTime.Now.Ticks;
-            if (packID <= lastPackID)
-                packID = lastPackID + 1;
-            lastPackID = packID;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
 
             return packList;

@@ -27,7 +27,6 @@ namespace LogicEngine
 
         private static Dictionary<string, DReadTokenSystemField> ReadField;
         private int hashID;
-        private static long lastPackID;
 
         public clList<ConditionToken> Tokens = new clList<ConditionToken>();
 
@@ -319,14 +318,13 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// The current tick count, raised past the last id handed out, serves as the pack session id. An object already packed in this
+        /// ClassCreator.NewPackID gives each call a new pack session id. An object already packed in this
         /// session is written only as a reference, so shared objects and cycles are packed once.
         /// </summary>
         public List<Dictionary<string, object>> PackObject()
         {
             var packList = new List<Dictionary<string, object>>();
-            long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
-            lastPackID = packID;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

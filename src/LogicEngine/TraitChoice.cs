@@ -182,14 +182,12 @@ namespace LogicEngine
         //IPackable
         //---------------
         #region IPackable, Pack, UnPack
-        private static long lastPackID = 0;
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count, raised past the last id handed out, serves as a per-call
-            // pack id, marking which objects were already packed in this call.
-            long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
-            lastPackID = packID;
+            // ClassCreator.NewPackID gives each call a new pack id, marking which objects were
+            // already packed in this call.
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

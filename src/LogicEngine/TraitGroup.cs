@@ -17,7 +17,6 @@ namespace LogicEngine
 		public override long Static_ObjectID { get { return TraitGroup_ObjectID; } }
 		private static Dictionary<string, DReadTraitGroupField> ReadField = new Dictionary<string, DReadTraitGroupField>();
 		public bool IsAilment;
-		private static long lastPackID = 0;
 
 		private delegate void DReadTraitGroupField(GBufferReader br, TraitGroup obj);
 
@@ -97,9 +96,7 @@ namespace LogicEngine
 			List<Dictionary<string, object>> new_list = new List<Dictionary<string, object>>();
 			// The clock ticks serve as a fresh pass ID. An object whose Pack_ID matches a pass
 			// from an earlier call is therefore packed again rather than referenced.
-			long packID = DateTime.Now.Ticks;
-			if (packID <= lastPackID) packID = lastPackID + 1;
-			lastPackID = packID;
+			long packID = ClassCreator.NewPackID();
 			Pack(new_list, packID);
 			return new_list;
 		}

@@ -137,7 +137,6 @@ namespace LogicEngine
 		public List<TraitChoice> Rolls = new List<TraitChoice>();
 		public int Pack_Num;
 		public long Pack_ID;
-		private static long lastPackID = 0;
 		public TraitRoll PrototypeObject;
 		public TraitGroup TraitGroup;
 		public TraitRoll()
@@ -220,10 +219,7 @@ namespace LogicEngine
 
 			// Ticks act as a pass ID. Pack_ID equal to packID marks an object already written in
 			// this pass, so shared or cyclic references are emitted once.
-			long packID = DateTime.Now.Ticks;
-			if (packID <= lastPackID)
-				packID = lastPackID + 1;
-			lastPackID = packID;
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

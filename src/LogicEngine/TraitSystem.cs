@@ -28,7 +28,6 @@ namespace LogicEngine
 
         public int Pack_Num;
         public long Pack_ID;
-        private static long lastPackID = 0;
         public TraitSystem PrototypeObject;
         public long TraitSystem_ObjectID;
 
@@ -744,10 +743,7 @@ namespace LogicEngine
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            long packID = DateTime.Now.Ticks;
-            if (packID <= lastPackID)
-                packID = lastPackID + 1;
-            lastPackID = packID;
+            long packID = ClassCreator.NewPackID();
             Pack(packList, packID);
             return packList;
         }

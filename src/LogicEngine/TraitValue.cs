@@ -19,7 +19,6 @@ namespace LogicEngine
     //object pack
     public int  Pack_Num = 0;
     public long Pack_ID = 0;
-    private static long lastPackID = 0;
 
     public TraitValue PrototypeObject = null;
     // variables
@@ -244,10 +243,7 @@ namespace LogicEngine
       List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
       // The current tick count acts as the pack session ID. Objects stamped with it during this
       // pass are written once and referenced by index afterwards.
-      long ticks = System.DateTime.Now.Ticks;
-      if (ticks <= lastPackID)
-        ticks = lastPackID + 1;
-      lastPackID = ticks;
+      long ticks = ClassCreator.NewPackID();
       Pack(list, ticks);
       return list;
     }

@@ -11,7 +11,6 @@ namespace LogicEngine
 
         public int Pack_Num;
         public long Pack_ID;
-        private static long lastPackID = 0;
         public long TravelMagicType_ObjectID = 0;
         private delegate void DReadTravelMagicTypeField(GBufferReader br, TravelMagicType obj);
         /// <summary>
@@ -245,12 +244,10 @@ namespace LogicEngine
         public override List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-            // The current tick count, raised past the previous stamp when needed, serves as a
-            // per-call pack stamp. Objects already stamped with this packID during this pass are
-            // written as back-references instead of being packed again.
-            long packID = DateTime.Now.Ticks;
-            if (packID <= lastPackID) packID = lastPackID + 1;
-            lastPackID = packID;
+            // ClassCreator.NewPackID gives each call a new pack stamp. Objects already stamped with
+            // this packID during this pass are written as back-references instead of being packed
+            // again.
+            long packID = ClassCreator.NewPackID();
             this.Pack(list, packID);
             return list;
         }

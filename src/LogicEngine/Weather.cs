@@ -62,7 +62,6 @@ namespace LogicEngine
 		public override string EditorObjectName { get; set; }
 		public int Pack_Num;
 		public long Pack_ID;
-		private static long lastPackID;
 		public long Weather_ObjectID;
 		public override long Static_ObjectID { get { return Weather_ObjectID; } }
 		/// <summary>
@@ -420,11 +419,9 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-			// The pack pass id is the current tick count, kept above the previous pass id, so each
-			// call starts a new pass. Objects
-			// packed in an earlier call are packed again instead of being treated as already done.
-			long packID = Math.Max(DateTime.Now.Ticks, lastPackID + 1);
-			lastPackID = packID;
+			// ClassCreator.NewPackID gives each call a new pass id, so objects packed in an earlier
+			// call are packed again instead of being treated as already done.
+			long packID = ClassCreator.NewPackID();
 			Pack(list, packID);
 			return list;
 		}

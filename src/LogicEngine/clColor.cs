@@ -121,8 +121,7 @@ namespace LogicEngine
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
 			// The current tick count is used as a fresh pack id, so Pack_ID values left over from
 			// an earlier pack never match and every object is packed again.
-			long packID = System.DateTime.Now.Ticks;
-			if (packID == Pack_ID) packID++;
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

@@ -102,8 +102,7 @@ namespace  LogicEngine
 		public List<Dictionary<string, object>> PackObject()
 		{
 			var res = new List<Dictionary<string, object>>();
-			var ID = DateTime.Now.Ticks;
-			if (ID == Pack_ID) ID++;
+			var ID = ClassCreator.NewPackID();
 			this.Pack(res, ID);
 			return res;  
 		}

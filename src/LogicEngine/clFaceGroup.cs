@@ -103,8 +103,7 @@ namespace LogicEngine {
 			var packList = new List<Dictionary<string, object>>();
 			// The current ticks value serves as a per-pass ID. Objects stamped by an earlier pass
 			// get packed again rather than treated as seen.
-			long packID = System.DateTime.Now.Ticks;
-			if (packID == Pack_ID) packID++;
+			long packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

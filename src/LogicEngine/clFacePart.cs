@@ -492,11 +492,9 @@ namespace LogicEngine
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packObj = new List<Dictionary<string, object>>();
-            // Ticks serve as a per-pass stamp, so objects left with an older Pack_ID are packed
-            // again. A second pass within the same tick takes the next stamp.
-            long packID = DateTime.Now.Ticks;
-            if (packID == Pack_ID)
-                packID++;
+            // ClassCreator.NewPackID gives each call a new per-pass stamp, so objects left with an
+            // older Pack_ID are packed again.
+            long packID = ClassCreator.NewPackID();
             this.Pack(packObj, packID);
             return packObj;
             

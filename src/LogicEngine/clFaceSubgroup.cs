@@ -119,9 +119,7 @@ namespace LogicEngine
 			List<Dictionary<string,object>> packList = new List<Dictionary<string, object>>();
 			// The current tick count serves as the pass id, so a Pack_ID left over from an earlier
 			// pass does not match.
-			var packID = System.DateTime.Now.Ticks;
-			if(packID == Pack_ID)
-				packID++;
+			var packID = ClassCreator.NewPackID();
 			Pack(packList, packID);
 			return packList;
 		}

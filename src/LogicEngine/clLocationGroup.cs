@@ -125,8 +125,7 @@ public class clLocationGroup : IPackable, IClonable
     List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
     // The pass id comes from the current tick count, so each PackObject call differs from earlier
     // passes and objects are packed again.
-    long packID = System.DateTime.Now.Ticks;
-    if (packID == Pack_ID) packID++;
+    long packID = ClassCreator.NewPackID();
     Pack(packList, packID);
     return packList;
   }

@@ -15,7 +15,6 @@ namespace LogicEngine
 		public static Action<clLogObject> OnObjectCreated;
 		public int Pack_Num;
 		public long Pack_ID;
-		private static long lastPackID;
 		public long clLogObject_ObjectID;
 		private delegate void DReadclLogObjectField(GBufferReader br, clLogObject obj);
 		/// <summary>
@@ -254,12 +253,9 @@ namespace LogicEngine
 		public override List<Dictionary<string, object>> PackObject()
 		{
 			List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-			// The current tick count, raised above the previous pass when needed, marks one pack
-			// pass. Objects whose Pack_ID equals it have
-			// already been written in this pass and are emitted as a reference.
-			long packID = System.DateTime.Now.Ticks;
-			if(packID <= lastPackID) packID = lastPackID + 1;
-			lastPackID = packID;
+			// ClassCreator.NewPackID gives each call a new pass ID. Objects whose Pack_ID equals it
+			// have already been written in this pass and are emitted as a reference.
+			long packID = ClassCreator.NewPackID();
 			this.Pack(packList, packID);
 			return packList;
 		}

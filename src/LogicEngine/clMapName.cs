@@ -219,24 +219,11 @@ namespace LogicEngine {
         public List<Dictionary<string, object>> PackObject()
         {
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
-            // The current tick count, raised past the last ID handed out, serves as the pack-session
-            // ID, so Pack_ID values left over from an earlier packing do not match this one.
-            long packID = NextPackID();
+            // ClassCreator.NewPackID gives each call a new pack-session ID, so Pack_ID values left
+            // over from an earlier packing do not match this one.
+            long packID = ClassCreator.NewPackID();
             this.Pack(packList, packID);
             return packList;
-        }
-
-        private static long lastPackID = 0;
-
-        private static long NextPackID()
-        {
-            long now = System.DateTime.Now.Ticks;
-            long last, next;
-            do {
-                last = Interlocked.Read(ref lastPackID);
-                next = now > last ? now : last + 1;
-            } while (Interlocked.CompareExchange(ref lastPackID, next, last) != last);
-            return next;
         }
 
         /// <summary>

@@ -150,8 +150,7 @@ namespace LogicEngine {
             // Init the object list:
             List<Dictionary<string, object>> packList = new List<Dictionary<string, object>>();
             // Create a ticks value to identify the packed objects:
-            long packID = DateTime.Now.Ticks;
-            if (packID == this.Pack_ID) packID++;
+            long packID = ClassCreator.NewPackID();
             // Packing starts at index 0 with a new tick-based packID. UnPackObject relies on the
             // root being entry 0.
             this.Pack(packList, packID);
