@@ -549,7 +549,7 @@ public class UIConcoctingController : UIBaseElement
 
     private void CheckCraftButton()
     {
-        CraftButton?.SetVisible(CanCraft() && _selectedCharacter != null);
+        CraftButton?.SetVisible(CanCraft());
     }
 
     /// <summary>
@@ -557,6 +557,9 @@ public class UIConcoctingController : UIBaseElement
     /// </summary>
     private bool CanCraft()
     {
+        // Nobody crafts without a crafter, e.g. when every apprentice is too tired.
+        if (_selectedCharacter == null)
+            return false;
         foreach (UIItemTypeSlotView slot in ItemTypeSlots)
         {
             if (slot.Data.ItemType == null)
@@ -653,7 +656,7 @@ public class UIConcoctingController : UIBaseElement
 
     private void OnCraftClick()
     {
-        if (CanCraft() && _selectedCharacter != null)
+        if (CanCraft())
         {
             // Crafting uses only the first two slots, so two ingredients are assumed.
             clItem slot1 = _party.Inventory.Items.Find(item => item.ItemType == ItemTypeSlots[0].Data.ItemType);
