@@ -60,7 +60,7 @@ namespace LogicEngine
             {
                 foreach (var member in party.Members)
                 {
-                    if (member is Creature creature && IsTarget(creature))
+                    if (member is Creature creature && IsTarget(creature.Type.EncounterEntity))
                     {
                         _creatures.Add(party);
                         party.Destroyed += PartyDestroyed;
@@ -72,13 +72,17 @@ namespace LogicEngine
             }
         }
 
-        bool IsTarget(Creature creature)
+        /// <summary>
+        /// Entity takes precedence over Family. A family is only checked when no single entity is
+        /// set; an entity matches if any family member's encounter entity is it.
+        /// </summary>
+        bool IsTarget(EncounterEntityType entity)
         {
-            if (Entity != null) return creature.Type.EncounterEntity == Entity;
-            if (Family == null || creature.Type.EncounterEntity == null) return false;
+            if (Entity != null) return entity == Entity;
+            if (Family == null || entity == null) return false;
             foreach (var type in Family.Creatures)
             {
-                if (type.EncounterEntity == creature.Type.EncounterEntity) return true;
+                if (type.EncounterEntity == entity) return true;
             }
             return false;
         }
@@ -130,26 +134,10 @@ namespace LogicEngine
                 return;
             }
 
-            // Entity takes precedence over Family. A family is only checked when no single entity
-            // is set.
-            if (Entity != null)
+            // A defeat of a target adds one.
+            if (IsTarget(obj))
             {
-                if (obj == Entity)
-                {
-                    CurrentValue++;
-                }
-            }
-            else if (Family != null)
-            {
-                // A defeat adds one if any family member's encounter entity matches.
-                foreach (var type in Family.Creatures)
-                {
-                    if (obj == type.EncounterEntity)
-                    {
-                        CurrentValue++;
-                        break;
-                    }
-                }
+                CurrentValue++;
             }
 
             // The check runs after every defeat, even one that did not match, so a goal already at
