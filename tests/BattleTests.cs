@@ -159,7 +159,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E1_StartAnEncounter()
+        public void StartAnEncounter()
         {
             var battle = StartBattle();
             Assert.NotEmpty(battle.PlayerMages);
@@ -177,7 +177,7 @@ namespace GameTests
         /// the scheme's click plays it into its slot.
         /// </summary>
         [Fact]
-        public void E3_PlayACardOntoASpellScheme()
+        public void PlayACardOntoASpellScheme()
         {
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
@@ -200,7 +200,7 @@ namespace GameTests
         /// scheme's click leaves it in the hand (PlayCardCommand.CanExecute) without holding the queue.
         /// </summary>
         [Fact]
-        public void E3_ACardTheSchemeDoesNotTakeStaysInTheHand()
+        public void ACardTheSchemeDoesNotTakeStaysInTheHand()
         {
             StartBattle();
             var (mage, spell, _) = PickSpellForHand();
@@ -222,7 +222,7 @@ namespace GameTests
         /// that takes it; the second click alone only releases the card.
         /// </summary>
         [Fact]
-        public void E3_ADoubleClickPlacesTheCard()
+        public void ADoubleClickPlacesTheCard()
         {
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
@@ -239,7 +239,7 @@ namespace GameTests
         /// the target's click casts it.
         /// </summary>
         [Fact]
-        public void E4_CastASpellAtAnEnemy()
+        public void CastASpellAtAnEnemy()
         {
             StartBattle();
             var (mage, spell, _) = PickSpellForHand();
@@ -272,7 +272,7 @@ namespace GameTests
         /// and cast: the level-3 spell's tokens go on the enemy clicked, Protection's on the mages.
         /// </summary>
         [Fact]
-        public void E4_CastALearnedSpellAndANewSchoolsSpell()
+        public void CastALearnedSpellAndANewSchoolsSpell()
         {
             GameBoot.Ensure();
             Character first = null, second = null;
@@ -357,7 +357,7 @@ namespace GameTests
             .Select(e => e + ":" + string.Join(",", e.GetTokenSystem.Tokens.Select(t => t.Type + "=" + t.Power))));
 
         [Fact]
-        public void E5_PickThenDiscardASpell()
+        public void PickThenDiscardASpell()
         {
             StartBattle();
             // A mage's school view, which shows the school's name, opens the spellbook at that school; a second click closes it.
@@ -381,7 +381,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E6_DrawANewHand()
+        public void DrawANewHand()
         {
             StartBattle();
             var mage = FirstMage;
@@ -397,7 +397,7 @@ namespace GameTests
 
         /// <summary>E6: a redraw that would exhaust the mage asks first (the chaos-burn question); OK draws, and the burn's notice shows.</summary>
         [Fact]
-        public void E6_AnExhaustingRedrawAsksFirst()
+        public void AnExhaustingRedrawAsksFirst()
         {
             StartBattle();
             var (mage, _, card) = PickSpellForHand();
@@ -423,7 +423,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E7_UseACurativeItemInBattle()
+        public void UseACurativeItemInBattle()
         {
             StartBattle();
             var mage = FirstMage;
@@ -442,7 +442,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E8_UseAlchemyInBattle()
+        public void UseAlchemyInBattle()
         {
             StartBattle();
             Assert.True(Battle.CanUseAlchemy.Value);
@@ -458,7 +458,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E9_UseTheSpecialPower()
+        public void UseTheSpecialPower()
         {
             // The mages come into the battle with their inspiration charged (it grows on the map, day by day).
             StartBattle(onMap: () => SM.Game.PlayerParty.Members.OfType<Character>().ToList().ForEach(c => c.Inspiration.ChangePoints(c.Inspiration.Trait.PowerCost)));
@@ -484,7 +484,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E10_RetreatOneMage()
+        public void RetreatOneMage()
         {
             StartBattle();
             Assert.True(Battle.CanRetreat.Value);
@@ -503,7 +503,7 @@ namespace GameTests
         /// at once; the battle goes on to the player's next round.
         /// </summary>
         [Fact]
-        public void E2_E13_DraftAMageThenTheEnvironmentTurn()
+        public void DraftAMageThenTheEnvironmentTurn()
         {
             StartBattle(GameData.Creatures_Obj.GigglerAdult, 1);
             var sickness = Battle.Effects.OfType<EnviromentalCondition>().Single(e => e.Type == GameData.EnvironmentConditions_Obj.Sickness);
@@ -539,7 +539,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void E12_E13_EndTheRoundAndTheEnemiesTurn()
+        public void EndTheRoundAndTheEnemiesTurn()
         {
             StartBattle();
             var round = Battle.CurrentRound.Value;
@@ -566,7 +566,7 @@ namespace GameTests
         /// An enraged enemy (EnrageCommand) chooses a target for each of its two attacks before casting it, and casts both.
         /// </summary>
         [Fact]
-        public void E12_AnEnragedEnemyCastsTwoAttacks()
+        public void AnEnragedEnemyCastsTwoAttacks()
         {
             StartBattle();
             var enemy = (Enemy)Battle.Enemies[0];
@@ -587,7 +587,7 @@ namespace GameTests
         /// Loot button lists.
         /// </summary>
         [Fact]
-        public void E4_AnEnemyReactsOnceItsTokenReachesTheEffectsCost()
+        public void AnEnemyReactsOnceItsTokenReachesTheEffectsCost()
         {
             GameBoot.Ensure();
             StartBattle(GameData.Creatures_Obj.WatchmanGuardian);
@@ -611,7 +611,7 @@ namespace GameTests
         /// and UIEncounterEndForm shows its Retreat banner for it.
         /// </summary>
         [Fact]
-        public void E11_E14_RetreatTheTeamThenTheResults()
+        public void RetreatTheTeamThenTheResults()
         {
             StartBattle();
             var party = Battle.MageParty;
@@ -639,7 +639,7 @@ namespace GameTests
         /// notice pauses the logic until its Confirm; the battle goes on and the mage's slot opens.
         /// </summary>
         [Fact]
-        public void E14_AMageDiesInBattle()
+        public void AMageDiesInBattle()
         {
             StartBattle();
             var mage = FirstMage;
@@ -665,7 +665,7 @@ namespace GameTests
         /// its entry's view lets the commands go on once Escape closes the log.
         /// </summary>
         [Fact]
-        public void E15_TheBattleLogAndTheDeckInfo()
+        public void TheBattleLogAndTheDeckInfo()
         {
             StartBattle();
             var (mage, spell, card) = PickSpellForHand();
@@ -714,7 +714,7 @@ namespace GameTests
         /// Damage but not the battle-only Fire.
         /// </summary>
         [Fact]
-        public void E14_WinWithTheLoot()
+        public void WinWithTheLoot()
         {
             GameBoot.Ensure();
             StartBattle(GameData.Creatures_Obj.GigglerAdult);

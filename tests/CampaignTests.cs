@@ -309,7 +309,7 @@ namespace GameTests
         /// autosaves it: the main menu's Continue brings back this party in the Spire.
         /// </summary>
         [Fact]
-        public void B2_FinishAChapterAndReturnToTheSpire()
+        public void FinishAChapterAndReturnToTheSpire()
         {
             BackToTheMenu();
             // The roster gives the schools in turn: fire, frost, damage.
@@ -345,7 +345,7 @@ namespace GameTests
         /// are fought; the win tells the prisoners' fate.
         /// </summary>
         [Fact]
-        public void B2_TheInquisitorAttackedIsFoughtAndTellsThePrisonersFate()
+        public void TheInquisitorAttackedIsFoughtAndTellsThePrisonersFate()
         {
             BackToTheMenu();
             ShellTests.StartNewGame();
@@ -365,7 +365,7 @@ namespace GameTests
         /// AddInjury, AddPoisoning) shows its notice, and the queue goes on.
         /// </summary>
         [Fact]
-        public void B1_TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
+        public void TheSpiresMapButtonOpensTheCampaign_AndAnAilmentShowsItsNotice()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -415,7 +415,7 @@ namespace GameTests
         /// form's Spire button brings back the entry chamber the Rooms button hid.
         /// </summary>
         [Fact]
-        public void B3_B4_ASpireSlotBuildsItsRoomAndOpensIt()
+        public void ASpireSlotBuildsItsRoomAndOpensIt()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -468,7 +468,7 @@ namespace GameTests
         /// joins again.
         /// </summary>
         [Fact]
-        public void B1_TheNextChapterStartsFromTheCampaign()
+        public void TheNextChapterStartsFromTheCampaign()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -515,7 +515,7 @@ namespace GameTests
         /// view of each item the party holds.
         /// </summary>
         [Fact]
-        public void B11_LivingQuartersShowsEveryCharacterAndTheInventory()
+        public void LivingQuartersShowsEveryCharacterAndTheInventory()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -537,7 +537,7 @@ namespace GameTests
         /// gives three for the price.
         /// </summary>
         [Fact]
-        public void B5_B6_PlantAndHarvestInTheOrangerie()
+        public void PlantAndHarvestInTheOrangerie()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -581,7 +581,7 @@ namespace GameTests
         /// the room's button forgets it for that price.
         /// </summary>
         [Fact]
-        public void B7_ScriptoriumLearnsAndForgetsASchool()
+        public void ScriptoriumLearnsAndForgetsASchool()
         {
             AfterTheFirstChapter();
             BaseRoom room = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.Scriptorium);
@@ -618,7 +618,7 @@ namespace GameTests
         /// recruit; its button takes the recruit, taught its school's start spells, for the price of the call.
         /// </summary>
         [Fact]
-        public void B8_BeaconRecruitsAnApprentice()
+        public void BeaconRecruitsAnApprentice()
         {
             AfterTheFirstChapter();
             BaseRoom beacon = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.Beacon);
@@ -648,7 +648,7 @@ namespace GameTests
         /// it for that price and the healed character leaves the list.
         /// </summary>
         [Fact]
-        public void B9_AltarHealsAnAilment()
+        public void AltarHealsAnAilment()
         {
             AfterTheFirstChapter();
             BaseRoom altar = SM.Game.Spire.GetRoom(GameData.Rooms_Obj.AltarOfRestoration);
@@ -677,7 +677,7 @@ namespace GameTests
         /// clicked and revived lives again, for the price of the revival, and leaves the list.
         /// </summary>
         [Fact]
-        public void B10_CavernRevivesAnApprentice()
+        public void CavernRevivesAnApprentice()
         {
             AfterTheFirstChapter();
             BaseRoom cavern = Build(GameData.Rooms_Obj.CavernOfResurrection, 0, 1);
@@ -757,7 +757,7 @@ namespace GameTests
         /// joins it again, last.
         /// </summary>
         [Fact]
-        public void B13_MovesApprenticesBetweenTheSpireAndTheParty()
+        public void MovesApprenticesBetweenTheSpireAndTheParty()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -788,7 +788,7 @@ namespace GameTests
         /// disabled Add button keeps it: the party holds at most five.
         /// </summary>
         [Fact]
-        public void B13_ADoubleClickedApprenticeDoesNotJoinAFullParty()
+        public void ADoubleClickedApprenticeDoesNotJoinAFullParty()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -819,7 +819,7 @@ namespace GameTests
         /// clicked swap their places in the party, and the pointmen follow the new order.
         /// </summary>
         [Fact]
-        public void B13_PointmenSwapPlacesInSwapMode()
+        public void PointmenSwapPlacesInSwapMode()
         {
             NewGameOnTheMap();
             Run();
@@ -842,7 +842,7 @@ namespace GameTests
         /// conversations that chapter unlocks; one clicked opens in the card panel, with paging to the next.
         /// </summary>
         [Fact]
-        public void B14_ConversationsOpenWithTheirChapter()
+        public void ConversationsOpenWithTheirChapter()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -874,7 +874,7 @@ namespace GameTests
         /// the lore form with that lore.
         /// </summary>
         [Fact]
-        public void B15_CampaignLoreOpensFromTheCampaign()
+        public void CampaignLoreOpensFromTheCampaign()
         {
             NewGameOnTheMap();
             Run(new CompleteMapCommand());
@@ -932,7 +932,7 @@ namespace GameTests
         /// and the Orangerie this chapter adds (CampaignProgressManager.BuildingsAfterC3).
         /// </summary>
         [Fact]
-        public void B2_TheThirdChapterEndedAddsTheOrangerie()
+        public void TheThirdChapterEndedAddsTheOrangerie()
         {
             StartChapter(3);
             CommandTerminal.Terminal.Shell.RunCommand("FinishMap");
@@ -951,7 +951,7 @@ namespace GameTests
         /// reacts to Frost). The curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter.
         /// </summary>
         [Fact]
-        public void C2_TheThirdChapterIsPlayedToItsCairnByWalkingAndClicking()
+        public void TheThirdChapterIsPlayedToItsCairnByWalkingAndClicking()
         {
             StartChapter(3);
             QuestGoal Quest(QuestStage stage) => SM.Game.Quests.Concat(SM.Game.CompletedQuests).Single(q => q.Stage == stage);
@@ -994,7 +994,7 @@ namespace GameTests
         /// ends the chapter.
         /// </summary>
         [Fact]
-        public void C2_TheSecondChapterIsPlayedToItsEnd()
+        public void TheSecondChapterIsPlayedToItsEnd()
         {
             StartChapter(2);
             var map = SM.Game.Map;
@@ -1048,7 +1048,7 @@ namespace GameTests
         /// SwampBeastDestroyed; the cairn's offer ends the chapter.
         /// </summary>
         [Fact]
-        public void C2_TheFourthChapterIsPlayedToItsEndByWalkingAndClicking()
+        public void TheFourthChapterIsPlayedToItsEndByWalkingAndClicking()
         {
             StartChapter(4);
             var stone = ReadNewQuest(GameData.QuestStages_Obj.WeightlessStone);

@@ -57,7 +57,7 @@ namespace GameTests
         // which the character view shows (its Cancel keeps the nickname). The portrait is drawn by the PortraitGenerator. The
         // profile's party view reads the map, so the game is started in full, as the player starts it.
         [Fact]
-        public void D1_ShowACharactersProfile()
+        public void ShowACharactersProfile()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -96,7 +96,7 @@ namespace GameTests
         // CharacterDeathCommand(Data, null): the apprentice leaves the party for the dead, the death
         // notice shows and the dead portrait is drawn.
         [Fact]
-        public void D10_ExpelAnApprentice()
+        public void ExpelAnApprentice()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -134,7 +134,7 @@ namespace GameTests
         // D10: a game saved with a dead apprentice and loaded again: the PortraitGenerator draws the
         // portraits of the dead on load as well as those of the living.
         [Fact]
-        public void D10_ADeadApprenticesPortraitIsDrawnWhenTheSaveLoads()
+        public void ADeadApprenticesPortraitIsDrawnWhenTheSaveLoads()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -170,7 +170,7 @@ namespace GameTests
         // (ChangeEquipmentCommand), a curative dragged onto the consumption slot is consumed and a book
         // clicked onto the book slot is read after its confirmation (ConsumeItemCommand).
         [Fact]
-        public void D2_EquipAndConsumeAnItemOnACharacter()
+        public void EquipAndConsumeAnItemOnACharacter()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -228,7 +228,7 @@ namespace GameTests
         // then the consumption slot, then OK on the consumption confirmation) takes off two fatigue
         // every time. Each apprentice drinks three, as many as its toxicity allows.
         [Fact]
-        public void D2_APotionHealsItsStatedFatigue()
+        public void APotionHealsItsStatedFatigue()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -267,7 +267,7 @@ namespace GameTests
         // view) onto the drop container over the party: DragNDropManager queues UseItemCommand and one
         // book is used up (the shipped books have no use abilities); food is not used there.
         [Fact]
-        public void D3_UseAnItemOnTheParty()
+        public void UseAnItemOnTheParty()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -317,7 +317,7 @@ namespace GameTests
         // which shows the stack, and OK on the consumption confirmation feed it to the first member
         // (UIFoodCauldronForm.ConsumeItem): the party's sustenance rises.
         [Fact]
-        public void D4_FeedThePartyAtTheFoodCauldron()
+        public void FeedThePartyAtTheFoodCauldron()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -356,7 +356,7 @@ namespace GameTests
         // cauldron, whose list shows the output. The cauldrons' buttons switch to the food cauldron
         // and back.
         [Fact]
-        public void D5_TheCrafterPickedInTheCauldronsSlotCrafts()
+        public void TheCrafterPickedInTheCauldronsSlotCrafts()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -424,7 +424,7 @@ namespace GameTests
         // gives both back (AddItemToInventoryCommand), which the open cauldron shows, and the command
         // queue runs on.
         [Fact]
-        public void D5_CraftTwoIngredientsWithNoRecipe()
+        public void CraftTwoIngredientsWithNoRecipe()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -464,7 +464,7 @@ namespace GameTests
         // stays empty; a recipe clicked fills the ingredient slots, but the Craft button stays
         // hidden, so nobody crafts.
         [Fact]
-        public void D5_NoCraftWhenEveryApprenticeIsTooTired()
+        public void NoCraftWhenEveryApprenticeIsTooTired()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -497,7 +497,7 @@ namespace GameTests
         // to ten takes ten, which the split form shows. Cancel moves nothing, and a single item
         // moves whole.
         [Fact]
-        public void D6_MoveAndSplitItemsBetweenInventories()
+        public void MoveAndSplitItemsBetweenInventories()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -556,7 +556,7 @@ namespace GameTests
         // essence, which the tree shows). The profile's Spellbook button opens the spellbook, whose
         // Unlock button learns the spell after that one the same way. Both show the spell's unlock cost.
         [Fact]
-        public void D7_LearnASpell()
+        public void LearnASpell()
         {
             GameBoot.Ensure();
             ShellTests.StartNewGame();
@@ -606,7 +606,7 @@ namespace GameTests
 
         // D8: UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
         [Fact]
-        public void D8_SwapElementsInABook()
+        public void SwapElementsInABook()
         {
             Character ch = GameBoot.NewGame();
             if (ch.SpellSystem.SpellCards.Count == 0)
@@ -622,7 +622,7 @@ namespace GameTests
 
         // D9: Character.ActivateInspiration once the points are full spends them.
         [Fact]
-        public void D9_ActivateInspiration()
+        public void ActivateInspiration()
         {
             Character ch = GameBoot.NewGame();
             Assert.False(ch.CanActivateInspiration());
@@ -637,7 +637,7 @@ namespace GameTests
         // from nourishment to hunger (HungerSystem.CheckHunger queues ChangeHungerStateCommand), and
         // the starvation notice when it starves.
         [Fact]
-        public void D11_HungerNoticeIsRaised()
+        public void HungerNoticeIsRaised()
         {
             GameBoot.NewGame();
             HideHungerNotices();
