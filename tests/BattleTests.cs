@@ -13,7 +13,7 @@ using static GameTests.GameBoot;
 namespace GameTests
 {
     /// <summary>
-    /// The card battle (jobs E1-E15): each test starts a new game, puts a creature party beside the
+    /// The card battle: each test starts a new game, puts a creature party beside the
     /// player's and moves the party onto it, then plays the battle through the battle screen the
     /// start program's scene fill holds: its buttons, the mage, card, spell scheme and enemy views,
     /// and the forms they open.
@@ -265,7 +265,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 46: on the first chapter's map the first apprentice's spell tree (its profile's school)
+        /// On the first chapter's map the first apprentice's spell tree (its profile's school)
         /// unlocks the school's level-2 spell, then its level-3 single spell; after the chapter the
         /// Scriptorium's add-school form teaches the second apprentice Protection, whose deck brings Miasm.
         /// In a battle on the second chapter's map both schemes take cards from the mages' hands by clicks
@@ -395,7 +395,7 @@ namespace GameTests
             Assert.All(mage.Hand, c => Assert.True(CardView(mage, c).Visible));
         }
 
-        /// <summary>E6: a redraw that would exhaust the mage asks first (the chaos-burn question); OK draws, and the burn's notice shows.</summary>
+        /// <summary>A redraw that would exhaust the mage asks first (the chaos-burn question); OK draws, and the burn's notice shows.</summary>
         [Fact]
         public void AnExhaustingRedrawAsksFirst()
         {
@@ -495,10 +495,10 @@ namespace GameTests
         }
 
         /// <summary>
-        /// E2 in a battle with a Giggler adult, whose Sickness counts each mage that enters the
+        /// A draft in a battle with a Giggler adult, whose Sickness counts each mage that enters the
         /// battle after it (IncreaseECCount): a fourth character joins (as the cheat AddCharacter
         /// queues it), a mage retreats and the spare is drafted into its slot by the slot's draft
-        /// button, the form's character and its Confirm. E13: at the next environment turn the
+        /// button, the form's character and its Confirm. At the next environment turn the
         /// ready Sickness brings ContagiousEnvironment, which the screen lists and which infects
         /// at once; the battle goes on to the player's next round.
         /// </summary>
@@ -581,7 +581,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 49: an enemy reacts to a token only once its power reaches the effect's Cost (EntityReactCommand).
+        /// An enemy reacts to a token only once its power reaches the effect's Cost (EntityReactCommand).
         /// A Flame's Fire tokens, added by the battle's token commands, leave a watchman guardian standing; the
         /// Fire that reaches its burn's Cost kills it and is spent, and its ashes go to the battle's loot, which the
         /// Loot button lists.
@@ -707,7 +707,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// E14: the Loot button lists the battle's pooled loot; every enemy dies by the command a
+        /// The Loot button lists the battle's pooled loot; every enemy dies by the command a
         /// kill ability makes (AbilityLogic.KillEntity); CheckBattleStateCommand sets WinPhase, the
         /// party gets the loot and, for two gigglers killed, their family's GigglerBonus2 egg
         /// (PartyGetsBonusLoot); the results resume the queue, and the mages keep their lasting

@@ -11,7 +11,7 @@ using static GameTests.GameBoot;
 namespace GameTests
 {
     /// <summary>
-    /// The campaign and the Spire (jobs B1-B15): each job's test goes through its screen (the views
+    /// The campaign and the Spire: each feature's test goes through its screen (the views
     /// and buttons the form's prefab holds) and checks the game state; the rules' tests call the logic.
     /// </summary>
     public class CampaignTests : IDisposable
@@ -235,7 +235,7 @@ namespace GameTests
 
         /// <summary>
         /// A story's fight on the place its Fight line creates on the party's hex, whose guards are more than the first
-        /// chapter's party can beat: they die as E14's enemies do, wave by wave, and the end form and the results are
+        /// chapter's party can beat: they die as WinWithTheLoot's enemies do, wave by wave, and the end form and the results are
         /// confirmed; the place's win tells the next story.
         /// </summary>
         private static Story WinTheStoryFight(clLocationType place, string choice = null)
@@ -305,7 +305,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B2: the first chapter played to its end leads to the Spire with the chapter's rooms built, and
+        /// The first chapter played to its end leads to the Spire with the chapter's rooms built, and
         /// autosaves it: the main menu's Continue brings back this party in the Spire.
         /// </summary>
         [Fact]
@@ -408,7 +408,7 @@ namespace GameTests
             spire.RoomSlotGroup.ViewsList.Cast<UIRoomSlotView>().Single(view => view.Pos == new UnityEngine.Vector2Int(x, y));
 
         /// <summary>
-        /// B3, B4: back in the Spire after the first chapter, the entry chamber's Rooms button opens the
+        /// Back in the Spire after the first chapter, the entry chamber's Rooms button opens the
         /// Spire form. The chapter's rebuilt Spire has no Portal (CampaignProgressManager.OnCompleteMap),
         /// so its empty slot clicked offers the rooms to build; the Portal picked and confirmed is built
         /// there and paid for, and the slot clicked again opens the Portal's form, the campaign. The Spire
@@ -462,7 +462,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B1: back in the Spire, the campaign form's next chapter clicked shows in its map view, whose Start
+        /// Back in the Spire, the campaign form's next chapter clicked shows in its map view, whose Start
         /// button starts that chapter's map: the map screen shows the party and its pointmen. With a member
         /// sent to the Spire while the form was open before, the two left cannot start it until the third
         /// joins again.
@@ -511,7 +511,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B11: the living quarters the first chapter builds, clicked in the Spire, show every character and a
+        /// The living quarters the first chapter builds, clicked in the Spire, show every character and a
         /// view of each item the party holds.
         /// </summary>
         [Fact]
@@ -532,7 +532,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B5, B6: an Orangerie built after the first chapter, clicked in the Spire, shows a slot for each
+        /// An Orangerie built after the first chapter, clicked in the Spire, shows a slot for each
         /// seed and the seeds held. The seed's Plant button, confirmed, plants it; its Harvest button then
         /// gives three for the price.
         /// </summary>
@@ -575,7 +575,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B7: in the Scriptorium the first chapter builds, opened from its Spire slot, a character's
+        /// In the Scriptorium the first chapter builds, opened from its Spire slot, a character's
         /// add-school button offers every school, each with its name and unlock cost; the one clicked is
         /// learnt with its first spell. The character clicked shows its schools; one clicked is priced, and
         /// the room's button forgets it for that price.
@@ -614,7 +614,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B8: the Beacon the first chapter builds, opened from its Spire slot, shows the characters and a
+        /// The Beacon the first chapter builds, opened from its Spire slot, shows the characters and a
         /// recruit; its button takes the recruit, taught its school's start spells, for the price of the call.
         /// </summary>
         [Fact]
@@ -643,7 +643,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B9: the Altar the first chapter builds, opened from its Spire slot, lists the characters with
+        /// The Altar the first chapter builds, opened from its Spire slot, lists the characters with
         /// ailments; the one clicked shows its ailments, the ailment clicked its price; Heal, confirmed, heals
         /// it for that price and the healed character leaves the list.
         /// </summary>
@@ -673,7 +673,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B10: a Cavern built after the first chapter, opened from its Spire slot, lists the dead; the one
+        /// A Cavern built after the first chapter, opened from its Spire slot, lists the dead; the one
         /// clicked and revived lives again, for the price of the revival, and leaves the list.
         /// </summary>
         [Fact]
@@ -752,7 +752,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B13: in the Spire's campaign form the party roster lists the party and the apprentices left in the
+        /// In the Spire's campaign form the party roster lists the party and the apprentices left in the
         /// Spire; a party member clicked and sent to the Spire leaves the party, and clicked there and added
         /// joins it again, last.
         /// </summary>
@@ -784,7 +784,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B13: with five in the party, an apprentice double-clicked in the Spire's roster stays in the Spire, as the
+        /// With five in the party, an apprentice double-clicked in the Spire's roster stays in the Spire, as the
         /// disabled Add button keeps it: the party holds at most five.
         /// </summary>
         [Fact]
@@ -815,7 +815,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B13: on the map, the party view's swap mode shows each pointman's swap button; the first two
+        /// On the map, the party view's swap mode shows each pointman's swap button; the first two
         /// clicked swap their places in the party, and the pointmen follow the new order.
         /// </summary>
         [Fact]
@@ -838,7 +838,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B14: back in the Spire after the first chapter, the entry chamber's Conversations button lists the
+        /// Back in the Spire after the first chapter, the entry chamber's Conversations button lists the
         /// conversations that chapter unlocks; one clicked opens in the card panel, with paging to the next.
         /// </summary>
         [Fact]
@@ -870,7 +870,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// B15: the campaign form holds a view of each campaign lore, bound by its name; one clicked opens
+        /// The campaign form holds a view of each campaign lore, bound by its name; one clicked opens
         /// the lore form with that lore.
         /// </summary>
         [Fact]
@@ -945,7 +945,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 44, chapter 3, started from the campaign form. On its map the party walks to the wildlings' leader, whose
+        /// Chapter 3, started from the campaign form. On its map the party walks to the wildlings' leader, whose
         /// story completes CaptiveWind and places the spreaders' hive; SpreadersThreat counts only there. The hive's
         /// "Blackzone." places the weeper, Curse's place: it counts only once the weeper's battle is won by clicks (it
         /// reacts to Frost). The curse's reward, the weeper's ending, places the cairn; walking onto it ends the chapter.
@@ -1040,7 +1040,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 44, chapter 4 played to its end, started from the campaign form: the barrier's examine hex tells
+        /// Chapter 4 played to its end, started from the campaign form: the barrier's examine hex tells
         /// BarrierDebate; the Monolith's offer deactivates it; the caged mage's guarded place, won by clicked Frost spells
         /// (its drowner dies of them), plays SwampCage. The first monolith root's win tells MonolithDestroyed, which gives
         /// SecondMonolith; the second root's win counts for it and tells BarrierOff, which finishes it and takes the barrier

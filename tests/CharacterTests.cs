@@ -12,10 +12,10 @@ using static GameTests.GameBoot;
 namespace GameTests
 {
     /// <summary>
-    /// Characters, items and spells (jobs D1-D11): the jobs with a screen (D1-D7, D10) click and drag
-    /// the buttons and views of their screens on a started game; the others make the calls the job's
-    /// handler makes on a fresh game. Each checks the game state. The profile (D1) and the expel (D10,
-    /// whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
+    /// Characters, items and spells: the tests with a screen (all but the element swap, the inspiration and
+    /// the hunger notice) click and drag the buttons and views of their screens on a started game; the others
+    /// make the calls their feature's handler makes on a fresh game. Each checks the game state. The profile
+    /// and the expel (whose death notice shows the portrait) draw through the boot scene's PortraitGenerator.
     /// </summary>
     public class CharacterTests
     {
@@ -51,7 +51,7 @@ namespace GameTests
             return profile;
         }
 
-        // D1: the map screen party view's first-member button opens the profile. Its
+        // The map screen party view's first-member button opens the profile. Its
         // next and previous buttons (wired in Start) step through the party, its toggle makes the
         // shown apprentice the default alchemist, and its name button's text input gives a nickname,
         // which the character view shows (its Cancel keeps the nickname). The portrait is drawn by the PortraitGenerator. The
@@ -92,7 +92,7 @@ namespace GameTests
             }
         }
 
-        // D10: the profile's Expel button (UICharacterView.OnExpelClick) asks first; its OK queues
+        // The profile's Expel button (UICharacterView.OnExpelClick) asks first; its OK queues
         // CharacterDeathCommand(Data, null): the apprentice leaves the party for the dead, the death
         // notice shows and the dead portrait is drawn.
         [Fact]
@@ -131,7 +131,7 @@ namespace GameTests
             }
         }
 
-        // D10: a game saved with a dead apprentice and loaded again: the PortraitGenerator draws the
+        // A game saved with a dead apprentice and loaded again: the PortraitGenerator draws the
         // portraits of the dead on load as well as those of the living.
         [Fact]
         public void ADeadApprenticesPortraitIsDrawnWhenTheSaveLoads()
@@ -165,7 +165,7 @@ namespace GameTests
             }
         }
 
-        // D2: on the map screen a click on an apprentice in the party view opens its profile; there an
+        // On the map screen a click on an apprentice in the party view opens its profile; there an
         // equipment item clicked in the inventory and then the equipment slot is equipped
         // (ChangeEquipmentCommand), a curative dragged onto the consumption slot is consumed and a book
         // clicked onto the book slot is read after its confirmation (ConsumeItemCommand).
@@ -224,7 +224,7 @@ namespace GameTests
             }
         }
 
-        // D2: a RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile (the brew clicked,
+        // A RefreshingBrew ("-2 Fatigue", no MaxPower) drunk from the profile (the brew clicked,
         // then the consumption slot, then OK on the consumption confirmation) takes off two fatigue
         // every time. Each apprentice drinks three, as many as its toxicity allows.
         [Fact]
@@ -263,7 +263,7 @@ namespace GameTests
             }
         }
 
-        // D3: on the map screen a book is dragged from the party's inventory (UIGameCoreForm's party
+        // On the map screen a book is dragged from the party's inventory (UIGameCoreForm's party
         // view) onto the drop container over the party: DragNDropManager queues UseItemCommand and one
         // book is used up (the shipped books have no use abilities); food is not used there.
         [Fact]
@@ -313,7 +313,7 @@ namespace GameTests
             UnityEngine.EventSystems.ExecuteEvents.Execute(view, pointer, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
         }
 
-        // D4: at the food cauldron (the Cooking button) a double click on a food in its food list,
+        // At the food cauldron (the Cooking button) a double click on a food in its food list,
         // which shows the stack, and OK on the consumption confirmation feed it to the first member
         // (UIFoodCauldronForm.ConsumeItem): the party's sustenance rises.
         [Fact]
@@ -349,7 +349,7 @@ namespace GameTests
             }
         }
 
-        // D5: in the open alchemy cauldron the Recipes button lists the recipe that ingredients found
+        // In the open alchemy cauldron the Recipes button lists the recipe that ingredients found
         // meanwhile make (ingredients no earlier game found, as discoveries last). The crafter the
         // player picks in the cauldron's slot (its character select form, where a too tired
         // apprentice is marked, a click on a character, Confirm) crafts the recipe clicked in the
@@ -418,7 +418,7 @@ namespace GameTests
             }
         }
 
-        // D5: two Stinkcaps, which no recipe joins, put into the open alchemy cauldron's slots (one
+        // Two Stinkcaps, which no recipe joins, put into the open alchemy cauldron's slots (one
         // dragged there, one picked with the slot's picker: SelectItemTypeController, the item select
         // form, which shows the stack, a click on it and on the use slot) and crafted: ConcoctItem
         // gives both back (AddItemToInventoryCommand), which the open cauldron shows, and the command
@@ -460,7 +460,7 @@ namespace GameTests
             }
         }
 
-        // D5: with every apprentice too tired to craft, the open alchemy cauldron's crafter slot
+        // With every apprentice too tired to craft, the open alchemy cauldron's crafter slot
         // stays empty; a recipe clicked fills the ingredient slots, but the Craft button stays
         // hidden, so nobody crafts.
         [Fact]
@@ -491,7 +491,7 @@ namespace GameTests
             }
         }
 
-        // D6: the terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
+        // The terminal's Cheat_Inventory opens the cheat inventory: fifty of every item type beside
         // the party's inventory, in an exchange form. A click on a stack asks the split form how many
         // (it starts at one, + adds one, Accept moves them: ItemLogic.MoveItem); the slider dragged
         // to ten takes ten, which the split form shows. Cancel moves nothing, and a single item
@@ -551,7 +551,7 @@ namespace GameTests
             }
         }
 
-        // D7: in the profile a click on the apprentice's school opens its spell tree; there the next
+        // In the profile a click on the apprentice's school opens its spell tree; there the next
         // spell's Unlock button and OK on the confirmation learn it (Character.UnlockSpell pays the
         // essence, which the tree shows). The profile's Spellbook button opens the spellbook, whose
         // Unlock button learns the spell after that one the same way. Both show the spell's unlock cost.
@@ -604,7 +604,7 @@ namespace GameTests
             }
         }
 
-        // D8: UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
+        // UIBookElementsSwap.Confirm: SwapElementsCommand replaces one element.
         [Fact]
         public void SwapElementsInABook()
         {
@@ -620,7 +620,7 @@ namespace GameTests
             Assert.Equal(freshCount + 1, ch.SpellSystem.SpellCards.Count(c => c == fresh));
         }
 
-        // D9: Character.ActivateInspiration once the points are full spends them.
+        // Character.ActivateInspiration once the points are full spends them.
         [Fact]
         public void ActivateInspiration()
         {
@@ -633,7 +633,7 @@ namespace GameTests
             Assert.Equal(0, ch.Inspiration.CurrentPoints);
         }
 
-        // D11: GameLogicEventsManager shows the hunger notice, with its sentence, when the party passes
+        // GameLogicEventsManager shows the hunger notice, with its sentence, when the party passes
         // from nourishment to hunger (HungerSystem.CheckHunger queues ChangeHungerStateCommand), and
         // the starvation notice when it starves.
         [Fact]

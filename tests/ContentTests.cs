@@ -54,7 +54,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: Hivemind's Fight substory starts a battle with the Spreaders; a mage whose Fear reaches their Courage
+        /// Hivemind's Fight substory starts a battle with the Spreaders; a mage whose Fear reaches their Courage
         /// (AddFear) loses that Fear, takes the Fear token's mood (its Params[1]) and retreats, and the battle goes on.
         /// </summary>
         [Fact]
@@ -75,7 +75,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C10: Hivemind's "Kill wildlings." choice places the wildlings' spot on the map (its map modifier) and gives
+        /// Hivemind's "Kill wildlings." choice places the wildlings' spot on the map (its map modifier) and gives
         /// KillWildlings, not done on arrival; the party walks onto the spot, and the quest completes only once the
         /// last wildling guarding it is killed (the won battle completes the spot, its LocationGoal).
         /// </summary>

@@ -72,7 +72,7 @@ namespace GameTests
 
     public class DevToolTests
     {
-        // F2: a typed line reaches a registered CheatManager command, with its argument or with none.
+        // A typed line reaches a registered CheatManager command, with its argument or with none.
         [Fact]
         public void CheatCommand_RunsFromTypedLine()
         {
@@ -129,7 +129,7 @@ namespace GameTests
             }
         }
 
-        // F2: KillCharacter kills the first member; once its death notice is closed,
+        // KillCharacter kills the first member; once its death notice is closed,
         // ReviveCharacters brings it back into the party, its tokens taken off.
         [Fact]
         public void CheatCommand_KillAndReviveACharacter()
@@ -178,7 +178,7 @@ namespace GameTests
                 return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
         }
 
-        // F5: a client sends a command over TCP on the loopback; the server answers through the same link.
+        // A client sends a command over TCP on the loopback; the server answers through the same link.
         [Fact]
         public void Tcp_ClientAndServerExchangeACommand()
         {
@@ -241,7 +241,7 @@ namespace GameTests
             Assert.Empty(data);
         }
 
-        // F5: the same over UDP: the server runs the command and answers the user it came from.
+        // The same over UDP: the server runs the command and answers the user it came from.
         [Fact]
         public void Udp_ClientAndServerExchangeACommand()
         {
@@ -281,7 +281,7 @@ namespace GameTests
             }
         }
 
-        // F6: LoadMod finds the IMod type with Start in a folder's .mod assembly; CreateObject reaches its handler.
+        // LoadMod finds the IMod type with Start in a folder's .mod assembly; CreateObject reaches its handler.
         [Fact]
         public void ProxyDSP_LoadModAndCreateObject()
         {
@@ -315,7 +315,7 @@ namespace GameTests
             }
         }
 
-        // F8: the pool hands out slots in order, keeps a freed slot out of use until its timer
+        // The pool hands out slots in order, keeps a freed slot out of use until its timer
         // clears it, and grows by ten when full.
         [Fact]
         public void EntityPool_ClaimsInOrder_HoldsFreedSlots_AndGrowsByTen()
@@ -366,7 +366,7 @@ namespace GameTests
             SM.GameLogic?.Clear();
         }
 
-        // F1: the editor (the MapEditor command) from its prefab's inputs and buttons: the size typed and Create,
+        // The editor (the MapEditor command) from its prefab's inputs and buttons: the size typed and Create,
         // a biome picked in the asset picker by its shown name and painted, a recording made (one hex painted
         // twice), reverted, saved, loaded and, MapEditor typed again (a line typed between frames, as the start
         // program runs it), played in its order by the new form; the map saved as .edat (the file dialog answered),
@@ -443,7 +443,7 @@ namespace GameTests
             }
         }
 
-        // F1: in the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
+        // In the editor a 9 x 7 map is made from the typed size, the whole map filled with a picked biome
         // and, the brush slider at 2, another biome painted by a click on a hex; the tag tool tags a hex as the
         // start and Play starts a game on the map, its party on the tagged hex and the hexes as painted.
         [Fact]
@@ -517,7 +517,7 @@ namespace GameTests
             }
         }
 
-        // F1: in the editor a resource picked in the asset picker is placed on a hex as a deposit, the remove
+        // In the editor a resource picked in the asset picker is placed on a hex as a deposit, the remove
         // tool clears the hex, and Z (undo) gives the deposit of that resource back.
         [Fact]
         public void MapEditor_UndoGivesARemovedDepositBack()
@@ -552,7 +552,7 @@ namespace GameTests
             }
         }
 
-        // F1: a right click in the editor on a cell beside the map (the editor gets clicks on cells without
+        // A right click in the editor on a cell beside the map (the editor gets clicks on cells without
         // data) opens no hex info.
         [Fact]
         public void MapEditor_RightClickBesideTheMapOpensNoHexInfo()
@@ -577,7 +577,7 @@ namespace GameTests
             }
         }
 
-        // F2: on the map the R hotkey (CheatManager.RevealMapArea) uncovers the hexes within three of the
+        // On the map the R hotkey (CheatManager.RevealMapArea) uncovers the hexes within three of the
         // one under the cursor (MapManager.CursorMapPos, through the map scene's UI map camera), and
         // RevealFullMap uncovers the whole map.
         [Fact]
@@ -616,7 +616,7 @@ namespace GameTests
             }
         }
 
-        // F4: the data-table editors fill their lists from GameData, once per entry however often they run.
+        // The data-table editors fill their lists from GameData, once per entry however often they run.
         [Fact]
         public void DataSetEditors_FillTheirListsFromGameData()
         {
@@ -648,7 +648,7 @@ namespace GameTests
             Assert.Equal(Dictionary.Rarity.Select(x => x.ID), rarities.Colors.Select(x => x.ID));
         }
 
-        // F7: a game played for some rounds (a map, the party with its apprentices, the known
+        // A game played for some rounds (a map, the party with its apprentices, the known
         // spells) goes through each save form of SM and comes back with its round, its map's
         // hexes, its party at its hex with its inventory, its characters (stats, modifiers) in
         // that party and its known spells.
@@ -740,7 +740,7 @@ namespace GameTests
             return null;
         }
 
-        // F9: executed commands reach the game log, which SaveToFile writes to GameLogFilePath;
+        // Executed commands reach the game log, which SaveToFile writes to GameLogFilePath;
         // the frame-rate monitor asks for a report after ten slow seconds.
         [Fact]
         public void GameLogFile_AndFramerateMonitor()
@@ -777,7 +777,7 @@ namespace GameTests
             }
         }
 
-        // F10: Teleport moves the player's party on the map to the target hex; with no party it makes nothing.
+        // Teleport moves the player's party on the map to the target hex; with no party it makes nothing.
         [Fact]
         public void TravelMagic_TeleportMovesThePartyToTheTarget()
         {
@@ -807,7 +807,7 @@ namespace GameTests
             }
         }
 
-        // F11: the debug behaviours run as Unity runs them (AddComponent, then a frame) and compute what
+        // The debug behaviours run as Unity runs them (AddComponent, then a frame) and compute what
         // they are for.
         [Fact]
         public void DebugBehaviours_RunTheirEntryMethods()
@@ -859,7 +859,7 @@ namespace GameTests
             }
         }
 
-        // F3: the portrait generator screen: its controls built, a random character, a part and a
+        // The portrait generator screen: its controls built, a random character, a part and a
         // colour picked in their dropdowns, the character saved to Characters.dat and read back by
         // the generator's own load, the colours saved to PortraitColors.json.
         [Fact]
@@ -952,7 +952,7 @@ namespace GameTests
             return (controls, controller);
         }
 
-        // F12: commands that only AbilityLogic makes, run through the game's command queue.
+        // Commands that only AbilityLogic makes, run through the game's command queue.
         [Fact]
         public void AbilityOnlyCommands_ExecuteAndChangeTheGame()
         {
@@ -1005,7 +1005,7 @@ namespace GameTests
             }
         }
 
-        // F12: on the map the StartCutscene ability (AbilityLogic) plays its cutscene (CutsceneManager):
+        // On the map the StartCutscene ability (AbilityLogic) plays its cutscene (CutsceneManager):
         // after the view goes to the bridge, the cutscene's effect (VFX_SpireAttack) stands on the
         // bridge's hex.
         [Fact]

@@ -9,7 +9,7 @@ using static GameTests.GameBoot;
 namespace GameTests
 {
     /// <summary>
-    /// The campaign map's jobs (C0-C12), through the calls the map's handlers make. C13 (releasing C hides
+    /// The campaign map's features, through the calls the map's handlers make. Releasing C (which hides
     /// the danger areas) reaches PartyMapObject.HideArea, whose body is empty: it has nothing to check.
     /// </summary>
     public class MapTests
@@ -19,7 +19,7 @@ namespace GameTests
 
         static int Explored() => SM.Game.Map.Coords.Count(c => SM.Game.Map.GetCoordData(c).Visibility == eVisibility.Explored);
 
-        /// <summary>C0: a new game generates the first chapter's map (its editor map) with locations, creatures and fog, and shows it, markers in the view's areas.</summary>
+        /// <summary>A new game generates the first chapter's map (its editor map) with locations, creatures and fog, and shows it, markers in the view's areas.</summary>
         [Fact]
         public void TheChapterMapIsGeneratedWithAreasLocationsCreaturesAndFog()
         {
@@ -43,7 +43,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C1, C2: a left click on the party's hex selects it (EventManager.OnMapCoordLeftClick, as MapManager.TryMapClick
+        /// A left click on the party's hex selects it (EventManager.OnMapCoordLeftClick, as MapManager.TryMapClick
         /// raises it), the party view's button opens its info; a click on a neighbour moves the party one step, spends
         /// move points (the party view shows them) and reveals hexes.
         /// </summary>
@@ -81,7 +81,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C3: the map screen's End Day button (EndPlayerTurnCommand, as Space) runs the AI's turn and starts a new
+        /// The map screen's End Day button (EndPlayerTurnCommand, as Space) runs the AI's turn and starts a new
         /// day, which gives the party its move points again; the party view shows them.
         /// </summary>
         [Fact]
@@ -162,7 +162,7 @@ namespace GameTests
             Assert.Equal(target, party.Coord);
         }
 
-        /// <summary>C4: a right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) or the party view's hex info button opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
+        /// <summary>A right click on a hex (OnMapCoordRightClick, UIGameCoreForm.OnMapDetails) or the party view's hex info button opens its info: the deposit beside the start shows its resource; a hidden hex shows nothing.</summary>
         [Fact]
         public void RightClickingAHexShowsItsInfo()
         {
@@ -207,7 +207,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C6: the party walks onto the Wounded wildling; UIGameCoreForm.OnArrivePlayer offers it
+        /// The party walks onto the Wounded wildling; UIGameCoreForm.OnArrivePlayer offers it
         /// (UIInterestPointActivationForm), OK runs StartInterestPointCommand, whose ability starts its story.
         /// </summary>
         [Fact]
@@ -238,7 +238,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C6: while the party's offer is open, the hex info's Story button on the same point shows it again; one OK
+        /// While the party's offer is open, the hex info's Story button on the same point shows it again; one OK
         /// click then runs the point's StartInterestPointCommand once.
         /// </summary>
         [Fact]
@@ -267,7 +267,7 @@ namespace GameTests
             ShellTests.BackToMainMenu();
         }
 
-        /// <summary>C7: the hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm), its description shown; OK closes it.</summary>
+        /// <summary>The hex info's Investigate on a location opens its exploration form (UIExplorationActivationForm), its description shown; OK closes it.</summary>
         [Fact]
         public void InvestigatingALocationShowsItsExplorationForm()
         {
@@ -289,7 +289,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C8: the party walks onto the Wild berries; OnArrivePlayer offers the moral story, OK opens
+        /// The party walks onto the Wild berries; OnArrivePlayer offers the moral story, OK opens
         /// the choices (UIMoralStoryForm), a choice runs StartMoralStoryCommand and MoralStoryResultCommand:
         /// the choice is stored, the location is gone and the result form shows.
         /// </summary>
@@ -318,7 +318,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C8 again: while the choices are open, the hex info's Engage on the story's hex shows the same open form
+        /// While the choices are open, the hex info's Engage on the story's hex shows the same open form
         /// again (CreateForm hands back the open one); one click on a choice still makes the choice once.
         /// </summary>
         [Fact]
@@ -351,7 +351,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: a story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
+        /// A story (StartStoryCommand, as the StartStory ability queues it) opens UIStoryForm, whose
         /// Next button plays it line by line, a view per line, up to its choice line; a click on a choice's
         /// view (UIChoiceLineView.MakeChoice) plays its branch and moves the driving force's mood, the other
         /// choices hide; Finish closes the form. The line views show their lines' texts.
@@ -404,7 +404,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C9: the leafclaw siege story's Leave choice, played through the story form's buttons, adds the creatures its
+        /// The leafclaw siege story's Leave choice, played through the story form's buttons, adds the creatures its
         /// spawn lists roll (AbilityLogic.AddCreatures, ComplexSpawnRuleList and SpawnRuleList.GetCreatures) and starts
         /// their battle without the initiative: three on the field, the rest in reserve; the enemies attack first and
         /// choose their next targets (ShowAttackPhase) before the player's phase. A dead enemy's view is freed after its
@@ -436,7 +436,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C10: a quest stage received (AddQuestCommand) shows its notice, whose button opens the quest form; it is
+        /// A quest stage received (AddQuestCommand) shows its notice, whose button opens the quest form; it is
         /// tracked by its goals (ItemGoal follows the party's inventory); with both items held it completes by itself
         /// and its reward (GetLoot) is given; the map screen's quest button then shows it.
         /// </summary>
@@ -484,7 +484,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C11: when the last member of the player's party dies (Party.KillMember), the party is destroyed,
+        /// When the last member of the player's party dies (Party.KillMember), the party is destroyed,
         /// the game ends (GameEndState, UIGameEndForm) and its confirm returns to the main menu.
         /// </summary>
         [Fact]
@@ -512,7 +512,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C12: the map camera (MapCameraNavigation). At the map's start the game focuses on the party
+        /// The map camera (MapCameraNavigation). At the map's start the game focuses on the party
         /// and zooms fully in (PlayerPartyManager): the camera sits ClampSize.x from the anchor, tilted
         /// by CameraAngleCurve's value there. With the cursor resting in the screen's lower left corner
         /// the view scrolls down, never past the map's edges (ClampPosition); a view moved beyond them
@@ -549,7 +549,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// C5: a guarding creature party beside the player's: the party moves onto it, UIGameCoreForm.OnArrivePlayer
+        /// A guarding creature party beside the player's: the party moves onto it, UIGameCoreForm.OnArrivePlayer
         /// offers the passive encounter (UIEncounterActivationForm), whose OK starts the battle (CardBattleState).
         /// The battle itself is BattleTests' work.
         /// </summary>
@@ -584,7 +584,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// Issue 62: two inquisitor scouts (aggressive, as the map editor's third encounter) two hexes from the party
+        /// Two inquisitor scouts (aggressive, as the map editor's third encounter) two hexes from the party
         /// see it (VisionRange). The End Day's round end turns them alert, they attack, step onto the party's hex, and
         /// the battle starts at a round's end. The party's alert state keeps a round's strongest alert, so it reaches
         /// Attack though the neutral scavengers' camp asks for its default each round.

@@ -12,7 +12,7 @@ using static GameTests.GameBoot;
 
 namespace GameTests
 {
-    /// <summary>The menus' jobs (settings, language, autosave, pause, encyclopedia, bug report, DLC, mods, hotkeys).</summary>
+    /// <summary>The menus' features (settings, language, autosave, pause, encyclopedia, bug report, DLC, mods, hotkeys).</summary>
     public class MenuTests
     {
         static UserConfigData ReadConfigFile()
@@ -36,7 +36,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A8: the settings form opens on the config's values (the volume sliders run 0..100 for the config's
+        /// The settings form opens on the config's values (the volume sliders run 0..100 for the config's
         /// 0..1); its controls reach the user config, the volumes the audio too, and Apply keeps it in UserConfig.cfg.
         /// </summary>
         [Fact]
@@ -107,7 +107,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A9: the settings form's language select lists the shipped languages; French picked there is kept in
+        /// The settings form's language select lists the shipped languages; French picked there is kept in
         /// the config and shows its texts, a text French.lang lacks comes from the English fallback, and
         /// English picked again brings the English texts back.
         /// </summary>
@@ -152,7 +152,7 @@ namespace GameTests
             }
         }
 
-        /// <summary>A10: the settings form's autosave dropdown stores the chosen interval in the config file.</summary>
+        /// <summary>The settings form's autosave dropdown stores the chosen interval in the config file.</summary>
         [Fact]
         public void AutosaveIntervalIsStored()
         {
@@ -177,7 +177,7 @@ namespace GameTests
             }
         }
 
-        /// <summary>A11: the map screen's pause button opens the pause menu over a running game, and its Exit brings back the main menu.</summary>
+        /// <summary>The map screen's pause button opens the pause menu over a running game, and its Exit brings back the main menu.</summary>
         [Fact]
         public void PauseMenuExitsToTheMainMenu()
         {
@@ -205,7 +205,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A13: on the map of a new game the discovery notices play the cards found (an effect on each found
+        /// On the map of a new game the discovery notices play the cards found (an effect on each found
         /// place's hex) and show the count of unseen entries; their button, as the main menu's Wiki, opens the
         /// discovery book, with the default cards discovered. A card view clicked opens that card with its name and description; a category
         /// of the book's list leads back to the contents, where a conversation card shows the Spire's answer.
@@ -282,7 +282,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A14: a logged error opens the bug report, and so does the pause menu's bug report button; the
+        /// A logged error opens the bug report, and so does the pause menu's bug report button; the
         /// report's Submit closes it. Hotkeys are off while it is open.
         /// </summary>
         [Fact]
@@ -318,7 +318,7 @@ namespace GameTests
             form.GetComponentsInChildren<DLCActivationControls>().Single(control => control.Content == content).Toggle;
 
         /// <summary>
-        /// A15: with no Steam client no DLC is owned, and the settings form's DLC switches show off. A DLC the
+        /// With no Steam client no DLC is owned, and the settings form's DLC switches show off. A DLC the
         /// test marks owned shows on; its item switch turned off and on again is kept in the config, and a new
         /// game gets the DLC's items.
         /// </summary>
@@ -362,7 +362,7 @@ namespace GameTests
             Assert.False(GM.SteamManager.GetActiveDLC_Content(dlc, items));
         }
 
-        /// <summary>A16: the .mod files under the mods folder load; the sample mod adds its texts.</summary>
+        /// <summary>The .mod files under the mods folder load; the sample mod adds its texts.</summary>
         [Fact]
         public void ModsAreLoaded()
         {
@@ -384,7 +384,7 @@ namespace GameTests
             Assert.Equal("The sample mod is loaded.", TagValues.GetValue(sampleTag));
         }
 
-        /// <summary>A9, A16: after a switch to French and back to English the sample mod's text is there again.</summary>
+        /// <summary>After a switch to French and back to English the sample mod's text is there again.</summary>
         [Fact]
         public void ModTextsComeBackAfterALanguageChange()
         {
@@ -405,7 +405,7 @@ namespace GameTests
             }
         }
 
-        /// <summary>A17: InputManager's key events drive the hotkeys: Esc hides the top form (the pause menu), F5 quick-saves, Space ends the turn.</summary>
+        /// <summary>InputManager's key events drive the hotkeys: Esc hides the top form (the pause menu), F5 quick-saves, Space ends the turn.</summary>
         [Fact]
         public void HotkeysReactToKeyPresses()
         {

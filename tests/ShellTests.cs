@@ -12,7 +12,7 @@ using static GameTests.GameBoot;
 
 namespace GameTests
 {
-    /// <summary>The application shell's jobs, through their screens: the views and buttons the forms' prefabs hold.</summary>
+    /// <summary>The application shell's features, through their screens: the views and buttons the forms' prefabs hold.</summary>
     public class ShellTests
     {
 
@@ -82,7 +82,7 @@ namespace GameTests
             return string.Join(";", dict.Keys.Cast<object>().Select(k => k + ":" + string.Join(",", ((System.Collections.IEnumerable)dict[k]).Cast<object>())));
         }
 
-        /// <summary>A2: New Game from the main menu reaches the first chapter's map with the roster the mulligan form made.</summary>
+        /// <summary>New Game from the main menu reaches the first chapter's map with the roster the mulligan form made.</summary>
         [Fact]
         public void NewGameReachesTheFirstChaptersMap()
         {
@@ -119,7 +119,7 @@ namespace GameTests
         static UIBaseDataView<SaveData> SaveView(UISaveLoadForm form, string name) =>
             form.SavesGroup.ViewsList.SingleOrDefault(view => view.Data.Name == name);
 
-        /// <summary>A6: a save picked in the main menu's Load list and loaded brings the game back.</summary>
+        /// <summary>A save picked in the main menu's Load list and loaded brings the game back.</summary>
         [Fact]
         public void SaveThenLoadRestoresTheGame()
         {
@@ -143,7 +143,7 @@ namespace GameTests
             BackToMainMenu();
         }
 
-        /// <summary>A3: after two saves and the exit to the main menu, its Continue loads the later one.</summary>
+        /// <summary>After two saves and the exit to the main menu, its Continue loads the later one.</summary>
         [Fact]
         public void ContinueLoadsTheLatestSave()
         {
@@ -172,7 +172,7 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A7: a save dragged out of the Load list asks to be deleted; OK deletes its file and the list
+        /// A save dragged out of the Load list asks to be deleted; OK deletes its file and the list
         /// shows it no more.
         /// </summary>
         [Fact]
@@ -203,7 +203,7 @@ namespace GameTests
             form.Hide();
         }
 
-        /// <summary>A12: the main menu's Exit quits: the player runs no more frames.</summary>
+        /// <summary>The main menu's Exit quits: the player runs no more frames.</summary>
         [Fact]
         public void QuitEndsTheLoop()
         {

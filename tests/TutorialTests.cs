@@ -12,7 +12,7 @@ using static GameTests.GameBoot;
 
 namespace GameTests
 {
-    /// <summary>A4: the tutorial, from the main menu's handler, played the way the player's handlers play it.</summary>
+    /// <summary>The tutorial, from the main menu's handler, played the way the player's handlers play it.</summary>
     public class TutorialTests
     {
         static Tutorial T => GM.TutorialManager.Tutorial;
