@@ -129,7 +129,7 @@ namespace GameTests
 
         private static void Step(HexCoord hex)
         {
-            var party = (MovingParty)SM.Game.PlayerParty;
+            var party = SM.Game.PlayerParty;
             for (int tries = 0; party.Coord != hex; tries++)
             {
                 CloseNotices();

@@ -90,7 +90,7 @@ namespace GameTests
             Assert.False(quest.CheckCanComplete());
             Assert.NotEqual(true, GM.UIManager.GetForm<UIQuestCanCompleteNotification>()?.Visible);
 
-            var party = (MovingParty)SM.Game.PlayerParty;
+            var party = SM.Game.PlayerParty;
             var spot = SM.Game.Map.Locations.Single(l => l.Type == GameData.LocationTypes_Obj.Wildlings_EncounterSpot);
             // One click moves the party one hex; the last step onto the guarded spot starts the battle.
             for (int step = 0; step < 4 && party.Coord != spot.Coord; step++)

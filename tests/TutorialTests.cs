@@ -84,7 +84,7 @@ namespace GameTests
         /// </summary>
         static void Walk(HexCoord target, Func<bool> done = null)
         {
-            var party = (MovingParty)SM.Game.PlayerParty;
+            var party = SM.Game.PlayerParty;
             done ??= () => party.Coord == target;
             for (int day = 0; day < 6 && !done(); day++)
             {
@@ -209,7 +209,7 @@ namespace GameTests
                 Assert.False(GM.UserConfigManager.GetFlag("DO_NOT_SHOW_CONSUMTION_CONFIRMATION"));
                 Assert.True(GM.UserConfigManager.GetFlag("DO_NOT_ASK_TUTORIAL_START"));
                 var map = SM.Game.Map;
-                var party = (MovingParty)SM.Game.PlayerParty;
+                var party = SM.Game.PlayerParty;
                 HexCoord Deposit(clItemGroup group) => map.Locations.OfType<Deposit>().First(d => d.ResourceItem.Groups.Contains(group)).Coord;
 
                 // 3: the day ends (End_Day, where it is focused), the party view shows the new day's move points; 5: the party walks to the food deposit and gathers it.
