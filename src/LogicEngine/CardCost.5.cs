@@ -1,9 +1,0 @@
-using System.Security;
-#pragma warning disable 162
-namespace LogicEngine
-{
-    public partial class CardCost
-    {
-
-    }
-}
