@@ -53,18 +53,18 @@ public static class ComDsp
     /// The dictionary lock is held only for the lookup, and the handler runs outside it, so a
     /// handler can register or remove commands without deadlocking.
     /// </summary>
-    public static void ExecuteCommand(ITPCommand com1, ITPConnection cl = null)
+    public static void ExecuteCommand(ITPCommand command, ITPConnection cl = null)
     {
-        ITPCommand com;
+        ITPCommand handler;
         lock (listLocker)
         {
-            ComList.TryGetValue(com1.CommandID, out com);
+            ComList.TryGetValue(command.CommandID, out handler);
         }
         
-        if (com != null)
+        if (handler != null)
         {
-            if (com1.Client == null) com1.Client = cl;
-            com.ExecuteCommand(com1);
+            if (command.Client == null) command.Client = cl;
+            handler.ExecuteCommand(command);
         }
     }
     /// <summary>
@@ -74,19 +74,19 @@ public static class ComDsp
     public static ITPCommand ExecuteCommand(byte[] data, int comNum = 0, ITPConnection cl = null)
     {
         int id = BitConverter.ToInt32(data, 0);
-        ITPCommand com1, com;
+        ITPCommand command, handler;
         lock (listLocker)
         {
-            ComList.TryGetValue(id, out com);
+            ComList.TryGetValue(id, out handler);
         }
 
-        if (com != null)
+        if (handler != null)
         {
-            com1 = com.Deserialize(data);
-            com1.Client = cl;
-            com1.Sequence = comNum;
-            com.ExecuteCommand(com1);
-            return com1;
+            command = handler.Deserialize(data);
+            command.Client = cl;
+            command.Sequence = comNum;
+            handler.ExecuteCommand(command);
+            return command;
         }
         return null;
     }
