@@ -68,11 +68,9 @@ namespace LogicEngine
                 int min;
                 int max;
 
-                // The outputs are named max then min, and DM.Random takes them in that order, so
-                // the roll range is still low to high.
-                FindMinMaxCost(desiredScore, desiredScore, currentScore, 0, CONST.STAT_DELTA, stats.Count() - rollsCount2, out max, out min);
+                FindMinMaxCost(desiredScore, desiredScore, currentScore, 0, CONST.STAT_DELTA, stats.Count() - rollsCount2, out min, out max);
 
-                var part = DM.Random(max, min);
+                var part = DM.Random(min, max);
 
                 currentScore += part;
                 statValue += part;
