@@ -60,7 +60,7 @@ namespace LogicEngine
 
             var stats = newDisciple.StatSystem.Stats.Where(x => x.Type.UsePotential).Shuffle();
 
-            int rollsCount2 = 0;
+            int rollsDone = 0;
             foreach (var stat in stats)
             {
                 var statValue = stat.Value;
@@ -68,7 +68,7 @@ namespace LogicEngine
                 int min;
                 int max;
 
-                FindMinMaxCost(desiredScore, desiredScore, currentScore, 0, CONST.STAT_DELTA, stats.Count() - rollsCount2, out min, out max);
+                FindMinMaxCost(desiredScore, desiredScore, currentScore, 0, CONST.STAT_DELTA, stats.Count() - rollsDone, out min, out max);
 
                 var part = DM.Random(min, max);
 
@@ -77,7 +77,7 @@ namespace LogicEngine
                 stat.Value = statValue;
                 stat.Potential = stat.Type.MaxPotential;
 
-                rollsCount2++;
+                rollsDone++;
             }
         }
 
