@@ -14,18 +14,18 @@ namespace LogicEngine
 
       override public String Play()
       {
-         String a = "";
+         String result = "";
 
          foreach (StoryChoice c in Choices) {
             // Choices whose description tag has no text are left out of the result.
             if (TagValues.Values.ContainsKey(c.Description_TagID)) {
                // Each option is quoted and followed by a comma, so two options give "\"A\",\"B\","
                // with a trailing comma. No options give an empty string.
-               a += "\"" + TagValues.Values[c.Description_TagID] + "\",";
+               result += "\"" + TagValues.Values[c.Description_TagID] + "\",";
             }
          }
 
-         return a;
+         return result;
       }
 
       public List<StoryChoice> Choices = new List<StoryChoice>();
