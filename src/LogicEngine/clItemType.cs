@@ -846,10 +846,10 @@ namespace LogicEngine
             
             foreach (var ability in ConsumeAbilities)
             {
-                var cached_list = ability.GetCommands(this, target, null, null);
-                if (cached_list != null)
+                var commands = ability.GetCommands(this, target, null, null);
+                if (commands != null)
                 {
-                    list.AddRange(cached_list);
+                    list.AddRange(commands);
                 }
             }
 
@@ -864,10 +864,10 @@ namespace LogicEngine
             List<ICommand> list = new List<ICommand>();
             foreach(var ability in UseAbilities)
             {
-                var cached_list = ability.GetCommands(this, null, null, null);
-                if(cached_list != null)
+                var commands = ability.GetCommands(this, null, null, null);
+                if(commands != null)
                 {
-                    list.AddRange(cached_list);
+                    list.AddRange(commands);
                 }
             }
             return list;
