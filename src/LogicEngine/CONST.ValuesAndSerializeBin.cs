@@ -215,14 +215,14 @@ namespace LogicEngine
             {
                 // The backslash is added by hand rather than through Path.Combine, so callers get
                 // a Windows-style separator whatever the platform.
-                string m_path = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\";
+                string path = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\";
                 // If the path holds a "file:\" prefix, the first six characters are dropped. That
                 // is exactly the length of the prefix, which assumes the prefix sits at the very
                 // start of the string.
-                if (m_path.IndexOf("file:\\") > -1)
-                    m_path = m_path.Substring(6);
+                if (path.IndexOf("file:\\") > -1)
+                    path = path.Substring(6);
 
-                return m_path;
+                return path;
             }
         }
 
