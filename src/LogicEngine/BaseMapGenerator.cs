@@ -1397,11 +1397,11 @@ namespace LogicEngine
             coordsList.RemoveAll(x => {
                 // Hexes with no data count as impassable, so they are always removed.
                 var imPassable = MapUtils.CoordData(x) == null || MapUtils.CoordData(x).BiomeType.Impassable == true;
-                var isExists = !imPassable && allowedBiomes != null && allowedBiomes.Count > 0 && allowedBiomes.Contains(MapUtils.CoordData(x).BiomeType) == false;
+                var biomeNotAllowed = !imPassable && allowedBiomes != null && allowedBiomes.Count > 0 && allowedBiomes.Contains(MapUtils.CoordData(x).BiomeType) == false;
                 var lowerDifficulty = minDifficulty != 0 && GetDifficultyFromHex(x) < minDifficulty;
                 var higherDifficulty = maxDifficulty != 0 && GetDifficultyFromHex(x) > maxDifficulty;
 
-                return imPassable || isExists || lowerDifficulty || higherDifficulty;
+                return imPassable || biomeNotAllowed || lowerDifficulty || higherDifficulty;
             });
 
             return HexUtils.GetDistributed(coordsList, minCount);
