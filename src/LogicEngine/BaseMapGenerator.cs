@@ -1005,9 +1005,7 @@ namespace LogicEngine
                 }
             }
 
-            int min = minSize;
-            int max = maxSize;
-            int biomeSizeMax = DM.Random(min, max);
+            int biomeSizeMax = DM.Random(minSize, maxSize);
 
             if (unprocessed.Count == 0)
             {
