@@ -12,8 +12,8 @@ namespace LogicEngine
 			if(!SM.GameLogic.IsEncounter()) {
 				return list;
 			}
-			foreach(Ability field in Abilities) {
-				list.AddRange(field.GetCommands(this));
+			foreach(Ability ability in Abilities) {
+				list.AddRange(ability.GetCommands(this));
 			}
 			return list;
 		}
