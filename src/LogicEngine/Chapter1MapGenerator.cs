@@ -171,21 +171,21 @@ namespace LogicEngine
             // The ridge follows the heightmap path from the top to the bottom row at column 30%.
             var ridgeIndex = GetXFromPercent(RidgePercentPos);
             ridgeCoords = _map.FindPathByHeightmap(HexUtils.GetCoordFromXY(ridgeIndex, 0), HexUtils.GetCoordFromXY(ridgeIndex, CampaignMap.Y - 1));
-            var finalRidgeCoords = new List<HexCoord>();
+            var bottleneckCoords = new List<HexCoord>();
 
             // Four evenly spaced path hexes become gaps. With 40 path hexes, indices 0, 10, 20 and
             // 30 are used.
             for (int i = 0; i < 4; i++)
             {
                 var coord = ridgeCoords[i * ridgeCoords.Count / 4];
-                finalRidgeCoords.Add(coord);
+                bottleneckCoords.Add(coord);
             }
 
-            ridgeBottleneckCoords = finalRidgeCoords;
+            ridgeBottleneckCoords = bottleneckCoords;
 
             // The gap hexes are removed so mountains are not painted on them. ridgeCoords[0] then
             // refers to the first remaining hex.
-            ridgeCoords.RemoveAll(coord => finalRidgeCoords.Contains(coord));
+            ridgeCoords.RemoveAll(coord => bottleneckCoords.Contains(coord));
 
             GenerateBiome(biomeType, ridgeCoords[0], ridgeCoords, 0, 0);
         }
