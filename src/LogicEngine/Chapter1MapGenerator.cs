@@ -91,10 +91,10 @@ namespace LogicEngine
 
         protected override void GenerateGoals()
         {
-            var tempX = GetXFromPercent(45);
+            var chestX = GetXFromPercent(45);
 
             // The chest sits at 45% of the width on the middle row, just past the ridge at 30%.
-            AddLocationInRadius(GameData.InterestPointTypes_Obj.SpireChest, HexUtils.GetCoordFromXY(tempX, CampaignMap.Y / 2), 1, 1, false);
+            AddLocationInRadius(GameData.InterestPointTypes_Obj.SpireChest, HexUtils.GetCoordFromXY(chestX, CampaignMap.Y / 2), 1, 1, false);
             var location = AddLocationInRadius(GameData.LocationTypes_Obj.MagicSource, HexUtils.GetCoordFromXY(CampaignMap.X - 10, CampaignMap.Y / 2), 3, 1, false);
 
             if (location != null)

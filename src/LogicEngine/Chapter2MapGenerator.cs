@@ -40,8 +40,8 @@ namespace LogicEngine
 
         protected override void GenerateGoals()
         {
-            var tempY = GetYFromPercent(60);
-            AddLocationInRadius(GameData.InterestPointTypes_Obj.SpireChest, HexUtils.GetCoordFromXY(CampaignMap.X / 2, tempY), 1, 1, false);
+            var chestY = GetYFromPercent(60);
+            AddLocationInRadius(GameData.InterestPointTypes_Obj.SpireChest, HexUtils.GetCoordFromXY(CampaignMap.X / 2, chestY), 1, 1, false);
 
             var location = AddLocationInRadius(GameData.LocationTypes_Obj.MagicSource, HexUtils.GetCoordFromXY(CampaignMap.X - 7, CampaignMap.Y - 7), 4, 1, false);
 
