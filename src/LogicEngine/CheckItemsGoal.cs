@@ -90,9 +90,9 @@ namespace LogicEngine
         public override bool CheckCanComplete()
         {
             int count = 0;
-            foreach (var clItemType in Items)
+            foreach (var itemType in Items)
             {
-                if (Inventory.FindItem(clItemType) != null)
+                if (Inventory.FindItem(itemType) != null)
                 {
                     count++;
                     continue;
