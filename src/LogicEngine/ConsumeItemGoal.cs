@@ -55,9 +55,9 @@ namespace LogicEngine
       ItemLogic.ItemConsumed -= ItemConsumed;
     }
 
-    private void ItemConsumed(clItemType obj, IHasTokenSystem hasTokenSystem)
+    private void ItemConsumed(clItemType itemType, IHasTokenSystem hasTokenSystem)
     {
-      if(this.Item != null && this.Item == obj || this.ItemGroup != null && obj.Groups.Contains(this.ItemGroup))
+      if(this.Item != null && this.Item == itemType || this.ItemGroup != null && itemType.Groups.Contains(this.ItemGroup))
       {
         this.CurrentValue += 1;
       }
