@@ -40,9 +40,9 @@ namespace LogicEngine
             // with the point as both source and target.
             if (InterestPoint.IsInteractive())
             {
-                if (InterestPoint.Type is InterestPointType Type)
+                if (InterestPoint.Type is InterestPointType pointType)
                 {
-                    foreach(Ability ability in Type.Abilities)
+                    foreach(Ability ability in pointType.Abilities)
                     {
                         SM.GameLogic.AddCommands(ability.GetCommands(InterestPoint, null, InterestPoint, null));
                     }                        
