@@ -8,8 +8,7 @@ namespace LogicEngine
         ICanMove _owner;
         public override MoveBehaviour GetBehaviour()
         {
-            var res = new AreaPatrolBehavior();
-            return res;
+            return new AreaPatrolBehavior();
         }
         HexCoord _areaCenter;
         HexCoord _prevCoord;
