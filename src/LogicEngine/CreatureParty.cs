@@ -386,9 +386,9 @@ namespace LogicEngine
                 return null;
             }
             
-            var res = Members.Where(member => member is Creature c 
+            var mainCreatures = Members.Where(member => member is Creature c 
                 && c.Type.EncounterEntity.HasTag(Dictionary.Tags_Obj.MAIN_CREATURE));
-            var collection = res.IsNullOrEmpty() ? Members : res;
+            var collection = mainCreatures.IsNullOrEmpty() ? Members : mainCreatures;
 
             return (Creature)collection.PickRandom<IPartyMember>();
         }
