@@ -53,7 +53,7 @@ public static class ComDsp
     /// The dictionary lock is held only for the lookup, and the handler runs outside it, so a
     /// handler can register or remove commands without deadlocking.
     /// </summary>
-    public static void ExecuteCommand(ITPCommand command, ITPConnection cl = null)
+    public static void ExecuteCommand(ITPCommand command, ITPConnection client = null)
     {
         ITPCommand handler;
         lock (listLocker)
@@ -63,15 +63,15 @@ public static class ComDsp
         
         if (handler != null)
         {
-            if (command.Client == null) command.Client = cl;
+            if (command.Client == null) command.Client = client;
             handler.ExecuteCommand(command);
         }
     }
     /// <summary>
-    /// The decoded command always takes cl as its Client, whereas the overload above keeps an
+    /// The decoded command always takes client as its Client, whereas the overload above keeps an
     /// existing Client. It returns null when the id is not registered.
     /// </summary>
-    public static ITPCommand ExecuteCommand(byte[] data, int comNum = 0, ITPConnection cl = null)
+    public static ITPCommand ExecuteCommand(byte[] data, int comNum = 0, ITPConnection client = null)
     {
         int id = BitConverter.ToInt32(data, 0);
         ITPCommand command, handler;
@@ -83,7 +83,7 @@ public static class ComDsp
         if (handler != null)
         {
             command = handler.Deserialize(data);
-            command.Client = cl;
+            command.Client = client;
             command.Sequence = comNum;
             handler.ExecuteCommand(command);
             return command;
