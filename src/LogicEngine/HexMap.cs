@@ -380,16 +380,16 @@ namespace LogicEngine
         private List<HexCoord> GetPath(HexCoord start, HexCoord goal, Dictionary<HexCoord, HexCoord> astarResults)
         {
             var path = new List<HexCoord>();
-            var tmp = goal;
-            while (tmp != start)
+            var current = goal;
+            while (current != start)
             {
-                if (!astarResults.ContainsKey(tmp))
+                if (!astarResults.ContainsKey(current))
                 {
                     return new List<HexCoord>();
                 }
 
-                path.Add(tmp);
-                tmp = astarResults[tmp];
+                path.Add(current);
+                current = astarResults[current];
             }
 
             path.Reverse();
@@ -762,7 +762,7 @@ namespace LogicEngine
         {
             if (owner is CreatureParty creatureParty)
             {
-                var newCandleLength = 5;
+                var baseRadius = 5;
                 var counter = 0;
                 var result = new List<HexCoord>();
                 while (result.Count == 0 && counter < 10)
@@ -770,17 +770,17 @@ namespace LogicEngine
                     var line = HexUtils.GetLine(start, goal);
                     // Circle around the party's current cell, not around start. Callers normally
                     // pass the party's own cell as start.
-                    var availableLandMoves = HexUtils.GetCircle(creatureParty.Coord, newCandleLength + counter * 3)
+                    var availableLandMoves = HexUtils.GetCircle(creatureParty.Coord, baseRadius + counter * 3)
                         .FindAll(coord => creatureParty.CanMoveTo(coord));
                     var availableMoves = new HashSet<HexCoord>(availableLandMoves);
-                    if (line.Count >= newCandleLength)
+                    if (line.Count >= baseRadius)
                     {
-                        var tmp = availableMoves.Select(p => new { HexCoord = p, Distance = HexCoord.Distance(goal, p) })
+                        var nearestToGoalFirst = availableMoves.Select(p => new { HexCoord = p, Distance = HexCoord.Distance(goal, p) })
                             .OrderBy(hexAndDistance => hexAndDistance.Distance)
                             .Select(hexAndDistance => hexAndDistance.HexCoord);
-                        if (!tmp.IsNullOrEmpty())
+                        if (!nearestToGoalFirst.IsNullOrEmpty())
                         {
-                            goal = tmp.First();
+                            goal = nearestToGoalFirst.First();
                         }
                     }
 
