@@ -69,23 +69,23 @@ namespace LogicEngine
             var ItemCount = DM.Random(Min, Max);
             Log.AddLog("Loot level: " + Level + ", items: " + ItemCount);
             List<clRollObj> RollObjs = new List<clRollObj>();
-            foreach(var IT in GameData.Items){
+            foreach(var itemType in GameData.Items){
                 // Weight is rarity possibility minus 25 plus twice the level, e.g. possibility 20
                 // at level 4 gives 20 - 25 + 8 = 3; types with weight zero or below are left out.
-                var Adj = (IT.Rarity.Possibility - 25) + Level * 2;
-                if (Adj > 0) {
-                    var GroupCount = true;
+                var weight = (itemType.Rarity.Possibility - 25) + Level * 2;
+                if (weight > 0) {
+                    var inAllGroups = true;
                     if (Groups != null)
-                        foreach(var Grp in Groups){
-                            if (!IT.Groups.Contains(Grp)){
-                                GroupCount = false;
+                        foreach(var group in Groups){
+                            if (!itemType.Groups.Contains(group)){
+                                inAllGroups = false;
                                 break;
                             }
                         }            
-                    if (GroupCount){
+                    if (inAllGroups){
                         RollObjs.Add(new clRollObj{
-                                Object = IT,
-                                Possibility = Adj
+                                Object = itemType,
+                                Possibility = weight
                             });
                     }
                 }
@@ -125,9 +125,9 @@ namespace LogicEngine
         /// Distance is the smallest gap to any of the four map edges, measured in coordinate units.
         /// </summary>
         public static int DistanceToTheEdge(HexCoord coord){
-            int fX = Math.Min(coord.X, Map.SizeX - coord.X);
-            int fY = Math.Min(coord.Y, Map.SizeY - coord.Y);
-            return Math.Min(fX, fY);
+            int distanceX = Math.Min(coord.X, Map.SizeX - coord.X);
+            int distanceY = Math.Min(coord.Y, Map.SizeY - coord.Y);
+            return Math.Min(distanceX, distanceY);
         }
 
         /// <summary>
@@ -157,9 +157,9 @@ namespace LogicEngine
             };
             if (enemyParties != null) foreach (Party enemyParty in enemyParties){
                 if (!enemyParty.IsPlayer) {
-                    if (enemyParty is CreatureParty CP)
+                    if (enemyParty is CreatureParty creatureParty)
                     {
-                        SetEncounterData(ref data, mageParty, coordData, CP);
+                        SetEncounterData(ref data, mageParty, coordData, creatureParty);
                         break;
                     }
                 }
@@ -292,22 +292,22 @@ namespace LogicEngine
         public static HashSet<HexCoord> GetAreaByMaxDistance(HexCoord startCoord, int distance, clBiomeType allowedBiome = null, bool useMovePoints = false){
             Queue<HexCoord> queue = new Queue<HexCoord>();
             HashSet<HexCoord> visited = new HashSet<HexCoord>();
-            Dictionary<HexCoord,int> count = new Dictionary<HexCoord, int>();
+            Dictionary<HexCoord,int> distances = new Dictionary<HexCoord, int>();
             queue.Enqueue(startCoord);
             visited.Add(startCoord);
-            count.Add(startCoord, 0);
+            distances.Add(startCoord, 0);
             HexCoord current;
             CoordData curCoordData;
             int currentDistance = 0;
-            int neighDistMult = 0;
+            int neighbourDistance = 0;
             while (queue.Count > 0){
                 current = queue.Dequeue();
-                currentDistance = count[current];
+                currentDistance = distances[current];
 
                 foreach (HexCoord coord in current.Neighbors()){
-                    if (!count.ContainsKey(coord) || useMovePoints && count[coord] > currentDistance + Map.GetCoordData(coord).BiomeType.MoveCost){
-                        if (count.ContainsKey(coord))
-                            count.Remove(coord);
+                    if (!distances.ContainsKey(coord) || useMovePoints && distances[coord] > currentDistance + Map.GetCoordData(coord).BiomeType.MoveCost){
+                        if (distances.ContainsKey(coord))
+                            distances.Remove(coord);
                         curCoordData = Map.GetCoordData(coord);
                         
                         //if coordinate isn't null and current distance less then max distance
@@ -317,17 +317,17 @@ namespace LogicEngine
                                 // With move points a neighbour costs the biome MoveCost of the
                                 // tile entered, e.g. from cost 2 into a cost-3 biome gives 5.
                                 if (useMovePoints)
-                                    neighDistMult = currentDistance + curCoordData.BiomeType.MoveCost;
+                                    neighbourDistance = currentDistance + curCoordData.BiomeType.MoveCost;
                                 else 
-                                    neighDistMult = currentDistance + 1;
-                                count.Add(coord, neighDistMult);
+                                    neighbourDistance = currentDistance + 1;
+                                distances.Add(coord, neighbourDistance);
                             
 
                                 visited.Add(coord);
 
                                 // A tile is added even if its cost reaches or passes the limit,
                                 // but it is not expanded from.
-                                if (distance - neighDistMult > 0)
+                                if (distance - neighbourDistance > 0)
                                     queue.Enqueue(coord);
                             }
                         }
