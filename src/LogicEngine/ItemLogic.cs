@@ -53,10 +53,10 @@ namespace LogicEngine
         /// </summary>
         public static void MoveInventory(Inventory StartInventory, Inventory EndInventory, LogBlock log = null)
         {
-            var items = StartInventory.Items.Count;
-            while (items-- > 0)
+            var index = StartInventory.Items.Count;
+            while (index-- > 0)
             {
-                MoveItem(StartInventory.Items[items], StartInventory.Items[items].Quantity, StartInventory, EndInventory, log);
+                MoveItem(StartInventory.Items[index], StartInventory.Items[index].Quantity, StartInventory, EndInventory, log);
             }
         }
 
@@ -82,10 +82,10 @@ namespace LogicEngine
         /// </summary>
         public static void CopyInventory(Inventory StartInventory, Inventory EndInventory, LogBlock log = null)
         {
-            var items = StartInventory.Items.Count;
-            while (items-- > 0)
+            var index = StartInventory.Items.Count;
+            while (index-- > 0)
             {
-                CopyItem(StartInventory.Items[items], StartInventory.Items[items].Quantity, EndInventory, log);
+                CopyItem(StartInventory.Items[index], StartInventory.Items[index].Quantity, EndInventory, log);
             }
         }
 
