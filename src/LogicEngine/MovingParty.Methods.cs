@@ -240,9 +240,9 @@ namespace LogicEngine
         /// of eMoveBehaviour, so the enum order must stay RandomWandering, Fear, Target, Attack
         /// ascending for the priority to hold.
         /// </summary>
-        void OnCommandExecute(ICommand obj)
+        void OnCommandExecute(ICommand command)
         {
-            switch (obj)
+            switch (command)
             {
                 case SetDefaultBehaviourCommand _:
                     if (NewAlertState > eMoveBehaviour.RandomWandering)
