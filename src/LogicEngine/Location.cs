@@ -97,9 +97,9 @@ namespace LogicEngine
     /// </summary>
     public bool CanEnter(CreatureType creatureType)
         {
-            foreach (var h in Type.HexEffects)
+            foreach (var hexEffect in Type.HexEffects)
             {
-                if (h.ProhibitedRealms.Contains(creatureType.Realm))
+                if (hexEffect.ProhibitedRealms.Contains(creatureType.Realm))
                     return false;
             }
             return true;
