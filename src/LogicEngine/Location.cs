@@ -48,8 +48,7 @@ namespace LogicEngine
             IsCompleted = true;
             if (Type?.DestroyedLocation != null)
             {
-                var c = this.Coordinate;
-                MapLogic.AddLocationToCoord(Type.DestroyedLocation, c);
+                MapLogic.AddLocationToCoord(Type.DestroyedLocation, this.Coordinate);
             }
             else
             {
