@@ -25,13 +25,13 @@ namespace LogicEngine {
 		}
 
 		public void AddStoryMarker(StoryMarker marker) {
-			TimerMarker tm;
-			if ((tm = marker as TimerMarker) != null) {
+			TimerMarker timer;
+			if ((timer = marker as TimerMarker) != null) {
 				// A timer is stored as its own copy, so counting it down never changes the marker
 				// that was passed in.
-				var tim = new TimerMarker(tm);
-				tim.CopyFrom(tm);
-				TimerMarkers.Add(tim);
+				var timerCopy = new TimerMarker(timer);
+				timerCopy.CopyFrom(timer);
+				TimerMarkers.Add(timerCopy);
 			} else if (!Markers.Contains(marker)) {
 				Markers.Add(marker);
 			}
