@@ -67,7 +67,7 @@ namespace LogicEngine
                     // loop below throws it again and the outer catch returns null.
                     try
                     {
-                        var asms = asm.GetTypes();
+                        var types = asm.GetTypes();
                     }
                     catch (ReflectionTypeLoadException e)
                     {
