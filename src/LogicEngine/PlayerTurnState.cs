@@ -15,14 +15,14 @@ namespace LogicEngine
             return "Player Turn - " + Player.Name;
         }
 
-        public PlayerTurnState(Player p)
+        public PlayerTurnState(Player player)
         {
-            Player = p;
+            Player = player;
             // CurrentPlayer is set at construction and again on every execution, so it is correct
             // again after a nested state such as a move or battle returns here.
             SM.GameLogic.CurrentPlayer = Player;
             // PlayerTurnStart fires when the state is created, which may be before it runs.
-            PlayerTurnStart?.Invoke(p);
+            PlayerTurnStart?.Invoke(player);
 
             AllowedCommandTypes.Add(typeof(EndPlayerTurnCommand));
             AllowedCommandTypes.Add(typeof(MoveCommand));
