@@ -301,23 +301,23 @@ public struct HexCoord : IEquatable<HexCoord>
 
 		bw.Write(Utils.GetHash(FieldIDNum_q, 1));
 		bw.Write(Utils.GetHash("q", "int"));
-		var pos = bw.Position;
-		bw.Write(pos);
+		var endSlot = bw.Position;
+		bw.Write(endSlot);
 		bw.Write(q);
-		var pos2 = bw.Position;
-		bw.Position = pos;
-		bw.Write(pos2);
-		bw.Position = pos2;
+		var fieldEnd = bw.Position;
+		bw.Position = endSlot;
+		bw.Write(fieldEnd);
+		bw.Position = fieldEnd;
 
 		bw.Write(Utils.GetHash(FieldIDNum_r, 1));
 		bw.Write(Utils.GetHash("r", "int"));
-		pos = bw.Position;
-		bw.Write(pos);
+		endSlot = bw.Position;
+		bw.Write(endSlot);
 		bw.Write(r);
-		pos2 = bw.Position;
-		bw.Position = pos;
-		bw.Write(pos2);
-		bw.Position = pos2;
+		fieldEnd = bw.Position;
+		bw.Position = endSlot;
+		bw.Write(fieldEnd);
+		bw.Position = fieldEnd;
 	}
 
 	private delegate void DReadHexCoordField(GBufferReader br, ref HexCoord obj);
