@@ -221,9 +221,9 @@ namespace LogicEngine
     public List<ICommand> GetCommands(Danger danger)
     {
       List<ICommand> result =new List<ICommand>();
-      foreach(var a in Abilities)
+      foreach(var ability in Abilities)
       {
-        result.AddRange(a.GetCommands(this, null, null, danger));
+        result.AddRange(ability.GetCommands(this, null, null, danger));
       }
       return result;
     }

@@ -352,8 +352,8 @@ namespace LogicEngine
 		{
 			List<ICommand> result = new List<ICommand>();
 
-			foreach (var abi in WinAbilities)
-				result.AddRange(abi.GetCommands(this, null, location, null));
+			foreach (var ability in WinAbilities)
+				result.AddRange(ability.GetCommands(this, null, location, null));
 
 			return result;
 		}

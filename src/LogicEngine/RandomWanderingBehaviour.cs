@@ -63,15 +63,15 @@ namespace LogicEngine
                 return null;
             
             List<HexCoord> targets = new List<HexCoord>();
-            foreach (HexCoord c in owner.Coordinate.Neighbors())
+            foreach (HexCoord candidate in owner.Coordinate.Neighbors())
             {
                 // This excludes only the single tile recorded last; the creature can still return
                 // to it two moves later.
-                if(c == _prevCoord) continue;
+                if(candidate == _prevCoord) continue;
                 
-                if(owner.CanMoveTo(c))
+                if(owner.CanMoveTo(candidate))
                 {
-                    targets.Add(c);
+                    targets.Add(candidate);
                 }
             }
 
