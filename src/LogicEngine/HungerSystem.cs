@@ -16,9 +16,9 @@ namespace LogicEngine
         /// </summary>
         public void ChangeHunger(int value)
         {
-            int newSus = Sustenance + value;
-            DM.LimitToRange(ref newSus, MinValue, MaxValue);
-            Sustenance = newSus;
+            int newSustenance = Sustenance + value;
+            DM.LimitToRange(ref newSustenance, MinValue, MaxValue);
+            Sustenance = newSustenance;
             CheckHunger();
         }
 
