@@ -35,10 +35,10 @@ namespace LogicEngine
 				return;
 			// Items stack by type. Adding a type that is already present only raises the quantity
 			// of the first matching stack, and the passed object is not stored.
-			var find = FindItem(item.ItemType);
-			if (find != null)
+			var existing = FindItem(item.ItemType);
+			if (existing != null)
 			{
-				find.Quantity += item.Quantity;
+				existing.Quantity += item.Quantity;
 				return;
 			}
 			// The stored item is a new clItem built from the argument, so the caller's object is
@@ -50,10 +50,10 @@ namespace LogicEngine
 
 		public void AddItem(clItemType itemType, int quantity)
 		{
-			var find = FindItem(itemType);
-			if (find != null)
+			var existing = FindItem(itemType);
+			if (existing != null)
 			{
-				find.Quantity += quantity;
+				existing.Quantity += quantity;
 				return;
 			}
 			var newItem = ItemLogic.CreateItem(itemType, quantity);
