@@ -65,9 +65,9 @@ KnownSpells.Remove(spell);
 
 // This loop runs after the Remove above, so the spell being removed is not counted as a remaining
 // member of its school.
-foreach (var sp in KnownSpells)
+foreach (var knownSpell in KnownSpells)
 {
-if(sp.SpellClass==spell.SpellClass) return;
+if(knownSpell.SpellClass==spell.SpellClass) return;
 }
 
 RemoveSpellClass(spell.SpellClass);
@@ -81,11 +81,11 @@ public void AddSpellClass(SpellClass spellClass)
 {
 // A school already known is not added again. This stops its cards from being granted twice.
 if(SpellClasses.Contains(spellClass)) return;
-foreach (var de in spellClass.DeckElements)
+foreach (var deckElement in spellClass.DeckElements)
             {
-                for (int i = 0; i < de.Cost; i++)
+                for (int i = 0; i < deckElement.Cost; i++)
                 {
-             SpellCards.Add(de.Card);
+             SpellCards.Add(deckElement.Card);
                }
             } 
 
@@ -107,12 +107,12 @@ int RuneGain=0;
 // would skip the element after each removal.
 for (int i = KnownSpells.Count-1; i>=0; i--)
     {
-    var sp = KnownSpells[i];
-        if(sp.SpellClass==spellClass)
+    var knownSpell = KnownSpells[i];
+        if(knownSpell.SpellClass==spellClass)
             {
             // Only EssenceCost[0] counts. For example, two removed spells whose first costs are 4
             // and 6 return 10.
-            RuneGain+=sp.EssenceCost[0].Value;
+            RuneGain+=knownSpell.EssenceCost[0].Value;
             KnownSpells.RemoveAt(i);
             }
     }
@@ -120,11 +120,11 @@ for (int i = KnownSpells.Count-1; i>=0; i--)
             // Removes one copy per unit of Cost, mirroring AddSpellClass. List Remove drops the
             // first matching card, so copies granted by another source for the same card are
             // indistinguishable.
-            foreach (var de in spellClass.DeckElements)
+            foreach (var deckElement in spellClass.DeckElements)
             {
-                for (int i = 0; i < de.Cost; i++)
+                for (int i = 0; i < deckElement.Cost; i++)
                 {
-                    SpellCards.Remove(de.Card);
+                    SpellCards.Remove(deckElement.Card);
                 }
             }
 
@@ -157,11 +157,11 @@ KnownSpells.Add (spell);
 
 // These cards come from the spell's deck elements, not its school's, and AddSpellClass is not
 // called here.
-foreach (var de in spell.DeckElements)
+foreach (var deckElement in spell.DeckElements)
             {
-                for (int i = 0; i < de.Cost; i++)
+                for (int i = 0; i < deckElement.Cost; i++)
                 {
-                    SpellCards.Add(de.Card);
+                    SpellCards.Add(deckElement.Card);
                 }
             } 
 return true;                           
