@@ -19,10 +19,10 @@ namespace LogicEngine
         /// </summary>
         public BaseStoryLine GetLine()
         {
-            foreach (var variable in LinesToChoose)
+            foreach (var line in LinesToChoose)
             {
-                if (variable.IsValid())
-                    return variable;
+                if (line.IsValid())
+                    return line;
             }
             
             return LinesToChoose[LinesToChoose.Count -1];
