@@ -137,13 +137,13 @@ namespace LogicEngine
                 var playerBiome = MapUtils.CoordData(SM.Game.PlayerParty.Coord).BiomeType;
                 return !Equals(playerBiome, assetType);
             }
-            else if( assetType is DangerType danger)
+            else if( assetType is DangerType dangerType)
             {
                 var found = false;
                 if (MapUtils.CoordData(SM.Game.PlayerParty.Coord).Dangers != null)
                     foreach (var playerDanger in MapUtils.CoordData(SM.Game.PlayerParty.Coord).Dangers)
                     {
-                        if(playerDanger.Type==danger)
+                        if(playerDanger.Type==dangerType)
                         {
                             found = true;
                             break;
@@ -221,7 +221,7 @@ namespace LogicEngine
         /// The coordinate is ignored; WrongEnvironmentCheck reads the party's coordinate instead,
         /// so the party is assumed to have moved already when this event fires.
         /// </summary>
-        private void OnEnterHex(HexCoord obj)
+        private void OnEnterHex(HexCoord coord)
         {
             MapModifier();
         }
