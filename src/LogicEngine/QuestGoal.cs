@@ -10,11 +10,11 @@ namespace LogicEngine
         public QuestReward Reward;
         public List<Goal> Goals = new List<Goal>();
 
-        public QuestGoal(QuestStage quest)
+        public QuestGoal(QuestStage stage)
         {
-            Stage = quest;
+            Stage = stage;
             // Builds one goal per GoalType, in the stage's order.
-            foreach (GoalType goalType in quest.Goals)
+            foreach (GoalType goalType in stage.Goals)
                 Goals.Add(goalType.CreateGoal());
             foreach (Goal goal in Goals)
             {
@@ -23,8 +23,8 @@ namespace LogicEngine
             }
             // The reward is drawn once, at creation. With no rewards it stays null, which
             // CompleteGoal allows for.
-            if (!VALSAFEN.ExtensionMethods.IsNullOrEmpty(quest.Rewards))
-                Reward = VALSAFEN.ExtensionMethods.PickRandom(quest.Rewards);
+            if (!VALSAFEN.ExtensionMethods.IsNullOrEmpty(stage.Rewards))
+                Reward = VALSAFEN.ExtensionMethods.PickRandom(stage.Rewards);
         }
 
         public override void Subscribe()
