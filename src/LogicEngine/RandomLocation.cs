@@ -14,7 +14,7 @@ namespace LogicEngine
         {
             // Rolls over Options using their chance weights. The result is null when the rolled
             // item is not a clLocationType.
-            return (object)DM.Roll(Options) as clLocationType;
+            return DM.Roll(Options) as clLocationType;
         }
         public override string EditorObjectName { get; set; }
         public override long Static_ObjectID => RandomLocation_ObjectID;
