@@ -590,30 +590,30 @@ namespace Cards
             }
             switch (command)
             {
-                case AddCardToHandCommand command1:
-                    AddCardToHand(command1);
+                case AddCardToHandCommand addCardToHandCommand:
+                    AddCardToHand(addCardToHandCommand);
                     break;
 
-                case DiscardCardCommand command1:
-                    DiscardCard(command1);
+                case DiscardCardCommand discardCardCommand:
+                    DiscardCard(discardCardCommand);
                     break;
 
-                case SpawnMageCommand command1:
-                    SpawnMage(command1.Mage, command1.Slot);
+                case SpawnMageCommand spawnMageCommand:
+                    SpawnMage(spawnMageCommand.Mage, spawnMageCommand.Slot);
                     break;
                 
-                case SpawnEnemyCommand command1:
+                case SpawnEnemyCommand spawnEnemyCommand:
                     // Reserve spawns get no view until they are spawned without the flag.
-                    if (command1.Reserve) break;
-                    SpawnEntity(command1.EncounterEntity);
+                    if (spawnEnemyCommand.Reserve) break;
+                    SpawnEntity(spawnEnemyCommand.EncounterEntity);
                     break;
 
-                case SpawnLocationCommand command1:
-                    SpawnLocationEntity(command1.EntityType);
+                case SpawnLocationCommand spawnLocationCommand:
+                    SpawnLocationEntity(spawnLocationCommand.EntityType);
                     break;
 
-                case PlayCardCommand command1:
-                    DiscardCard(command1);
+                case PlayCardCommand playCardCommand:
+                    DiscardCard(playCardCommand);
                     break;
 
                 case ProgressAttackCommand progressAttackCommand:
@@ -623,19 +623,19 @@ namespace Cards
                 case PrepareAttackCommand prepareAttackCommand:
                     ShowEnemyPrepareAttack(prepareAttackCommand);
                     break;
-                case RetargetCommand command1:
-                    ShowRetarget(command1);
+                case RetargetCommand retargetCommand:
+                    ShowRetarget(retargetCommand);
                     break;
                 case GetAttackReadyCommand getCommand:
                     ShowEnemyGetAttackReady(getCommand);
                     break;
 
-                case ChooseTargetCommand command1:
-                    ShowChooseTarget(command1);
+                case ChooseTargetCommand chooseTargetCommand:
+                    ShowChooseTarget(chooseTargetCommand);
                     break;
                 
-                case ChooseEffectTargetCommand command1:
-                    ShowChooseTarget(command1);
+                case ChooseEffectTargetCommand chooseEffectTargetCommand:
+                    ShowChooseTarget(chooseEffectTargetCommand);
                     break;
 
                 case PlaySpellCommand playSpellCommand:
@@ -645,9 +645,9 @@ namespace Cards
                     break;
 
                 case EncounterDeathCommand encounterDeathCommand:
-                    if (encounterDeathCommand.Owner is Mage _mage)
+                    if (encounterDeathCommand.Owner is Mage deadMage)
                     {
-                        MageDeath(_mage);
+                        MageDeath(deadMage);
                     } else
                     {
                         EncounterDeathCommand encounterDeath = encounterDeathCommand;
@@ -656,9 +656,9 @@ namespace Cards
 
                     break;
                 case RetreatFromEncounterCommand retreatFromEncounterCommand:
-                    if (retreatFromEncounterCommand.Owner is Mage mage1)
+                    if (retreatFromEncounterCommand.Owner is Mage retreatingMage)
                     {
-                        MageRetreat(mage1);
+                        MageRetreat(retreatingMage);
                     } else
                     {
                         RetreatFromEncounterCommand encounterRetreat = retreatFromEncounterCommand;
@@ -1893,12 +1893,12 @@ namespace Cards
             // The X positions are lerps across -960..960. For three slots, t = 0.22, 0.5 and 0.78
             // give about -537.6, 0 and 537.6. For two slots, t = 0.33 and 0.66 give about -326.4
             // and 307.2.
-            float distantTopMe = 960;
+            float halfSpread = 960;
             if (count >= 3)
             {
-                 Enemies[0].gameObject.transform.SetLocalX(Mathf.Lerp(-distantTopMe, distantTopMe, 0.22f));
-                 Enemies[1].gameObject.transform.SetLocalX(Mathf.Lerp(-distantTopMe, distantTopMe, 0.5f));
-                 Enemies[2].gameObject.transform.SetLocalX(Mathf.Lerp(-distantTopMe, distantTopMe, 0.78f));
+                 Enemies[0].gameObject.transform.SetLocalX(Mathf.Lerp(-halfSpread, halfSpread, 0.22f));
+                 Enemies[1].gameObject.transform.SetLocalX(Mathf.Lerp(-halfSpread, halfSpread, 0.5f));
+                 Enemies[2].gameObject.transform.SetLocalX(Mathf.Lerp(-halfSpread, halfSpread, 0.78f));
             } 
             else if (count == 1)
             {
@@ -1906,8 +1906,8 @@ namespace Cards
             } 
             else if (count == 2)
             {
-                Enemies[0].gameObject.transform.SetLocalX(Mathf.Lerp(-distantTopMe, distantTopMe, 0.33f));
-                Enemies[1].gameObject.transform.SetLocalX(Mathf.Lerp(-distantTopMe, distantTopMe, 0.66f));
+                Enemies[0].gameObject.transform.SetLocalX(Mathf.Lerp(-halfSpread, halfSpread, 0.33f));
+                Enemies[1].gameObject.transform.SetLocalX(Mathf.Lerp(-halfSpread, halfSpread, 0.66f));
             } 
 
             // The loop always reads three entries from Remains and Enemies. Both lists need at
