@@ -410,8 +410,7 @@ public class MapCameraNavigation : MonoBehaviour
 
         MapCamera.gameObject.transform.DOKill();
 
-        var p = MapCamera.ScreenToWorldPoint(startMousePos) - MapCamera.ScreenToWorldPoint(currMousePos);
-        moveDirection = p;
+        moveDirection = MapCamera.ScreenToWorldPoint(startMousePos) - MapCamera.ScreenToWorldPoint(currMousePos);
         var pos = startCameraPos + moveDirection;
         pos.z = 0;
         CameraAnchor.transform.position = pos;
@@ -448,8 +447,7 @@ public class MapCameraNavigation : MonoBehaviour
 
     public void FocusOn(Vector2Int pos)
     {
-        var r = (Vector3) MapUtilities.MapToWorldPos(pos);
-        CameraAnchor.transform.DOMove(r, 1f).SetEase(Ease.InOutCubic);
+        CameraAnchor.transform.DOMove((Vector3) MapUtilities.MapToWorldPos(pos), 1f).SetEase(Ease.InOutCubic);
     }
 
     /// <summary>
@@ -457,14 +455,12 @@ public class MapCameraNavigation : MonoBehaviour
     /// </summary>
     public void SetPosition(Vector2Int pos)
     {
-        var r = (Vector3) MapUtilities.MapToWorldPos(pos);
-        CameraAnchor.transform.position = r;
+        CameraAnchor.transform.position = (Vector3) MapUtilities.MapToWorldPos(pos);
     }
 
     public void SetPosition(HexCoord coord)
     {
-        var r = (Vector3) MapUtilities.MapToWorldPos(new Vector2Int(coord.q, coord.r));
-        CameraAnchor.transform.position = r;
+        CameraAnchor.transform.position = (Vector3) MapUtilities.MapToWorldPos(new Vector2Int(coord.q, coord.r));
     }
 
     /// <summary>

@@ -47,8 +47,7 @@ public class MapEditorManager
     public MapEditorData GetEditorMap(CampaignMap campaignMap)
     {
         var dataAsset = EditorMapsDataSet.GetData(campaignMap.ID, true);
-        var editorMapData = FileManager.Load<MapEditorData>(dataAsset.TextAsset);
-        return editorMapData;
+        return FileManager.Load<MapEditorData>(dataAsset.TextAsset);
     }
 
     public void RevealArea(HexCoord pos, int radius)

@@ -650,8 +650,7 @@ namespace Cards
                         MageDeath(deadMage);
                     } else
                     {
-                        EncounterDeathCommand encounterDeath = encounterDeathCommand;
-                        EnemyEntityDeath(encounterDeath.Owner);
+                        EnemyEntityDeath(encounterDeathCommand.Owner);
                     }
 
                     break;
@@ -661,8 +660,7 @@ namespace Cards
                         MageRetreat(retreatingMage);
                     } else
                     {
-                        RetreatFromEncounterCommand encounterRetreat = retreatFromEncounterCommand;
-                        EnemyEntityRetreat(encounterRetreat.Owner);
+                        EnemyEntityRetreat(retreatFromEncounterCommand.Owner);
                     }
 
                     break;
@@ -1962,14 +1960,13 @@ namespace Cards
 
         public bool UserCanInteract()
         {
-            bool canDo = false;
             // Interaction is allowed only in PlayerPhase and only while no commands are pending.
             // Every user handler guards on this to avoid queuing actions during resolution.
             if (CardBattleState.CurrentPhase is PlayerPhase && SM.GameLogic.Commands.Count == 0)
             {
                 return true;
             }
-            return canDo;
+            return false;
         }
         void OnPhaseExecute(BattlePhase phase)
         { 

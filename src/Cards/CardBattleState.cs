@@ -449,8 +449,7 @@ namespace Cards
         /// </summary>
         public void OnRoundChanged(Observable<int> arg1, int arg2, int arg3)
         {
-            bool canRetreat = true;
-            CanRetreat.Value = canRetreat;
+            CanRetreat.Value = true;
             OnNewRound?.Invoke();
         }
 
