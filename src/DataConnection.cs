@@ -24,24 +24,24 @@ public class DataConnection
 	{
 		get
 		{
-			var tmp = new List<string>();
+			var names = new List<string>();
 			if (_dataType != null)
 			{
-				var publicFields = _dataType.GetProperties();
-				var publicProperties = _dataType.GetFields();
-
-				foreach (var publicField in publicFields)
-				{
-					tmp.Add(publicField.Name);
-				}
+				var publicProperties = _dataType.GetProperties();
+				var publicFields = _dataType.GetFields();
 
 				foreach (var publicProperty in publicProperties)
 				{
-					tmp.Add(publicProperty.Name);
+					names.Add(publicProperty.Name);
+				}
+
+				foreach (var publicField in publicFields)
+				{
+					names.Add(publicField.Name);
 				}
 			}
 
-			return tmp;
+			return names;
 		}
 	}
 

@@ -50,8 +50,8 @@ public class UINewQuestNotification : UIForm
     public void ShowQuest()
     {
         // Opens the full quest form for the quest on screen, then moves on to any queued quest.
-        UIQuestForm uiCommand = GM.UIManager.CreateForm<UIQuestForm>();
-        uiCommand.Show(_quest, false);
+        UIQuestForm questForm = GM.UIManager.CreateForm<UIQuestForm>();
+        questForm.Show(_quest, false);
 
         Hide();
     }
