@@ -166,7 +166,7 @@ public class DrawMeshManager : MonoBehaviour
 
         if (MatrixByMeshDict.ContainsKey(drawMeshData.Mesh))
         {
-            MatrixByMeshDict[drawMeshData.Mesh].ForEach(x4s => x4s.RemoveAll(x4 => x4 == drawMeshData.PosMatrix));
+            MatrixByMeshDict[drawMeshData.Mesh].ForEach(batch => batch.RemoveAll(matrix => matrix == drawMeshData.PosMatrix));
         }
 
         DrawMeshDatas.Remove(drawMeshData);
@@ -180,27 +180,27 @@ public class DrawMeshManager : MonoBehaviour
     {
         if (!MatrixByMeshDict.ContainsKey(drawMeshData.Mesh))
         {
-            List<Matrix4x4> matrix4x4s = new List<Matrix4x4>();
-            matrix4x4s.Add(drawMeshData.PosMatrix);
+            List<Matrix4x4> batch = new List<Matrix4x4>();
+            batch.Add(drawMeshData.PosMatrix);
             
-            List<List<Matrix4x4>> matrix4X4s = new List<List<Matrix4x4>>();
-            matrix4X4s.Add(matrix4x4s);
+            List<List<Matrix4x4>> batches = new List<List<Matrix4x4>>();
+            batches.Add(batch);
             
-            MatrixByMeshDict.Add(drawMeshData.Mesh, matrix4X4s);
+            MatrixByMeshDict.Add(drawMeshData.Mesh, batches);
         }
         else
         {
-            List<List<Matrix4x4>> matrix4X4s = MatrixByMeshDict[drawMeshData.Mesh];
+            List<List<Matrix4x4>> batches = MatrixByMeshDict[drawMeshData.Mesh];
             
-            if (matrix4X4s[^1].Count < 1023)
+            if (batches[^1].Count < 1023)
             {
-                matrix4X4s[^1].Add(drawMeshData.PosMatrix);
+                batches[^1].Add(drawMeshData.PosMatrix);
             }
             else
             {
-                List<Matrix4x4> matrix4x4s = new List<Matrix4x4>();
-                matrix4x4s.Add(drawMeshData.PosMatrix);
-                matrix4X4s.Add(matrix4x4s);
+                List<Matrix4x4> batch = new List<Matrix4x4>();
+                batch.Add(drawMeshData.PosMatrix);
+                batches.Add(batch);
             }
         }
 

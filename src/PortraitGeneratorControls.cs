@@ -653,18 +653,18 @@ public class PortraitGeneratorControls : SerializedMonoBehaviour
             return "---";
         }
         
-        string obj = part.Name;
+        string partName = part.Name;
         
         if (part != null && part.Subgroup != null)
         {
-            obj = $"{part.Subgroup.Name} {index:00}";
+            partName = $"{part.Subgroup.Name} {index:00}";
         }
         else
         {
-            obj = $"{TagValues.GetValue(_partsTagDictionary[partType])} {index:00}";
+            partName = $"{TagValues.GetValue(_partsTagDictionary[partType])} {index:00}";
         }
 
-        return obj;
+        return partName;
     }
     
     private void SetFacePartsNames(EPortraitPartType partType)

@@ -133,8 +133,8 @@ public class SpellHandsController : MonoBehaviour
 
     private void SetMemory()
     {
-        int num = _mage.Character.SpellSystem.KnownSpells.Count / 3;
-        SkeletonGraphic.Skeleton.SetSkin($"memory_lvl{num}");
+        int memoryLevel = _mage.Character.SpellSystem.KnownSpells.Count / 3;
+        SkeletonGraphic.Skeleton.SetSkin($"memory_lvl{memoryLevel}");
     }
 
     private void OnSpellChange (SpellScheme spellScheme)

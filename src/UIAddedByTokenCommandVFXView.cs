@@ -92,13 +92,13 @@ public class UIAddedByTokenCommandVFXView : UIBaseDataView<AddedByTokenCommand>
                 AddedByTokenTypeView?.SetData(tokenTypeAsset);
             }
 
-            List<ConditionTokenType> data2 = new List<ConditionTokenType>();
+            List<ConditionTokenType> resultTokens = new List<ConditionTokenType>();
             for (int i = 0; i < Data.Value; i++)
             {
-                data2.Add(Data.TokenType);
+                resultTokens.Add(Data.TokenType);
             }
 
-            ResultTokenTypeGroup?.CreateGroup(data2);
+            ResultTokenTypeGroup?.CreateGroup(resultTokens);
 
             if (ResultTokenGroupCanvas != null)
             {

@@ -47,22 +47,22 @@ public class UIBehaviorTypeView : UIBaseDataView<int> {
             // Both subscriptions are also handed to the game manager's disposable, so they end on
             // either this view's Destroy or the manager's disposal.
             _disposable.Add(
-                _creatureParty.BehaviourController.ObserveEveryValueChanged(с => с.MoveBehaviourType).Subscribe
+                _creatureParty.BehaviourController.ObserveEveryValueChanged(controller => controller.MoveBehaviourType).Subscribe
                     (OnBehaviorTypeChange));
             _disposable.Add(
-                _creatureParty.BehaviourController.ObserveEveryValueChanged(с => с.OverrideBehaviour)
+                _creatureParty.BehaviourController.ObserveEveryValueChanged(controller => controller.OverrideBehaviour)
                     .Subscribe(OnOverrideBehaviour));
             
             VALSAFEN.GM.GameManager.CompositeDisposable.Add(_disposable);
             // An active override behaviour takes precedence over the base move behaviour.
-            int b = (int)_creatureParty.BehaviourController.MoveBehaviourType;
+            int shownBehaviour = (int)_creatureParty.BehaviourController.MoveBehaviourType;
            
             if (_creatureParty.BehaviourController.OverrideBehaviour != null) {
-                b = (int)_creatureParty.BehaviourController.OverrideBehaviour.Behaviour;
+                shownBehaviour = (int)_creatureParty.BehaviourController.OverrideBehaviour.Behaviour;
                
             }
 
-            SetData(b, true);
+            SetData(shownBehaviour, true);
         }
     }
 
@@ -80,14 +80,14 @@ public class UIBehaviorTypeView : UIBaseDataView<int> {
             return;
         }
         
-        int b = (int)_creatureParty.BehaviourController.MoveBehaviourType;
+        int shownBehaviour = (int)_creatureParty.BehaviourController.MoveBehaviourType;
         
         if (_creatureParty.BehaviourController.OverrideBehaviour != null) {
-            b = (int)_creatureParty.BehaviourController.OverrideBehaviour.Behaviour;
+            shownBehaviour = (int)_creatureParty.BehaviourController.OverrideBehaviour.Behaviour;
 
         }
         
-        SetData(b, true);
+        SetData(shownBehaviour, true);
         Show();
     }
 

@@ -43,14 +43,14 @@ public class UIConvertTokenCommandVFXView : UIBaseDataView<ConvertTokenCommand>
             data.Add(Data.TokenType);
         }
 
-        List<ConditionTokenType> data2 = new List<ConditionTokenType>();
+        List<ConditionTokenType> resultTokens = new List<ConditionTokenType>();
         for (int i = 0; i < Data.ConvertedIntoValue; i++)
         {
-            data2.Add(Data.ConvertedIntoToken);
+            resultTokens.Add(Data.ConvertedIntoToken);
         }
 
         TokenTypeGroup?.CreateGroup(data);
-        ResultTokenTypeGroup?.CreateGroup(data2);
+        ResultTokenTypeGroup?.CreateGroup(resultTokens);
 
         // Both groups start hidden; the sequence fades them in turn.
         TokenGroupCanvas.alpha = 0f;

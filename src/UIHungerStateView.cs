@@ -34,18 +34,18 @@ public class UIHungerStateView : UIBaseDataView<HungerState>
 		
 
 		// Orders the bounds low to high, e.g. Min 10, Max 0 shows "( 0 ... 10 )".
-		int a = Mathf.Min(Data.Min, Data.Max);
-		int b = Mathf.Max(Data.Min, Data.Max);
+		int rangeStart = Mathf.Min(Data.Min, Data.Max);
+		int rangeEnd = Mathf.Max(Data.Min, Data.Max);
 		
 		// When both bounds are negative the order flips, e.g. -10 and -1 show "( -1 ... -10 )".
 		if (Data.Min < 0 && Data.Max < 0)
 		{
-			a = Mathf.Max(Data.Min, Data.Max);
-			b = Mathf.Min(Data.Min, Data.Max);
+			rangeStart = Mathf.Max(Data.Min, Data.Max);
+			rangeEnd = Mathf.Min(Data.Min, Data.Max);
 		}
 		
 		
-		Range?.SetValue($"( {a} ... {b} )");
+		Range?.SetValue($"( {rangeStart} ... {rangeEnd} )");
 		TraitsGroup?.CreateGroup(new List<Trait>(){Data.Trait});
 		
 	}

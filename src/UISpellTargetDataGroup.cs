@@ -24,8 +24,8 @@ public class UISpellTargetDataGroup : UIBaseGroupView<SpellTargetData>
     {
         // Falls back to 0 when there is no battle controller, no enemy list or no matching owner,
         // so such targets land in the first group.
-        int porderByIdx = BattleController.instance?.Enemies?.FindIndex(enemy => enemy.Data == data.Owner) ?? -1;
-        return porderByIdx == -1 ? 0 : porderByIdx;
+        int enemyIndex = BattleController.instance?.Enemies?.FindIndex(enemy => enemy.Data == data.Owner) ?? -1;
+        return enemyIndex == -1 ? 0 : enemyIndex;
     }
 
     /// <summary>

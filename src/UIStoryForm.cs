@@ -63,15 +63,15 @@ public class UIStoryForm : UIForm
 		base.Hide();
 	}
 
-    private void LinePlayed(BaseStoryLine obj)
+    private void LinePlayed(BaseStoryLine line)
     {
         // The line view prefab is chosen by the line's runtime type; a type with no prefab adds
         // nothing but still updates the buttons.
-        GameObject prefab = LineDataset.GetPrefab(obj.GetType());
+        GameObject prefab = LineDataset.GetPrefab(line.GetType());
         if (prefab != null)
         {
-            GameObject obj2 = Instantiate(prefab, LineEntries);
-            obj2.GetComponent<UIBaseDataView>().SetData(obj);
+            GameObject lineObject = Instantiate(prefab, LineEntries);
+            lineObject.GetComponent<UIBaseDataView>().SetData(line);
             // Scrolls to the bottom after a short delay so the new entry is laid out first.
             ContentScrollbar.DOVerticalNormalizedPos(0f, ScrollbarSlideTime).SetDelay(0.1f);
         }

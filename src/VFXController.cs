@@ -290,8 +290,8 @@ public class VFXController : MonoBehaviour {
 
         var element = VALSAFEN.GM.UIManager.CreateElementFromPrefab(TokenEssenceFXPrefab, transform);
 
-        var element_SetIDable = element.GetComponent<VALSAFEN.UI.UIPrefabView>();
-        element_SetIDable.SetID(command.TokenType.ID);
+        var prefabView = element.GetComponent<VALSAFEN.UI.UIPrefabView>();
+        prefabView.SetID(command.TokenType.ID);
 
         var position = GetPosition(command.Target);
         element.transform.position = position;

@@ -31,20 +31,20 @@ public class VisibleIfCharacterTraitNotEmpty : UIBaseElement
 
     private void OnCommand(LogicCommandMessage message)
     {
-        if (message.Sender is AddTraitCommand comm1)
+        if (message.Sender is AddTraitCommand addTraitCommand)
         {
-            if (comm1.Character == _character)
+            if (addTraitCommand.Character == _character)
                 Check();
             return;
         }
-        if (message.Sender is RemoveTraitCommand comm2)
+        if (message.Sender is RemoveTraitCommand removeTraitCommand)
         {
-            if (comm2.Character == _character)
+            if (removeTraitCommand.Character == _character)
                 Check();
             return;
         }
         // Hunger changes carry no character filter, so every instance rechecks.
-        if (message.Sender is ChangeHungerStateCommand comm3)
+        if (message.Sender is ChangeHungerStateCommand changeHungerStateCommand)
         {
             Check();
         }

@@ -1160,9 +1160,9 @@ namespace Cards
         /// <summary>
         /// A right-click clears every selection.
         /// </summary>
-        void OnPointerClick(KeyCode obj)
+        void OnPointerClick(KeyCode keyCode)
         {
-            if (obj == KeyCode.Mouse1)
+            if (keyCode == KeyCode.Mouse1)
             {
                 _selectedCardView.Value    = null;
                 _selectedSpellSchemeView.Value = null;

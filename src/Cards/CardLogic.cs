@@ -165,14 +165,14 @@ namespace Cards
 
         public override void Execute()
         {
-            foreach (BaseEntity be in Mages)
+            foreach (BaseEntity entity in Mages)
             {
                 // Mages with the NoMoraleBoost modifier check are skipped; every other entity,
                 // including non-mage ones, loses 2 Fatigue.
-                if (be is Mage mage && GameUtils.FilterModifiers(mage.Character, eModifierCondition.ModifierCheck, GameData.ModifierChecks_Obj.NoMoraleBoost).Count > 0)
+                if (entity is Mage mage && GameUtils.FilterModifiers(mage.Character, eModifierCondition.ModifierCheck, GameData.ModifierChecks_Obj.NoMoraleBoost).Count > 0)
                     continue;
                 else
-                    SM.GameLogic.AddAfterCommand(TokenLogic.ChangeToken(be, GameData.ConditionTokens_Obj.Fatigue, -2, be), this);
+                    SM.GameLogic.AddAfterCommand(TokenLogic.ChangeToken(entity, GameData.ConditionTokens_Obj.Fatigue, -2, entity), this);
             }
         }
 
@@ -192,12 +192,12 @@ namespace Cards
         {
             // Inspiration fires only when morale equals the trigger exactly, while CanExecute
             // accepts any value up to it.
-            bool condition1 = MoraleCount == CONST.INSPIRE_TRIGGER;
+            bool reachesTrigger = MoraleCount == CONST.INSPIRE_TRIGGER;
             // Both checks use the current round at execution time, so a command queued in a late
             // round is rejected.
-            bool condition2 = CardBattleState.instance.CurrentRound.Value <= CONST.INSPIRE_ROUND;
+            bool inInspireRounds = CardBattleState.instance.CurrentRound.Value <= CONST.INSPIRE_ROUND;
 
-            if (condition1 && condition2)
+            if (reachesTrigger && inInspireRounds)
             {
                 this.Append(new GetInspirationCommand(CardBattleState.instance.Friends, true));
             }
@@ -206,9 +206,9 @@ namespace Cards
         {
             // For example, with a trigger of 5, morale 3 passes CanExecute but Execute adds
             // nothing; morale 5 in an allowed round inspires the friends.
-            bool condition1 = MoraleCount <= CONST.INSPIRE_TRIGGER;
-            bool condition2 = CardBattleState.instance.CurrentRound.Value <= CONST.INSPIRE_ROUND;
-            return condition1 && condition2;
+            bool withinTrigger = MoraleCount <= CONST.INSPIRE_TRIGGER;
+            bool inInspireRounds = CardBattleState.instance.CurrentRound.Value <= CONST.INSPIRE_ROUND;
+            return withinTrigger && inInspireRounds;
         }
     }
     public class GetReadyEnviromentalEffectCommand : ICommand
@@ -796,9 +796,9 @@ namespace Cards
         {
             // A counted play needs the mage able to prepare an attack; every play needs the target
             // scheme to accept the card type.
-            bool condition1 = Mage.CanPrepareAttack() || !PlayCardData.CountThisPlay;
-            bool condition2 = Target.CanAddCard(PlayableCard.CardType);
-            return condition1 && condition2;
+            bool canPlay = Mage.CanPrepareAttack() || !PlayCardData.CountThisPlay;
+            bool fitsScheme = Target.CanAddCard(PlayableCard.CardType);
+            return canPlay && fitsScheme;
         }
 
         public Player GetPlayer()

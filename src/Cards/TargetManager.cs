@@ -220,9 +220,9 @@ namespace Cards
             }
             else if (CardBattleState.instance.Friends.Contains(target))
             {
-                foreach (var mag in BattleController.instance.Mages)
+                foreach (var mageView in BattleController.instance.Mages)
                 {
-                    BaseEntities.Add(mag.Data);
+                    BaseEntities.Add(mageView.Data);
                 }
             }
 
