@@ -23,7 +23,7 @@ public class UIAlchemyUseCounter : UIBaseElement
         if(phase is InitPhase)
         {
             CardBattleState.instance.CanUseAlchemy.OnChanged += OnChanged;
-            CanUseAlchemy(CardBattleState.instance.CanUseAlchemy.Value);
+            ShowCanUseAlchemy(CardBattleState.instance.CanUseAlchemy.Value);
         }
     }
 
@@ -42,10 +42,10 @@ public class UIAlchemyUseCounter : UIBaseElement
 
     private void OnChanged(Observable<bool> arg1, bool arg2, bool canUse)
     {
-        CanUseAlchemy(canUse);
+        ShowCanUseAlchemy(canUse);
     }
 
-    void CanUseAlchemy(bool canUse)
+    void ShowCanUseAlchemy(bool canUse)
     {
         // canUse true means the one use is still free, so the counter shows 0/1; false shows 1/1.
         int count = canUse ? 0 : 1;

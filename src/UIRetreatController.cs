@@ -54,15 +54,15 @@ public class UIRetreatController : MonoBehaviour, IPointerEnterHandler
         // Both branches give the same variables to both text views; only the tag IDs differ.
         if (_canRetreat)
         {
-            CanRetreat();
+            ShowCanRetreat();
         }
         else
         {
-            CanNotRetreat();
+            ShowCanNotRetreat();
         }
     }
 
-    void CanRetreat()
+    void ShowCanRetreat()
     {
         CantRetreatTextView?.SetVariables(_variables);
         MultiTextView?.SetVariables(_variables);
@@ -79,7 +79,7 @@ public class UIRetreatController : MonoBehaviour, IPointerEnterHandler
         }
     }
 
-    void CanNotRetreat()
+    void ShowCanNotRetreat()
     {
         CantRetreatTextView?.SetVariables(_variables);
         MultiTextView?.SetVariables(_variables);
