@@ -101,8 +101,8 @@ public class SpineController : MonoBehaviour
     //1  right
     public void SetDirection(float direction)
     {
-        var i = Mathf.Abs(SkeletonAnimation.skeleton.ScaleX);
-        SkeletonAnimation.skeleton.ScaleX = (direction < 0 ? i : -i);
+        var scale = Mathf.Abs(SkeletonAnimation.skeleton.ScaleX);
+        SkeletonAnimation.skeleton.ScaleX = (direction < 0 ? scale : -scale);
     }
 
     public string GetAnimationNameByTrigger(string triggerName)

@@ -117,8 +117,8 @@ public class UIBeaconRoom : UISpireRoomForm {
         character.SpellSystem.SpellClasses.Clear();
         character.SpellSystem.KnownSpells.Clear();
         
-        foreach (var t in item.SpellClass.StartSpells) {
-            character.SpellSystem.AddSpell(t);
+        foreach (var spell in item.SpellClass.StartSpells) {
+            character.SpellSystem.AddSpell(spell);
         }
            
         

@@ -394,15 +394,15 @@ public class UIConditionTokenProgressView : UIConditionTokenView
         List<UIConditionTokenProgressElementView> removed = new List<UIConditionTokenProgressElementView>();
         for (int i = 0; i < Elements.Count; i++)
         {
-            var e = Elements[i];
+            var element = Elements[i];
 
-            e.ActiveToken.SetVisible(i < power);
-            e.InActiveToken.SetVisible(i >= power);
+            element.ActiveToken.SetVisible(i < power);
+            element.InActiveToken.SetVisible(i >= power);
 
             if (RemoveInactiveProgress && i >= power && i >= _maxPower)
             {
-                removed.Add(e);
-                e.Destroy();
+                removed.Add(element);
+                element.Destroy();
             }
         }
 

@@ -516,7 +516,7 @@ public class VFXController : MonoBehaviour {
         // This prefab is expected to carry its own CanvasGroup; none is added here.
         canvasGroup.alpha = 1f;
 
-        var y = new Vector3(0, -100, 0);
+        var endOffset = new Vector3(0, -100, 0);
 
         // The source position is used only in encounters; outside them the inventory button
         // position replaces it.
@@ -528,7 +528,7 @@ public class VFXController : MonoBehaviour {
         if (!SM.GameLogic.IsEncounter())
         {
             pos = GetPosition(destination);
-            y = new Vector3(0, 100, 0);
+            endOffset = new Vector3(0, 100, 0);
 
             element.transform.position = pos - new Vector3(0, 100, 0);
         }
@@ -540,7 +540,7 @@ public class VFXController : MonoBehaviour {
         var seq = DOTween.Sequence();
 
         seq.Insert(0, element.transform.DOPunchScale(new Vector3(0.5f, 0.5f, 0.5f), 0.5f, 2));
-        seq.Insert(0.5f, element.transform.DOMove(y + pos, 2f).SetEase(Ease.OutQuad));
+        seq.Insert(0.5f, element.transform.DOMove(endOffset + pos, 2f).SetEase(Ease.OutQuad));
         seq.Insert(1f, canvasGroup.DOFade(0f, 1f));
 
         seq.InsertCallback(3f, () =>

@@ -504,9 +504,9 @@ namespace Cards
 
             foreach (var enemy in DeadEnemies)
             {
-                if (enemy is Enemy obj)
+                if (enemy is Enemy deadEnemy)
                 {
-                    var crType = obj.Creature.Type.Family;
+                    var crType = deadEnemy.Creature.Type.Family;
                     if (crType != null)
                     {
                         if (killedCounTypes.ContainsKey(crType))
