@@ -933,7 +933,7 @@ public class VFXController : MonoBehaviour {
         {
             // Matches an environmental view whose condition type lists this modifier. Views with
             // no data or modifiers are skipped.
-            var envView = BattleController.instance.EnviromentalEffectGroup?.ViewsList?.Find(view => view.Data?.Type is EnviromentalConditionType ececType && ececType.Modifiers?.Contains(encounterModifier) == true);
+            var envView = BattleController.instance.EnviromentalEffectGroup?.ViewsList?.Find(view => view.Data?.Type is EnviromentalConditionType conditionType && conditionType.Modifiers?.Contains(encounterModifier) == true);
 
             if(envView != null)
                 pos = envView.transform.position;
