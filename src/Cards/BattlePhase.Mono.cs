@@ -138,14 +138,14 @@ namespace Cards
 
             if (!Dangers.IsNullOrEmpty())
             {
-                foreach (var danger1 in Dangers)
+                foreach (var danger in Dangers)
                 {
                     // If a danger or its Type is null, the null-conditional yields null and
                     // foreach throws. Every listed danger needs a Type with non-null
                     // EnvironmentalEffects.
-                    foreach (EnviromentalEffectTrigger effectTrigger in danger1?.Type?.EnvironmentalEffects)
+                    foreach (EnviromentalEffectTrigger effectTrigger in danger?.Type?.EnvironmentalEffects)
                     {
-                        SM.GameLogic.AddCommand(new SpawnEnviromentalEffectCommand(danger1?.Type, effectTrigger.EnviromentalEffect, effectTrigger.Power,effectTrigger.Count));
+                        SM.GameLogic.AddCommand(new SpawnEnviromentalEffectCommand(danger?.Type, effectTrigger.EnviromentalEffect, effectTrigger.Power,effectTrigger.Count));
                     }
                 }
             }
