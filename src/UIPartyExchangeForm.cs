@@ -18,11 +18,11 @@ using VALSAFEN.UI;
         private Party _party_Right;
         private Action<Party, Party> _onComplete;
 
-        public void Show(Party party01, Party party02, Action<Party, Party> OnComplete)
+        public void Show(Party leftParty, Party rightParty, Action<Party, Party> OnComplete)
         {
             base.Show();
-            _party_Left = party01;
-            _party_Right = party02;
+            _party_Left = leftParty;
+            _party_Right = rightParty;
             _onComplete = OnComplete;
 
             Party_Left?.SetData(_party_Left);
