@@ -26,10 +26,10 @@ namespace LogicEngine {
     ///   Первые 16 байт - стандартный заголовок
     ///   16 - 24: 8 байт Communicate ID
     /// </summary>
-    public static unsafe long GetComID(byte[] ar1) {
+    public static unsafe long GetComID(byte[] data) {
       // Returns 0 when the array is null or shorter than 24 bytes, so 0 also means "no id".
       long res = 0;
-      if (ar1 != null && ar1.Length >= 24) fixed (byte* p = &ar1[16]) res = *(long*)p;
+      if (data != null && data.Length >= 24) fixed (byte* p = &data[16]) res = *(long*)p;
 
       return res;
     }

@@ -379,19 +379,19 @@ namespace LogicEngine
     Queue< WaitComItem > waitPool = new Queue< WaitComItem >();
     object waitLocker = new object();
 
-    private WaitComItem waitNew(byte[] answ, AutoResetEvent ewt, int num, int t_out)
+    private WaitComItem waitNew(byte[] answ, AutoResetEvent waitEvent, int num, int t_out)
     {
       lock (waitLocker)
       {
         if (waitPool.Count > 0)
         {
-          var mc = waitPool.Dequeue();
-          mc.Answer = answ;
-          mc.ComNum = num;
-          mc.WaitEvent = ewt;
+          var item = waitPool.Dequeue();
+          item.Answer = answ;
+          item.ComNum = num;
+          item.WaitEvent = waitEvent;
           // t_out is in ms, turned into Stopwatch ticks.
-          mc.TimeOutTick = sw.ElapsedTicks + t_out * Stopwatch.Frequency / 1000;
-          return mc;
+          item.TimeOutTick = sw.ElapsedTicks + t_out * Stopwatch.Frequency / 1000;
+          return item;
         }
       }
 
@@ -399,7 +399,7 @@ namespace LogicEngine
       {
         Answer = answ,
         ComNum = num,
-        WaitEvent = ewt,
+        WaitEvent = waitEvent,
         TimeOutTick = sw.ElapsedTicks + t_out * Stopwatch.Frequency / 1000
       };
     }
@@ -408,17 +408,17 @@ namespace LogicEngine
     /// Cleared before it goes back to the pool, so a reused item carries nothing from an earlier
     /// request.
     /// </summary>
-    private void waitFree(WaitComItem oc)
+    private void waitFree(WaitComItem item)
     {
-      Interlocked.Exchange(ref oc.Answer, null);
-      Interlocked.Exchange(ref oc.WaitEvent, null);
-      Interlocked.Exchange(ref oc.ComNum, 0);
-      Interlocked.Exchange(ref oc.TimeOutTick, 0);
-      oc.Answer = null;
+      Interlocked.Exchange(ref item.Answer, null);
+      Interlocked.Exchange(ref item.WaitEvent, null);
+      Interlocked.Exchange(ref item.ComNum, 0);
+      Interlocked.Exchange(ref item.TimeOutTick, 0);
+      item.Answer = null;
 
       lock (waitLocker)
       {
-        waitPool.Enqueue(oc);
+        waitPool.Enqueue(item);
       }
     }
 
@@ -481,9 +481,9 @@ namespace LogicEngine
          
             using (BackgroundWorker worker = new BackgroundWorker())
             {
-              worker.DoWork += (a1, args) =>
+              worker.DoWork += (source, args) =>
               {
-                ((WaitComItem) a1).WaitEvent.Set();
+                ((WaitComItem) source).WaitEvent.Set();
               };
         
               worker.RunWorkerAsync(item);
@@ -500,11 +500,11 @@ namespace LogicEngine
       }
     }
 
-    private void addWaitList(byte [] answ, AutoResetEvent ewt, int com_num, int tout )
+    private void addWaitList(byte [] answ, AutoResetEvent waitEvent, int com_num, int tout )
     {
       lock(wListLocker)
       {
-        var newWait = waitNew(answ, ewt, com_num, tout);
+        var newWait = waitNew(answ, waitEvent, com_num, tout);
         // A repeated command number replaces the earlier entry, and that earlier waiter then times
         // out with null.
         waitList[com_num] = newWait;

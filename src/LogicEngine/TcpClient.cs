@@ -145,7 +145,7 @@ namespace LogicEngine
                           {
                             // OnConnect runs on a worker so a slow handler does not delay
                             // InitRead.
-                            worker.DoWork += (a, b) =>
+                            worker.DoWork += (source, args) =>
                             {
                               OnConnect();
                             };
@@ -161,10 +161,10 @@ namespace LogicEngine
                     
                   threadConnecting = false;
                   }
-                  catch(Exception ePlus2)
+                  catch(Exception ex)
                   {
                       threadConnecting = false;
-                      Error.AddError(ePlus2);
+                      Error.AddError(ex);
                       autoEvent.WaitOne(checkConnectTime);
                   }
             }else{

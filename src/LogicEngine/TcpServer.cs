@@ -43,12 +43,12 @@ namespace LogicEngine {
 
       // The wrapper forwards client commands to the server-wide OnCommand, read at call time so it
       // can be set after the client exists.
-      TcpServerClient t = new TcpServerClient(sk) {
+      TcpServerClient client = new TcpServerClient(sk) {
                                                     Server = this, OnCommand = delegate(TcpBaseClient cl, int num, byte[] data) {
                                                                                  if (OnCommand != null) OnCommand((TcpServerClient)cl, num, data);
                                                                                }
                                                   };
-      userList.Add(t);
+      userList.Add(client);
     }
 
     public void Start(IPEndPoint addr) {
