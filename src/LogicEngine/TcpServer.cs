@@ -36,7 +36,7 @@ namespace LogicEngine {
     /// </summary>
     public void AddUser(Socket sk) {
       foreach (TcpServerClient tcpServerClient in userList)
-        if (Interlocked.CompareExchange(ref tcpServerClient.Use, USE, FREE) == 1) {
+        if (Interlocked.CompareExchange(ref tcpServerClient.Use, USE, FREE) == FREE) {
           tcpServerClient.Start(sk);
           return;
         }

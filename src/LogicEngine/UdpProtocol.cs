@@ -86,7 +86,7 @@ namespace LogicEngine
         public static unsafe byte[] BuildConfirmation(int comID, int sequence)
         {
             byte[] data = new byte[9];
-            data[0] = (byte)1;
+            data[0] = (byte)EComFlag.TypeConfirm;
             fixed (byte* p = &data[1])
             {
                 *(int*)p = sequence;
