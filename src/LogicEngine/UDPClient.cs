@@ -17,25 +17,25 @@ namespace LogicEngine {
 
     public UDPClient(string address, int port) {
       serverAddr = new IPEndPoint(IPAddress.Parse(address), port);
-      IPEndPoint[] ar = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners();
-      int          start  = 30000;
+      IPEndPoint[] listeners = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners();
+      int          localPort  = 30000;
       bool         found  = false;
       // Takes the first port from 30000 with no active UDP listener; the snapshot is taken once,
       // so another process can still claim the port before binding.
-      while (!found && start < 65535) {
-        bool answ = false;
-        foreach (IPEndPoint endPoint in ar) {
-          if (endPoint.Port == start) {
-            start++;
-            answ = true;
+      while (!found && localPort < 65535) {
+        bool portInUse = false;
+        foreach (IPEndPoint endPoint in listeners) {
+          if (endPoint.Port == localPort) {
+            localPort++;
+            portInUse = true;
             break;
           }
         }
 
-        if (!answ) found = true;
+        if (!portInUse) found = true;
       }
 
-      cl = new UdpClient(start);
+      cl = new UdpClient(localPort);
       cl.Connect(serverAddr);
       initRead();
     }
@@ -52,8 +52,8 @@ namespace LogicEngine {
     private void onRead(IAsyncResult e) {
       try {
         IPEndPoint    endPoint = null;
-        byte[] ar       = cl.EndReceive(e, ref endPoint);
-        if (OnRead != null) OnRead(ar);
+        byte[] data     = cl.EndReceive(e, ref endPoint);
+        if (OnRead != null) OnRead(data);
       } catch (ObjectDisposedException) {
         // The pending receive ends this way when the client is closed.
       } finally {

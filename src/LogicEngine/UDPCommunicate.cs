@@ -208,8 +208,7 @@ namespace LogicEngine {
       // Resets the sender address before each receive so the next datagram gets its own endpoint.
       readArg.RemoteEndPoint = new IPEndPoint(IPAddress.Any, 0);
 
-      var asy = socket.ReceiveFromAsync(readArg);
-      if (!asy) onRead(null, readArg);
+      if (!socket.ReceiveFromAsync(readArg)) onRead(null, readArg);
     }
 
     private void onRead(object sender, SocketAsyncEventArgs e) {

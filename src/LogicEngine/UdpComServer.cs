@@ -55,8 +55,8 @@ namespace LogicEngine
         {
             if (lastSeq > 0 && comSeq < 0)
             {
-                var dd = int.MaxValue - lastSeq;
-                var cc = Math.Abs(int.MinValue - comSeq);
+                var lastPart = int.MaxValue - lastSeq;
+                var currPart = Math.Abs(int.MinValue - comSeq);
                 return unchecked(comSeq - lastSeq) > 0;
             }
             return (comSeq > lastSeq);
@@ -184,13 +184,13 @@ namespace LogicEngine
             UdpComData info = new UdpComData(data);
             if (OnLog != null)
             {
-                string t = info.IsCommand ? "1" : (info.IsConfirm ? "2" : "0");
-                string n = info.IsNeedConfirm ? "1" : "0";
-                string ss = info.IsSelfSequence ? "1" : "0";
-                string sync = info.IsAsync ? "1" : "0";
-                string sAll = info.IsSendAll ? "1" : "0";
-                string l = data.Length.ToString("000");
-                OnLog($"Server: Received data length = {l} Flags = {t}{n}{ss}{sync}{sAll} Sequence = {info.Sequence} ComID = {info.ComID} ID = {info.ID}");
+                string kind = info.IsCommand ? "1" : (info.IsConfirm ? "2" : "0");
+                string needConfirm = info.IsNeedConfirm ? "1" : "0";
+                string selfSequence = info.IsSelfSequence ? "1" : "0";
+                string isAsync = info.IsAsync ? "1" : "0";
+                string sendAll = info.IsSendAll ? "1" : "0";
+                string length = data.Length.ToString("000");
+                OnLog($"Server: Received data length = {length} Flags = {kind}{needConfirm}{selfSequence}{isAsync}{sendAll} Sequence = {info.Sequence} ComID = {info.ComID} ID = {info.ID}");
             }
 
 
