@@ -45,7 +45,7 @@ namespace LogicEngine
                 {
                     for (int index = 0; index < this.hashList.Length; ++index)
                     {
-                        if ((long)this.hashList[index].Data != 0L)
+                        if (this.hashList[index].Data != 0L)
                             ++num;
                     }
                 }
@@ -62,7 +62,7 @@ namespace LogicEngine
                 {
                     for (int index = 0; index < this.nextList.Length; ++index)
                     {
-                        if ((long)this.nextList[index].Data != 0L)
+                        if (this.nextList[index].Data != 0L)
                             ++num;
                     }
                 }
@@ -287,7 +287,7 @@ namespace LogicEngine
                 List<T> vals = new List<T>();
                 for (int index = 0; index < hashList.Length; ++index)
                 {
-                    if ((long)this.hashList[index].Data != 0L)
+                    if (this.hashList[index].Data != 0L)
                     {
                         keys.Add(hashList[index].Data);
                         vals.Add(values[hashList[index].Num]);
@@ -450,7 +450,7 @@ namespace LogicEngine
                 int dataNext_1 = -1;
                 while (dataNext > 0)
                 {
-                    if ((long)this.nextList[dataNext].Data == dataId)
+                    if (this.nextList[dataNext].Data == dataId)
                     {
                         this.values[this.nextList[dataNext].Num] = default(T);
                         this.nextList[dataNext].Data = 0;
