@@ -281,7 +281,7 @@ namespace LogicEngine
                 if (size == 0) return;
                 mask = size - 1;
                 GHashItem[] newlist = new GHashItem[size];
-                int mask1 = newlist.Length - 1;
+                int newMask = newlist.Length - 1;
 
                 List<long> keys = new List<long>();
                 List<T> vals = new List<T>();
@@ -304,7 +304,7 @@ namespace LogicEngine
                 for (int index = 0; index < keys.Count; ++index)
                 {
                     int indexDel = UINDictionary<T>.GetUinHash(
-                        keys[index], mask1);
+                        keys[index], newMask);
                     if (newlist[indexDel].Data == 0L)
                     {
                         newlist[indexDel].Data = keys[index];
@@ -348,12 +348,12 @@ namespace LogicEngine
             }
         }
 
-        private int addNext(long id_data, T val)
+        private int addNext(long id, T val)
         {
             if (nextList == null)
             {
                 nextList = new GHashItem[2];
-                nextList[1].Data = id_data;
+                nextList[1].Data = id;
                 nextList[1].Num = addValue(val, 0);
                 return 1;
             }
@@ -364,7 +364,7 @@ namespace LogicEngine
                     int oldsize = nextList.Length;
                     GHashItem[] newlist = new GHashItem[oldsize + 1];
                     System.Array.Copy(nextList, newlist, oldsize);
-                    newlist[oldsize].Data = id_data;
+                    newlist[oldsize].Data = id;
                     newlist[oldsize].Num = addValue(val, 0);
                     nextList = newlist;
                     return oldsize;
@@ -373,12 +373,12 @@ namespace LogicEngine
                 {
                     if (nextList.Length > currAddNext)
                     {
-                        nextList[currAddNext].Data = id_data;
+                        nextList[currAddNext].Data = id;
                         nextList[currAddNext].Num = addValue(val, nextList[currAddNext].Num);
-                        int tmp = currAddNext;
+                        int reusedNext = currAddNext;
                         currAddNext = nextList[currAddNext].Next;
-                        nextList[tmp].Next = 0;
-                        return tmp;
+                        nextList[reusedNext].Next = 0;
+                        return reusedNext;
                     }
                     else return -1;
                 }
@@ -410,15 +410,15 @@ namespace LogicEngine
                 if (this.hashList[index].Next > 0)
                 {
                     int dataNext = this.hashList[index].Next;
-                    int dataNext_1 = dataNext;
+                    int firstNext = dataNext;
                     int dataCount = 0;
-                    int dataNext_2 = -1;
+                    int prevNext = -1;
                     while (dataNext > 0)
                     {
                         if (nextList[dataNext].Next == 0)
                         {
                             this.hashList[index].Data = this.nextList[dataNext].Data;
-                            this.hashList[index].Next = dataCount > 0 ? dataNext_1 : 0;
+                            this.hashList[index].Next = dataCount > 0 ? firstNext : 0;
                             int num = this.hashList[index].Num;
                             this.hashList[index].Num = this.nextList[dataNext].Num;
                             this.nextList[dataNext].Num = num;
@@ -426,12 +426,12 @@ namespace LogicEngine
                             this.nextList[dataNext].Next = this.currAddNext;
                             this.currAddNext = dataNext;
                             this.values[this.nextList[dataNext].Num] = default(T);
-                            if (dataNext_2 > -1)
-                                this.nextList[dataNext_2].Next = 0;
+                            if (prevNext > -1)
+                                this.nextList[prevNext].Next = 0;
                             --this.count;
                             break;
                         }
-                        dataNext_2 = dataNext;
+                        prevNext = dataNext;
                         dataNext = this.nextList[dataNext].Next;
                         ++dataCount;
                     }
@@ -447,15 +447,15 @@ namespace LogicEngine
             else
             {
                 int dataNext = this.hashList[index].Next;
-                int dataNext_1 = -1;
+                int prevNext = -1;
                 while (dataNext > 0)
                 {
                     if (this.nextList[dataNext].Data == dataId)
                     {
                         this.values[this.nextList[dataNext].Num] = default(T);
                         this.nextList[dataNext].Data = 0;
-                        if (dataNext_1 > -1)
-                            this.nextList[dataNext_1].Next = this.nextList[dataNext].Next;
+                        if (prevNext > -1)
+                            this.nextList[prevNext].Next = this.nextList[dataNext].Next;
                         else
                             this.hashList[index].Next = this.nextList[dataNext].Next;
                         this.nextList[dataNext].Next = this.currAddNext;
@@ -463,7 +463,7 @@ namespace LogicEngine
                         --this.count;
                         break;
                     }
-                    dataNext_1 = dataNext;
+                    prevNext = dataNext;
                     dataNext = this.nextList[dataNext].Next;
                 }
             }
