@@ -41,16 +41,16 @@ public static class TagValues {
                 if (match.Value.Length > 24)
                 {
                     long subTag = Uin.FromString(match.Value.Substring(8, 16));
-                    string valx;
-                    Values.TryGetValue(subTag, out valx);
+                    string subValue;
+                    Values.TryGetValue(subTag, out subValue);
                     // An empty translation falls back to the English text; a tag missing from both
                     // becomes an empty string.
-                    if (string.IsNullOrEmpty(valx))
-                        DefValues.TryGetValue(subTag, out valx);
-                    if (valx == null) valx = "";
+                    if (string.IsNullOrEmpty(subValue))
+                        DefValues.TryGetValue(subTag, out subValue);
+                    if (subValue == null) subValue = "";
                     // Substitution happens once only, so placeholders inside the substituted text
                     // stay as they are.
-                    s = s.Replace(match.Value, valx);
+                    s = s.Replace(match.Value, subValue);
                 }
             }
         }

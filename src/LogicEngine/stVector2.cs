@@ -11,9 +11,9 @@ public struct stVector2 : IEquatable<stVector2>
 {
 	public float x;
 	public float y;
-    public stVector2(float x1, float y1) {
-        x = x1;
-        y = y1;
+    public stVector2(float x, float y) {
+        this.x = x;
+        this.y = y;
     }
 
     public static stVector2 operator *(stVector2 vector, float val)
