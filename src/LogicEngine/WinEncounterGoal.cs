@@ -10,7 +10,7 @@ namespace LogicEngine
         /// Parties on the map that contain at least one target creature (see IsTarget);
         /// Coordinate reports the first of them.
         /// </summary>
-        List<Party> _creatures = new List<Party>();
+        List<Party> _targetParties = new List<Party>();
 
         public WinEncounterGoal(GoalType goalType)
             : base(goalType)
@@ -62,7 +62,7 @@ namespace LogicEngine
                 {
                     if (member is Creature creature && IsTarget(creature.Type.EncounterEntity))
                     {
-                        _creatures.Add(party);
+                        _targetParties.Add(party);
                         party.Destroyed += PartyDestroyed;
                         // One matching member is enough; the break keeps a party from being added
                         // and hooked more than once.
@@ -91,11 +91,11 @@ namespace LogicEngine
         {
             Cards.EncounterDeathCommand.OnEntityDeath -= EntityKilled;
             Cards.RetreatFromEncounterCommand.OnEntityRetreat -= EntityRetreated;
-            // The loop runs backwards because PartyDestroyed removes the party from _creatures
-            // while it is being walked.
-            for (int i = _creatures.Count - 1; i >= 0; i--)
+            // The loop runs backwards because PartyDestroyed removes the party from
+            // _targetParties while it is being walked.
+            for (int i = _targetParties.Count - 1; i >= 0; i--)
             {
-                Party party = _creatures[i];
+                Party party = _targetParties[i];
                 PartyDestroyed(party);
             }
         }
@@ -107,25 +107,25 @@ namespace LogicEngine
         void PartyDestroyed(Party party)
         {
             party.Destroyed -= PartyDestroyed;
-            _creatures.Remove(party);
+            _targetParties.Remove(party);
         }
 
-        void EntityRetreated(EncounterEntityType obj)
+        void EntityRetreated(EncounterEntityType entity)
         {
             // A retreat carries no death type, so it is passed as null. When DeathType is set, a
             // retreat never counts.
-            EntityDefeated(obj, null);
+            EntityDefeated(entity, null);
         }
 
         /// <summary>
         /// A kill is matched on the killed entity's type, not on the instance.
         /// </summary>
-        void EntityKilled(BaseEntity obj, DeathType death)
+        void EntityKilled(BaseEntity entity, DeathType death)
         {
-            EntityDefeated(obj.Type, death);
+            EntityDefeated(entity.Type, death);
         }
 
-        void EntityDefeated(EncounterEntityType obj, DeathType death)
+        void EntityDefeated(EncounterEntityType entity, DeathType death)
         {
             // With a required death type, any other manner of death, including null from a
             // retreat, is ignored.
@@ -135,7 +135,7 @@ namespace LogicEngine
             }
 
             // A defeat of a target adds one.
-            if (IsTarget(obj))
+            if (IsTarget(entity))
             {
                 CurrentValue++;
             }
@@ -164,7 +164,7 @@ namespace LogicEngine
             {
                 // Points at the first tracked party. Once all are destroyed or unsubscribed, the
                 // origin is used.
-                if (!_creatures.IsNullOrEmpty()) return _creatures[0].Coord;
+                if (!_targetParties.IsNullOrEmpty()) return _targetParties[0].Coord;
                 return HexCoord.origin;
             }
             // The position always comes from the tracked parties, so assignments are ignored.
