@@ -34,8 +34,8 @@ namespace LogicEngine
 			MoveAllowed = false;
 
 			List<HexCoord> points;
-			if (owner is Party player)
-				points = SM.Game.Map.FindPathForAIParty(player, player.Coordinate, Target);
+			if (owner is Party party)
+				points = SM.Game.Map.FindPathForAIParty(party, party.Coordinate, Target);
 			else
 			{
 				// GetLine includes the starting hex, so the first point is removed to leave only

@@ -347,9 +347,9 @@ namespace LogicEngine
             {
                 // A disease that can progress moves to its next stage instead of ending. The timer
                 // itself is left as it is here.
-                if (timer.Trait is DiseaseTrait d && d.CanProgress())
+                if (timer.Trait is DiseaseTrait disease && disease.CanProgress())
                 {
-                    SM.GameLogic.AddCommand(new ProgressionTraitCommand(timer, Owner, d, d.GetProgression()));
+                    SM.GameLogic.AddCommand(new ProgressionTraitCommand(timer, Owner, disease, disease.GetProgression()));
                 }
                 else if (timer.Trait is PoisonTrait poison)
                 {

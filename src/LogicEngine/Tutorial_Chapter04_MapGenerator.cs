@@ -49,27 +49,27 @@ namespace LogicEngine
 			
 			//creature
 			distance = 3;
-			List<HexCoord> hexes2 = new List<HexCoord>();
-			while (hexes2.Count == 0)
+			List<HexCoord> creatureHexes = new List<HexCoord>();
+			while (creatureHexes.Count == 0)
 			{
 				// The creature goes 1 to distance hexes from the chest, on an accessible hex of a
 				// biome it can live in. The range grows by 1 each pass.
-				hexes2 = HexUtils.GetDonut(location.Coord, 1, distance);
-				hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null);
-				hexes2.RemoveAll(coord => coord == _map.StartCoord || !Creatures_Obj.GigglerOffspring.Biomes.Contains(MapUtils.CoordData(coord).BiomeType) || !IsAccessible(coord));
+				creatureHexes = HexUtils.GetDonut(location.Coord, 1, distance);
+				creatureHexes.RemoveAll(coord => MapUtils.CoordData(coord) == null);
+				creatureHexes.RemoveAll(coord => coord == _map.StartCoord || !Creatures_Obj.GigglerOffspring.Biomes.Contains(MapUtils.CoordData(coord).BiomeType) || !IsAccessible(coord));
 				distance += 1;
 			}
-			MapLogic.CreateCreatureParty(Creatures_Obj.GigglerOffspring, hexes2[0], 1);
+			MapLogic.CreateCreatureParty(Creatures_Obj.GigglerOffspring, creatureHexes[0], 1);
 			
 			//big creature
-			hexes2 = GameUtils.Shuffle<HexCoord>(HexUtils.GetCircle(new HexCoord(_centerCoord.q +5, _centerCoord.r + 5), 3));
-			hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null);
-			hexes2.RemoveAll(coord => MapUtils.CoordData(coord) == null ||  coord == _map.StartCoord || MapUtils.CoordData(coord).BiomeType.Impassable);
-			foreach (var h in hexes2)
+			creatureHexes = GameUtils.Shuffle<HexCoord>(HexUtils.GetCircle(new HexCoord(_centerCoord.q +5, _centerCoord.r + 5), 3));
+			creatureHexes.RemoveAll(coord => MapUtils.CoordData(coord) == null);
+			creatureHexes.RemoveAll(coord => MapUtils.CoordData(coord) == null ||  coord == _map.StartCoord || MapUtils.CoordData(coord).BiomeType.Impassable);
+			foreach (var hex in creatureHexes)
 			{
-				if (Creatures_Obj.GigglerAdult.Biomes.Contains(MapUtils.CoordData(h).BiomeType))
+				if (Creatures_Obj.GigglerAdult.Biomes.Contains(MapUtils.CoordData(hex).BiomeType))
 				{
-					MapLogic.CreateCreatureParty(Creatures_Obj.GigglerAdult, h, 1);
+					MapLogic.CreateCreatureParty(Creatures_Obj.GigglerAdult, hex, 1);
 					break;
 				}
 			}
