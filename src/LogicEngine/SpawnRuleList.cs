@@ -45,8 +45,7 @@ namespace LogicEngine
                 var roll = new List<clRollObj>();
                 foreach (var e in item.Creatures)
                     roll.Add(new clRollObj() { Possibility = e.Chance, Object = e.Creature});
-                var result = DM.Roll(roll, false) as CreatureType;
-                list.Add(result);
+                list.Add(DM.Roll(roll, false) as CreatureType);
             }          
         }
         return list;

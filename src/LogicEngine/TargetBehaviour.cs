@@ -46,8 +46,7 @@ namespace LogicEngine
 
 			if (points.Count > 0)
 			{
-				HexCoord p = points[0];
-				return new MoveCommand(SM.GameLogic.AIPlayer, owner, p);
+				return new MoveCommand(SM.GameLogic.AIPlayer, owner, points[0]);
 			}
 			//ошибка расчета - значит дошли до цели
 			Target = owner.Coordinate;
