@@ -141,9 +141,9 @@ namespace LogicEngine {
         // Scans every offset at which a full 8-byte marker still fits; the flag byte is masked
         // off so frames of any series are found.
         while (index < data.Length - 8) {
-          long t;
-          fixed (byte* p = &data[index]) t = *(long*)p;
-          if ((t & 0x00FFFFFFFFFFFFFF) == ComHeader) return index;
+          long marker;
+          fixed (byte* p = &data[index]) marker = *(long*)p;
+          if ((marker & 0x00FFFFFFFFFFFFFF) == ComHeader) return index;
 
           index++;
         }
@@ -180,9 +180,9 @@ namespace LogicEngine {
           int ind = indexHeader(data);
           if (ind > -1) {
             // Drops everything before the found marker so parsing restarts at a frame boundary.
-            byte[] bt = new byte[data.Length - ind];
-            Buffer.BlockCopy(data, ind, bt, 0, bt.Length);
-            data = bt;
+            byte[] fromHeader = new byte[data.Length - ind];
+            Buffer.BlockCopy(data, ind, fromHeader, 0, fromHeader.Length);
+            data = fromHeader;
             err  = " garbage in data, header found " + sz;
             if (data.Length < 16) return false; // заголовок еще не приехал целиком
           } else {
@@ -215,9 +215,9 @@ namespace LogicEngine {
         Array.Copy(data, 16, com, 0, com.Length);
         // Any bytes after this frame stay in the buffer as the start of the next one.
         if (data.Length - 16 - com.Length > 0) {
-          byte[] tmp = new byte[data.Length - 16 - com.Length];
-          Array.Copy(data, 16 + com.Length, tmp, 0, tmp.Length);
-          data = tmp; // если в буфере еще что то есть, уменьшаем буфер
+          byte[] rest = new byte[data.Length - 16 - com.Length];
+          Array.Copy(data, 16 + com.Length, rest, 0, rest.Length);
+          data = rest; // если в буфере еще что то есть, уменьшаем буфер
         } else data = new byte[0];
 
         return true;

@@ -203,9 +203,9 @@ namespace LogicEngine
             // the while loop below is skipped here.
             if (readData.Length - 16 - 8 > 0) //8-64 счетчик длины массива данных; aint-массив данных.
             {
-              byte[] tmpData = new byte[readData.Length - 16 - 8];
-              Array.Copy(readData, 16 + 8, tmpData, 0, tmpData.Length);
-              readData = tmpData;
+              byte[] rest = new byte[readData.Length - 16 - 8];
+              Array.Copy(readData, 16 + 8, rest, 0, rest.Length);
+              readData = rest;
             }
             else
             {
