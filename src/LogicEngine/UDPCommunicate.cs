@@ -95,8 +95,7 @@ namespace LogicEngine {
     /// Claims a free entry atomically (0 to 1), else appends a new one that starts at Use 1.
     /// </summary>
     private UdpConfirmData getData() {
-      var ar = getList;
-      foreach (var d in ar)
+      foreach (var d in getList)
         if (Interlocked.CompareExchange(ref d.Use, 1, 0) == 0) return d;
 
       var res = new UdpConfirmData();
@@ -110,8 +109,7 @@ namespace LogicEngine {
     private void onCheckTimer(object sender, System.Timers.ElapsedEventArgs e) {
       checkTimer.Enabled = false;
       var tik = DateTime.Now.Ticks;
-      var ar  = getList;
-      foreach (var d in ar) {
+      foreach (var d in getList) {
         // Free pool entries (Use 0) wait for getData, not for a resend.
         if (d.Use != 1) continue;
         // Resend interval is in ms; DateTime ticks are 100 ns, hence the factor 10000.
@@ -137,8 +135,7 @@ namespace LogicEngine {
       // 0 is the id of a cleared entry, so it must never match.
       if (id == 0) return;
 
-      var ar = getList;
-      foreach (var d in ar)
+      foreach (var d in getList)
         if (d.ID == id) {
           d.Free();
           return;
