@@ -259,8 +259,8 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// Weakest means the largest shortfall below Default, skipping Mood. The list is named
-        /// maxStats because it holds the maximum of Default minus Value.
+        /// Weakest means the largest shortfall below Default, skipping Mood. minStats holds the
+        /// weakest stats, those with the maximum of Default minus Value.
         /// </summary>
         public Stat GetWeakestStat()
         {
