@@ -339,7 +339,7 @@ namespace VALSAFEN
             }
 
             // Map ID 999 always gets the tutorial modifier, overriding the campaign choice.
-            if (SM.Game.Map.ID == 999)
+            if (SM.Game.Map.ID == TutorialManager.TutorialMapID)
             {
                 _mapMusicModifier = new Tutorial_MusicModifier();
             }

@@ -553,7 +553,7 @@ namespace VALSAFEN
             get
             {
                 // A map whose ID is 999 turns discovery off completely.
-                if (SM.Game != null && SM.Game.Map != null && SM.Game.Map.ID == 999L)
+                if (SM.Game != null && SM.Game.Map != null && SM.Game.Map.ID == TutorialManager.TutorialMapID)
                 {
                     return false;
                 }

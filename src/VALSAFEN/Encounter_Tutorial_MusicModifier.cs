@@ -20,7 +20,7 @@ namespace VALSAFEN
         private bool IsValid()
         {
             // Only the map whose ID is exactly 999 qualifies.
-            return SM.Game.Map.ID == 999;
+            return SM.Game.Map.ID == TutorialManager.TutorialMapID;
         }
         
         public void Play()

@@ -139,7 +139,7 @@ namespace VALSAFEN
             }
 
             bool encounter = LogicEngine.SM.GameLogic.IsEncounter();
-            bool tutorial = LogicEngine.SM.Game?.Map?.ID == 999;
+            bool tutorial = LogicEngine.SM.Game?.Map?.ID == TutorialManager.TutorialMapID;
             bool exploreForm = GM.UIManager.GetForm<UIExplorationActivationForm>() != null;
             bool interestPoint = GM.UIManager.GetForm<UIInterestPointActivationForm>() != null;
             bool moralStoryForm = GM.UIManager.GetForm<UIMoralStoryActivationForm>() != null;
