@@ -313,18 +313,18 @@ namespace VALSAFEN
 										}
 										else
 										{
-											ChooseTargetCommand cmd3 = command as ChooseTargetCommand;
-											if (cmd3 != null)
+											ChooseTargetCommand chooseTargetCommand = command as ChooseTargetCommand;
+											if (chooseTargetCommand != null)
 											{
-												if (!(cmd3.Owner is Mage))
+												if (!(chooseTargetCommand.Owner is Mage))
 												{
 													GM.AudioManager.PlaySFX("Encounter_Enemy_ChooseTarget");
 												}
 											}
 											else
 											{
-												SpawnEnemyCommand cmd2 = command as SpawnEnemyCommand;
-												if (cmd2 != null)
+												SpawnEnemyCommand spawnEnemyCommand = command as SpawnEnemyCommand;
+												if (spawnEnemyCommand != null)
 												{
 													GM.AudioManager.PlaySFX("Mechanic_Spawned");
 												}
@@ -361,10 +361,10 @@ namespace VALSAFEN
 															}
 															else
 															{
-																PlaySpellCommand cmd1 = command as PlaySpellCommand;
-																if (cmd1 != null)
+																PlaySpellCommand playSpellCommand = command as PlaySpellCommand;
+																if (playSpellCommand != null)
 																{
-																	SFXManager.OnSpellPlayed(cmd1);
+																	SFXManager.OnSpellPlayed(playSpellCommand);
 																}
 																else
 																{
@@ -442,14 +442,14 @@ namespace VALSAFEN
 																									}
 																									else
 																									{
-																										CheckAlertStateCommand cmd4 = command as CheckAlertStateCommand;
-																										if (cmd4 != null)
+																										CheckAlertStateCommand checkAlertStateCommand = command as CheckAlertStateCommand;
+																										if (checkAlertStateCommand != null)
 																										{
 																											// A behaviour sound plays only when the alert state
 																											// actually changed.
-																											if (cmd4.StateUpdated)
+																											if (checkAlertStateCommand.StateUpdated)
 																											{
-																												OnNewBehaviour(cmd4.MoveBehaviour);				
+																												OnNewBehaviour(checkAlertStateCommand.MoveBehaviour);				
 																											}
 																										}
 																										else
@@ -461,10 +461,10 @@ namespace VALSAFEN
 																											}
 																											else
 																											{
-																												StartStoryCommand cmd5 = command as StartStoryCommand;
-																												if (cmd5 != null)
+																												StartStoryCommand startStoryCommand = command as StartStoryCommand;
+																												if (startStoryCommand != null)
 																												{
-																													GM.AudioManager.PlaySFX("Start_Story_" + cmd5.Story.EditorObjectName);																							
+																													GM.AudioManager.PlaySFX("Start_Story_" + startStoryCommand.Story.EditorObjectName);																							
 																												}
 																												else
 																												{

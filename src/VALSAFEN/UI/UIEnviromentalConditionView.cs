@@ -73,7 +73,7 @@ namespace VALSAFEN.UI {
 		/// <summary>
 		/// Keeps the ready indicator and token progress in step with Count between InitData calls.
 		/// </summary>
-		void OnCountChanged(Observable<int> arg1, int arg2, int arg3)
+		void OnCountChanged(Observable<int> obj, int oldVal, int newVal)
 		{
 			ActiveIndicator?.SetVisible(Data.IsReady);
 			((UIBaseDataView)ConditionTokenProgressView)?.SetValue(Data.Count.Value);

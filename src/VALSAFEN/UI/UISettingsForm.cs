@@ -45,10 +45,10 @@ namespace VALSAFEN.UI
             
             // The last listed screen resolution is taken as the largest, and presets bigger in
             // either dimension are left out.
-            var b = Screen.resolutions.Last();
+            var largestResolution = Screen.resolutions.Last();
             foreach (var res in resolutions)
             {
-                if (res.height <= b.height && res.width <= b.width)
+                if (res.height <= largestResolution.height && res.width <= largestResolution.width)
                 { 
                    availableResolutions.Add(res);
                 }

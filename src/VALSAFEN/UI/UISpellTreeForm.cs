@@ -374,26 +374,26 @@ namespace VALSAFEN.UI
                         .OrderBy(s => thisLevelSpells.IndexOf(s)).ToList();
                 var restThisLevelSpells = thisLevelSpells.Except(orderedThisLevelSpells).ToList();
 
-                var newOrderedThisLevelSponso = new List<SpellType>();
+                var newOrderedThisLevelSpells = new List<SpellType>();
                 foreach (SpellType thisLevelSpell in orderedThisLevelSpells)
                 {
-                    newOrderedThisLevelSponso.Add(thisLevelSpell);
+                    newOrderedThisLevelSpells.Add(thisLevelSpell);
 
                     if (restThisLevelSpells.Count == 0)
                     {
                         continue;
                     }
 
-                    newOrderedThisLevelSponso.Add(restThisLevelSpells.First());
+                    newOrderedThisLevelSpells.Add(restThisLevelSpells.First());
                     restThisLevelSpells.RemoveAt(0);
                 }
 
                 if (restThisLevelSpells.Count > 0)
                 {
-                    newOrderedThisLevelSponso.AddRange(restThisLevelSpells);
+                    newOrderedThisLevelSpells.AddRange(restThisLevelSpells);
                 }
 
-                spellsByLevel[iLevel] = newOrderedThisLevelSponso;
+                spellsByLevel[iLevel] = newOrderedThisLevelSpells;
             }
         }
 

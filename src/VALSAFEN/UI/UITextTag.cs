@@ -153,9 +153,9 @@ namespace VALSAFEN.UI
                 Header =  GetTagEditorName(TagID)
             };
             
-            var tmp = form.GetComponentInChildren<UIBaseDataView<TextTooltip>>();
-            if (tmp == null) return;
-            tmp.SetData(data);
+            var tooltipView = form.GetComponentInChildren<UIBaseDataView<TextTooltip>>();
+            if (tooltipView == null) return;
+            tooltipView.SetData(data);
             UITooltipController.Show(Vector2.down, false);
             UITooltipController.SetContent(form);
         }

@@ -242,9 +242,9 @@ namespace VALSAFEN.UI
 				var subPath = new List<WikiPage>(path);
 				subPath.Add(parentPage);
 
-				var n = GetCategoryPath(subCategory, currentPage, subPath);
-				if (n != null)
-					return n;
+				var foundPath = GetCategoryPath(subCategory, currentPage, subPath);
+				if (foundPath != null)
+					return foundPath;
 			}
 
 			return null;
@@ -563,10 +563,10 @@ namespace VALSAFEN.UI
 			foreach (var uiWikiPage in WikiPages)
 			{
 				// The first root page whose tree contains currentPage supplies the trail.
-				var n = GetPagePath(uiWikiPage.WikiPageData, currentPage, new List<WikiPageData>());
-				if (n != null)
+				var foundPath = GetPagePath(uiWikiPage.WikiPageData, currentPage, new List<WikiPageData>());
+				if (foundPath != null)
 				{
-					quickPages = n;
+					quickPages = foundPath;
 					break;
 				}
 			}
@@ -595,9 +595,9 @@ namespace VALSAFEN.UI
 				var subPath = new List<WikiPageData>(path);
 				subPath.Add(parentPage);
 
-				var n = GetPagePath(subCategory, currentPage, subPath);
-				if (n != null)
-					return n;
+				var foundPath = GetPagePath(subCategory, currentPage, subPath);
+				if (foundPath != null)
+					return foundPath;
 			}
 
 			return null;
