@@ -90,18 +90,17 @@ namespace VALSAFEN
                 return;
             }
 
-            var temp = PrefabManager.Create("Map_Danger_Object").GetComponent<MapDangerObject>();
-            _dangerObjects.Add(temp);
-            temp.Init(danger);
-            var mapParty = temp;
+            var dangerObject = PrefabManager.Create("Map_Danger_Object").GetComponent<MapDangerObject>();
+            _dangerObjects.Add(dangerObject);
+            dangerObject.Init(danger);
             // The object is registered with the map area under its world position, so Init has to
             // have placed it first.
-            GM.MapManager.GetMapArea(mapParty.gameObject.transform.position).Objects.Add(mapParty.gameObject);
+            GM.MapManager.GetMapArea(dangerObject.gameObject.transform.position).Objects.Add(dangerObject.gameObject);
             // The danger's destroy callback removes the spawned object with the danger; the object
             // stays in _dangerObjects.
             danger.Destroyed = () =>
             {
-                MonoBehaviour.Destroy(temp.gameObject);
+                MonoBehaviour.Destroy(dangerObject.gameObject);
             };
         }
 

@@ -78,8 +78,7 @@ namespace VALSAFEN
         /// </summary>
         public void CreatePartyObject(LogicEngine.Party party)
         {
-            var temp = new PartyData(party);
-            PartyDataList.Add(temp);
+            PartyDataList.Add(new PartyData(party));
         }
         
         public void RemovePartyObject(LogicEngine.Party party)

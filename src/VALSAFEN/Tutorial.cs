@@ -992,8 +992,7 @@ namespace VALSAFEN
             if (Current != scenario) {
                 return;
             }
-            var nexter =  NextScenario();
-            PlayScenario(nexter);
+            PlayScenario(NextScenario());
         }
 
         /// <summary>
