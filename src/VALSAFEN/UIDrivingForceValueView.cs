@@ -54,7 +54,7 @@ namespace VALSAFEN
         public override void OnTooltipShow(UIBaseTooltipTarget t)
         {
             // Reacts only to this view's own tooltip target, not to tooltips of nested views.
-            if (t != (UIBaseTooltipTarget)Tooltip)
+            if (t != Tooltip)
                 return;
                 
             base.OnTooltipShow(t);
