@@ -13,12 +13,12 @@ namespace VALSAFEN
         /// <summary>
         /// Index into the current enemy list, not an entity ID; an index outside the list throws.
         /// </summary>
-        public int ID;
+        public int EnemyIndex;
         public bool Hide;
         
-        public FocusEnemyScenario(int id, bool hide = false)
+        public FocusEnemyScenario(int enemyIndex, bool hide = false)
         {
-            ID = id;
+            EnemyIndex = enemyIndex;
             Hide = hide;
         }
         
@@ -27,7 +27,7 @@ namespace VALSAFEN
             base.Play();
 
             // Copies the enemies to a list so they can be indexed by position.
-            BaseEntity enemy = CardBattleState.instance.Enemies.ToList()[ID];
+            BaseEntity enemy = CardBattleState.instance.Enemies.ToList()[EnemyIndex];
             
             UIEncounterEntityView enemyView = BattleController.instance.GetEnemyView(enemy);
             
