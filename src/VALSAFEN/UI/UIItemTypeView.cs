@@ -71,7 +71,7 @@ namespace VALSAFEN.UI
                 {
                     var abilities =
                         Data.ConsumeAbilities.Concat(Data.UseAbilities).ToList();
-                    var unKnownList = new List<Ability>();
+                    var knownAbilities = new List<Ability>();
 
                     // A consume ability is checked against the Consume entry and every other
                     // ability against the Use entry.
@@ -88,15 +88,15 @@ namespace VALSAFEN.UI
                             entry = discoveryCard?.GetEntry(ItemDiscoveryCard.Use);
                         }
 
-                        // Despite its name, the list collects abilities whose entry has been
+                        // The list collects abilities whose entry has been
                         // discovered; with no card or entry the ability is left out.
                         if (entry?.Discovered ?? false)
                         {
-                            unKnownList.Add(ability);
+                            knownAbilities.Add(ability);
                         }
                     }
 
-                    AbilityGroup.CreateGroup(unKnownList);
+                    AbilityGroup.CreateGroup(knownAbilities);
                 }
 
                 if (EncounterModifierGroup != null)
