@@ -320,12 +320,12 @@ namespace VALSAFEN
 				}
 				else
 				{
-					var data1 =new T
+					var newData =new T
 						{
 							ID = itemId,
 							Name = item.GetEditorName(),
 						};
-					DataList.Add(data1);
+					DataList.Add(newData);
 				}
 			}
 		}
@@ -356,12 +356,12 @@ namespace VALSAFEN
 				}
 				else
 				{
-					var data1 = new T
+					var newData = new T
 					{
 						ID = item.ID,
 						Name = item.EditorObjectName,
 					};
-					DataList.Add(data1);
+					DataList.Add(newData);
 				}
 			}
 		}
@@ -399,12 +399,12 @@ namespace VALSAFEN
 			}
 			else
 			{
-				var data1 = new T
+				var newData = new T
 				{
 					ID = itemId,
 					Name = itemName,
 				};
-				DataList.Add(data1);
+				DataList.Add(newData);
 			}
 		}
 

@@ -202,7 +202,7 @@ namespace VALSAFEN
                 {
                     return;
                 }
-                cauldronForm.ConcoctingController.RecipesGroup.OnClickItem += recipe1 => {action();};
+                cauldronForm.ConcoctingController.RecipesGroup.OnClickItem += recipe => {action();};
             }));
 
             Scenarios.Add(new IndexScenario(9));
@@ -418,7 +418,7 @@ namespace VALSAFEN
                 var alchemyForm = GM.UIManager.GetForm<UIAlchemyCauldronForm>();
                 if (alchemyForm == null)
                 { return; }
-                alchemyForm.ConcoctingController.RecipesGroup.OnClickItem += recipe1 => {action();};
+                alchemyForm.ConcoctingController.RecipesGroup.OnClickItem += recipe => {action();};
             }));
 
             Scenarios.Add(new IndexScenario(34));
