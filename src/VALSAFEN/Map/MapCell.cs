@@ -204,7 +204,7 @@ namespace VALSAFEN.Map
         /// True when the cells share at least one neighbour, not all of them. Null cells or null
         /// neighbour lists give false.
         /// </summary>
-        public static bool HasSameNeighbours(MapCell cellA, MapCell cellB)
+        public static bool SharesNeighbour(MapCell cellA, MapCell cellB)
         {
             if (cellA == null || cellB == null)
             {
