@@ -153,9 +153,9 @@ namespace VALSAFEN
 
                 // This throws if a map coord was never produced by CacheCoords, for example when
                 // the texture covers less than the map.
-                foreach (var hexToSet in _coordsCache[coord])
+                foreach (var texel in _coordsCache[coord])
                 {
-                    bytes[hexToSet.x + hexToSet.y * resolution.x] = val;
+                    bytes[texel.x + texel.y * resolution.x] = val;
                 }
             }
 
@@ -557,9 +557,9 @@ namespace VALSAFEN
                 return s;
             }
 
-            string v = "value_";
+            string tagPrefix = "value_";
 
-            string pattern = "(<" + v +  "([^>]*)>)";
+            string pattern = "(<" + tagPrefix +  "([^>]*)>)";
             foreach (Match match in Regex.Matches(s, pattern))
             {
                 var text = match.Groups[2].Value.ToLower().Replace("\xAD", "");
@@ -624,9 +624,9 @@ namespace VALSAFEN
                 return s;
             }
             
-            string v = "icon_";
+            string tagPrefix = "icon_";
 
-            string pattern = "<(" + v +  "([^>]*))>";
+            string pattern = "<(" + tagPrefix +  "([^>]*))>";
             foreach (Match match in Regex.Matches(s, pattern))
             {
                 var text = match.Groups[2].Value.ToLower().Replace("\xAD", "");
