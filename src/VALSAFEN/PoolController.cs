@@ -47,8 +47,7 @@ namespace VALSAFEN
         public static GameObject GetObject(GameObject prefab)
         {
             // Needs a pool named "Map" to exist, or the lookup throws.
-            var result = PoolManager.Pools[mapPool].Spawn(prefab.transform).gameObject;
-            return result;
+            return PoolManager.Pools[mapPool].Spawn(prefab.transform).gameObject;
         }
 
         public static void ReturnObject(GameObject gameObject)

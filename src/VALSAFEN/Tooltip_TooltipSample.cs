@@ -95,9 +95,7 @@ namespace VALSAFEN
 
         public void Reveal(HashSet<Vector2Int> points)
         {
-            var pointsList = points.ToList();
-
-            Reveal(pointsList);
+            Reveal(points.ToList());
         }
         
         /// <summary>

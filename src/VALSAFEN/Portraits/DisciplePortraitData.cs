@@ -77,9 +77,7 @@ namespace VALSAFEN.Portraits
 
         public List<PortraitPartData> GetFaceParts()
         {
-            List<PortraitPartData> parts = PortraitsDataDB.GetPartsByID(FacePartsIDs);
-            
-            return parts;
+            return PortraitsDataDB.GetPartsByID(FacePartsIDs);
         }
         
         public List<PortraitPartData> GetClothingParts()

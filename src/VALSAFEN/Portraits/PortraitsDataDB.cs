@@ -297,8 +297,7 @@ namespace VALSAFEN.Portraits
 
         public static List<ColorShadedData> GetAllColors(EPortraitColorType colorType)
         {
-            var colors = GM.PortraitDataManager.PortraitsDataDB.ColorsDatas.GetColorGroup(colorType).Colors;
-            return colors;
+            return GM.PortraitDataManager.PortraitsDataDB.ColorsDatas.GetColorGroup(colorType).Colors;
         }
 
 

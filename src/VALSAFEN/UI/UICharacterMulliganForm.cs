@@ -84,8 +84,7 @@ namespace VALSAFEN.UI
 
 		static MulliganItem CreateMulliganItem()
 		{
-			var data = new MulliganItem();
-			return data;
+			return new MulliganItem();
 		}
 
 		/// <summary>
