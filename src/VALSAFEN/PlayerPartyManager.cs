@@ -237,14 +237,14 @@ namespace VALSAFEN
             if (GM.IsMapActive())
             {
                 ShowPath(coord);
-                ShowDangers(coord);
+                HideDangers(coord);
             }
         }
 
         /// <summary>
         /// Hides every party's area, whatever coordinate is passed in.
         /// </summary>
-        private void ShowDangers(HexCoord coord)
+        private void HideDangers(HexCoord coord)
         {
             foreach (var p in GM.PartyManager.PartyDataList)
             {
