@@ -28,16 +28,16 @@ namespace LogicEngine
         /// The second argument carries every stack frame of the exception, so the handler gets both
         /// the message and where it was thrown.
         /// </summary>
-        public static void AddError(Exception ee)
+        public static void AddError(Exception ex)
         {
             if (OnError != null)
-                OnError(GetCurrentMethodName() + " " + ee.Message, getLineNum(ee));
+                OnError(GetCurrentMethodName() + " " + ex.Message, getLineNum(ex));
         }
 
-        public static void AddLog(string ee)
+        public static void AddLog(string message)
         {            
             if(OnLog != null)
-                OnLog(ee, "");
+                OnLog(message, "");
         }
 
         /// <summary>
@@ -46,15 +46,15 @@ namespace LogicEngine
         /// </summary>
         private static string getLineNum(Exception ex)
         {
-            StackFrame[] _StackFrames = new StackTrace(ex, true).GetFrames();
-            string _tmpStr = "";
-            if (_StackFrames != null)
-                foreach (StackFrame sf in _StackFrames)
+            StackFrame[] frames = new StackTrace(ex, true).GetFrames();
+            string framesText = "";
+            if (frames != null)
+                foreach (StackFrame sf in frames)
                 {
-                    _tmpStr += " Method: " + sf.GetMethod().Name + " Line=" + sf.GetFileLineNumber() + " Pos=" + sf.GetFileColumnNumber() + " ; ";
+                    framesText += " Method: " + sf.GetMethod().Name + " Line=" + sf.GetFileLineNumber() + " Pos=" + sf.GetFileColumnNumber() + " ; ";
                 }
 
-            return _tmpStr;
+            return framesText;
         }
 
 
@@ -87,9 +87,9 @@ namespace LogicEngine
         /// </summary>
         public static int AddItem<T>(this List<T> list, T item)
         {
-            int _num = list.Count;
+            int index = list.Count;
             list.Add(item);
-            return _num;
+            return index;
         }
 
     }
