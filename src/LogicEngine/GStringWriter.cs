@@ -14,11 +14,11 @@ namespace LogicEngine
         /// Line format is indent + tag + "." + name, plus "=" + value for fields. For example, an
         /// int field hp of 5 two levels deep is "    P.hp=5".
         /// </summary>
-        private string rs = ".";
-        private string os = "O";
-        private string fs = "P";
-        private string es = "E";
-        private string ts = "=";
+        private string nameSeparator = ".";
+        private string objectTag = "O";
+        private string fieldTag = "P";
+        private string endTag = "E";
+        private string valueSeparator = "=";
 
         private StringBuilder buffer = new StringBuilder();
 
@@ -37,16 +37,16 @@ namespace LogicEngine
         /// </summary>
         public void WriteObject(string name)
         {
-            buffer.AppendLine(ws + os + rs + name);
-            ws += "  ";
+            buffer.AppendLine(indent + objectTag + nameSeparator + name);
+            indent += "  ";
         }
 
         public void WriteEndObject(string name)
         {
             // This strips the two spaces added by WriteObject. Calling it with no open object
             // throws, because the indent would go below zero.
-            ws = ws.Substring(0, ws.Length - 2);
-            buffer.AppendLine(ws + es + rs + name);
+            indent = indent.Substring(0, indent.Length - 2);
+            buffer.AppendLine(indent + endTag + nameSeparator + name);
         }
 
         public void WriteField(string name, byte value)
@@ -54,89 +54,89 @@ namespace LogicEngine
             // Zero values are not written at all. The ReadItem readers return 0 for a missing
             // field, so they still read back as 0.
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, short value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, int value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, long value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, sbyte value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, ushort value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, uint value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, ulong value)
         {
             if (value != 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, float value)
         {
             // Skips 0 and NaN, since NaN compares neither greater nor less than zero.
             if (value > 0 || value < 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, double value)
         {
             if (value > 0 || value < 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, bool value, bool usefalse = false)
         {
             // False is skipped unless usefalse is set, matching ReadBoolean's false default.
             if (value || usefalse)
-                buffer.AppendLine(ws + fs + rs + name + ts + value);
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value);
         }
 
         public void WriteField(string name, DateTime value)
         {
             // This pattern must match the one parsed in ReadItem.ReadDateTime.
             if (value != DateTime.MinValue)
-                buffer.AppendLine(ws + fs + rs + name + ts + value.ToString("dd.MM.yyyy HH:mm:ss"));
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + value.ToString("dd.MM.yyyy HH:mm:ss"));
         }
 
         public void WriteField(string name, string value)
         {
             if (!string.IsNullOrEmpty(value))
-                buffer.AppendLine(ws + fs + rs + name + ts + Utils.String1310Encode(value));
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + Utils.String1310Encode(value));
         }
 
         public void WriteField(string name, byte[] value)
         {
             // Base64 keeps arbitrary bytes free of newlines and '='.
             if (value != null && value.Length > 0)
-                buffer.AppendLine(ws + fs + rs + name + ts + Convert.ToBase64String(value));
+                buffer.AppendLine(indent + fieldTag + nameSeparator + name + valueSeparator + Convert.ToBase64String(value));
         }
 
         public override string ToString()
@@ -156,7 +156,7 @@ namespace LogicEngine
         }
 
 
-        private string ws = "";
+        private string indent = "";
 
 
 
