@@ -31,23 +31,21 @@ public static class GameUtils
 
     public static T GetRandom<T>(List<T> objList) where T : class
     {
-        var objs = objList;
-        if (objs.Count > 0)
+        if (objList.Count > 0)
         {
-            int n = DM.RandomOut(objs.Count);
-            return objs[n];
+            int n = DM.RandomOut(objList.Count);
+            return objList[n];
         }
         return null;
     }
 
     public static T GetRandomAndRemove<T>(List<T> objList) where T : class
     {
-        var objs = objList;
-        if (objs.Count > 0)
+        if (objList.Count > 0)
         {
-            int n = DM.RandomOut(objs.Count);
-            T res = objs[n];
-            objs.Remove(res);
+            int n = DM.RandomOut(objList.Count);
+            T res = objList[n];
+            objList.Remove(res);
             return res;
         }
         return null;
@@ -288,8 +286,7 @@ public static class HexUtils
         var distanceCosts = new List<DistanceCost>();
         for (int i = 0; i < coords.Count; i++)
         {
-            var costs = new DistanceCost(coords[i],0);
-            distanceCosts.Add(costs);
+            distanceCosts.Add(new DistanceCost(coords[i],0));
         }
 
         for (int i = 1; i < quantity; i++)
