@@ -62,12 +62,12 @@ public static class GameUtils
     {
         var res = new List<ModifierContainer>();
         if (specialist == null) return res;
-        foreach (var i in specialist.GetModifiers)
+        foreach (var modifierContainer in specialist.GetModifiers)
         {
             // A modifier tied to another season is skipped, and the scan goes on with the rest.
-            if (i.Modifier.Season != null && SM.Game.CurrentSeason.Season != i.Modifier.Season) continue;
-            if (i.Modifier.Condition == condition && i.Modifier.Object == check)
-                res.Add(i);
+            if (modifierContainer.Modifier.Season != null && SM.Game.CurrentSeason.Season != modifierContainer.Modifier.Season) continue;
+            if (modifierContainer.Modifier.Condition == condition && modifierContainer.Modifier.Object == check)
+                res.Add(modifierContainer);
         }
         return res;
     }
@@ -202,19 +202,19 @@ public static class HexUtils
         while (iter < count)
         {
             var curIter = new List<HexCoord>();
-            foreach (var c1 in prevIter)
+            foreach (var cell in prevIter)
             {
-                foreach (var c2 in c1.Neighbors())
+                foreach (var neighbor in cell.Neighbors())
                 {
-                    if (!curIter.Contains(c2) && !res.Contains(c2))
-                        curIter.Add(c2);
+                    if (!curIter.Contains(neighbor) && !res.Contains(neighbor))
+                        curIter.Add(neighbor);
                 }
             }
             prevIter = curIter.ToList();
             curIter.Shuffle();
-            foreach (var c1 in curIter)
+            foreach (var cell in curIter)
             {
-                res.Add(c1);
+                res.Add(cell);
                 iter++;
                 if (iter >= count) break;
             }
@@ -303,22 +303,22 @@ public static class HexUtils
                 distanceCosts[j] = costs;
             }
             int max = distanceCosts[0].Cost;
-            List<DistanceCost> prev = new List<DistanceCost>();
+            List<DistanceCost> farthest = new List<DistanceCost>();
             foreach (DistanceCost cost in distanceCosts) 
             {
                 if (cost.Cost > max) 
                 {
                     max = cost.Cost;
-                    prev.Clear();
-                    prev.Add(cost);
+                    farthest.Clear();
+                    farthest.Add(cost);
                 }     
                 else if (cost.Cost == max)
                 {
-                    prev.Add(cost);
+                    farthest.Add(cost);
                 }
             }
 
-            DistanceCost item = prev.PickRandom();
+            DistanceCost item = farthest.PickRandom();
             start = item.Coord;
             result.Add(start);
             distanceCosts.Remove(item);
@@ -364,10 +364,10 @@ public struct stVector2Int
 {
     public int x, y;
 
-    public stVector2Int(int a, int b)
+    public stVector2Int(int x, int y)
     {
-        x = a;
-        y = b;
+        this.x = x;
+        this.y = y;
     }
 
     public static bool operator ==(stVector2Int c1, stVector2Int c2)
