@@ -197,16 +197,16 @@ namespace LogicEngine
         /// </summary>
         public static Asset Roll(this List<ChanceAsset> rollList)
         {
-            var rollList2 = new List<clRollObj>();
+            var rollObjects = new List<clRollObj>();
             foreach (var entry in rollList)
             {
-                rollList2.Add(new clRollObj()
+                rollObjects.Add(new clRollObj()
                 {
                     Object = entry.Asset,
                     Possibility = entry.Chance,
                 });
             }
-            return Roll(rollList2, false) as Asset;
+            return Roll(rollObjects, false) as Asset;
         }
         
         /// <param name="RollList"></param>
@@ -264,9 +264,9 @@ namespace LogicEngine
             {
                 int randomIndex = Random(i, length);
 
-                T tempGo = objList[i];
+                T swapped = objList[i];
                 objList[i] = objList[randomIndex];
-                objList[randomIndex] = tempGo;
+                objList[randomIndex] = swapped;
             }
 
         }
@@ -281,9 +281,9 @@ namespace LogicEngine
             {
                 int randomIndex = Random(i, length);
 
-                T tempGo = objList[i];
+                T swapped = objList[i];
                 objList[i] = objList[randomIndex];
-                objList[randomIndex] = tempGo;
+                objList[randomIndex] = swapped;
             }
         }
 
@@ -308,17 +308,17 @@ namespace LogicEngine
         /// </summary>
         public static T FindInHistory<T>(List<BaseObject> History) where T: BaseObject
         {
-            T Condition = null;
-            foreach (var map in History)
+            T found = null;
+            foreach (var entry in History)
             {
-                Condition = map as T;
+                found = entry as T;
 
-                if (Condition != null)
+                if (found != null)
                 {
                     break;
                 }
             }
-            return Condition;
+            return found;
         }
     }
 }
