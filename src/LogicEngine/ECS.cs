@@ -153,7 +153,7 @@ namespace LogicEngine
         public EntityContext()
         {
             runTimer = new System.Timers.Timer();
-            runTimer.Elapsed += (x, y) =>
+            runTimer.Elapsed += (sender, args) =>
             {
                 runTimer.Enabled = false;
                 Update();
@@ -209,22 +209,22 @@ namespace LogicEngine
                 }
 
                 entityPool[addNum].Use = 2;
-                Entity ee = entityPool[addNum];
+                Entity entity = entityPool[addNum];
 
                 if (key == "")
                 {
-                    key = "Entity" + ee.EntityNum;
+                    key = "Entity" + entity.EntityNum;
                 }
 
-                ee.ContextKey = entityPool[addNum].ContextKey = key;
+                entity.ContextKey = entityPool[addNum].ContextKey = key;
                 if (entityNameList.ContainsKey(key))
                 {
                     Error.AddError("Entity name " + key + " already exists");
                 }
 
-                entityNameList[key] = ee.EntityNum;
+                entityNameList[key] = entity.EntityNum;
 
-                return ee;
+                return entity;
             }
         }
 
@@ -388,10 +388,10 @@ namespace LogicEngine
             Context = context;
             Components = new ComponentItem[0]; // количество ключей
 
-            for (int num1 = 0; num1 < Components.Length; num1++)
+            for (int i = 0; i < Components.Length; i++)
             {
-                Components[num1].PoolNum = -1;
-                Components[num1].PoolID = -1;
+                Components[i].PoolNum = -1;
+                Components[i].PoolID = -1;
             }
         }
 
