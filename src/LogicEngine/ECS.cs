@@ -289,8 +289,7 @@ namespace LogicEngine
             foreach(EntitySerializeItem item in entityList)
             {
                 bw.Write(item.PoolNum);
-                Entity e = item.Entity;
-                    e.Serialize(bw);
+                item.Entity.Serialize(bw);
             }
         }
 
@@ -405,22 +404,21 @@ namespace LogicEngine
             set
             {
                 int k = (int)key;
-                EntityComponent val = value;
 
                 if ((k > -1) && (k < Components.Length))
                 {
                     if (Components[k].PoolNum > -1)
                     {
-                        val.Pool.SetComponent(Components[k].PoolNum, val.Data);
+                        value.Pool.SetComponent(Components[k].PoolNum, value.Data);
                     }
                     else
                     {
-                        EntityPoolItem item = val.Pool.GetFreeItem();
-                        item.Data = val.Data;
-                        item.TypeName = val.TypeName;
-                        item.IsList = val.TypeName.IndexOf("List<") == 0;
+                        EntityPoolItem item = value.Pool.GetFreeItem();
+                        item.Data = value.Data;
+                        item.TypeName = value.TypeName;
+                        item.IsList = value.TypeName.IndexOf("List<") == 0;
                         Interlocked.Exchange(ref Components[k].PoolNum, item.PoolNum);
-                        Interlocked.Exchange(ref Components[k].PoolID, val.Pool.PoolID);
+                        Interlocked.Exchange(ref Components[k].PoolID, value.Pool.PoolID);
                         Context.CheckSystems(this);
                     }
                 }
