@@ -408,12 +408,12 @@ namespace LogicEngine
                     // on a 100-slot pool grows it to 110.
                     if (PoolNum >= pool.Length)
                     {
-                        int ь = pool.Length;
+                        int oldLength = pool.Length;
                         while (pool.Length <= PoolNum)
                             Array.Resize(ref pool, pool.Length + 10);
 
-                        for (int ии = ь; ии < pool.Length; ии++)
-                            pool[ии] = new EntityPoolItem() { PoolNum = ии, Use = 0 };
+                        for (int slot = oldLength; slot < pool.Length; slot++)
+                            pool[slot] = new EntityPoolItem() { PoolNum = slot, Use = 0 };
                     }
                     GetItem(PoolNum).Deserialize(br);
                 }
@@ -551,22 +551,22 @@ namespace LogicEngine
 
                 // When none is free, ten slots are appended and the first new one is returned
                 // already taken, e.g. 100 slots grow to 110 and slot 100 is handed out.
-                EntityPoolItem[] n = new EntityPoolItem[pool.Length];
-                Array.Copy(pool, n, n.Length);
-                EntityPoolItem[] dob = new EntityPoolItem[10];
-                for (int i = 0; i < dob.Length; i++)
+                EntityPoolItem[] grown = new EntityPoolItem[pool.Length];
+                Array.Copy(pool, grown, grown.Length);
+                EntityPoolItem[] added = new EntityPoolItem[10];
+                for (int i = 0; i < added.Length; i++)
                 {
-                    dob[i] = new EntityPoolItem();
-                    dob[i].PoolNum = n.Length + i;
+                    added[i] = new EntityPoolItem();
+                    added[i].PoolNum = grown.Length + i;
                 }
 
-                int lastLength = n.Length;
-                Array.Resize(ref n, n.Length + dob.Length);
+                int lastLength = grown.Length;
+                Array.Resize(ref grown, grown.Length + added.Length);
 
-                Array.Copy(dob, 0, n, lastLength, dob.Length);
-                n[lastLength].Use = 2;
-                Interlocked.Exchange<EntityPoolItem[]>(ref pool, n);
-                return n[lastLength];
+                Array.Copy(added, 0, grown, lastLength, added.Length);
+                grown[lastLength].Use = 2;
+                Interlocked.Exchange<EntityPoolItem[]>(ref pool, grown);
+                return grown[lastLength];
             }
         }
 
