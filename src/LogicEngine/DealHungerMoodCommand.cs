@@ -17,22 +17,22 @@ namespace LogicEngine
             if (Party.HungerSystem.CurrentState.MoodChange == 0)
                 return;
 
-            foreach (var m in Party.Members)
+            foreach (var member in Party.Members)
             {
-                if (m is Character c)
+                if (member is Character character)
                 {
-                    var mc = Party.HungerSystem.CurrentState.MoodChange;
+                    var moodChange = Party.HungerSystem.CurrentState.MoodChange;
                     // Hunger perks apply only at index 1; index 2 gets just the combined perks.
                     // Each multiplier truncates toward zero, e.g. -3 * 0.5 gives -1.
                     if (Party.HungerSystem.CurrentState.Index == 1)
-                        foreach (var mod in GameUtils.FilterModifiers(c, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerCost))
-                            mc = (int)(mod.Modifier.Value * mc);
+                        foreach (var mod in GameUtils.FilterModifiers(character, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerCost))
+                            moodChange = (int)(mod.Modifier.Value * moodChange);
                     if (Party.HungerSystem.CurrentState.Index == 1 || Party.HungerSystem.CurrentState.Index == 2)
-                        foreach (var mod in GameUtils.FilterModifiers(c, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerAndStarvationCost))
-                            mc = (int)(mod.Modifier.Value * mc);
+                        foreach (var mod in GameUtils.FilterModifiers(character, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerAndStarvationCost))
+                            moodChange = (int)(mod.Modifier.Value * moodChange);
                     // A perk can cut the penalty to zero; such a character gets no mood command.
-                    if (mc != 0)
-                        SM.GameLogic.AddCommand(new ChangeMoodCommand(c, mc, Party.HungerSystem.CurrentState));
+                    if (moodChange != 0)
+                        SM.GameLogic.AddCommand(new ChangeMoodCommand(character, moodChange, Party.HungerSystem.CurrentState));
                 }
             }
         }

@@ -369,12 +369,12 @@ namespace LogicEngine
             // The difficulty modifier multiplies the roll. A modifier of 0 is treated as "no
             // modifier" rather than zeroing the yield. For example, a roll of 5 with a modifier of
             // 3 gives 15, and with a modifier of 0 it stays 5.
-            int difdif = SM.Game.GameSettings.GetDifficultyModifier(Dictionary.Tags_Obj.RESOURCE_MULTIPLICATOR);
-            if (difdif != 0)
+            int difficultyModifier = SM.Game.GameSettings.GetDifficultyModifier(Dictionary.Tags_Obj.RESOURCE_MULTIPLICATOR);
+            if (difficultyModifier != 0)
             {
                 // Integer multiplication. A large roll times a large modifier wraps silently
                 // without a checked context.
-                count *= difdif;
+                count *= difficultyModifier;
             }
             
             // 1) удаляем месторождение (оно разрабатывается)

@@ -71,10 +71,10 @@ namespace LogicEngine
 		    public virtual List<ICommand> GetAbilityCommands(EnviromentalEffect owner)
 		    {
 		        var commands = new List<ICommand>();
-		        foreach (var c in Abilities)
+		        foreach (var ability in Abilities)
 		        {
 		            // The extra command arguments are passed as null.
-		            commands.AddRange(c.GetCommands(owner, null, null, null));
+		            commands.AddRange(ability.GetCommands(owner, null, null, null));
 		            commands.Add(new GetReadyEnviromentalEffectCommand(owner));
 		        }
 		        return commands;

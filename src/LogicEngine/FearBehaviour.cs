@@ -26,12 +26,12 @@ namespace LogicEngine
             if (creature == null)
                 return null;
             int visibilityRange = creature.GetVisibilityRange();
-            List<HexCoord> vis = HexUtils.GetCircle(owner.Coordinate, visibilityRange);
+            List<HexCoord> visibleCoords = HexUtils.GetCircle(owner.Coordinate, visibilityRange);
             List<Party> visibleParties = new List<Party>();
             // Only player parties inside the owner's visibility circle trigger flight. Parties
             // outside the circle are ignored both here and in the distance scoring below.
             foreach (var foreignParty in SM.Game.Map.PlayerParties)
-                if (vis.Contains(foreignParty.Coord))
+                if (visibleCoords.Contains(foreignParty.Coord))
                     visibleParties.Add(foreignParty);
             // With nobody in sight the creature issues no command at all, rather than a move to
             // its own hex.
@@ -44,9 +44,9 @@ namespace LogicEngine
             List<HexCoord> availableMoves = new List<HexCoord>();            
             // Only free neighbours count: the owner must be able to enter the hex and no party may
             // stand on it, so the returned command never targets an occupied hex.
-            foreach (var hc in owner.Coordinate.Neighbors())
-                if (owner.CanMoveTo(hc) && MapUtils.CoordData(hc).Party == null)
-                    availableMoves.Add(hc);
+            foreach (var neighbor in owner.Coordinate.Neighbors())
+                if (owner.CanMoveTo(neighbor) && MapUtils.CoordData(neighbor).Party == null)
+                    availableMoves.Add(neighbor);
             // Shuffling before the strict comparison below randomises which of several equally
             // distant hexes is picked.
             availableMoves = GameUtils.Shuffle(availableMoves);

@@ -59,7 +59,7 @@ namespace LogicEngine {
       }
     }
 
-    private void acceptEventArgCompleted(object info, SocketAsyncEventArgs e) {
+    private void acceptEventArgCompleted(object sender, SocketAsyncEventArgs e) {
       try {
         if (e.SocketError == SocketError.Success && e.AcceptSocket != null) {
           if (onAccept != null) onAccept(e.AcceptSocket);
@@ -69,7 +69,7 @@ namespace LogicEngine {
       } finally {
         // The next accept is always queued, even after a failed accept or a throwing callback, so
         // listening goes on until Stop.
-        if (info != null && e == listenArg) startAccept();
+        if (sender != null && e == listenArg) startAccept();
       }
     }
   }
