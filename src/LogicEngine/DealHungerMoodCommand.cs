@@ -26,10 +26,10 @@ namespace LogicEngine
                     // Each multiplier truncates toward zero, e.g. -3 * 0.5 gives -1.
                     if (Party.HungerSystem.CurrentState.Index == 1)
                         foreach (var mod in GameUtils.FilterModifiers(character, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerCost))
-                            moodChange = (int)(mod.Modifier.Value * moodChange);
+                            moodChange = mod.Modifier.Value * moodChange;
                     if (Party.HungerSystem.CurrentState.Index == 1 || Party.HungerSystem.CurrentState.Index == 2)
                         foreach (var mod in GameUtils.FilterModifiers(character, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerAndStarvationCost))
-                            moodChange = (int)(mod.Modifier.Value * moodChange);
+                            moodChange = mod.Modifier.Value * moodChange;
                     // A perk can cut the penalty to zero; such a character gets no mood command.
                     if (moodChange != 0)
                         SM.GameLogic.AddCommand(new ChangeMoodCommand(character, moodChange, Party.HungerSystem.CurrentState));

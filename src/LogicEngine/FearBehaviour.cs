@@ -75,8 +75,7 @@ namespace LogicEngine
                     }
                 }
             // The move is issued on behalf of the AI player, whoever owns the behaviour.
-            var cmd = new MoveCommand(SM.GameLogic.AIPlayer, owner, moveTo);
-            return cmd;
+            return new MoveCommand(SM.GameLogic.AIPlayer, owner, moveTo);
         }
 
 		public override string EditorObjectName {get;set;}
