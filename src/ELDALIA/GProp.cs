@@ -258,11 +258,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -306,11 +306,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -353,11 +353,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -400,11 +400,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -448,11 +448,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -497,11 +497,11 @@ namespace ELDALIA
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data + val);
+                        this.data = (float)this.data + val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data + val);
+                        this.data = (double)this.data + val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -741,11 +741,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -783,11 +783,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -825,11 +825,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -865,11 +865,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -905,11 +905,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -947,11 +947,11 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptFloat: {
-                        this.data = (float)((float)this.data - val);
+                        this.data = (float)this.data - val;
                         return;
                     }
                 case EPropType.ptDouble: {
-                        this.data = (double)((double)this.data - val);
+                        this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
@@ -994,7 +994,7 @@ public void Minus(DateTime val) {
                         return;
                     }
                 case EPropType.ptDouble: {
-                     this.data = (double)((double)this.data - val);
+                     this.data = (double)this.data - val;
                         return;
                     }
                 case EPropType.ptShort: {
