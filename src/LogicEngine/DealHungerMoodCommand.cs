@@ -23,7 +23,6 @@ namespace LogicEngine
                 {
                     var moodChange = Party.HungerSystem.CurrentState.MoodChange;
                     // Hunger perks apply only at index 1; index 2 gets just the combined perks.
-                    // Each multiplier truncates toward zero, e.g. -3 * 0.5 gives -1.
                     if (Party.HungerSystem.CurrentState.Index == 1)
                         foreach (var mod in GameUtils.FilterModifiers(character, eModifierCondition.StartDay, GameData.ModifierChecks_Obj.HungerCost))
                             moodChange = mod.Modifier.Value * moodChange;
