@@ -39,7 +39,7 @@ namespace LogicEngine {
     /// Compares bytes 8..23 of both arrays as one 16-byte decimal, covering the number, size and
     /// command id fields; false if either array is null or shorter than 24.
     /// </summary>
-    public static unsafe bool Compare20Byte(byte[] ar1, byte[] ar2) {
+    public static unsafe bool Compare16Byte(byte[] ar1, byte[] ar2) {
       if (ar1 != null && ar1.Length >= 24 && ar2 != null && ar2.Length >= 24) {
         decimal d2, d1;
         fixed (byte* p = &ar1[8]) d1 = *(decimal*)p;
