@@ -55,8 +55,6 @@ namespace LogicEngine
         {
             if (lastSeq > 0 && comSeq < 0)
             {
-                var lastPart = int.MaxValue - lastSeq;
-                var currPart = Math.Abs(int.MinValue - comSeq);
                 return unchecked(comSeq - lastSeq) > 0;
             }
             return (comSeq > lastSeq);
