@@ -727,6 +727,7 @@ public override bool DeserializeBinVersionSafe(GBufferReader br)
 		result = false;
 		Error.AddError(ex.Message); 
 	}
+	OnAfterDeserialize();
 	return result;
 }
 
@@ -757,7 +758,6 @@ void DeserializeFieldVersionSafe(GBufferReader br)
 		}
 	
 	}
-	OnAfterDeserialize();
 }
 
 public override void DeserializeFromBinFileVersionSafeZip(string fileName)
