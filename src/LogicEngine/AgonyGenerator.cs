@@ -443,7 +443,7 @@ public override byte[] SerializeBin()
 	{
 		SerializeBin(bw);
                 var sourceBytes = bw.ToArray();
-		return Utils.CompressData(sourceBytes);
+		return sourceBytes;
 	}
 }
 
@@ -453,7 +453,7 @@ public override byte[] SerializeBinZip()
 	{
 		SerializeBin(bw);
         var sourceBytes = bw.ToArray();
-		return sourceBytes;
+		return Utils.CompressData(sourceBytes);
 	}
 }
 
@@ -647,6 +647,7 @@ public override void DeserializeBin(byte[] data)
 {
 	using (var br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 }
@@ -655,6 +656,7 @@ public override void DeserializeBinZip(byte[] data)
 {
 	using (var br = new GBufferReader(Utils.DecompressData(data)))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 }
@@ -684,7 +686,7 @@ else
 		if (value != null)
 		{
 			br.AddToReadObject(objHash, value);
-			value.DeserializeBinVersionSafe(br);
+			value.DeserializeBin(br);
 		}
 		Areas.Add(value);
 	}
