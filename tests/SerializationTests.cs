@@ -1,3 +1,4 @@
+using System.Linq;
 using LogicEngine;
 using Xunit;
 
@@ -5,7 +6,7 @@ namespace GameTests
 {
     /// <summary>
     /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
-    /// and a party loaded from its pack data.
+    /// and a party and an agony generator loaded back, which subscribe once.
     /// </summary>
     public class SerializationTests
     {
@@ -64,6 +65,29 @@ namespace GameTests
                 foreach (var d in GameLogic.OnCommandExecute.GetInvocationList())
                     if (d.Target == party || d.Target == loaded)
                         GameLogic.OnCommandExecute -= (System.Action<ICommand>)d;
+            }
+        }
+
+        /// <summary>
+        /// An agony generator read back from the version-safe form handles each new day once.
+        /// </summary>
+        [Fact]
+        public void VersionSafeLoadedAgonyGeneratorHandlesEachDayOnce()
+        {
+            AgonyGenerator loaded;
+            using (var br = new GBufferReader(new AgonyGenerator().SerializeBinVersionSafe()))
+            {
+                br.ReadString();
+                loaded = AgonyGenerator.DeserializeObjectVersionSafe(br);
+            }
+            try
+            {
+                Assert.Single(GameRoundState.OnStartNewDay.GetInvocationList(), d => d.Target == loaded);
+            }
+            finally
+            {
+                while (GameRoundState.OnStartNewDay?.GetInvocationList().Any(d => d.Target == loaded) == true)
+                    loaded.Unsubscribe();
             }
         }
 
