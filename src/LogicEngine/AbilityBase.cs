@@ -204,19 +204,20 @@ namespace LogicEngine {
 		public override byte[] SerializeBin() {
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return (bw.ToArray());
 			}
 		}
 		
 		public override byte[] SerializeBinZip() {
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return (bw.ToArray());
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		
 		/// <summary>
-		/// The leading class name string is written here, but DeserializeBin does not read it.
+		/// The leading class name string is written here; DeserializeBin(GBufferReader) does not
+		/// read it, the byte[] readers skip it.
 		/// </summary>
 		public override void SerializeBin(GBufferWriter bw) {
 			bw.Write("AbilityBase"); // for ver check for unity class version
@@ -303,12 +304,14 @@ namespace LogicEngine {
 
 		public override void DeserializeBin(byte[] data) {
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		
 		public override void DeserializeBinZip(byte[] data) {
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
