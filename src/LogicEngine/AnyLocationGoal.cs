@@ -336,8 +336,8 @@ namespace LogicEngine
 
         public override void Clear()
         {
-            LocationType.Clear();
-            MarkerLocation.Clear();
+            LocationType?.Clear();
+            MarkerLocation?.Clear();
             base.Clear();
         }
 
@@ -485,7 +485,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -494,7 +494,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -734,6 +734,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -742,6 +743,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -777,7 +779,7 @@ namespace LogicEngine
                     if (Type != null)
                     {
                         br.AddToReadObject(readDataFlag, Type);
-                        Type.DeserializeBinVersionSafe(br);
+                        Type.DeserializeBin(br);
                     }
                 }
             }
@@ -809,7 +811,7 @@ namespace LogicEngine
                     if (LocationType != null)
                     {
                         br.AddToReadObject(readDataFlag, LocationType);
-                        LocationType.DeserializeBinVersionSafe(br);
+                        LocationType.DeserializeBin(br);
                     }
                 }
             }
@@ -837,7 +839,7 @@ namespace LogicEngine
                     if (MarkerLocation != null)
                     {
                         br.AddToReadObject(readDataFlag, MarkerLocation);
-                        MarkerLocation.DeserializeBinVersionSafe(br);
+                        MarkerLocation.DeserializeBin(br);
                     }
                 }
             }
@@ -1412,8 +1414,8 @@ namespace LogicEngine
                             if ((objectID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objectID))
                                 Type = (GoalType)ClassCreator.AllStaticObjects[objectID];
                         }
-                        else
-                            Type.LoadMod(sr);
+                        else if (Type != null)
+                            Type.LoadMod(itemObj);
                     }
                 }
 
@@ -1441,8 +1443,8 @@ namespace LogicEngine
                             if ((objectID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objectID))
                                 LocationType = (clLocationType)ClassCreator.AllStaticObjects[objectID];
                         }
-                        else
-                            LocationType.LoadMod(sr);
+                        else if (LocationType != null)
+                            LocationType.LoadMod(itemObj);
                     }
                 }
 
@@ -1457,8 +1459,8 @@ namespace LogicEngine
                             if ((objectID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objectID))
                                 MarkerLocation = (Location)ClassCreator.AllStaticObjects[objectID];
                         }
-                        else
-                            MarkerLocation.LoadMod(sr);
+                        else if (MarkerLocation != null)
+                            MarkerLocation.LoadMod(itemObj);
                     }
                 }
             }
