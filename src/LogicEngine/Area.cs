@@ -301,17 +301,13 @@ namespace LogicEngine
             else SpawnBehaviour = null;
         }
 
-        /// <summary>
-        /// Type, MoveBehaviour and SpawnBehaviour must be non-null here; only Dangers is
-        /// null-checked.
-        /// </summary>
         public override void Clear()
         {
-            Type.Clear();
+            Type?.Clear();
             Dangers?.Clear();
             Coord.Clear();
-            MoveBehaviour.Clear();
-            SpawnBehaviour.Clear();
+            MoveBehaviour?.Clear();
+            SpawnBehaviour?.Clear();
             base.Clear();
         }
         
@@ -452,16 +448,12 @@ namespace LogicEngine
             System.IO.File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
 
-        /// <summary>
-        /// This returns compressed bytes, while SerializeBinZip below returns them uncompressed;
-        /// readers must pick the matching call.
-        /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -470,7 +462,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -792,6 +784,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -800,6 +793,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -839,13 +833,11 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // Nested objects here are read in the version-safe layout, so the writer
-                        // has to use that layout for them as well.
                         Type = ClassCreator.Create(br.ReadString()) as AreaType;
                         if (Type != null)
                         {
                             br.AddToReadObject(hashcode, Type);
-                            Type.DeserializeBinVersionSafe(br);
+                            Type.DeserializeBin(br);
                         }
                     }
                 }
@@ -888,7 +880,7 @@ namespace LogicEngine
                                 if (obj != null)
                                 {
                                     br.AddToReadObject(hashcode, obj);
-                                    obj.DeserializeBinVersionSafe(br);
+                                    obj.DeserializeBin(br);
                                 }
                                 // A hazard whose class name cannot be created is still added as
                                 // null to keep the list positions.
@@ -927,7 +919,7 @@ namespace LogicEngine
                         if (MoveBehaviour != null)
                         {
                             br.AddToReadObject(hashcode, MoveBehaviour);
-                            MoveBehaviour.DeserializeBinVersionSafe(br);
+                            MoveBehaviour.DeserializeBin(br);
                         }
                     }
                 }
@@ -960,7 +952,7 @@ namespace LogicEngine
                         if (SpawnBehaviour != null)
                         {
                             br.AddToReadObject(hashcode, SpawnBehaviour);
-                            SpawnBehaviour.DeserializeBinVersionSafe(br);
+                            SpawnBehaviour.DeserializeBin(br);
                         }
                     }
                 }
@@ -1818,7 +1810,7 @@ namespace LogicEngine
                         // A ValueID that is 0 or not registered leaves Type as it was.
                         if ((objID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objID)) { Type = (AreaType)ClassCreator.AllStaticObjects[objID]; }
                     }
-                    else Type.LoadMod(sr);
+                    else if (Type != null) Type.LoadMod(rd);
                 }
             }
             rd = sr.ReadObject("Dangers");
@@ -1867,7 +1859,7 @@ namespace LogicEngine
                         objID = rd.ReadInt64("ValueID");
                         if ((objID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objID)) { MoveBehaviour = (MoveBehaviour)ClassCreator.AllStaticObjects[objID]; }
                     }
-                    else MoveBehaviour.LoadMod(sr);
+                    else if (MoveBehaviour != null) MoveBehaviour.LoadMod(rd);
                 }
             }
             if (sr.Exists("SpawnBehaviour"))
@@ -1880,7 +1872,7 @@ namespace LogicEngine
                         objID = rd.ReadInt64("ValueID");
                         if ((objID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objID)) { SpawnBehaviour = (SpawnBehaviour)ClassCreator.AllStaticObjects[objID]; }
                     }
-                    else SpawnBehaviour.LoadMod(sr);
+                    else if (SpawnBehaviour != null) SpawnBehaviour.LoadMod(rd);
                 }
             }
         }
