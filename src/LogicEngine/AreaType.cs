@@ -557,27 +557,27 @@ public override long Static_ObjectID
 		}
 
 		/// <summary>
-		/// Builds the SerializeBin byte stream into a GBufferWriter and returns it after
-		/// Utils.CompressData.
+		/// Returns the raw SerializeBin bytes from the writer.
 		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using (GBufferWriter bw = new GBufferWriter()) 
 			{
 				SerializeBin(bw); 
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
 		/// <summary>
-		/// Returns the raw SerializeBin bytes from the writer.
+		/// Builds the SerializeBin byte stream into a GBufferWriter and returns it after
+		/// Utils.CompressData.
 		/// </summary>
 		public override byte[] SerializeBinZip()
 		{
 			using (GBufferWriter bw = new GBufferWriter()) 
 			{
 				SerializeBin(bw); 
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -952,6 +952,7 @@ public override long Static_ObjectID
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -960,6 +961,7 @@ public override long Static_ObjectID
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) 
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -999,7 +1001,7 @@ public override long Static_ObjectID
 			} 
 			else 
 			{ 
-				// A first-seen reference is followed by the class name and a version-safe body.
+				// A first-seen reference is followed by the class name and a plain body.
 				// The object is registered under objID before its body is read, so later
 				// references and cycles reuse it. If Create does not produce a DangerType, the
 				// field becomes null.
@@ -1007,7 +1009,7 @@ public override long Static_ObjectID
 				if (DangerType != null) 
 				{ 
 					br.AddToReadObject(objID, DangerType); 
-					DangerType.DeserializeBinVersionSafe(br); 
+					DangerType.DeserializeBin(br); 
 				} 
 			}; 
 			// -1 restores a null list. Any other count builds a new list, and null elements are
@@ -1049,7 +1051,7 @@ public override long Static_ObjectID
 						if (readObj != null) 
 						{ 
 							br.AddToReadObject(objID, readObj); 
-							readObj.DeserializeBinVersionSafe(br); 
+							readObj.DeserializeBin(br); 
 						} 
 						AllowedBiomes.Add(readObj); 
 					} 
@@ -1100,7 +1102,7 @@ public override long Static_ObjectID
 						if (readObj != null) 
 						{ 
 							br.AddToReadObject(objID, readObj); 
-							readObj.DeserializeBinVersionSafe(br); 
+							readObj.DeserializeBin(br); 
 						} 
 						SpawnSeasons.Add(readObj); 
 					} 
@@ -2344,7 +2346,7 @@ public override long Static_ObjectID
 						{
 							// With no ValueID, the mod data is applied onto the current DangerType
 							// in place, so every holder of that instance sees the change.
-							DangerType.LoadMod(sr);
+							if (DangerType != null) DangerType.LoadMod(readItem);
 						}
 					}
 				}; 
