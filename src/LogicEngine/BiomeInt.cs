@@ -256,25 +256,17 @@ namespace LogicEngine
         {
             System.IO.File.WriteAllBytes(fileName,SerializeBin());
         }
-        /// <summary>
-        /// The bytes from SerializeBin are already compressed, so this file is compressed twice.
-        /// </summary>
         public void SerializeToBinFileZip(string fileName)
         {
             System.IO.File.WriteAllBytes(fileName,Utils.CompressData(SerializeBin()));
         }
 
-        /// <summary>
-        /// This variant compresses its output, while SerializeBinZip below does not. The two names
-        /// are crossed, so callers must pair each with the reader that matches what it actually
-        /// produces.
-        /// </summary>
         public byte[] SerializeBin()
         {
             using(GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public byte[] SerializeBinZip()
@@ -282,7 +274,7 @@ namespace LogicEngine
             using(GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         
