@@ -215,7 +215,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray()); 
+				return bw.ToArray(); 
 			}
 		}
 		    
@@ -224,7 +224,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray(); 
+				return Utils.CompressData(bw.ToArray()); 
 			}
 		}
 
@@ -325,6 +325,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -332,6 +333,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -349,6 +351,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
