@@ -714,8 +714,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        // The buffer is passed through Utils.CompressData before it is returned from this method.
-        result = Utils.CompressData(bw.ToArray());
+        result = bw.ToArray();
       }
       return result;
     }
@@ -726,8 +725,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        // The buffer is returned as written, without Utils.CompressData.
-        result = bw.ToArray();
+        result = Utils.CompressData(bw.ToArray());
       }
       return result;
     }
@@ -764,8 +762,6 @@ namespace LogicEngine
             if (!bw.ContainSavedObject(hash))
             {
               bw.AddToSaveObject(hash);
-              // Nested maps are written with SerializeBin here; the matching readers create them
-              // by class name and then read them with DeserializeBinVersionSafe.
               UnlockedMaps[i].SerializeBin(bw);
             }
           }
@@ -1212,13 +1208,19 @@ namespace LogicEngine
     {
       // The reader is disposed once DeserializeBin returns.
       using (GBufferReader br = new GBufferReader(data))
+      {
+        br.ReadString();
         DeserializeBin(br);
+      }
     }
     //---------------------------------------
     public override void DeserializeBinZip(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
+      {
+        br.ReadString();
         DeserializeBin(br);
+      }
     }
     //---------------------------------------
     public override void DeserializeBin(GBufferReader br)
@@ -1253,9 +1255,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as CampaignMap;
-            // The nested object is read with the version-safe reader, so it must have been written
-            // in the field-tagged layout.
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             UnlockedMaps.Add(newObj);
           }
         }
@@ -1284,7 +1284,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as GenerationSettings;
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             Biomes.Add(newObj);
           }
         }
@@ -1310,7 +1310,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as GenerationSettings;
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             Locations.Add(newObj);
           }
         }
@@ -1336,7 +1336,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as GenerationSettings;
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             Resources.Add(newObj);
           }
         }
@@ -1362,7 +1362,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as GenerationSettings;
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             Areas.Add(newObj);
           }
         }
@@ -1388,7 +1388,7 @@ namespace LogicEngine
           else
           {
             var newObj = ClassCreator.Create(br.ReadString()) as GenerationSettings;
-            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBinVersionSafe(br); }
+            if (newObj != null) { br.AddToReadObject(typeID, newObj); newObj.DeserializeBin(br); }
             Creatures.Add(newObj);
           }
         }
@@ -1405,7 +1405,10 @@ namespace LogicEngine
     {
       CampaignMap result = null;
       using (GBufferReader br = new GBufferReader(data))
+      {
+        br.ReadString();
         result = DeserializeObject(br);
+      }
       return result;
     }
     //---------------------------------------
