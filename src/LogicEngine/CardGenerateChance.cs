@@ -409,7 +409,7 @@ namespace LogicEngine
             {
                 SerializeBin(bw); 
                     
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -422,7 +422,7 @@ namespace LogicEngine
             {
                 SerializeBin(bw);
                     
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -651,6 +651,7 @@ namespace LogicEngine
         {
             using (var binReader = new GBufferReader(data))
             {
+                binReader.ReadString();
                 DeserializeBin(binReader); 
             }
         }
@@ -662,6 +663,7 @@ namespace LogicEngine
         {
             using (var binReader = new GBufferReader(Utils.DecompressData(data)))
             {
+                binReader.ReadString();
                 DeserializeBin(binReader); 
             }
         }
@@ -698,7 +700,7 @@ namespace LogicEngine
                     // The object is registered before its body is read, for the same cycle reason
                     // as in the field readers.
                     br.AddToReadObject(new_size, Card); 
-                        Card.DeserializeBinVersionSafe(br); 
+                        Card.DeserializeBin(br); 
                 }
             }
             listCount = br.ReadInt32();
@@ -732,7 +734,7 @@ namespace LogicEngine
                 if (new_obj != null)
                 {
                     br.AddToReadObject(new_size, new_obj); 
-                        new_obj.DeserializeBinVersionSafe(br); 
+                        new_obj.DeserializeBin(br); 
                 }
                 Chances.Add(new_obj);
             }
@@ -743,6 +745,7 @@ namespace LogicEngine
         {
             using (var binReader = new GBufferReader(data))
             {
+                binReader.ReadString();
                 return DeserializeObject(binReader); 
             }
         }
@@ -1221,9 +1224,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // Without ValueID, Card is modified in place and is passed this whole item
-                        // rather than the sub-item.
-                        Card.LoadMod(sr);
+                        if (Card != null) Card.LoadMod(subitem);
                     }
                 }
             }
