@@ -294,14 +294,14 @@ namespace LogicEngine
 		{
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
 		{
 			using(GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -513,11 +513,13 @@ namespace LogicEngine
 
 		public override void DeserializeBin(byte[] data) {
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		public override void DeserializeBinZip(byte[] data) {
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -566,7 +568,7 @@ namespace LogicEngine
 							// Registered before its body is read, so references to it from inside
 							// its own body resolve.
 							br.AddToReadObject(newObjHash, newObj);
-							newObj.DeserializeBinVersionSafe(br);
+							newObj.DeserializeBin(br);
 						}
 						ElementCosts.Add(newObj);
 					}
@@ -600,7 +602,7 @@ namespace LogicEngine
 						Ability newObj = ClassCreator.Create(className) as Ability;
 						if(newObj != null) {
 							br.AddToReadObject(newObjHash, newObj);
-							newObj.DeserializeBinVersionSafe(br);
+							newObj.DeserializeBin(br);
 						}
 						Abilities.Add(newObj);
 					}
@@ -610,6 +612,7 @@ namespace LogicEngine
 
 		public static CardType DeserializeObject(byte[] data) {
 			using(GBufferReader br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
