@@ -190,21 +190,17 @@ public class ChanceAsset : IPackable, IClonable {
 		File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 	} // SerializeToBinFileZip
 
-	/// <summary>
-	/// This returns compressed bytes, while SerializeBinZip below returns them uncompressed;
-	/// SerializeToBinFileZip therefore compresses twice.
-	/// </summary>
 	public byte[] SerializeBin() {
 		using(GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return Utils.CompressData(bw.ToArray());
+			return (bw.ToArray());
 		}
 	} // SerializeBin
 
 	public byte[] SerializeBinZip() {
 		using(GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return (bw.ToArray());
+			return Utils.CompressData(bw.ToArray());
 		}
 	} // SerializeBinZip
 
@@ -303,12 +299,14 @@ public class ChanceAsset : IPackable, IClonable {
 
 	public void DeserializeBin(byte[] data) {
 		using(GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	} // DeserializeBin
 
 	public void DeserializeBinZip(byte[] data) {
 		using(GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	} // DeserializeBinZip
@@ -329,7 +327,7 @@ public class ChanceAsset : IPackable, IClonable {
 			Asset = ClassCreator.Create(br.ReadString()) as Asset;
 			if (Asset != null) {
 				br.AddToReadObject(num, Asset);
-				Asset.DeserializeBinVersionSafe(br);
+				Asset.DeserializeBin(br);
 			}
 		}
 		// Chance must be read last to match the write order in SerializeBin.
@@ -338,6 +336,7 @@ public class ChanceAsset : IPackable, IClonable {
 
 	public static ChanceAsset DeserializeObject(byte[] data) {
 		using(GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	} // DeserializeObject
@@ -593,9 +592,8 @@ public class ChanceAsset : IPackable, IClonable {
 						this.Asset = (Asset)ClassCreator.AllStaticObjects[id];
 					}
 				} else {
-					// Asset's own fields are read from this same ReadItem, not from the nested
-					// item; a null Asset throws here.
-					this.Asset.LoadMod(sr); // Asset
+					// Asset's own fields are read from the nested item; a null Asset is left null.
+					if (this.Asset != null) this.Asset.LoadMod(ri); // Asset
 				}
 			}
 		}
