@@ -428,13 +428,13 @@ for (int i=0; i<count; i++) {
 		public override byte[] SerializeBin(){
 			using (var bw = new GBufferWriter()){
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip(){
 			using (var bw = new GBufferWriter()){
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		/// <summary>
@@ -636,17 +636,18 @@ for (int i=0; i<count; i++) {
 		}
 		public override void DeserializeBin(byte[] data) {
 			using (var br = new GBufferReader(data)){
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		public override void DeserializeBinZip(byte[] data) {
 			using (var br = new GBufferReader(Utils.DecompressData(data))){
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		/// <summary>
-		/// Reads fields in the fixed order written by SerializeBin(GBufferWriter). Nested objects,
-		/// however, are read with the version-safe reader.
+		/// Reads fields in the fixed order written by SerializeBin(GBufferWriter).
 		/// </summary>
 		public override void DeserializeBin(GBufferReader br) {
 			int item = 0;
@@ -677,7 +678,7 @@ for (int i=0; i<count; i++) {
 							StoryMarker value = ClassCreator.Create(br.ReadString()) as StoryMarker;
 							if (value != null){
 								br.AddToReadObject(item, value);
-								value.DeserializeBinVersionSafe(br);
+								value.DeserializeBin(br);
 							}
 							Markers.Add(value);
 						}
@@ -715,7 +716,7 @@ for (int i=0; i<count; i++) {
 							CharacterID value = ClassCreator.Create(br.ReadString()) as CharacterID;
 							if (value != null){
 								br.AddToReadObject(item, value);
-								value.DeserializeBinVersionSafe(br);
+								value.DeserializeBin(br);
 							}
 							ExcludeCharacters.Add(value);
 						}
@@ -726,6 +727,7 @@ for (int i=0; i<count; i++) {
 
 		public static CharacterLine DeserializeObject(byte[] data) {
 			using (var br = new GBufferReader(data)){
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
