@@ -219,7 +219,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -227,7 +227,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
