@@ -502,11 +502,13 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 	}
 	public override void DeserializeBin( byte[] data ){
 		using(GBufferReader br = new GBufferReader(data, 0)){
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
 	public override void DeserializeBinZip( byte[] data ){
 		using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)){
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -551,7 +553,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 				// The object is registered before its own fields are read, so a reference back to
 				// it from inside resolves to this instance rather than creating a duplicate.
 				br.AddToReadObject( ptr, s_Party );
-				s_Party.DeserializeBinVersionSafe( br );
+				s_Party.DeserializeBin( br );
 			}
 		}
 		
@@ -571,7 +573,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.StatSystem = ClassCreator.Create( br.ReadString() ) as StatSystem;
 			if( this.StatSystem != null ){
 				br.AddToReadObject( ptr, this.StatSystem );
-				this.StatSystem.DeserializeBinVersionSafe( br );
+				this.StatSystem.DeserializeBin( br );
 			}
 		}
 		
@@ -591,7 +593,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.TraitSystem = ClassCreator.Create( br.ReadString() ) as TraitSystem;
 			if( this.TraitSystem != null ){
 				br.AddToReadObject( ptr, this.TraitSystem );
-				this.TraitSystem.DeserializeBinVersionSafe( br );
+				this.TraitSystem.DeserializeBin( br );
 			}
 		}
 		
@@ -611,7 +613,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.SpellSystem = ClassCreator.Create( br.ReadString() ) as SpellSystem;
 			if( this.SpellSystem != null ){
 				br.AddToReadObject( ptr, this.SpellSystem );
-				this.SpellSystem.DeserializeBinVersionSafe( br );
+				this.SpellSystem.DeserializeBin( br );
 			}
 		}
 		
@@ -631,7 +633,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			Dress = ClassCreator.Create( br.ReadString() ) as clItem;
 			if( Dress != null ){
 				br.AddToReadObject( ptr, Dress );
-				Dress.DeserializeBinVersionSafe( br );
+				Dress.DeserializeBin( br );
 			}
 		}
 		
@@ -651,7 +653,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			Face = ClassCreator.Create( br.ReadString() ) as clFace;
 			if( Face != null ){
 				br.AddToReadObject( ptr, Face );
-				Face.DeserializeBinVersionSafe( br );
+				Face.DeserializeBin( br );
 			}
 		}
 		
@@ -671,7 +673,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			Gender = ClassCreator.Create( br.ReadString() ) as clGender;
 			if( Gender != null ){
 				br.AddToReadObject( ptr, Gender );
-				Gender.DeserializeBinVersionSafe( br );
+				Gender.DeserializeBin( br );
 			}
 		}
 		
@@ -691,7 +693,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			HomeLocation = ClassCreator.Create( br.ReadString() ) as Location;
 			if( HomeLocation != null ){
 				br.AddToReadObject( ptr, HomeLocation );
-				HomeLocation.DeserializeBinVersionSafe( br );
+				HomeLocation.DeserializeBin( br );
 			}
 		}
 		
@@ -711,7 +713,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.TokenSystem = ClassCreator.Create( br.ReadString() ) as TokenSystem;
 			if( this.TokenSystem != null ){
 				br.AddToReadObject( ptr, this.TokenSystem );
-				this.TokenSystem.DeserializeBinVersionSafe( br );
+				this.TokenSystem.DeserializeBin( br );
 			}
 		}
 		
@@ -731,7 +733,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			Equipment = ClassCreator.Create( br.ReadString() ) as clItem;
 			if( Equipment != null ){
 				br.AddToReadObject( ptr, Equipment );
-				Equipment.DeserializeBinVersionSafe( br );
+				Equipment.DeserializeBin( br );
 			}
 		}
 		
@@ -755,7 +757,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.Inspiration = ClassCreator.Create( br.ReadString() ) as Inspiration;
 			if( this.Inspiration != null ){
 				br.AddToReadObject( ptr, this.Inspiration );
-				this.Inspiration.DeserializeBinVersionSafe( br );
+				this.Inspiration.DeserializeBin( br );
 			}
 		}
 		
@@ -775,7 +777,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			NegativeMood = ClassCreator.Create( br.ReadString() ) as MoodTrait;
 			if( NegativeMood != null ){
 				br.AddToReadObject( ptr, NegativeMood );
-				NegativeMood.DeserializeBinVersionSafe( br );
+				NegativeMood.DeserializeBin( br );
 			}
 		}
 		
@@ -795,7 +797,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.DrivingForce = ClassCreator.Create( br.ReadString() ) as DrivingForce;
 			if( this.DrivingForce != null ){
 				br.AddToReadObject( ptr, this.DrivingForce );
-				this.DrivingForce.DeserializeBinVersionSafe( br );
+				this.DrivingForce.DeserializeBin( br );
 			}
 		}
 		
@@ -815,7 +817,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			this.Dream = ClassCreator.Create( br.ReadString() ) as Dream;
 			if( this.Dream != null ){
 				br.AddToReadObject( ptr, this.Dream );
-				this.Dream.DeserializeBinVersionSafe( br );
+				this.Dream.DeserializeBin( br );
 			}
 		}
 		
@@ -835,7 +837,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			HappyMoodScheme = ClassCreator.Create( br.ReadString() ) as MoodScheme;
 			if( HappyMoodScheme != null ){
 				br.AddToReadObject( ptr, HappyMoodScheme );
-				HappyMoodScheme.DeserializeBinVersionSafe( br );
+				HappyMoodScheme.DeserializeBin( br );
 			}
 		}
 		
@@ -855,7 +857,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 			SadMoodScheme = ClassCreator.Create( br.ReadString() ) as MoodScheme;
 			if( SadMoodScheme != null ){
 				br.AddToReadObject( ptr, SadMoodScheme );
-				SadMoodScheme.DeserializeBinVersionSafe( br );
+				SadMoodScheme.DeserializeBin( br );
 			}
 		}
 		
@@ -885,7 +887,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 					Ability data = ClassCreator.Create( br.ReadString() ) as Ability;
 					if( data != null ){
 						br.AddToReadObject( ptr, data );
-						data.DeserializeBinVersionSafe( br );
+						data.DeserializeBin( br );
 					}
 					AbilitiesOnDeath.Add(data); 
 				}
@@ -914,7 +916,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 					SpellType data = ClassCreator.Create( br.ReadString() ) as SpellType;
 					if( data != null ){
 						br.AddToReadObject( ptr, data );
-						data.DeserializeBinVersionSafe( br );
+						data.DeserializeBin( br );
 					}
 					KnownSpells.Add(data); 
 				}
@@ -930,6 +932,7 @@ public partial class Character : BaseObject, IHasTokenSystem, IHasStats, ICanDie
 	}
 	public static Character DeserializeObject( byte[] data ){
 		using( GBufferReader br = new GBufferReader( data, 0) ){
+			br.ReadString();
 			return DeserializeObject( br );
 		}
 	}
