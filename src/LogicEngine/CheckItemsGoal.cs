@@ -587,7 +587,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -596,7 +596,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -604,8 +604,8 @@ namespace LogicEngine
         {
              //{+[ClassCreator_CustomFields_SerializeBin_Begin]+}
             int hash;
-            // Class name tag written ahead of the fields. The reader on the Create path consumes
-            // it via ReadString before calling DeserializeBinVersionSafe.
+            // Class name tag written ahead of the fields. The byte[] readers skip it, and the Create
+            // path consumes it via ReadString before calling DeserializeBin.
             bw.Write("CheckItemsGoal");
             if (Type == null)
                 bw.Write(-1);
@@ -850,6 +850,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -858,6 +859,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -897,7 +899,7 @@ namespace LogicEngine
                 if (Type != null)
                 {
                     br.AddToReadObject(id, Type);
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
             //{+[ClassCreator_CustomFields_DeserializeBin_enum_State]+}
@@ -945,7 +947,7 @@ namespace LogicEngine
                     if (v != null)
                     {
                         br.AddToReadObject(id, v);
-                        v.DeserializeBinVersionSafe(br);
+                        v.DeserializeBin(br);
                     }
                     Items.Add(v);
                 }
@@ -976,7 +978,7 @@ namespace LogicEngine
                 if (Inventory != null)
                 {
                     br.AddToReadObject(id, Inventory);
-                    Inventory.DeserializeBinVersionSafe(br);
+                    Inventory.DeserializeBin(br);
                 }
             }
             
@@ -1014,6 +1016,7 @@ namespace LogicEngine
                 {
                     DeserializeFieldVersionSafe(br);
                 }
+                OnAfterDeserialize();
                 result = true;
             }
             catch (Exception E)
@@ -1053,7 +1056,6 @@ namespace LogicEngine
                     br.Position = size;
                 }
             }
-            OnAfterDeserialize();
         }
 
         public override void DeserializeFromBinFileVersionSafeZip(string fileName)
@@ -1568,8 +1570,8 @@ namespace LogicEngine
                         if (ID != 0 && ClassCreator.AllStaticObjects.ContainsKey(ID))
                             Type = (GoalType)ClassCreator.AllStaticObjects[ID];
                     }
-                    else
-                        Type.LoadMod(sr);
+                    else if (Type != null)
+                        Type.LoadMod(item);
                 }
             }
             if (sr.Exists("State"))
@@ -1633,8 +1635,8 @@ namespace LogicEngine
                         if (ID != 0 && ClassCreator.AllStaticObjects.ContainsKey(ID))
                             Inventory = (Inventory)ClassCreator.AllStaticObjects[ID];
                     }
-                    else
-                        Inventory.LoadMod(sr);
+                    else if (Inventory != null)
+                        Inventory.LoadMod(item);
                 }
             }
         }
