@@ -342,25 +342,25 @@ namespace LogicEngine
         File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
       }
       /// <summary>
-      /// Serialize claas fields to binary file. Return compressed byte[] array
+      /// Serialize claas fields to binary file. Return byte[] array
       /// </summary>
       public override byte[] SerializeBin()
       {
         using (GBufferWriter bw = new GBufferWriter())
         {
          SerializeBin(bw);
-         return Utils.CompressData(bw.ToArray());
+         return bw.ToArray();
       }
       }
       ///<summary>
-      /// Serialize all fields to BIN format. Return byte[] array
+      /// Serialize all fields to BIN format. Return compressed byte[] array
       /// </summary>
       public override byte[] SerializeBinZip()
       {
         using (GBufferWriter bw = new GBufferWriter())
         {
          SerializeBin(bw);
-         return bw.ToArray();
+         return Utils.CompressData(bw.ToArray());
       }
       }
       ///<summary>
@@ -660,6 +660,7 @@ namespace LogicEngine
       {
         using (GBufferReader br = new GBufferReader(data, 0))
         {
+         br.ReadString();
          DeserializeBin(br);
        }
       }
@@ -670,6 +671,7 @@ namespace LogicEngine
       {
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
         {
+         br.ReadString();
          DeserializeBin(br);
        }
       }
@@ -733,10 +735,7 @@ namespace LogicEngine
                            // so later or nested references to the same code resolve to this
                            // instance.
                            br.AddToReadObject(aCode, lStoryMarker);
-                           // Nested items are written by the nested writer in the version-safe
-                           // layout, so they are read back with DeserializeBinVersionSafe even
-                           // inside the plain binary reader.
-                           lStoryMarker.DeserializeBinVersionSafe(br);
+                           lStoryMarker.DeserializeBin(br);
                         }
                         Markers.Add(lStoryMarker);
                      }
@@ -788,7 +787,7 @@ namespace LogicEngine
                         if (lStoryChoice != null)
                         {
                            br.AddToReadObject(aCode, lStoryChoice);
-                           lStoryChoice.DeserializeBinVersionSafe(br);
+                           lStoryChoice.DeserializeBin(br);
                         }
                         Choices.Add(lStoryChoice);
                      }
