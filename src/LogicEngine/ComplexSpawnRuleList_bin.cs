@@ -24,11 +24,9 @@ namespace LogicEngine {
     /// Сохраняет текущие настройки в байтовом массиве
     /// </summary>
     public override byte[] SerializeBin() {
-      // Despite the name, this variant returns compressed bytes, and SerializeBinZip below returns
-      // the raw ones.
       using(var bw = new GBufferWriter()) {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
 
@@ -38,7 +36,7 @@ namespace LogicEngine {
     public override byte[] SerializeBinZip() {
       using(var bw = new GBufferWriter()) {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
 
@@ -209,6 +207,7 @@ namespace LogicEngine {
     /// </summary>
     public override void DeserializeBin(byte[] data) {
       using(var br = new GBufferReader(data, 0)) {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -218,6 +217,7 @@ namespace LogicEngine {
     /// </summary>
     public override void DeserializeBinZip(byte[] data) {
       using(var br = new GBufferReader(Utils.DecompressData(data), 0)) {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -251,14 +251,12 @@ namespace LogicEngine {
           } else if (br.ContainReadObject(objType)) {
             SpawnRules.Add((ComplexSpawnRule)br.GetReadObject(objType)); 
           } else {
-            // Nested objects read here are decoded with the version-safe reader, not the plain
-            // binary one.
             var obj = ClassCreator.Create(br.ReadString()) as ComplexSpawnRule;
             if (obj != null) {
               // Registered before its body is read, so self-references in that body resolve to
               // this instance.
               br.AddToReadObject(objType, obj);
-              obj.DeserializeBinVersionSafe(br);
+              obj.DeserializeBin(br);
             }
             SpawnRules.Add(obj); 
           }
