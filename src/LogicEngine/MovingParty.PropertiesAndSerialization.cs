@@ -504,7 +504,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -516,7 +516,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -904,6 +904,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -915,6 +916,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -954,7 +956,7 @@ namespace LogicEngine
                 if (s_Inventory != null)
                 {
                     br.AddToReadObject(count, s_Inventory);
-                    s_Inventory.DeserializeBinVersionSafe(br);
+                    s_Inventory.DeserializeBin(br);
                 }
             }
             count = br.ReadInt32();
@@ -984,7 +986,7 @@ namespace LogicEngine
                 if (Behaviour != null)
                 {
                     br.AddToReadObject(count, Behaviour);
-                    Behaviour.DeserializeBinVersionSafe(br);
+                    Behaviour.DeserializeBin(br);
                 }
             }
             BaseCoordinate = HexCoord.DeserializeObjectVersionSafe(br);
@@ -1015,7 +1017,7 @@ namespace LogicEngine
                 if (Base != null)
                 {
                     br.AddToReadObject(count, Base);
-                    Base.DeserializeBinVersionSafe(br);
+                    Base.DeserializeBin(br);
                 }
             }
             IsPlayer = br.ReadBool();
@@ -1052,7 +1054,7 @@ namespace LogicEngine
                 if (HungerSystem != null)
                 {
                     br.AddToReadObject(count, HungerSystem);
-                    HungerSystem.DeserializeBinVersionSafe(br);
+                    HungerSystem.DeserializeBin(br);
                 }
             }
             // Rebinds owner and subscription after all fields are set.
@@ -2090,9 +2092,9 @@ namespace LogicEngine
                             this.s_Inventory = (Inventory)ClassCreator.AllStaticObjects[ObjectID];
                         }
                     }
-                    else
+                    else if (s_Inventory != null)
                     {
-                        s_Inventory.LoadMod(sr);
+                        s_Inventory.LoadMod(tagItem);
                     }
                 }
             }
@@ -2110,9 +2112,9 @@ namespace LogicEngine
                             this.Behaviour = (MoveBehaviour)ClassCreator.AllStaticObjects[ObjectID];
                         }
                     }
-                    else
+                    else if (Behaviour != null)
                     {
-                        Behaviour.LoadMod(sr);
+                        Behaviour.LoadMod(tagItem);
                     }
                 }
             }
@@ -2135,9 +2137,9 @@ namespace LogicEngine
                             this.Base = (Location)ClassCreator.AllStaticObjects[ObjectID];
                         }
                     }
-                    else
+                    else if (Base != null)
                     {
-                        Base.LoadMod(sr);
+                        Base.LoadMod(tagItem);
                     }
                 }
             }
@@ -2190,9 +2192,9 @@ namespace LogicEngine
                             this.HungerSystem = (HungerSystem)ClassCreator.AllStaticObjects[ObjectID];
                         }
                     }
-                    else
+                    else if (HungerSystem != null)
                     {
-                        HungerSystem.LoadMod(sr);
+                        HungerSystem.LoadMod(tagItem);
                     }
                 }
             }
