@@ -471,17 +471,12 @@ namespace LogicEngine
 			File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 		}
 
-		/// <summary>
-		/// This method and SerializeBinZip have the opposite behaviour to their names. SerializeBin
-		/// returns compressed bytes and SerializeBinZip returns raw bytes. DeserializeBin reads raw
-		/// bytes, so the output of SerializeBin must go to DeserializeBinZip.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using (GBufferWriter d_bw = new GBufferWriter())
 			{
 				SerializeBin(d_bw);
-				return Utils.CompressData(d_bw.ToArray());
+				return d_bw.ToArray();
 			}
 		}
 
@@ -490,7 +485,7 @@ namespace LogicEngine
 			using (GBufferWriter d_bw = new GBufferWriter())
 			{
 				SerializeBin(d_bw);
-				return d_bw.ToArray();
+				return Utils.CompressData(d_bw.ToArray());
 			}
 		}
 
@@ -762,6 +757,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader d_br = new GBufferReader(data, 0))
 			{
+				d_br.ReadString();
 				DeserializeBin(d_br);
 			}
 		}
@@ -770,14 +766,14 @@ namespace LogicEngine
 		{
 			using (GBufferReader d_br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				d_br.ReadString();
 				DeserializeBin(d_br);
 			}
 		}
 
 		/// <summary>
 		/// The counterpart of SerializeBin(GBufferWriter). It expects the stream to begin at the
-		/// ID, with the type name already consumed. Nested objects are read in the version-safe
-		/// format.
+		/// ID, with the type name already consumed. Nested objects are read in the plain format.
 		/// </summary>
 		public override void DeserializeBin(GBufferReader br)
 		{
@@ -833,7 +829,7 @@ namespace LogicEngine
 						if(tmp != null)
 						{
 							br.AddToReadObject(hashCode, tmp);
-							tmp.DeserializeBinVersionSafe(br);
+							tmp.DeserializeBin(br);
 						}
 						Rules.Add(tmp);
 					}
@@ -870,7 +866,7 @@ namespace LogicEngine
 						if(tmp != null)
 						{
 							br.AddToReadObject(hashCode, tmp);
-							tmp.DeserializeBinVersionSafe(br);
+							tmp.DeserializeBin(br);
 						}
 						States.Add(tmp);
 					}
