@@ -399,9 +399,6 @@ namespace LogicEngine
 					if(!bw.ContainSavedObject(hashLootTable))
 					{
 						bw.AddToSaveObject(hashLootTable);
-						// The nested table uses the plain format, but both readers call
-						// DeserializeBinVersionSafe on it, so the two formats must agree on what
-						// LootTable writes.
 						LootTable.SerializeBin(bw); // ~ Class: LootTable
 					}
 				}
@@ -518,6 +515,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{ 
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -526,6 +524,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{ 
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -566,9 +565,7 @@ namespace LogicEngine
 						if(LootTable!=null)
                         {
 							br.AddToReadObject(reader_num, LootTable);
-							// The body is read with the version-safe reader even in the plain
-							// path.
-							LootTable.DeserializeBinVersionSafe(br);
+							LootTable.DeserializeBin(br);
 						}
 					}
 				}
@@ -1003,9 +1000,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						// Passes the parent item sr, not class_read_item. This throws if LootTable
-						// is null.
-						LootTable.LoadMod(sr);
+						if(LootTable!=null) LootTable.LoadMod(class_read_item);
 					}
 				}
 			}
