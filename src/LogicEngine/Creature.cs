@@ -364,8 +364,8 @@ namespace LogicEngine
         /// <param name="fileName">Полный путь к bin.Zip файлу.</param>
         public override void SerializeToBinFileZip(String fileName)
         { System.IO.File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin())); }
-        /// <summary>Сериализовать объект в массив байт c архивацией.</summary>
-        /// <returns>Массив байт c архивацией.</returns>
+        /// <summary>Сериализовать объект в массив байт.</summary>
+        /// <returns>Массив байт.</returns>
         public override Byte[] SerializeBin()
         {
             Byte[] resData;
@@ -373,11 +373,11 @@ namespace LogicEngine
             {
                 SerializeBin(bw);
                 resData = bw.ToArray();
-                return Utils.CompressData(resData);
+                return resData;
             }
         }
-        /// <summary>Сериализовать объект в массив байт.</summary>
-        /// <returns>Массив байт.</returns>
+        /// <summary>Сериализовать объект в массив байт c архивацией.</summary>
+        /// <returns>Массив байт c архивацией.</returns>
         public override Byte[] SerializeBinZip()
         {
             Byte[] resData;
@@ -385,7 +385,7 @@ namespace LogicEngine
             {
                 this.SerializeBin(bw);
                 resData = bw.ToArray();
-                return resData;
+                return Utils.CompressData(resData);
             }
         }
         /// <summary>Сериализовать объект в GBufferWriter.</summary>
@@ -566,6 +566,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -575,6 +576,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -608,10 +610,7 @@ namespace LogicEngine
                 if (this.Type != null)
                 {
                     br.AddToReadObject(hash, this.Type);
-                    // Nested objects in plain binary are read back with DeserializeBinVersionSafe,
-                    // while SerializeBin writes them with SerializeBin. The reader therefore
-                    // expects the version-safe layout for nested bodies.
-                    this.Type.DeserializeBinVersionSafe(br);
+                    this.Type.DeserializeBin(br);
                 }
             }
 
@@ -637,7 +636,7 @@ namespace LogicEngine
                 if (this.s_Party != null)
                 {
                     br.AddToReadObject(hash, this.s_Party);
-                    this.s_Party.DeserializeBinVersionSafe(br);
+                    this.s_Party.DeserializeBin(br);
                 }
             }
         }
@@ -1091,8 +1090,8 @@ namespace LogicEngine
                         if (obj_id != 0 && ClassCreator.AllStaticObjects.ContainsKey(obj_id))
                             this.Type = (CreatureType)ClassCreator.AllStaticObjects[obj_id];
                     }
-                    else
-                        this.Type.LoadMod(sr);
+                    else if (this.Type != null)
+                        this.Type.LoadMod(rdItem);
                 }
             }
             if (sr.Exists("s_Party"))
@@ -1106,8 +1105,8 @@ namespace LogicEngine
                         if (obj_id != 0 && ClassCreator.AllStaticObjects.ContainsKey(obj_id))
                             this.s_Party = (Party)ClassCreator.AllStaticObjects[obj_id];
                     }
-                    else
-                        this.s_Party.LoadMod(sr);
+                    else if (this.s_Party != null)
+                        this.s_Party.LoadMod(rdItem);
                 }
             }
         }
