@@ -677,6 +677,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -684,12 +685,13 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
         /// <summary>
         /// Reads in the same fixed order that SerializeBin writes. Nested objects that appear for
-        /// the first time are read with their version-safe reader.
+        /// the first time are read with their plain reader.
         /// </summary>
         public void DeserializeBin(GBufferReader br)
         {
@@ -723,7 +725,7 @@ namespace LogicEngine
                 if (Location != null)
                 {
                     br.AddToReadObject(object_hash, Location);
-                    Location.DeserializeBinVersionSafe(br);
+                    Location.DeserializeBin(br);
                 }
             }
             object_hash = br.ReadInt32();
@@ -753,7 +755,7 @@ namespace LogicEngine
                 if (BiomeType != null)
                 {
                     br.AddToReadObject(object_hash, BiomeType);
-                    BiomeType.DeserializeBinVersionSafe(br);
+                    BiomeType.DeserializeBin(br);
                 }
             }
             Music = br.ReadInt64();
@@ -1260,7 +1262,7 @@ namespace LogicEngine
             }
             if (sr.Exists("Coord"))
             {
-                Coord.LoadMod(sr);
+                Coord.LoadMod(sr.ReadObject("Coord"));
             }
             if (sr.Exists("Location"))
             {
@@ -1279,9 +1281,9 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // Without a ValueID, the existing instance is updated in place, and it is
-                        // handed this same reader.
-                        Location.LoadMod(sr);
+                        // Without a ValueID, the existing instance, if any, is updated in place
+                        // from the nested item.
+                        if (Location != null) Location.LoadMod(addByObj);
                     }
                 }
             }
@@ -1300,7 +1302,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        BiomeType.LoadMod(sr);
+                        if (BiomeType != null) BiomeType.LoadMod(addByObj);
                     }
                 }
             }
