@@ -1848,7 +1848,7 @@ namespace LogicEngine
                     }
                 }
             }
-            if (sr.Exists("Coord")) Coord.LoadMod(sr);
+            if (sr.Exists("Coord")) Coord.LoadMod(sr.ReadObject("Coord"));
             if (sr.Exists("MoveBehaviour"))
             {
                 rd = sr.ReadObject("MoveBehaviour");

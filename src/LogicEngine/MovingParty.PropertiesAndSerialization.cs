@@ -2076,7 +2076,7 @@ namespace LogicEngine
             // Coord
             if (sr.Exists("Coord"))
             {
-                Coord.LoadMod(sr);
+                Coord.LoadMod(sr.ReadObject("Coord"));
             }
             // s_Inventory
             if (sr.Exists("s_Inventory"))
@@ -2121,7 +2121,7 @@ namespace LogicEngine
             // BaseCoordinate
             if (sr.Exists("BaseCoordinate"))
             {
-                BaseCoordinate.LoadMod(sr);
+                BaseCoordinate.LoadMod(sr.ReadObject("BaseCoordinate"));
             }
             // Base
             if (sr.Exists("Base"))
