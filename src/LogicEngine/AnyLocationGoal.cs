@@ -336,8 +336,8 @@ namespace LogicEngine
 
         public override void Clear()
         {
-            LocationType?.Clear();
-            MarkerLocation?.Clear();
+            LocationType.Clear();
+            MarkerLocation.Clear();
             base.Clear();
         }
 

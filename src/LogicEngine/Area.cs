@@ -301,13 +301,17 @@ namespace LogicEngine
             else SpawnBehaviour = null;
         }
 
+        /// <summary>
+        /// Type, MoveBehaviour and SpawnBehaviour must be non-null here; only Dangers is
+        /// null-checked.
+        /// </summary>
         public override void Clear()
         {
-            Type?.Clear();
+            Type.Clear();
             Dangers?.Clear();
             Coord.Clear();
-            MoveBehaviour?.Clear();
-            SpawnBehaviour?.Clear();
+            MoveBehaviour.Clear();
+            SpawnBehaviour.Clear();
             base.Clear();
         }
         
