@@ -222,22 +222,20 @@ namespace LogicEngine {
         public override byte[] SerializeBin() {
             using(GBufferWriter bw = new GBufferWriter()) {
                 SerializeBin(bw);
-                // This compresses even though the method is SerializeBin; SerializeBinZip returns
-                // raw bytes. SerializeToBinFileZip compresses on top of this output again.
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         // ------ SerializeBinZip
         public override byte[] SerializeBinZip() {
             using(GBufferWriter bw = new GBufferWriter()) {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         // ------ SerializeBin ClassType:None
         public override void SerializeBin(GBufferWriter bw) {
-            // The type name is written first, but DeserializeBin does not read it back; it expects
-            // the stream to start at the reference marker.
+            // The type name is written first; DeserializeBin(GBufferReader) starts after it, at the
+            // reference marker, so the byte[] readers skip it.
             bw.Write("AttackBehaviour");
             if (TargetParty == null)
                 bw.Write(-1);
@@ -324,12 +322,14 @@ namespace LogicEngine {
         // ------ DeserializeBin
         public override void DeserializeBin(byte[] data) {
             using(GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
         // ------ DeserializeBinZip
         public override void DeserializeBinZip(byte[] data) {
             using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -348,16 +348,15 @@ namespace LogicEngine {
             else if (br.ContainReadObject(hash))
                 this.TargetParty = (Party)br.GetReadObject(hash);
             else {
-                // Unlike the writer, which uses SerializeBin for the nested party, the reader uses
-                // DeserializeBinVersionSafe for it.
                 this.TargetParty = ClassCreator.Create(br.ReadString()) as Party;
                 if (this.TargetParty != null) {
                     br.AddToReadObject(hash, this.TargetParty);
-                    this.TargetParty.DeserializeBinVersionSafe(br);
+                    this.TargetParty.DeserializeBin(br);
                 } } }
         // ------ DeserializeObject
         static public AttackBehaviour DeserializeObject(byte[] data) {
             using(GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -637,14 +636,14 @@ namespace LogicEngine {
                 ri = sr.ReadObject("TargetParty");
                 if (ri != null) {
                 // With a ValueID, only a known static party is assigned and anything else leaves
-                // TargetParty unchanged; without one, the existing party is patched in place,
-                // which requires TargetParty to be non-null.
+                // TargetParty unchanged; without one, the existing party is patched in place from
+                // the nested item, and a null TargetParty is left null.
                 if (ri.Exists("ValueID")) {
                     sval = ri.ReadInt64("ValueID");
                     if (sval != 0 && ClassCreator.AllStaticObjects.ContainsKey(sval))
                         TargetParty = (Party)ClassCreator.AllStaticObjects[sval]; }
                 else
-                    TargetParty.LoadMod(sr);
+                    if (TargetParty != null) TargetParty.LoadMod(ri);
                 } }
         }
         
