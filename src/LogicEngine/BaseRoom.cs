@@ -381,7 +381,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -390,7 +390,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -587,7 +587,7 @@ namespace LogicEngine
         {
             if (File.Exists(fileName))
             {
-                this.DeserializeBinZip(File.ReadAllBytes(fileName));
+                this.DeserializeBin(File.ReadAllBytes(fileName));
             }
         }
 
@@ -601,7 +601,7 @@ namespace LogicEngine
         {
             if (File.Exists(fileName))
             {
-                this.DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
+                this.DeserializeBinZip(File.ReadAllBytes(fileName));
             }
         }
         /// <summary>
@@ -1243,7 +1243,7 @@ namespace LogicEngine
 		
 		/// <summary>
 		/// A "ValueID" entry replaces the field with the registered static object. Without one, the
-		/// current object is edited in place, so Type or Coordinate must already be non-null. An id
+		/// current object is edited in place, and a null Type or Coordinate is left null. An id
 		/// that is 0 or unknown leaves the field unchanged.
 		/// </summary>
 		public virtual void LoadMod(ReadItem sr)
@@ -1267,7 +1267,7 @@ namespace LogicEngine
 							Type = (RoomType)ClassCreator.AllStaticObjects[id];
 						}
 					}
-					else
+					else if (Type != null)
 					{
 						Type.LoadMod(rsr);
 					}
@@ -1290,7 +1290,7 @@ namespace LogicEngine
 							Coordinate = (DoubleInt)ClassCreator.AllStaticObjects[id];
 						}
 					}
-					else
+					else if (Coordinate != null)
 					{
 						Coordinate.LoadMod(rsr);
 					}
