@@ -440,12 +440,12 @@ namespace LogicEngine
 			ReadField = new Dictionary<string, DReadBehaviourControllerField>();
 			// Each field is registered under two hash keys, so the version-safe reader finds it by
 			// either key that BeginVersionSafeField writes.
-			ReadField[Utils.GetHash("OverrideBehaviour", "OverrideBehaviour")] = ReadField[Utils.GetHash(9080402420626231295L, 3892255338325739097L)] = ReadOverrideBehaviourField;
+			ReadField[Utils.GetHash("OverrideBehaviour", "OverrideBehaviour")] = ReadField[Utils.GetHash(9080402420626231295L, 3892255338325739097L)] = (br, obj) => ReadOverrideBehaviourField(br, obj, true);
 			ReadField[Utils.GetHash("MoveBehaviourType", "eMoveBehaviour")] = ReadField[Utils.GetHash(8560147981599896787L, 5449369627417568659L)] = ReadMoveBehaviourTypeField;
-			ReadField[Utils.GetHash("_attackBehaviour", "AttackBehaviour")] = ReadField[Utils.GetHash(7479346644006873403L, 3407865010092080793L)] = ReadAttackBehaviourField;
-			ReadField[Utils.GetHash("_fearBehaviour", "FearBehaviour")] = ReadField[Utils.GetHash(6254367600055823553L, 245512643774260383L)] = ReadFearBehaviourField;
-			ReadField[Utils.GetHash("_alertBehaviour", "TargetBehaviour")] = ReadField[Utils.GetHash(2795603279542366611L, 3407865233665264169L)] = ReadAlertBehaviourField;
-			ReadField[Utils.GetHash("_returnBehaviour", "ReturnBehaviour")] = ReadField[Utils.GetHash(6326425456640406809L, 8884242247621903433L)] = ReadReturnBehaviourField;
+			ReadField[Utils.GetHash("_attackBehaviour", "AttackBehaviour")] = ReadField[Utils.GetHash(7479346644006873403L, 3407865010092080793L)] = (br, obj) => ReadAttackBehaviourField(br, obj, true);
+			ReadField[Utils.GetHash("_fearBehaviour", "FearBehaviour")] = ReadField[Utils.GetHash(6254367600055823553L, 245512643774260383L)] = (br, obj) => ReadFearBehaviourField(br, obj, true);
+			ReadField[Utils.GetHash("_alertBehaviour", "TargetBehaviour")] = ReadField[Utils.GetHash(2795603279542366611L, 3407865233665264169L)] = (br, obj) => ReadAlertBehaviourField(br, obj, true);
+			ReadField[Utils.GetHash("_returnBehaviour", "ReturnBehaviour")] = ReadField[Utils.GetHash(6326425456640406809L, 8884242247621903433L)] = (br, obj) => ReadReturnBehaviourField(br, obj, true);
 		}
 
 		public BehaviourController()
@@ -718,21 +718,7 @@ namespace LogicEngine
 			File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 		}
 
-		/// <summary>
-		/// This overload compresses its output and SerializeBinZip does not, while the matching
-		/// DeserializeBin reads uncompressed data; callers must pair these by behaviour, not by
-		/// name.
-		/// </summary>
 		public byte[] SerializeBin()
-		{
-			using (GBufferWriter writer = new GBufferWriter())
-			{
-				SerializeBin(writer);
-				return Utils.CompressData(writer.ToArray());
-			}
-		}
-
-		public byte[] SerializeBinZip()
 		{
 			using (GBufferWriter writer = new GBufferWriter())
 			{
@@ -741,10 +727,19 @@ namespace LogicEngine
 			}
 		}
 
+		public byte[] SerializeBinZip()
+		{
+			using (GBufferWriter writer = new GBufferWriter())
+			{
+				SerializeBin(writer);
+				return Utils.CompressData(writer.ToArray());
+			}
+		}
+
 		public void SerializeBin(GBufferWriter bw)
 		{
-			// The type name written here is never read back by DeserializeBin; the caller must
-			// consume it first, the way ClassCreator.Create reads it for nested objects.
+			// The type name written here is not read by DeserializeBin(GBufferReader); the byte[]
+			// readers skip it first, the way ClassCreator.Create reads it for nested objects.
 			bw.Write("BehaviourController");
 			WriteBinReference(bw, OverrideBehaviour, () => OverrideBehaviour.Static_ObjectID, () => OverrideBehaviour.HashID, writer => OverrideBehaviour.SerializeBin(writer));
 			bw.Write((int) MoveBehaviourType);
@@ -883,6 +878,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader reader = new GBufferReader(data, 0))
 			{
+				reader.ReadString();
 				DeserializeBin(reader);
 			}
 		}
@@ -891,6 +887,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader reader = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				reader.ReadString();
 				DeserializeBin(reader);
 			}
 		}
@@ -901,19 +898,19 @@ namespace LogicEngine
 		/// </summary>
 		public void DeserializeBin(GBufferReader br)
 		{
-			ReadOverrideBehaviourField(br, this);
+			ReadOverrideBehaviourField(br, this, false);
 			ReadMoveBehaviourTypeField(br, this);
-			ReadAttackBehaviourField(br, this);
-			ReadFearBehaviourField(br, this);
-			ReadAlertBehaviourField(br, this);
-			ReadReturnBehaviourField(br, this);
+			ReadAttackBehaviourField(br, this, false);
+			ReadFearBehaviourField(br, this, false);
+			ReadAlertBehaviourField(br, this, false);
+			ReadReturnBehaviourField(br, this, false);
 		}
 
 		/// <summary>
 		/// Nested objects are registered under their id before their body is read, so cyclic
 		/// references within the stream resolve to this instance.
 		/// </summary>
-		private static void ReadOverrideBehaviourField(GBufferReader br, BehaviourController obj)
+		private static void ReadOverrideBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -938,7 +935,14 @@ namespace LogicEngine
 				if (obj.OverrideBehaviour != null)
 				{
 					br.AddToReadObject(id, obj.OverrideBehaviour);
-					obj.OverrideBehaviour.DeserializeBinVersionSafe(br);
+					if (versionSafe)
+					{
+						obj.OverrideBehaviour.DeserializeBinVersionSafe(br);
+					}
+					else
+					{
+						obj.OverrideBehaviour.DeserializeBin(br);
+					}
 				}
 			}
 		}
@@ -948,7 +952,7 @@ namespace LogicEngine
 			obj.MoveBehaviourType = (eMoveBehaviour) br.ReadInt32();
 		}
 
-		private static void ReadAttackBehaviourField(GBufferReader br, BehaviourController obj)
+		private static void ReadAttackBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -972,12 +976,19 @@ namespace LogicEngine
 				if (obj._attackBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._attackBehaviour);
-					obj._attackBehaviour.DeserializeBinVersionSafe(br);
+					if (versionSafe)
+					{
+						obj._attackBehaviour.DeserializeBinVersionSafe(br);
+					}
+					else
+					{
+						obj._attackBehaviour.DeserializeBin(br);
+					}
 				}
 			}
 		}
 
-		private static void ReadFearBehaviourField(GBufferReader br, BehaviourController obj)
+		private static void ReadFearBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1001,12 +1012,19 @@ namespace LogicEngine
 				if (obj._fearBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._fearBehaviour);
-					obj._fearBehaviour.DeserializeBinVersionSafe(br);
+					if (versionSafe)
+					{
+						obj._fearBehaviour.DeserializeBinVersionSafe(br);
+					}
+					else
+					{
+						obj._fearBehaviour.DeserializeBin(br);
+					}
 				}
 			}
 		}
 
-		private static void ReadAlertBehaviourField(GBufferReader br, BehaviourController obj)
+		private static void ReadAlertBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1030,12 +1048,19 @@ namespace LogicEngine
 				if (obj._alertBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._alertBehaviour);
-					obj._alertBehaviour.DeserializeBinVersionSafe(br);
+					if (versionSafe)
+					{
+						obj._alertBehaviour.DeserializeBinVersionSafe(br);
+					}
+					else
+					{
+						obj._alertBehaviour.DeserializeBin(br);
+					}
 				}
 			}
 		}
 
-		private static void ReadReturnBehaviourField(GBufferReader br, BehaviourController obj)
+		private static void ReadReturnBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1059,7 +1084,14 @@ namespace LogicEngine
 				if (obj._returnBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._returnBehaviour);
-					obj._returnBehaviour.DeserializeBinVersionSafe(br);
+					if (versionSafe)
+					{
+						obj._returnBehaviour.DeserializeBinVersionSafe(br);
+					}
+					else
+					{
+						obj._returnBehaviour.DeserializeBin(br);
+					}
 				}
 			}
 		}
@@ -1068,6 +1100,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader reader = new GBufferReader(data, 0))
 			{
+				reader.ReadString();
 				return DeserializeObject(reader);
 			}
 		}
@@ -1504,10 +1537,10 @@ namespace LogicEngine
 				if (item != null)
 				{
 					// Without a ValueID the existing member is modified in place and is handed its
-					// nested item; a null member throws here.
+					// nested item; a null member is left null.
 					if (!item.Exists("ValueID"))
 					{
-						OverrideBehaviour.LoadMod(item);
+						OverrideBehaviour?.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1532,7 +1565,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_attackBehaviour.LoadMod(item);
+						_attackBehaviour?.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1547,7 +1580,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_fearBehaviour.LoadMod(item);
+						_fearBehaviour?.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1562,7 +1595,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_alertBehaviour.LoadMod(item);
+						_alertBehaviour?.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1577,7 +1610,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_returnBehaviour.LoadMod(item);
+						_returnBehaviour?.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
