@@ -223,7 +223,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -231,14 +231,13 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         public override void SerializeBin(GBufferWriter bw)
         {
             // The leading class name is written here, but DeserializeBin(GBufferReader) starts
-            // reading at ID. Whatever calls that reader must consume this name first, or every
-            // field after it is misread.
+            // reading at ID, so the byte[] readers and ClassCreator.Create consume this name first.
             bw.Write("Biome");
             bw.Write(ID);
             // The Type slot uses marker values: -1 means null, -2 means a static object id
@@ -263,10 +262,6 @@ namespace LogicEngine
                 if (!bw.ContainSavedObject(hid))
                 {
                     bw.AddToSaveObject(hid);
-                    // This plain path writes Type with the plain SerializeBin, but DeserializeBin
-                    // reads the inline Type with ClassCreator.Create(ReadString) followed by
-                    // DeserializeBinVersionSafe. The two layouts must stay in step for a round
-                    // trip to work.
                     Type.SerializeBin(bw);
                 }
             }
@@ -401,6 +396,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -408,6 +404,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -438,7 +435,7 @@ namespace LogicEngine
                     // in the version-safe reader: nested references to this hash must find this
                     // instance.
                     br.AddToReadObject(objType, Type);
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
             Level = br.ReadInt32();
@@ -449,6 +446,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -954,9 +952,10 @@ namespace LogicEngine
                     }
                     else
                     {
-                        // Without a ValueID, the mod is applied to the existing Type in place. It
-                        // is passed sr and not Type__item.
-                        Type.LoadMod(sr);
+                        // Without a ValueID, the mod is applied to the existing Type in place from
+                        // Type__item; a null Type is left null.
+                        if (Type != null)
+                            Type.LoadMod(Type__item);
                     }
                 }
             }
@@ -973,7 +972,7 @@ namespace LogicEngine
                 Visibility = Visibility_val;
             }
             if (sr.Exists("Coord"))
-                Coord.LoadMod(sr);
+                Coord.LoadMod(sr.ReadObject("Coord"));
         }
 
         override public void InitMod(string data)
