@@ -440,12 +440,12 @@ namespace LogicEngine
 			ReadField = new Dictionary<string, DReadBehaviourControllerField>();
 			// Each field is registered under two hash keys, so the version-safe reader finds it by
 			// either key that BeginVersionSafeField writes.
-			ReadField[Utils.GetHash("OverrideBehaviour", "OverrideBehaviour")] = ReadField[Utils.GetHash(9080402420626231295L, 3892255338325739097L)] = (br, obj) => ReadOverrideBehaviourField(br, obj, true);
+			ReadField[Utils.GetHash("OverrideBehaviour", "OverrideBehaviour")] = ReadField[Utils.GetHash(9080402420626231295L, 3892255338325739097L)] = ReadOverrideBehaviourField;
 			ReadField[Utils.GetHash("MoveBehaviourType", "eMoveBehaviour")] = ReadField[Utils.GetHash(8560147981599896787L, 5449369627417568659L)] = ReadMoveBehaviourTypeField;
-			ReadField[Utils.GetHash("_attackBehaviour", "AttackBehaviour")] = ReadField[Utils.GetHash(7479346644006873403L, 3407865010092080793L)] = (br, obj) => ReadAttackBehaviourField(br, obj, true);
-			ReadField[Utils.GetHash("_fearBehaviour", "FearBehaviour")] = ReadField[Utils.GetHash(6254367600055823553L, 245512643774260383L)] = (br, obj) => ReadFearBehaviourField(br, obj, true);
-			ReadField[Utils.GetHash("_alertBehaviour", "TargetBehaviour")] = ReadField[Utils.GetHash(2795603279542366611L, 3407865233665264169L)] = (br, obj) => ReadAlertBehaviourField(br, obj, true);
-			ReadField[Utils.GetHash("_returnBehaviour", "ReturnBehaviour")] = ReadField[Utils.GetHash(6326425456640406809L, 8884242247621903433L)] = (br, obj) => ReadReturnBehaviourField(br, obj, true);
+			ReadField[Utils.GetHash("_attackBehaviour", "AttackBehaviour")] = ReadField[Utils.GetHash(7479346644006873403L, 3407865010092080793L)] = ReadAttackBehaviourField;
+			ReadField[Utils.GetHash("_fearBehaviour", "FearBehaviour")] = ReadField[Utils.GetHash(6254367600055823553L, 245512643774260383L)] = ReadFearBehaviourField;
+			ReadField[Utils.GetHash("_alertBehaviour", "TargetBehaviour")] = ReadField[Utils.GetHash(2795603279542366611L, 3407865233665264169L)] = ReadAlertBehaviourField;
+			ReadField[Utils.GetHash("_returnBehaviour", "ReturnBehaviour")] = ReadField[Utils.GetHash(6326425456640406809L, 8884242247621903433L)] = ReadReturnBehaviourField;
 		}
 
 		public BehaviourController()
@@ -739,14 +739,15 @@ namespace LogicEngine
 		public void SerializeBin(GBufferWriter bw)
 		{
 			// The type name written here is not read by DeserializeBin(GBufferReader); the byte[]
-			// readers skip it first, the way ClassCreator.Create reads it for nested objects.
+			// readers skip it first, the way ClassCreator.Create reads it for nested objects. Nested
+			// behaviours are written version-safe, because both readers share the field readers.
 			bw.Write("BehaviourController");
-			WriteBinReference(bw, OverrideBehaviour, () => OverrideBehaviour.Static_ObjectID, () => OverrideBehaviour.HashID, writer => OverrideBehaviour.SerializeBin(writer));
+			WriteBinReference(bw, OverrideBehaviour, () => OverrideBehaviour.Static_ObjectID, () => OverrideBehaviour.HashID, writer => OverrideBehaviour.SerializeBinVersionSafe(writer));
 			bw.Write((int) MoveBehaviourType);
-			WriteBinReference(bw, _attackBehaviour, () => _attackBehaviour.Static_ObjectID, () => _attackBehaviour.HashID, writer => _attackBehaviour.SerializeBin(writer));
-			WriteBinReference(bw, _fearBehaviour, () => _fearBehaviour.Static_ObjectID, () => _fearBehaviour.HashID, writer => _fearBehaviour.SerializeBin(writer));
-			WriteBinReference(bw, _alertBehaviour, () => _alertBehaviour.Static_ObjectID, () => _alertBehaviour.HashID, writer => _alertBehaviour.SerializeBin(writer));
-			WriteBinReference(bw, _returnBehaviour, () => _returnBehaviour.Static_ObjectID, () => _returnBehaviour.HashID, writer => _returnBehaviour.SerializeBin(writer));
+			WriteBinReference(bw, _attackBehaviour, () => _attackBehaviour.Static_ObjectID, () => _attackBehaviour.HashID, writer => _attackBehaviour.SerializeBinVersionSafe(writer));
+			WriteBinReference(bw, _fearBehaviour, () => _fearBehaviour.Static_ObjectID, () => _fearBehaviour.HashID, writer => _fearBehaviour.SerializeBinVersionSafe(writer));
+			WriteBinReference(bw, _alertBehaviour, () => _alertBehaviour.Static_ObjectID, () => _alertBehaviour.HashID, writer => _alertBehaviour.SerializeBinVersionSafe(writer));
+			WriteBinReference(bw, _returnBehaviour, () => _returnBehaviour.Static_ObjectID, () => _returnBehaviour.HashID, writer => _returnBehaviour.SerializeBinVersionSafe(writer));
 		}
 
 		public void SerializeToBinFileVersionSafe(string fileName)
@@ -898,19 +899,19 @@ namespace LogicEngine
 		/// </summary>
 		public void DeserializeBin(GBufferReader br)
 		{
-			ReadOverrideBehaviourField(br, this, false);
+			ReadOverrideBehaviourField(br, this);
 			ReadMoveBehaviourTypeField(br, this);
-			ReadAttackBehaviourField(br, this, false);
-			ReadFearBehaviourField(br, this, false);
-			ReadAlertBehaviourField(br, this, false);
-			ReadReturnBehaviourField(br, this, false);
+			ReadAttackBehaviourField(br, this);
+			ReadFearBehaviourField(br, this);
+			ReadAlertBehaviourField(br, this);
+			ReadReturnBehaviourField(br, this);
 		}
 
 		/// <summary>
 		/// Nested objects are registered under their id before their body is read, so cyclic
 		/// references within the stream resolve to this instance.
 		/// </summary>
-		private static void ReadOverrideBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
+		private static void ReadOverrideBehaviourField(GBufferReader br, BehaviourController obj)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -935,14 +936,7 @@ namespace LogicEngine
 				if (obj.OverrideBehaviour != null)
 				{
 					br.AddToReadObject(id, obj.OverrideBehaviour);
-					if (versionSafe)
-					{
-						obj.OverrideBehaviour.DeserializeBinVersionSafe(br);
-					}
-					else
-					{
-						obj.OverrideBehaviour.DeserializeBin(br);
-					}
+					obj.OverrideBehaviour.DeserializeBinVersionSafe(br);
 				}
 			}
 		}
@@ -952,7 +946,7 @@ namespace LogicEngine
 			obj.MoveBehaviourType = (eMoveBehaviour) br.ReadInt32();
 		}
 
-		private static void ReadAttackBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
+		private static void ReadAttackBehaviourField(GBufferReader br, BehaviourController obj)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -976,19 +970,12 @@ namespace LogicEngine
 				if (obj._attackBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._attackBehaviour);
-					if (versionSafe)
-					{
-						obj._attackBehaviour.DeserializeBinVersionSafe(br);
-					}
-					else
-					{
-						obj._attackBehaviour.DeserializeBin(br);
-					}
+					obj._attackBehaviour.DeserializeBinVersionSafe(br);
 				}
 			}
 		}
 
-		private static void ReadFearBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
+		private static void ReadFearBehaviourField(GBufferReader br, BehaviourController obj)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1012,19 +999,12 @@ namespace LogicEngine
 				if (obj._fearBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._fearBehaviour);
-					if (versionSafe)
-					{
-						obj._fearBehaviour.DeserializeBinVersionSafe(br);
-					}
-					else
-					{
-						obj._fearBehaviour.DeserializeBin(br);
-					}
+					obj._fearBehaviour.DeserializeBinVersionSafe(br);
 				}
 			}
 		}
 
-		private static void ReadAlertBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
+		private static void ReadAlertBehaviourField(GBufferReader br, BehaviourController obj)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1048,19 +1028,12 @@ namespace LogicEngine
 				if (obj._alertBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._alertBehaviour);
-					if (versionSafe)
-					{
-						obj._alertBehaviour.DeserializeBinVersionSafe(br);
-					}
-					else
-					{
-						obj._alertBehaviour.DeserializeBin(br);
-					}
+					obj._alertBehaviour.DeserializeBinVersionSafe(br);
 				}
 			}
 		}
 
-		private static void ReadReturnBehaviourField(GBufferReader br, BehaviourController obj, bool versionSafe)
+		private static void ReadReturnBehaviourField(GBufferReader br, BehaviourController obj)
 		{
 			int id = br.ReadInt32();
 			if (id == -1)
@@ -1084,14 +1057,7 @@ namespace LogicEngine
 				if (obj._returnBehaviour != null)
 				{
 					br.AddToReadObject(id, obj._returnBehaviour);
-					if (versionSafe)
-					{
-						obj._returnBehaviour.DeserializeBinVersionSafe(br);
-					}
-					else
-					{
-						obj._returnBehaviour.DeserializeBin(br);
-					}
+					obj._returnBehaviour.DeserializeBinVersionSafe(br);
 				}
 			}
 		}
@@ -1537,10 +1503,10 @@ namespace LogicEngine
 				if (item != null)
 				{
 					// Without a ValueID the existing member is modified in place and is handed its
-					// nested item; a null member is left null.
+					// nested item; a null member throws here.
 					if (!item.Exists("ValueID"))
 					{
-						OverrideBehaviour?.LoadMod(item);
+						OverrideBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1565,7 +1531,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_attackBehaviour?.LoadMod(item);
+						_attackBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1580,7 +1546,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_fearBehaviour?.LoadMod(item);
+						_fearBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1595,7 +1561,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_alertBehaviour?.LoadMod(item);
+						_alertBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
@@ -1610,7 +1576,7 @@ namespace LogicEngine
 				{
 					if (!item.Exists("ValueID"))
 					{
-						_returnBehaviour?.LoadMod(item);
+						_returnBehaviour.LoadMod(item);
 					}
 					else if (TryFindModStaticObject(item, out staticObject))
 					{
