@@ -1243,7 +1243,7 @@ namespace LogicEngine
 		
 		/// <summary>
 		/// A "ValueID" entry replaces the field with the registered static object. Without one, the
-		/// current object is edited in place, and a null Type or Coordinate is left null. An id
+		/// current object is edited in place, so Type or Coordinate must already be non-null. An id
 		/// that is 0 or unknown leaves the field unchanged.
 		/// </summary>
 		public virtual void LoadMod(ReadItem sr)
@@ -1267,7 +1267,7 @@ namespace LogicEngine
 							Type = (RoomType)ClassCreator.AllStaticObjects[id];
 						}
 					}
-					else if (Type != null)
+					else
 					{
 						Type.LoadMod(rsr);
 					}
@@ -1290,7 +1290,7 @@ namespace LogicEngine
 							Coordinate = (DoubleInt)ClassCreator.AllStaticObjects[id];
 						}
 					}
-					else if (Coordinate != null)
+					else
 					{
 						Coordinate.LoadMod(rsr);
 					}
