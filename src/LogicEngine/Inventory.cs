@@ -611,7 +611,7 @@ namespace LogicEngine
 							if (clItem_item != null)
 							{
 								br.AddToReadObject(hash, clItem_item);
-								clItem_item.DeserializeBinVersionSafe(br);
+								clItem_item.DeserializeBin(br);
 							}
 								Items.Add(clItem_item);
 						}
