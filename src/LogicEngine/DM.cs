@@ -106,12 +106,12 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// A chance of 0 always succeeds; otherwise a draw from 0..99 is compared with "&lt;=", so
-        /// 50 passes on 51 of the 100 outcomes.
+        /// A chance of 0 always succeeds; otherwise a draw from 0..99 is compared with "&lt;", so
+        /// 50 passes on 50 of the 100 outcomes.
         /// </summary>
         public static bool RollChance(int chance)
         {
-            return chance == 0 || RandomOut(100) <= chance;
+            return chance == 0 || RandomOut(100) < chance;
 
         }
         /// <summary>
