@@ -51,6 +51,21 @@ namespace GameTests
         }
 
         /// <summary>
+        /// A chance is in percent: a chance of n passes on the n draws below it, so a draw of n
+        /// fails it. (A chance of 0, an ability's unset chance, passes without a draw.)
+        /// </summary>
+        [Fact]
+        public void AChanceFailsOnADrawOfItsOwnValue()
+        {
+            DM.Randomize("chance");
+            var draws = Enumerable.Range(0, 200).Select(_ => DM.RandomOut(100)).ToList();
+            DM.Randomize("chance");
+            foreach (var draw in draws)
+                if (draw == 0) DM.RandomOut(100); else Assert.False(DM.RollChance(draw), "draw " + draw);
+            DM.Randomize("");
+        }
+
+        /// <summary>
         /// A creature party goes only where every member can, its first member too (here the main
         /// creature is the second).
         /// </summary>
