@@ -306,7 +306,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 		{
 			SerializeBin(bw);
 			var bwdata = bw.ToArray();		
-			return Utils.CompressData( bwdata );			 
+			return bwdata;			 
 		}
 	}
 	public override byte[] SerializeBinZip() 
@@ -314,7 +314,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 		using ( var bw = new GBufferWriter() )
 		{
 			SerializeBin(bw);
-			var bwdata = bw.ToArray();		return  bwdata;		 
+			var bwdata = bw.ToArray();		return Utils.CompressData( bwdata );		 
 		}
 	}
 	public override void SerializeBin( GBufferWriter bw)
@@ -480,6 +480,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(data, 0) ) 
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -487,6 +488,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(Utils.DecompressData(data), 0) ) 
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}	
@@ -534,7 +536,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 			{
 				br.AddToReadObject(readType, ret);
 
-				ret.DeserializeBinVersionSafe( br);
+				ret.DeserializeBin( br);
 			}
 			this.BonusLoot.Add(ret);
 		}
