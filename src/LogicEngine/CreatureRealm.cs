@@ -184,7 +184,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				this.SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -192,7 +192,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				this.SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public override void SerializeBin(GBufferWriter bw)
@@ -288,6 +288,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
@@ -295,6 +296,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
