@@ -727,24 +727,16 @@ namespace LogicEngine
 		{
 			File.WriteAllBytes(fileName, SerializeBin());
 		}
-		/// <summary>
-		/// The bytes from SerializeBin are compressed again here, so the file is compressed twice.
-		/// </summary>
 		public override void SerializeToBinFileZip(string fileName)
 		{
 			File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 		}
-		/// <summary>
-		/// SerializeBin compresses its output and SerializeBinZip does not, which is the opposite
-		/// of what the names suggest. DeserializeBin(byte[]) reads raw bytes while
-		/// DeserializeBinZip decompresses. Matching writers to readers therefore needs care.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -752,7 +744,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		/// <summary>
@@ -786,9 +778,6 @@ namespace LogicEngine
 				if (!bw.ContainSavedObject(hash))
 				{
 					bw.AddToSaveObject(hash);
-					// The child is written in the plain format, but the readers call
-					// DeserializeBinVersionSafe on nested objects. Both sides must agree on the
-					// nested body format.
 					Rarity.SerializeBin(bw);
 				}
 			}
@@ -1258,12 +1247,18 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		/// <summary>
 		/// Mirrors SerializeBin field for field. The leading class-name string written by
@@ -1296,9 +1291,7 @@ namespace LogicEngine
 					if (Rarity != null)
 				{
 					br.AddToReadObject(id, Rarity);
-					// Nested objects are read in the version-safe format even though this outer
-					// read is positional.
-					Rarity.DeserializeBinVersionSafe(br);
+					Rarity.DeserializeBin(br);
 				}
 			}
 			MoveChance = br.ReadInt32();
@@ -1322,7 +1315,7 @@ namespace LogicEngine
 					if (EncounterEntity != null)
 				{
 					br.AddToReadObject(id, EncounterEntity);
-					EncounterEntity.DeserializeBinVersionSafe(br);
+					EncounterEntity.DeserializeBin(br);
 				}
 			}
 			id = br.ReadInt32();
@@ -1345,7 +1338,7 @@ namespace LogicEngine
 					if (Realm != null)
 				{
 					br.AddToReadObject(id, Realm);
-					Realm.DeserializeBinVersionSafe(br);
+					Realm.DeserializeBin(br);
 				}
 			}
 			count = br.ReadInt32();
@@ -1375,7 +1368,7 @@ namespace LogicEngine
 						if (list_item != null)
 						{
 							br.AddToReadObject(id, list_item);
-							list_item.DeserializeBinVersionSafe(br);
+							list_item.DeserializeBin(br);
 						}
 						Speed.Add(list_item);
 					}
@@ -1408,7 +1401,7 @@ namespace LogicEngine
 						if (list_item != null)
 						{
 							br.AddToReadObject(id, list_item);
-							list_item.DeserializeBinVersionSafe(br);
+							list_item.DeserializeBin(br);
 						}
 						VisionRange.Add(list_item);
 					}
@@ -1442,7 +1435,7 @@ namespace LogicEngine
 						if (list_item != null)
 						{
 							br.AddToReadObject(id, list_item);
-							list_item.DeserializeBinVersionSafe(br);
+							list_item.DeserializeBin(br);
 						}
 						DeathSeason.Add(list_item);
 					}
@@ -1468,7 +1461,7 @@ namespace LogicEngine
 					if (Family != null)
 				{
 					br.AddToReadObject(id, Family);
-					Family.DeserializeBinVersionSafe(br);
+					Family.DeserializeBin(br);
 				}
 			}
 			FearValue = br.ReadInt32();
