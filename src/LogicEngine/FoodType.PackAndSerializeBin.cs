@@ -365,13 +365,13 @@ public partial class FoodType : clItemType, IPackable,IClonable
         // The writer is disposed once ToArray has copied out its bytes.
         using (var writer = new GBufferWriter()) {
           SerializeBin(writer);
-          return Utils.CompressData(writer.ToArray());
+          return writer.ToArray();
         }            
    }
     public override byte[] SerializeBinZip() {
         using (var writer = new GBufferWriter()) {
           SerializeBin(writer);    
-          return writer.ToArray();
+          return Utils.CompressData(writer.ToArray());
         }            
    }
     /// <summary>

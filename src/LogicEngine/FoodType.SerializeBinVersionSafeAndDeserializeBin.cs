@@ -639,6 +639,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -646,6 +647,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -692,7 +694,7 @@ namespace LogicEngine
                     // The object is registered under its HashID before its body is read.
                     // Back-references inside the body then resolve to this same instance.
                     br.AddToReadObject(i, this.Rarity);
-                    this.Rarity.DeserializeBinVersionSafe(br);
+                    this.Rarity.DeserializeBin(br);
                 }
             }
             cnt = br.ReadInt32();
@@ -725,7 +727,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         // The element is added even when creation failed. The list length then
                         // matches the stored count, with null in place of that element.
@@ -762,7 +764,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.Biomes.Add(value);
                     }
@@ -797,7 +799,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.SpawnSeasons.Add(value);
                     }
@@ -836,7 +838,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.FaceParts.Add(value);
                     }
@@ -871,7 +873,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.FaceChanges.Add(value);
                     }
@@ -906,7 +908,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.UseAbilities.Add(value);
                     }
@@ -941,7 +943,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.ConsumeAbilities.Add(value);
                     }
@@ -976,7 +978,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.Recipes.Add(value);
                     }
@@ -1007,7 +1009,7 @@ namespace LogicEngine
                 if (this.Realm != null)
                 {
                     br.AddToReadObject(i, this.Realm);
-                    this.Realm.DeserializeBinVersionSafe(br);
+                    this.Realm.DeserializeBin(br);
                 }
             }
             cnt = br.ReadInt32();
@@ -1039,7 +1041,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.ConsumeLines.Add(value);
                     }
@@ -1074,7 +1076,7 @@ namespace LogicEngine
                         if (value != null)
                         {
                             br.AddToReadObject(i, value);
-                            value.DeserializeBinVersionSafe(br);
+                            value.DeserializeBin(br);
                         }
                         this.Modifiers.Add(value);
                     }
