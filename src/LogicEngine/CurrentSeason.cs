@@ -311,7 +311,7 @@ namespace LogicEngine
 			using (LogicEngine.GBufferWriter bw = new LogicEngine.GBufferWriter())
 			{
 				this.SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public byte[] SerializeBinZip()
@@ -319,7 +319,7 @@ namespace LogicEngine
 			using (LogicEngine.GBufferWriter bw = new LogicEngine.GBufferWriter())
 			{
 				this.SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public void SerializeBin(LogicEngine.GBufferWriter bw)
@@ -458,6 +458,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(data, 0))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
@@ -465,6 +466,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				this.DeserializeBin(br);
 			}
 		}
@@ -474,8 +476,8 @@ namespace LogicEngine
 		/// </summary>
 		public void DeserializeBin(LogicEngine.GBufferReader br)
 		{
-			// The class name string written by SerializeBin is not read here, so the reader must
-			// already be positioned after it.
+			// The class name string written by SerializeBin is not read here; the byte[] readers and
+			// ClassCreator.Create consume it first.
 			int objectIndex = 0;			objectIndex = br.ReadInt32();
 			if ( objectIndex == -1 )
 			{
@@ -505,7 +507,7 @@ namespace LogicEngine
 					if (this.Season != null)
 					{
 						br.AddToReadObject(objectIndex, this.Season);
-						this.Season.DeserializeBinVersionSafe(br);
+						this.Season.DeserializeBin(br);
 					}
 				}
 			}
@@ -516,6 +518,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -1006,9 +1009,9 @@ namespace LogicEngine
 							this.Season = (LogicEngine.Season)ClassCreator.AllStaticObjects[staticID];
 						}
 					}
-					else
+					else if (this.Season != null)
 					{
-						this.Season.LoadMod(sr);
+						this.Season.LoadMod(sr1);
 					}
 				}
 			}
