@@ -171,21 +171,7 @@ namespace LogicEngine
 			File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 		}
 		
-        /// <summary>
-        /// This plain variant compresses its output while SerializeBinZip below returns raw bytes,
-        /// so the two names are the reverse of what they do; DeserializeBin reads uncompressed
-        /// data.
-        /// </summary>
         public override byte[] SerializeBin()
-		{
-			using(GBufferWriter bw = new GBufferWriter())
-			{
-				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
-			}
-		}
-
-		public override byte[] SerializeBinZip()
 		{
 			using(GBufferWriter bw = new GBufferWriter())
 			{
@@ -194,10 +180,19 @@ namespace LogicEngine
 			}
 		}
 
+		public override byte[] SerializeBinZip()
+		{
+			using(GBufferWriter bw = new GBufferWriter())
+			{
+				SerializeBin(bw);
+				return Utils.CompressData(bw.ToArray());
+			}
+		}
+
 		public override void SerializeBin(GBufferWriter bw)
 		{
-			// DeserializeBin does not read this type-name string back, so it starts at ID; a
-			// caller must consume the name before calling it.
+			// DeserializeBin does not read this type-name string back, so it starts at ID; the
+			// byte[] readers and ClassCreator.Create consume the name first.
 			bw.Write("Cutscene");
 			bw.Write(ID);
 			bw.Write(Name_TagID);
@@ -260,6 +255,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -268,6 +264,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -287,6 +284,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
