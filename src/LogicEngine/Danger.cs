@@ -599,8 +599,7 @@ namespace LogicEngine
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
         /// <summary>
-        /// The buffer from SerializeBin(GBufferWriter) passes through Utils.CompressData before it
-        /// is returned.
+        /// The raw buffer from SerializeBin(GBufferWriter) is returned without compression.
         /// </summary>
         public override byte[] SerializeBin()
         {
@@ -608,12 +607,12 @@ namespace LogicEngine
             {
 
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
         /// <summary>
-        /// The raw buffer is returned here without compression.
+        /// The buffer passes through Utils.CompressData before it is returned.
         /// </summary>
         public override byte[] SerializeBinZip()
         {
@@ -621,7 +620,7 @@ namespace LogicEngine
             {
 
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -1648,7 +1647,7 @@ namespace LogicEngine
     	    }
     	    if (sr.Exists("Coord"))
     	    {
-    	        Coord.LoadMod(sr);
+    	        Coord.LoadMod(sr.ReadObject("Coord"));
     	    }
     	    if (sr.Exists("ParentArea"))
     	    {
