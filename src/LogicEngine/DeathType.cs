@@ -231,7 +231,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -240,14 +240,14 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
         public override void SerializeBin(GBufferWriter bw)
         {
-            // The class name is written first. DeserializeBin does not read it, so the caller must
-            // read past it before calling.
+            // The class name is written first. DeserializeBin does not read it; the byte[] readers
+            // and ClassCreator.Create read past it before calling.
             bw.Write("DeathType");
             //Field: ID
             bw.Write(this.ID);
@@ -359,13 +359,19 @@ namespace LogicEngine
         public override void DeserializeBin(Byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
 
         public override void DeserializeBinZip(Byte[] data)
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
 
         /// <summary>
@@ -386,7 +392,10 @@ namespace LogicEngine
         public static DeathType DeserializeObject(Byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 return DeserializeObject(br);
+            }
         }
 
         public static DeathType DeserializeObject(GBufferReader br)
