@@ -820,7 +820,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         
@@ -829,7 +829,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         
@@ -857,8 +857,6 @@ namespace LogicEngine
                         // Marked as saved before the body is written, so references back to this
                         // object inside the body stop at the id.
                         bw.AddToSaveObject(hash_id);
-                        // Nested objects are written in the version-safe form, because the reader
-                        // calls DeserializeBinVersionSafe for them.
                         Type.SerializeBin(bw);
                     }
                 }
@@ -1223,6 +1221,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -1231,6 +1230,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -1273,7 +1273,7 @@ namespace LogicEngine
                     if (Type != null)
                     {
                         br.AddToReadObject(id, Type);
-                        Type.DeserializeBinVersionSafe(br);
+                        Type.DeserializeBin(br);
                     }
                 }
             }
@@ -1315,7 +1315,7 @@ namespace LogicEngine
                     if (Area != null)
                     {
                         br.AddToReadObject(id, Area);
-                        Area.DeserializeBinVersionSafe(br);
+                        Area.DeserializeBin(br);
                     }
                 }
             }
@@ -1349,7 +1349,7 @@ namespace LogicEngine
                     if (s_Inventory != null)
                     {
                         br.AddToReadObject(id, s_Inventory);
-                        s_Inventory.DeserializeBinVersionSafe(br);
+                        s_Inventory.DeserializeBin(br);
                     }
                 }
             }
@@ -1390,7 +1390,7 @@ namespace LogicEngine
                     if (ResourceItem != null)
                     {
                         br.AddToReadObject(id, ResourceItem);
-                        ResourceItem.DeserializeBinVersionSafe(br);
+                        ResourceItem.DeserializeBin(br);
                     }
                 }
             }
@@ -1407,6 +1407,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return Deposit.DeserializeObject(br);
             }
         }
@@ -1439,6 +1440,7 @@ namespace LogicEngine
                 Error.AddError(ex.Message, "");
                 
             }
+            OnAfterDeserialize();
             return res;
         }
 
@@ -1473,8 +1475,6 @@ namespace LogicEngine
                     br.Position = next_position;
                 }
             }
-            // Runs after every single field, so each call adds another handler subscription.
-            OnAfterDeserialize();
         }
         
         //----------------------------- DeserializeBinVersionSafe ------------------------------
@@ -2228,7 +2228,7 @@ namespace LogicEngine
         /// <summary>
         /// Partial overlay. ValueID resolves through AllStaticObjects, and an unknown or 0 id
         /// leaves the field unchanged. Without a ValueID, the nested object is updated in place
-        /// from sr, so the field must already be non-null.
+        /// from its own item, and a null field is left null.
         /// </summary>
         public override void LoadMod(ReadItem sr)
         {
@@ -2250,14 +2250,14 @@ namespace LogicEngine
                     }
                     else
                     {
-                        Type.LoadMod(sr);
+                        if (Type != null) Type.LoadMod(objItem);
                     }
                 }
             }
             //Coord
             if (sr.Exists("Coord"))
             {
-                Coord.LoadMod(sr);
+                Coord.LoadMod(sr.ReadObject("Coord"));
             }
             //Level
             if (sr.Exists("Level")) Level = sr.ReadInt32("Level");
@@ -2285,7 +2285,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        Area.LoadMod(sr);
+                        if (Area != null) Area.LoadMod(objItem);
                     }
                 }
             }
@@ -2303,7 +2303,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        s_Inventory.LoadMod(sr);
+                        if (s_Inventory != null) s_Inventory.LoadMod(objItem);
                     }
                 }
             }
@@ -2329,7 +2329,7 @@ namespace LogicEngine
                     }
                     else
                     {
-                        ResourceItem.LoadMod(sr);
+                        if (ResourceItem != null) ResourceItem.LoadMod(objItem);
                     }
                 }
             }
