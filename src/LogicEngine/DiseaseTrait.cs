@@ -395,7 +395,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -404,7 +404,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -870,19 +870,24 @@ namespace LogicEngine
         public override void DeserializeBin(byte[]  data)
         {
             using (GBufferReader br = new GBufferReader(data, 0))
+            {
+                br.ReadString();
                 DeserializeBin(br);        
+            }
         }
 
         public override void DeserializeBinZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
 
         /// <summary>
         /// Reads fields in the exact order SerializeBin writes them, after the type name. Nested
-        /// objects are created by name through ClassCreator.Create and read with
-        /// DeserializeBinVersionSafe.
+        /// objects are created by name through ClassCreator.Create and read with DeserializeBin.
         /// </summary>
         public override void DeserializeBin(GBufferReader br)
         {
@@ -918,7 +923,7 @@ namespace LogicEngine
                             // Registered before reading its body, so references back to it inside
                             // the body resolve to this instance.
                             br.AddToReadObject(type, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         Modifiers.Add(obj);
                     }
@@ -940,7 +945,7 @@ namespace LogicEngine
                 if (Progression != null)
                 {
                     br.AddToReadObject(type, Progression);
-                    Progression.DeserializeBinVersionSafe(br);
+                    Progression.DeserializeBin(br);
                 }
             }
             count = br.ReadInt32();
@@ -966,7 +971,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(type, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         Abilities.Add(obj);
                     }
@@ -995,7 +1000,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(type, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         FaceChange.Add(obj);
                     }
@@ -1025,7 +1030,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(type, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         ChangeStat.Add(obj);
                     }
@@ -1054,7 +1059,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(type, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         Groups.Add(obj);
                     }
@@ -1070,7 +1075,10 @@ namespace LogicEngine
         public static DiseaseTrait DeserializeObject(byte[]  data)
         {
             using (GBufferReader br = new GBufferReader(data, 0))
+            {
+                br.ReadString();
                 return DeserializeObject(br);        
+            }
         }
 
         public static DiseaseTrait DeserializeObject(GBufferReader br)
@@ -2385,15 +2393,15 @@ namespace LogicEngine
                 if (listObj != null)
                 {
                     // A ValueID switches Progression to the registered static object and is
-                    // ignored when not found. Without one, the current Progression receives the
-                    // whole record passed in, not only the "Progression" part.
+                    // ignored when not found. Without one, the current Progression is patched from
+                    // its own "Progression" item, and a null Progression is left null.
                     if (listObj.Exists("ValueID"))
                     {
                         valueID = listObj.ReadInt64("ValueID");
                         if (valueID != 0 && ClassCreator.AllStaticObjects.ContainsKey(valueID))
                             Progression = (ProgressionGroup)ClassCreator.AllStaticObjects[valueID];
                     }
-                    else Progression.LoadMod(sr);
+                    else if (Progression != null) Progression.LoadMod(listObj);
                 }
             }
             curObj = sr.ReadObject("Abilities");
