@@ -222,7 +222,7 @@ namespace LogicEngine{
 			{
 				SerializeBin(bw);
 			
-				return Utils.CompressData(bw.ToArray());
+				return (bw.ToArray());
 			}
 		}
 		
@@ -232,7 +232,7 @@ namespace LogicEngine{
 			{
 				SerializeBin(bw);
 			
-				return (bw.ToArray());
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -333,6 +333,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -341,6 +342,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -360,6 +362,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
