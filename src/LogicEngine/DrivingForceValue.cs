@@ -243,7 +243,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public byte[] SerializeBinZip()
@@ -251,7 +251,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public void SerializeBin(GBufferWriter bw)
@@ -379,6 +379,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -386,6 +387,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -408,7 +410,7 @@ namespace LogicEngine
 				Force = (DrivingForce)br.GetReadObject(uid);
 			}else{
 			Force = ClassCreator.Create(br.ReadString()) as DrivingForce;
-			if (Force != null){br.AddToReadObject(uid, Force);Force.DeserializeBinVersionSafe(br);}
+			if (Force != null){br.AddToReadObject(uid, Force);Force.DeserializeBin(br);}
 			}
 			#endregion Force
 			#region Value
@@ -419,6 +421,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -768,7 +771,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Force.LoadMod(sr);
+						if (Force != null) Force.LoadMod(forceItem);
 					}
 				}
 			}
