@@ -589,7 +589,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -597,7 +597,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         #endregion SerializeBin
@@ -839,6 +839,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -846,14 +847,15 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
         #endregion DeserializeBin
         /// <summary>
         /// Reads the untagged layout that SerializeBin writes, in the same order. A reordered or
-        /// added field breaks older data. The nested objects are read with
-        /// DeserializeBinVersionSafe.
+        /// added field breaks older data. The nested objects are read with DeserializeBin, the
+        /// HexCoord in the version-safe layout its SerializeBin writes.
         /// </summary>
         public override void DeserializeBin(GBufferReader br)
         {
@@ -885,7 +887,7 @@ namespace LogicEngine
                     if (Type != null)
                     {
                         br.AddToReadObject(objRef, Type);
-                        Type.DeserializeBinVersionSafe(br);
+                        Type.DeserializeBin(br);
                     }
                 }
             }
@@ -933,7 +935,7 @@ namespace LogicEngine
                     if (Area != null)
                     {
                         br.AddToReadObject(objRef, Area);
-                        Area.DeserializeBinVersionSafe(br);
+                        Area.DeserializeBin(br);
                     }
                 }
             }
@@ -966,7 +968,7 @@ namespace LogicEngine
                     if (s_Inventory != null)
                     {
                         br.AddToReadObject(objRef, s_Inventory);
-                        s_Inventory.DeserializeBinVersionSafe(br);
+                        s_Inventory.DeserializeBin(br);
                     }
                 }
             }
@@ -997,6 +999,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1820,7 +1823,7 @@ namespace LogicEngine
         /// <summary>
         /// Patches only the keys that are present, and leaves every other field as it is. A Type,
         /// Area or Inventory entry with a ValueID swaps in a registered static object. Without a
-        /// ValueID, the existing object is patched in place with this same reader.
+        /// ValueID, the existing object is patched in place from its own item.
         /// </summary>
         public override void LoadMod(ReadItem sr)
         {
@@ -1843,13 +1846,13 @@ namespace LogicEngine
                 }
                 else
                 {
-                    Type.LoadMod(sr);
+                    if (Type != null) Type.LoadMod(item);
                 }
                 }
             }
             if (sr.Exists(@"Coord"))
             {
-                Coord.LoadMod(sr);
+                Coord.LoadMod(sr.ReadObject(@"Coord"));
             }
             if (sr.Exists(@"Level"))
             {
@@ -1880,7 +1883,7 @@ namespace LogicEngine
                 }
                 else
                 {
-                    Area.LoadMod(sr);
+                    if (Area != null) Area.LoadMod(item);
                 }
                 }
             }
@@ -1899,7 +1902,7 @@ namespace LogicEngine
                 }
                 else
                 {
-                    s_Inventory.LoadMod(sr);
+                    if (s_Inventory != null) s_Inventory.LoadMod(item);
                 }
                 }
             }
