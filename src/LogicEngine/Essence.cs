@@ -220,7 +220,7 @@ public override string EditorObjectName {get;set;}
 		using (GBufferWriter bw = new GBufferWriter())
 		{
 			SerializeBin(bw);
-			return Utils.CompressData(bw.ToArray());
+			return bw.ToArray();
 		}
 	}
 	public override byte[] SerializeBinZip()
@@ -228,7 +228,7 @@ public override string EditorObjectName {get;set;}
 		using (GBufferWriter bw = new GBufferWriter())
 		{
 			SerializeBin(bw);
-			return bw.ToArray();
+			return Utils.CompressData(bw.ToArray());
 		}
 	}
 	public override void SerializeBin(GBufferWriter bw)
@@ -309,6 +309,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -316,6 +317,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 		{
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -333,6 +335,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	}
