@@ -1151,22 +1151,9 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// Runs the non-versioned writer and returns its output through Utils.CompressData.
-        /// </summary>
-        public override byte[] SerializeBin()
-        {
-            using (GBufferWriter bw = new GBufferWriter())
-            {
-                SerializeBin(bw);
-
-                return Utils.CompressData(bw.ToArray());
-            }
-        }
-
-        /// <summary>
         /// Runs the non-versioned writer and returns the raw buffer.
         /// </summary>
-        public override byte[] SerializeBinZip()
+        public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
@@ -1177,14 +1164,27 @@ namespace LogicEngine
         }
 
         /// <summary>
+        /// Runs the non-versioned writer and returns its output through Utils.CompressData.
+        /// </summary>
+        public override byte[] SerializeBinZip()
+        {
+            using (GBufferWriter bw = new GBufferWriter())
+            {
+                SerializeBin(bw);
+
+                return Utils.CompressData(bw.ToArray());
+            }
+        }
+
+        /// <summary>
         /// Non-versioned layout with a fixed field order and no field tags. DeserializeBin must
         /// read the fields in exactly this order, so adding, removing or reordering a field breaks
         /// older data.
         /// </summary>
         public override void SerializeBin(GBufferWriter bw)
         {
-            // The type name is written first. DeserializeBin does not read it, so whoever calls
-            // DeserializeBin must already have consumed it.
+            // The type name is written first. DeserializeBin does not read it, so the byte[]
+            // readers and ClassCreator.Create consume it first.
             bw.Write("DwellingType");
 
             if (Group == null)
@@ -1209,8 +1209,6 @@ namespace LogicEngine
                     // The id is recorded before the body is written, so a cycle back to this
                     // object writes only the id.
                     bw.AddToSaveObject(id);
-                    // Nested objects use the non-versioned writer here, but the readers in
-                    // DeserializeBin read nested bodies with DeserializeBinVersionSafe.
                     Group.SerializeBin(bw);
                 }
             }
@@ -1944,6 +1942,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -1952,6 +1951,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -1990,8 +1990,7 @@ namespace LogicEngine
                 if (Group != null)
                 {
                     br.AddToReadObject(i, Group);
-                    // Nested bodies are read with the versioned reader here.
-                    Group.DeserializeBinVersionSafe(br);
+                    Group.DeserializeBin(br);
                 }
             }
 
@@ -2026,7 +2025,7 @@ namespace LogicEngine
                         if (clBiomeType_item != null)
                         {
                             br.AddToReadObject(i, clBiomeType_item);
-                            clBiomeType_item.DeserializeBinVersionSafe(br);
+                            clBiomeType_item.DeserializeBin(br);
                         }
 
                         Biomes.Add(clBiomeType_item);
@@ -2065,7 +2064,7 @@ namespace LogicEngine
                         if (CreatureRealm_item != null)
                         {
                             br.AddToReadObject(i, CreatureRealm_item);
-                            CreatureRealm_item.DeserializeBinVersionSafe(br);
+                            CreatureRealm_item.DeserializeBin(br);
                         }
 
                         ProhibitedRealms.Add(CreatureRealm_item);
@@ -2097,7 +2096,7 @@ namespace LogicEngine
                 if (AreaType != null)
                 {
                     br.AddToReadObject(i, AreaType);
-                    AreaType.DeserializeBinVersionSafe(br);
+                    AreaType.DeserializeBin(br);
                 }
             }
 
@@ -2132,7 +2131,7 @@ namespace LogicEngine
                         if (HexEffectType_item != null)
                         {
                             br.AddToReadObject(i, HexEffectType_item);
-                            HexEffectType_item.DeserializeBinVersionSafe(br);
+                            HexEffectType_item.DeserializeBin(br);
                         }
 
                         HexEffects.Add(HexEffectType_item);
@@ -2162,7 +2161,7 @@ namespace LogicEngine
                 if (EncounterEntity != null)
                 {
                     br.AddToReadObject(i, EncounterEntity);
-                    EncounterEntity.DeserializeBinVersionSafe(br);
+                    EncounterEntity.DeserializeBin(br);
                 }
             }
 
@@ -2190,7 +2189,7 @@ namespace LogicEngine
                 if (DestroyedLocation != null)
                 {
                     br.AddToReadObject(i, DestroyedLocation);
-                    DestroyedLocation.DeserializeBinVersionSafe(br);
+                    DestroyedLocation.DeserializeBin(br);
                 }
             }
 
@@ -2219,7 +2218,7 @@ namespace LogicEngine
                 if (SpawnProtection != null)
                 {
                     br.AddToReadObject(i, SpawnProtection);
-                    SpawnProtection.DeserializeBinVersionSafe(br);
+                    SpawnProtection.DeserializeBin(br);
                 }
             }
 
@@ -2251,7 +2250,7 @@ namespace LogicEngine
                 if (CreatureFamily != null)
                 {
                     br.AddToReadObject(i, CreatureFamily);
-                    CreatureFamily.DeserializeBinVersionSafe(br);
+                    CreatureFamily.DeserializeBin(br);
                 }
             }
 
@@ -2286,7 +2285,7 @@ namespace LogicEngine
                         if (Season_item != null)
                         {
                             br.AddToReadObject(i, Season_item);
-                            Season_item.DeserializeBinVersionSafe(br);
+                            Season_item.DeserializeBin(br);
                         }
 
                         SpawningSeasons.Add(Season_item);
@@ -2318,7 +2317,7 @@ namespace LogicEngine
                 if (SpawnRules != null)
                 {
                     br.AddToReadObject(i, SpawnRules);
-                    SpawnRules.DeserializeBinVersionSafe(br);
+                    SpawnRules.DeserializeBin(br);
                 }
             }
         }
@@ -4428,8 +4427,8 @@ namespace LogicEngine
                             Group = (clLocationGroup)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        Group.LoadMod(sr);
+                    else if (Group != null)
+                        Group.LoadMod(obj);
                 }
             }
 
@@ -4554,8 +4553,8 @@ namespace LogicEngine
                             AreaType = (AreaType)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        AreaType.LoadMod(sr);
+                    else if (AreaType != null)
+                        AreaType.LoadMod(obj);
                 }
             }
 
@@ -4620,8 +4619,8 @@ namespace LogicEngine
                             EncounterEntity = (EncounterEntityType)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        EncounterEntity.LoadMod(sr);
+                    else if (EncounterEntity != null)
+                        EncounterEntity.LoadMod(obj);
                 }
             }
 
@@ -4641,8 +4640,8 @@ namespace LogicEngine
                             DestroyedLocation = (clLocationType)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        DestroyedLocation.LoadMod(sr);
+                    else if (DestroyedLocation != null)
+                        DestroyedLocation.LoadMod(obj);
                 }
             }
 
@@ -4665,8 +4664,8 @@ namespace LogicEngine
                             SpawnProtection = (SpawnRuleList)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        SpawnProtection.LoadMod(sr);
+                    else if (SpawnProtection != null)
+                        SpawnProtection.LoadMod(obj);
                 }
             }
 
@@ -4695,8 +4694,8 @@ namespace LogicEngine
                             CreatureFamily = (CreatureFamily)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        CreatureFamily.LoadMod(sr);
+                    else if (CreatureFamily != null)
+                        CreatureFamily.LoadMod(obj);
                 }
             }
 
@@ -4764,8 +4763,8 @@ namespace LogicEngine
                             SpawnRules = (ComplexSpawnRuleList)ClassCreator.AllStaticObjects[id];
                         }
                     }
-                    else 
-                        SpawnRules.LoadMod(sr);
+                    else if (SpawnRules != null)
+                        SpawnRules.LoadMod(obj);
                 }
             }
         }
