@@ -277,16 +277,12 @@ namespace LogicEngine
             File.WriteAllBytes(fileName,Utils.CompressData( SerializeBin()));
         }
 
-        /// <summary>
-        /// This overload compresses its output and the Zip overload below does not, the reverse of
-        /// what the names suggest; readers must be paired to match.
-        /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter GBW = new GBufferWriter())
             {
                 SerializeBin(GBW);
-                return Utils.CompressData(GBW.ToArray());
+                return GBW.ToArray();
             }
         }
 
@@ -295,7 +291,7 @@ namespace LogicEngine
             using (GBufferWriter GBW = new GBufferWriter())
             {
                 SerializeBin(GBW);
-                return GBW.ToArray();
+                return Utils.CompressData(GBW.ToArray());
             }
         }
 
@@ -407,6 +403,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -415,6 +412,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -434,6 +432,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
