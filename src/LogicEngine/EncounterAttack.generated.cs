@@ -168,7 +168,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -176,7 +176,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public override void SerializeBin(GBufferWriter bw)
@@ -292,6 +292,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -299,6 +300,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -321,13 +323,14 @@ namespace LogicEngine
 			{
 				Spell = ClassCreator.Create(br.ReadString()) as SpellType;
 				if(Spell != null){br.AddToReadObject(objId, Spell);
-				Spell.DeserializeBinVersionSafe(br);}
+				Spell.DeserializeBin(br);}
 			}
 		}
 		public static EncounterAttack DeserializeObject(byte[] data)
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -623,7 +626,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Spell.LoadMod(sr);
+						if(Spell != null) Spell.LoadMod(O);
 					}
 				}
 			}
