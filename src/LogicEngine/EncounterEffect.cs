@@ -447,7 +447,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter()) 
 			{ 
 				SerializeBin(bw); 
-				return bw.ToArray().CompressData(); 
+				return bw.ToArray();
 			}
 		}
 
@@ -457,7 +457,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter()) 
 			{ 
 				SerializeBin(bw); 
-				return bw.ToArray();
+				return bw.ToArray().CompressData(); 
 			}
 		}
 
@@ -667,6 +667,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{ 
+				br.ReadString();
 				DeserializeBin(br); 
 			}
 		}
@@ -675,6 +676,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data.DecompressData())) 
 			{ 
+				br.ReadString();
 				DeserializeBin(br); 
 			}
 		}
@@ -707,9 +709,7 @@ namespace LogicEngine
 					if(Token != null)
 					{
 						br.AddToReadObject(token, Token);
-						// Nested objects are read in the version-safe form whichever path reached
-						// this point.
-						Token.DeserializeBinVersionSafe(br);
+						Token.DeserializeBin(br);
 					}
 				}
 			}
@@ -744,7 +744,7 @@ namespace LogicEngine
 							if(a != null)
 							{
 								br.AddToReadObject(token, a);
-								a.DeserializeBinVersionSafe(br);
+								a.DeserializeBin(br);
 							}
 							Abilities.Add(a);
 						}
@@ -757,6 +757,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{ 
+				br.ReadString();
 				return DeserializeObject(br); 
 			}
 		}
@@ -1230,8 +1231,8 @@ namespace LogicEngine
 						if(objId != 0 && ClassCreator.AllStaticObjects.ContainsKey(objId))
 							Token = (ConditionTokenType)ClassCreator.AllStaticObjects[objId];
 					}
-					else
-						Token.LoadMod(sr);
+					else if(Token != null)
+						Token.LoadMod(item);
 				}
 			}
 			if(sr.Exists("Cost"))
