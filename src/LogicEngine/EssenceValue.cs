@@ -257,7 +257,7 @@ namespace LogicEngine
            {
             SerializeBin(s);
             var data = s.ToArray();
-            return Utils.CompressData(data);
+            return data;
            }
         }
         public byte[] SerializeBinZip()
@@ -266,7 +266,7 @@ namespace LogicEngine
            {
             SerializeBin(s);
             var data = s.ToArray();
-            return data;
+            return Utils.CompressData(data);
            }
         }
         public void SerializeBin(GBufferWriter bw)
@@ -389,6 +389,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -397,6 +398,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -421,7 +423,7 @@ namespace LogicEngine
                  if(this.Essence != null)
                  {
                     br.AddToReadObject(_instType, this.Essence);
-                    this.Essence.DeserializeBinVersionSafe(br);
+                    this.Essence.DeserializeBin(br);
                  }
               }
            }// Essence (LogicEngine.Essence)
@@ -432,6 +434,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return EssenceValue.DeserializeObject(br);
             }
         }
@@ -752,8 +755,8 @@ namespace LogicEngine
             ReadItem objItem = null;
                 {
                     // Only a "ValueID" that is nonzero and registered replaces Essence. An Essence
-                    // entry without "ValueID" is handed to the current Essence, so that path
-                    // expects Essence to be already set.
+                    // entry without "ValueID" is handed to the current Essence; a null Essence is
+                    // left null.
                     if (sr.Exists("Essence"))
                     {
                         objItem = sr.ReadObject("Essence");
@@ -766,8 +769,8 @@ namespace LogicEngine
                                  Essence = (Essence)ClassCreator.AllStaticObjects[val];
                               }
                            }
-                        else
-                            this.Essence.LoadMod(sr);
+                        else if (this.Essence != null)
+                            this.Essence.LoadMod(objItem);
                     }
                 }
                 // Value changes only when the key is present. Otherwise the current value is kept,
