@@ -585,26 +585,19 @@ namespace LogicEngine
 		/// <returns>массив.</returns>
 		public override byte[] SerializeBin()
 		{
-			// The byte array returned here is compressed, while SerializeBinZip returns it
-			// uncompressed. DeserializeBin(byte[]) does not decompress, so bytes from this method
-			// go through DeserializeBinZip.
 			using (GBufferWriter buffer = new GBufferWriter())
 			{
 				SerializeBin(buffer);
-				return buffer.ToArray().CompressData();
+				return buffer.ToArray();
 			}
 		}
 
-		/// <summary>
-		/// Returns uncompressed bytes despite the name. SerializeToBinFileZip compresses
-		/// SerializeBin's output, which is already compressed.
-		/// </summary>
 		public override byte[] SerializeBinZip()
 		{
 			using (GBufferWriter buffer = new GBufferWriter())
 			{
 				SerializeBin(buffer);
-				return buffer.ToArray();
+				return buffer.ToArray().CompressData();
 			}
 		}
 
@@ -644,9 +637,6 @@ namespace LogicEngine
 				if (!bw.ContainSavedObject(hashid))					
 					{
 						bw.AddToSaveObject(hashid);
-						// Nested bodies here use the non-version-safe layout, while DeserializeBin
-						// reads nested bodies with DeserializeBinVersionSafe. This is why the two
-						// layouts are not interchangeable for sub-objects.
 						this.Group.SerializeBin(bw);
 					}
 			}
@@ -961,6 +951,7 @@ namespace LogicEngine
         {
             using (GBufferReader buffer = new GBufferReader(data))
             {
+                buffer.ReadString();
                 DeserializeBin(buffer);
             }
         }
@@ -969,6 +960,7 @@ namespace LogicEngine
         {
             using (GBufferReader buffer = new GBufferReader(data.DecompressData()))
             {
+                buffer.ReadString();
                 DeserializeBin(buffer);
             }
         }
@@ -1019,7 +1011,7 @@ namespace LogicEngine
 				    if (Group != null)
 				    {
 				        br.AddToReadObject(typeReadObj, Group);
-                        Group.DeserializeBinVersionSafe(br);
+                        Group.DeserializeBin(br);
 				    }
 				}
 			}
@@ -1053,7 +1045,7 @@ namespace LogicEngine
 				    if (ColorType != null)
 				    {
 				        br.AddToReadObject(typeReadObj, ColorType);
-                        ColorType.DeserializeBinVersionSafe(br);
+                        ColorType.DeserializeBin(br);
 				    }
 				}
 			}
@@ -1087,7 +1079,7 @@ namespace LogicEngine
 				    if (Color != null)
 				    {
 				        br.AddToReadObject(typeReadObj, Color);
-                        Color.DeserializeBinVersionSafe(br);
+                        Color.DeserializeBin(br);
 				    }
 				}
 			}
@@ -1122,7 +1114,7 @@ namespace LogicEngine
 				    if (FacePart != null)
 				    {
 				        br.AddToReadObject(typeReadObj, FacePart);
-                        FacePart.DeserializeBinVersionSafe(br);
+                        FacePart.DeserializeBin(br);
 				    }
 				}
 			}
@@ -1134,6 +1126,7 @@ namespace LogicEngine
         {
             using (GBufferReader buffer = new GBufferReader(data))
             {
+                buffer.ReadString();
                 return DeserializeObject(buffer);
             }
         }
