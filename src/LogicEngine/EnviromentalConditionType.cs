@@ -509,7 +509,7 @@ namespace LogicEngine {
         {
             using (var bw = new GBufferWriter ()) {
                 this.SerializeBin (bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -517,7 +517,7 @@ namespace LogicEngine {
         {
             using (var bw = new GBufferWriter ()) {
                 this.SerializeBin (bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -896,6 +896,7 @@ namespace LogicEngine {
         public override void DeserializeBin(byte[] data)
         {
             using (var br = new GBufferReader (data)) {
+                br.ReadString();
                 DeserializeBin (br);
             }
         }
@@ -903,6 +904,7 @@ namespace LogicEngine {
         public override void DeserializeBinZip(byte[] data)
         {
             using (var br = new GBufferReader (Utils.DecompressData(data))) {
+                br.ReadString();
                 DeserializeBin (br);
             }
         }
@@ -941,9 +943,7 @@ namespace LogicEngine {
 								var refObj = ClassCreator.Create(br.ReadString()) as Ability;
 								if (refObj != null) {
 		                            br.AddToReadObject(refType, refObj);
-		                            // Nested objects are read with the version-safe reader, even
-		                            // inside this plain layout.
-		                            refObj.DeserializeBinVersionSafe(br);
+		                            refObj.DeserializeBin(br);
 								}
 								Abilities.Add(refObj);
 							}
@@ -971,7 +971,7 @@ namespace LogicEngine {
 						TokenType = ClassCreator.Create(br.ReadString()) as ConditionTokenType;
 						if (TokenType != null) {
 		                    br.AddToReadObject(refType, TokenType);
-		                    TokenType.DeserializeBinVersionSafe(br);
+		                    TokenType.DeserializeBin(br);
 						}
 					}
 				}
@@ -1002,7 +1002,7 @@ namespace LogicEngine {
 								var refObj = ClassCreator.Create(br.ReadString()) as EncounterModifier;
 								if (refObj != null) {
 		                            br.AddToReadObject(refType, refObj);
-		                            refObj.DeserializeBinVersionSafe(br);
+		                            refObj.DeserializeBin(br);
 								}
 								Modifiers.Add(refObj);
 							}
@@ -1015,6 +1015,7 @@ namespace LogicEngine {
         public static EnviromentalConditionType DeserializeObject(byte[] data)
         {
             using (var br = new GBufferReader (data)) {
+                br.ReadString();
                 return DeserializeObject (br);
             }
         }
@@ -1890,8 +1891,8 @@ namespace LogicEngine {
 						if ((objID != 0) && ClassCreator.AllStaticObjects.ContainsKey(objID)) {
 							TokenType = (ConditionTokenType)ClassCreator.AllStaticObjects[objID];
 						}
-					} else {
-						TokenType.LoadMod(sr);
+					} else if (TokenType != null) {
+						TokenType.LoadMod(objItem);
 					}
 				}
 			}
