@@ -523,7 +523,7 @@ namespace LogicEngine
 		        using (var bw = new GBufferWriter())
 		        {
 		            SerializeBin(bw);
-		            return Utils.CompressData(bw.ToArray());
+		            return bw.ToArray();
 		        }
 		    }
 		
@@ -532,7 +532,7 @@ namespace LogicEngine
 		        using (var bw = new GBufferWriter())
 		        {
 		            SerializeBin(bw);
-		            return bw.ToArray();
+		            return Utils.CompressData(bw.ToArray());
 		        }
 		    }
 		
@@ -824,6 +824,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(data, 0))
 		        {
+		            br.ReadString();
 		            DeserializeBin(br);
 		        }
 		    }
@@ -832,6 +833,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 		        {
+		            br.ReadString();
 		            DeserializeBin(br);
 		        }
 		    }
@@ -890,10 +892,7 @@ namespace LogicEngine
 		                        if (readObject != null)
 		                        {
 		                            br.AddToReadObject(count, readObject);
-		                            // Nested objects are read in the version-safe format, which
-		                            // matches SerializeBin writing first-seen nested objects with
-		                            // their own type name and field table.
-		                            readObject.DeserializeBinVersionSafe(br);
+		                            readObject.DeserializeBin(br);
 		                        }
 		                        Abilities.Add(readObject);
 		                    }
@@ -932,7 +931,7 @@ namespace LogicEngine
 		                if (TokenType != null)
 		                {
 		                    br.AddToReadObject(count, TokenType);
-		                    TokenType.DeserializeBinVersionSafe(br);
+		                    TokenType.DeserializeBin(br);
 		                }
 		            }
 		        }
@@ -942,6 +941,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(data, 0))
 		        {
+		        	br.ReadString();
 		        	return DeserializeObject(br);
 		        }
 		    }
