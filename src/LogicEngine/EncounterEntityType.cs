@@ -970,7 +970,7 @@ namespace LogicEngine
         /// <param name="fileName">Name of File</param>
         public override void SerializeToBinFile(string fileName)
         {
-            // Writes whatever SerializeBin returns. That output is compressed.
+            // Writes whatever SerializeBin returns. That output is raw.
             File.WriteAllBytes(fileName, SerializeBin());
         }
 
@@ -980,33 +980,33 @@ namespace LogicEngine
         /// <param name="fileName">Name of File</param>
         public override void SerializeToBinFileZip(string fileName)
         {
-            // Compresses the output of SerializeBin, which is itself already compressed.
+            // Compresses the raw output of SerializeBin once.
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
-        }
-        /// <summary>
-        /// Serialize object in binary array with zip.
-        /// </summary>
-        /// <returns>byte[]</returns>
-        public override byte[] SerializeBin()
-        {
-            // Writes the plain body and then compresses it.
-            using (GBufferWriter bw = new GBufferWriter())
-            {
-                SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
-            }
         }
         /// <summary>
         /// Serialize object in binary array.
         /// </summary>
         /// <returns>byte[]</returns>
-        public override byte[] SerializeBinZip()
+        public override byte[] SerializeBin()
         {
             // Returns the plain, uncompressed body.
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
                 return bw.ToArray();
+            }
+        }
+        /// <summary>
+        /// Serialize object in binary array with zip.
+        /// </summary>
+        /// <returns>byte[]</returns>
+        public override byte[] SerializeBinZip()
+        {
+            // Writes the plain body and then compresses it.
+            using (GBufferWriter bw = new GBufferWriter())
+            {
+                SerializeBin(bw);
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -1624,7 +1624,10 @@ namespace LogicEngine
         public override void DeserializeBin(byte[] data)
         {
             using (GBufferReader sr = new GBufferReader(data, 0))
+            {
+                sr.ReadString();
                 DeserializeBin(sr);
+            }
         }
 
         /// <summary>
@@ -1634,7 +1637,10 @@ namespace LogicEngine
         public override void DeserializeBinZip(byte[] data)
         {
             using (GBufferReader sr = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                sr.ReadString();
                 DeserializeBin(sr);
+            }
         }
 
         /// <summary>
@@ -1687,15 +1693,15 @@ namespace LogicEngine
 					}
 					else
 					{
-						// Nested objects are read with the version-safe reader regardless of how
-						// this outer object was written.
+						// Nested objects are read with the plain reader, as SerializeBin writes
+						// them.
 						EncounterEffect obj = ClassCreator.Create( br.ReadString() ) as EncounterEffect;
 						if( obj != null )
 						{
 							// Registered before the body is read, so self or cyclic references
 							// inside the body resolve to this instance.
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.Effects.Add( obj );
 					}
@@ -1737,7 +1743,7 @@ namespace LogicEngine
 						if( obj != null )
 						{
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.Attacks.Add( obj );
 					}
@@ -1779,7 +1785,7 @@ namespace LogicEngine
 						if( obj != null )
 						{
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.Immune.Add( obj );
 					}
@@ -1824,7 +1830,7 @@ namespace LogicEngine
 						if( obj != null )
 						{
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.StartAbilities.Add( obj );
 					}
@@ -1866,7 +1872,7 @@ namespace LogicEngine
 						if( obj != null )
 						{
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.Tags.Add( obj );
 					}
@@ -1909,7 +1915,7 @@ namespace LogicEngine
 						if( obj != null )
 						{
 							br.AddToReadObject( HashID, obj );
-							obj.DeserializeBinVersionSafe( br );
+							obj.DeserializeBin( br );
 						}
 						this.RetreatPenalty.Add( obj );
 					}
@@ -1920,7 +1926,10 @@ namespace LogicEngine
         public static EncounterEntityType DeserializeObject( byte[] data )
         {
             using( GBufferReader br = new GBufferReader( data, 0 ) )
+            {
+                br.ReadString();
                 return DeserializeObject( br );
+            }
         }
 
         /// <summary>
