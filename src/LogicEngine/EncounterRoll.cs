@@ -341,13 +341,10 @@ namespace LogicEngine
         
         public byte[] SerializeBin()
         {
-            // This method applies compression while SerializeBinZip does not; the two names look
-            // swapped. SerializeToBinFileZip compresses this already-compressed output a second
-            // time.
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         
@@ -356,7 +353,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         
@@ -390,9 +387,8 @@ namespace LogicEngine
                         if (!bw.ContainSavedObject(obj_num))
                         {
                             bw.AddToSaveObject(obj_num);
-                            // Nested objects are written with their own SerializeBin, but the
-                            // reader parses them with DeserializeBinVersionSafe. The two sides
-                            // agree only if the nested type's formats match.
+                            // Nested objects are written with their own SerializeBin, and the
+                            // reader parses them with DeserializeBin.
                             Encounters[i].SerializeBin(bw);
                         }
                     }
@@ -541,6 +537,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -549,6 +546,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -556,8 +554,7 @@ namespace LogicEngine
         /// <summary>
         /// This reads only what SerializeBin writes after the "EncounterRoll" type string. The
         /// caller has to have consumed that string already, as ClassCreator.Create(br.ReadString())
-        /// does for nested objects. Called directly on SerializeBin output, the reads fall out of
-        /// alignment.
+        /// does for nested objects and the byte[] readers do.
         /// </summary>
         public void DeserializeBin(GBufferReader br)
         {
@@ -591,13 +588,12 @@ namespace LogicEngine
                         Encounters.Add((EncounterEntityType)br.GetReadObject(hash));
                     else
                     {
-                        // A nested object's body is in version-safe form here, to match what the
-                        // version-safe writer emits for nested objects.
+                        // A nested object's body is in the plain form its SerializeBin writes.
                         EncounterEntityType new_obj = ClassCreator.Create(br.ReadString()) as EncounterEntityType;
                         if (new_obj != null )
                         {
                             br.AddToReadObject(hash, new_obj);
-                            new_obj.DeserializeBinVersionSafe(br);
+                            new_obj.DeserializeBin(br);
                         }
                         Encounters.Add(new_obj);
                     }
@@ -624,7 +620,7 @@ namespace LogicEngine
                 if (Location != null )
                 {
                     br.AddToReadObject(hash, Location);
-                    Location.DeserializeBinVersionSafe(br);
+                    Location.DeserializeBin(br);
                 }
             }
              
@@ -634,6 +630,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1091,8 +1088,8 @@ Error.AddError("DeserializeBinVersionSafe: HashName EncounterRoll."+ hashName+ "
                         if (uid != 0 && ClassCreator.AllStaticObjects.ContainsKey(uid))
                             Location = (clLocationType)ClassCreator.AllStaticObjects[uid];
                     }
-                    else
-                        Location.LoadMod(sr);
+                    else if (Location != null)
+                        Location.LoadMod(child);
                 }
             }
         }
