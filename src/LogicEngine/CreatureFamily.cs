@@ -546,6 +546,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(data, 0) ) 
 		{
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	}	
@@ -615,6 +616,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(data, 0) ) 
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -622,6 +624,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(Utils.DecompressData(data), 0) ) 
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}	
@@ -630,6 +633,7 @@ public class CreatureFamily : Asset, IPackable, IClonable
 	{
 		using ( var br = new GBufferReader(data, 0) ) 
 		{
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 	}	
