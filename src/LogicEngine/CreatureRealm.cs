@@ -310,6 +310,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -399,6 +400,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -406,6 +408,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -413,6 +416,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
