@@ -1473,7 +1473,10 @@ namespace LogicEngine
 		public static CreatureType DeserializeObject(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data))
+			{
+				br.ReadString();
 				return DeserializeObject(br);
+			}
 		}
 		public static CreatureType DeserializeObject(GBufferReader br)
 		{
@@ -1544,19 +1547,28 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		#endregion
 		#region DeserializeVersionSafeStatic
 		public static CreatureType DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data))
+			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 		public static CreatureType DeserializeObjectVersionSafe(GBufferReader br)
 		{
