@@ -588,6 +588,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(data, 0))
 			{
+				br.ReadString();
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -595,6 +596,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				this.DeserializeBinVersionSafe(br);
 			}
 		}
@@ -602,6 +604,7 @@ namespace LogicEngine
 		{
 			using (LogicEngine.GBufferReader br = new LogicEngine.GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
