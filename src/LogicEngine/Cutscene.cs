@@ -381,6 +381,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+			    br.ReadString();
 			    DeserializeBinVersionSafe(br);
 			}
 		}
@@ -389,6 +390,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+			    br.ReadString();
 			    DeserializeBinVersionSafe(br);
 			}
 		}
@@ -397,6 +399,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
