@@ -464,19 +464,28 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(Byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public override void DeserializeBinVersionSafeZip(Byte[] data)
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public static DeathType DeserializeObjectVersionSafe(Byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
+            }
         }
 
         public static DeathType DeserializeObjectVersionSafe(GBufferReader br)
