@@ -1498,6 +1498,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -1506,6 +1507,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -1514,6 +1516,7 @@ namespace LogicEngine
         {
             using (var br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return Deposit.DeserializeObjectVersionSafe(br);
             }
         }
