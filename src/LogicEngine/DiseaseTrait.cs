@@ -1618,19 +1618,28 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(byte[]  data)
         {
             using (GBufferReader br = new GBufferReader(data, 0))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);        
+            }
         }
 
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public static DiseaseTrait DeserializeObjectVersionSafe(byte[]  data)
         {
             using (GBufferReader br = new GBufferReader(data, 0))
+            {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);        
+            }
         }
 
         public static DiseaseTrait DeserializeObjectVersionSafe(GBufferReader br)
