@@ -468,6 +468,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -476,6 +477,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -484,6 +486,7 @@ namespace LogicEngine{
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
