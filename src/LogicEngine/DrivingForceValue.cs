@@ -496,6 +496,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -503,6 +504,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -510,6 +512,7 @@ namespace LogicEngine
 		{
 		using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
