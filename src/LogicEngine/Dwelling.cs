@@ -1080,6 +1080,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1087,6 +1088,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1094,6 +1096,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
