@@ -2323,13 +2323,14 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// Builds a new instance and fills it from the non-versioned layout. The type name written
-        /// by SerializeBin must already have been consumed before this call.
+        /// Builds a new instance and fills it from the non-versioned layout, after skipping the type
+        /// name written by SerializeBin.
         /// </summary>
         public static DwellingType DeserializeObject(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -2424,6 +2425,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -2433,6 +2435,7 @@ namespace LogicEngine
             using (GBufferReader br = new GBufferReader(
                 Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -2441,6 +2444,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
