@@ -519,6 +519,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -527,6 +528,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -535,6 +537,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
