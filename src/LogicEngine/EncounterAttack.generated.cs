@@ -387,6 +387,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -394,6 +395,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -401,6 +403,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
