@@ -845,6 +845,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{ 
+				br.ReadString();
 				DeserializeBinVersionSafe(br); 
 			}
 		}
@@ -853,6 +854,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data.DecompressData())) 
 			{ 
+				br.ReadString();
 				DeserializeBinVersionSafe(br); 
 			}
 		}
@@ -861,6 +863,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{ 
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br); 
 			}
 		}
