@@ -2035,7 +2035,10 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(byte[] data)
         {
             using (GBufferReader sr = new GBufferReader(data, 0))
+            {
+                sr.ReadString();
                 DeserializeBinVersionSafe(sr);
+            }
         }
 
         /// <summary>
@@ -2045,14 +2048,20 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (GBufferReader sr = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                sr.ReadString();
                 DeserializeBinVersionSafe(sr);
+            }
         }
 
 
         public static EncounterEntityType DeserializeObjectVersionSafe( byte[] data )
         {
             using( GBufferReader br = new GBufferReader( data, 0 ) )
+            {
+                br.ReadString();
                 return DeserializeObjectVersionSafe( br );
+            }
         }
 
         public static EncounterEntityType DeserializeObjectVersionSafe( GBufferReader br )
