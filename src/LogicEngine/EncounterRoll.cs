@@ -709,6 +709,7 @@ Error.AddError("DeserializeBinVersionSafe: HashName EncounterRoll."+ hashName+ "
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -717,6 +718,7 @@ Error.AddError("DeserializeBinVersionSafe: HashName EncounterRoll."+ hashName+ "
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -725,6 +727,7 @@ Error.AddError("DeserializeBinVersionSafe: HashName EncounterRoll."+ hashName+ "
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return  DeserializeObjectVersionSafe(br);
             }
         }
