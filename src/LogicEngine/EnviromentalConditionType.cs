@@ -1092,6 +1092,7 @@ namespace LogicEngine {
         public override void DeserializeBinVersionSafe(byte[] data)
         {
             using (var br = new GBufferReader (data)) {
+                br.ReadString();
                 DeserializeBinVersionSafe (br);
             }
         }
@@ -1099,6 +1100,7 @@ namespace LogicEngine {
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (var br = new GBufferReader (Utils.DecompressData(data))) {
+                br.ReadString();
                 DeserializeBinVersionSafe (br);
             }
         }
@@ -1106,6 +1108,7 @@ namespace LogicEngine {
         public static EnviromentalConditionType DeserializeObjectVersionSafe(byte[] data)
         {
             using (var br = new GBufferReader (data)) {
+                br.ReadString();
                 return DeserializeObjectVersionSafe (br);
             }
         }
