@@ -1022,6 +1022,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(data, 0))
 		        {
+		           	br.ReadString();
 		           	DeserializeBinVersionSafe(br);
 		        }
 		    }
@@ -1030,6 +1031,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 		        {
+		            br.ReadString();
 		            DeserializeBinVersionSafe(br);
 		        }
 		    }
@@ -1038,6 +1040,7 @@ namespace LogicEngine
 		    {
 		        using (var br = new GBufferReader(data, 0))
 		        {
+		        	br.ReadString();
 		        	return DeserializeObjectVersionSafe(br);
 		        }
 		    }
