@@ -407,6 +407,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -414,6 +415,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 		{
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -421,6 +423,7 @@ public override string EditorObjectName {get;set;}
 	{
 		using (GBufferReader br = new GBufferReader(data))
 		{
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 	}
