@@ -507,6 +507,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -515,6 +516,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -522,6 +524,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return EssenceValue.DeserializeObjectVersionSafe(br);
             }
         }
