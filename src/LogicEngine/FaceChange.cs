@@ -1213,13 +1213,14 @@ namespace LogicEngine
         }
 
         /// <summary>
-        /// The data must start at the field count. The class name written by
-        /// SerializeBinVersionSafe has to be consumed before this call.
+        /// The class name written by SerializeBinVersionSafe is skipped, then the data is read from
+        /// the field count.
         /// </summary>
         public override void DeserializeBinVersionSafe(byte[] data)
         {
             using (var buffer = new GBufferReader(data))
             {
+                buffer.ReadString();
                 DeserializeBinVersionSafe(buffer);
             }            
         }
@@ -1228,6 +1229,7 @@ namespace LogicEngine
         {
             using (var buffer = new GBufferReader(data.DecompressData()))
             {
+                buffer.ReadString();
                 DeserializeBinVersionSafe(buffer);
             }            
         }
@@ -1236,6 +1238,7 @@ namespace LogicEngine
         {
             using (GBufferReader buffer = new GBufferReader(data))
             {
+                buffer.ReadString();
                 return DeserializeObjectVersionSafe(buffer);
             }
         }
