@@ -1092,6 +1092,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1187,6 +1188,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1194,6 +1196,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1201,6 +1204,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
