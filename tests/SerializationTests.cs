@@ -6,7 +6,8 @@ namespace GameTests
 {
     /// <summary>
     /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
-    /// and a party and an agony generator loaded back, which subscribe once.
+    /// a party and an agony generator loaded back, which subscribe once; and a creature type loaded back from each
+    /// binary form.
     /// </summary>
     public class SerializationTests
     {
@@ -89,6 +90,26 @@ namespace GameTests
                 while (GameRoundState.OnStartNewDay?.GetInvocationList().Any(d => d.Target == loaded) == true)
                     loaded.Unsubscribe();
             }
+        }
+
+        /// <summary>
+        /// A shipped creature type saved in each binary form loads back the same (its text form, less
+        /// the hash ids that each new nested object gets): the plain form is raw, the zip form
+        /// compressed once, and each byte[] reader skips the class name its writer puts first.
+        /// </summary>
+        [Fact]
+        public void ACreatureTypeLoadsBackFromEachBinaryForm()
+        {
+            GameBoot.Ensure();
+            var type = GameData.Creatures[0];
+            var fromPlain = new CreatureType();
+            fromPlain.DeserializeBin(type.SerializeBin());
+            var fromZip = new CreatureType();
+            fromZip.DeserializeBinZip(type.SerializeBinZip());
+            var fromSafe = new CreatureType();
+            fromSafe.DeserializeBinVersionSafe(type.SerializeBinVersionSafe());
+            string Text(CreatureType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Type"), @"Hash=-?\d+", "");
+            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(type), Text(loaded)));
         }
 
         [Fact]
