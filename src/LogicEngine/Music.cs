@@ -206,16 +206,12 @@ public class Music : Asset, IPackable, IClonable
     File.WriteAllBytes(fileName, SerializeBin().CompressData());
   }
 
-  /// <summary>
-  /// This overload returns compressed bytes while SerializeBinZip returns them uncompressed, so the
-  /// file and byte variants do not match by name.
-  /// </summary>
   public override byte[] SerializeBin()
   {
     using (var bw = new GBufferWriter())
     {
       SerializeBin(bw);
-      return bw.ToArray().CompressData();
+      return bw.ToArray();
     }
   }
   public override byte[] SerializeBinZip()
@@ -223,7 +219,7 @@ public class Music : Asset, IPackable, IClonable
     using (var bw = new GBufferWriter())
     {
       SerializeBin(bw);
-      return bw.ToArray();
+      return bw.ToArray().CompressData();
     }
   }  
 
@@ -364,6 +360,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data))
     {
+      br.ReadString();
       DeserializeBin(br);
     }
   }
@@ -372,6 +369,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data.DecompressData()))
     {
+      br.ReadString();
       DeserializeBin(br);
     }
   }
@@ -394,6 +392,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data))
     {
+      br.ReadString();
       return DeserializeObject(br);
     }
   }
@@ -474,6 +473,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data))
     {
+      br.ReadString();
       DeserializeBinVersionSafe(br);
     }
   }
@@ -482,6 +482,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data.DecompressData()))
     {
+      br.ReadString();
       DeserializeBinVersionSafe(br);
     }
   }
@@ -490,6 +491,7 @@ public class Music : Asset, IPackable, IClonable
   {
     using (var br = new GBufferReader(data))
     {
+      br.ReadString();
       return DeserializeObjectVersionSafe(br);
     }
   }
