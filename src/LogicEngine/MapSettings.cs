@@ -275,7 +275,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
     public byte[] SerializeBinZip()
@@ -283,7 +283,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
     public void SerializeBin(GBufferWriter bw)
@@ -394,12 +394,18 @@ namespace LogicEngine
     public void DeserializeBin(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(data, 0))
+      {
+        br.ReadString();
         DeserializeBin(br);
+      }
     }
     public void DeserializeBinZip(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+      {
+        br.ReadString();
         DeserializeBin(br);
+      }
     }
     public void DeserializeBin(GBufferReader br)
     {
@@ -436,7 +442,7 @@ namespace LogicEngine
           if (this.CampaignMap != null)
           {
             br.AddToReadObject(num, this.CampaignMap);
-            this.CampaignMap.DeserializeBinVersionSafe(br);
+            this.CampaignMap.DeserializeBin(br);
           }
         }
       }
@@ -444,7 +450,10 @@ namespace LogicEngine
     public static MapSettings DeserializeObject(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(data, 0))
+      {
+        br.ReadString();
         return DeserializeObject(br);
+      }
     }
     public static MapSettings DeserializeObject(GBufferReader br)
     {
@@ -511,17 +520,26 @@ namespace LogicEngine
     public void DeserializeBinVersionSafe(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(data, 0))
+      {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
+      }
     }
     public void DeserializeBinVersionSafeZip(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+      {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
+      }
     }
     public static MapSettings DeserializeObjectVersionSafe(byte[] data)
     {
       using (GBufferReader br = new GBufferReader(data, 0))
+      {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
+      }
     }
     public static MapSettings DeserializeObjectVersionSafe(GBufferReader br)
     {
