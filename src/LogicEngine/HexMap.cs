@@ -1559,7 +1559,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -1568,7 +1568,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -2216,6 +2216,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -2224,6 +2225,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -2280,7 +2282,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         s_CoordDatas.Add(obj);
@@ -2325,7 +2327,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         s_BiomeDatas.Add(obj);
@@ -2370,7 +2372,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         PlayerParties.Add(obj);
@@ -2415,7 +2417,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         AIParties.Add(obj);
@@ -2460,7 +2462,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         Areas.Add(obj);
@@ -2505,7 +2507,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         AreaGenerators.Add(obj);
@@ -2540,7 +2542,7 @@ namespace LogicEngine
                 if (Settings != null)
                 {
                     br.AddToReadObject(tag, Settings);
-                    Settings.DeserializeBinVersionSafe(br);
+                    Settings.DeserializeBin(br);
                 }
             }
 
@@ -2581,7 +2583,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(tag, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
 
                         Triggers.Add(obj);
@@ -2597,6 +2599,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -2681,6 +2684,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -2689,6 +2693,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -2697,6 +2702,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -4891,7 +4897,7 @@ namespace LogicEngine
                 if (o != null)
                 {
                     // ValueID swaps in a registered settings object; otherwise the settings are
-                    // patched in place from this same block.
+                    // patched in place from their own block.
                     if (o.Exists("ValueID"))
                     {
                         valueID = o.ReadInt64("ValueID");
@@ -4900,7 +4906,7 @@ namespace LogicEngine
                             Settings = (MapSettings) ClassCreator.AllStaticObjects[valueID];
                         }
                     }
-                    else Settings.LoadMod(sr);
+                    else if (Settings != null) Settings.LoadMod(o);
                 }
             }
 
