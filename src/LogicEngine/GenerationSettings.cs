@@ -378,7 +378,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -391,7 +391,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -666,6 +666,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -677,6 +678,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -702,9 +704,7 @@ namespace LogicEngine
 				if (this.Asset != null)
 				{
 					br.AddToReadObject(type, this.Asset);
-					// Nested bodies are read with the version-safe reader, matching the
-					// field-reader lambdas.
-					this.Asset.DeserializeBinVersionSafe(br);
+					this.Asset.DeserializeBin(br);
 				}
 			}
 			// Integers are read positionally, in the order SerializeBin wrote them.
@@ -728,7 +728,7 @@ namespace LogicEngine
 				if (Protection != null)
 				{
 					br.AddToReadObject(type, Protection);
-					Protection.DeserializeBinVersionSafe(br);
+					Protection.DeserializeBin(br);
 				}
 			}
 		}
@@ -740,6 +740,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -830,6 +831,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -841,6 +843,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -852,6 +855,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -1309,7 +1313,7 @@ namespace LogicEngine
 						// or zero ValueID leaves the current Asset unchanged.
 						if(objectID != 0 && ClassCreator.AllStaticObjects.ContainsKey(objectID)) this.Asset = (Asset)ClassCreator.AllStaticObjects[objectID];
 					}
-					else Asset.LoadMod(sr);
+					else if (Asset != null) Asset.LoadMod(tag);
 				}
 			}
 			// Integer fields are overwritten only when named in the data.
@@ -1328,7 +1332,7 @@ namespace LogicEngine
 						objectID = tag.ReadInt64("ValueID");
 						if(objectID != 0 && ClassCreator.AllStaticObjects.ContainsKey(objectID)) Protection = (ComplexSpawnRuleList)ClassCreator.AllStaticObjects[objectID];
 					}
-					else Protection.LoadMod(sr);
+					else if (Protection != null) Protection.LoadMod(tag);
 				}
 			}
 		}
