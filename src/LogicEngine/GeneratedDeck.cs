@@ -438,7 +438,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -448,7 +448,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         //для всех
@@ -741,6 +741,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -750,6 +751,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -796,7 +798,7 @@ namespace LogicEngine
                     if (Cards_2 != null)
                     {
                         br.AddToReadObject(t, Cards_2);
-                        Cards_2.DeserializeBinVersionSafe(br);
+                        Cards_2.DeserializeBin(br);
                     }
                     this.Cards.Add(Cards_2);
                 }
@@ -843,7 +845,7 @@ namespace LogicEngine
                     if (Rolls_3 != null)
                     {
                         br.AddToReadObject(t, Rolls_3);
-                        Rolls_3.DeserializeBinVersionSafe(br);
+                        Rolls_3.DeserializeBin(br);
                     }
                     Rolls.Add(Rolls_3);
                 }
@@ -854,6 +856,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -940,6 +943,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -947,6 +951,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -954,6 +959,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
