@@ -367,7 +367,7 @@ namespace LogicEngine
 			using (GBufferWriter GBw = new GBufferWriter())
 			{
 				SerializeBin(GBw);
-				return Utils.CompressData(GBw.ToArray());
+				return GBw.ToArray();
 			}
 		}
 
@@ -376,7 +376,7 @@ namespace LogicEngine
 			using (GBufferWriter GBw = new GBufferWriter())
 			{
 				SerializeBin(GBw);
-				return GBw.ToArray();
+				return Utils.CompressData(GBw.ToArray());
 			}
 		}
 
@@ -595,12 +595,14 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(data);
+			br.ReadString();
 			DeserializeBin(br);
 		}
 
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(Utils.DecompressData(data));
+			br.ReadString();
 			DeserializeBin(br);
 		}
 
@@ -657,7 +659,7 @@ namespace LogicEngine
 							// Registered before the body is read, so later entries with the same
 							// hashId, or cycles inside the body, get this same instance.
 							br.AddToReadObject(hashId, asset);
-							asset.DeserializeBinVersionSafe(br);
+							asset.DeserializeBin(br);
 						}
 						GoalAssets.Add(asset);
 					}
@@ -672,6 +674,7 @@ namespace LogicEngine
 		public static GoalType DeserializeObject(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(data);
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 
@@ -839,18 +842,21 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(data);
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(Utils.DecompressData(data));
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 
 		public static GoalType DeserializeObjectVersionSafe(byte[] data)
 		{
 			using GBufferReader br = new GBufferReader(data);
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 
