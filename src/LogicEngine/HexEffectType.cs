@@ -577,7 +577,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
     public override byte[] SerializeBinZip()
@@ -585,7 +585,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
     /// <summary>
@@ -887,6 +887,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -894,6 +895,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data),0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -949,9 +951,7 @@ namespace LogicEngine
             if ( tmp_obj != null )
             {
               br.AddToReadObject(tmp_hash, tmp_obj);    
-              // Nested objects are read with the version-safe reader here, not with
-              // DeserializeBin.
-              tmp_obj.DeserializeBinVersionSafe(br);
+              tmp_obj.DeserializeBin(br);
             }
             Abilities.Add(tmp_obj);
           }
@@ -1004,7 +1004,7 @@ namespace LogicEngine
             if ( tmp_obj != null )
             {
               br.AddToReadObject(tmp_hash, tmp_obj);    
-              tmp_obj.DeserializeBinVersionSafe(br);
+              tmp_obj.DeserializeBin(br);
             }
             ProhibitedRealms.Add(tmp_obj);
           }
@@ -1016,6 +1016,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -1090,6 +1091,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -1097,6 +1099,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data),0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -1106,6 +1109,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
