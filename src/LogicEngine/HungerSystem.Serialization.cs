@@ -87,7 +87,7 @@ namespace LogicEngine
 			using (GBufferWriter bs = new GBufferWriter())
 			{
 				SerializeBin(bs);
-				return Utils.CompressData(bs.ToArray());
+				return bs.ToArray();
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace LogicEngine
 			using (GBufferWriter bs = new GBufferWriter())
 			{
 				SerializeBin(bs);
-				return bs.ToArray();
+				return Utils.CompressData(bs.ToArray());
 			}
 		}
 
@@ -247,6 +247,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(data))
 			{
+				bs.ReadString();
 				DeserializeBin(bs);
 			}
 		}
@@ -255,12 +256,13 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(Utils.DecompressData(data)))
 			{
+				bs.ReadString();
 				DeserializeBin(bs);
 			}
 		}
 
 		/// <summary>
-		/// Reads by position. Nested CurrentState bodies are read with the version-safe reader.
+		/// Reads by position.
 		/// </summary>
 		public void DeserializeBin(GBufferReader br)
 		{
@@ -292,7 +294,7 @@ namespace LogicEngine
 					if (CurrentState != null)
 					{
 						br.AddToReadObject(n, CurrentState);
-						CurrentState.DeserializeBinVersionSafe(br);
+						CurrentState.DeserializeBin(br);
 					}
 				}
 			}
@@ -304,6 +306,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(data))
 			{
+				bs.ReadString();
 				return DeserializeObject(bs);
 			}
 		}
@@ -378,6 +381,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(data))
 			{
+				bs.ReadString();
 				DeserializeBinVersionSafe(bs);
 			}
 		}
@@ -386,6 +390,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(Utils.DecompressData(data)))
 			{
+				bs.ReadString();
 				DeserializeBinVersionSafe(bs);
 			}
 		}
@@ -394,6 +399,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader bs = new GBufferReader(data))
 			{
+				bs.ReadString();
 				return DeserializeObjectVersionSafe(bs);
 			}
 		}
@@ -707,7 +713,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						CurrentState.LoadMod(sr);
+						if (CurrentState != null) CurrentState.LoadMod(_ICurrentState);
 					}
 				}
 			}
