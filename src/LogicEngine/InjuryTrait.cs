@@ -704,7 +704,7 @@ namespace LogicEngine
 			using ( GBufferWriter bw = new GBufferWriter() )
 			{
 				SerializeBin(bw);
-				return Utils.CompressData( bw.ToArray() );
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -712,7 +712,7 @@ namespace LogicEngine
 			using ( GBufferWriter bw = new GBufferWriter() )
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData( bw.ToArray() );
 			}
 		}
 		public override void SerializeBin(GBufferWriter bw)
@@ -1209,12 +1209,18 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(data) )
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(Utils.DecompressData(data)) )
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		/// <summary>
 		/// The plain binary format has no field tags. Reads must follow SerializeBin field for
@@ -1255,7 +1261,7 @@ namespace LogicEngine
 						if ( subobj != null )
 						{
 							br.AddToReadObject(type, subobj);
-							subobj.DeserializeBinVersionSafe(br);
+							subobj.DeserializeBin(br);
 						}
 						Modifiers.Add(subobj);
 					}
@@ -1280,7 +1286,7 @@ namespace LogicEngine
 				if ( Progression != null )
 				{
 					br.AddToReadObject(type, Progression);
-					Progression.DeserializeBinVersionSafe(br);
+					Progression.DeserializeBin(br);
 				}
 			}
 			n = br.ReadInt32();
@@ -1311,7 +1317,7 @@ namespace LogicEngine
 						if ( subobj != null )
 						{
 							br.AddToReadObject(type, subobj);
-							subobj.DeserializeBinVersionSafe(br);
+							subobj.DeserializeBin(br);
 						}
 						Abilities.Add(subobj);
 					}
@@ -1345,7 +1351,7 @@ namespace LogicEngine
 						if ( subobj != null )
 						{
 							br.AddToReadObject(type, subobj);
-							subobj.DeserializeBinVersionSafe(br);
+							subobj.DeserializeBin(br);
 						}
 						FaceChange.Add(subobj);
 					}
@@ -1380,7 +1386,7 @@ namespace LogicEngine
 						if ( subobj != null )
 						{
 							br.AddToReadObject(type, subobj);
-							subobj.DeserializeBinVersionSafe(br);
+							subobj.DeserializeBin(br);
 						}
 						ChangeStat.Add(subobj);
 					}
@@ -1414,7 +1420,7 @@ namespace LogicEngine
 						if ( subobj != null )
 						{
 							br.AddToReadObject(type, subobj);
-							subobj.DeserializeBinVersionSafe(br);
+							subobj.DeserializeBin(br);
 						}
 						Groups.Add(subobj);
 					}
@@ -1432,7 +1438,10 @@ namespace LogicEngine
 		public static InjuryTrait DeserializeObject(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(data) )
+			{
+				br.ReadString();
 				return DeserializeObject(br);
+			}
 		}
 		public static InjuryTrait DeserializeObject(GBufferReader br)
 		{
@@ -1504,17 +1513,26 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(data) )
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(Utils.DecompressData(data)) )
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		public static InjuryTrait DeserializeObjectVersionSafe(byte[] data)
 		{
 			using ( GBufferReader br = new GBufferReader(data) )
+			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 		/// <summary>
 		/// Builds an empty trait and reads tagged fields into it. A read failure is logged and
@@ -2417,8 +2435,8 @@ namespace LogicEngine
 						if (val != 0 && ClassCreator.AllStaticObjects.ContainsKey(val))
 							Progression = (ProgressionGroup)ClassCreator.AllStaticObjects[val];
 					}
-					else 
-						Progression.LoadMod(sr);
+					else if (Progression != null)
+						Progression.LoadMod(obj);
 				}
 			}
 			objList = sr.ReadObject("Abilities");
