@@ -476,14 +476,14 @@ namespace LogicEngine {
         public override byte[] SerializeBin() {
             using (GBufferWriter bw = new GBufferWriter()) {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
         public override byte[] SerializeBinZip() {
             using (GBufferWriter bw = new GBufferWriter()) {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -514,8 +514,6 @@ namespace LogicEngine {
                     bw.Write(fieldHashID);
                     if ((bw.ContainSavedObject(fieldHashID) == false)) {
                         bw.AddToSaveObject(fieldHashID);
-                        // Nested objects are written with SerializeBin here. The reader side reads
-                        // the nested body with DeserializeBinVersionSafe.
                         this.Type.SerializeBin(bw);
                     }
                 }
@@ -755,12 +753,14 @@ namespace LogicEngine {
         
         public override void DeserializeBin(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
         
         public override void DeserializeBinZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -794,7 +794,7 @@ namespace LogicEngine {
                         this.Type = (ClassCreator.Create(br.ReadString()) as clLocationType);
                         if ((this.Type != null)) {
                             br.AddToReadObject(fieldHashID, this.Type);
-                            this.Type.DeserializeBinVersionSafe(br);
+                            this.Type.DeserializeBin(br);
                         }
                     }
                 }
@@ -827,7 +827,7 @@ namespace LogicEngine {
                         this.Area = (ClassCreator.Create(br.ReadString()) as Area);
                         if ((this.Area != null)) {
                             br.AddToReadObject(fieldHashID, this.Area);
-                            this.Area.DeserializeBinVersionSafe(br);
+                            this.Area.DeserializeBin(br);
                         }
                     }
                 }
@@ -856,7 +856,7 @@ namespace LogicEngine {
                         this.s_Inventory = (ClassCreator.Create(br.ReadString()) as Inventory);
                         if ((this.s_Inventory != null)) {
                             br.AddToReadObject(fieldHashID, this.s_Inventory);
-                            this.s_Inventory.DeserializeBinVersionSafe(br);
+                            this.s_Inventory.DeserializeBin(br);
                         }
                     }
                 }
@@ -869,6 +869,7 @@ namespace LogicEngine {
         
         public static InterestPoint DeserializeObject(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -949,18 +950,21 @@ namespace LogicEngine {
         
         public override void DeserializeBinVersionSafe(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
         
         public override void DeserializeBinVersionSafeZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0)) {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
         
         public static InterestPoint DeserializeObjectVersionSafe(byte[] data) {
             using (GBufferReader br = new GBufferReader(data, 0)) {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1676,8 +1680,8 @@ namespace LogicEngine {
         
         /// <summary>
         /// A ValueID switches the reference to a static object from AllStaticObjects. An unknown or
-        /// zero id leaves the field as it was. Without a ValueID, the mod data is applied to the
-        /// existing object in place, so that object must already be set.
+        /// zero id leaves the field as it was. Without a ValueID, the object's own mod item is
+        /// applied to the existing object in place, and a null object is left null.
         /// </summary>
         public override void LoadMod(ReadItem sr) {
             if ((sr == null)) {
@@ -1704,13 +1708,13 @@ namespace LogicEngine {
                         }
                         else
                         {
-                            this.Type.LoadMod(sr);
+                            if ((this.Type != null)) this.Type.LoadMod(obj);
                         }
                 }
             }
             
             if (sr.Exists("Coord")) {
-                this.Coord.LoadMod(sr);
+                this.Coord.LoadMod(sr.ReadObject("Coord"));
             }
             
             if (sr.Exists("Level")) {
@@ -1742,7 +1746,7 @@ namespace LogicEngine {
                         }
                         else
                         {
-                            this.Area.LoadMod(sr);
+                            if ((this.Area != null)) this.Area.LoadMod(obj);
                         }
                 }
             }
@@ -1761,7 +1765,7 @@ namespace LogicEngine {
                         }
                         else
                         {
-                            this.s_Inventory.LoadMod(sr);
+                            if ((this.s_Inventory != null)) this.s_Inventory.LoadMod(obj);
                         }
                 }
             }
