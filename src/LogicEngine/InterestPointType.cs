@@ -476,7 +476,7 @@ namespace LogicEngine
 	        {
 	        	this.SerializeBin(bw);
 	        	
-	            return Utils.CompressData(bw.ToArray());
+	            return bw.ToArray();
 	        }
 		}
 		
@@ -487,7 +487,7 @@ namespace LogicEngine
 	        {
 	        	this.SerializeBin(bw);
 	        	
-	            return bw.ToArray();
+	            return Utils.CompressData(bw.ToArray());
 	        }
 		}
 		
@@ -1208,6 +1208,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(data))
 	        {
+	        	br.ReadString();
 	        	this.DeserializeBin(br);
 	        }
 		}		
@@ -1217,6 +1218,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(Utils.DecompressData(data)))
 	        {
+	        	br.ReadString();
 	        	this.DeserializeBin(br);
 	        }
 		}		
@@ -1656,7 +1658,7 @@ namespace LogicEngine
 		          if (Group != null)
 		          {
 		            br.AddToReadObject(mode, Group);
-		            Group.DeserializeBinVersionSafe(br);
+		            Group.DeserializeBin(br);
 		          }
 		        }
 		      }
@@ -1693,7 +1695,7 @@ namespace LogicEngine
 		              if (createObj != null)
 		              {
 		                br.AddToReadObject(readCount, createObj);
-		                createObj.DeserializeBinVersionSafe(br);
+		                createObj.DeserializeBin(br);
 		              }
 		              
 		              Biomes.Add(createObj);
@@ -1731,7 +1733,7 @@ namespace LogicEngine
 		              if (createObj != null)
 		              {
 		                br.AddToReadObject(readCount, createObj);
-		                createObj.DeserializeBinVersionSafe(br);
+		                createObj.DeserializeBin(br);
 		              }
 		              
 		              ProhibitedRealms.Add(createObj);
@@ -1762,7 +1764,7 @@ namespace LogicEngine
 		          if (AreaType != null)
 		          {
 		            br.AddToReadObject(mode, AreaType);
-		            AreaType.DeserializeBinVersionSafe(br);
+		            AreaType.DeserializeBin(br);
 		          }
 		        }
 		      }
@@ -1796,7 +1798,7 @@ namespace LogicEngine
 		              if (createObj != null)
 		              {
 		                br.AddToReadObject(readCount, createObj);
-		                createObj.DeserializeBinVersionSafe(br);
+		                createObj.DeserializeBin(br);
 		              }
 		              
 		              HexEffects.Add(createObj);
@@ -1826,7 +1828,7 @@ namespace LogicEngine
 		          if (EncounterEntity != null)
 		          {
 		            br.AddToReadObject(mode, EncounterEntity);
-		            EncounterEntity.DeserializeBinVersionSafe(br);
+		            EncounterEntity.DeserializeBin(br);
 		          }
 		        }
 		      }
@@ -1853,7 +1855,7 @@ namespace LogicEngine
 		          if (DestroyedLocation != null)
 		          {
 		            br.AddToReadObject(mode, DestroyedLocation);
-		            DestroyedLocation.DeserializeBinVersionSafe(br);
+		            DestroyedLocation.DeserializeBin(br);
 		          }
 		        }
 		      }
@@ -1881,7 +1883,7 @@ namespace LogicEngine
 		          if (SpawnProtection != null)
 		          {
 		            br.AddToReadObject(mode, SpawnProtection);
-		            SpawnProtection.DeserializeBinVersionSafe(br);
+		            SpawnProtection.DeserializeBin(br);
 		          }
 		        }
 		      }
@@ -1918,7 +1920,7 @@ namespace LogicEngine
 		              if (createObj != null)
 		              {
 		                br.AddToReadObject(readCount, createObj);
-		                createObj.DeserializeBinVersionSafe(br);
+		                createObj.DeserializeBin(br);
 		              }
 		              
 		              Abilities.Add(createObj);
@@ -1934,6 +1936,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(data))
 	        {
+				br.ReadString();
 				return DeserializeObject(br);
 	        }
 		}
@@ -2018,6 +2021,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(data))
 	        {
+	        	br.ReadString();
 	        	this.DeserializeBinVersionSafe(br);
 	        }
 		}		
@@ -2027,6 +2031,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(Utils.DecompressData(data)))
 	        {
+	        	br.ReadString();
 	        	this.DeserializeBinVersionSafe(br);
 	        }
 		}		
@@ -2035,6 +2040,7 @@ namespace LogicEngine
 		{
 	        using (var br = new GBufferReader(data))
 	        {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 	        }
 		}
@@ -3241,7 +3247,7 @@ namespace LogicEngine
  			        Group = (clLocationGroup)ClassCreator.AllStaticObjects[__static_ObjectID];
 			    }
 			    else
-			      Group.LoadMod(sr);
+			      if (Group != null) Group.LoadMod(item);
 			  }
 			}
 
@@ -3340,7 +3346,7 @@ namespace LogicEngine
  			        AreaType = (AreaType)ClassCreator.AllStaticObjects[__static_ObjectID];
 			    }
 			    else
-			      AreaType.LoadMod(sr);
+			      if (AreaType != null) AreaType.LoadMod(item);
 			  }
 			}
 
@@ -3394,7 +3400,7 @@ namespace LogicEngine
  			        EncounterEntity = (EncounterEntityType)ClassCreator.AllStaticObjects[__static_ObjectID];
 			    }
 			    else
-			      EncounterEntity.LoadMod(sr);
+			      if (EncounterEntity != null) EncounterEntity.LoadMod(item);
 			  }
 			}
 
@@ -3412,7 +3418,7 @@ namespace LogicEngine
  			        DestroyedLocation = (clLocationType)ClassCreator.AllStaticObjects[__static_ObjectID];
 			    }
 			    else
-			      DestroyedLocation.LoadMod(sr);
+			      if (DestroyedLocation != null) DestroyedLocation.LoadMod(item);
 			  }
 			}
 
@@ -3432,7 +3438,7 @@ namespace LogicEngine
  			        SpawnProtection = (SpawnRuleList)ClassCreator.AllStaticObjects[__static_ObjectID];
 			    }
 			    else
-			      SpawnProtection.LoadMod(sr);
+			      if (SpawnProtection != null) SpawnProtection.LoadMod(item);
 			  }
 			}
 
