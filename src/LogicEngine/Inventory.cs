@@ -405,7 +405,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public byte[] SerializeBinZip()
@@ -413,7 +413,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -551,6 +551,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -558,6 +559,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -624,6 +626,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -701,6 +704,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -708,6 +712,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -716,6 +721,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
