@@ -502,13 +502,13 @@ namespace LogicEngine
     public override void SerializeToBinFileZip(string fileName)
     {
         var data = SerializeBin();
-        // The bytes from SerializeBin are passed through CompressData again before writing.
+        // The bytes from SerializeBin are passed through CompressData before writing.
         var data_zip = Utils.CompressData(data);
         File.WriteAllBytes(fileName, data_zip);
     }
     
     /// <summary>
-    /// Сериализуем объект в бинарный поток с сжатием
+    /// Сериализуем объект в бинарный поток без сжатия
     /// </summary>
     public override byte[] SerializeBin()
     {
@@ -516,19 +516,19 @@ namespace LogicEngine
        using (var bw = new GBufferWriter()) {
 
             SerializeBin(bw);
-            return Utils.CompressData(bw.ToArray());
+            return bw.ToArray();
         }
     }
     
     /// <summary>
-    /// Сериализуем объект в бинарный поток без сжатия
+    /// Сериализуем объект в бинарный поток с сжатием
     /// </summary>
     public override byte[] SerializeBinZip()
     {
        using (var bw = new GBufferWriter()) {
 
             SerializeBin(bw);
-            return bw.ToArray();
+            return Utils.CompressData(bw.ToArray());
         }
     }
 
@@ -813,6 +813,7 @@ namespace LogicEngine
     public override void DeserializeBin(byte[] data)
     {
         using (GBufferReader br = new GBufferReader(data)){
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -825,6 +826,7 @@ namespace LogicEngine
         var data_zip = Utils.DecompressData(data);
         using (GBufferReader br = new GBufferReader(data_zip))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -859,8 +861,7 @@ namespace LogicEngine
                 if (Type != null)
                 {
                     br.AddToReadObject(p, Type);
-                    // Nested objects are read in version-safe form.
-                    Type.DeserializeBinVersionSafe(br);
+                    Type.DeserializeBin(br);
                 }
             }
         }
@@ -890,7 +891,7 @@ namespace LogicEngine
                 if (Item != null)
                 {
                     br.AddToReadObject(p, Item);
-                    Item.DeserializeBinVersionSafe(br);
+                    Item.DeserializeBin(br);
                 }
             }
         }
@@ -918,7 +919,7 @@ namespace LogicEngine
                 if (Inventory != null)
                 {
                     br.AddToReadObject(p, Inventory);
-                    Inventory.DeserializeBinVersionSafe(br);
+                    Inventory.DeserializeBin(br);
                 }
             }
         }
@@ -932,6 +933,7 @@ namespace LogicEngine
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObject(br);
         }
     }
@@ -1004,6 +1006,7 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(byte[] data)
     {
         using (GBufferReader br = new GBufferReader(data)){
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -1016,6 +1019,7 @@ namespace LogicEngine
         var data_zip = Utils.DecompressData(data);
         using (GBufferReader br = new GBufferReader(data_zip))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -1054,6 +1058,7 @@ namespace LogicEngine
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
         }
     }
@@ -1575,9 +1580,9 @@ namespace LogicEngine
                 }
                 else
                 {
-                    // Without ValueID the existing object is updated in place from the same mod
-                    // data, so it needs to be set beforehand.
-                    Type.LoadMod(sr);
+                    // Without ValueID the existing object is updated in place from its own item;
+                    // a null one is left null.
+                    if (Type != null) Type.LoadMod(tmpItem);
                 }
             }
         }
@@ -1607,7 +1612,7 @@ namespace LogicEngine
                 }
                 else
                 {
-                    Item.LoadMod(sr);
+                    if (Item != null) Item.LoadMod(tmpItem);
                 }
             }
         }
@@ -1624,7 +1629,7 @@ namespace LogicEngine
                 }
                 else
                 {
-                    Inventory.LoadMod(sr);
+                    if (Inventory != null) Inventory.LoadMod(tmpItem);
                 }
             }
         }
