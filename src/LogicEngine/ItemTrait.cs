@@ -768,7 +768,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		
@@ -776,7 +776,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		/// <summary>
@@ -1305,6 +1305,7 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data){
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -1312,6 +1313,7 @@ namespace LogicEngine
 		public override void DeserializeBinZip(byte[] data){
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -1355,7 +1357,7 @@ namespace LogicEngine
 							EncounterModifier tm = ClassCreator.Create(br.ReadString()) as EncounterModifier;
 							if (tm!=null){
 								br.AddToReadObject(iType,tm);
-								tm.DeserializeBinVersionSafe(br);
+								tm.DeserializeBin(br);
 							}
 							Modifiers.Add(tm);
 						}
@@ -1386,7 +1388,7 @@ namespace LogicEngine
 					Progression= ClassCreator.Create(br.ReadString()) as ProgressionGroup;
 					if (Progression!=null){
 						br.AddToReadObject(iType,Progression);
-						Progression.DeserializeBinVersionSafe(br);
+						Progression.DeserializeBin(br);
 					}
 				}
 			}
@@ -1420,7 +1422,7 @@ namespace LogicEngine
 							Ability tm = ClassCreator.Create(br.ReadString()) as Ability;
 							if (tm!=null){
 								br.AddToReadObject(iType,tm);
-								tm.DeserializeBinVersionSafe(br);
+								tm.DeserializeBin(br);
 							}
 							Abilities.Add(tm);
 						}
@@ -1458,7 +1460,7 @@ namespace LogicEngine
 							FaceChange tm = ClassCreator.Create(br.ReadString()) as FaceChange;
 							if (tm!=null){
 								br.AddToReadObject(iType,tm);
-								tm.DeserializeBinVersionSafe(br);
+								tm.DeserializeBin(br);
 							}
 							FaceChange.Add(tm);
 						}
@@ -1497,7 +1499,7 @@ namespace LogicEngine
 							StatInt tm = ClassCreator.Create(br.ReadString()) as StatInt;
 							if (tm!=null){
 								br.AddToReadObject(iType,tm);
-								tm.DeserializeBinVersionSafe(br);
+								tm.DeserializeBin(br);
 							}
 							ChangeStat.Add(tm);
 						}
@@ -1535,7 +1537,7 @@ namespace LogicEngine
 							TraitGroup tm = ClassCreator.Create(br.ReadString()) as TraitGroup;
 							if (tm!=null){
 								br.AddToReadObject(iType,tm);
-								tm.DeserializeBinVersionSafe(br);
+								tm.DeserializeBin(br);
 							}
 							Groups.Add(tm);
 						}
@@ -1573,7 +1575,7 @@ namespace LogicEngine
 					ItemType= ClassCreator.Create(br.ReadString()) as clItemType;
 					if (ItemType!=null){
 						br.AddToReadObject(iType,ItemType);
-						ItemType.DeserializeBinVersionSafe(br);
+						ItemType.DeserializeBin(br);
 					}
 				}
 			}
@@ -1583,6 +1585,7 @@ namespace LogicEngine
 		public static ItemTrait DeserializeObject(byte[] data){
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -1657,6 +1660,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data){
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -1664,6 +1668,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafeZip(byte[] data){
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -1671,6 +1676,7 @@ namespace LogicEngine
 		public static ItemTrait DeserializeObjectVersionSafe(byte[] data){
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -2442,8 +2448,9 @@ namespace LogicEngine
 				// unknown ValueID leaves the current value unchanged.
 				if (classID!=0 && ClassCreator.AllStaticObjects.ContainsKey(classID))Progression=(ProgressionGroup)ClassCreator.AllStaticObjects[classID];
 			}else{
-			// Without a ValueID, the whole mod item sr is passed on to the current Progression.
-			Progression.LoadMod(sr);
+			// Without a ValueID, the current Progression is patched from its own item, and a null
+			// Progression is left null.
+			if (Progression!=null) Progression.LoadMod(tempItem);
 			}
 			}
 			}
@@ -2566,14 +2573,14 @@ namespace LogicEngine
 			if (sr.Exists("Name")) Name_TagID=sr.ReadInt64("Name");
 			if (sr.Exists("Description")) Description_TagID=sr.ReadInt64("Description");
 			// Same rule as Progression: a ValueID selects a registered object, and otherwise the
-			// mod item is passed to the current ItemType.
+			// current ItemType is patched from its own item.
 			if (sr.Exists("ItemType")) {tempItem=sr.ReadObject("ItemType"); if(tempItem!=null) {
 			if (tempItem.Exists("ValueID"))
 			{
 				classID = tempItem.ReadInt64("ValueID");
 				if (classID!=0 && ClassCreator.AllStaticObjects.ContainsKey(classID))ItemType=(clItemType)ClassCreator.AllStaticObjects[classID];
 			}else{
-			ItemType.LoadMod(sr);
+			if (ItemType!=null) ItemType.LoadMod(tempItem);
 			}
 			}
 			}
