@@ -271,7 +271,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -279,7 +279,7 @@ namespace LogicEngine
             using (var bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -503,12 +503,18 @@ namespace LogicEngine
         public override void DeserializeBin(byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
         public override void DeserializeBinZip(byte[] data)
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
         /// <summary>
         /// The reader starts directly at the markers count. The leading type-name string written by
@@ -551,7 +557,7 @@ namespace LogicEngine
                             if (obj != null)
                             {
                                 br.AddToReadObject(hash, obj);
-                                obj.DeserializeBinVersionSafe(br);
+                                obj.DeserializeBin(br);
                             }
                             Markers.Add(obj);
                         }
@@ -591,7 +597,7 @@ namespace LogicEngine
                             if (obj != null)
                             {
                                 br.AddToReadObject(hash, obj);
-                                obj.DeserializeBinVersionSafe(br);
+                                obj.DeserializeBin(br);
                             }
                             LinesToChoose.Add(obj);
                         }
@@ -602,7 +608,10 @@ namespace LogicEngine
         public static LineChooser DeserializeObject(byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 return DeserializeObject(br);
+            }
         }
         public static LineChooser DeserializeObject(GBufferReader br)
         {
@@ -779,17 +788,26 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (var br = new GBufferReader(Utils.DecompressData(data)))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
         public static LineChooser DeserializeObjectVersionSafe(byte[] data)
         {
             using (var br = new GBufferReader(data))
+            {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
+            }
         }
         public static LineChooser DeserializeObjectVersionSafe(GBufferReader br)
         {
