@@ -626,13 +626,13 @@ namespace LogicEngine {
     public override byte[] SerializeBin() {
       using (GBufferWriter bw = new GBufferWriter()) {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
     public override byte[] SerializeBinZip() {
       using (GBufferWriter bw = new GBufferWriter()) {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
     /// <summary>
@@ -1072,11 +1072,13 @@ namespace LogicEngine {
     }
     public override void DeserializeBin(byte[] data) {
       using (GBufferReader br = new GBufferReader(data)) {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
     public override void DeserializeBinZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -1114,9 +1116,7 @@ namespace LogicEngine {
             EncounterModifier temp = ClassCreator.Create(br.ReadString()) as EncounterModifier;
             if (temp != null) {
               br.AddToReadObject(hash, temp);
-              // A nested element is read with its version-safe reader, whatever format the
-              // enclosing stream uses.
-              temp.DeserializeBinVersionSafe(br);
+              temp.DeserializeBin(br);
             }
             Modifiers.Add(temp);
           }
@@ -1140,7 +1140,7 @@ namespace LogicEngine {
         Progression = ClassCreator.Create(br.ReadString()) as ProgressionGroup;
         if (Progression != null) {
           br.AddToReadObject(hash, Progression);
-          Progression.DeserializeBinVersionSafe(br);
+          Progression.DeserializeBin(br);
         }
       }
       count = br.ReadInt32();
@@ -1168,7 +1168,7 @@ namespace LogicEngine {
             Ability temp = ClassCreator.Create(br.ReadString()) as Ability;
             if (temp != null) {
               br.AddToReadObject(hash, temp);
-              temp.DeserializeBinVersionSafe(br);
+              temp.DeserializeBin(br);
             }
             Abilities.Add(temp);
           }
@@ -1199,7 +1199,7 @@ namespace LogicEngine {
             FaceChange temp = ClassCreator.Create(br.ReadString()) as FaceChange;
             if (temp != null) {
               br.AddToReadObject(hash, temp);
-              temp.DeserializeBinVersionSafe(br);
+              temp.DeserializeBin(br);
             }
             FaceChange.Add(temp);
           }
@@ -1231,7 +1231,7 @@ namespace LogicEngine {
             StatInt temp = ClassCreator.Create(br.ReadString()) as StatInt;
             if (temp != null) {
               br.AddToReadObject(hash, temp);
-              temp.DeserializeBinVersionSafe(br);
+              temp.DeserializeBin(br);
             }
             ChangeStat.Add(temp);
           }
@@ -1262,7 +1262,7 @@ namespace LogicEngine {
             TraitGroup temp = ClassCreator.Create(br.ReadString()) as TraitGroup;
             if (temp != null) {
               br.AddToReadObject(hash, temp);
-              temp.DeserializeBinVersionSafe(br);
+              temp.DeserializeBin(br);
             }
             Groups.Add(temp);
           }
@@ -1277,6 +1277,7 @@ namespace LogicEngine {
     }
     public static MoodTrait DeserializeObject(byte[] data) {
       using (GBufferReader br = new GBufferReader(data)) {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -1340,16 +1341,19 @@ namespace LogicEngine {
     }
     public override void DeserializeBinVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data)) {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
     public override void DeserializeBinVersionSafeZip(byte[] data) {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
     public static MoodTrait DeserializeObjectVersionSafe(byte[] data) {
       using (GBufferReader br = new GBufferReader(data)) {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
@@ -2045,14 +2049,14 @@ namespace LogicEngine {
         if (read_obj != null) {
           // A ValueID swaps Progression for the registered static object, but only if that id is
           // found in AllStaticObjects. Without a ValueID, the existing Progression is updated from
-          // this trait's whole mod item, not from the "Progression" sub-item.
+          // its own "Progression" item, and a null Progression is left null.
           if (read_obj.Exists("ValueID")) {
             new_id = read_obj.ReadInt64("ValueID");
             if (new_id != 0 && ClassCreator.AllStaticObjects.ContainsKey(new_id)) {
               Progression = (ProgressionGroup)(ClassCreator.AllStaticObjects[new_id]);
             }
           } else {
-              Progression.LoadMod(sr);
+              if (Progression != null) Progression.LoadMod(read_obj);
           }
         }
       }
