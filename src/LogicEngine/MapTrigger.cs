@@ -411,7 +411,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         
@@ -420,7 +420,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -561,6 +561,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -569,6 +570,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -601,7 +603,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
                  Type = ClassCreator.Create(br.ReadString()) as MapTriggerType;
  if (Type != null) {
  br.AddToReadObject(hash_bd2e9512, Type);
-                 Type.DeserializeBinVersionSafe(br);
+                 Type.DeserializeBin(br);
  }
  }
  }
@@ -625,6 +627,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return (MapTrigger)DeserializeObject(br);
             }
         }
@@ -699,6 +702,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -707,6 +711,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
@@ -714,6 +719,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return (MapTrigger)DeserializeObjectVersionSafe(br);
             }
         }
@@ -963,7 +969,7 @@ if (OnObjectCreated != null) OnObjectCreated(this);
         }
         /// <summary>
         /// A "Type" entry whose ValueID names a known static object replaces Type and ends the
-        /// method. Without a ValueID, the current Type is updated in place and must be non-null.
+        /// method. Without a ValueID, the current Type is updated in place; a null Type is left null.
         /// </summary>
         public void LoadMod(ReadItem sr)
         {
@@ -979,7 +985,7 @@ Int64 signatureID_303c9229 = 0;
           if (signatureID_303c9229 != 0 && ClassCreator.AllStaticObjects.ContainsKey(signatureID_303c9229)) { Type = (MapTriggerType)ClassCreator.AllStaticObjects[signatureID_303c9229]; return;
           }
         } else
-                Type.LoadMod(sr);
+                if (Type != null) Type.LoadMod(signature_303c9229);
     }
  }
         }
