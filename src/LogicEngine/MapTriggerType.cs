@@ -244,7 +244,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         this.SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray()); // !!! ToArray();
+        return bw.ToArray();
       }
     }
     public byte[] SerializeBinZip()
@@ -252,7 +252,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         this.SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
     public void SerializeBin(GBufferWriter bw)
@@ -406,6 +406,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data))
       {
+        br.ReadString();
         this.DeserializeBin(br);
       }
     }
@@ -413,6 +414,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) // unpack
       {
+        br.ReadString();
         this.DeserializeBin(br);
       }
     }
@@ -445,15 +447,13 @@ namespace LogicEngine
               Abilities.Add((Ability)(br.GetReadObject(objHashID_Abilities)));
             else
             {
-              // Nested abilities are read in the version-safe layout, not the plain one. The
-              // writer's nested format has to match this.
               Ability obj = ClassCreator.Create(br.ReadString()) as Ability;
               if (obj != null)
               {
                 // The object is registered under its hash before its body is read, so later or
                 // nested references to the same hash resolve to this instance.
                 br.AddToReadObject(objHashID_Abilities, obj);
-                obj.DeserializeBinVersionSafe(br);
+                obj.DeserializeBin(br);
               }
               Abilities.Add(obj);
             }
@@ -468,6 +468,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data))
       {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -602,6 +603,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data))
       {
+        br.ReadString();
         this.DeserializeBinVersionSafe(br);
       }
     }
@@ -609,6 +611,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) // unpack
       {
+        br.ReadString();
         this.DeserializeBinVersionSafe(br);
       }
     }
@@ -617,6 +620,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data))
       {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
