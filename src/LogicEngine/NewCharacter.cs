@@ -459,17 +459,12 @@ namespace LogicEngine
     {
         System.IO.File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
     }
-    /// <summary>
-    /// Despite its name this returns compressed bytes, while SerializeBinZip below returns the raw
-    /// buffer; DeserializeBin reads raw bytes, so output from this method has to be passed to
-    /// DeserializeBinZip.
-    /// </summary>
     public override byte[] SerializeBin()
     {
         using (GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            return Utils.CompressData(bw.ToArray());
+            return bw.ToArray();
         }
     }
     public override byte[] SerializeBinZip()
@@ -477,7 +472,7 @@ namespace LogicEngine
         using (GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            return bw.ToArray();
+            return Utils.CompressData(bw.ToArray());
         }
     }
     /// <summary>
@@ -507,9 +502,6 @@ namespace LogicEngine
               if (!bw.ContainSavedObject(hash))
               {
                 bw.AddToSaveObject(hash);
-    // The nested body uses this plain layout, while every reader of this stream reads nested
-    // bodies version-safe and expects a type name first; a plain-written deck body will not read
-    // back correctly.
     this.Deck.SerializeBin(bw);
               }
             }
@@ -696,6 +688,7 @@ bw.Position = curPos;
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -703,6 +696,7 @@ bw.Position = curPos;
     {
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -742,10 +736,7 @@ bw.Position = curPos;
                             if(this.Deck != null)
                             {
                             br.AddToReadObject(hash, this.Deck);
-                              // The nested deck body is read with the version-safe reader, so a
-                              // stream in which SerializeBin wrote the deck in plain layout does
-                              // not match here.
-                              this.Deck.DeserializeBinVersionSafe(br);
+                              this.Deck.DeserializeBin(br);
                             }
                         }
                     break;
@@ -784,7 +775,7 @@ bw.Position = curPos;
                                 if(readObj != null)
                                 {
                                 br.AddToReadObject(hash, readObj);
-                                  readObj.DeserializeBinVersionSafe(br);
+                                  readObj.DeserializeBin(br);
                                 }
                                 this.StartTraits.Add(readObj);
                             }
@@ -797,6 +788,7 @@ bw.Position = curPos;
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -869,13 +861,14 @@ bw.Position = curPos;
             DeserializeBinVersionSafe(System.IO.File.ReadAllBytes(fileName));
     }
     /// <summary>
-    /// Calls DeserializeBinVersionSafe(GBufferReader), which starts at the field count; bytes from
-    /// SerializeBinVersionSafe begin with the class name, which is not skipped here.
+    /// Skips the class name SerializeBinVersionSafe puts first, then calls
+    /// DeserializeBinVersionSafe(GBufferReader), which starts at the field count.
     /// </summary>
     public override void DeserializeBinVersionSafe(byte[] data)
     {
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -883,6 +876,7 @@ bw.Position = curPos;
     {
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -891,6 +885,7 @@ bw.Position = curPos;
 		{
 			using (GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -1251,7 +1246,7 @@ bw.Position = curPos;
     }
     /// <summary>
     /// Mod patch: only keys present in the mod data change the object. A deck ValueID switches to a
-    /// registered static deck; otherwise the current deck is patched from this object's own read
+    /// registered static deck; otherwise the current deck, if any, is patched from its own Deck
     /// item. Traits are matched by StaticObjectID.
     /// </summary>
     public override void LoadMod(ReadItem sr)
@@ -1284,7 +1279,7 @@ bw.Position = curPos;
 	                        this.Deck = (OriginDeck)ClassCreator.AllStaticObjects[LocalValueID];
 	                }
 	                else
-	                    this.Deck.LoadMod(sr);
+	                    if (this.Deck != null) this.Deck.LoadMod(readTemp);
 	            }
 	        }
         //StartTraits
