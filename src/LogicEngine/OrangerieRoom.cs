@@ -350,7 +350,7 @@ namespace LogicEngine
             using (GBufferWriter sw = new GBufferWriter())
             {
                 this.SerializeBin(sw);
-                return Utils.CompressData(sw.ToArray());
+                return sw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -358,7 +358,7 @@ namespace LogicEngine
             using (GBufferWriter sw = new GBufferWriter())
             {
                 this.SerializeBin(sw);
-                return sw.ToArray();
+                return Utils.CompressData(sw.ToArray());
             }
         }
 
@@ -543,12 +543,12 @@ namespace LogicEngine
         public override void DeserializeFromBinFile(string fileName)
         {
             if (File.Exists(fileName))
-                this.DeserializeBinZip(File.ReadAllBytes(fileName));
+                this.DeserializeBin(File.ReadAllBytes(fileName));
         }
         public override void DeserializeFromBinFileZip(string fileName)
         {
             if (File.Exists(fileName))
-                this.DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
+                this.DeserializeBinZip(File.ReadAllBytes(fileName));
         }
         public override void DeserializeBin(byte[] data)
         {
