@@ -1354,7 +1354,7 @@ namespace LogicEngine
 
 		/// <summary>
 		/// SerializeToBinFile writes SerializeBin's result as is, and SerializeToBinFileZip passes
-		/// that same result through CompressData once more.
+		/// that same result through CompressData once.
 		/// </summary>
 		public void SerializeToBinFile(string fileName)
 		{
@@ -1367,22 +1367,9 @@ namespace LogicEngine
 		}
 
 		/// <summary>
-		/// Output of the positional binary format, passed through Utils.CompressData before
-		/// returning.
-		/// </summary>
-		public byte[] SerializeBin()
-		{
-			using (var bw = new GBufferWriter())
-			{
-				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
-			}
-		}
-
-		/// <summary>
 		/// Returns the uncompressed buffer of the positional binary format.
 		/// </summary>
-		public byte[] SerializeBinZip()
+		public byte[] SerializeBin()
 		{
 			using (var bw = new GBufferWriter())
 			{
@@ -1392,10 +1379,23 @@ namespace LogicEngine
 		}
 
 		/// <summary>
+		/// Output of the positional binary format, passed through Utils.CompressData before
+		/// returning.
+		/// </summary>
+		public byte[] SerializeBinZip()
+		{
+			using (var bw = new GBufferWriter())
+			{
+				SerializeBin(bw);
+				return Utils.CompressData(bw.ToArray());
+			}
+		}
+
+		/// <summary>
 		/// Positional binary format: the type tag "Game", then each field in the fixed order with
 		/// no keys or lengths. The reader must visit exactly the same fields in the same order, so
 		/// inserting or reordering a field breaks every stored stream. Nested objects are written
-		/// in the version-safe format.
+		/// in this same positional format.
 		/// </summary>
 		public void SerializeBin(GBufferWriter bw)
 		{
@@ -2228,13 +2228,19 @@ namespace LogicEngine
 		public void DeserializeBin(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		public void DeserializeBinZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		/// <summary>
@@ -2272,7 +2278,7 @@ namespace LogicEngine
 				if(Campaign != null) 
 				{
 					br.AddToReadObject(typeIndex, Campaign);
-					Campaign.DeserializeBinVersionSafe(br);
+					Campaign.DeserializeBin(br);
 				}
 			}				
 			typeIndex = br.ReadInt32();
@@ -2298,7 +2304,7 @@ namespace LogicEngine
 				if(Map != null) 
 				{
 					br.AddToReadObject(typeIndex, Map);
-					Map.DeserializeBinVersionSafe(br);
+					Map.DeserializeBin(br);
 				}
 			}				
 			typeIndex = br.ReadInt32();
@@ -2324,7 +2330,7 @@ namespace LogicEngine
 				if(Spire != null) 
 				{
 					br.AddToReadObject(typeIndex, Spire);
-					Spire.DeserializeBinVersionSafe(br);
+					Spire.DeserializeBin(br);
 				}
 			}									
 			// The list count is stored in "hash", which is reused as the count for every list
@@ -2362,7 +2368,7 @@ namespace LogicEngine
 						if(insItem != null) 
 						{
 							br.AddToReadObject(typeIndex, insItem);
-							insItem.DeserializeBinVersionSafe(br);
+							insItem.DeserializeBin(br);
 						}
 						Characters.Add(insItem);
 					}
@@ -2391,7 +2397,7 @@ namespace LogicEngine
 				if(PlayerParty != null) 
 				{
 					br.AddToReadObject(typeIndex, PlayerParty);
-					PlayerParty.DeserializeBinVersionSafe(br);
+					PlayerParty.DeserializeBin(br);
 				}
 			}									
 			hash = br.ReadInt32();
@@ -2427,7 +2433,7 @@ namespace LogicEngine
 						if(insItem != null) 
 						{
 							br.AddToReadObject(typeIndex, insItem);
-							insItem.DeserializeBinVersionSafe(br);
+							insItem.DeserializeBin(br);
 						}
 						Dead.Add(insItem);
 					}
@@ -2466,7 +2472,7 @@ namespace LogicEngine
 						if(insItem != null) 
 						{
 							br.AddToReadObject(typeIndex, insItem);
-							insItem.DeserializeBinVersionSafe(br);
+							insItem.DeserializeBin(br);
 						}
 						Quests.Add(insItem);
 					}
@@ -2505,7 +2511,7 @@ namespace LogicEngine
 						if(insItem != null) 
 						{
 							br.AddToReadObject(typeIndex, insItem);
-							insItem.DeserializeBinVersionSafe(br);
+							insItem.DeserializeBin(br);
 						}
 						CompletedQuests.Add(insItem);
 					}
@@ -2539,7 +2545,7 @@ namespace LogicEngine
 				if(CurrentSeason != null) 
 				{
 					br.AddToReadObject(typeIndex, CurrentSeason);
-					CurrentSeason.DeserializeBinVersionSafe(br);
+					CurrentSeason.DeserializeBin(br);
 				}
 			}									
 			hash = br.ReadInt32();
@@ -2575,7 +2581,7 @@ namespace LogicEngine
 						if(insItem != null) 
 						{
 							br.AddToReadObject(typeIndex, insItem);
-							insItem.DeserializeBinVersionSafe(br);
+							insItem.DeserializeBin(br);
 						}
 						KnownSpells.Add(insItem);
 					}
@@ -2606,7 +2612,7 @@ namespace LogicEngine
 				if(GameSettings != null) 
 				{
 					br.AddToReadObject(typeIndex, GameSettings);
-					GameSettings.DeserializeBinVersionSafe(br);
+					GameSettings.DeserializeBin(br);
 				}
 			}				
 			typeIndex = br.ReadInt32();
@@ -2632,7 +2638,7 @@ namespace LogicEngine
 				if(ScoreContainer != null) 
 				{
 					br.AddToReadObject(typeIndex, ScoreContainer);
-					ScoreContainer.DeserializeBinVersionSafe(br);
+					ScoreContainer.DeserializeBin(br);
 				}
 			}				
 			typeIndex = br.ReadInt32();
@@ -2658,7 +2664,7 @@ namespace LogicEngine
 				if(MarkerSystem != null) 
 				{
 					br.AddToReadObject(typeIndex, MarkerSystem);
-					MarkerSystem.DeserializeBinVersionSafe(br);
+					MarkerSystem.DeserializeBin(br);
 				}
 			}							
 			
@@ -2670,6 +2676,7 @@ namespace LogicEngine
 		{
 			using (var br = new GBufferReader(data))
 			{	
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -2741,19 +2748,26 @@ namespace LogicEngine
 		public void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		
 		public void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		
 		public static Game DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
 			{	
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -4580,7 +4594,7 @@ namespace LogicEngine
 		/// <summary>
 		/// Mod merge. An object field with "ValueID" is replaced by that entry in
 		/// ClassCreator.AllStaticObjects, and an unknown ID leaves it unchanged. Without "ValueID",
-		/// the existing object is edited in place and so must not be null. List entries are matched
+		/// the existing object, if any, is edited in place from its own item. List entries are matched
 		/// to existing elements by StaticObjectID and edited. Unmatched ones are created, appended
 		/// and registered. Entries without a nonzero StaticObjectID are ignored.
 		/// </summary>
@@ -4608,10 +4622,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						// The whole mod item sr is passed here, not the "Campaign" sub-item, so
-						// the nested LoadMod looks up its own fields from this level. The other
-						// object fields follow the same pattern.
-						Campaign.LoadMod(sr);
+						if (Campaign != null) Campaign.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4633,7 +4644,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Map.LoadMod(sr);
+						if (Map != null) Map.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4655,7 +4666,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						Spire.LoadMod(sr);
+						if (Spire != null) Spire.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4725,7 +4736,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						PlayerParty.LoadMod(sr);
+						if (PlayerParty != null) PlayerParty.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4883,7 +4894,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						CurrentSeason.LoadMod(sr);
+						if (CurrentSeason != null) CurrentSeason.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4954,7 +4965,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						GameSettings.LoadMod(sr);
+						if (GameSettings != null) GameSettings.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4976,7 +4987,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						ScoreContainer.LoadMod(sr);
+						if (ScoreContainer != null) ScoreContainer.LoadMod(objReadItem);
 					}
 					
 				}
@@ -4998,7 +5009,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						MarkerSystem.LoadMod(sr);
+						if (MarkerSystem != null) MarkerSystem.LoadMod(objReadItem);
 					}
 					
 				}
