@@ -556,9 +556,7 @@ namespace LogicEngine
 							// The room is registered before its body is read, so later references
 							// to the same HashID reuse it.
 							br.AddToReadObject(HashID, item);
-							// Room bodies are read in the version-safe format, even though
-							// SerializeBin writes them with the plain SerializeBin.
-							item.DeserializeBinVersionSafe(br);
+							item.DeserializeBin(br);
 						}
 						Rooms.Add(item);
 					}
