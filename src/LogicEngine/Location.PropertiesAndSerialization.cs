@@ -415,16 +415,12 @@ namespace LogicEngine
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
 
-        /// <summary>
-        /// Despite the names, this one compresses its output and SerializeBinZip does not.
-        /// SerializeToBinFileZip compresses a second time on top of this.
-        /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -432,7 +428,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -461,8 +457,6 @@ namespace LogicEngine
                 if (!bw.ContainSavedObject(id))
                 {
                     bw.AddToSaveObject(id);
-                    // The nested type is written with the plain format, but every reader reads
-                    // nested objects with DeserializeBinVersionSafe.
                     Type.SerializeBin(bw);
                 }
             }
@@ -699,12 +693,18 @@ namespace LogicEngine
         public override void DeserializeBin(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data,0))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
         public override void DeserializeBinZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
 
         /// <summary>
@@ -741,7 +741,7 @@ namespace LogicEngine
 				if (Type != null)
 				{
 					br.AddToReadObject(id, Type);
-					Type.DeserializeBinVersionSafe(br);
+					Type.DeserializeBin(br);
 				}
 			}
 			Coord = HexCoord.DeserializeObjectVersionSafe(br);
@@ -774,7 +774,7 @@ namespace LogicEngine
 				if (Area != null)
 				{
 					br.AddToReadObject(id, Area);
-					Area.DeserializeBinVersionSafe(br);
+					Area.DeserializeBin(br);
 				}
 			}
 			id = br.ReadInt32();
@@ -804,7 +804,7 @@ namespace LogicEngine
 				if (s_Inventory != null)
 				{
 					br.AddToReadObject(id, s_Inventory);
-					s_Inventory.DeserializeBinVersionSafe(br);
+					s_Inventory.DeserializeBin(br);
 				}
 			}
 			Name_TagID = br.ReadInt64();
@@ -816,7 +816,10 @@ namespace LogicEngine
         public static Location DeserializeObject(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data,0))
+            {
+                br.ReadString();
                 return DeserializeObject(br);
+            }
         }
 
         public static Location DeserializeObject(GBufferReader br)
@@ -892,19 +895,28 @@ namespace LogicEngine
         public override void DeserializeBinVersionSafe(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data,0))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public static Location DeserializeObjectVersionSafe(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data,0))
+            {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
+            }
         }
 
         public static Location DeserializeObjectVersionSafe(GBufferReader br)
@@ -1329,8 +1341,8 @@ namespace LogicEngine
 
         /// <summary>
         /// Applies only the keys that are present, so fields that are absent keep their current
-        /// values. A nested object without a ValueID is loaded in place, from this item rather than
-        /// from the nested one. That call throws if the field is null.
+        /// values. A nested object without a ValueID is loaded in place from its own item, and a null
+        /// one stays null.
         /// </summary>
         public override void LoadMod(ReadItem sr)
         {
@@ -1352,9 +1364,9 @@ namespace LogicEngine
                             Type = (clLocationType)ClassCreator.AllStaticObjects[id];
                     }
                     else
-                        Type.LoadMod(sr);
+                        if (Type != null) Type.LoadMod(o);
             }
-            if (sr.Exists("Coord"))  { Coord.LoadMod(sr); }
+            if (sr.Exists("Coord"))  { Coord.LoadMod(sr.ReadObject("Coord")); }
             if (sr.Exists("Level")) Level = sr.ReadInt32("Level");
             if (sr.Exists("Visibility"))
             {
@@ -1375,7 +1387,7 @@ namespace LogicEngine
                             Area = (Area)ClassCreator.AllStaticObjects[id];
                     }
                     else
-                        Area.LoadMod(sr);
+                        if (Area != null) Area.LoadMod(o);
             }
             if (sr.Exists("s_Inventory"))
             {
@@ -1388,7 +1400,7 @@ namespace LogicEngine
                             s_Inventory = (Inventory)ClassCreator.AllStaticObjects[id];
                     }
                     else
-                        s_Inventory.LoadMod(sr);
+                        if (s_Inventory != null) s_Inventory.LoadMod(o);
             }
             if (sr.Exists("Name")) Name_TagID = (long)sr.ReadInt64("Name");
             if (sr.Exists("IsCompleted")) IsCompleted = sr.ReadBoolean("IsCompleted");
