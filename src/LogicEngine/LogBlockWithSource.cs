@@ -227,8 +227,7 @@ namespace LogicEngine
                 SerializeBin(bw);
                 data = bw.ToArray();
             }
-            // Unlike the matching DeserializeFromBinFile, this writes compressed bytes.
-            File.WriteAllBytes(fileName, Utils.CompressData(data));
+            File.WriteAllBytes(fileName, data);
         }
 
         public override void SerializeToBinFileZip(string fileName)
@@ -236,16 +235,12 @@ namespace LogicEngine
             File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
         }
 
-        /// <summary>
-        /// Although its name has no Zip, this returns compressed bytes, while SerializeBinZip
-        /// returns them uncompressed.
-        /// </summary>
         public override byte[] SerializeBin()
         {            
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);                   
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -254,7 +249,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);                   
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -468,6 +463,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -476,6 +472,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -502,10 +499,7 @@ namespace LogicEngine
                 if (Character != null)
                 {
                     br.AddToReadObject(type, Character);
-                    // In the plain binary reader the nested Character is read with the
-                    // version-tolerant reader. This only matches a stream where the Character body
-                    // was written in that format.
-                    Character.DeserializeBinVersionSafe(br);
+                    Character.DeserializeBin(br);
                 }
             }
 
@@ -518,6 +512,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -599,6 +594,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -607,6 +603,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -615,6 +612,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -951,7 +949,7 @@ namespace LogicEngine
                             Character = (Character)ClassCreator.AllStaticObjects[_id];
                     }
                     else
-                        Character.LoadMod(sr);
+                        if (Character != null) Character.LoadMod(item);
                 }
             }
 
