@@ -277,16 +277,12 @@ namespace LogicEngine
 		{
 			File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 		}
-		/// <summary>
-		/// Unlike SerializeBinZip, this overload compresses its output, and SerializeToBinFileZip
-		/// compresses it again. DeserializeBin reads uncompressed data.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -294,7 +290,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		/// <summary>
@@ -490,6 +486,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -497,12 +494,13 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		/// <summary>
 		/// Expects the stream to be positioned after the "LogToken" name. Nested objects that are
-		/// new to the stream are read with DeserializeBinVersionSafe, matching the writer.
+		/// new to the stream are read with DeserializeBin, matching the writer.
 		/// </summary>
 		public override void DeserializeBin(GBufferReader br)
 		{
@@ -523,7 +521,7 @@ namespace LogicEngine
 				if (Character != null)
 				{
 					br.AddToReadObject(hash_id,Character);
-					Character.DeserializeBinVersionSafe(br);
+					Character.DeserializeBin(br);
 				}
 			}
 			ResultText_TagID = br.ReadInt64();
@@ -542,7 +540,7 @@ namespace LogicEngine
 				if (TokenType != null)
 				{
 					br.AddToReadObject(hash_id,TokenType);
-					TokenType.DeserializeBinVersionSafe(br);
+					TokenType.DeserializeBin(br);
 				}
 			}
 			Power = br.ReadInt32();
@@ -552,6 +550,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -623,6 +622,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -630,6 +630,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -637,6 +638,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -999,7 +1001,7 @@ namespace LogicEngine
 		}
 		/// <summary>
 		/// A "ValueID" entry selects a static object from AllStaticObjects. Without one, the
-		/// existing object loads its values from this same ReadItem in place.
+		/// existing object loads its values from its own ReadItem in place.
 		/// </summary>
 		public override void LoadMod(ReadItem sr)
 		{
@@ -1020,7 +1022,7 @@ namespace LogicEngine
 						static_id = obj.ReadInt64("ValueID");
 						if (static_id != 0L && ClassCreator.AllStaticObjects.ContainsKey(static_id)) Character = (Character) ClassCreator.AllStaticObjects[static_id];
 					}
-					else Character.LoadMod(sr);
+					else if (Character != null) Character.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("ResultText"))
@@ -1037,7 +1039,7 @@ namespace LogicEngine
 						static_id = obj.ReadInt64("ValueID");
 						if (static_id != 0L && ClassCreator.AllStaticObjects.ContainsKey(static_id)) TokenType = (ConditionTokenType) ClassCreator.AllStaticObjects[static_id];
 					}
-					else TokenType.LoadMod(sr);
+					else if (TokenType != null) TokenType.LoadMod(obj);
 				}
 			}
 			if (sr.Exists("Power"))
