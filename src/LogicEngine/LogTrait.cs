@@ -210,16 +210,12 @@ namespace LogicEngine
 			File.WriteAllBytes(fileName, Utils.CompressData(this.SerializeBin()));
 		}
 		
-		/// <summary>
-		/// This variant compresses its output while SerializeBinZip returns it raw;
-		/// SerializeToBinFileZip compresses the result of SerializeBin again.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -227,7 +223,7 @@ namespace LogicEngine
 			using(GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		/// <summary>
@@ -433,6 +429,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -440,12 +437,13 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
 		/// <summary>
 		/// Reads the fields in the order SerializeBin writes them. The nested objects are read with
-		/// DeserializeBinVersionSafe.
+		/// DeserializeBin.
 		/// </summary>
 		public override void DeserializeBin(GBufferReader br)
 		{
@@ -484,7 +482,7 @@ namespace LogicEngine
 					// The object is registered under its hash before it is read so that later
 					// references to the same hash, including cycles, resolve to this instance.
 					br.AddToReadObject(h, this.Character);
-					this.Character.DeserializeBinVersionSafe(br);
+					this.Character.DeserializeBin(br);
 				}
 			}
 			this.ResultText_TagID = br.ReadInt64();
@@ -515,7 +513,7 @@ namespace LogicEngine
 				if(this.Trait != null)
 				{
 					br.AddToReadObject(h, this.Trait);
-					this.Trait.DeserializeBinVersionSafe(br);
+					this.Trait.DeserializeBin(br);
 				}
 			}
 			this.Power = br.ReadInt32();
@@ -525,6 +523,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -682,6 +681,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -689,6 +689,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -696,6 +697,7 @@ namespace LogicEngine
 		{
 			using(GBufferReader br = new GBufferReader(data))
 			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -1137,7 +1139,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						this.Character.LoadMod(sr);
+						if (this.Character != null) this.Character.LoadMod(Item);
 					}
 				} 
 			}
@@ -1160,7 +1162,7 @@ namespace LogicEngine
 					}
 					else
 					{
-						this.Trait.LoadMod(sr);
+						if (this.Trait != null) this.Trait.LoadMod(Item);
 					}
 				} 
 			}
