@@ -6,8 +6,8 @@ namespace GameTests
 {
     /// <summary>
     /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
-    /// a party and an agony generator loaded back, which subscribe once; and a creature type loaded back from each
-    /// binary form.
+    /// a party and an agony generator loaded back, which subscribe once; and a creature type and a started game
+    /// loaded back from each binary form.
     /// </summary>
     public class SerializationTests
     {
@@ -110,6 +110,26 @@ namespace GameTests
             fromSafe.DeserializeBinVersionSafe(type.SerializeBinVersionSafe());
             string Text(CreatureType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Type"), @"Hash=-?\d+", "");
             Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(type), Text(loaded)));
+        }
+
+        /// <summary>
+        /// A started game saved in each binary form loads back the same: the plain form is raw, the zip
+        /// form compressed once, each byte[] reader skips the class name, and the plain reader reads the
+        /// nested bodies (the spire's rooms, the party, its inventory and hunger) in the plain layout.
+        /// </summary>
+        [Fact]
+        public void AStartedGameLoadsBackFromEachBinaryForm()
+        {
+            GameBoot.NewGame();
+            var game = SM.Game;
+            var fromPlain = new Game();
+            fromPlain.DeserializeBin(game.SerializeBin());
+            var fromZip = new Game();
+            fromZip.DeserializeBinZip(game.SerializeBinZip());
+            var fromSafe = new Game();
+            fromSafe.DeserializeBinVersionSafe(game.SerializeBinVersionSafe());
+            string Text(Game g) => System.Text.RegularExpressions.Regex.Replace(g.Serialize("Game"), @"Hash=-?\d+", "");
+            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(game), Text(loaded)));
         }
 
         [Fact]
