@@ -7,7 +7,7 @@ namespace GameTests
     /// <summary>
     /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
     /// a party and an agony generator loaded back, which subscribe once; and a creature type and a started game
-    /// loaded back from each binary form.
+    /// loaded back from each binary form; a spire cloned.
     /// </summary>
     public class SerializationTests
     {
@@ -130,6 +130,20 @@ namespace GameTests
             fromSafe.DeserializeBinVersionSafe(game.SerializeBinVersionSafe());
             string Text(Game g) => System.Text.RegularExpressions.Regex.Replace(g.Serialize("Game"), @"Hash=-?\d+", "");
             Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(game), Text(loaded)));
+        }
+
+        /// <summary>
+        /// A started game's spire with an orangerie, cloned, holds the same rooms: no second Portal at the
+        /// origin, and the orangerie stays an orangerie.
+        /// </summary>
+        [Fact]
+        public void AClonedSpireHoldsTheSameRooms()
+        {
+            GameBoot.NewGame();
+            var spire = SM.Game.Spire;
+            spire.Rooms.Add(spire.CreateRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 1)));
+            string Text(Spire s) => System.Text.RegularExpressions.Regex.Replace(s.Serialize("Spire"), @"Hash=-?\d+", "");
+            Assert.Equal(Text(spire), Text(spire.Clone()));
         }
 
         [Fact]

@@ -119,8 +119,10 @@ namespace LogicEngine
 		void InitCreate()
 		{
 			// Every new tower starts with a Portal at the origin. This runs from both
-			// constructors, so it also runs when a tower is loaded.
-			Rooms.Add( CreateRoom(GameData.Rooms_Obj.Portal, new DoubleInt(0, 0)));
+			// constructors, so it also runs when a tower is loaded; a copied tower already holds
+			// its source's Portal.
+			if (PosIsEmpty(new DoubleInt(0, 0)))
+				Rooms.Add( CreateRoom(GameData.Rooms_Obj.Portal, new DoubleInt(0, 0)));
 		}
 		#region Auto Generated Code
 				/// <summary>
@@ -192,14 +194,14 @@ namespace LogicEngine
 					if (obj.Rooms[i]!=null)
 					{
 						// Rooms registered as static objects are shared by reference. All other
-						// rooms are copied through BaseRoom's copy constructor.
+						// rooms are copied through their own class's CloneObject.
 						if (ClassCreator.StaticObjects.ContainsKey(obj.Rooms[i].Static_ObjectID))
 						{
 							Rooms.Add(obj.Rooms[i]);
 						}
 						else
 						{
-							Rooms.Add(new BaseRoom(obj.Rooms[i]));
+							Rooms.Add((BaseRoom)((IClonable)obj.Rooms[i]).CloneObject());
 						}
 					}
 					else
@@ -211,8 +213,6 @@ namespace LogicEngine
 			else
 				Rooms = null;
 
-						// This appends a second Portal after the copied rooms, so a clone has one
-						// more room than its source.
 						InitCreate();
 		}
 
