@@ -893,22 +893,18 @@ namespace LogicEngine
 		}
 
 		/// <summary>
-		/// Compresses the output of SerializeBin() once more before writing.
+		/// Compresses the output of SerializeBin() once before writing.
 		/// </summary>
 		public override void SerializeToBinFileZip(string fileName)
 		{
 			File.WriteAllBytes(fileName, Utils.CompressData(this.SerializeBin()));
 		}
 
-		/// <summary>
-		/// This overload compresses its output. The Zip-named overload below returns the raw bytes.
-		/// Readers must be paired with the matching writer.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -916,7 +912,7 @@ namespace LogicEngine
 		{
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		
@@ -1507,6 +1503,7 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -1514,6 +1511,7 @@ namespace LogicEngine
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -1558,7 +1556,7 @@ namespace LogicEngine
 								// Registered before its fields are read, so references back to it
 								// inside its own data resolve.
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							ElementCosts.Add(tmp);
 						}
@@ -1585,7 +1583,7 @@ namespace LogicEngine
 							Ability tmp = ClassCreator.Create(br.ReadString()) as Ability;
 							if (tmp != null) {
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							Abilities.Add(tmp);
 						}
@@ -1612,7 +1610,7 @@ namespace LogicEngine
 							Ability tmp = ClassCreator.Create(br.ReadString()) as Ability;
 							if (tmp != null) {
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							SplashAbilities.Add(tmp);
 						}
@@ -1639,7 +1637,7 @@ namespace LogicEngine
 							Ability tmp = ClassCreator.Create(br.ReadString()) as Ability;
 							if (tmp != null) {
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							SelfAbilities.Add(tmp);
 						}
@@ -1663,7 +1661,7 @@ namespace LogicEngine
 					this.Rarity = ClassCreator.Create(br.ReadString()) as clRarity;
 					if (this.Rarity != null) {
 						br.AddToReadObject(save_id, this.Rarity);
-						this.Rarity.DeserializeBinVersionSafe(br);
+						this.Rarity.DeserializeBin(br);
 					}
 				}
 				this.TargetSide = (eTargetSide)br.ReadInt32();
@@ -1688,7 +1686,7 @@ namespace LogicEngine
 							EssenceValue tmp = ClassCreator.Create(br.ReadString()) as EssenceValue;
 							if (tmp != null) {
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							EssenceCost.Add(tmp);
 						}
@@ -1715,7 +1713,7 @@ namespace LogicEngine
 							CardCost tmp = ClassCreator.Create(br.ReadString()) as CardCost;
 							if (tmp != null) {
 								br.AddToReadObject(save_id, tmp);
-								tmp.DeserializeBinVersionSafe(br);
+								tmp.DeserializeBin(br);
 							}
 							DeckElements.Add(tmp);
 						}
@@ -1736,7 +1734,7 @@ namespace LogicEngine
 					this.RequiredSpell = ClassCreator.Create(br.ReadString()) as SpellType;
 					if (this.RequiredSpell != null) {
 						br.AddToReadObject(save_id, this.RequiredSpell);
-						this.RequiredSpell.DeserializeBinVersionSafe(br);
+						this.RequiredSpell.DeserializeBin(br);
 					}
 				}
 				save_id = br.ReadInt32();
@@ -1754,7 +1752,7 @@ namespace LogicEngine
 					this.SpellClass = ClassCreator.Create(br.ReadString()) as SpellClass;
 					if (this.SpellClass != null) {
 						br.AddToReadObject(save_id, this.SpellClass);
-						this.SpellClass.DeserializeBinVersionSafe(br);
+						this.SpellClass.DeserializeBin(br);
 					}
 				}
 			}
@@ -1766,6 +1764,7 @@ namespace LogicEngine
 		public static SpellType DeserializeObject(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -1836,6 +1835,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -1843,6 +1843,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -1854,6 +1855,7 @@ namespace LogicEngine
 		public static SpellType DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
@@ -2877,9 +2879,9 @@ namespace LogicEngine
 								Rarity = (clRarity)ClassCreator.AllStaticObjects[_linkID];
 						}
 					} else {
-						// Without a ValueID, the current Rarity is updated in place from this same
-						// mod item. It must already be non-null.
-						Rarity.LoadMod(sr);
+						// Without a ValueID, the current Rarity is updated in place from its own
+						// mod item. A null Rarity stays null.
+						if (Rarity != null) Rarity.LoadMod(linkItem);
 					}
 				}
 			}
@@ -2965,9 +2967,9 @@ namespace LogicEngine
 								RequiredSpell = (SpellType)ClassCreator.AllStaticObjects[_linkID];
 						}
 					} else {
-						// Without a ValueID, the current RequiredSpell is updated in place and
-						// must already exist.
-						RequiredSpell.LoadMod(sr);
+						// Without a ValueID, the current RequiredSpell is updated in place from
+						// its own mod item. A null RequiredSpell stays null.
+						if (RequiredSpell != null) RequiredSpell.LoadMod(linkItem);
 					}
 				}
 			}
@@ -2982,7 +2984,7 @@ namespace LogicEngine
 								this.SpellClass = (SpellClass)ClassCreator.AllStaticObjects[_linkID];
 						}
 					} else {
-						this.SpellClass.LoadMod(sr);
+						if (this.SpellClass != null) this.SpellClass.LoadMod(linkItem);
 					}
 				}
 			}
