@@ -200,16 +200,12 @@ namespace LogicEngine
             {
                 File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
             }
-            /// <summary>
-            /// Unlike its name suggests, this variant compresses its output, while SerializeBinZip
-            /// returns raw bytes; file writers pair with them accordingly.
-            /// </summary>
             public override byte[] SerializeBin()  //бинарная сериализация
             {
                 using (GBufferWriter bw = new GBufferWriter())
                 {
                     SerializeBin(bw);
-                    return Utils.CompressData(bw.ToArray());
+                    return bw.ToArray();
                 }
             }
             public override byte[] SerializeBinZip()  //бинарная сериализация
@@ -217,7 +213,7 @@ namespace LogicEngine
                 using (GBufferWriter bw = new GBufferWriter())
                 {
                     SerializeBin(bw);
-                    return bw.ToArray();
+                    return Utils.CompressData(bw.ToArray());
                 }
             }
             /// <summary>
@@ -322,6 +318,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(data, 0))
                 {
+                    br.ReadString();
                     DeserializeBin(br);
                 }
             }
@@ -329,6 +326,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
                 {
+                    br.ReadString();
                     DeserializeBin(br);
                 }
             }
@@ -346,6 +344,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(data, 0))
                 {
+                    br.ReadString();
                     return DeserializeObject(br);
                 }
             }
@@ -425,6 +424,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(data, 0))
                 {
+                    br.ReadString();
                     DeserializeBinVersionSafe(br);
                 }
             }
@@ -432,6 +432,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
                 {
+                    br.ReadString();
                     DeserializeBinVersionSafe(br);
                 }
             }
@@ -439,6 +440,7 @@ namespace LogicEngine
             {
                 using (GBufferReader br = new GBufferReader(data, 0))
                 {
+                    br.ReadString();
                     return DeserializeObjectVersionSafe(br);
                 }
             }
