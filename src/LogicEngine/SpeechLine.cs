@@ -324,6 +324,7 @@ namespace LogicEngine
 		public void DeserializeBin(byte [] data)
 		{
 			using(var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -331,6 +332,7 @@ namespace LogicEngine
 		public void DeserializeBinZip(byte [] data)
 		{
 			using(var br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -349,6 +351,7 @@ namespace LogicEngine
 		public static SpeechLine DeserializeObject(byte [] data)
 		{
 			using(var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -426,6 +429,7 @@ namespace LogicEngine
 		public void DeserializeBinVersionSafe(byte [] data)
 		{
 			using(var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -433,6 +437,7 @@ namespace LogicEngine
 		public void DeserializeBinVersionSafeZip(byte [] data)
 		{
 			using(var br = new GBufferReader(Utils.DecompressData(data), 0)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -440,6 +445,7 @@ namespace LogicEngine
 		public static SpeechLine DeserializeObjectVersionSafe(byte [] data)
 		{
 			using(var br = new GBufferReader(data, 0)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
