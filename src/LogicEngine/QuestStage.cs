@@ -470,9 +470,6 @@ public class QuestStage : Asset , IPackable , IClonable
 	///</summary>
 	public override void SerializeToBinFile(string fileName)
 	{
-        // SerializeBin(), the no-argument overload, returns compressed bytes, so this file holds
-        // compressed data. It is read back with DeserializeFromBinFileZip, which decompresses
-        // once.
         File.WriteAllBytes(fileName, SerializeBin());
 	}
 
@@ -481,11 +478,10 @@ public class QuestStage : Asset , IPackable , IClonable
 	///</summary>
 	public override void SerializeToBinFileZip(string fileName)
 	{
-        // SerializeBin() has already compressed the data and it is compressed a second time here.
         File.WriteAllBytes(fileName, Utils.CompressData(SerializeBin()));
 	}
 	///<summary>
-	/// Serialize cur object and return zipped data.
+	/// Serialize cur object and return data.
 	///</summary>
 	public override byte[] SerializeBin()
 	{
@@ -494,18 +490,18 @@ public class QuestStage : Asset , IPackable , IClonable
         using (GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            return Utils.CompressData(bw.ToArray());
+            return bw.ToArray();
         }
     }
 	///<summary>
-	/// Serialize cur object and return data.
+	/// Serialize cur object and return zipped data.
 	///</summary>
 	public override byte[] SerializeBinZip()
 	{
         using (GBufferWriter bw = new GBufferWriter())
         {
             SerializeBin(bw);
-            return bw.ToArray();
+            return Utils.CompressData(bw.ToArray());
         }
 	}
 
@@ -1009,6 +1005,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -1019,6 +1016,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBin(br);
         }
     }
@@ -1089,9 +1087,7 @@ public class QuestStage : Asset , IPackable , IClonable
 						// The object is registered under its HashID before its fields are read, so
 						// a back-reference inside those fields resolves to it.
 						br.AddToReadObject(Goals_m, temp);
-						// Nested objects are read with the version-safe reader, which expects
-						// their field-count layout.
-						temp.DeserializeBinVersionSafe(br);
+						temp.DeserializeBin(br);
 					}
 					Goals.Add(temp);
 				}
@@ -1136,7 +1132,7 @@ public class QuestStage : Asset , IPackable , IClonable
 					if (temp != null)
 					{
 						br.AddToReadObject(Rewards_m, temp);
-						temp.DeserializeBinVersionSafe(br);
+						temp.DeserializeBin(br);
 					}
 					Rewards.Add(temp);
 				}
@@ -1170,7 +1166,7 @@ public class QuestStage : Asset , IPackable , IClonable
 			if (Originator != null)
 			{
 				br.AddToReadObject(tp, Originator);
-				Originator.DeserializeBinVersionSafe(br);
+				Originator.DeserializeBin(br);
 			}
 		}
 
@@ -1203,7 +1199,7 @@ public class QuestStage : Asset , IPackable , IClonable
 			if (NextStage != null)
 			{
 				br.AddToReadObject(tp, NextStage);
-				NextStage.DeserializeBinVersionSafe(br);
+				NextStage.DeserializeBin(br);
 			}
 		}
 
@@ -1233,7 +1229,7 @@ public class QuestStage : Asset , IPackable , IClonable
 			if (QuestType != null)
 			{
 				br.AddToReadObject(tp, QuestType);
-				QuestType.DeserializeBinVersionSafe(br);
+				QuestType.DeserializeBin(br);
 			}
 		}
 
@@ -1248,6 +1244,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObject(br);
         }
     }
@@ -1569,6 +1566,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -1580,6 +1578,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(data))
         {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
         }
     }
@@ -1591,6 +1590,7 @@ public class QuestStage : Asset , IPackable , IClonable
 	{
         using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
         {
+            br.ReadString();
             DeserializeBinVersionSafe(br);
         }
     }
@@ -2474,7 +2474,7 @@ public class QuestStage : Asset , IPackable , IClonable
 					}
 				}
 				else
-					Originator.LoadMod(sr);
+					if(Originator != null) Originator.LoadMod(link);
 			}
 		}
 
@@ -2495,7 +2495,7 @@ public class QuestStage : Asset , IPackable , IClonable
 					}
 				}
 				else
-					NextStage.LoadMod(sr);
+					if(NextStage != null) NextStage.LoadMod(link);
 			}
 		}
 
@@ -2513,7 +2513,7 @@ public class QuestStage : Asset , IPackable , IClonable
 					}
 				}
 				else
-					QuestType.LoadMod(sr);
+					if(QuestType != null) QuestType.LoadMod(link);
 			}
 		}
 
