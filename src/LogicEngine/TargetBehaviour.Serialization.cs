@@ -285,13 +285,19 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (var br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		/// <summary>
@@ -306,7 +312,10 @@ namespace LogicEngine
 		public static TargetBehaviour DeserializeObject(byte[] data)
 		{
 			using (var br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				return DeserializeObject(br);
+			}
 		}
 
 		public static TargetBehaviour DeserializeObject(GBufferReader br)
@@ -388,20 +397,29 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 
 
 		public static TargetBehaviour DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 
 		public static TargetBehaviour DeserializeObjectVersionSafe(GBufferReader br)
@@ -561,9 +579,7 @@ namespace LogicEngine
 		public override void LoadMod(ReadItem sr)
 		{
 			if (sr == null) return;
-			// Target is a value and is not reassigned, so LoadMod changes only a copy inside this
-			// method.
-			if (sr.Exists("Target")) Target.LoadMod(sr);
+			if (sr.Exists("Target")) Target.LoadMod(sr.ReadObject("Target"));
 		}
 
 		public override void InitMod(string data)
