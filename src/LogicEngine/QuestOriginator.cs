@@ -184,14 +184,14 @@ public class QuestOriginator: Asset, IPackable, IClonable {
 	public override byte[] SerializeBin() {
 		using (GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return Utils.CompressData(bw.ToArray());
+			return bw.ToArray();
 		}
 	}
 
 	public override byte[] SerializeBinZip() {
 		using (GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return bw.ToArray();
+			return Utils.CompressData(bw.ToArray());
 		}
 	}
 
@@ -269,12 +269,14 @@ public class QuestOriginator: Asset, IPackable, IClonable {
 
 	public override void DeserializeBin(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
 	
 	public override void DeserializeBinZip(byte[] data) {
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+			br.ReadString();
 			DeserializeBin(br);
 		}
 	}
@@ -287,6 +289,7 @@ public class QuestOriginator: Asset, IPackable, IClonable {
 
     public static QuestOriginator DeserializeObject(byte[] data) {
         using (GBufferReader br = new GBufferReader(data)) {
+            br.ReadString();
             return DeserializeObject(br);
         }
     }
@@ -351,12 +354,14 @@ public class QuestOriginator: Asset, IPackable, IClonable {
 
 	public override void DeserializeBinVersionSafe(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
 	
 	public override void DeserializeBinVersionSafeZip(byte[] data) {
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+			br.ReadString();
 			DeserializeBinVersionSafe(br);
 		}
 	}
@@ -364,6 +369,7 @@ public class QuestOriginator: Asset, IPackable, IClonable {
 
     public static QuestOriginator DeserializeObjectVersionSafe(byte[] data) {
         using (GBufferReader br = new GBufferReader(data)) {
+            br.ReadString();
             return DeserializeObjectVersionSafe(br);
         }
     }
