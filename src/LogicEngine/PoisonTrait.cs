@@ -578,7 +578,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 		public override byte[] SerializeBinZip()
@@ -586,7 +586,7 @@ namespace LogicEngine
 			using (var bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 		public override void SerializeBin(GBufferWriter bw)
@@ -1025,12 +1025,18 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 		public override void DeserializeBin(GBufferReader br)
 		{
@@ -1062,7 +1068,7 @@ namespace LogicEngine
 						if (newObject != null)
 						{
 							br.AddToReadObject(objID, newObject);
-							newObject.DeserializeBinVersionSafe(br);
+							newObject.DeserializeBin(br);
 						}
 						Modifiers.Add(newObject);
 					}
@@ -1086,7 +1092,7 @@ namespace LogicEngine
 				if (Progression != null)
 				{
 					br.AddToReadObject(objID, Progression);
-					Progression.DeserializeBinVersionSafe(br);
+					Progression.DeserializeBin(br);
 				}
 			}
 			dataLength = br.ReadInt32();
@@ -1114,7 +1120,7 @@ namespace LogicEngine
 						if (newObject != null)
 						{
 							br.AddToReadObject(objID, newObject);
-							newObject.DeserializeBinVersionSafe(br);
+							newObject.DeserializeBin(br);
 						}
 						Abilities.Add(newObject);
 					}
@@ -1145,7 +1151,7 @@ namespace LogicEngine
 						if (newObject != null)
 						{
 							br.AddToReadObject(objID, newObject);
-							newObject.DeserializeBinVersionSafe(br);
+							newObject.DeserializeBin(br);
 						}
 						FaceChange.Add(newObject);
 					}
@@ -1177,7 +1183,7 @@ namespace LogicEngine
 						if (newObject != null)
 						{
 							br.AddToReadObject(objID, newObject);
-							newObject.DeserializeBinVersionSafe(br);
+							newObject.DeserializeBin(br);
 						}
 						ChangeStat.Add(newObject);
 					}
@@ -1208,7 +1214,7 @@ namespace LogicEngine
 						if (newObject != null)
 						{
 							br.AddToReadObject(objID, newObject);
-							newObject.DeserializeBinVersionSafe(br);
+							newObject.DeserializeBin(br);
 						}
 						Groups.Add(newObject);
 					}
@@ -1223,7 +1229,10 @@ namespace LogicEngine
 		public static PoisonTrait DeserializeObject(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				return DeserializeObject(br);
+			}
 		}
 		public static PoisonTrait DeserializeObject(GBufferReader br)
 		{
@@ -1279,17 +1288,26 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data)))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 		public static PoisonTrait DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (var br = new GBufferReader(data))
+			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 		public static PoisonTrait DeserializeObjectVersionSafe(GBufferReader br)
 		{
@@ -2189,7 +2207,7 @@ namespace LogicEngine
 							Progression = (ProgressionGroup)ClassCreator.AllStaticObjects[objID];
 					}
 					else
-						Progression.LoadMod(sr);
+						if (Progression != null) Progression.LoadMod(tagObj);
 				}
 			}
 			listObj = sr.ReadObject("Abilities");
