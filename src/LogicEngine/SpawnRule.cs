@@ -218,13 +218,13 @@ public class SpawnRule : IPackable, IClonable {
 	public byte[] SerializeBin() {
 		using (GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return Utils.CompressData(bw.ToArray());
+			return bw.ToArray();
 		}
 	}
 	public byte[] SerializeBinZip() {
 		using (GBufferWriter bw = new GBufferWriter()) {
 			SerializeBin(bw);
-			return bw.ToArray();
+			return Utils.CompressData(bw.ToArray());
 		}
 	}
 	public void SerializeBin(GBufferWriter bw) {
@@ -334,17 +334,19 @@ public class SpawnRule : IPackable, IClonable {
 
 	public void DeserializeBin(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			this.DeserializeBin(br);
 		}
 	}
 	public void DeserializeBinZip(byte[] data) {
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+			br.ReadString();
 			this.DeserializeBin(br);
 		}
 	}
 	/// <summary>
 	/// Reads the layout written by SerializeBin without the leading class name; nested objects are
-	/// read in the version-safe format.
+	/// read with DeserializeBin.
 	/// </summary>
 	public void DeserializeBin(GBufferReader br) {
 		int objHash = 0;
@@ -375,10 +377,7 @@ public class SpawnRule : IPackable, IClonable {
 						readObj = ClassCreator.Create(br.ReadString()) as CreatureChance;
 						if (readObj != null) {
 							br.AddToReadObject(objHash, readObj);
-							// Nested objects are read with the version-safe reader, which expects
-							// a field count next, so their class name must already have been
-							// consumed by ReadString.
-							readObj.DeserializeBinVersionSafe(br);
+							readObj.DeserializeBin(br);
 						}
 						this.Creatures.Add(readObj);
 					}
@@ -388,6 +387,7 @@ public class SpawnRule : IPackable, IClonable {
 	}
 	public static SpawnRule DeserializeObject(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			return DeserializeObject(br);
 		}
 	}
@@ -437,16 +437,19 @@ public class SpawnRule : IPackable, IClonable {
 	}
 	public void DeserializeBinVersionSafe(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			this.DeserializeBinVersionSafe(br);
 		}
 	}
 	public void DeserializeBinVersionSafeZip(byte[] data) {
 		using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+			br.ReadString();
 			this.DeserializeBinVersionSafe(br);
 		}
 	}
 	public static SpawnRule DeserializeObjectVersionSafe(byte[] data) {
 		using (GBufferReader br = new GBufferReader(data)) {
+			br.ReadString();
 			return DeserializeObjectVersionSafe(br);
 		}
 	}
