@@ -334,7 +334,7 @@ namespace LogicEngine
             using (GBufferWriter gbw = new GBufferWriter())
             {
                 SerializeBin(gbw);
-                return Utils.CompressData(gbw.ToArray());
+                return gbw.ToArray();
             }
         }
 
@@ -343,7 +343,7 @@ namespace LogicEngine
             using (GBufferWriter gbw = new GBufferWriter())
             {
                 SerializeBin(gbw);
-                return gbw.ToArray();
+                return Utils.CompressData(gbw.ToArray());
             }
         }
 
@@ -525,6 +525,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(data, 0))
             {
+                gbr.ReadString();
                 DeserializeBin(gbr);
             }
         }
@@ -533,6 +534,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                gbr.ReadString();
                 DeserializeBin(gbr);
             }
         }
@@ -572,8 +574,7 @@ namespace LogicEngine
                     if (null != NextSeason)
                     {
                         br.AddToReadObject(clsType, NextSeason);
-                        // A nested body is read with the version-safe reader.
-                        NextSeason.DeserializeBinVersionSafe(br);
+                        NextSeason.DeserializeBin(br);
                     }
                 }
             }
@@ -585,6 +586,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(data, 0))
             {
+                gbr.ReadString();
                 return DeserializeObject(gbr);
             }
         }
@@ -656,6 +658,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(data, 0))
             {
+                gbr.ReadString();
                 DeserializeBinVersionSafe(gbr);
             }
         }
@@ -664,6 +667,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                gbr.ReadString();
                 DeserializeBinVersionSafe(gbr);
             }
         }
@@ -672,6 +676,7 @@ namespace LogicEngine
         {
             using (GBufferReader gbr = new GBufferReader(data, 0))
             {
+                gbr.ReadString();
                 return DeserializeObjectVersionSafe(gbr);
             }
         }
@@ -1051,7 +1056,7 @@ namespace LogicEngine
                         if (id != 0) if (ClassCreator.AllStaticObjects.ContainsKey(id)) { NextSeason = (Season)ClassCreator.AllStaticObjects[id]; }
                     }
                     else
-                        NextSeason.LoadMod(sr);
+                        if (NextSeason != null) NextSeason.LoadMod(field);
                 }
             }
 
