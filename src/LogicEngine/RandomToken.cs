@@ -439,7 +439,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }  
         
@@ -448,7 +448,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }  
 
@@ -819,6 +819,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         } 
@@ -827,6 +828,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }  
@@ -907,9 +909,7 @@ namespace LogicEngine
                             // The object is registered under its HashID before its body is read,
                             // so a nested reference back to it resolves to this same instance.
                             br.AddToReadObject(hashID, obj);
-                            // Nested objects are read with the version-safe reader, so their
-                            // bodies are expected in the tagged layout.
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         Rules.Add(obj);
                     }
@@ -953,7 +953,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(hashID, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         States.Add(obj);
                     }
@@ -1003,7 +1003,7 @@ namespace LogicEngine
                         if (obj != null)
                         {
                             br.AddToReadObject(hashID, obj);
-                            obj.DeserializeBinVersionSafe(br);
+                            obj.DeserializeBin(br);
                         }
                         Tokens.Add(obj);
                     }
@@ -1019,6 +1019,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br); 
             }
         }
@@ -1442,6 +1443,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         } 
@@ -1450,6 +1452,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }  
@@ -1458,6 +1461,7 @@ namespace LogicEngine
         { 
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br); 
             }
         }
