@@ -330,15 +330,11 @@ namespace LogicEngine
 		#endregion
 		#region Serialization to bytes array
 
-		/// <summary>
-		/// This returns compressed bytes while SerializeBinZip returns raw ones.
-		/// SerializeToBinFileZip compresses this result a second time.
-		/// </summary>
 		public override byte[] SerializeBin()
 		{
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -347,7 +343,7 @@ namespace LogicEngine
 		{
 			using (GBufferWriter bw = new GBufferWriter()) {
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -522,6 +518,7 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -530,6 +527,7 @@ namespace LogicEngine
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBin(br);
 			}
 		}
@@ -572,9 +570,7 @@ namespace LogicEngine
 			            // so a later reference to the same hash, including one from inside the
 			            // trait, resolves to this instance.
 			            br.AddToReadObject(hash, trait); //Add before deserialization for scipping recursive fields
-			            // The nested trait is read with the version-safe reader, so the stream
-			            // must hold that layout for each inline trait.
-			            trait.DeserializeBinVersionSafe(br);
+			            trait.DeserializeBin(br);
 			        } TraitOrder.Add(trait);
 			    }
 			}
@@ -584,6 +580,7 @@ namespace LogicEngine
 		public static ProgressionGroup DeserializeObject(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObject(br);
 			}
 		}
@@ -664,6 +661,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -672,6 +670,7 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -680,6 +679,7 @@ namespace LogicEngine
 		public static ProgressionGroup DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data)) {
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
 			}
 		}
