@@ -329,7 +329,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -337,7 +337,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 		public override void SerializeBin(GBufferWriter bw)
@@ -647,6 +647,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -654,6 +655,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -711,7 +713,7 @@ namespace LogicEngine
 									// The new object is registered before its fields are read, so
 									// back-references inside it resolve to this same instance.
 									br.AddToReadObject(objectType, obj);
-									obj.DeserializeBinVersionSafe(br);
+									obj.DeserializeBin(br);
 								}
 							}
 							Markers.Add(obj);
@@ -762,7 +764,7 @@ namespace LogicEngine
 								if (obj != null)
 								{
 									br.AddToReadObject(objectType, obj);
-									obj.DeserializeBinVersionSafe(br);
+									obj.DeserializeBin(br);
 								}
 							}
 							StoryLines.Add(obj);
@@ -800,7 +802,7 @@ namespace LogicEngine
 						if (Biome != null)
 						{
 							br.AddToReadObject(objectType, Biome);
-							Biome.DeserializeBinVersionSafe(br);
+							Biome.DeserializeBin(br);
 						}
 					}
 				}
@@ -811,6 +813,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1231,6 +1234,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1238,6 +1242,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1245,6 +1250,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1971,7 +1977,7 @@ namespace LogicEngine
 					}
 					else
                     {
-                        Biome.LoadMod(sr);
+                        if (Biome != null) Biome.LoadMod(si);
 					}
 				}
 			}
