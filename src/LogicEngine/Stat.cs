@@ -508,12 +508,12 @@ namespace LogicEngine
 
 		public override byte[] SerializeBin()
 		{
-			using (GBufferWriter bw = new GBufferWriter()) { SerializeBin(bw); return Utils.CompressData(bw.ToArray()); }
+			using (GBufferWriter bw = new GBufferWriter()) { SerializeBin(bw); return bw.ToArray(); }
 		}
 
 		public override byte[] SerializeBinZip()
 		{
-			using (GBufferWriter bw = new GBufferWriter()) { SerializeBin(bw); return bw.ToArray(); }
+			using (GBufferWriter bw = new GBufferWriter()) { SerializeBin(bw); return Utils.CompressData(bw.ToArray()); }
 		}
 
 		public override void SerializeBin(GBufferWriter bw)
@@ -738,12 +738,12 @@ namespace LogicEngine
 
 		public override void DeserializeBin(byte[] data)
 		{
-			using (GBufferReader br = new GBufferReader(data)) { DeserializeBin(br); }
+			using (GBufferReader br = new GBufferReader(data)) { br.ReadString(); DeserializeBin(br); }
 		}
 
 		public override void DeserializeBinZip(byte[] data)
 		{
-			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) { DeserializeBin(br); }
+			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) { br.ReadString(); DeserializeBin(br); }
 		}
 
 		public override void DeserializeBin(GBufferReader br)
@@ -777,7 +777,7 @@ namespace LogicEngine
 					if (Type != null)
 					{
 						br.AddToReadObject(packNum, Type);
-						Type.DeserializeBinVersionSafe(br);
+						Type.DeserializeBin(br);
 					}
 				}
 			}
@@ -821,7 +821,7 @@ namespace LogicEngine
 							if (o != null)
 							{
 								br.AddToReadObject(packNum, o);
-								o.DeserializeBinVersionSafe(br);
+								o.DeserializeBin(br);
 							}
 							ModifierTraits.Add(o);
 						}
@@ -835,6 +835,7 @@ namespace LogicEngine
 		{
 			using (GBufferReader br = new GBufferReader(data)) 
 			{
+			br.ReadString();
 			return DeserializeObject(br); 
 			}
 		}
@@ -913,18 +914,19 @@ namespace LogicEngine
 
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
-			using (GBufferReader bw = new GBufferReader(data)) { DeserializeBinVersionSafe(bw); }
+			using (GBufferReader bw = new GBufferReader(data)) { bw.ReadString(); DeserializeBinVersionSafe(bw); }
 		}
 
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
-			using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data))) { DeserializeBinVersionSafe(bw); }
+			using (GBufferReader bw = new GBufferReader(Utils.DecompressData(data))) { bw.ReadString(); DeserializeBinVersionSafe(bw); }
 		}
 
 		public new static Stat DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader bw = new GBufferReader(data)) 
 			{
+				bw.ReadString();
 				return DeserializeObjectVersionSafe(bw);
 			}
 		}
@@ -1409,7 +1411,7 @@ namespace LogicEngine
 					}
 					else 
 					{
-						this.Type.LoadMod(sr);
+						if (this.Type != null) this.Type.LoadMod(item);
 					}
 				}
 			}
