@@ -328,7 +328,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
     override public byte[] SerializeBinZip()
@@ -336,7 +336,7 @@ namespace LogicEngine
       using (GBufferWriter bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
 
@@ -496,6 +496,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -503,6 +504,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -550,7 +552,7 @@ namespace LogicEngine
           if (data != null)
           {
             br.AddToReadObject(type, data);
-            data.DeserializeBinVersionSafe(br);
+            data.DeserializeBin(br);
           }
           SpawnRules.Add(data);
         }
@@ -560,6 +562,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -627,6 +630,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -634,6 +638,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -641,6 +646,7 @@ namespace LogicEngine
     {
       using (GBufferReader br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
