@@ -547,7 +547,6 @@ namespace LogicEngine
         #region SERIALIZE and DESERIALIZE FUNCTIONS 
         public override void SerializeToBinFile(string fileName)
         {
-            // SerializeBin already compresses its output, so this file holds the compressed form.
             File.WriteAllBytes(fileName, SerializeBin());
         }
 
@@ -561,7 +560,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
 
@@ -570,7 +569,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
 
@@ -861,12 +860,12 @@ namespace LogicEngine
         public override void DeserializeFromBinFile(string fileName)
         {
             // A missing file is ignored and the object is left unchanged.
-            if (File.Exists(fileName)) DeserializeBinZip(File.ReadAllBytes(fileName));
+            if (File.Exists(fileName)) DeserializeBin(File.ReadAllBytes(fileName));
         }
 
         public override void DeserializeFromBinFileZip(string fileName)
         {
-            if (File.Exists(fileName)) DeserializeBinZip(Utils.DecompressData(File.ReadAllBytes(fileName)));
+            if (File.Exists(fileName)) DeserializeBin(Utils.DecompressData(File.ReadAllBytes(fileName)));
         }
 
         public override void DeserializeBin(byte[] data)
