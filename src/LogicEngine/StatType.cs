@@ -364,7 +364,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return Utils.CompressData(bw.ToArray());
+				return bw.ToArray();
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace LogicEngine
 			using (GBufferWriter bw = new GBufferWriter())
 			{
 				SerializeBin(bw);
-				return bw.ToArray();
+				return Utils.CompressData(bw.ToArray());
 			}
 		}
 
@@ -780,13 +780,19 @@ namespace LogicEngine
 		public override void DeserializeBin(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		public override void DeserializeBinZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+			{
+				br.ReadString();
 				DeserializeBin(br);
+			}
 		}
 
 		/// <summary>
@@ -836,12 +842,12 @@ namespace LogicEngine
 						// The first occurrence carries a class name. The object is registered
 						// under its hash before its body is read, so cycles back to it resolve. If
 						// the name creates nothing, a null is added. The body is read in the
-						// version-tolerant form.
+						// plain form.
 						StatTag obj = ClassCreator.Create(br.ReadString()) as StatTag;
 						if (obj != null)
 						{
 							br.AddToReadObject(hash, obj);
-							obj.DeserializeBinVersionSafe(br);
+							obj.DeserializeBin(br);
 						}
 						StatTags.Add(obj);
 					}
@@ -867,7 +873,7 @@ namespace LogicEngine
 				if (TokenType != null)
 				{
 					br.AddToReadObject(num2, TokenType);
-					TokenType.DeserializeBinVersionSafe(br);
+					TokenType.DeserializeBin(br);
 				}
 			}
 
@@ -890,7 +896,7 @@ namespace LogicEngine
 				if (MaxValueStat != null)
 				{
 					br.AddToReadObject(num2, MaxValueStat);
-					MaxValueStat.DeserializeBinVersionSafe(br);
+					MaxValueStat.DeserializeBin(br);
 				}
 			}
 		}
@@ -898,7 +904,10 @@ namespace LogicEngine
 		public static StatType DeserializeObject(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				return DeserializeObject(br);
+			}
 		}
 
 		public static StatType DeserializeObject(GBufferReader br)
@@ -1136,19 +1145,28 @@ namespace LogicEngine
 		public override void DeserializeBinVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 
 		public override void DeserializeBinVersionSafeZip(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
+			}
 		}
 
 		public static StatType DeserializeObjectVersionSafe(byte[] data)
 		{
 			using (GBufferReader br = new GBufferReader(data, 0))
+			{
+				br.ReadString();
 				return DeserializeObjectVersionSafe(br);
+			}
 		}
 
 		public static StatType DeserializeObjectVersionSafe(GBufferReader br)
@@ -1729,7 +1747,7 @@ namespace LogicEngine
 				{
 					// ValueID replaces the reference with a registered static object. An unknown
 					// or zero ValueID leaves the current value. Without ValueID the existing
-					// TokenType is patched, using this whole patch item as its input.
+					// TokenType is patched from its own item.
 					if (tmp.Exists("ValueID"))
 					{
 						staticID = tmp.ReadInt64("ValueID");
@@ -1737,7 +1755,7 @@ namespace LogicEngine
 							this.TokenType = (ConditionTokenType)ClassCreator.AllStaticObjects[staticID];
 					}
 					else
-						TokenType.LoadMod(sr);
+						if (TokenType != null) TokenType.LoadMod(tmp);
 				}
 			}
 
@@ -1753,7 +1771,7 @@ namespace LogicEngine
 							this.MaxValueStat = (StatType)ClassCreator.AllStaticObjects[staticID];
 					}
 					else
-						MaxValueStat.LoadMod(sr);
+						if (MaxValueStat != null) MaxValueStat.LoadMod(tmp);
 				}
 			}
 		}
