@@ -238,7 +238,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         public override byte[] SerializeBinZip()
@@ -246,7 +246,7 @@ namespace LogicEngine
             using (GBufferWriter bw = new GBufferWriter())
             {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         public override void SerializeBin(GBufferWriter bw)
@@ -503,13 +503,17 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
         public override void DeserializeBinZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBin(br);
+            }
         }
         public override void DeserializeBin(GBufferReader br)
         {
@@ -543,7 +547,7 @@ namespace LogicEngine
                     this.Type = ClassCreator.Create (br.ReadString ()) as GoalType;
                     if (this.Type != null) {
                         br.AddToReadObject (hash_GoalType, this.Type);
-                        this.Type.DeserializeBinVersionSafe (br);
+                        this.Type.DeserializeBin (br);
                     }
                 }
             }
@@ -574,7 +578,7 @@ namespace LogicEngine
                     this.Stage = ClassCreator.Create (br.ReadString ()) as QuestStage;
                     if (this.Stage != null) {
                         br.AddToReadObject (hash_QuestStage, this.Stage);
-                        this.Stage.DeserializeBinVersionSafe (br);
+                        this.Stage.DeserializeBin (br);
                     }
                 }
             }
@@ -610,7 +614,7 @@ namespace LogicEngine
                             Goal tmp = ClassCreator.Create (br.ReadString ()) as Goal;
                             if (tmp != null) {
                                 br.AddToReadObject (hash_Goal, tmp);
-                                tmp.DeserializeBinVersionSafe (br);
+                                tmp.DeserializeBin (br);
                             }
                             this.Goals.Add (tmp);
                         }
@@ -642,7 +646,7 @@ namespace LogicEngine
                     this.Reward = ClassCreator.Create (br.ReadString ()) as QuestReward;
                     if (this.Reward != null) {
                         br.AddToReadObject (hash_QuestReward, this.Reward);
-                        this.Reward.DeserializeBinVersionSafe (br);
+                        this.Reward.DeserializeBin (br);
                     }
                 }
             }
@@ -652,6 +656,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -718,19 +723,24 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
         public override void DeserializeBinVersionSafeZip(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
+            {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
+            }
         }
 
         public static QuestGoal DeserializeObjectVersionSafe(byte[] data)
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1185,7 +1195,7 @@ namespace LogicEngine
                         if (sign != 0 && ClassCreator.AllStaticObjects.ContainsKey (sign))
                             this.Type = (GoalType)(ClassCreator.AllStaticObjects [sign]);
                     } else
-                        this.Type.LoadMod (sr);
+                        if (this.Type != null) this.Type.LoadMod (el);
                 }
             }
             if (sr.Exists ("State")) {
@@ -1207,7 +1217,7 @@ namespace LogicEngine
                         if (sign != 0 && ClassCreator.AllStaticObjects.ContainsKey (sign))
                             this.Stage = (QuestStage)(ClassCreator.AllStaticObjects [sign]);
                     } else
-                        this.Stage.LoadMod (sr);
+                        if (this.Stage != null) this.Stage.LoadMod (el);
                 }
             }
             field_list = sr.ReadObject("Goals");
@@ -1261,7 +1271,7 @@ namespace LogicEngine
                             this.Reward = (QuestReward)(ClassCreator.AllStaticObjects[sign]);
                     }
                     else
-                        this.Reward.LoadMod(sr);
+                        if (this.Reward != null) this.Reward.LoadMod(el);
                 }
             }
         }
