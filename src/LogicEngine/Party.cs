@@ -764,7 +764,7 @@ namespace LogicEngine
         {
             GBufferWriter bw = new GBufferWriter();
             SerializeBin(bw);
-            byte [] res = Utils.CompressData(bw.ToArray());
+            byte [] res = bw.ToArray();
             bw.Dispose();
             return res;
         }
@@ -773,7 +773,7 @@ namespace LogicEngine
         {
             GBufferWriter bw = new GBufferWriter();
             SerializeBin(bw);
-            byte [] res = bw.ToArray();
+            byte [] res = Utils.CompressData(bw.ToArray());
             bw.Dispose();
             return res;
         }
@@ -1051,6 +1051,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -1059,6 +1060,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -1099,7 +1101,7 @@ namespace LogicEngine
                 if (this.s_Inventory != null)
                 {
                     br.AddToReadObject(hashIDs_Inventory, this.s_Inventory);
-                    this.s_Inventory.DeserializeBinVersionSafe(br);
+                    this.s_Inventory.DeserializeBin(br);
                 }
             }
             hashIDBehaviour = br.ReadInt32();
@@ -1127,7 +1129,7 @@ namespace LogicEngine
                 if (this.Behaviour != null)
                 {
                     br.AddToReadObject(hashIDBehaviour, this.Behaviour);
-                    this.Behaviour.DeserializeBinVersionSafe(br);
+                    this.Behaviour.DeserializeBin(br);
                 }
             }
             this.BaseCoordinate = HexCoord.DeserializeObjectVersionSafe(br);
@@ -1156,7 +1158,7 @@ namespace LogicEngine
                 if (this.Base != null)
                 {
                     br.AddToReadObject(hashIDBase, this.Base);
-                    this.Base.DeserializeBinVersionSafe(br);
+                    this.Base.DeserializeBin(br);
                 }
             }
             this.IsPlayer = br.ReadBool();
@@ -1170,6 +1172,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return Party.DeserializeObject(br);
             }
         }
@@ -1250,6 +1253,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1258,6 +1262,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data)))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1266,6 +1271,7 @@ namespace LogicEngine
         {
             using (GBufferReader br = new GBufferReader(data))
             {
+                br.ReadString();
                 return Party.DeserializeObjectVersionSafe(br);
             }
         }
@@ -1710,7 +1716,7 @@ namespace LogicEngine
             if (sr.Exists("ID"))
                 this.ID = sr.ReadInt64("ID");
             if (sr.Exists("Coord"))
-                this.Coord.LoadMod(sr);
+                this.Coord.LoadMod(sr.ReadObject("Coord"));
             if (sr.Exists("s_Inventory"))
             {
                 objSR = sr.ReadObject("s_Inventory");
@@ -1725,9 +1731,7 @@ namespace LogicEngine
                         }
                     }else
                     {
-                        // Without a ValueID, the existing inventory is updated in place from the
-                        // same item, so s_Inventory must not be null here.
-                        this.s_Inventory.LoadMod(sr);
+                        if (this.s_Inventory != null) this.s_Inventory.LoadMod(objSR);
                     }
                 }
             }
@@ -1745,12 +1749,12 @@ namespace LogicEngine
                         }
                     }else
                     {
-                        this.Behaviour.LoadMod(sr);
+                        if (this.Behaviour != null) this.Behaviour.LoadMod(objSR);
                     }
                 }
             }
             if (sr.Exists("BaseCoordinate"))
-                this.BaseCoordinate.LoadMod(sr);
+                this.BaseCoordinate.LoadMod(sr.ReadObject("BaseCoordinate"));
             if (sr.Exists("Base"))
             {
                 objSR = sr.ReadObject("Base");
@@ -1765,7 +1769,7 @@ namespace LogicEngine
                         }
                     }else
                     {
-                        this.Base.LoadMod(sr);
+                        if (this.Base != null) this.Base.LoadMod(objSR);
                     }
                 }
             }
