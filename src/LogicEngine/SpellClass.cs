@@ -469,22 +469,21 @@ namespace LogicEngine {
             File.WriteAllBytes(fileName, Utils.CompressData(this.SerializeBin()));
         }
         /// <summary>
-        /// Writes the compact binary form into a buffer and returns it passed through
-        /// Utils.CompressData.
+        /// Writes the compact binary form into a buffer and returns it as it is.
         /// </summary>
         public override byte[] SerializeBin() {
             using (GBufferWriter bw = new GBufferWriter()) {
                 this.SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
         /// <summary>
-        /// Returns the compact binary form as it is, without calling CompressData.
+        /// Returns the compact binary form passed through Utils.CompressData.
         /// </summary>
         public override byte[] SerializeBinZip() {
             using (GBufferWriter bw = new GBufferWriter()) {
                 this.SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -735,11 +734,13 @@ namespace LogicEngine {
         }
         public override void DeserializeBin(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
         public override void DeserializeBinZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+                br.ReadString();
                 this.DeserializeBin(br);
             }
         }
@@ -782,7 +783,7 @@ namespace LogicEngine {
                         SpellType element = ClassCreator.Create(br.ReadString()) as SpellType;
                         if (element != null) {
                             br.AddToReadObject(BinVersion, element);
-                            element.DeserializeBinVersionSafe(br);
+                            element.DeserializeBin(br);
                         }
                         this.StartSpells.Add(element);
                     }
@@ -815,7 +816,7 @@ namespace LogicEngine {
                         CardCost element = ClassCreator.Create(br.ReadString()) as CardCost;
                         if (element != null) {
                             br.AddToReadObject(BinVersion, element);
-                            element.DeserializeBinVersionSafe(br);
+                            element.DeserializeBin(br);
                         }
                         this.DeckElements.Add(element);
                     }
@@ -841,12 +842,13 @@ namespace LogicEngine {
                 this.Token = ClassCreator.Create(br.ReadString()) as ConditionTokenType;
                 if (this.Token != null) {
                     br.AddToReadObject(BinVersion, this.Token);
-                    this.Token.DeserializeBinVersionSafe(br);
+                    this.Token.DeserializeBin(br);
                 }
             }
         }
         public static SpellClass DeserializeObject(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 return SpellClass.DeserializeObject(br);
             }
         }
@@ -916,16 +918,19 @@ namespace LogicEngine {
         }
         public override void DeserializeBinVersionSafe(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
         public override void DeserializeBinVersionSafeZip(byte[] data) {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data))) {
+                br.ReadString();
                 this.DeserializeBinVersionSafe(br);
             }
         }
         public static SpellClass DeserializeObjectVersionSafe(byte[] data) {
             using (GBufferReader br = new GBufferReader(data)) {
+                br.ReadString();
                 return SpellClass.DeserializeObjectVersionSafe(br);
             }
         }
@@ -1572,7 +1577,7 @@ namespace LogicEngine {
                         }
                     }
                     else {
-                        this.Token.LoadMod(sr);
+                        if (this.Token != null) this.Token.LoadMod(item);
                     }
                 }
             }
