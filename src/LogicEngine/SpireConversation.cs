@@ -358,7 +358,7 @@ namespace LogicEngine
       using (var bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return Utils.CompressData(bw.ToArray());
+        return bw.ToArray();
       }
     }
 
@@ -367,7 +367,7 @@ namespace LogicEngine
       using (var bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray();
+        return Utils.CompressData(bw.ToArray());
       }
     }
 
@@ -558,6 +558,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -566,6 +567,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(Utils.DecompressData(data), 0))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -604,7 +606,7 @@ namespace LogicEngine
           if (UnlockingChapter != null)
           {
             br.AddToReadObject(hash, UnlockingChapter);
-            UnlockingChapter.DeserializeBinVersionSafe(br);
+            UnlockingChapter.DeserializeBin(br);
           }
         }
       }
@@ -619,6 +621,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -694,6 +697,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -702,6 +706,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(Utils.DecompressData(data), 0))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -715,6 +720,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data, 0))
       {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
