@@ -524,26 +524,20 @@ public class RoomType : Asset, IPackable, IClonable
         {
                 File.WriteAllBytes(fileName, Utils.CompressData( SerializeBin()));        
         }
-        /// <summary>
-        /// The returned bytes are run through Utils.CompressData.
-        /// </summary>
         public override byte[] SerializeBin()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return Utils.CompressData(bw.ToArray());
+                return bw.ToArray();
             }
         }
-        /// <summary>
-        /// Returns the raw bytes without any compression step.
-        /// </summary>
         public override byte[] SerializeBinZip()
         {
             using (GBufferWriter bw = new GBufferWriter())
             {
                 SerializeBin(bw);
-                return bw.ToArray();
+                return Utils.CompressData(bw.ToArray());
             }
         }
         /// <summary>
@@ -588,7 +582,7 @@ public class RoomType : Asset, IPackable, IClonable
                             bw.AddToSaveObject(hashID);
                             // The nested body is written in the plain fixed-order format. The
                             // reader in this class reads nested bodies with
-                            // DeserializeBinVersionSafe.
+                            // DeserializeBin.
                             RoomActions[i].SerializeBin(bw);
                         }
                     }
@@ -811,6 +805,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -818,6 +813,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBin(br);
             }
         }
@@ -878,8 +874,8 @@ public class RoomType : Asset, IPackable, IClonable
                                     if(temp != null)
                                     {
                                         br.AddToReadObject(ClassID, temp);
-                                        // Nested new objects are read in the tagged format.
-                                        temp.DeserializeBinVersionSafe(br);
+                                        // Nested new objects are read in the plain format.
+                                        temp.DeserializeBin(br);
                                     }
 
                                         RoomActions.Add(temp);
@@ -916,7 +912,7 @@ public class RoomType : Asset, IPackable, IClonable
                             if(UnlockingChapter != null)
                             {
                                 br.AddToReadObject(ClassID, UnlockingChapter);
-                                UnlockingChapter.DeserializeBinVersionSafe(br);
+                                UnlockingChapter.DeserializeBin(br);
                             }
 
                         }
@@ -928,6 +924,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObject(br);
             }
         }
@@ -1014,6 +1011,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1021,6 +1019,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(Utils.DecompressData(data), 0))
             {
+                br.ReadString();
                 DeserializeBinVersionSafe(br);
             }
         }
@@ -1029,6 +1028,7 @@ public class RoomType : Asset, IPackable, IClonable
         {
             using (GBufferReader br = new GBufferReader(data, 0))
             {
+                br.ReadString();
                 return DeserializeObjectVersionSafe(br);
             }
         }
@@ -1636,7 +1636,7 @@ public class RoomType : Asset, IPackable, IClonable
                     }
                     else
                     {
-                        UnlockingChapter.LoadMod(sr);
+                        if (UnlockingChapter != null) UnlockingChapter.LoadMod(subsr);
                     }
                 }
             }
