@@ -687,6 +687,7 @@
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return TokenRule.DeserializeObject(br);
 			}
 		}
@@ -895,6 +896,7 @@
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -903,6 +905,7 @@
 		{
 			using (var br = new GBufferReader(Utils.DecompressData(data), 0))
 			{
+				br.ReadString();
 				DeserializeBinVersionSafe(br);
 			}
 		}
@@ -911,6 +914,7 @@
 		{
 			using (var br = new GBufferReader(data, 0))
 			{
+				br.ReadString();
 				return TokenRule.DeserializeObjectVersionSafe(br);
 			}
 		}
