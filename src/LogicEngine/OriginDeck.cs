@@ -365,7 +365,7 @@ namespace LogicEngine
       using (var bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray().CompressData();
+        return bw.ToArray();
       }
     }
     public override byte[] SerializeBinZip()
@@ -373,7 +373,7 @@ namespace LogicEngine
       using (var bw = new GBufferWriter())
       {
         SerializeBin(bw);
-        return bw.ToArray();
+        return bw.ToArray().CompressData();
       }
     }
 
@@ -559,6 +559,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -566,6 +567,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data.DecompressData()))
       {
+        br.ReadString();
         DeserializeBin(br);
       }
     }
@@ -620,8 +622,7 @@ namespace LogicEngine
           {
             br.AddToReadObject(tempid, nobj);
 
-            // Nested cards are read with the version-safe format even here in the raw path.
-            nobj.DeserializeBinVersionSafe(br);
+            nobj.DeserializeBin(br);
           }
 
           Cards.Add(nobj);
@@ -633,6 +634,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data))
       {
+        br.ReadString();
         return DeserializeObject(br);
       }
     }
@@ -716,6 +718,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -723,6 +726,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data.DecompressData()))
       {
+        br.ReadString();
         DeserializeBinVersionSafe(br);
       }
     }
@@ -731,6 +735,7 @@ namespace LogicEngine
     {
       using (var br = new GBufferReader(data))
       {
+        br.ReadString();
         return DeserializeObjectVersionSafe(br);
       }
     }
