@@ -790,10 +790,6 @@ namespace LogicEngine
 						if (!bw.ContainSavedObject(item_Hash))
 						{
 							bw.AddToSaveObject(item_Hash);
-							// The nested body here is written in the plain format, but the readers
-							// always read nested bodies with DeserializeBinVersionSafe. A stream
-							// from SerializeBin(bw) is only readable back if the two layouts agree
-							// for the item type.
 							this.Modifiers[i].SerializeBin(bw);
 						}
 					}
@@ -1255,9 +1251,7 @@ namespace LogicEngine
 						if (clVal != null)
                         {
 							br.AddToReadObject(tp, clVal);
-							// Nested objects are read in the version-safe format even though this
-							// object is being read in the plain format.
-							clVal.DeserializeBinVersionSafe(br);
+							clVal.DeserializeBin(br);
 						}
 						this.Modifiers.Add(clVal);
 					}
@@ -1280,7 +1274,7 @@ namespace LogicEngine
 				if (this.Progression != null)
 				{
 					br.AddToReadObject(tp, this.Progression);
-					this.Progression.DeserializeBinVersionSafe(br);
+					this.Progression.DeserializeBin(br);
 				}
 			}
 			Length = br.ReadInt32();
@@ -1307,7 +1301,7 @@ namespace LogicEngine
 						if (clVal != null)
                         {
 							br.AddToReadObject(tp, clVal);
-							clVal.DeserializeBinVersionSafe(br);
+							clVal.DeserializeBin(br);
 						}
 						this.Abilities.Add(clVal);
 					}
@@ -1337,7 +1331,7 @@ namespace LogicEngine
 						if (clVal != null)
                         {
 							br.AddToReadObject(tp, clVal);
-							clVal.DeserializeBinVersionSafe(br);
+							clVal.DeserializeBin(br);
 						}
 						this.FaceChange.Add(clVal);
 					}
@@ -1370,7 +1364,7 @@ namespace LogicEngine
 						if (clVal != null)
                         {
 							br.AddToReadObject(tp, clVal);
-							clVal.DeserializeBinVersionSafe(br);
+							clVal.DeserializeBin(br);
 						}
 						this.ChangeStat.Add(clVal);
 					}
@@ -1400,7 +1394,7 @@ namespace LogicEngine
 						if (clVal != null)
                         {
 							br.AddToReadObject(tp, clVal);
-							clVal.DeserializeBinVersionSafe(br);
+							clVal.DeserializeBin(br);
 						}
 						this.Groups.Add(clVal);
 					}
