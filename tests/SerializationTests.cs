@@ -7,7 +7,7 @@ namespace GameTests
     /// <summary>
     /// The version-safe GBuffer reader's error paths: a field the class no longer has, and one the data lacks;
     /// a party and an agony generator loaded back, which subscribe once; and a creature type and a started game
-    /// loaded back from each binary form; a spire cloned.
+    /// loaded back from each binary form, and each shipped spell; a spire cloned.
     /// </summary>
     public class SerializationTests
     {
@@ -110,6 +110,28 @@ namespace GameTests
             fromSafe.DeserializeBinVersionSafe(type.SerializeBinVersionSafe());
             string Text(CreatureType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Type"), @"Hash=-?\d+", "");
             Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(type), Text(loaded)));
+        }
+
+        /// <summary>
+        /// Each shipped element spell saved in each binary form loads back the same: the plain form is raw, the
+        /// zip form compressed once, each byte[] reader skips the class name, and the plain reader reads the
+        /// nested abilities, costs and class in the plain layout.
+        /// </summary>
+        [Fact]
+        public void EachShippedSpellLoadsBackFromEachBinaryForm()
+        {
+            GameBoot.Ensure();
+            string Text(SpellType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Spell"), @"Hash=-?\d+", "");
+            Assert.All(GameData.ElementSpells, spell =>
+            {
+                var fromPlain = new SpellType();
+                fromPlain.DeserializeBin(spell.SerializeBin());
+                var fromZip = new SpellType();
+                fromZip.DeserializeBinZip(spell.SerializeBinZip());
+                var fromSafe = new SpellType();
+                fromSafe.DeserializeBinVersionSafe(spell.SerializeBinVersionSafe());
+                Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(spell), Text(loaded)));
+            });
         }
 
         /// <summary>
