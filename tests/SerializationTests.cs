@@ -28,6 +28,21 @@ namespace GameTests
             bw.Position = end;
         }
 
+        /// <summary>A text form less the hash ids that each new nested object gets.</summary>
+        private static string WithoutHashes(string text) => System.Text.RegularExpressions.Regex.Replace(text, @"Hash=-?\d+", "");
+
+        /// <summary>The asset saved in the plain, zip and version-safe binary forms loads back with the same text form.</summary>
+        private static void AssertLoadsBackFromEachBinaryForm<T>(T asset) where T : Asset, new()
+        {
+            var fromPlain = new T();
+            fromPlain.DeserializeBin(asset.SerializeBin());
+            var fromZip = new T();
+            fromZip.DeserializeBinZip(asset.SerializeBinZip());
+            var fromSafe = new T();
+            fromSafe.DeserializeBinVersionSafe(asset.SerializeBinVersionSafe());
+            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(WithoutHashes(asset.Serialize("Type")), WithoutHashes(loaded.Serialize("Type"))));
+        }
+
         [Fact]
         public void VersionSafeReadSkipsUnknownField()
         {
@@ -93,23 +108,14 @@ namespace GameTests
         }
 
         /// <summary>
-        /// A shipped creature type saved in each binary form loads back the same (its text form, less
-        /// the hash ids that each new nested object gets): the plain form is raw, the zip form
+        /// A shipped creature type saved in each binary form loads back the same: the plain form is raw, the zip form
         /// compressed once, and each byte[] reader skips the class name its writer puts first.
         /// </summary>
         [Fact]
         public void ACreatureTypeLoadsBackFromEachBinaryForm()
         {
             GameBoot.Ensure();
-            var type = GameData.Creatures[0];
-            var fromPlain = new CreatureType();
-            fromPlain.DeserializeBin(type.SerializeBin());
-            var fromZip = new CreatureType();
-            fromZip.DeserializeBinZip(type.SerializeBinZip());
-            var fromSafe = new CreatureType();
-            fromSafe.DeserializeBinVersionSafe(type.SerializeBinVersionSafe());
-            string Text(CreatureType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Type"), @"Hash=-?\d+", "");
-            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(type), Text(loaded)));
+            AssertLoadsBackFromEachBinaryForm(GameData.Creatures[0]);
         }
 
         /// <summary>
@@ -121,17 +127,7 @@ namespace GameTests
         public void EachShippedSpellLoadsBackFromEachBinaryForm()
         {
             GameBoot.Ensure();
-            string Text(SpellType t) => System.Text.RegularExpressions.Regex.Replace(t.Serialize("Spell"), @"Hash=-?\d+", "");
-            Assert.All(GameData.ElementSpells, spell =>
-            {
-                var fromPlain = new SpellType();
-                fromPlain.DeserializeBin(spell.SerializeBin());
-                var fromZip = new SpellType();
-                fromZip.DeserializeBinZip(spell.SerializeBinZip());
-                var fromSafe = new SpellType();
-                fromSafe.DeserializeBinVersionSafe(spell.SerializeBinVersionSafe());
-                Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(spell), Text(loaded)));
-            });
+            Assert.All(GameData.ElementSpells, AssertLoadsBackFromEachBinaryForm);
         }
 
         /// <summary>
@@ -150,8 +146,7 @@ namespace GameTests
             fromZip.DeserializeBinZip(game.SerializeBinZip());
             var fromSafe = new Game();
             fromSafe.DeserializeBinVersionSafe(game.SerializeBinVersionSafe());
-            string Text(Game g) => System.Text.RegularExpressions.Regex.Replace(g.Serialize("Game"), @"Hash=-?\d+", "");
-            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(Text(game), Text(loaded)));
+            Assert.All(new[] { fromPlain, fromZip, fromSafe }, loaded => Assert.Equal(WithoutHashes(game.Serialize("Game")), WithoutHashes(loaded.Serialize("Game"))));
         }
 
         /// <summary>
@@ -164,8 +159,7 @@ namespace GameTests
             GameBoot.NewGame();
             var spire = SM.Game.Spire;
             spire.Rooms.Add(spire.CreateRoom(GameData.Rooms_Obj.Orangerie, new DoubleInt(0, 1)));
-            string Text(Spire s) => System.Text.RegularExpressions.Regex.Replace(s.Serialize("Spire"), @"Hash=-?\d+", "");
-            Assert.Equal(Text(spire), Text(spire.Clone()));
+            Assert.Equal(WithoutHashes(spire.Serialize("Spire")), WithoutHashes(spire.Clone().Serialize("Spire")));
         }
 
         [Fact]
